@@ -1,0 +1,40 @@
+using UnityEngine;
+using Mirror;
+using UnityEngine.UI;
+
+public class ActionSlot : MonoBehaviour
+{
+    [HideInInspector] public ScriptableSkill _scriptSkill;
+    public Image _skillIcon;
+    public Text _actionSlotHotkey;
+    public Image _skillCoolDown;
+
+    public MenuElement _wepSwapIconElement;
+
+    public GameObject _ammoCounterObject;
+    public GameObject _manaCounterObject;
+    public GameObject _healthCounterObject;
+    public GameObject _staminaCounterObject;
+
+    public Text _ammoCounter;
+    public Text _manaCounter;
+    public Text _healthCounter;
+    public Text _staminaCounter;
+
+    public bool _isInactive;
+
+    public Color _defaultAmmoColor;
+    public Color _defaultManaColor;
+    public Color _defaultHealthColor;
+    public Color defaultStaminaColor;
+
+
+    public void Update()
+    {
+
+    }
+    public void Assign_ScriptSkillData()
+    {
+
+    }
+}

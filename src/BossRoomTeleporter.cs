@@ -1,0 +1,210 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Mirror;
+
+public class BossRoomTeleporter : NetworkBehaviour
+{
+    [Header("Boss Room Teleporter")]
+    public PatternInstanceManager _patternInstanceManager;
+    public List<Player> _playersWithinRadius;
+
+    public int _levelReq_normal;
+    public int _levelReq_hard;
+
+    [Space]
+    [SerializeField] public GameObject _visualContainer;
+    [SerializeField] public Transform[] _teleportPoints;
+
+    [SyncVar] public bool _allPlayersInTeleporter;
+    [SyncVar] public bool _isEnabled;
+
+    [SerializeField] public Teleporter _shortcutTeleporter;
+
+    public bool _wentThroughTeleporter;
+    public bool _teleportBuffer;
+
+    public void Update()
+    {
+        if (_isEnabled)
+        {
+            if (!_visualContainer.activeSelf)
+            {
+                _visualContainer.SetActive(true);
+            }
+
+            if (_playersWithinRadius.Count > 0)
+            {
+                Server_BossTeleporter();
+            }
+
+            if (_shortcutTeleporter._partyIsInTeleporter)
+            {
+                Init_Teleport();
+            }
+
+            if (_wentThroughTeleporter && _playersWithinRadius.Count <= 0)
+            {
+                Reset_TeleportBuffer();
+            }
+        } else
+            {
+                if (_teleportBuffer)
+                {
+                    Reset_TeleportBuffer();
+                }
+
+                if (_visualContainer.activeSelf)
+                {
+                    _visualContainer.SetActive(false);
+                }
+            }
+
+        if (_allPlayersInTeleporter)
+        {
+            _shortcutTeleporter.Server_InitPartyShortcut();
+        } else
+            {
+                _shortcutTeleporter._partyIsInTeleporter = false;
+                _shortcutTeleporter._levelReqMet = true;
+            }
+    }
+
+    [ServerCallback]
+    public void Server_BossTeleporter()
+    {
+        int partySumLevel = 0;
+        int partySize = 0;
+
+        for (int i = 0; i < _playersWithinRadius.Count; i++)
+        {
+            Player _player = _playersWithinRadius[i];
+
+            if (_player.isDead || _player.isDisconnecting)
+            {
+                _playersWithinRadius.Remove(_player);
+            }
+
+            if (MapManager._currentWorldMode != "noparty")
+            {
+                for (int j = 0; j < _player._playerParty._partyMembers.Count; j++)
+                {
+                    partySumLevel += _player._playerParty._partyMembers[j]._heroLevel;
+                    partySize += 1;
+                }
+            } else
+                {
+                    // Default to using the level of the first player in the teleporter.
+                    partySumLevel += _playersWithinRadius[0]._heroLevel;
+                    partySize = 1;
+                }
+        }
+
+        // Check party average level requirement for teleport based of difficulty.
+
+        // Average is floored and capped at 100.
+        int _minRequirement = 0;
+        int _maxRequirement = 0;
+
+        switch (MapManager._currentWorldMode)
+        {
+            case "noparty":
+                _minRequirement = _levelReq_normal;
+                _maxRequirement = 1000;
+                break;
+
+            case "normal":
+                _minRequirement = _levelReq_normal;
+                _maxRequirement = 1000;
+                break;
+
+            case "hard":
+                _minRequirement = _levelReq_hard;
+                _maxRequirement = 1000;
+                break;
+        }
+
+        if (partySumLevel >= _minRequirement && partySumLevel <= _maxRequirement)
+        {
+            float partyAverageLevel = Mathf.Clamp(partySumLevel / partySize, 1f, 100f);
+
+            if (partyAverageLevel >= 1f && partyAverageLevel <= 100f)
+            {
+                _allPlayersInTeleporter = true;
+            }
+        }
+    }
+
+    public void OnTriggerStay(Collider other)
+    {
+        Player _playerObject = other.GetComponentInParent<Player>();
+
+        if (isServer)
+        {
+            if (_playerObject != null)
+            {
+                if (_patternInstanceManager._playersWithinMap.Contains(_playerObject))
+                {
+                    if (!_playersWithinRadius.Contains(_playerObject))
+                    {
+                        _playersWithinRadius.Add(_playerObject);
+                    }
+                }
+            }
+        }
+    }
+
+    public void OnTriggerExit(Collider other)
+    {
+        Player _playerObject = other.GetComponentInParent<Player>();
+
+        if (isServer)
+        {
+            if (_playerObject != null)
+            {
+                if (_patternInstanceManager._playersWithinMap.Contains(_playerObject))
+                {
+                    if (!_wentThroughTeleporter)
+                    {
+                        if (_playersWithinRadius.Contains(_playerObject))
+                        {
+                            _playersWithinRadius.Remove(_playerObject);
+                            _allPlayersInTeleporter = false;
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    [ClientCallback]
+    public void Reset_TeleportBuffer()
+    {
+        _teleportBuffer = false;
+        _wentThroughTeleporter = false;
+        _shortcutTeleporter.Server_BossTeleported();
+    }
+
+    [ClientCallback]
+    public void Init_Teleport()
+    {
+        if (!_teleportBuffer)
+        {
+            _wentThroughTeleporter = true;
+
+            for (int i = 0; i < _shortcutTeleporter._shortcutTeleporters.Length; i++)
+            {
+                PartyShortcutEntry _shortcutEntry = _shortcutTeleporter._shortcutTeleporters[i];
+
+                if (_shortcutEntry._isPartyLeader)
+                {
+                    GameObject _leaderObject = _shortcutEntry._playerObject;
+                    Player _leaderPlayerObj = _leaderObject.GetComponent<Player>();
+
+                    _leaderPlayerObj.Move_Player(_teleportPoints[0].position);
+
+                    _teleportBuffer = true;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,99 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Mirror;
+
+public class BreakableObject : NetworkBehaviour
+{
+    public ItemDropEntity _itemDropEntity;
+
+    [Header("Breakable Object")]
+    [SerializeField] public ScriptableLootTable _scriptLootTable;
+    [SerializeField] public Collider _breakableCollider;
+    [SyncVar] public bool _isBroken;
+
+    [Space]
+    [SerializeField] public GameObject _objectVisualObject;
+    [SerializeField] public ParticleSystem _breakEffect;
+
+    public AudioSource _aSrc;
+
+    public void Awake()
+    {
+        _itemDropEntity = GetComponent<ItemDropEntity>();
+    }
+
+    public void Update()
+    {
+        if (_isBroken)
+        {
+            if (_objectVisualObject.activeSelf)
+            {
+                _objectVisualObject.SetActive(false);
+            }
+        }
+    }
+
+    [ServerCallback]
+    public void OnTriggerEnter(Collider other)
+    {
+        if (!_isBroken)
+        {
+            if (other.isTrigger == false)
+            {
+                if (other.CompareTag("entity_combat_hitbox"))
+                {
+                    EntityRootObject _entityHit = other.gameObject.GetComponentInParent<EntityRootObject>();
+
+                    if (_entityHit != null)
+                    {
+                        if (_entityHit.IsPlayer() || _entityHit.IsBreakableObject() || _entityHit._isDead == true)
+                        {
+                            // Player Object, Breakable Object || Immortal.
+                        }
+                        else
+                        {
+                            // Creep Object || Is Alive. (Projectiles use this instead of player.)
+
+                            int _lootIndex = UnityEngine.Random.Range(0, _scriptLootTable._droppedItemEntries.Length);
+
+                            ItemDropEntry _itemDropEntry = _scriptLootTable._droppedItemEntries[_lootIndex];
+                            GameObject _itemSpawnObj = GameObject.Instantiate(_itemDropEntry._lootItemObject, gameObject.transform.position, gameObject.transform.rotation);
+
+                            _itemSpawnObj.GetComponent<ItemDrop>()._dropTimer = _itemDropEntity._dropDespawnTime;
+                            _itemSpawnObj.GetComponent<ItemDrop>()._obtainTimer = _itemDropEntity._dropInitTime;
+                            _itemSpawnObj.GetComponent<ItemGlobal>()._guid = GetComponent<ItemDropEntity>().Get_InstanceGUID;
+
+                            GetComponent<ItemDropEntity>()._instancedItem = _itemSpawnObj;
+
+                           NetworkServer.Spawn(_itemSpawnObj);
+
+                            _isBroken = true;
+                            Rpc_Break(gameObject.transform.position);
+                            StartCoroutine("Init_RemoveBreakableObject");
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    [ClientRpc]
+    public void Rpc_Break(Vector3 _originPos)
+    {
+        _aSrc.Play();
+
+        Instantiate(_breakEffect, gameObject.transform.position, gameObject.transform.rotation);
+    }
+
+    [ServerCallback]
+    public IEnumerator Init_RemoveBreakableObject()
+    {
+        _breakableCollider.enabled = false;
+
+        yield return new WaitForSeconds(20f);
+
+        NetworkServer.Destroy(this.gameObject);
+    }
+}

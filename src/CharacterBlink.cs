@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class CharacterBlink : MonoBehaviour
+{
+    [SerializeField] public SkinnedMeshRenderer _eyeRender;
+
+    public float _blinkBuffer;
+
+    public void Update()
+    {
+        if (_blinkBuffer <= 0f)
+        {
+            BlinkEffect();
+        } else
+            {
+                _blinkBuffer -= Time.deltaTime;
+            }
+    }
+
+    public void BlinkEffect()
+    {
+        _blinkBuffer = Random.Range(1E-45f, 7f);
+        _eyeRender.SetBlendShapeWeight(0, 100f);
+    }
+}

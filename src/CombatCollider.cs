@@ -1,0 +1,446 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Mirror;
+
+public partial class CombatCollider : MonoBehaviour
+{
+    public GameObject _parentObject;
+    public ScriptableWeapon _scriptWeapon;
+    public PlayerStats _isParentPlayer, _hitPlayer;
+    public Creep _isParentCreep, _hitCreep;
+    public SkillObject _skillObject;
+    public ProjectileObject _projectileObject;
+
+    [Header("Damage Collider Params")]
+    public ScriptableCombatElement _combatElement;
+    public DamageType _dmgType;
+    public CombatColliderType _colliderType;
+    public Collider _collider;
+    public bool _disableCollider, _applyToParent;
+    [Space]
+    public bool _clientsideHitbox;
+    public float _clientSideBuffer;
+    [Tooltip("Damage creeps.")] public bool _damageCreeps;
+    [Tooltip("Ignores I frames on player characters.")] public bool _ignoreIFrames;
+    [Tooltip("Ignores evasion on all counts.")] public bool _ignoreEvasionChance;
+    [Tooltip("Ignores critical strike chance for both physical and magical counts.")] public bool _ignoreCriticalChance;
+    [Tooltip("Resets the critical strike chance roll each time this hitbox re-enables. Should default to true.")] public bool _resetCritChanceOnEnable;
+    [Tooltip("Primarily for player characters. Provides a flattening effect on them if they collide with this hitbox.")] public bool _flattenEntityEffect;
+    [Tooltip("Primarily for player characters. Could be possible to have creeps be affected by this as well.")] public bool _disableOnHurt;
+    [Tooltip("Primarily for creeps. They will not be hitstun from this attack.")] public bool _noHitstunChance;
+    [Tooltip("Primarily for player characters. Players won't be able to block this attack.")] public bool _ignoreBlock;
+    [Tooltip("If true, this hitbox can stagger an enemy if parried. Projectile objects will disregard this.")] public bool _canParryStagger;
+    [Space]
+    public int _damage;
+    public Vector2 _damageRange;
+    [Range(0.0f, 2.0f)]
+    public float _damagePercent;
+    [Range(0, 100)]
+    public int _threatAmount;
+    public int _dmgOutput;
+    [HideInInspector]public float _setPhysCritChance,_setMagicCritChance;
+
+    [Header("Collider Force")]
+    [Space]
+    public DamageWeight _dmgWeight;
+    [Range(0.0f, 85.65f)]
+    public float _damageForce;
+    [SerializeField]private bool _applyDirectionalForce;
+    [SerializeField]private bool _forceOnlyCollider;
+
+    [Header("Collider Timer")]
+    [SerializeField]private float _timeBeforeColliderEnable;
+    [SerializeField]private float _timeBeforeColliderDisable;
+
+    [Header("Persistant Damage Buffering")]
+    public bool _isPersistantDamage = false;
+    public float _outputBuffer;   
+    public List<DamageBuffer> _damageBufferPool;
+    [Header("Total Hits")]
+    [Range(0,25)] public int _hitsToDisable;
+    public float _percentAdjustEachHit;
+    public int _currentHitsApplied;
+
+    [Header("Applied Condition")]
+    public ConditionSlot _scriptableConditionSlot;
+    public bool _forceConditionApply;
+
+    public void Awake()
+    {
+    }
+
+    public void Start()
+    {
+    }
+
+    public void OnEnable()
+    {
+    }
+
+    public void Initalize_ColliderData()
+    {
+        StartCoroutine(Cache_ColliderData());
+    }
+
+    public IEnumerator Cache_ColliderData()
+    {
+        if (!_applyToParent)
+            yield return new WaitForEndOfFrame();
+
+        Get_ParentObjectInfo();
+
+        if (_colliderType == CombatColliderType.Melee)
+        {
+            _dmgType = _scriptWeapon._weaponType.weaponDamageType;
+            _combatElement = _scriptWeapon._combatElement;
+        }
+    }
+
+    public void Get_ParentObjectInfo()
+    {
+        if (_parentObject == null)
+            return;
+
+        if (_isParentPlayer == null)
+        {
+            _isParentPlayer = _parentObject.GetComponent<PlayerStats>();
+
+            if (_isParentPlayer != null)
+                _colliderType = CombatColliderType.Player;
+        }
+
+        if (_isParentCreep == null)
+        {
+            _isParentCreep = _parentObject.GetComponent<Creep>();
+
+            if (_isParentCreep != null)
+                _colliderType = CombatColliderType.NPC;
+        }
+
+        if(_isParentPlayer != null || _isParentCreep != null)
+        {
+            _dmgType = DamageType.PHYSICAL;
+        }
+    }
+
+    public void Reset_CritChanceParams()
+    {
+        if(_resetCritChanceOnEnable)
+        {
+            _setPhysCritChance = StatLogics._rng.Next(1, 100);
+            _setMagicCritChance = StatLogics._rng.Next(1, 100);
+        }
+    }
+
+    public void Update()
+    {
+        if (_isPersistantDamage)
+            Handle_BufferParams();
+
+        if (_disableCollider)
+            Handle_ColliderParams();
+
+    }
+
+    public void Handle_BufferParams()
+    {
+        if (_outputBuffer > 0)
+        {
+            _outputBuffer -= Time.deltaTime;
+
+            if (_outputBuffer <= 0)
+                Destroy(gameObject);
+        }
+    }
+
+    public void Handle_ColliderParams()
+    {
+        if (_timeBeforeColliderEnable > 0)
+        {  
+            _timeBeforeColliderEnable -= Time.deltaTime;
+
+            if (_timeBeforeColliderEnable <= 0)
+            {          
+                _collider.enabled = true;
+            }
+        }
+        
+        if (_timeBeforeColliderDisable > 0)
+        {
+            _timeBeforeColliderDisable -= Time.deltaTime;
+
+            if (_timeBeforeColliderDisable <= 0)
+            {             
+                _collider.enabled = false;
+            }
+        }
+    }
+
+    public void OnTriggerEnter(Collider other)
+    {
+        Init_DamageCollide(
+            other.gameObject,
+            other.transform.position
+            );
+
+        _currentHitsApplied++;
+
+        if (_hitsToDisable > 0)
+        {
+            if (_currentHitsApplied >= _hitsToDisable)
+            {
+                _collider.enabled = false;
+            }
+        }
+    }
+
+    public void OnTriggerStay(Collider other)
+    {
+
+    }
+
+    public void OnTriggerInitialize(Collider other)
+    {
+
+    }
+
+    #region <Deal Damage>
+    public void Init_DamageCollide(GameObject _hitEntity, Vector3 _hitPoint)
+    {
+        ITakeDamage _damageable = _hitEntity.GetComponent<ITakeDamage>();
+
+        if (_damageable == null)
+            return;
+
+        //Important
+        if (_hitEntity == _parentObject)
+            return;
+
+        if(_hitEntity.layer == LayerMask.NameToLayer("Player"))
+        {
+            _hitPlayer = _hitEntity.GetComponent<PlayerStats>();
+
+            if (_parentObject == null)
+                return;
+
+            if (_hitPlayer == _parentObject.GetComponent<PlayerStats>())
+                return;
+
+            if(_hitPlayer._playerDead || _hitPlayer._isInvincible)
+                return;
+
+            if(_isParentPlayer != null)
+            {
+                if (_isParentPlayer._netIdentity.netId == _hitPlayer._netIdentity.netId)
+                    return;
+            }
+        }else if(_hitEntity.layer == LayerMask.NameToLayer("Creep"))
+        {
+            _hitCreep = _hitEntity.GetComponent<Creep>();
+
+            if (_parentObject == null)
+                return;
+
+            if (_hitCreep == _parentObject.GetComponent<Creep>())
+                return;
+
+            if (_hitCreep._entityDead)
+                return;
+        }
+
+        if (_hitPlayer != null)
+        {
+            if(_hitPlayer._iFramesActive && !_ignoreIFrames)
+            {
+                return;
+            }
+
+            if(!_ignoreEvasionChance && _isParentCreep != null && _hitPlayer._entityEquipmentCache._chance_eva > 0.0f)
+            {
+                if(StatLogics._rng.Next(0,100) <= _hitPlayer._entityEquipmentCache._chance_eva)
+                {
+                    return;
+                }
+            }
+
+            if (_isParentPlayer != null)
+            {
+                if(_isParentPlayer._playerPVP_Enabled && _hitPlayer._playerPVP_Enabled)
+                {
+                    int _levelDifference = Mathf.Abs(_isParentPlayer.Network_playerLevel - _hitPlayer.Network_playerLevel);
+
+                    if(_levelDifference >= Player._playerPVP_LevelDifference)
+                    {
+                        return;
+                    }
+                }
+                else
+                {
+                    return;
+                }
+            }
+
+        }
+
+        if(_colliderType == CombatColliderType.Projectile)
+        {
+            Init_ProjectileCallback(_hitEntity.GetComponent<StatusEntity>(), _hitPoint);
+            return;
+        }
+
+        if (_damageable.Network_entityHealth > 0)
+        {
+            if (_isParentCreep != null)
+                Calculate_Damage(_damageable, _hitPlayer.Network_playerLevel, _hitPlayer.Network_playerStats._statusValues[(int)StatusValueType.PHYSICAL_DEFENSE], _hitPlayer.Network_playerStats._statusValues[(int)StatusValueType.MAGIC_DEFENSE], _hitPlayer._entityEquipmentCache._chance_eva, _hitPoint);
+            else if (_isParentPlayer != null)
+                Calculate_Damage(_damageable, _hitCreep.Network_creepLevel, _hitCreep.Network_creepDefense, _hitCreep.Network_creepDefense, 0.0f, _hitPoint);
+        }
+        else
+        {
+            if(_combatElement._applyCondition)
+            {
+                ConditionStruct _c = new ConditionStruct(_scriptableConditionSlot.Return_ConditionSlotClone());
+                _damageable.Sub_AddCondition(_c);
+            }
+        }
+            
+    }
+
+    public void Init_ProjectileCallback(StatusEntity _hitEntity, Vector3 _hitPoint)
+    {
+        if (_hitPlayer != null)
+        {
+            _hitPlayer.CallBack_ProcessProjectileHit(_projectileObject, _hitPoint);
+        }
+        else if (_hitCreep != null)
+        {
+            _hitCreep.CallBack_ProcessProjectileHit(_projectileObject, _hitPoint);
+        }
+
+        if (_projectileObject.gameObject.layer == 21)
+            Destroy(_projectileObject.gameObject);
+    }
+
+    public void Calculate_Damage(ITakeDamage _damageable, int _recieverLevel, int _recieverDefense, int _recieverMagicDefense, float _recieverEvasion, Vector3 _hitPoint)
+    {
+        int _levelDifference = Mathf.Abs(_recieverLevel - Network_parentLevel);
+        StatStruct _statStruct = new StatStruct(null, EntityType.NONE, null);
+        StatLogics _sl = new StatLogics();
+
+        switch (_dmgType)
+        {
+            case DamageType.PHYSICAL:
+                int _senderAttack = Mathf.Abs(Network_dmgOutput - _statStruct._statusValues[(int)StatusValueType.PHYSICAL_ATTACK]);
+                float _senderCritChance = _setPhysCritChance;
+
+                int _dmgOutput = _sl.Calc_DMG(_senderAttack, _recieverDefense);
+                bool _isCriticalHit = _sl.Calc_CriticalHit(_senderCritChance);
+
+                if (_ignoreCriticalChance)
+                    _isCriticalHit = false;
+
+                Apply_Damage(_damageable, _levelDifference, _dmgOutput, _isCriticalHit, _combatElement, _hitPoint);
+                break;
+            case DamageType.MAGIC:
+                _senderAttack = Mathf.Abs(Network_dmgOutput - _statStruct._statusValues[(int)StatusValueType.MAGIC_ATTACK]);
+                _senderCritChance = _setMagicCritChance;
+
+                _dmgOutput = _sl.Calc_DMG(_senderAttack, _recieverMagicDefense);
+                _isCriticalHit = _sl.Calc_CriticalHit(_senderCritChance);
+
+                if (_ignoreCriticalChance)
+                    _isCriticalHit = false;
+
+                Apply_Damage(_damageable, _levelDifference, _dmgOutput, _isCriticalHit, _combatElement, _hitPoint);
+                break;
+            case DamageType.HYBRID:
+                _senderAttack = Mathf.Abs(Network_dmgOutput - _statStruct._statusValues[(int)StatusValueType.PHYSICAL_ATTACK]);
+                _senderAttack += Mathf.Abs(Network_dmgOutput - _statStruct._statusValues[(int)StatusValueType.MAGIC_ATTACK]);
+
+                _senderCritChance = _setPhysCritChance;
+                _senderCritChance += _setMagicCritChance;
+
+                _dmgOutput = _sl.Calc_DMG(_senderAttack, _recieverDefense);
+                _isCriticalHit = _sl.Calc_CriticalHit(_senderCritChance);
+
+                if (_ignoreCriticalChance)
+                    _isCriticalHit = false;
+
+                Apply_Damage(_damageable, _levelDifference, _dmgOutput, _isCriticalHit, _combatElement, _hitPoint);
+                break;
+            case DamageType.PURE:
+                _senderAttack = Mathf.Abs(Network_dmgOutput - _statStruct._statusValues[(int)StatusValueType.MAGIC_ATTACK]);
+
+                _senderCritChance = _setMagicCritChance;
+
+                _dmgOutput = _senderAttack;
+                _isCriticalHit = _sl.Calc_CriticalHit(_senderCritChance);
+
+                if (_ignoreCriticalChance)
+                    _isCriticalHit = false;
+
+                Apply_Damage(_damageable, _levelDifference, _dmgOutput, _isCriticalHit, _combatElement, _hitPoint);
+                break;
+            case DamageType.TRUE:
+                _senderAttack = Mathf.Abs(Network_dmgOutput - _statStruct._statusValues[(int)StatusValueType.MAGIC_ATTACK]);
+
+                _senderCritChance = _setMagicCritChance;
+
+                _dmgOutput = _senderAttack;
+                _isCriticalHit = _sl.Calc_CriticalHit(_senderCritChance);
+
+                if (_ignoreCriticalChance)
+                    _isCriticalHit = false;
+
+                Apply_Damage(_damageable, _levelDifference, _dmgOutput, _isCriticalHit, _combatElement, _hitPoint);
+                break;
+            case DamageType.STATUS:
+                break;
+            default:
+                break;
+        }
+    }
+
+    public void Apply_Damage(ITakeDamage _damageable, int _passedLevel, int _damageValue, bool _isCriticalHit, ScriptableCombatElement _combatElement, Vector3 _hitPoint)
+    {
+        DamageStruct _tDMG = new DamageStruct(
+            gameObject,
+            _parentObject, 
+            _scriptWeapon, 
+            _damageValue, 
+            _passedLevel,
+            _hitPoint,
+            _dmgType, 
+            DamageForce.None,
+            _combatElement,                        
+
+            _damageForce, 
+            _forceOnlyCollider,
+            _applyDirectionalForce,
+
+            _isCriticalHit, 
+            _damageCreeps, 
+            _ignoreIFrames,
+            _ignoreEvasionChance,  
+            _ignoreCriticalChance,
+
+            _resetCritChanceOnEnable,
+            _flattenEntityEffect, 
+            _disableOnHurt,
+
+            _noHitstunChance,
+            _ignoreBlock,
+
+            _canParryStagger,
+            _clientsideHitbox,
+            _clientSideBuffer,
+
+            _forceConditionApply,
+            _threatAmount,
+            true);
+
+        _damageable.Sub_TakeDamage(_tDMG);
+    }
+    #endregion
+}

@@ -1,0 +1,290 @@
+using Mirror;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.AI;
+
+public class CreepBehavior_StandardCreep : CreepBehavior
+{
+    [Header("Standard Creep")]
+    [SerializeField] public float _attackRate;
+    [SerializeField] public int _currentSwingState;
+    [SerializeField] public bool _randomizeSwingState;
+    [SerializeField] public bool _stopMovementWhileAttacking;
+    [SerializeField] public bool _freezeRotationWhileAttacking;
+    [SerializeField] public float _freezeRotationTimer;
+    [SerializeField] public float _freezeMovementTimer;
+    [SerializeField] public float _timeBeforeFreeze;
+    [SerializeField] public bool _isPassiveCreep;
+    public float _currentAttackRateBuffer;
+
+    [Header("Distance Attack")]
+    [SerializeField] public bool _canDistanceAttack;
+    [SerializeField] public float _distanceAttackRadius;
+    [SerializeField] public float _distanceAttackRate;
+    [SerializeField][Range(0f, 1f)] public float _chanceToDistanceAttack;
+    [SerializeField] public float _distanceAttackTimeBeforeFreeze;
+    public bool _initDistanceAttack;
+    public float _distanceAttackChanceBuffer;
+
+    [Header("Projectiles")]
+    [SerializeField] public Transform _projectileAimer;
+    [SerializeField] public GameObject[] _projectiles;
+
+    public override void Server_Behavior_OnSpawn()
+    {
+        StartCoroutine(_baseCreep.Init_CreepAI());
+    }
+
+    public override void Update()
+    {
+        base.Update();
+
+        if (IsBehaviorServer())
+        {
+            if (_statusEntity.Get_CreepAI == null)
+            {
+                return;
+            }
+
+            if (_statusEntity.Get_CreepAI._isMoving)
+            {
+                Player _playerAggroTarget = _baseCreep._creepCombatAggro._enemyDamageAggro.Get_AggroedPlayerObj(null);
+
+                if (_playerAggroTarget != null)
+                {
+                    Vector3 _playerPos = new Vector3(_playerAggroTarget.transform.position.x, 0f, _playerAggroTarget.transform.position.z);
+                    Vector3 _creepPos = new Vector3(transform.position.x, 0f, transform.position.z);
+                    float _distanceToPlayerTarget = Vector3.Distance(_creepPos, _playerPos);
+
+                    if (_distanceToPlayerTarget > _distanceToDash && _dashIfNearTarget)
+                    {
+                        // Distance Dash To Target. 
+                        // (Until movement can be locked in fully while attacking, this only works with default creep AI.)
+                        _statusEntity.Get_CreepAI._movementSpeedMod = 5.5f;
+                    } else
+                    {
+                        // Reset speed mod to normal if not dashing to target.
+                        if (_statusEntity.Get_CreepAI._movementSpeedMod != 0)
+                        {
+                            _statusEntity.Get_CreepAI._movementSpeedMod = 0f;
+                        }
+                    }
+
+                    if (_canDistanceAttack && !_initDistanceAttack)
+                    {
+                        // Distance Attack check.
+
+                        float _randAttackChance = Random.Range(0f, 1f);
+
+                        if (_distanceToPlayerTarget <= _distanceAttackRadius && _randAttackChance <= _chanceToDistanceAttack)
+                        {
+                            // First roll chance.
+                            _distanceAttackChanceBuffer = _distanceAttackRate;
+                            _initDistanceAttack = true;
+
+                            Debug.Log("Creep is running a distance attack check.");
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    public void StandardCreep_OnAttack()
+    {
+        _baseCreep._svBase._CreepLogicState = CreepLogicState.Combat;
+        _baseCreep._creepActionState = 1;
+
+        switch (_randomizeSwingState)
+        {
+            case false:
+                break;
+
+            case true:
+                int _randomSwingIndex = Random.Range(1, 4);
+                _currentSwingState = _randomSwingIndex;
+                break;
+        }
+
+        if (IsBehaviorServer())
+        {
+            Play_CreepAttackSound(_currentSwingState);
+
+            if (_stopMovementWhileAttacking)
+            {
+                Stop_Movement();
+            }
+
+            switch (_attackAnimSmoothReset)
+            {
+                case false:
+                    _baseCreep._attackStateTime = _baseCreep._creepAnimator.GetCurrentAnimatorStateInfo(0).length + 0.05f;
+                    break;
+
+                case true:
+                    _baseCreep._attackStateTime = 0.6f;
+                    break;
+            }
+        }
+    }
+
+    public void Stop_Movement()
+    {
+        _baseCreep._rb.velocity = new Vector3(0, 0, 0);
+        _baseCreep._agent.ResetPath();
+    }
+
+    public void Init_FreezeTransforms()
+    {
+        _freezeMovementTimer = _attackRate;
+        _freezeRotationTimer = _attackRate;
+
+        _baseCreep._agent.isStopped = true;
+    }
+
+    public override void Behavior_OnHurt()
+    {
+        _baseCreep._creepTauntTimer = -1;
+    }
+
+    public override void Reset_Behavior()
+    {
+        _baseCreep._creepAnimator.SetInteger("GenAutoAtkValue", 0);
+
+        // Reset Attack State/Anim On Spawn
+        _baseCreep._creepActionState = 0;
+
+        _currentAttackRateBuffer = _attackRate;
+        _freezeRotationTimer = 0;
+        _freezeMovementTimer = 0;
+    }
+
+    public override void Behavior_OnFixedUpdate()
+    {
+        base.FixedUpdate();
+    }
+
+    public override void Behavior_OnUpdate()
+    {
+        base.Update();
+
+        if (_initDistanceAttack)
+        {
+            StandardCreep_OnAttack();
+
+            Creep _aggroedCreepTarget = _baseCreep._creepCombatAggro._enemyDamageAggro._currentTarget;
+            if (_aggroedCreepTarget != null)
+            {
+                _baseCreep.transform.LookAt(_aggroedCreepTarget._cameraLookAtTransform);
+            }
+
+            if (_distanceAttackChanceBuffer > 0f)
+            {
+                _distanceAttackChanceBuffer -= Time.fixedDeltaTime;
+            }
+            else
+            {
+                _distanceAttackChanceBuffer = 0f;
+
+                List<Player> _playerList = SnapNetworkManager.singleton._playerInstance._mapInstance._playersWithinMap;
+
+                for (int i = _playerList.Count - 1; i >= 0; i--)
+                {
+                    Player _player = _playerList[i];
+
+                    if (_player.isDisconnecting || _player.isDead)
+                    {
+                        _playerList.RemoveAt(i);
+                    }
+                }
+
+                if (_playerList.Count > 0)
+                {
+                    foreach (Player _player in _playerList)
+                    {
+                        if (_player._creepSpawnerTrigger.IsCreepWithinTriggerColliders(_baseCreep))
+                        {
+                            return;
+                        }
+                    }
+                }
+
+                _initDistanceAttack = false;
+                _baseCreep._creepActionState = 0;
+            }
+        }
+
+        if (_baseCreep._creepActionState == 2 && _stopMovementWhileAttacking)
+        {
+            _freezeRotationTimer = 0;
+            _freezeMovementTimer = 0;
+        }
+        else
+        {
+            if (IsBehaviorServer())
+            {
+                if (_stopMovementWhileAttacking)
+                {
+                    _baseCreep._agent.isStopped = false;
+                }
+
+
+                if (_currentAttackRateBuffer > 0f)
+                {
+                    _currentAttackRateBuffer -= Time.fixedDeltaTime;
+                }
+                else
+                {
+                    _currentSwingState = 0;
+                    _currentAttackRateBuffer = -1f;
+                }
+
+                if (_freezeRotationTimer > 0)
+                {
+                    _freezeRotationTimer -= Time.fixedDeltaTime;
+                }
+                else
+                {
+                    _freezeRotationTimer = 0;
+                }
+
+                if (_freezeMovementTimer > 0)
+                {
+                    _freezeMovementTimer -= Time.fixedDeltaTime;
+                }
+                else
+                {
+                    _freezeMovementTimer = 0;
+                }
+            }
+        }
+    }
+
+  
+    public void CombatCreep_ShootProjectile(int _index)
+    {
+        Init_CreepProjectile(_index, false);
+    }
+
+    public void CombatCreep_ShootProjectile_NoYAxis(int _index)
+    {
+        Init_CreepProjectile(_index, true);
+    }
+
+    public void Init_CreepProjectile(int _index, bool _ignoreYAxis)
+    {
+        for (int i = 0; i < _projectiles.Length; i++)
+        {
+            if (i == _index)
+            {
+                if (IsBehaviorServer())
+                {
+                    var _obj = Instantiate(_projectiles[i], _projectileAimer.position, transform.rotation);
+                    var _projComp = _obj.GetComponent<CreepProjectile>();
+                    _projComp._creepOwner = this._baseCreep;
+                    _projComp._ignoreProjectileYAxis = _ignoreYAxis;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,556 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Mirror;
+using UnityEngine;
+
+public class CreepSpawner : NetworkBehaviour
+{
+    public MapInstance _mapInstance;
+    public CreepArena _creepArena;
+
+    [Header("Creep Spawn General Params")]
+    [SerializeField] public WorldTime _spawnerWorldTime;
+    [SerializeField] public CreepSpawnOrder _spawnOrderType;
+
+    [Space]
+    public ScriptableCreep _creepToSpawn;
+    [SerializeField] public StatModifierSlot[] _creepModifierSlots;
+    public CreepSpawner[] _linkedSpawners;
+    [Space][Range(1, 12)] public int _creepCount;
+    [Range(0.001f, 1f)] public float _chanceToRespawn;
+    public float _originChanceToRespawn;
+    [Tooltip("Shuts off respawning for this creep spawner, until otherwise re-activated by a net trigger object.")]
+    public bool _preventRespawning;
+    [Tooltip("Prevents the spawner from increasing the respawn chance in response to the overall kill count accumulation by players killing creeps.")]
+    public bool _preventChanceGrowth;
+
+    [Header("Creep Spawner Behavior")]
+    public float _spawnInitializeTime;
+    public float _destroyInitializeTime;
+
+    [Space]
+    [Tooltip("Resets all aggroed creeps if the spawner radius player count is <= 0. This will teleport them back and reset all their stat values.")]
+    public bool _resetAggroedCreepsIfEmptyRadius;
+    [Tooltip("Force deletion of aggroed creeps while the spawner deletes the spawned creep pool rather than waiting for them to die.")]
+    public bool _forceDeleteAggroedCreeps;
+    [Tooltip("Turns off any wandering behavior on creeps, regardless if they are set to wander by their scriptable object data.")]
+    public bool _suppressWandererBehavior;
+    [Tooltip("Any spawning creep will aggro any player within the spawners radius. Does not affect creeps that have already been spawned. (Always enabled if a creep arena is tied to it.)")]
+    public bool _aggroOnSpawn;
+    [Tooltip("Any currently spawned creep will aggro any player within the spawners radius. (Always enabled if a creep arena is tied to it.)")]
+    public bool _aggroWithinRadius;
+    [Tooltip("Any creep who leaves the spawner radius will be re-positioned in the center of the spawner. (Always enabled if a creep arena is tied to it.)")]
+    public bool _repositionIfCreepLeavesRadius;
+    
+    [Header("Network Trigger")]
+    public NetTrigger _deathCounterTrigger;
+    
+    [Header("Patrol Nodes")]
+    [SerializeField] public Transform[] _pathFindNodes;
+    [SerializeField] public float _timeBetweenNodes;
+    public bool _ignoreNodesAtStart;
+
+    [Header("Runtime")]
+    public int _currentKillCount;
+    public bool _disableSpawner;
+
+    [Space]
+    public List<Creep> _spawnedCreeps;
+    public List<Player> _playersWithinSpawnerRadius;
+    public List<Creep> _creepsWithinSpawnerRadius;
+    public bool _isSpawningCreeps;
+    public bool _isDestroyingCreeps;
+
+    [Header("Spawn Point Generation (Editor Only)")]
+    [SerializeField] public int _spawnPositionsToGenerate;
+    [SerializeField] [Range(1, 300)] public float _spawnGeneratorRadius;
+
+    [SerializeField] public Transform[] _spawnPositions;
+
+    [Tooltip("Allocates all spawn positions for the creep spawner. Detects the positions with the correct component attached to them.")]
+    [SerializeField] public bool _allocateOnStart;
+    public int _currentSpawnIndex;
+    public int CurrentSpawnIndex
+    {
+        get
+        {
+            int rand = Random.Range(0, _spawnPositions.Length);
+            _currentSpawnIndex = rand;
+
+            return _currentSpawnIndex;
+        }
+
+        set
+        {
+            return;
+        }
+    }
+
+    public override void OnValidate()
+    {
+        // Validate base creep.
+        if (_creepToSpawn != null)
+        {
+            ScriptableCreep _creepObj = _creepToSpawn;
+
+            for (int i = 0; i < _creepModifierSlots.Length; i++)
+            {
+                StatModifierSlot _statModSlot = _creepModifierSlots[i];
+                StatStruct _newStatBase = _creepObj._creepStatStruct;
+
+                if (_statModSlot._currencyModSlot)
+                {
+                    _statModSlot._statToModify.StatValue = ( (_creepObj._creepStatStruct._baseStat.StatValue + _statModSlot._statValueMod) * _statModSlot._statMod );
+                    _newStatBase = _statModSlot._statToModify;
+                } else
+                {
+                    _newStatBase._baseStat.StatValue = _creepObj._creepStatStruct._baseStat.StatValue * _statModSlot._statMod;
+                }
+
+                _statModSlot.OnValidate(_creepObj._creepStatStruct);
+            }
+        }
+    }
+
+    [ContextMenu("Generate Spawn Locations")]
+    public void Generate_SpawnLocations()
+    {
+        Vector3 _spawnerPos = this.transform.position;
+
+        for (int i = 0; i < _spawnPositionsToGenerate; i++)
+        {
+            Vector3 _locRandom = _spawnerPos;
+            float _x, _y, _z;
+
+            _x = Random.Range(1E-45f, _spawnGeneratorRadius);
+            _y = Random.Range(1E-45f, _spawnGeneratorRadius);
+            _z = Random.Range(1E-45f, _spawnGeneratorRadius);
+
+            _locRandom = new Vector3(_spawnerPos.x + _x, _spawnerPos.y + _y, _spawnerPos.z + _z);
+
+            GameObject _spawnObj = new GameObject();
+            _spawnObj.name = "CreepSpawnPos_0" + this.GetComponent<MapSpawnFlag>()._spawnObjPos;
+            _spawnPositions[i] = _spawnObj.transform;
+            _spawnPositions[i].SetParent(this.transform);
+            _spawnPositions[i].position = _locRandom;
+
+            if (i >= 9)
+            {
+                _spawnObj.name = "CreepSpawnPos_" + this.GetComponent<MapSpawnFlag>()._spawnObjPos;
+            }
+        }
+    }
+
+    public IEnumerator Init_SpawnLocations()
+    {
+        // Procedural, allocate spawn locations based on children of spawner.
+        
+        List<Transform> _childrenBuff = new List<Transform>();
+
+        foreach (Transform _child in this.transform)
+        {
+            if (_child.GetComponent<CreepSpawnFlag>())
+            {
+                _childrenBuff.Add(_child);
+            }
+        }
+
+        _spawnPositions = _childrenBuff.ToArray();
+
+        yield return new WaitForEndOfFrame();
+    }
+
+    [ContextMenu("Allocate Spawn Locations")]
+    public void Allocate_SpawnLocations()
+    {
+        Debug.LogError("If called in GameWorld scene, spawn positions are already allocated. If called in spawner object manually, double check spawn locations are correct for spawner!");
+    }
+
+    [ContextMenu("Randomize Spawn Rotations")]
+    public void Randomize_SpawnRotations()
+    {
+        for (int i = 0; i < _spawnPositions.Length; i++)
+        {
+            Quaternion _rotRandom = Quaternion.identity;
+            float _rx, _ry, _rz;
+
+            _rx = Random.Range(1E-45f, 360f);
+            _ry = Random.Range(1E-45f, 360f);
+            _rz = Random.Range(1E-45f, 360f);
+
+            _rotRandom = Quaternion.Euler(_rx, _ry, _rz);
+
+            _spawnPositions[i].rotation = _rotRandom;
+        }
+    }
+
+    [ContextMenu("Reset Spawn Rotations")]
+    public void Reset_SpawnRotations()
+    {
+        for (int i = 0; i < _spawnPositions.Length; i++)
+        {
+            _spawnPositions[i].localRotation = Quaternion.identity;
+        }
+    }
+
+    public void Awake()
+    {
+        _originChanceToRespawn = _chanceToRespawn;
+    }
+
+    public void Start()
+    {
+        StartCoroutine("Init_SpawnLocations");
+
+        if (_spawnerWorldTime == WorldTime.All)
+        {
+            Init_CreepArenaSpawnPool();
+            Start_EnemySpawns();
+        }
+    }
+
+    [ServerCallback]
+    public void Start_EnemySpawns()
+    {
+        if (_creepArena == null)
+        {
+            StartCoroutine(Init_SpawnedCreeps(_spawnInitializeTime));
+        }
+        
+        if (_deathCounterTrigger != null)
+        {
+            _deathCounterTrigger.Trigger_IncreaseCount_Toggle = true;
+        }
+    }
+
+    public void Update()
+    {
+        if (isServer)
+        {
+            switch (_spawnerWorldTime)
+            {
+                case WorldTime.Day:
+                case WorldTime.Night:
+                    Server_DayNightSpawnBehavior();
+                    break;
+            }
+
+            if (!_preventChanceGrowth)
+            {
+                Server_SpawnChanceRate();
+            }
+        }
+    }
+
+    [ServerCallback]
+    public void Server_DayNightSpawnBehavior()
+    {
+        bool _antiSpawnInit = _isSpawningCreeps == true || _spawnedCreeps.Count > 0;
+
+        switch (_spawnerWorldTime)
+        {
+            case WorldTime.Day:
+
+                if (MapManager._currentWorldTime == 1 && _antiSpawnInit == false)
+                {
+                    StartCoroutine(Init_SpawnedCreeps(_spawnInitializeTime));
+                }
+
+                if (MapManager._currentWorldTime == 0 && _antiSpawnInit == true)
+                {
+                    Init_DestroyAllSpawnedCreeps();
+                }
+
+                break;
+
+            case WorldTime.Night:
+
+                if (MapManager._currentWorldTime == 0 && _antiSpawnInit == false)
+                {
+                    StartCoroutine(Init_SpawnedCreeps(_spawnInitializeTime));
+                } else if (MapManager._currentWorldTime == 1 && _antiSpawnInit == true)
+                    {
+                        Init_DestroyAllSpawnedCreeps();
+                    }
+                
+                break;
+        }
+    }
+
+    [ServerCallback]
+    public void Server_SpawnChanceRate()
+    {
+        switch (_spawnerWorldTime)
+        {
+            case WorldTime.All:
+                float _kc = Mathf.Clamp((float)_currentKillCount, 0, float.MaxValue);
+                _chanceToRespawn = ((_kc * 2.75f) / 100000f) + _originChanceToRespawn;
+                break;
+
+            default:
+                return;
+        }
+
+        _chanceToRespawn = Mathf.Clamp(_chanceToRespawn, 0f, 1f);
+    }
+
+    [ServerCallback]
+    public void Enable_Spawner()
+    {
+        _disableSpawner = false;
+
+        if (_spawnerWorldTime == WorldTime.All && !_spawnedCreeps.Any() && _creepArena == null)
+        {
+            StartCoroutine(Init_SpawnedCreeps(_spawnInitializeTime));
+        }
+    }
+
+    [ServerCallback]
+    public void Disable_Spawner()
+    {
+        _disableSpawner = true;
+
+        if (_forceDeleteAggroedCreeps || _spawnerWorldTime != WorldTime.All)
+        {
+            // Spawner is set to always respawn, regardless if aggroed or not. *OR* instance is offline. No need to check for aggro.
+
+            Init_DestroyAllSpawnedCreeps();
+        } else
+        {
+            // Spawner will only respawn a creep if it isn't aggroed. Wait for creeps to respawn / trigger a delve reset if enabled.
+
+            foreach (Creep _creepObj in _spawnedCreeps.ToList())
+            {
+                if (_creepObj._creepCombatAggro._currentCreepStatus == Creep.CreepStatus.passive)
+                {
+                    Destroy_SingleCreep(_creepObj.gameObject);
+                }
+            }
+        }
+    }
+
+    [ServerCallback]
+    public void Init_CreepArenaSpawnPool()
+    {
+        if (_creepArena != null && _spawnPositions.Length > 0)
+        {
+            _creepArena._creepSpawner = this;
+            _creepArena.Allocate_CreepOrder(_spawnOrderType);
+
+            if (_deathCounterTrigger != null)
+            {
+                _deathCounterTrigger.Trigger_IncreaseCount_Toggle = true;
+            }
+        }
+    }
+
+    [ServerCallback]
+    public IEnumerator Init_SpawnedCreeps(float _timeBeforeSpawnInit)
+    {
+        if (_creepCount <= 0 || _creepToSpawn == null)
+        {
+            yield break;
+        }
+
+        yield return new WaitForSeconds(_timeBeforeSpawnInit);
+
+        int _creepCount_buffer = _creepCount;
+
+        if (_creepArena == null)
+        {
+            for (int i = 0; i < _creepCount_buffer; i++)
+            {
+                Server_NewCreepObject();
+            }
+        } else
+        {
+            int _creepSpawnTotal = _creepArena.Creep_OrderCollection.Length;
+            System.Collections.Generic.List<int> _creepSpawnIndexes = _creepArena._indexCreepOrderCollection;
+
+            // Spawn based of creep arena orders.
+            for (int i = 0; i < _creepSpawnTotal; i++)
+            {
+                int _creepIndex = _creepSpawnIndexes[i];
+
+                Creep _creepObject = _spawnedCreeps[_creepIndex];
+
+                Set_CreepSpawnPosition(this.transform.GetChild(_creepIndex));
+                Init_CreepSpawn(_creepObject);
+            }
+        }
+
+        while (_disableSpawner)
+        {
+            Disable_Spawner();
+
+            yield return new WaitForSeconds(1f);
+        }
+    }
+    
+    [ServerCallback]
+    public void Server_NewCreepObject()
+    {
+        int _spawnPosIndex = CurrentSpawnIndex;
+        GameObject _creepObj = GameObject.Instantiate(_creepToSpawn._creepObject);
+
+        Set_CreepSpawnPosition(_spawnPositions[_spawnPosIndex]);
+
+        Creep _creep = _creepObj.GetComponent<Creep>();
+        _creep._creepSpawner = this;
+        _spawnedCreeps.Add(_creep);
+
+        Init_CreepSpawn(_creep);
+    }
+
+    [ServerCallback]
+    public void Set_CreepSpawnPosition(Transform _baseCreepObj)
+    {
+        for (int i = 0; i < _spawnedCreeps.Count; i++)
+        {
+            // Teleport creep to new spawn position if its already been created. (Eg, if the spawner has been completely destroyed and returns into the instance.)
+            if (_spawnedCreeps[i].transform == _baseCreepObj.transform)
+            {
+                Creep _targetCreep = _spawnedCreeps[i];
+
+                _targetCreep._creepAgent.Warp(_baseCreepObj.transform.position);
+                _targetCreep.transform.rotation = _baseCreepObj.transform.rotation;
+
+                return;
+            }
+        }
+
+        _baseCreepObj.SetParent(this.transform);
+    }
+
+    [ServerCallback]
+    public void Init_CreepSpawn(Creep _baseCreepObj)
+    {
+        StartCoroutine(CreepSpawn(_baseCreepObj));
+    }
+
+    [ServerCallback]
+    public IEnumerator CreepSpawn(Creep _baseCreepObj)
+    {
+        float _respawnTime = _baseCreepObj._unspawnTimer + 0.5f;   // If re-spawning baseCreep, creep unspawn timer can block code from going forward.
+
+        yield return new WaitForSeconds(_respawnTime);
+
+        _baseCreepObj.SetNetworkComponents(true);
+
+        _baseCreepObj._svBase._CurrentHealth = _baseCreepObj._statusEntity.MaxHealth;
+        _baseCreepObj._statusEntity._creatureCurrentHealth = _baseCreepObj._statusEntity.MaxHealth;
+        _baseCreepObj._statusEntity.Restore_CreatureStamina(-1);
+
+        _baseCreepObj._isCreepServerDead = false;
+
+        _baseCreepObj._creepCombatAggro.Reset_CreepThreat(_baseCreepObj._scriptCreep._levelDifferenceToIgnore, _baseCreepObj._scriptCreep._awarenessChance);
+        _baseCreepObj._creepCombatAggro._enemyDamageAggro.Refresh_ThreatObjectList();
+        _baseCreepObj._creepCombatAggro._enemyHealAggro.Refresh_ThreatObjectList();
+    }
+
+    [ServerCallback]
+    public void Destroy_SingleCreep(GameObject _creepObject)
+    {
+        _spawnedCreeps.Remove(_creepObject.GetComponent<Creep>());
+
+        StartCoroutine(_creepObject.GetComponent<Creep>().DeleteEntityObject(_destroyInitializeTime));
+    }
+
+    [ServerCallback]
+    public void Init_DestroyAllSpawnedCreeps()
+    {
+        StartCoroutine("Destroy_AllSpawnedCreeps");
+    }
+
+    [ServerCallback]
+    public IEnumerator Destroy_AllSpawnedCreeps()
+    {
+        _isDestroyingCreeps = true;
+        yield return new WaitForSeconds(_destroyInitializeTime);
+
+        List<Creep> _copyCreeps_buffer = new List<Creep>();
+        _copyCreeps_buffer = _spawnedCreeps;
+
+        for (int i = 0; i < _copyCreeps_buffer.Count; i++)
+        {
+            Creep _baseCreepObj = _copyCreeps_buffer[i];
+            _baseCreepObj.OnUnspawn(true);
+        }
+
+        _isDestroyingCreeps = false;
+    }
+
+    public void OnTriggerStay(Collider other)
+    {
+        Player _playerObj = other.GetComponentInParent<Player>();
+
+        if (_playersWithinSpawnerRadius.Count <= 0 && _playerObj != null)
+        {
+            if (_spawnerWorldTime != WorldTime.All || _spawnedCreeps.Count <= 0 && !_isSpawningCreeps && !_disableSpawner && _creepArena == null)
+            {
+                StartCoroutine(Init_SpawnedCreeps(_spawnInitializeTime));
+            }
+        }
+    }
+
+    public void OnTriggerExit(Collider other)
+    {
+        Player _playerObj = other.GetComponentInParent<Player>();
+
+        if (_playersWithinSpawnerRadius.Count <= 0 && _playerObj != null)
+        {
+            if (_resetAggroedCreepsIfEmptyRadius || _forceDeleteAggroedCreeps)
+            {
+                Init_DestroyAllSpawnedCreeps();
+            }
+        } else if (_playersWithinSpawnerRadius.Count > 0)
+        {
+            Iterate_SpawnerRadiusPlayerList();
+        }
+    }
+
+    [ServerCallback]
+    public void Iterate_SpawnerRadiusPlayerList()
+    {
+        if (_playersWithinSpawnerRadius.Count > 0)
+        {
+            for (int i = 0; i < _playersWithinSpawnerRadius.Count; i++)
+            {
+                Player _player = _playersWithinSpawnerRadius[i];
+
+                if (_player.isDisconnecting || _player.isDead)
+                {
+                    _playersWithinSpawnerRadius.Remove(_player);
+                }
+            }
+        }
+    }
+
+    [ServerCallback]
+    public void Callback_RespawnCreep(Creep _creepObject)
+    {
+        StartCoroutine(CreepSpawn(_creepObject));
+    }
+
+    [ClientRpc]
+    public void Rpc_InitUnspawnEffect(Vector3 _setPosition, float _time, Creep _creepObj)
+    {
+        _creepObj.gameObject.SetActive(false);
+
+        StartCoroutine(Init_UnspawnEffect_Timed(_setPosition, _time, _creepObj));
+    }
+
+    public IEnumerator Init_UnspawnEffect_Timed(Vector3 _setPosition, float _time, Creep _creepObj)
+    {
+        yield return new WaitForSeconds(_time);
+
+        Init_UnspawnEffect(_setPosition);
+    }
+
+    [ClientCallback]
+    public void Init_UnspawnEffect(Vector3 _setPosition)
+    {
+        return;
+    }
+}

@@ -1,0 +1,87 @@
+/*
+ * Blends fog and ambient light between day and night colors taken from a world clock, and switches
+ * between two ambient sounds at the boundary. Update runs the cycle every frame, and nothing
+ * happens until _worldTime reports it is configured.
+ */
+using Mirror;
+using UnityEngine;
+
+public class GameWorldManager : MonoBehaviour
+{
+    public static GameWorldManager _current;
+
+    [Header("Day/Night Cycle")]
+    public WorldTime _worldTime;
+    public ClockSetting _clockSetting;
+    public int _timeDisplay;
+    public float _dayNightCycleInterval;
+    public float _dayNightCycleSmooth; // time between cycles
+    public float _currentDayNightCycleBuffer;
+
+    [Header("Day/Night Audio")]
+    public AudioSource _dayNightASrc;
+    public AudioClip _rooster;
+    public AudioClip _wolf;
+    public void Awake()
+    {
+        if (_current == null)
+            _current = this;
+    }
+    public void Start()
+    {
+
+    }
+    public void Update()
+    {
+        Server_DayNightCycleRuntime();
+    }
+
+    // Day/Night Cycle
+
+    #region Day/Night Cycle - Runtime
+    public void Server_DayNightCycleRuntime()
+    {
+        if (_worldTime._isConfigured)
+        {
+            // AsLiteral must return digits only or int.Parse throws. "0545" becomes 545, which is
+            // night, and "0600" becomes 600, which is day.
+            int _convertTime = int.Parse(_worldTime.AsLiteral());
+
+            _timeDisplay = (_convertTime);
+
+            if (_timeDisplay >= 600)
+            {
+                // Each frame moves a fraction of deltaTime × _dayNightCycleInterval toward the
+                // target colour, so the light eases across rather than snapping.
+                RenderSettings.fogColor = Color.Lerp(RenderSettings.fogColor, _clockSetting.dayFogColor, Time.deltaTime * _dayNightCycleInterval);
+                RenderSettings.ambientLight = Color.Lerp(RenderSettings.ambientLight, _clockSetting.dayLightColor, Time.deltaTime * _dayNightCycleInterval);
+
+                // Clips swap only when the current clip is the other one, so a source that starts
+                // with neither never plays.
+                if (_dayNightASrc.clip == _wolf)
+                {
+                    _dayNightASrc.Stop();
+                    _dayNightASrc.clip = _rooster;
+                    _dayNightASrc.PlayOneShot(_rooster);
+                }
+            }
+            else
+            {
+                RenderSettings.fogColor = Color.Lerp(RenderSettings.fogColor, _clockSetting.nightFogColor, Time.deltaTime * _dayNightCycleInterval);
+                RenderSettings.ambientLight = Color.Lerp(RenderSettings.ambientLight, _clockSetting.nightLightColor, Time.deltaTime * _dayNightCycleInterval);
+
+                if (_dayNightASrc.clip == _rooster)
+                {
+                    _dayNightASrc.Stop();
+                    _dayNightASrc.clip = _wolf;
+                    _dayNightASrc.PlayOneShot(_wolf);
+                }
+            }
+
+            // The clock's step per real second is the reciprocal of _dayNightCycleSmooth: 4 gives
+            // 0.25.
+            _worldTime.m_realtimeSecondStep = (1f / _dayNightCycleSmooth);
+        }
+    }
+    #endregion
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Mirror;
+
+public class HC_InstanceListEntry : ListDataEntry
+{
+    [Header("Host Console Instance List Entry")]
+    public NetworkIdentity _netId;
+    public MapInstance _mapInstance;
+    public PatternInstanceManager _patternInstance;
+
+    public void Apply_MapInstanceData()
+    {
+    }
+}

@@ -1,0 +1,293 @@
+using Mirror;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class MainMenuManager : MonoBehaviour
+{
+    public static MainMenuManager _current;
+
+    public CharacterSelectManager _characterSelectManager;
+
+    [Header("Main Menu Management")]
+    public MainMenuCondition _mainMenuCondition;
+    public NetworkInitCondition _networkInitCondition;
+    [SerializeField] public Camera _mainMenuCamera;
+    [SerializeField] public Text _versionDisplayText;
+
+    [Header("UI Canvas Objects")]
+    [SerializeField] public GameObject _mainMenuParentObject;
+    [SerializeField] public GameObject _mainMenuCanvasObject;
+    [SerializeField] public GameObject _mainMenuSelectionBarObject;
+    public GameObject _inGameUIObject;
+    public GameObject _inGameMenuUIObject;
+    public GameObject _characterMenuParentObject;
+    public GameObject _characterSelectUIObject;
+    public GameObject _characterCreationUIObject;
+
+    [Header("Server Host Window")]
+    [SerializeField] public Button _hostOptionButton;
+    [SerializeField] public InputField _serverNameInput;
+    [SerializeField] public InputField _serverPasswordInput;
+    [SerializeField] public InputField _serverMaxConnectionsInput;
+
+    [Header("Server Join Prompt")]
+    public MenuElement _joinServerElement;
+    public string _inputPassword;
+    [SerializeField] public InputField _ipAddressField, 
+        _passwordField;
+
+    [Header("Effects")]
+    [SerializeField] public Color _mainMenuFogColor;
+    [SerializeField] public Color _mainmenuAmbientColor;
+    [SerializeField] public float _mainMenuFogDensity;
+    [Space]
+    [SerializeField] public Color _characterSelectFogColor;
+    [SerializeField] public Color _characterSelectAmbientColor;
+    [SerializeField] public float _characterselectFogDensity;
+
+    [Header("Audio / Music")]
+    [SerializeField] public AudioSource _menuFlyByAsrc;
+    [SerializeField] public AudioSource _characterSelectAsrc,
+        _characterCreateAsrc;
+
+    public void Awake()
+    {
+        _current = this;
+    }
+
+    public void Reset_MainMenuConditions()
+    {
+        // Null check for StartHost
+        if (NetworkServer.connections == null)
+            return;
+
+        // Return to main menu logic
+        if (NetworkManager.singleton.isNetworkActive)
+        {
+            NetworkManager.singleton.ServerChangeScene("Untitled");
+            MenuInteract._current.Handle_CursorState(false);
+        }
+
+        Set_MenuCondition(0);
+        // Black out
+        Claim.Door._current.Retrieve_Fade().Handle_FadeState(true);
+        Claim.Door._current.Retrieve_Fade().Quick_FadeIn();
+    }
+
+    public void Quit_Game()
+    {
+        Application.Quit();
+    }
+    public void Start()
+    {
+        Application.targetFrameRate = 60;
+    }
+
+    public void Set_MenuCondition(int _index)
+    {
+        switch (_index)
+        {
+            case 0:
+                _mainMenuCondition = MainMenuCondition.Main_Menu_Init;
+                _mainMenuParentObject.SetActive(true);
+                _mainMenuCanvasObject.SetActive(true);
+                _mainMenuSelectionBarObject.SetActive(true);
+                _inGameUIObject.SetActive(false);
+                _inGameMenuUIObject.SetActive(false);
+                _characterMenuParentObject.SetActive(false);
+                _characterSelectUIObject.SetActive(false);
+                _characterCreationUIObject.SetActive(false);
+                _mainMenuCamera.gameObject.SetActive(true);
+                _mainMenuCamera.backgroundColor = _mainMenuFogColor;
+                _mainMenuCamera.farClipPlane = _mainMenuFogDensity;
+                _characterSelectAsrc.enabled = false;
+                _characterCreateAsrc.enabled = false;
+                _menuFlyByAsrc.enabled = true;
+                RenderSettings.fogColor = _mainmenuAmbientColor;
+                if (_current._networkInitCondition != NetworkInitCondition.Client_CoOp && _current._networkInitCondition != NetworkInitCondition.Client_Competitive && _current._networkInitCondition != NetworkInitCondition.Disconnected)
+                _current._networkInitCondition = NetworkInitCondition.Disconnected;
+                break;
+
+            case 1:
+                _mainMenuCondition = MainMenuCondition.Character_Select_Start;
+                _mainMenuParentObject.SetActive(false);
+                _mainMenuCanvasObject.SetActive(false);
+                _mainMenuSelectionBarObject.SetActive(false);
+                _inGameUIObject.SetActive(false);
+                _inGameMenuUIObject.SetActive(false);
+                _characterMenuParentObject.SetActive(true);
+                _characterSelectUIObject.SetActive(true);
+                _characterCreationUIObject.SetActive(false);
+                _mainMenuCamera.backgroundColor = _characterSelectFogColor;
+                _mainMenuCamera.farClipPlane = _characterselectFogDensity;
+                RenderSettings.fogColor = _characterSelectAmbientColor ;
+                _characterSelectAsrc.enabled = true;
+                _characterCreateAsrc.enabled = false;
+                _menuFlyByAsrc.enabled = false;
+                break;
+
+            case 2:
+                _mainMenuCondition = MainMenuCondition.Character_Create;
+                _mainMenuParentObject.SetActive(false);
+                _mainMenuCanvasObject.SetActive(false);
+                _mainMenuSelectionBarObject.SetActive(false);
+                _inGameUIObject.SetActive(false);
+                _inGameMenuUIObject.SetActive(false);
+                _characterMenuParentObject.SetActive(true);
+                _characterSelectUIObject.SetActive(false);
+                _characterCreationUIObject.SetActive(true);
+                _mainMenuCamera.backgroundColor = _characterSelectFogColor;
+                _mainMenuCamera.farClipPlane = _characterselectFogDensity;
+                RenderSettings.fogColor = _characterSelectAmbientColor;
+                _characterSelectAsrc.enabled = false;
+                _characterCreateAsrc.enabled = true;
+                _menuFlyByAsrc.enabled = false;
+                break;
+
+            case 3:
+                _mainMenuCondition = MainMenuCondition.InGame;
+                _mainMenuParentObject.SetActive(false);
+                _mainMenuCanvasObject.SetActive(false);
+                _mainMenuSelectionBarObject.SetActive(false);
+                _inGameUIObject.SetActive(true);
+                _characterMenuParentObject.SetActive(false);
+                _characterSelectUIObject.SetActive(false);
+                _characterCreationUIObject.SetActive(false);
+                _characterSelectAsrc.enabled = false;
+                _characterCreateAsrc.enabled = false;
+                _menuFlyByAsrc.enabled = false;
+                break;
+        }
+    }
+
+    public void Update()
+    {
+        _versionDisplayText.text = Claim.Auth._current._version;
+    }
+
+
+    public void Save_HostSettingsToProfile()
+    {
+        ProfileDataManager _pdm = Claim.Player.Retrieve_PlayerMotherProfile();
+        _pdm._profile._hostSettings = new GameHostSettings();
+
+        GameHostSettings _hostSettings = Claim.Player.Retrieve_PlayerMotherProfile()._profile._hostSettings;
+        _hostSettings._gameHostModeIndex = 0;
+        _hostSettings._hostName = _serverNameInput.text;
+        _hostSettings._hostPassword = _serverPasswordInput.text;
+        _hostSettings._hostMaxConnections = int.Parse(_serverMaxConnectionsInput.text);
+
+        NetworkManager.singleton.maxConnections = int.Parse(_serverMaxConnectionsInput.text);
+    }
+
+    public void Load_HostSettings()
+    {
+        ProfileDataManager _pdm = Claim.Player.Retrieve_PlayerMotherProfile();
+
+        if (_pdm._profile._hostSettings != null)
+        {
+            _serverNameInput.text = _pdm._profile._hostSettings._hostName;
+            _serverPasswordInput.text = _pdm._profile._hostSettings._hostPassword;
+            _serverMaxConnectionsInput.text = _pdm._profile._hostSettings._hostMaxConnections.ToString();
+        }
+    }
+
+    public void Open_SettingsMenu()
+    {
+        GM._current._inMenu = !GM._current._inMenu;
+
+        Claim.Menu.Claim_InGame_Menu_Parent_Element().Set_MenuState(GM._current._inMenu);
+    }
+    public void Set_HostMode(int _value)
+    {
+        switch (_value)
+        {
+            case 0:
+                Init_SingleplayerHost();
+                break;
+
+            case 1:
+                Init_MultiplayerHost();
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Caches settings for save files. Hosts a server.
+    /// Fades screen to black. 
+    /// </summary>
+    public void Init_SingleplayerHost()
+    {
+
+        Save_HostSettingsToProfile();
+
+        if (NetworkClient.isConnected == true)
+        {
+            return;
+        }
+
+        _networkInitCondition = NetworkInitCondition.Client_CoOp;
+
+        Claim.Door._current.Retrieve_Auth().Cache_SteamLobby();
+
+        NetworkManager.singleton.StartHost();
+
+        Claim.Door._current.Retrieve_Fade().Handle_InitiateFade(3);
+    }
+
+    public void Init_MultiplayerHost()
+    {
+        Save_HostSettingsToProfile();
+
+        if (NetworkClient.isConnected == true)
+        {
+            return;
+        }
+
+        _networkInitCondition = NetworkInitCondition.Client_Competitive;
+
+        Claim.Door._current.Retrieve_Auth().Cache_SteamLobby();
+
+        NetworkManager.singleton.StartHost();
+    }
+
+    public void Init_MultiplayerServer()
+    {
+        Save_HostSettingsToProfile();
+
+        if (NetworkClient.isConnected == true)
+        {
+            return;
+        }
+
+        if(_networkInitCondition != NetworkInitCondition.Disconnected)
+        {
+            return;
+        }
+
+        _networkInitCondition = NetworkInitCondition.Client_Competitive;
+
+        Claim.Door._current.Retrieve_Auth().Cache_SteamLobby();
+
+        NetworkManager.singleton.StartHost();
+
+        _mainMenuCondition = MainMenuCondition.Server_Selection_Active;
+    }
+
+    public void Connect_ToServer()
+    {
+        if (NetworkClient.isConnected == true || NetworkClient.active == true)
+        {
+            return;
+        }
+
+    }
+
+    public IEnumerator Connect_TelepathyServer()
+    {
+        yield break;
+    }
+}

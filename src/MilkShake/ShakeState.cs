@@ -1,0 +1,10 @@
+namespace MilkShake
+{
+    public enum ShakeState
+    {
+        FadingIn,
+        Sustained,
+        FadingOut,
+        Stopped,
+    }
+}

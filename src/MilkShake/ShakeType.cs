@@ -1,0 +1,8 @@
+namespace MilkShake
+{
+    public enum ShakeType
+    {
+        OneShot,
+        Sustained,
+    }
+}

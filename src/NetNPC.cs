@@ -1,0 +1,256 @@
+using System.Collections;
+using UnityEngine;
+using Mirror;
+
+public class NetNPC : NetworkBehaviour
+{
+    [SerializeField] private MapInstance _setMapInstance;
+    [Header("Friendly NPC Behavior")]
+    [SerializeField] public string _npcName;
+    [SerializeField] private NameTagElement _nameTagElement;
+    [Space(10f)]
+    [SerializeField] private DynamicBone[] _jiggleBones;
+    [HideInInspector] public Animator _animator;
+    [HideInInspector] public string _lastAnimName;
+
+    [Header("Navigation")]
+    [SerializeField] private float _moveSpeed;
+    [SerializeField] public bool _stopNavigation;
+    [SerializeField] private FriendlyNPCNavigationPoint[] _navigationWaypoints;
+    [SerializeField] public bool _hasNavigation;
+    [SyncVar] private int _currentWaypoint;
+    [SyncVar] private bool _isMoving;
+    private float _bufferBetweenPoints;
+
+    [Header("Peer Interaction")]
+    [HideInInspector] public Player _localPlayerInteraction; // <-- Nonsynced interaction peer
+    [SyncVar] private Player _netSyncPlayerInteraction; // <-- Network Syncrhonized interaction peers
+    [SerializeField] private bool _lookAtInteractedPeer;
+
+    [Header("Shopkeep Parameters")]
+    [SyncVar] private int _shopkeepResetTimer;
+    [SerializeField] private int _setShopKeepResetTimer;
+    [SerializeField] private float _setShopKeepResetBuffer;
+    [Space(10f)]
+    private int _gearItems;
+    private int _consumableItems;
+    private int _tradeItems;
+    private int _buybackItems;
+    private float _shopkeepResetTimerBuffer;
+    private bool _initShopReset;
+    private bool _initShopkeepListing;
+    public readonly SyncDictionary<string, ShopkeepItemStruct> _syncBuybackItems = new SyncDictionary<string, ShopkeepItemStruct>(); // <-- Store all items locally and serverSide.
+    
+    public readonly System.Collections.Generic.Dictionary<string, ShopkeepItemStruct> _vendorItems = new System.Collections.Generic.Dictionary<string, ShopkeepItemStruct>(); // <-- Items that can be purchased from the vendor.
+
+    private float _peerLookBuffer;
+
+    public void Start() 
+    {
+        _animator = GetComponent<Animator>(); 
+        _bufferBetweenPoints = _hasNavigation ? _navigationWaypoints[_currentWaypoint]._wayPointBuffer : 0f;
+    }
+
+    public void Update()
+    {
+        Handle_ShopkeepRuntime();
+        Handle_Navigation();
+        Handle_LookAtPeers();
+
+        if (_nameTagElement._hasCreated && _nameTagElement._userIcon.text != _npcName)
+            _nameTagElement._userIcon.text = _npcName;
+    }
+
+    public void Handle_LookAtPeers()
+    {
+        if (_lookAtInteractedPeer && _netSyncPlayerInteraction != null)
+        {
+            var lookTarget = _netSyncPlayerInteraction._transform.position; 
+            { 
+                // If 0,0,0 then the Player Entity does NOT exist yet, so look at client controller position instead
+                if (lookTarget.x == 0f && lookTarget.y == 0f && lookTarget.z == 0f)
+                {
+                    if (_localPlayerInteraction != null)
+                        lookTarget = _localPlayerInteraction._playerEntity._controller._travis.position;
+                }
+            }
+
+            if (_peerLookBuffer <= 0f) 
+            {
+                // Perlin Noise for creature "Tells"
+                var pNoise = Mathf.PerlinNoise(Time.deltaTime, Time.deltaTime);
+            
+                var pValue = Mathf.FloorToInt(pNoise * 150f);
+                _peerLookBuffer = pValue * Time.deltaTime;
+
+                transform.LookAt(lookTarget);
+            }
+            else 
+            {
+                _peerLookBuffer -= _peerLookBuffer > 0f ? Time.deltaTime : 0f;
+            }
+        }
+    }
+
+    public void Init_ShopResetTimer() 
+    {
+        if (isServer)
+        {
+            if (_shopkeepResetTimer == 0)
+            {
+                _shopkeepResetTimer = _setShopKeepResetTimer;
+                _shopkeepResetTimerBuffer = _setShopKeepResetBuffer;
+            }
+            else 
+            {
+                _shopkeepResetTimer = 0;
+                _shopkeepResetTimerBuffer = 0;
+            } 
+
+            _initShopReset = !_initShopReset;    
+        }
+    }
+
+    public void OnShopkeepBuybackUpdated(SyncDictionary<string, ShopkeepItemStruct>.Operation _op, string _key, ShopkeepItemStruct _shopStruct) 
+    {
+        switch(_op)
+        {
+            case SyncDictionary<string, ShopkeepItemStruct>.Operation.OP_CLEAR :
+            break;
+        }
+    }
+
+    public void Init_DelayedRefreshListing() 
+    {
+        StartCoroutine(Reset_ListingAfterClear());
+    }
+
+    IEnumerator Reset_ListingAfterClear() 
+    {
+        yield return null;
+    }
+
+    public void Handle_ShopkeepRuntime()
+    {
+        if (_shopkeepResetTimerBuffer > 0f)
+            _shopkeepResetTimerBuffer -= Time.deltaTime;
+        else 
+        {
+            if (_shopkeepResetTimer > 0)
+                _shopkeepResetTimer--;
+
+            _shopkeepResetTimerBuffer = _setShopKeepResetBuffer;
+        }
+    }
+
+    public void Init_ShopkeepListing(ScriptableShopkeep _scriptShopkeep)
+    {
+        if (isServer)
+        {
+            _syncBuybackItems.Clear(); // Clear Buyback List
+                            
+            // Wait 1 frame so that listing initialization will NOT fail and wipe the buyback list
+            Init_DelayedRefreshListing();
+
+            _vendorItems.Clear(); // Clear Item Listings
+
+            _gearItems = 0;
+            _consumableItems = 0;
+            _tradeItems = 0;
+            _buybackItems = 0;
+
+            if (isServer)
+                _initShopkeepListing = !_initShopkeepListing;
+        }
+    }
+
+    public void Local_CrossFade_Anim(string _animName, float _smoothTime, int _layer) 
+    {
+        _animator.CrossFade(_animName, _smoothTime, _layer);
+    }
+
+    [ClientRpc]
+    public void Rpc_CrossFade_Anim(string _animName, float _smoothTime, int _layer) 
+    {
+        Local_CrossFade_Anim(_animName, _smoothTime, _layer);
+    }
+
+    [ServerCallback]
+    public void Handle_Navigation()
+    {
+        if (_stopNavigation)
+            return;
+        
+        if (_hasNavigation)
+        {
+            if (_isMoving == false && _currentWaypoint > 0 && !_nameTagElement._userIcon.gameObject.activeInHierarchy) 
+            {
+                _nameTagElement._userIcon.gameObject.SetActive(true);
+            }
+
+            if (_currentWaypoint < _navigationWaypoints.Length)
+            {
+                FriendlyNPCNavigationPoint waypointRequested = _navigationWaypoints[_currentWaypoint];
+
+                if (_isMoving == false) // If not currently moving...
+                {
+                    if (_bufferBetweenPoints <= 0f)
+                    {
+                        var sphereOffset = waypointRequested.gameObject.transform.position;
+
+                        transform.position = sphereOffset;
+                        Local_CrossFade_Anim(_lastAnimName, 0.5f, 0);
+
+                        _isMoving = true;
+                    }
+                    else 
+                    {
+                        _bufferBetweenPoints -= Time.deltaTime;
+                        _lastAnimName = "IdleCharacter";
+                    }
+                }
+
+                if (_isMoving)
+                {
+                    float distanceFromWaypoint = (transform.position - waypointRequested.gameObject.transform.position).sqrMagnitude;
+
+                    if (distanceFromWaypoint <= _navigationWaypoints[_currentWaypoint]._wayPointRange)
+                    {
+                        if (_currentWaypoint + 1 < _navigationWaypoints.Length)
+                        {
+                            _currentWaypoint++;
+                            _bufferBetweenPoints = _navigationWaypoints[_currentWaypoint]._wayPointBuffer;
+
+                            Local_CrossFade_Anim("IdleCharacter", 0.5f, 0);
+                        }
+                        else 
+                        {
+                            _hasNavigation = false;
+                        }
+
+                        _isMoving = false;
+                        return;
+                    }
+                    else 
+                    {
+                        if (_bufferBetweenPoints <= 0f)
+                        {
+                            var myDirection = (waypointRequested.gameObject.transform.position - transform.position).normalized;
+
+                            transform.position += myDirection * Time.deltaTime * _moveSpeed;
+                            _lastAnimName = "Walking_Creature";
+
+                            Vector3 targetPosition = new Vector3(waypointRequested.gameObject.transform.position.x, transform.position.y, waypointRequested.gameObject.transform.position.z) ;
+                            transform.LookAt(targetPosition);
+                            _nameTagElement._userIcon.gameObject.SetActive(false);
+                        }
+                        else 
+                        {
+                            Local_CrossFade_Anim("IdleCharacter", 0.5f, 0);
+                        }
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using Mirror;
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
+public class Net_ItemObject : NetworkBehaviour
+{
+	public NetworkTransformUnreliable _netTransform;
+	// SCRIPT REF
+	public ItemObject _itemObj;
+
+	[Header("Network Item Object")]
+	[SyncVar] public NetworkIdentity _taggedID;
+	[SyncVar] public bool _isPickedUp;
+	[SyncVar] public bool _canPickUp;
+
+	[Header("Item Data")]
+	[SyncVar] public int _currencyDropAmount;
+	[SyncVar] public ItemData _syncItemData = new ItemData();
+
+
+	public void Awake() 
+	{
+
+    }
+
+	public void Update()
+	{
+
+    }
+
+	// ITEM PICKED UP FROM COUNTED CLIENT...
+    [ClientRpc]
+    public void Rpc_NetItemObjectPickup(NetworkIdentity _netID)
+    {
+        // SET LOCAL PICKUP BOOL/TAG:
+        GetComponent<BoxCollider>().enabled = false;
+        _itemObj._isPickedUp = true;
+
+        // SET COUNTED CLIENT STATUSENTITY AS TAGGED OBJECT...
+        _taggedID = _netID;
+    }
+}

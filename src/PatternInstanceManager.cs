@@ -1,0 +1,245 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Mirror;
+
+public partial class PatternInstanceManager : NetworkBehaviour
+{
+    public MapInstance _mapInstance;
+    
+    [Header("Pattern Parameters")]
+    [SyncVar] public PartyObjectBehavior _instanceParty;
+    [SyncVar] public int _instancePatternID; // <-- Runtime pattern selected for this instance.
+    [SyncVar] public ZoneDifficulty _setDungeonDifficulty; // <-- Runtime difficulty engaged in for this instance.
+    [SyncVar] public bool _allArenasBeaten; // <-- Returns TRUE when the final arena is beaten.
+    [SyncVar] public bool _isBossEngaged; // <-- Returns whether the boss has been engaged, but not dead yet
+    [SyncVar] public bool _isBossDefeated; // <-- Returns whether the boss has been DEFEATED, but not despawned yet
+    [Space(10f)]
+    [HideInInspector] public InstancePattern _setInstancePattern; // <-- Runtime pattern selected for this instance.
+    public InstancePattern[] _instancePatterns; // <-- Available dungeon patterns to generate for the instance.
+    public ScriptableLootTable[] _difficultyChestLootTables; // <-- Stored to narrow the Dungeon loot to question.
+    public ScriptableLootTable[] _difficultyBreakableLootTables; // <-- Stored to narrow the Dungeon loot to question.
+    [Space(10f)]
+    [SyncVar] public bool _generatingPattern; // <-- Returns TRUE when instance is finished generating the selected pattern.
+    private bool _isSettingPattern; // <-- Exclusive to this script, to assist in setting pattern staging.
+    private bool _hostIterateObjects; // <-- Iterate the LocalPlayer Client seeking out NetTriggers wishing to be destroyed
+    
+    [Header("Instance Boss")]
+    [HideInInspector] public GameObject _normalBossLightOverride; // <-- Magical code that is based on the players difficulty choice to override the manner in which the lights are painted (this include Skybox color, sun intensity, etc).
+    [HideInInspector] public GameObject _hardBossLightOverride; // <-- "
+    [HideInInspector] public BossRoomTeleporter _bossRoomTeleporter; // <-- Teleporter located in the bossRoom.
+    
+    [Space(10f)]
+    [HideInInspector] public CreepSpawner _bossSpawner; // <-- Enabled when engaging the final boss.
+    public CreepSpawner _normalBossSpawner; // <-- Set Boss spawner for desired difficulty.
+    public CreepSpawner _hardBossSpawner; // <-- Set Boss spawner for desired difficulty.
+
+    [Space(10f)]
+    [HideInInspector] public ItemDropEntity_Chest _bossLootChest; // <-!!-> ItemDropEntity_Chest script!!!!!
+    public ScriptableLootTable _normalBossLootTable; // <-- Boss Chest with RareTables
+    public ScriptableLootTable _hardBossLootTable; // <-- Boss Chest with EpicTables
+
+    [Space(10f)]
+    public List<CreepArena> _setInstanceCreepArenas;
+
+    [Header("Interface")]
+    [SerializeField] private GameObject _minimapDeathSpotIcon;
+
+    [Header("Dungeon Parameters")]
+    [SyncVar(hook = nameof(On_DungeonKeyChange))] public int _dungeonKeysAquired; // <-- Tallied when player grabs a dungeon key.
+
+    [Header("Instance Music")]
+    public AudioSource _muAmbienceSrc;
+    public AudioSource _muActionSrc;
+    public AudioSource _muBossSrc;
+    public AudioClip _clearMusic;
+
+#region Unet
+    public void Awake() 
+    {
+        _setInstanceCreepArenas = new List<CreepArena>();
+    }
+
+    protected override void OnValidate() 
+    {
+        // Check for equal length of difficulty loot Tables
+        if (_difficultyChestLootTables.Length != _difficultyBreakableLootTables.Length) 
+        {
+            Debug.LogWarning($"FATAL ERROR: Pattern: [ {name} ] is missing directives: [ Chest & BreakableArrays ] on [ {transform.name} ] in object [ PatternInstanceManager ] in scene [ {gameObject.scene} ]");
+        }
+
+        // Request Dummy Data
+        if (_instancePatterns.Length == 0) 
+        {
+            InstancePattern iPattern = ScriptableObject.CreateInstance<InstancePattern>();
+            _instancePatterns = new InstancePattern[System.Enum.GetNames(typeof(ZoneDifficulty)).Length];
+            _difficultyBreakableLootTables = new ScriptableLootTable[System.Enum.GetNames(typeof(ZoneDifficulty)).Length];
+            _difficultyChestLootTables = new ScriptableLootTable[System.Enum.GetNames(typeof(ZoneDifficulty)).Length];
+        
+            for (int i = 0; i < _instancePatterns.Length; ++i)
+            { 
+                _instancePatterns[i] = iPattern;
+                _difficultyChestLootTables[i] = null;
+                _difficultyBreakableLootTables[i] = null;
+            }
+        }
+    }
+
+    [ContextMenu("Allocate Pattern Data")]
+    public void Allocate_PatternData() 
+    {
+        OnValidate();
+    }
+
+    public void On_DungeonKeyChange(int _old, int _new) {}
+
+    public override void OnStartServer()
+    {
+        // Init Boss Room Teleporter (Only on Server)
+        _bossRoomTeleporter.Invoke_PortalRuntime();
+    }
+
+    public override void OnStartClient()
+    {
+        // Magically declare this to the local playerNetMap.
+        NetActions._netMap._patternInstanceManager = this;
+
+        _minimapDeathSpotIcon.SetActive(false);
+        _muActionSrc.clip = _mapInstance._map._mapSoundProfile._combatMusic;
+    }
+
+    public void Update() 
+    {
+        if (isServer)
+        {
+            if (_setInstancePattern)
+            {
+                if (!_isSettingPattern)
+                    StartCoroutine(Init_SetPattern());
+            }
+
+            Server_IterateHostObjects();
+        }
+    }
+
+    [ServerCallback]
+    public void Server_IterateHostObjects() 
+    {
+        if (_hostIterateObjects) 
+        {
+            _hostIterateObjects = false;
+
+            var netTriggers = FindObjectsOfType<NetTrigger>();
+            { 
+                foreach (var nt in netTriggers)
+                    NetworkServer.UnSpawn(nt.gameObject);
+            }
+        }
+    }
+
+    [ServerCallback]
+    public IEnumerator Server_InitPatterns() 
+    {
+        // Wait for local controller to initialize
+        yield return null;
+
+        _isSettingPattern = true;
+    }
+
+    [ServerCallback]
+    public void Iterate_InstancePattern(InstancePattern _setPattern) 
+    {
+        if (_setPattern != null)
+        {
+            int _instanceIndex = 0;
+
+            for (int i = 0; i < _setPattern._setArenas.Length; ++i)
+            {
+                ++_instanceIndex;
+
+                GameObject instancedArena = Instantiate(_setPattern._setArenas[i], transform.position, Quaternion.identity, gameObject.transform);
+
+                NetworkServer.Spawn(instancedArena);
+
+                // Magically add some things to the instancedArena
+                CreepArena arena = instancedArena.GetComponent<CreepArena>();
+                arena._npcMainDialogue = _setPattern._setDialogue;
+                arena._arenaLootTable = _difficultyBreakableLootTables[(int)_instanceParty._setDungeonDifficulty];
+                arena._setDungeonDifficulty = _instanceParty._setDungeonDifficulty;
+                _setInstanceCreepArenas.Add(arena);
+
+                // Magically add some things to the LootChest at the end of the Arena
+                if (_instanceIndex == _setPattern._setArenas.Length) 
+                {
+                    Transform itemDropChest = arena.gameObject.transform.Find("ItemDropChest");
+                    _bossLootChest = itemDropChest.gameObject.GetComponent<ItemDropEntity_Chest>();
+                    _bossLootChest._lootTable = _difficultyChestLootTables[(int)_instanceParty._setDungeonDifficulty];
+                }
+               
+                if (i == 1)
+                {
+                  // Process Row Jump Here
+                    for (int j = 0; j < _setPattern._row_FIRST_JUMPIN_ARENAS.Length; ++j) 
+                    {
+                        ++_instanceIndex;
+
+                        var getLength = _setPattern._row_FIRST_JUMPIN_ARENAS.Length - 1;
+                        var randomNum = GetRanNum(0, getLength);
+
+                        while (arena._setArenaID == randomNum) 
+                        {
+                            randomNum = GetRanNum(0, getLength);
+                        }
+
+                        GameObject extraArena = Instantiate(_setPattern._row_FIRST_JUMPIN_ARENAS[randomNum], transform.position, Quaternion.identity, gameObject.transform);
+                        arena._jumpInArenaID = randomNum;
+
+                        NetworkServer.Spawn(extraArena);
+
+                        // Magically add some things to the instancedArena
+                        CreepArena _arena = extraArena.GetComponent<CreepArena>();
+                        _arena._npcMainDialogue = _setPattern._setDialogue;
+                        _arena._arenaLootTable = _difficultyBreakableLootTables[(int)_instanceParty._setDungeonDifficulty];
+                        _arena._setDungeonDifficulty = _instanceParty._setDungeonDifficulty;
+                        _setInstanceCreepArenas.Add(_arena);
+                    }
+                }
+            }
+        }
+    }
+
+    IEnumerator Init_SetPattern() 
+    {
+        yield return null;
+
+        // Loop over each 
+        for(int i = 0; i < _setInstanceCreepArenas.Count; ++i) 
+        {
+            var j = i + 1;
+            if (j < _setInstanceCreepArenas.Count) // <-- Stop OOB error.
+            {
+                var getArena = _setInstanceCreepArenas[i];
+                var getNextArena = _setInstanceCreepArenas[j];
+
+                getArena._nextCreepArena = getNextArena;
+
+                var rTable = Random.Range(0, 100);
+                if (rTable <= 50)
+                    getArena._isMythicalRoute = true;
+            }
+            else 
+            {
+                // Out of Range
+                break; // <-- Scram and Release
+            }
+        }
+
+        // Arbitrarily fetch arena index [0] and invoke it's CmdInit_Start() to begin the mapping process.
+        var getMasterArena = _setInstanceCreepArenas[0];
+        getMasterArena.Cmd_InitArena_Start(); 
+
+        _generatingPattern = true;
+        _isSettingPattern = false;
+    }
+#endregion
+}

@@ -1,0 +1,444 @@
+using System.Collections;
+using Mirror;
+using UnityEngine;
+
+public partial class PlayerVisual : NetworkBehaviour {
+	private enum HideRenderType : byte{
+		HELM,
+		CAPE,
+		CHEST,
+		LEGGINGS
+	}
+	public Player _player;
+	public PlayerMove _pMove;
+	public PlayerSound _pSound;
+	public PlayerEquipment _pEquip;
+	public PlayerWater _pWater;
+	public PlayerCombat _pCombat;
+	public PlayerCasting _pCasting;
+
+	public static readonly int _HUE = Shader.PropertyToID("_Hue");
+	public static readonly int _SATURATION = Shader.PropertyToID("_Saturation");
+	public static readonly int _BRIGHTNESS = Shader.PropertyToID("_Brightness");
+	public static readonly int _CONTRAST = Shader.PropertyToID("_Contrast");
+	public static readonly int _TINT = Shader.PropertyToID("_Tint");
+
+	[Header("Player Visual Parameters")]
+	[SyncVar(hook = nameof(OnAppearanceStructChange))]
+	public PlayerAppearanceStruct _playerAppearanceStruct;
+	public GameObject[] _objectsToHideOnSeperateScene;
+
+	public void OnAppearanceStructChange(PlayerAppearanceStruct _old, PlayerAppearanceStruct _new){
+	}
+
+	public void Awake(){
+	}
+
+	public void Start(){
+
+	}
+
+	public void Init_CheckRaceTag(){
+		if(isServerOnly){
+			return;
+		}
+
+    //PLAYER APPEARANCE STRUCT OWNER
+    if(_player._isMine){
+      if(PlayerGameManager.Instance.Check_RaceTag()){
+  			Cmd_SendNew_PlayerAppearanceStruct(_player._playerMP._playerAppearanceStruct);
+      }
+    }
+    else{
+      if(_player._playerVisual._playerRaceModel == null){
+        StartCoroutine(Create_PlayerRaceModel());
+      }
+    }
+	}
+
+	public IEnumerator Create_PlayerRaceModel(){
+		while(PlayerGameManager.Instance == null){
+			yield return null;
+		}
+		yield return new WaitUntil(() => _player._playerMP._RaceData != null);
+		_raceModelObject = Instantiate(_player._playerMP._RaceData._RaceVisualModel);
+	  _raceModelObject.transform.SetParent(_raceModelContainer, false);
+	  _playerRaceModel = _raceModelObject.GetComponent(typeof(PlayerRaceModel)) as PlayerRaceModel;
+	  _raceModelED = _raceModelObject.GetComponent(typeof(RaceModelEquipDisplay)) as RaceModelEquipDisplay;
+    _raceModelRenderMod = _raceModelObject.GetComponent(typeof(RenderModify)) as RenderModify;
+    _visualAnimator = _playerRaceModel._modelAnimator;
+    _raceModelAnimManager = _playerRaceModel._modelAnimManager;
+    _raceModelRotater = _raceModelObject.GetComponent(typeof(RotateObject)) as RotateObject;
+
+		_playerRaceModel._modelAnimator.enabled = true;
+	}
+#region Player Model
+	[Header("Player Model")]
+	[SerializeField]
+	public Transform _raceModelContainer;
+	public RotateObject _raceModelRotater;
+	public bool _preventRotationLerp;
+	public GameObject _raceModelObject;
+	public PlayerRaceModel _playerRaceModel;
+	public RaceModelEquipDisplay _raceModelED;
+	public RenderModify _raceModelRenderMod;
+	public Vector3 _headPos;
+
+	public void Update(){
+	}
+#endregion
+  [SyncVar]
+  public bool _forceHidden;
+
+#region Player Animation
+	[Header("Player Animator")]
+  	public Animator _visualAnimator;
+  	public PlayerModelAnimManager _raceModelAnimManager;
+
+  	[SyncVar]
+	public float _movementAnimSpeedMod;
+
+	public float _animSpeedModify;
+
+	public bool _flattenedCharacter;
+
+  [Command]
+  public void Cmd_SendNew_PlayerAppearanceStruct(PlayerAppearanceStruct _newStruct){
+    _playerAppearanceStruct = _newStruct;
+  }
+
+	[ContextMenu("Apply_Display(Debug)")]
+	public void Apply_NetworkedCharacterDisplay(){
+
+	}
+
+	[Header("Effects")]
+	public LerpScale _visualContainerLerpScale;
+	public LerpScale _blockOrbEffect;
+	public MeshRenderer _blockOrbRender;
+
+	[ClientCallback]
+	public void Handle_BlockOrbEffects(){
+		if(_pCombat._blocking){
+			if(!_blockOrbEffect._isLocked){
+				_blockOrbEffect.Play_LerpScale();
+				if(_player._neutralTag._teamTag == TeamIndex.NEUTRAL){
+					_blockOrbRender.material = PlayerGameManager.Instance.GetNonTeamMaterial_Neutral(NonTeamIndex.WHITE);
+				}
+				else{
+					_blockOrbRender.material = PlayerGameManager.Instance.GetNonTeamMaterial_Neutral(_player._neutralTag._neutralIndex);
+				}
+			}
+		}
+		else{
+			_blockOrbEffect._isLocked = false;
+			_blockOrbEffect.gameObject.transform.localScale = new Vector3(0, 0, 0);
+		}
+	}
+
+	[Space]
+	public GameObject _vanity_initEffectObject;
+	public GameObject _vanity_removeEffectObject;
+
+	//PARTICLE EMISSIONS
+	[ClientCallback]
+	public void Handle_WaterRipplingEffect(){
+		if(_pWater._isInWater){
+			if(_player._pMove._velocity != Vector2.zero){
+				if(_player._pMove._velocity.magnitude > 0.3f){
+					if(!_waterRippleEffect.isPlaying){
+						_waterRippleEffect.gameObject.SetActive(true);
+						_waterRippleEffect.Play(!_waterRippleEffect.isPlaying);
+					}
+				}
+				else{
+					_waterRippleEffect.gameObject.SetActive(false);
+				}
+				if(_player._pMove._velocity.magnitude > 0.3f){
+					if(!_waterRippleEffectFoot.isPlaying){
+						_waterRippleEffectFoot.gameObject.SetActive(true);
+						_waterRippleEffectFoot.Play(!_waterRippleEffectFoot.isPlaying);
+					}
+				}
+				else{
+					_waterRippleEffectFoot.gameObject.SetActive(false);
+				}
+			}
+			else{
+				_waterRippleEffect.gameObject.SetActive(false);
+				_waterRippleEffectFoot.gameObject.SetActive(false);
+			}
+		}
+	}
+
+	[ClientCallback]
+	public void Play_FootstepEffect(int _index){
+		_footStepEffects[_index].Play();
+	}
+
+#region Teleporting
+	[Space]
+	public ParticleSystem _teleportEffect;
+	public ParticleSystem _blockShatterEffect;
+	public ParticleSystem _hurtCloudEffect;
+	public ParticleSystem _attackForceCloudEffect;
+	public ParticleSystem _knockbackCloudEffect;
+	public ParticleSystem _coinSellEffect;
+	public ParticleSystem _deathSoulEffect;
+	public ParticleSystem _parryWindowEffect;
+
+	[Space]
+	public ParticleSystem _landEffect;
+	public ParticleSystem _dashEffect;
+	public ParticleSystem _doubleJumpRingEffect;
+	public ParticleSystem _spinJumpEffect;
+	public ParticleSystem[] _footStepEffects;
+
+	[Space]
+	public ParticleSystem _waterEnterEffect;
+	public ParticleSystem _waterExitEffect;
+	public ParticleSystem _waterRippleEffect;
+	public ParticleSystem _waterRippleEffectFoot;
+	public float _wateRippleDetector;
+	public float _wateRippleFootDetector;
+
+	//ATTRIBUTE EFFECTS
+	[Space]
+	public ParticleSystem _attributeCircleEffect;
+	public ParticleSystem[] _attributeEffects;
+
+	[ClientRpc]
+	public void Rpc_PlayTeleportEffect(){
+		_teleportEffect.Play();
+	}
+
+	[ClientCallback]
+	public void Init_TeleportEffect(){
+		Rpc_PlayTeleportEffect();
+	}
+
+	//SENDING VAIUTIES OF CASTING USERS
+	[Command]
+	public void Cmd_VanitySparkleEffect(){
+		Rpc_VanitySparkleEffect();
+	}
+
+	[ClientRpc]
+	public void Rpc_VanitySparkleEffect(){
+		_vanity_initEffectObject.SetActive(true);
+	}
+#endregion
+	[ClientRpc]
+	public void Rpc_PoofSmokeEffect(){
+		_vanity_removeEffectObject.SetActive(true);
+	}
+
+	[Command]
+	public void Cmd_PoofSmokeEffect(){
+		Rpc_PoofSmokeEffect();
+	}
+
+
+	public void Send_CrossFadeAnim(string _animName, float _animFadeTime, int _animLayer, LatencyCheck _latencyCheck){
+		if(!_latencyCheck._isEmitting){
+			StartCoroutine(Emit_AnimTime(_animName, _animFadeTime, _animLayer, _latencyCheck._latencyVal));
+		}
+		else{
+			StopCoroutine(Emit_AnimTime(_animName, _animFadeTime, _animLayer, 0));
+			StartCoroutine(Emit_AnimTime(_animName, _animFadeTime, _animLayer, _latencyCheck._latencyVal));
+		}
+	}
+
+	public IEnumerator Emit_AnimTime(string _animName, float _animFadeTime, int _animLayer, float _time){
+		yield return new WaitForSeconds(_time);
+		Local_CrossFadeAnim(_animName, _animFadeTime, _animLayer);
+		Cmd_CrossFadeAnim(_animName, _animFadeTime, _animLayer);
+	}
+
+	// trigger an anim locally on the local, client, server
+	// (useful to show effects directly)
+	public void Local_CrossFadeAnim(string _animName, float _animFadeTime, int _animLayer){
+		_raceModelAnimManager.CrossFadeAnim(_animName,_animFadeTime, _animLayer, true);
+	}
+
+	// trigger an anim on the server and all observers (not the owner)
+	[Command]
+	public void Cmd_CrossFadeAnim(string _animName, float _animFadeTime, int _animLayer){
+		// send to all clients
+		Rpc_CrossFadeAnim(_animName,_animFadeTime, _animLayer);
+	}
+
+	//SENDING CROSSFADE ANIM CALLS
+	[ClientRpc(includeOwner = false)]
+	public void Rpc_CrossFadeAnim(string _animName, float _animFadeTime, int _animLayer){
+		// apply to all observers. useful for target/local target.
+		_raceModelAnimManager.CrossFadeAnim(_animName,_animFadeTime, _animLayer, true);
+	}
+
+	[ClientRpc]
+	public void IncludeRpc_Crossfade(string _animName, float _animFadeTime, int _animLayer){
+		Debug.Log("RPC? " + _animName);
+		_raceModelAnimManager.CrossFadeAnim(_animName,_animFadeTime, _animLayer, true);
+	}
+
+	[Command]
+	public void Cmd_HideWeapon(float _time){
+        Rpc_HideWeapon(_time);
+    }
+
+	[ClientRpc]
+	public void Rpc_HideWeapon(float _time){
+		StartCoroutine(Hide_WeaponRender(_raceModelED._rightWeapon, _time));
+	}
+
+	public void Iterate_AnimationCallback(string _animName, int _animLayer){
+		Cmd_CrossFadeAnim(_animName, 0.1f, _animLayer);
+	}
+
+	public void Flatten_Character(float _flattenTime){
+		StartCoroutine(Init_FlattenEffect(_flattenTime));
+	}
+
+	public IEnumerator Init_FlattenEffect(float _time){
+		_flattenedCharacter = true;
+		yield return new WaitForSeconds(_time);
+		_flattenedCharacter = false;
+	}
+	//  Ladder
+	[Command]
+	public void Cmd_ChangeClimbAnimationSpeed(float _value){
+		Rpc_SetPlaybackSpeed(_value);
+	}
+
+	[ClientRpc]
+	public void Rpc_SetPlaybackSpeed(float _value){
+		_visualAnimator.SetFloat("PlaybackSpeed", _value);
+	}
+
+
+	[ClientCallback]
+	public void Iterate_AnimationCondition(){
+		_visualAnimator.SetFloat("PlaybackSpeed", _movementAnimSpeedMod + _animSpeedModify);
+	}
+
+	[Command]
+	public void Cmd_AltMovementAnimBool(bool _isTrue){ // this is for character such as ninjas and archers for alt run anims
+		Rpc_AltMovementBool(_isTrue);
+	}
+
+	[ClientRpc]
+	public void Rpc_AltMovementBool(bool _isTrue){
+		foreach(var _obj in _raceModelED._altRender){
+			_obj.SetActive(_isTrue);
+		}
+
+		foreach(var _obj in _raceModelED._baseRender){
+			_obj.SetActive(!_isTrue);
+		}
+
+		foreach(var _obj in _raceModelED._leftHandNull._objectWeaponPrefabs){
+			_obj.SetActive(!_isTrue);
+		}
+
+		foreach(var _obj in _raceModelED._rightHandNull._objectWeaponPrefabs){
+			_obj.SetActive(!_isTrue);
+		}
+	}
+#endregion
+	public bool _isCulledDisplay;
+
+	public void Handle_PeerCullDisplay(){
+	}
+
+	[Command]
+	public void Cmd_HideArmorRender(int _value, bool _isTrue){
+		Rpc_HideArmorRender(_value, _isTrue);
+	}
+		
+	public void RenderPlayerModel(bool _isTrue){
+		if(_raceModelED == null)
+			return;
+
+			_raceModelED._baseRenderNull.SetActive(_isTrue);
+
+			if(_pEquip._equipDisplayData[(byte)EquipType.HELM]._enabled){
+				if(_pEquip._equipDisplayData[(byte)EquipType.HELM]._genericED._useDefaultRender){
+					_raceModelED._rightHeadArmor.gameObject.SetActive(!_isTrue);
+				}
+				else{
+					if(_pEquip._equipDisplayData[(byte)EquipType.HELM]._genericED._hideDefaultRender){
+						_raceModelED._rightHeadArmor.gameObject.SetActive(false);
+					}
+					else{
+						_raceModelED._rightHeadArmor.gameObject.SetActive(true);
+					}
+				}
+			}
+
+			if(_pEquip._equipDisplayData[(byte)EquipType.CAPE]._enabled){
+				if(_pEquip._equipDisplayData[(byte)EquipType.CAPE]._genericED._useDefaultRender){
+					_raceModelED._backpackRender.SetActive(!_isTrue);
+				}
+				else{
+					if(_pEquip._equipDisplayData[(byte)EquipType.CAPE]._genericED._hideDefaultRender){
+						_raceModelED._backpackRender.SetActive(false);
+					}
+					else{
+						_raceModelED._backpackRender.SetActive(true);
+					}
+				}
+			}
+	}
+
+	public void Emit_RenderDisplay(bool _isTrue){
+		_raceModelContainer.gameObject.SetActive(_isTrue);
+  }
+
+	//SPINNING
+	[Command]
+	public void Cmd_ResetSpinPlayerModel(){
+		Rpc_ResetSpinPlayerModel();
+	}
+
+  [ClientRpc]
+  public void Rpc_RandomSpinPlayerModel(float _value){
+    _raceModelRotater.Init_RandomSpinRotation(new Vector3(0, _value, 0), 5f);
+  }
+
+	[ClientRpc]
+	public void Rpc_ResetSpinPlayerModel(){
+    _raceModelRotater.Reset_RotationYAxis();
+	}
+  
+	public void Local_ResetSpinPlayerModel(){
+    _raceModelRotater.Reset_RotationYAxis();
+	}
+
+	public void HardReset_RotationLerpInit(float _time){
+    StopCoroutine(HardReset_RotationLerp(_time));
+    StartCoroutine(HardReset_RotationLerp(_time));
+  }
+
+  [ClientRpc]
+  public void Rpc_PreventRotationLerp(float _time){
+    StopCoroutine(PreventRotationLerp_Reset(_time));
+    StartCoroutine(PreventRotationLerp_Reset(_time));
+  }
+
+  public void Prevent_RotationLerp(float _time){
+    StopCoroutine(PreventRotationLerp_Reset(_time));
+    StartCoroutine(PreventRotationLerp_Reset(_time));
+  }
+
+  public IEnumerator HardReset_RotationLerp(float _time){
+    _preventRotationLerp = true;
+    yield return new WaitForSeconds(_time);
+    _preventRotationLerp = false;
+  }
+
+  public IEnumerator PreventRotationLerp_Reset(float _time){
+    _preventRotationLerp = true;
+    yield return new WaitForSeconds(_time);
+    _preventRotationLerp = false;
+  }
+}

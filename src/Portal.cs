@@ -1,0 +1,183 @@
+using UnityEngine;
+using Mirror;
+
+public class Portal : NetworkBehaviour
+{
+    [Header("Portal Parameters")]
+    public ScenePortalData _scenePortal;
+    [Space(10f)]
+    [SyncVar] public bool _netDisablePortal;
+    public bool _isPortalOpen; // <-- Exclusively used to set visuals.
+    public bool _disableIfSoloMode;
+
+    [Header("Visual")]
+    public GameObject _portalVisualContainer;
+    public ParticleSystem _portalEffect;
+    public AudioSource[] _aSrcCache;
+
+    [Header("Quest Attunement")]
+    public ScriptableQuest _scriptQuestOverride;
+    public bool _openPortalIfQuestComplete;
+    public bool _openPortalIfOnQuest;
+
+#region Unet
+    protected override void OnValidate() 
+    {
+        if (_isPortalOpen) 
+        {
+            _portalVisualContainer.SetActive(true);
+            _portalEffect.Stop();
+            _portalEffect.Play();
+        }
+    }
+
+    [ServerCallback]
+    public void Toggle_NetDisabler(bool _isTrue) 
+    {
+        _netDisablePortal = _isTrue;
+    }
+
+    public void Awake() 
+    {
+        Client_PortalRuntime();
+    }
+
+    public virtual void Update() {}
+
+    [ClientCallback]
+    public void Client_PortalRuntime() 
+    {
+        _isPortalOpen = false;
+
+        // Set Scene Data to Portal
+        if (_scenePortal != null)
+        {
+            var playerMap = NetActions._netMap;
+            var playerController = NetActions.LocalPlayer();
+
+            // Is ON same map
+            if (_scenePortal._completeMap._difficultyMapDatas[(int)playerMap._zoneDifficulty]._sceneName == _scenePortal._openAccessMap._difficultyMapDatas[(int)playerMap._zoneDifficulty]._sceneName)
+                _scenePortal._isDirectPortal = true;
+            else 
+                _scenePortal._isDirectPortal = false;
+
+            PortalRuntimeStatus _portalRuntimeStatusIndex = new PortalRuntimeStatus();
+
+            // Is the portal in an Outdungeon Location
+            if (_scriptQuestOverride == null && _scenePortal._completeMap._difficultyMapDatas[(int)playerMap._zoneDifficulty]._sceneName == GlobalStats._mapScene_01)
+                _portalRuntimeStatusIndex = PortalRuntimeStatus.CanOpen;    
+            else 
+            {
+                // A Quest is being processed before dealing with portal activation.
+                if (_scriptQuestOverride != null)
+                    Handle_QuestOverrideConditions(playerController);
+                else 
+                    _portalRuntimeStatusIndex = PortalRuntimeStatus.CanOpen;    
+            }
+
+            // DisableArrs Up
+            if (_portalRuntimeStatusIndex == PortalRuntimeStatus.Closed)
+            {
+                _aSrcCache = _portalVisualContainer.GetComponents<AudioSource>();
+                { 
+                    for (int i = 0; i < _aSrcCache.Length; ++i)
+                        _aSrcCache[i].enabled = false;
+                }
+
+                _portalEffect.Clear();
+                _portalEffect.Stop();
+                _portalVisualContainer.SetActive(false);
+                return;
+            }
+
+            if (_netDisablePortal || _portalRuntimeStatusIndex != PortalRuntimeStatus.CanOpen)
+            {
+                _isPortalOpen = false;
+            }
+            else if (!_netDisablePortal && _portalRuntimeStatusIndex == PortalRuntimeStatus.CanOpen && !_isPortalOpen)
+            {
+                _aSrcCache = _portalVisualContainer.GetComponents<AudioSource>();
+                { 
+                    for (int i = 0; i < _aSrcCache.Length; ++i)
+                        _aSrcCache[i].enabled = true;
+                }
+
+                _isPortalOpen = true;
+                _portalEffect.Play();
+
+                // Enable Portal VSFx
+                _portalVisualContainer.SetActive(true);
+            }
+        }
+    }
+
+    public void Handle_QuestOverrideConditions(Player _p) 
+    {
+        var getQuestDictEntry = _p._playerQuesting._questDictionary.TryGetValue(_scriptQuestOverride._fileID, out var questNumObj) ? questNumObj : null;
+
+        // Set the portal to not be allowed to be opened.
+        _scenePortal._isAllowed = false;
+
+        if (getQuestDictEntry != null)
+        {
+            if (getQuestDictEntry._isActive)
+            {
+                if (_openPortalIfOnQuest)
+                { 
+                }
+                else 
+                {
+                    if (_openPortalIfQuestComplete)
+                        _scenePortal._isAllowed = false;
+                    else 
+                    {
+                        _scenePortal._isAllowed = false;
+                    }
+                }
+            }
+            else 
+            {
+                // By default, this portal isn't setup to be in the active quest portal sending..
+                _scenePortal._isAllowed = false;
+            }
+        }
+    }
+
+    [ServerCallback]
+    public void Server_InteractPortal(NetworkIdentity _netID, ZoneDifficulty _setDifficulty) 
+    {
+        // !=  Party Portal
+        if (!_scenePortal._isPartyPortal)
+        {
+            var getPlayer = _netID.GetComponent<Player>();
+            var getPlayerTransaction = getPlayer._playerEntity._playerTransaction;
+
+            _netID.GetComponent<Player>()._controller.StopPreAction();
+            _netID.GetComponent<Player>()._controller.StopActions();
+
+            if (NetworkServer.active && _netID.isClient) 
+            {
+                // Location Updater
+                getPlayerTransaction.CmdInvoke_PlayerMapLocation(_setDifficulty);
+
+                // Clear Controls
+                getPlayer._controller.InputReset();
+
+                if (!_netDisablePortal)
+                {
+                    if (_scenePortal._openAccessMap != null)
+                    {
+                        getPlayerTransaction.CmdInvoke_PlayerMapTransfer(_setDifficulty, getPlayer._network._mapInstanceRef, _scenePortal);
+                        return;
+                    }
+                    else getPlayerTransaction.CmdAppend_LobbyMessage("<color=red>ERROR: Cannot interact with portal NAME[" + name + "]. Missing portal scene data.</color>");
+                }
+            }
+        }
+    }
+
+    public virtual void OnDrawGizmos() 
+    {
+    }
+#endregion
+}

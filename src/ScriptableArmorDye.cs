@@ -1,0 +1,14 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "dyeConsumable_", menuName = "ScriptableObjects/Item/Consumables/Armor Dye", order = 1)]
+public partial class ScriptableArmorDye : ScriptableConsumable
+{
+    [Header("Scriptable Armor Dye")]
+    public ColorAdjustShader_Profile _dyeParams;
+
+    // APPLY PROPERTIES...
+    public override void Use_Consumable(StatusEntity _statusEntity)
+    {
+        
+	}
+}

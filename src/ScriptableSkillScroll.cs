@@ -1,0 +1,20 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "SKILLSCROLL_", menuName = "ScriptableObjects/Item/Consumables/Skill Scroll", order = 0)]
+public partial class ScriptableSkillScroll : ScriptableConsumable
+{
+    [Header("Skill Scroll Consumable")]
+    public ScriptableSkill _scriptableSkill;
+
+    // APPLY PROPERTIES...
+    public override void Use_Consumable(StatusEntity _statusEntity)
+    {
+        Apply_SkillScroll(_statusEntity);
+    }
+
+    public void Apply_SkillScroll(StatusEntity _statusEntity)
+    {
+        // GET PLAYER SKILLBOARD...
+        _statusEntity._pStats._playerSkillBoard.Cmd_SkillScrollConsume(this, _statusEntity._pStats);
+    }
+}

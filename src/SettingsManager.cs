@@ -1,0 +1,302 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+using UnityEngine.Audio;
+
+public class SettingsManager : MonoBehaviour {
+    public static SettingsManager _current;
+
+    public MainMenuManager _mainMenuManager;
+    private enum SettingsMenuSelection : byte { Video, Audio, Input, Network }
+    
+    [SerializeField] public Canvas _settingsMenuCanvas;
+    [SerializeField] public MenuElement _settingsMenuElement;
+    [SerializeField] public string _dataPath;
+    [SerializeField] private SettingsMenuSelection _currentSettingsMenuSelection;
+    public bool _isOpen;
+
+    [Header("Save Profile")]
+    public SettingsProfile _settingsProfile;
+
+    #region - BEGIN VIDEO SETTINGS PARAMETERS -
+
+    [Header("Video Settings Elements")]
+    [SerializeField] public RectTransform _videoTabContent;
+    [SerializeField] public MenuElement _videoTabElement;
+
+    [SerializeField] public Toggle _fullScreenToggle;
+    [SerializeField] public Dropdown _fullScreenResolutionDropdown;
+    [SerializeField] public Dropdown _antiAliasingDropdown;
+    [SerializeField] public Dropdown _textureFilterDropdown;
+    [SerializeField] public Dropdown _textureQualityDropdown;
+    [SerializeField] public Toggle _anisoTropicTexturingToggle;
+    [SerializeField] public Toggle _vSyncToggle;
+
+    [SerializeField] public Slider _cameraFieldOfViewSlider;
+    [SerializeField] public Text _cameraFieldOfViewText;
+    [SerializeField] public Slider _cameraSmoothingSlider;
+    [SerializeField] public Slider _cameraHorizPosSlider;
+    [SerializeField] public Slider _cameraVertPosSlider;
+    [SerializeField] public Dropdown _cameraRenderDistanceDropdown;
+    [SerializeField] public Text _cameraSmoothingText;
+    [SerializeField] public Text _cameraHorizText;
+    [SerializeField] public Text _cameraVertText;
+
+    [SerializeField] public Toggle _cameraBitCrushShaderToggle;
+    [SerializeField] public Toggle _cameraUnderwaterShaderToggle;
+    [SerializeField] public Toggle _cameraShakeToggle;
+    [SerializeField] public Toggle _disableWeaponGlowToggle;
+    [SerializeField] public Toggle _jiggleBonesToggle;
+    [SerializeField] public Toggle _limitProportionsToggle;
+    [SerializeField] public Toggle _clearUnderClothesToggle;
+
+    public Resolution[] _resolutions;
+    public List<Resolution> _filteredResolutions;
+
+    public Scr_QualityCrush[] _camCrushes;
+    public MilkShake.Shaker[] _camShakes;
+
+    public float _currentRefreshRate;
+    public int _currentResolutionIndex;
+
+    #endregion
+    #region - BEGIN AUDIO SETTINGS PARAMETERS -
+
+    [Header("Audio Settings Elements")]
+    [SerializeField] public RectTransform _audioTabContent;
+    [SerializeField] public MenuElement _audioTabElement;
+    [SerializeField] public AudioMixer _masterMixer;
+
+    [SerializeField] public Slider _masterVolumeSlider;
+    [SerializeField] public Slider _gameVolumeSlider;
+    [SerializeField] public Slider _guiVolumeSlider;
+    [SerializeField] public Slider _ambienceVolumeSlider;
+    [SerializeField] public Slider _musicVolumeSlider;
+    [SerializeField] public Slider _voiceVolumeSlider;
+    [SerializeField] public Toggle _muteAllSoundToggle;
+    [SerializeField] public Toggle _muteMusicToggle;
+
+    #endregion
+    #region - BEGIN INPUT SETTINGS PARAMETERS -
+
+    [Header("Input Settings Elements")]
+    public Dropdown _inputAxisTypeDropdown;
+    [SerializeField] public RectTransform _inputTabContent;
+    [SerializeField] public MenuElement _inputTabElement;
+
+    [SerializeField] public Slider _cameraSensitivitySlider;
+    [SerializeField] public Text _cameraSensitivityText;
+    
+    public Toggle _invertXAxisToggle;
+    public Toggle _invertYCameraAxisToggle;
+
+    public Dropdown _inputStrafeMode;
+    public Toggle _inputStrafeWhileHoldingWeapon;
+    public Toggle _inputStrafeWhileCastingOffensiveSkill;
+    
+    public float _bindKeyBuffer = 0.5f;
+    [Space]
+    [SerializeField] public KeyBindButton[] keyBindButtons;
+    public KeyBindButton _currentKeyBindButton;
+
+    public Event _keyEvent;
+    public bool _waitingForKey;
+    public KeyCode _pressedKey;
+
+    #endregion
+    #region - BEGIN NETWORK / UI SETTINGS PARAMETERS -
+
+    [Header("Network / UI Settings Elements")]
+    [SerializeField] public RectTransform _networkTabContent;
+    [SerializeField] public MenuElement _networkTabElement;
+    public Toggle _displayEnemyNameTags;
+    public Toggle _networkDisplayHostTag;
+    public Toggle _networkDisplayLocalNameTag;
+    public Toggle _hideDungeonMinimap;
+    public Toggle _networkFlagPvPOnMapEnter;
+    public Toggle _hideFPSCounter;
+    public Toggle _hidePingCounter;
+
+    [Header("Audio")]
+    [SerializeField] public AudioSource _keyBindPressAsrc;
+    
+    #endregion
+
+    #region - SAVE / LOAD SETTINGS DATA FUNCTIONS -
+    [ContextMenu("Save Settings Profile")]
+    public void Save_SettingsData() { }
+
+    [ContextMenu("Load Settings Profile")]
+    public void Load_SettingsData() {
+        
+    }
+    #endregion
+    #region - BEGIN CORE SCRIPT FUNCTIONS -
+    public void Awake() {
+        if(_current == null) {
+            _current = this;
+        } else {
+            Destroy(this.gameObject);
+        }
+    }
+    public void Start() {
+        Init_ResolutionCache();
+
+        _mainMenuManager = MainMenuManager._current;
+        _dataPath = Application.persistentDataPath;
+    }
+
+    public void Init_InputBindingButtons() {
+
+    }
+
+    public void Set_SettingMenuSelectionIndex(int _index) {
+        _currentSettingsMenuSelection = (SettingsMenuSelection)_index;
+    }
+
+    public void Open_SettingsMenu() {
+        _isOpen = true;
+        _settingsMenuElement.Open_MenuElement();
+    }
+    public void Close_SettingsMenu() {
+        _isOpen = false;
+    }
+
+    public void Update() {
+        if(_settingsMenuElement._continueCoroutine && _isOpen) {
+            _settingsMenuElement._continueCoroutine = false;
+            _isOpen = false;
+        }
+    }
+
+    public void Init_ResolutionCache() {
+        _filteredResolutions = new List<Resolution>();
+
+        _resolutions = UnityEngine.Screen.resolutions;
+
+        _fullScreenResolutionDropdown.ClearOptions();
+        _currentRefreshRate = (int)UnityEngine.Screen.currentResolution.refreshRateRatio.value;
+
+        for(int i = 0; i < _resolutions.Length; i++) {
+            int setRefreshRateValue = (int)_resolutions[i].refreshRateRatio.value;
+            //Apply Perferred Display Resolutions based on user's Refresh rate
+            if((int)_resolutions[i].refreshRateRatio.value == _currentRefreshRate) {
+                _filteredResolutions.Add(_resolutions[i]);
+
+                string option = _resolutions[i].width + " x " + _resolutions[i].height + "  " + setRefreshRateValue + "hz";
+                _fullScreenResolutionDropdown.options.Add(new Dropdown.OptionData(option));
+                if(_resolutions[i].width == Screen.width && _resolutions[i].height == Screen.height) {
+                    _currentResolutionIndex = _filteredResolutions.Count - 1;
+                }
+
+            }
+        }
+        _fullScreenResolutionDropdown.RefreshShownValue();
+        //Set _fullScreenToggle on_value_change
+        _fullScreenToggle.onValueChanged.AddListener((_isFullScreen) => Set_FullScreenToggle());
+
+        //Set _fullScreenResolutionDropdown on_value_change
+        _fullScreenResolutionDropdown.onValueChanged.AddListener((_index) => Set_Resolution(_index));
+
+        //Set _textureFilterDropdown on_value_change
+        _textureFilterDropdown.onValueChanged.AddListener((_index) => Set_TextureFilterToggle());
+
+        Set_Resolution(_currentResolutionIndex);
+    }
+
+    public void Set_FullScreenToggle() {
+        if(_fullScreenToggle.isOn != UnityEngine.Screen.fullScreen) {
+            //Set True if _fullScreenToggle is switched on, otherwise set to False
+            UnityEngine.Screen.fullScreen = _fullScreenToggle.isOn;
+        }
+    }
+
+    public void Set_Resolution(int _index) {
+        Resolution _selectedResolution = _filteredResolutions[_index];
+        UnityEngine.Screen.SetResolution(_selectedResolution.width, _selectedResolution.height, _fullScreenToggle.isOn);
+    }
+
+    public void Set_TextureFilterToggle() {
+
+    }
+
+    public void Handle_VideoParameters() {
+    }
+
+    public void Apply_CameraParams() {
+    }
+
+    public void Recache_PlayerDisplayRaceModels() {
+    }
+
+    public void Handle_AudioParameters() {
+        _masterMixer.SetFloat("_masterVolume", _masterVolumeSlider.value);
+        _masterMixer.SetFloat("_gameVolume", _gameVolumeSlider.value);
+        _masterMixer.SetFloat("_guiVolume", _guiVolumeSlider.value);
+        _masterMixer.SetFloat("_ambienceVolume", _ambienceVolumeSlider.value);
+        _masterMixer.SetFloat("_musicVolume", _musicVolumeSlider.value);
+        _masterMixer.SetFloat("_voiceVolume", _voiceVolumeSlider.value);
+    }
+
+    public void Handle_InputParameters() {
+        //This will sync Apply_KeyToProfile to ScriptableKeyBinds singleton
+        for(int i = 0; i < keyBindButtons.Length; i++) {
+            KeyBindButton keyBindButton = keyBindButtons[i];
+            if(keyBindButton._isRebindable) {
+                switch(keyBindButton._keyRef){
+                    case "MouseX":
+                        break;
+                    default:
+                        Apply_KeyToProfile(keyBindButton, keyBindButton._keyRef);
+                        break;
+                }
+                Apply_KeyToProfile(keyBindButton, keyBindButton._keyRef);
+            }
+        }
+
+        if(_settingsProfile == null) { return; }
+        
+        SettingsProfile currentSettingsProfile = _settingsProfile;
+        currentSettingsProfile._keySettingsProfile._cameraSensitivityValue = _cameraSensitivitySlider.value;
+    }
+
+    public void OnClick_KeybindButton(int index) {
+        KeyBindButton _keybindButton = keyBindButtons[index];
+        _currentKeyBindButton = _keybindButton;
+        _keyBindPressAsrc.Play();
+        _keybindButton._waitingForKey = true;
+    }
+    public void ResetAllInputs() {
+        for(int i = 0; i < keyBindButtons.Length; i++) {
+            keyBindButtons[i].Reset_BindKey();
+        }
+        Handle_InputParameters();
+    }
+
+    public void KeyBindButton_SearchReference(KeyBindButton _keybindButton) {
+    }
+
+    public void OnGUI() {
+        _keyEvent = Event.current;
+
+        if(_waitingForKey && _keyEvent.isKey) {
+            _pressedKey = _keyEvent.keyCode;
+            _currentKeyBindButton._profileKeyCode = _pressedKey;
+        }
+    }
+    
+    public void Apply_KeyToProfile(KeyBindButton _keybindButton, string _inputRef) {
+        //Bind Field key codes to a variable in ScriptableKeyBinds
+        switch (_inputRef) {
+        case "Keyboard_Interact":
+            ScriptableKeyBinds._current._cache_interactKeyCode = _keybindButton._profileKeyCode;
+            break;
+        case "Keyboard_UseHotKey":
+            ScriptableKeyBinds._current._cache_UseHot1KeyCode = _keybindButton._profileKeyCode;
+            break;
+        }
+    }
+
+    #endregion
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// A loadout entry linking a tag and a skill asset to a struct index.
+/// </summary>
+[System.Serializable]
+public class SkillLoadOutSlot
+{
+    public string _loadoutTag;
+    public ScriptableSkill _scriptSkill;
+    public int _skillStructIndex;
+}

@@ -1,0 +1,222 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Mirror;
+using Steamworks;
+using TMPro;
+
+public class SteamLobby : MonoBehaviour
+{
+    public static SteamLobby _current;
+
+    public Callback<LobbyCreated_t> _lobbyCreated;
+    public Callback<GameLobbyJoinRequested_t> _gameLobbyJoinRequested;
+    public Callback<GameRichPresenceJoinRequested_t> _gameRichLobbyJoinQuested;
+    public Callback<LobbyEnter_t> _lobbyEntered;
+    public Callback<LobbyKicked_t> _lobbyKicked;
+    public Callback<LobbyMatchList_t> _LobbyList;
+    public Callback<LobbyDataUpdate_t> _LobbyDataUpdated;
+    public List<CSteamID> _lobbyIds;
+
+    public ulong _currentLobbyID;
+
+    public const string _hostAddressKey = "HostAddress";
+    public CSteamID _cachedSteamID;
+
+    public void Awake()
+    {
+        _current = this;
+    }
+
+    public void Start()
+    {
+        if (DataPersistenceManager._current != null && DataPersistenceManager._current._gameData != null)
+        {
+            _cachedSteamID = DataPersistenceManager._current._gameData._steamID;
+        }
+
+        Init_LobbyCallbacks();
+    }
+
+    public void Init_LobbyCallbacks()
+    {
+        _lobbyCreated = Callback<LobbyCreated_t>.Create(OnLobbyCreated);
+        _gameLobbyJoinRequested = Callback<GameLobbyJoinRequested_t>.Create(OnJoinRequest);
+        _gameRichLobbyJoinQuested = Callback<GameRichPresenceJoinRequested_t>.Create(OnJoinRichRequest);
+        _lobbyEntered = Callback<LobbyEnter_t>.Create(OnLobbyEntered);
+        _lobbyKicked = Callback<LobbyKicked_t>.Create(OnLobbyKicked);
+        _LobbyList = Callback<LobbyMatchList_t>.Create(OnGetLobbyList);
+        _LobbyDataUpdated = Callback<LobbyDataUpdate_t>.Create(OnGetLobbyData);
+    }
+
+    public void HostLobby(ELobbyType lobbyType)
+    {
+        if (NetworkManager.singleton != null)
+        {
+            SteamMatchmaking.CreateLobby(lobbyType, NetworkManager.singleton.maxConnections);
+        }
+    }
+
+    public void OnLobbyCreated(LobbyCreated_t _callback)
+    {
+        if (_callback.m_eResult != EResult.k_EResultOK)
+        {
+            return;
+        }
+
+        if (NetworkManager.singleton.isNetworkActive == false)
+        {
+            NetworkManager.singleton.StartHost();
+            Set_HostLocation(new CSteamID(_callback.m_ulSteamIDLobby));
+
+            LobbyListManager._current.transform.GetComponent<PromptUI>().Init_CloseUI();
+        }
+    }
+
+    public void Set_HostLocation(CSteamID _setSteamID)
+    {
+        if (NetworkManager.singleton != null)
+        {
+            SteamMatchmaking.SetLobbyData(_setSteamID, _hostAddressKey, _cachedSteamID.ToString());
+
+            SteamMatchmaking.SetLobbyData(_setSteamID, "LobbyName", LobbyListManager._current._lobbyNameInput.text);
+            SteamMatchmaking.SetLobbyData(_setSteamID, "LobbyFocus", LobbyListManager._current._lobbyFocusDropdown.options[LobbyListManager._current._lobbyFocusDropdown.value].text);
+            SteamMatchmaking.SetLobbyData(_setSteamID, "LobbyType", LobbyListManager._current._lobbyTypeDropdown.options[LobbyListManager._current._lobbyTypeDropdown.value].text);
+            SteamMatchmaking.SetLobbyData(_setSteamID, "LobbyMaxPlayers", LobbyListManager._current._lobbyMaxConnectionSlider.value.ToString());
+            SteamMatchmaking.SetLobbyData(_setSteamID, "LobbyActivePlayers", "1");
+
+            if (LobbyListManager._current._isPasswordInput == true)
+            {
+                SteamMatchmaking.SetLobbyData(_setSteamID, "LobbyPassword", LobbyListManager._current._lobbyPasswordInput.text);
+            }
+            else
+            {
+                SteamMatchmaking.SetLobbyData(_setSteamID, "LobbyPassword", "");
+            }
+            
+        }
+        
+    }
+
+    public void JoinLobby(CSteamID _lobbyID)
+    {
+        if (_lobbyID != null)
+        {
+            SteamMatchmaking.JoinLobby(_lobbyID);
+        }        
+    }
+
+    public void OnJoinRequest(GameLobbyJoinRequested_t _callback)
+    {
+        Init_LobbyJoinQuest(_callback.m_steamIDLobby);
+    }
+
+    public void OnJoinRichRequest(GameRichPresenceJoinRequested_t _callback)
+    {
+        Init_LobbyJoinQuest(_callback.m_steamIDFriend);
+    }
+
+    public void Init_LobbyJoinQuest(CSteamID _steamID)
+    {
+        SteamMatchmaking.RequestLobbyData(_steamID);
+        Debug.Log("Requested Join");
+    }
+
+    public IEnumerator Connect_ToLobby(CSteamID _lobbyID)
+    {
+        NetworkManager.singleton.networkAddress = SteamMatchmaking.GetLobbyData(_lobbyID, _hostAddressKey);
+
+        if (SteamMatchmaking.GetLobbyData(_lobbyID, "LobbyFocus") == "Boss")
+        {
+            DisableClientParams._current._disableFogGameObjectsOnBossJoin = true;
+            DisableClientParams._current._disablePropsGameObjectsOnBossJoin = true;
+        }
+        else
+        {
+            DisableClientParams._current._disableFogGameObjectsOnBossJoin = false;
+            DisableClientParams._current._disablePropsGameObjectsOnBossJoin = false;
+        }
+
+        if (ActiveLobbyListConnection._current != null)
+        {
+            ActiveLobbyListConnection._current._isJoiningConnection = true;
+        }
+
+        yield return new WaitForSeconds(0.2f);
+
+        NetworkManager.singleton.StartClient();
+
+        LobbyListManager._current.transform.GetComponent<PromptUI>().Init_CloseUI();
+    }
+
+    public void OnLobbyEntered(LobbyEnter_t _callback)
+    {
+        if (NetworkServer.active) 
+            return;
+
+        MainMenu._current._serverMaxPlayerText.text = SteamMatchmaking.GetLobbyData((CSteamID)_callback.m_ulSteamIDLobby, "LobbyActivePlayers") 
+            + " / " + SteamMatchmaking.GetLobbyData((CSteamID)_callback.m_ulSteamIDLobby, "LobbyMaxPlayers");
+
+        StartCoroutine(Connect_ToLobby((CSteamID)_callback.m_ulSteamIDLobby));
+    }
+
+    public void OnLobbyKicked(LobbyKicked_t _callback)
+    {
+        MainMenu._current._uiPanel_SecondaryMenu.GetComponent<PromptUI>().Init_CloseUI();
+        MainMenu._current._uiPanel_PrimaryMenu.GetComponent<PromptUI>().Init_OpenUI();
+
+        MenuElement.Init_UpdateAllElements();
+
+        MainMenu._current._problemPrompt.SetActive(true);
+        MainMenu._current._problemText.text = "You were kicked from the lobby. Please respect the rules!";
+    }
+
+    public void GetLobbiesList()
+    {
+        if (_lobbyIds.Count > 0) _lobbyIds.Clear();
+
+        SteamMatchmaking.AddRequestLobbyListStringFilter("HostAddress", _cachedSteamID.ToString(), ELobbyComparison.k_ELobbyComparisonNotEqual);
+        SteamMatchmaking.AddRequestLobbyListStringFilter("LobbyName", LobbyListManager._current._input_lobbyNameSearch.text, ELobbyComparison.k_ELobbyComparisonEqualToOrGreaterThan);
+        SteamMatchmaking.AddRequestLobbyListStringFilter("LobbyType", "Public", ELobbyComparison.k_ELobbyComparisonEqual);
+
+        if (LobbyListManager._current.dropDown_lobbyListFilter.options[LobbyListManager._current.dropDown_lobbyListFilter.value].text == "Boss Only")
+        {
+            SteamMatchmaking.AddRequestLobbyListStringFilter("LobbyFocus", "Boss", ELobbyComparison.k_ELobbyComparisonEqual);
+        }
+        else if (LobbyListManager._current.dropDown_lobbyListFilter.options[LobbyListManager._current.dropDown_lobbyListFilter.value].text == "Parties Only")
+        {
+            SteamMatchmaking.AddRequestLobbyListStringFilter("LobbyFocus", "Party", ELobbyComparison.k_ELobbyComparisonEqual);
+        }
+        else if (LobbyListManager._current.dropDown_lobbyListFilter.options[LobbyListManager._current.dropDown_lobbyListFilter.value].text == "Zones Only")
+        {
+            SteamMatchmaking.AddRequestLobbyListStringFilter("LobbyFocus", "Parties/Zones", ELobbyComparison.k_ELobbyComparisonEqual);
+        }
+
+        SteamMatchmaking.RequestLobbyList();
+    }
+
+    public void OnGetLobbyData(LobbyDataUpdate_t _result)
+    {
+        CSteamID tempID = new CSteamID(_result.m_ulSteamIDLobby);
+        var _success = SteamMatchmaking.GetLobbyData(tempID, "HostAddress");
+
+        if (!_success.Equals(_cachedSteamID.ToString()))
+        {
+            LobbyListManager._current.Init_SteamLobbyIteration(_lobbyIds, _result);
+        }
+    }
+
+    public void OnGetLobbyList(LobbyMatchList_t _result)
+    {
+        if (_result.m_nLobbiesMatching <= 0) return;
+
+        LobbyListManager._current.Clear_Lobbylist();
+
+        for (int i = 0; i < _result.m_nLobbiesMatching; i++)
+        {
+            CSteamID lobbyID = SteamMatchmaking.GetLobbyByIndex(i);
+            _lobbyIds.Add(lobbyID);
+            SteamMatchmaking.RequestLobbyData(lobbyID);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum WeaponSheatheCondition : byte
+{
+    PUT_AWAY,
+    TAKEN_OUT,
+}

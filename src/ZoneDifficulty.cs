@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum ZoneDifficulty : byte
+{
+    EASY,
+    NORMAL,
+    HARD,
+}

@@ -1,0 +1,57 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ZoneSelectionEntry : MonoBehaviour
+{
+    public ScriptableMapData _scriptMapData = null;
+    public Text _zoneTitleText = null;
+    public Image _zoneIcon = null;
+    public GameObject _zoneSelector = null;
+    public bool _isSelected = false;
+    public int _dataID = -1;
+
+    public void Awake()
+    {
+        DayNightResourceMaker _dNrM = gameObject.GetComponent<DayNightResourceMaker>();
+
+        if (_dNrM)
+        {
+            _zoneIcon.sprite = _dNrM.mSpriteDay.sprite;
+        }
+    }
+
+
+    public void Update()
+    {
+        _zoneSelector.SetActive(_isSelected);
+
+        if(_scriptMapData == null || _scriptMapData._mapTitle != _zoneTitleText.text)
+        {
+            bool _mapDataChange = false;
+            foreach(ScriptableMapData _sMapData in GameLoadManager._current._scriptableMapLibrary)
+            {
+                if (_sMapData._mapTitle == _zoneTitleText.text)
+                {
+                    _scriptMapData = _sMapData;
+                    _mapDataChange = true;
+                    break;
+                }
+            }
+
+            if (_mapDataChange == false)
+            {
+                _scriptMapData = null;
+                _zoneTitleText.text = "";
+            }
+        }
+    }
+
+    // Click trigger for zone selection
+    public void Select_Entry()
+    {
+        if (ZoneSelectionManager._current)
+        {
+            ZoneSelectionManager._current._worldPortal._setMap = _scriptMapData;
+        }
+    }
+}

@@ -1,0 +1,104 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ZoneSelectionManager : MonoBehaviour
+{
+    // Singleton
+    public static ZoneSelectionManager _current = null;
+
+    public WorldPortal _worldPortal = null;
+    public List<GameObject> _zoneSelectPrefabs;
+    public List<GameObject> _zoneSelectContentContainers;
+
+
+    [Header("Zone Select Management")]
+    [SerializeField]
+    public MenuElement _zoneSelectElement = null;
+    [SerializeField]
+    public Button _previousPageButton = null;
+    [SerializeField]
+    public Button _nextPageButton = null;
+    [SerializeField]
+    public GameObject _zoneSelectPrefab = null;
+    [SerializeField]
+    public GameObject _contentContainerPrefab = null;
+    [SerializeField]
+    public Transform _mainContainer = null;
+    public int _currentZoneSelectionPage = 0;
+    public bool _isOpen = false;
+
+
+    public int CurrentZoneSelectionPage { get => _currentZoneSelectionPage < 0 ? 0 : _currentZoneSelectionPage; set => _currentZoneSelectionPage = value; }
+
+    public void Awake()
+    {
+        _current = this;
+    }
+
+
+    public void Update()
+    {
+        
+    }
+    
+
+    public void Refresh_ZoneEntries()
+    {
+        for (int i = 0; i < _zoneSelectPrefabs.Count; i++)
+        {
+            if (i >= GameLoadManager._current._scriptableMapLibrary.Count)
+            {
+                if (_zoneSelectPrefabs[i].TryGetComponent(out ZoneSelectionEntry _sMapE))
+                {
+                    _sMapE._scriptMapData = null;
+                    _sMapE._zoneTitleText.text = "";
+                    _sMapE._dataID = -1;
+                }
+            }
+            else
+            {
+                if (_zoneSelectPrefabs[i].TryGetComponent(out ZoneSelectionEntry _sMapE))
+                {
+                    _sMapE._scriptMapData = GameLoadManager._current._scriptableMapLibrary[i];
+                    _sMapE._zoneTitleText.text = _sMapE._scriptMapData._mapTitle;
+                    _sMapE._dataID = i;
+                }
+            }
+        }
+    }
+
+    // Change zone selection page from Left/Right arrows
+    public void Change_ZoneSelectionPage(int _value)
+    {
+        CurrentZoneSelectionPage += _value;
+
+        int tally = CurrentZoneSelectionPage * 20;
+
+        for (int i = 0; i < _zoneSelectPrefabs.Count; i++, tally++)
+        {
+            if(tally >= GameLoadManager._current._scriptableMapLibrary.Count)
+            {
+                if (_zoneSelectPrefabs[i].TryGetComponent(out ZoneSelectionEntry _sMapE))
+                {
+                    _sMapE._scriptMapData = null;
+                    _sMapE._zoneTitleText.text = "";
+                    _sMapE._dataID = -1;
+                }
+            }
+            else
+            {
+                if (_zoneSelectPrefabs[i].TryGetComponent(out ZoneSelectionEntry _sMapE))
+                {
+                    _sMapE._scriptMapData = GameLoadManager._current._scriptableMapLibrary[tally];
+                    _sMapE._zoneTitleText.text = _sMapE._scriptMapData._mapTitle;
+                    _sMapE._dataID = tally;
+                }
+            }
+        }
+
+        _previousPageButton.interactable = CurrentZoneSelectionPage != 0;
+
+        _nextPageButton.interactable = (CurrentZoneSelectionPage * 20) + 20 < GameLoadManager._current._scriptableMapLibrary.Count;
+    }
+}

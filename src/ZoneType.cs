@@ -1,0 +1,7 @@
+public enum ZoneType : byte
+{
+    Safe,
+    Field,
+    Dungeon,
+    Arena,
+}
