@@ -10,6 +10,9 @@ public class AudioManager : MonoBehaviour
 
     public void Awake()
     {
+        if (isGlobalAudioManager)
+            instance = this;
+
         foreach (Sound sound in sounds)
         {
             sound.source = gameObject.AddComponent<AudioSource>();
@@ -32,6 +35,11 @@ public class AudioManager : MonoBehaviour
         }
 
         s.source.Play();
+    }
+
+    public void EmitConditionApplyNotice(string _conditionTag)
+    {
+        Play(_conditionTag);
     }
 
     public void Stop(string name)

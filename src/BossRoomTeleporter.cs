@@ -79,22 +79,22 @@ public class BossRoomTeleporter : NetworkBehaviour
         {
             Player _player = _playersWithinRadius[i];
 
-            if (_player.isDead || _player.isDisconnecting)
+            if (_player._statusEntity._isDead || _player.connectionToClient == null)
             {
                 _playersWithinRadius.Remove(_player);
             }
 
-            if (MapManager._currentWorldMode != "noparty")
+            if (_player._partyObject != null)
             {
-                for (int j = 0; j < _player._playerParty._partyMembers.Count; j++)
+                for (int j = 0; j < _player._partyObject._syncPartyPeers.Count; j++)
                 {
-                    partySumLevel += _player._playerParty._partyMembers[j]._heroLevel;
+                    partySumLevel += _player._partyObject._syncPartyPeers[j]._pStats._currentLevel;
                     partySize += 1;
                 }
             } else
                 {
                     // Default to using the level of the first player in the teleporter.
-                    partySumLevel += _playersWithinRadius[0]._heroLevel;
+                    partySumLevel += _playersWithinRadius[0]._pStats._currentLevel;
                     partySize = 1;
                 }
         }
@@ -105,19 +105,19 @@ public class BossRoomTeleporter : NetworkBehaviour
         int _minRequirement = 0;
         int _maxRequirement = 0;
 
-        switch (MapManager._currentWorldMode)
+        switch (_patternInstanceManager._setDungeonDifficulty)
         {
-            case "noparty":
+            case ZoneDifficulty.EASY:
                 _minRequirement = _levelReq_normal;
                 _maxRequirement = 1000;
                 break;
 
-            case "normal":
+            case ZoneDifficulty.NORMAL:
                 _minRequirement = _levelReq_normal;
                 _maxRequirement = 1000;
                 break;
 
-            case "hard":
+            case ZoneDifficulty.HARD:
                 _minRequirement = _levelReq_hard;
                 _maxRequirement = 1000;
                 break;
@@ -142,7 +142,7 @@ public class BossRoomTeleporter : NetworkBehaviour
         {
             if (_playerObject != null)
             {
-                if (_patternInstanceManager._playersWithinMap.Contains(_playerObject))
+                if (_patternInstanceManager._mapInstance._peersInInstance.Contains(_playerObject.netIdentity))
                 {
                     if (!_playersWithinRadius.Contains(_playerObject))
                     {
@@ -161,7 +161,7 @@ public class BossRoomTeleporter : NetworkBehaviour
         {
             if (_playerObject != null)
             {
-                if (_patternInstanceManager._playersWithinMap.Contains(_playerObject))
+                if (_patternInstanceManager._mapInstance._peersInInstance.Contains(_playerObject.netIdentity))
                 {
                     if (!_wentThroughTeleporter)
                     {
@@ -174,6 +174,12 @@ public class BossRoomTeleporter : NetworkBehaviour
                 }
             }
         }
+    }
+
+    [ServerCallback]
+    public void Invoke_PortalRuntime()
+    {
+        _isEnabled = _patternInstanceManager._allArenasBeaten;
     }
 
     [ClientCallback]

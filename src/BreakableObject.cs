@@ -44,11 +44,11 @@ public class BreakableObject : NetworkBehaviour
             {
                 if (other.CompareTag("entity_combat_hitbox"))
                 {
-                    EntityRootObject _entityHit = other.gameObject.GetComponentInParent<EntityRootObject>();
+                    StatusEntity _entityHit = other.gameObject.GetComponentInParent<StatusEntity>();
 
                     if (_entityHit != null)
                     {
-                        if (_entityHit.IsPlayer() || _entityHit.IsBreakableObject() || _entityHit._isDead == true)
+                        if (_entityHit.isPlayer || _entityHit.GetComponent<BreakableObject>() != null || _entityHit._isDead == true)
                         {
                             // Player Object, Breakable Object || Immortal.
                         }
@@ -56,18 +56,10 @@ public class BreakableObject : NetworkBehaviour
                         {
                             // Creep Object || Is Alive. (Projectiles use this instead of player.)
 
-                            int _lootIndex = UnityEngine.Random.Range(0, _scriptLootTable._droppedItemEntries.Length);
+                            int _lootIndex = UnityEngine.Random.Range(0, _scriptLootTable._itemDrops.Length);
 
-                            ItemDropEntry _itemDropEntry = _scriptLootTable._droppedItemEntries[_lootIndex];
-                            GameObject _itemSpawnObj = GameObject.Instantiate(_itemDropEntry._lootItemObject, gameObject.transform.position, gameObject.transform.rotation);
-
-                            _itemSpawnObj.GetComponent<ItemDrop>()._dropTimer = _itemDropEntity._dropDespawnTime;
-                            _itemSpawnObj.GetComponent<ItemDrop>()._obtainTimer = _itemDropEntity._dropInitTime;
-                            _itemSpawnObj.GetComponent<ItemGlobal>()._guid = GetComponent<ItemDropEntity>().Get_InstanceGUID;
-
-                            GetComponent<ItemDropEntity>()._instancedItem = _itemSpawnObj;
-
-                           NetworkServer.Spawn(_itemSpawnObj);
+                            ItemDrop _itemDropEntry = _scriptLootTable._itemDrops[_lootIndex];
+                            GameManager._current.Server_SpawnNetItemObject(gameObject, new ItemData { _itemName = _itemDropEntry._item._itemName, _quantity = _itemDropEntry._dropQuantity }, netIdentity, gameObject.transform.position, _scriptLootTable._currencyAmount, gameObject.scene);
 
                             _isBroken = true;
                             Rpc_Break(gameObject.transform.position);

@@ -104,6 +104,13 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public bool _isRollingStats;
 
+    [Header("Attribute Points")]
+    public int _unspentPoints;
+    public int _strengthAttribute;
+    public int _mindAttribute;
+    public int _dexterityAttribute;
+    public int _vitalityAttribute;
+
     public bool _clothesOff;
 
     public int _availableAttributePoints;
@@ -198,31 +205,35 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public void Handle_InterfaceParameters()
     {
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
         _availableAttributePoints = 20;
+        _strengthCounter.text = _strengthAttribute.ToString();
+        _mindCounter.text = _mindAttribute.ToString();
+        _dexterityCounter.text = _dexterityAttribute.ToString();
+        _vitalityCounter.text = _vitalityAttribute.ToString();
 
-        if (_pap != null)
+        if (GameManager._current != null)
         {
-            if (_pap._unspentPoints != _availableAttributePoints)
+            if (_unspentPoints != _availableAttributePoints)
             {
-                _unspentPointsCounter.text = (_pap._unspentPoints.ToString() + ". You can have a second helping!");
+                _unspentPointsCounter.text = (_unspentPoints.ToString() + ". You can have a second helping!");
             }
             else
             {
-                _unspentPointsCounter.text = _pap._unspentPoints.ToString();
+                _unspentPointsCounter.text = _unspentPoints.ToString();
             }
         }
     }
 
     public void Handle_AttributeSetParams()
     {
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
-        List<StatContainer> _playerStats = GM._current.Retrieve_ActiveStats();
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
+        int[] _playerStats = { _strengthAttribute, _mindAttribute, _dexterityAttribute, _vitalityAttribute };
 
-        if (_pap != null)
+        if (GameManager._current != null)
         {
-            if(_pap._unspentPoints <= 0)
+            if(_unspentPoints <= 0)
             {
                 for(int i = 0; i < _addPointButtons.Length; i++)
                 {
@@ -265,7 +276,7 @@ public partial class CharacterCreationManager : MonoBehaviour
                 int _val = _attributeBaseValues[i];
 
                 if (int.Parse(_targetText.text) <= _val ||
-                    _playerStats[_pap._baseRaceIndex]._statData[i] <= _val
+                    _playerStats[i] <= _val
                     )
                 {
                     _subtractPointButtons[i].interactable = false;
@@ -279,14 +290,14 @@ public partial class CharacterCreationManager : MonoBehaviour
     }
     public void Add_PointToAttribute(int _index)
     {
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        if (_pap == null)
+        if (GameManager._current == null)
         {
             return;
         }
 
-        if(_pap._unspentPoints == 0)
+        if(_unspentPoints == 0)
         {
             return;
         }
@@ -294,29 +305,29 @@ public partial class CharacterCreationManager : MonoBehaviour
         switch (_index)
         {
             case 0:
-                _pap._strengthAttribute += _customizationTabs[7]._incrementValue;
+                _strengthAttribute += _customizationTabs[7]._incrementValue;
                 break;
 
             case 1:
-                _pap._mindAttribute += _customizationTabs[7]._incrementValue;
+                _mindAttribute += _customizationTabs[7]._incrementValue;
                 break;
 
             case 2:
-                _pap._dexterityAttribute += _customizationTabs[7]._incrementValue;
+                _dexterityAttribute += _customizationTabs[7]._incrementValue;
                 break;
 
             case 3:
-                _pap._vitalityAttribute += _customizationTabs[7]._incrementValue;
+                _vitalityAttribute += _customizationTabs[7]._incrementValue;
                 break;
         }
 
-        _pap._unspentPoints -= _customizationTabs[7]._incrementValue;
+        _unspentPoints -= _customizationTabs[7]._incrementValue;
     }
     public void Subtract_PointToAttribute(int _index)
     {
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        if (_pap == null)
+        if (GameManager._current == null)
         {
             return;
         }
@@ -352,29 +363,29 @@ public partial class CharacterCreationManager : MonoBehaviour
         switch (_index)
         {
             case 0:
-                _pap._strengthAttribute -= _customizationTabs[7]._incrementValue;
+                _strengthAttribute -= _customizationTabs[7]._incrementValue;
                 break;
 
             case 1:
-                _pap._mindAttribute -= _customizationTabs[7]._incrementValue;
+                _mindAttribute -= _customizationTabs[7]._incrementValue;
                 break;
 
             case 2:
-                _pap._dexterityAttribute -= _customizationTabs[7]._incrementValue;
+                _dexterityAttribute -= _customizationTabs[7]._incrementValue;
                 break;
 
             case 3:
-                _pap._vitalityAttribute -= _customizationTabs[7]._incrementValue;
+                _vitalityAttribute -= _customizationTabs[7]._incrementValue;
                 break;
         }
 
-        _pap._unspentPoints += _customizationTabs[7]._incrementValue;
+        _unspentPoints += _customizationTabs[7]._incrementValue;
     }
 
     public void Roll_AttributePoints()
     {
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
-        _pap._unspentPoints = 0;
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
+        _unspentPoints = 0;
 
         _isRollingStats = true;
 
@@ -387,7 +398,7 @@ public partial class CharacterCreationManager : MonoBehaviour
             switch (_rand)
             {
                 case 0:
-                    _pap._strengthAttribute++;
+                    _strengthAttribute++;
                     _remainingPoints--;
 
                     if (_remainingPoints <= 0)
@@ -395,7 +406,7 @@ public partial class CharacterCreationManager : MonoBehaviour
                         break;
                     }
 
-                    _pap._mindAttribute++;
+                    _mindAttribute++;
                     _remainingPoints--;
 
                     if(_remainingPoints <= 0)
@@ -403,7 +414,7 @@ public partial class CharacterCreationManager : MonoBehaviour
                         break;
                     }
 
-                    _pap._dexterityAttribute++;
+                    _dexterityAttribute++;
                     _remainingPoints--;
 
                     if(_remainingPoints <= 0)
@@ -411,34 +422,34 @@ public partial class CharacterCreationManager : MonoBehaviour
                         break;
                     }
 
-                    _pap._vitalityAttribute++;
+                    _vitalityAttribute++;
                     _remainingPoints--;
                     break;
 
                 case 1:
 
-                    _pap._strengthAttribute--;
+                    _strengthAttribute--;
                     _remainingPoints--;
                     if (_remainingPoints <= 0)
                     {
                         break;
                     }
 
-                    _pap._mindAttribute--;
+                    _mindAttribute--;
                     _remainingPoints--;
                     if (_remainingPoints <= 0)
                     {
                         break;
                     }
 
-                    _pap._dexterityAttribute--;
+                    _dexterityAttribute--;
                     _remainingPoints--;
                     if (_remainingPoints <= 0)
                     {
                         break;
                     }
 
-                    _pap._vitalityAttribute--;
+                    _vitalityAttribute--;
                     _remainingPoints--; 
 
                     break;
@@ -453,12 +464,12 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public void Reset_AttributePoints()
     {
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
-        _pap._strengthAttribute = 5;
-        _pap._mindAttribute = 5;
-        _pap._dexterityAttribute = 5;
-        _pap._vitalityAttribute = 5;
-        _pap._unspentPoints = 0;
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
+        _strengthAttribute = 5;
+        _mindAttribute = 5;
+        _dexterityAttribute = 5;
+        _vitalityAttribute = 5;
+        _unspentPoints = 20;
     }
 
     public void ClearCharacterNameInputField()
@@ -470,15 +481,24 @@ public partial class CharacterCreationManager : MonoBehaviour
     {
         ClearCharacterNameInputField();
 
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        int _baseModel = _pap._baseRaceIndex;
-        int _setModel = _pap._raceIndex;
+        int _baseModel = _currentRaceSelected;
+        int _setModel = _currentTemplateIndex;
 
-        string _randomName = GM._current._playerRaces[_baseModel]._playerRaceData[_setModel]._randomCharacterNames
-            [UnityEngine.Random.Range(0, GM._current._playerRaces[_baseModel]._playerRaceData[_setModel]._randomCharacterNames.Length)];
+        string _randomName = _scriptablePlayerRaces[_baseModel]._raceDefaultNames
+            [UnityEngine.Random.Range(0, _scriptablePlayerRaces[_baseModel]._raceDefaultNames.Length)];
 
         _characterNameInputField.text = _randomName;
+    }
+
+    public void ResetToDefaultState()
+    {
+        ClearCharacterNameInputField();
+        SelectRace(0);
+        ApplyRaceTemplate();
+        Reset_AttributePoints();
+        SelectCustomizationTab(0);
     }
 
     public void SelectRace(int _i)
@@ -487,14 +507,14 @@ public partial class CharacterCreationManager : MonoBehaviour
     }
     public void ApplyRaceTemplate()
     {
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
         DefaultAll();
         _currentTemplateIndex = 0;
-        _maxTemplateIndex = _scriptablePlayerRaces[_currentRaceSelected]._presets.Length;
+        _maxTemplateIndex = _scriptablePlayerRaces[_currentRaceSelected]._appearanceTemplates.Length;
 
-        _pap._defaultTemplateIndex = 0;
-        _pap._raceIndex = 0;
-        _pap._customRace = _scriptablePlayerRaces[_currentRaceSelected]._presets[0]._customRace;
+        _currentTemplateIndex = 0;
+        _pap = _scriptablePlayerRaces[_currentRaceSelected]._appearanceTemplates[0];
+        _pap._setRaceTag = _scriptablePlayerRaces[_currentRaceSelected]._raceName;
         RandomizeAll();
     }
     public void RandomizeAll()
@@ -551,119 +571,119 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public void Randomize_BodyColor()
     {
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        if (_pap == null)
+        if (GameManager._current == null)
         {
             return;
         }
 
-        _pap._mainColorProfile._bodyHue = UnityEngine.Random.Range(0.0f, 1.0f);
-        _pap._mainColorProfile._skin_Brightness = UnityEngine.Random.Range(0.0f, 1.0f);
-        _pap._mainColorProfile._skin_contrast = UnityEngine.Random.Range(0.0f, 1.0f);
-        _pap._mainColorProfile._skin_saturation = UnityEngine.Random.Range(0.0f, 1.0f);
-        _pap._mainColorProfile._footHue = UnityEngine.Random.Range(0.0f, 1.0f);
-        _pap._mainColorProfile._footBrightness = UnityEngine.Random.Range(0.0f, 1.0f);
-        _pap._mainColorProfile._footContrast = UnityEngine.Random.Range(0.0f, 1.0f);
-        _pap._mainColorProfile._footSaturation = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._bodyColorHue = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._bodyColorBrightness = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._bodyColorContrast = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._bodyColorSaturation = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._footHue = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._footBrightness = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._footContrast = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._footSaturation = UnityEngine.Random.Range(0.0f, 1.0f);
     }
 
     public void Randomize_HairColor()
     {
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        _pap._mainColorProfile._hairColor_setPresetIsBody = UnityEngine.Random.Range(0, 99);
+        _pap._hairIsBodyColor = UnityEngine.Random.Range(0, 99) > 75;
 
-        if (_pap._mainColorProfile._hairColor_setPresetIsBody > 75)
+        if (_pap._hairIsBodyColor)
         {
             _hairIsBodyColorToggle.isOn = true;
-            _pap._mainColorProfile._hairColor_setPresetIsBody = 1;
+            _pap._hairIsBodyColor = true;
         }
         else
         {
             _hairIsBodyColorToggle.isOn = false;
-            _pap._mainColorProfile._hairColor_setPresetIsBody = 0;
+            _pap._hairIsBodyColor = false;
         }
 
-        _pap._mainColorProfile._hairHue = UnityEngine.Random.Range(0.0f, 1.0f);
-        _pap._mainColorProfile._hairBrightness = UnityEngine.Random.Range(0.0f, 1.0f);
-        _pap._mainColorProfile._hairContrast = UnityEngine.Random.Range(0.0f, 1.0f);
-        _pap._mainColorProfile._hairSaturation = UnityEngine.Random.Range(0.0f, 1.0f);
-        _pap._mainColorProfile._clothHue = UnityEngine.Random.Range(0.0f, 1.0f);
-        _pap._mainColorProfile._clothBrightness = UnityEngine.Random.Range(0.0f, 1.0f);
-        _pap._mainColorProfile._clothContrast = UnityEngine.Random.Range(0.0f, 1.0f);
-        _pap._mainColorProfile._clothSaturation = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._hairStyleHue = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._hairStyleBrightness = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._hairStyleContrast = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._hairStyleSaturation = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._clothHue = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._clothBrightness = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._clothContrast = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._clothSaturation = UnityEngine.Random.Range(0.0f, 1.0f);
     }
 
     public void Randomize_MiscColor()
     {
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        _pap._mainColorProfile._miscHue = UnityEngine.Random.Range(0.0f, 1.0f);
-        _pap._mainColorProfile._miscBrightness = UnityEngine.Random.Range(0.0f, 1.0f);
-        _pap._mainColorProfile._miscContrast = UnityEngine.Random.Range(0.0f, 1.0f);
-        _pap._mainColorProfile._miscSaturation = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._miscHue = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._miscBrightness = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._miscContrast = UnityEngine.Random.Range(0.0f, 1.0f);
+        _pap._miscSaturation = UnityEngine.Random.Range(0.0f, 1.0f);
     }
 
     public void DefaultColorSliders()
     {
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        _pap._mainColorProfile._bodyHue = .5f;
-        _pap._mainColorProfile._skin_Brightness = .5f;
-        _pap._mainColorProfile._skin_contrast = .5f;
-        _pap._mainColorProfile._skin_saturation = .5f;
+        _pap._bodyColorHue = .5f;
+        _pap._bodyColorBrightness = .5f;
+        _pap._bodyColorContrast = .5f;
+        _pap._bodyColorSaturation = .5f;
 
-        _pap._mainColorProfile._hairHue = .5f;
-        _pap._mainColorProfile._hairBrightness = .5f;
-        _pap._mainColorProfile._hairContrast = .5f;
-        _pap._mainColorProfile._hairSaturation = .5f;
+        _pap._hairStyleHue = .5f;
+        _pap._hairStyleBrightness = .5f;
+        _pap._hairStyleContrast = .5f;
+        _pap._hairStyleSaturation = .5f;
 
-        _pap._mainColorProfile._miscHue = .5f;
-        _pap._mainColorProfile._miscBrightness = .5f;
-        _pap._mainColorProfile._miscContrast = .5f;
-        _pap._mainColorProfile._miscSaturation = .5f;
+        _pap._miscHue = .5f;
+        _pap._miscBrightness = .5f;
+        _pap._miscContrast = .5f;
+        _pap._miscSaturation = .5f;
     }
 
     #endregion
     #region Custom Body
     public void DefaultBodyColorSliders()
     {
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        _pap._mainColorProfile._hairColor_setPresetIsBody = 1;
-        _pap._mainColorProfile._footHue = .5f;
-        _pap._mainColorProfile._footBrightness = .5f;
-        _pap._mainColorProfile._footContrast = .5f;
-        _pap._mainColorProfile._footSaturation = .5f;
-        _pap._mainColorProfile._clothHue = .5f;
-        _pap._mainColorProfile._clothBrightness = .5f;
-        _pap._mainColorProfile._clothContrast = .5f;
-        _pap._mainColorProfile._clothSaturation = .5f;
+        _pap._hairIsBodyColor = true;
+        _pap._footHue = .5f;
+        _pap._footBrightness = .5f;
+        _pap._footContrast = .5f;
+        _pap._footSaturation = .5f;
+        _pap._clothHue = .5f;
+        _pap._clothBrightness = .5f;
+        _pap._clothContrast = .5f;
+        _pap._clothSaturation = .5f;
     }
     public void Randomize_BodySliders()
     {
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        _pap._mainBodyProfile._height = UnityEngine.Random.Range(-1, 1);
-        _pap._mainBodyProfile._width = UnityEngine.Random.Range(-1, 1);
-        _pap._mainBodyProfile._armWidth = UnityEngine.Random.Range(-1, 1);
-        _pap._mainBodyProfile._armLength = UnityEngine.Random.Range(-1, 1);
-        _pap._mainBodyProfile._chestSize = UnityEngine.Random.Range(5, 20);
-        _pap._mainBodyProfile._bellySize = UnityEngine.Random.Range(-1, 1);
-        _pap._mainBodyProfile._leftHanded = (UnityEngine.Random.Range(0, 100) > 85) ? 1 : 0;
+        _pap._heightWeight = UnityEngine.Random.Range(-1, 1);
+        _pap._widthWeight = UnityEngine.Random.Range(-1, 1);
+        _pap._armWeight = UnityEngine.Random.Range(-1, 1);
+        _pap._torsoWeight = UnityEngine.Random.Range(-1, 1);
+        _pap._boobWeight = UnityEngine.Random.Range(5, 20);
+        _pap._bellyWeight = UnityEngine.Random.Range(-1, 1);
+        _pap._isLeftHanded = (UnityEngine.Random.Range(0, 100) > 85) ? true : false;
     }
 
     public void DefaultBodySliders()
     {
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        _pap._mainBodyProfile._height = _bodySlider_height.value = 0;
-        _pap._mainBodyProfile._width = _bodySlider_width.value = 0;
-        _pap._mainBodyProfile._armWidth = _bodySlider_armWidth.value = 0;
-        _pap._mainBodyProfile._armLength = _bodySlider_chestSize.value = 0;
-        _pap._mainBodyProfile._chestSize = _bodySlider_bellySize.value = 12;
-        _pap._mainBodyProfile._bellySize = _bodySlider_bottomWidth.value = 0;
+        _pap._heightWeight = _bodySlider_height.value = 0;
+        _pap._widthWeight = _bodySlider_width.value = 0;
+        _pap._armWeight = _bodySlider_armWidth.value = 0;
+        _pap._torsoWeight = _bodySlider_chestSize.value = 0;
+        _pap._boobWeight = _bodySlider_bellySize.value = 12;
+        _pap._bellyWeight = _bodySlider_bottomWidth.value = 0;
     }
 
     public void ToggleBoobs()
@@ -715,98 +735,98 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public void Randomize_HeadSettings()
     {
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        _pap._mainHeadProfile._headWidth = UnityEngine.Random.Range(-1, 1);
-        _pap._mainHeadProfile._headMuzzle = UnityEngine.Random.Range(-1, 1);
-        _pap._mainHeadProfile._eyeIndex = UnityEngine.Random.Range(0, 1);
-        _pap._mainHeadProfile._hairIndex = UnityEngine.Random.Range(0, 99);
-        _pap._mainHeadProfile._tailIndex = UnityEngine.Random.Range(0, (GM._current._tailProps.Length));
-        _pap._mainHeadProfile._earIndex = UnityEngine.Random.Range(0, 10);
+        _pap._headWidth = UnityEngine.Random.Range(-1, 1);
+        _pap._muzzleWeight = UnityEngine.Random.Range(-1, 1);
+        _pap._eyeID = UnityEngine.Random.Range(0, 1);
+        _pap._hairStyleID = UnityEngine.Random.Range(0, 99);
+        _pap._tailID = UnityEngine.Random.Range(0, (_currentRaceModel._tailDisplays.Length));
+        _pap._earID = UnityEngine.Random.Range(0, 10);
 
-        _pap._mainHeadProfile._miscIndex = UnityEngine.Random.Range(0, 99);
+        _pap._miscID = UnityEngine.Random.Range(0, 99);
 
-        if(_pap._mainHeadProfile._miscIndex > 75)
+        if(_pap._miscID > 75)
         {
-            if(_pap._mainHeadProfile._hairIndex == 0)
+            if(_pap._hairStyleID == 0)
             {
-                _pap._mainHeadProfile._hairIndex = 1;
+                _pap._hairStyleID = 1;
             }
         }
     }
 
     public void Apply_TextureValue(int _value)
     {
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        _pap._textureSet = _value;
+        _pap._textureID = _value;
     }
 
     public void Apply_EarValue(int _value)
     {
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
         if(_value < 10)
         {
-            _pap._mainHeadProfile._hairIndex = _value;
-            _pap._mainHeadProfile._earIndex = 0;
+            _pap._hairStyleID = _value;
+            _pap._earID = 0;
         }
         else
         {
-            _pap._mainHeadProfile._earIndex = _value;
-            _pap._mainHeadProfile._hairIndex = 0;
+            _pap._earID = _value;
+            _pap._hairStyleID = 0;
         }
     }
 
     public void Apply_EyeValue(int _value)
     {
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        _pap._mainHeadProfile._eyeIndex = _value;
+        _pap._eyeID = _value;
     }
 
     public void Apply_MouthValue(int _value)
     {
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        _pap._mainHeadProfile._mouthIndex = _value;
+        _pap._mouthID = _value;
     }
 
     public void Apply_HairValue(int _value)
     {
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        _pap._mainHeadProfile._hairIndex = _value;
+        _pap._hairStyleID = _value;
 
-        if(_pap._mainHeadProfile._hairIndex != 0)
+        if(_pap._hairStyleID != 0)
         {
-            _pap._mainHeadProfile._earIndex = 0;
+            _pap._earID = 0;
         }
     }
 
     public void Apply_MiscValue(int _value)
     {
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        _pap._mainHeadProfile._miscIndex = _value;
+        _pap._miscID = _value;
 
-        if (_pap._mainHeadProfile._miscIndex != 0)
+        if (_pap._miscID != 0)
         {
-            _eD._playerHeadElements.Set_ActivePropProperties(_eD._playerHeadElements._miscProps[_pap._mainHeadProfile._miscIndex], 
-                _pap._mainColorProfile._miscHue,
-                _pap._mainColorProfile._miscBrightness,
-                _pap._mainColorProfile._miscContrast,
-                _pap._mainColorProfile._miscSaturation
+            _currentRaceModel.Set_ActivePropProperties(_currentRaceModel._miscDisplays[_pap._miscID], 
+                _pap._miscHue,
+                _pap._miscBrightness,
+                _pap._miscContrast,
+                _pap._miscSaturation
 
                 );
         }
         else
         {
-            _eD._playerHeadElements.Set_ActivePropProperties(null,
-                _pap._mainColorProfile._bodyHue,
-                _pap._mainColorProfile._skin_Brightness,
-                _pap._mainColorProfile._skin_contrast,
-                _pap._mainColorProfile._skin_saturation
+            _currentRaceModel.Set_ActivePropProperties(null,
+                _pap._bodyColorHue,
+                _pap._bodyColorBrightness,
+                _pap._bodyColorContrast,
+                _pap._bodyColorSaturation
 
                 );
         }
@@ -814,40 +834,40 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public void Apply_TailValue(int _value)
     {
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        _pap._mainHeadProfile._tailIndex = _value;
+        _pap._tailID = _value;
     }
 
     public void Randomize_HairStyle()
     {
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
-        ProfileDataManager _pdm = GM._current.Retrieve_PlayerMotherProfile();
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
+        ProfileDataManager _pdm = ProfileDataManager._current;
 
-        _pap._mainHeadProfile._hairIndex = UnityEngine.Random.Range(0, (_pdm._raceVariants[_pap._raceIndex]._hairProps.Length));
+        _pap._hairStyleID = UnityEngine.Random.Range(0, (_scriptablePlayerRaces[_currentRaceSelected]._hairStyleMeshes.Length));
     }
 
     public void Randomize_Misc()
     {
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
         int _rand = UnityEngine.Random.Range(0, 99);
 
         if(_rand >= 50)
         {
-            _pap._mainHeadProfile._miscIndex = UnityEngine.Random.Range(0, GM._current._miscProps.Length);
+            _pap._miscID = UnityEngine.Random.Range(0, _currentRaceModel._miscDisplays.Length);
 
-            if (_pap._mainHeadProfile._miscIndex > 75)
+            if (_pap._miscID > 75)
             {
-                if (_pap._mainHeadProfile._hairIndex == 0)
+                if (_pap._hairStyleID == 0)
                 {
-                    _pap._mainHeadProfile._hairIndex = 1;
+                    _pap._hairStyleID = 1;
                 }
             }
         }
         else
         {
-            _pap._mainHeadProfile._miscIndex = 0;
+            _pap._miscID = 0;
         }
     }
 
@@ -860,13 +880,13 @@ public partial class CharacterCreationManager : MonoBehaviour
     public void Apply_WeaponValue(int _value)
     {
         
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
-        ProfileDataManager _pdm = GM._current.Retrieve_PlayerMotherProfile();
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
+        ProfileDataManager _pdm = ProfileDataManager._current;
 
         if (_value >= 0)
         {
-            _pap._mainArmoryOperations._weapon[0]._itemIndex = _value;
-            SetWeaponIndex = _pap._mainArmoryOperations._weapon[0]._itemIndex;
+            _setWeaponIndex = _value;
+            SetWeaponIndex = _setWeaponIndex;
         }
 
         Handle_CharacterCreationDisplay();
@@ -874,13 +894,13 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public void Apply_ChestpieceValue(int _value)
     {
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
-        ProfileDataManager _pdm = GM._current.Retrieve_PlayerMotherProfile();
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
+        ProfileDataManager _pdm = ProfileDataManager._current;
 
         if (_value >= 0)
         {
-            _pap._mainArmoryOperations._chestpiece._itemIndex = _value;
-            SetChestpieceIndex = _pap._mainArmoryOperations._chestpiece._itemIndex;
+            _setChestpieceIndex = _value;
+            SetChestpieceIndex = _setChestpieceIndex;
         }
 
         Handle_CharacterCreationDisplay();
@@ -888,13 +908,13 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public void Apply_LeggingsValue(int _value)
     {
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
-        ProfileDataManager _pdm = GM._current.Retrieve_PlayerMotherProfile();
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
+        ProfileDataManager _pdm = ProfileDataManager._current;
 
         if (_value >= 0)
         {
-            _pap._mainArmoryOperations._leggings._itemIndex = _value;
-            SetLeggingsIndex = _pap._mainArmoryOperations._leggings._itemIndex;
+            _setLeggingsIndex = _value;
+            SetLeggingsIndex = _setLeggingsIndex;
         }
 
         Handle_CharacterCreationDisplay();
@@ -902,12 +922,12 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public void Apply_ArmorDyeValue(int _value)
     {
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
         if (_value >= 0)
         {
-            _pap._mainArmoryOperations._armorDye = _value;
-            _setArmorDyeIndex = _pap._armorDyes[_setArmorDyeIndex].Claim_ScriptArmorDye()._itemIndex;
+            _pap._helmDyeIndex = _pap._chestDyeIndex = _pap._legsDyeIndex = _pap._capeDyeIndex = _value;
+            _setArmorDyeIndex = _value;
         }
 
         Handle_CharacterCreationDisplay();
@@ -915,7 +935,7 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public void Handle_CharacterCreationDisplay()
     {
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
         if (_clothesOffToggle.isOn)
         {
@@ -931,7 +951,7 @@ public partial class CharacterCreationManager : MonoBehaviour
                 return;
             }
 
-            if (_eD._playerArmorElements == null)
+            if (_eD._armorBodyMesh == null)
             {
                 return;
             }
@@ -945,9 +965,9 @@ public partial class CharacterCreationManager : MonoBehaviour
     #region CreateCharacter
     public void Create_Character()
     {
-        ProfileDataManager _pdm = GM._current.Retrieve_PlayerMotherProfile();
-        PlayerAppearance_Profile _pap = GM._current.Claim_CustomizationElement(3);
-        ScriptablePlayerRace _scriptRace = GM._current.Claim_ScriptablePlayer(_pap._baseRaceIndex);
+        ProfileDataManager _pdm = ProfileDataManager._current;
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
+        ScriptablePlayerRace _scriptRace = _scriptablePlayerRaces[_currentRaceSelected];
 
         if (string.IsNullOrWhiteSpace(_characterNameInputField.text))
         {
@@ -956,12 +976,12 @@ public partial class CharacterCreationManager : MonoBehaviour
 
         _characterNameInputField.text = _characterNameInputField.text.Trim();
 
-        if (_pdm._profile._savedCharacters != null)
+        if (_pdm._characterFiles != null)
         {
-            foreach (CharacterFile _c in _pdm._profile._savedCharacters)
+            foreach (CharacterFile _c in _pdm._characterFiles)
             {
 
-                if (_characterNameInputField.text == _c._characterName)
+                if (_characterNameInputField.text == _c?._nickName)
                 {
                     return;
                 }
@@ -969,45 +989,49 @@ public partial class CharacterCreationManager : MonoBehaviour
         }
 
         // Was crashing whenever the proper order of profiles did not match.
-        for(int i = 0; i < _scriptRace._presets.Length;  i++)
+        for(int i = 0; i < _scriptRace._appearanceTemplates.Length;  i++)
         {
-            if (_scriptRace._presets[i]._presetName == _scriptablePlayerRaces[_currentRaceSelected]._presets[_currentTemplateIndex]._presetName)
+            if (_scriptRace._appearanceTemplates[i].Equals(_scriptablePlayerRaces[_currentRaceSelected]._appearanceTemplates[_currentTemplateIndex]))
             {
-                Debug.Log($"Apply race preset is set to {_scriptablePlayerRaces[_currentRaceSelected]._presets[_currentTemplateIndex]._presetName}. Presets index is {i}");
+                Debug.Log($"Apply race preset is set to {_scriptablePlayerRaces[_currentRaceSelected]._raceName} {_currentTemplateIndex}. Presets index is {i}");
 
-                _pap._defaultTemplateIndex = i;
+                _currentTemplateIndex = i;
             }
         }
 
-        _pap._raceIndex = _pap._defaultTemplateIndex;
+        _pap._setRaceTag = _scriptRace._raceName;
 
         CharacterFile _newFile = new CharacterFile();
 
-        _newFile._characterName = _characterNameInputField.text;
+        _newFile._nickName = _characterNameInputField.text;
 
-        _newFile._savedAppearance = _pap;
+        _newFile._appearanceProfile = _pap;
 
-        _newFile = _pdm.Scriptable_TransferActiveCharacterDataToSaveFile(_pap, _newFile);
+        _newFile._version = GlobalStats._version;
 
         _newFile = _newFile.Init_ApplyBaseStats();
+        _newFile._statsProfile._attributePoints = _unspentPoints;
+        int[] _attributeValues = { _strengthAttribute, _mindAttribute, _dexterityAttribute, _vitalityAttribute };
+        for (int i = 0; i < _attributeValues.Length; i++)
+            _newFile._statsProfile._attributes[i]._attributeValue = _attributeValues[i];
 
         _newFile = _newFile.Init_InitalizePassiveSkills();
 
-        ScriptableRaceArmorloadout _scriptableArmorloadout = _pdm.Claim_ScriptableRaceArmorLoadout(_newFile._savedAppearance._baseRaceIndex, _newFile._savedAppearance._raceIndex);
+        ScriptablePlayerRace _scriptableArmorloadout = _scriptRace;
 
-        _newFile._savedAppearance._mainArmoryOperations._weapon = new PlayerArmoryLoadout[1];
-        _newFile._savedAppearance._mainArmoryOperations._armory = new PlayerArmoryLoadout[1];
-        _newFile._savedAppearance._mainArmoryOperations._starterAbilities = new PlayerArmoryLoadout[1];
+        _newFile._inventoryProfile = new ItemData[4];
+        _newFile._inventoryProfile[1] = new ItemData { _itemName = _scriptableArmorloadout._startingChestpieces[_setChestpieceIndex]._itemName, _quantity = 1, _isEquipped = true };
+        _newFile._inventoryProfile[2] = new ItemData { _itemName = _scriptableArmorloadout._startingLeggings[_setLeggingsIndex]._itemName, _quantity = 1, _isEquipped = true };
 
-        for(int i = 0; i < _scriptableArmorloadout._armoryOperations._weapon.Length; i++)
+        for(int i = 0; i < _scriptableArmorloadout._startingWeapons.Length; i++)
         {
-            _newFile._savedAppearance._mainArmoryOperations._weapon[0] = _scriptableArmorloadout._armoryOperations._weapon[i];
+            _newFile._inventoryProfile[0] = new ItemData { _itemName = _scriptableArmorloadout._startingWeapons[i]._itemName, _quantity = 1, _isEquipped = true };
         }
 
-        _newFile._savedAppearance._mainArmoryOperations._acquiredAbilities = new PlayerArmoryLoadout[1];
-        for (int i = 0; i < _scriptableArmorloadout._armoryOperations._starterAbilities.Length; i++)
+        _newFile._inventoryProfile[3] = new ItemData();
+        for (int i = 0; i < _scriptableArmorloadout._startingItems.Length; i++)
         {
-            _newFile._savedAppearance._mainArmoryOperations._acquiredAbilities[0] = _scriptableArmorloadout._armoryOperations._starterAbilities[i];
+            _newFile._inventoryProfile[3] = new ItemData { _itemName = _scriptableArmorloadout._startingItems[i]._itemName, _quantity = 1 };
         }
 
         _pdm.Add_CharacterFile(_newFile);
@@ -1021,13 +1045,13 @@ public partial class CharacterCreationManager : MonoBehaviour
     #region Setting Active State
     public void Init_AttributeToolTip(int _index)
     {
-        SharedGameOverlay._current.Set_ToolTipState(true);
+        ToolTipManager._current._genericToolTip.Enable_ToolTip();
 
         switch (_index)
         {
             case 0:
                 // strength
-                SharedGameOverlay._current.Set_ToolTip(
+                ToolTipManager._current.Set_ToolTip(
                     "Physical Power",
                     "Increases the power of strength based abilities and physical attacks",
                     "Cannot be helped due to elvish genetics.",
@@ -1040,7 +1064,7 @@ public partial class CharacterCreationManager : MonoBehaviour
 
                 case 1:
                 // mind
-                SharedGameOverlay._current.Set_ToolTip(
+                ToolTipManager._current.Set_ToolTip(
                     "Magical Power",
                     "Increases the power of mind based abilities and magical attacks",
                     "Cannot be helped due to elvish genetics.",
@@ -1053,7 +1077,7 @@ public partial class CharacterCreationManager : MonoBehaviour
 
                 case 2:
                 // dex
-                SharedGameOverlay._current.Set_ToolTip(
+                ToolTipManager._current.Set_ToolTip(
                     "Physical Skill",
                     "Multiplies evasion and stamina restoration.",
                     "Depends on genetics. Open hand dancer!",
@@ -1066,7 +1090,7 @@ public partial class CharacterCreationManager : MonoBehaviour
 
                 case 3:
                 // vit
-                SharedGameOverlay._current.Set_ToolTip(
+                ToolTipManager._current.Set_ToolTip(
                     "Fortitude",
                     "Increases health regeneration and protection against mental effects.",
                     "Depends on genetics. Vitality is a human trait.",
@@ -1080,7 +1104,7 @@ public partial class CharacterCreationManager : MonoBehaviour
     }
     public void Disable_Tooltip()
     {
-        SharedGameOverlay._current.Set_ToolTipState(false);
+        ToolTipManager._current._genericToolTip.Disable_ToolTip();
     }
     #endregion
 }

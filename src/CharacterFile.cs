@@ -13,7 +13,7 @@ public class CharacterFile
 
 	public int _currency;
 
-	public PlayerAppearance_Profile _appearanceProfile;
+	public PlayerAppearanceStruct _appearanceProfile;
 
 	public PlayerStats_Profile _statsProfile;
 
@@ -40,4 +40,25 @@ public class CharacterFile
 	public bool _isEmptySlot;
 
 	public bool _isNewCharacter;
+
+	public CharacterFile Init_ApplyBaseStats()
+	{
+		_isNewCharacter = true;
+		_statsProfile = new PlayerStats_Profile { _currentLevel = 1, _attributes = new AttributeStruct[4] };
+		for (int i = 0; i < _statsProfile._attributes.Length; i++)
+		{
+			_statsProfile._attributes[i]._attributeID = i;
+			_statsProfile._attributes[i]._attributeValue = 5;
+		}
+		return this;
+	}
+
+	public CharacterFile Init_InitalizePassiveSkills()
+	{
+		ScriptableSkill[] _racialSkills = GameManager._current.LocateRace(_appearanceProfile._setRaceTag)._racialSkills;
+		_skillsProfile = new PlayerCasting_SkillsProfile { _setSkillsProfile = new SkillStruct[_racialSkills.Length] };
+		for (int i = 0; i < _racialSkills.Length; i++)
+			_skillsProfile._setSkillsProfile[i] = new SkillStruct { _skillName = _racialSkills[i]._skillName, _rank = 1 };
+		return this;
+	}
 }

@@ -15,6 +15,7 @@ public class CharacterSelectManager : MonoBehaviour
     public bool _isSendingCharacterFile;
     public readonly List<CharacterSelectListDataEntry> _characterSelectEntries = new List<CharacterSelectListDataEntry>();
     public bool _cachedSteamLobby;
+    public int _tempIndex;
 
     [Header("Character Select / Creation Camera")]
     [SerializeField] public Transform _baseCamTransform;
@@ -64,7 +65,7 @@ public class CharacterSelectManager : MonoBehaviour
 
     public void Handle_HeaderText()
     {
-        _gameModeTypeHeader.text = Claim.Network.Claim_GameMode();
+        _gameModeTypeHeader.text = _mainMenuManager._networkInitCondition.ToString();
     }
     public void Reset_CameraRotation()
     {
@@ -111,17 +112,17 @@ public class CharacterSelectManager : MonoBehaviour
 
     public void Handle_CharacterSelectControl()
     {
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
         for (int i = 0; i < _characterSelectEntries.Count; i++)
         {
-            if(_characterSelectEntries[i]._entryIndex == _pap._selectedSaveFile)
+            if(_characterSelectEntries[i]._dataID == ProfileDataManager._current.SelectedFileIndex)
             {
-                _characterSelectEntries[i]._entryIsSelected = true;
+                _characterSelectEntries[i]._isHighlighted = true;
             }
             else
             {
-                _characterSelectEntries[i]._entryIsSelected = false;
+                _characterSelectEntries[i]._isHighlighted = false;
             }
         }
 
@@ -157,40 +158,40 @@ public class CharacterSelectManager : MonoBehaviour
 
     public void Handle_EquipDisplays()
     {
-        ProfileDataManager _pdm = Claim.Player.Retrieve_PlayerMotherProfile();
-        List<StatContainer> _playerStats = Claim.Player.Retrieve_ActiveStats();
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
+        ProfileDataManager _pdm = ProfileDataManager._current;
+        CharacterFile[] _playerStats = ProfileDataManager._current._characterFiles;
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
         PlayerRaceModel _setRaceModel = new PlayerRaceModel();
 
         if (_pdm == null) return;
-        if (_pdm._profile == null) return;
-        if (_pdm._profile._savedCharacters == null) return;
-        if (_pdm._profile._savedCharacters.Length == 0) return;
+        if (_pdm._characterFiles == null) return;
+        if (_pdm._characterFiles.Length <= _pdm.SelectedFileIndex) return;
+        if (_pdm._characterFiles.Length == 0) return;
 
-        if (_playerStats.Count == 0) return;
+        if (_playerStats.Length == 0) return;
 
-        if (_pap == null) return;
+        if (GameManager._current == null) return;
 
-        _pap = _pdm._profile._savedCharacters[_pap._selectedSaveFile]._savedAppearance;
+        _pap = _pdm._characterFiles[_pdm.SelectedFileIndex]?._appearanceProfile ?? _pap;
 
-        if (_pap == null)
+        if (_pdm._characterFiles[_pdm.SelectedFileIndex] == null)
         {
             Init_DeleteCharacterPrompt(false);
             return;
         }
 
-        _setRaceModel = _mainMenuManager._characterCreationManager._raceDisplayModels[_pap._baseRaceIndex];
+        _setRaceModel = _mainMenuManager._characterCreationManager._raceDisplayModels[System.Array.IndexOf(_mainMenuManager._characterCreationManager._scriptablePlayerRaces, GameManager._current.LocateRace(_pap._setRaceTag))];
         _setRaceModel.Reset_RaceModel();
 
-        int _raceIndex = _pap._raceIndex;
+        int _raceIndex = System.Array.IndexOf(_mainMenuManager._characterCreationManager._scriptablePlayerRaces, GameManager._current.LocateRace(_pap._setRaceTag));
 
-        PlayerRace _playerRaceData = new PlayerRace();
+        ScriptablePlayerRace _playerRaceData = GameManager._current.LocateRace(_pap._setRaceTag);
 
-        for (int i = 0; i < _pdm._raceVariants.Length; i++)
+        for (int i = 0; i < _mainMenuManager._characterCreationManager._scriptablePlayerRaces.Length; i++)
         {
-            if (_raceIndex == _pdm._raceVariants[i]._raceIndex)
+            if (_raceIndex == i)
             {
-                _playerRaceData = _pdm._raceVariants[i];
+                _playerRaceData = _mainMenuManager._characterCreationManager._scriptablePlayerRaces[i];
             }
         }
 
@@ -199,39 +200,39 @@ public class CharacterSelectManager : MonoBehaviour
             return;
         }
 
-        StatContainer _profileStats = _playerStats[_pap._raceIndex];
+        AttributeStruct[] _profileStats = _playerStats[_pdm.SelectedFileIndex]._statsProfile._attributes;
 
-        _mainMenuManager._characterCreationManager._strengthCounter.text = _profileStats._statData[0].ToString();
-        _mainMenuManager._characterCreationManager._mindCounter.text = _profileStats._statData[1].ToString();
-        _mainMenuManager._characterCreationManager._dexterityCounter.text = _profileStats._statData[2].ToString();
-        _mainMenuManager._characterCreationManager._vitalityCounter.text = _profileStats._statData[3].ToString();
+        _mainMenuManager._characterCreationManager._strengthCounter.text = _profileStats[0]._attributeValue.ToString();
+        _mainMenuManager._characterCreationManager._mindCounter.text = _profileStats[1]._attributeValue.ToString();
+        _mainMenuManager._characterCreationManager._dexterityCounter.text = _profileStats[2]._attributeValue.ToString();
+        _mainMenuManager._characterCreationManager._vitalityCounter.text = _profileStats[3]._attributeValue.ToString();
 
-        _setRaceModel = _mainMenuManager._characterCreationManager._raceDisplayModels[_pap._baseRaceIndex];
+        _setRaceModel = _mainMenuManager._characterCreationManager._raceDisplayModels[System.Array.IndexOf(_mainMenuManager._characterCreationManager._scriptablePlayerRaces, GameManager._current.LocateRace(_pap._setRaceTag))];
         _setRaceModel.gameObject.SetActive(true);
         _setRaceModel.Apply_RaceModelColorDisplay
             (
-            _pap._mainColorProfile._bodyHue,
-            _pap._mainColorProfile._skin_Brightness,
-            _pap._mainColorProfile._skin_contrast,
-            _pap._mainColorProfile._skin_saturation,
-            _pap._mainColorProfile._footHue,
-            _pap._mainColorProfile._footBrightness,
-            _pap._mainColorProfile._footContrast,
-            _pap._mainColorProfile._footSaturation,
+            _pap._bodyColorHue,
+            _pap._bodyColorBrightness,
+            _pap._bodyColorContrast,
+            _pap._bodyColorSaturation,
+            _pap._footHue,
+            _pap._footBrightness,
+            _pap._footContrast,
+            _pap._footSaturation,
             _playerRaceData
             );
 
-        _setRaceModel.Init_EquipModelDisplay(_pap._raceIndex, _pap, _playerRaceData);
+        _setRaceModel.Init_EquipModelDisplay(_raceIndex, _pap, _playerRaceData);
 
         #region Hair Colors
 
-        PlayerRaceElements _setRaceElements = null;
+        PlayerRaceModel _setRaceElements = null;
 
-        for (int i = 0; i < _setRaceModel._raceDisplayElements._raceElements.Length; i++)
+        for (int i = 0; i < _mainMenuManager._characterCreationManager._raceDisplayModels.Length; i++)
         {
-            if (_setRaceModel._raceDisplayElements._raceElements[i]._raceIndex == _pap._raceIndex)
+            if (i == _raceIndex)
             {
-                _setRaceElements = _setRaceModel._raceDisplayElements._raceElements[i];
+                _setRaceElements = _setRaceModel;
             }
         }
 
@@ -240,69 +241,69 @@ public class CharacterSelectManager : MonoBehaviour
             return;
         }
 
-        if (_setRaceElements._animator == null)
+        if (_setRaceElements._raceAnimator == null)
         {
             return;
         }
 
-        _setRaceElements._activeProps[_pap._mainHeadProfile._hairIndex].Set_ActivePropProperties
+        _setRaceElements.Set_ActivePropProperties
 
             (true,
-            _pap._mainColorProfile._hairHue,
-            _pap._mainColorProfile._hairBrightness,
-            _pap._mainColorProfile._hairContrast,
-            _pap._mainColorProfile._hairSaturation
+            _pap._hairStyleHue,
+            _pap._hairStyleBrightness,
+            _pap._hairStyleContrast,
+            _pap._hairStyleSaturation
             );
 
         #endregion
 
         #region Head Profile
 
-        _setRaceModel._modelHead.localPosition = new Vector3(.10f, -_pap._mainHeadProfile._headMuzzle, 1.58f);
-        _setRaceModel._modelHead.localScale = new Vector3(1, 1f + _pap._mainHeadProfile._headWidth, 1);
+        _setRaceModel._headBoneTransform.localPosition = new Vector3(.10f, -_pap._muzzleWeight, 1.58f);
+        _setRaceModel._headBoneTransform.localScale = new Vector3(1, 1f + _pap._headWidth, 1);
 
-        _setRaceElements._animator.SetInteger("Eyes_Index", _pap._mainHeadProfile._eyeIndex);
-        _setRaceElements._animator.SetInteger("Mouth_Index", _pap._mainHeadProfile._mouthIndex);
-        _setRaceElements._animator.SetInteger("Misc_Index", _pap._mainHeadProfile._miscIndex);
+        _setRaceElements._raceAnimator.SetInteger("Eyes_Index", _pap._eyeID);
+        _setRaceElements._raceAnimator.SetInteger("Mouth_Index", _pap._mouthID);
+        _setRaceElements._raceAnimator.SetInteger("Misc_Index", _pap._miscID);
 
         #endregion
 
         #region Body Profile
 
-        _setRaceModel._modelObject.transform.localPosition = new Vector3(0, 0, 0);
-        _setRaceModel._modelObject.transform.localScale = new Vector3(1 + _pap._mainBodyProfile._width, 1 + _pap._mainBodyProfile._height, 1 + _pap._mainBodyProfile._width);
+        _setRaceModel._armatureTransform.transform.localPosition = new Vector3(0, 0, 0);
+        _setRaceModel._armatureTransform.transform.localScale = new Vector3(1 + _pap._widthWeight, 1 + _pap._heightWeight, 1 + _pap._widthWeight);
 
-        _setRaceElements._animator.SetFloat("Arm_Index", _pap._mainBodyProfile._armWidth);
-        _setRaceElements._animator.SetFloat("ArmMod_Index", _pap._mainBodyProfile._armLength);
+        _setRaceElements._raceAnimator.SetFloat("Arm_Index", _pap._armWeight);
+        _setRaceElements._raceAnimator.SetFloat("ArmMod_Index", _pap._torsoWeight);
 
-        _setRaceElements._animator.SetFloat("Jiggles_Index", _pap._mainBodyProfile._chestSize);
-        _setRaceElements._animator.SetFloat("JiggleBelly_Index", _pap._mainBodyProfile._bellySize);
-        _setRaceElements._animator.SetBool("LeftHanded", (_pap._mainBodyProfile._leftHanded >= 1) ? true : false);
+        _setRaceElements._raceAnimator.SetFloat("Jiggles_Index", _pap._boobWeight);
+        _setRaceElements._raceAnimator.SetFloat("JiggleBelly_Index", _pap._bellyWeight);
+        _setRaceElements._raceAnimator.SetBool("LeftHanded", (_pap._isLeftHanded) ? true : false);
 
-        _setRaceElements._bottomObject.transform.localScale = new Vector3(.91f + _pap._mainBodyProfile._bellySize, .77f + (_pap._mainBodyProfile._bellySize / 10), .89f + _pap._mainBodyProfile._bellySize);
+        _setRaceElements._bottomWeight = _pap._bottomWeight;
         #endregion
 
         #region Equipment Profile
 
-        PlayerArmoryLoadout _setWeaponItem = _pap._mainArmoryOperations._weapon[0];
-        PlayerArmoryLoadout _setChestpieceItem = _pap._mainArmoryOperations._chestpiece;
-        PlayerArmoryLoadout _setLeggingsItem = _pap._mainArmoryOperations._leggings;
-        int _setArmorDye = _pap._mainArmoryOperations._armorDye;
+        ItemData _setWeaponItem = _playerStats[_pdm.SelectedFileIndex]._inventoryProfile[0];
+        ItemData _setChestpieceItem = _playerStats[_pdm.SelectedFileIndex]._inventoryProfile[1];
+        ItemData _setLeggingsItem = _playerStats[_pdm.SelectedFileIndex]._inventoryProfile[2];
+        int _setArmorDye = _pap._chestDyeIndex;
 
-        _setRaceModel.Init_ArmorDisplay(_setWeaponItem._itemIndex, _setChestpieceItem._itemIndex, _setLeggingsItem._itemIndex, _setArmorDye);
+        _setRaceModel.Init_ArmorDisplay(_setWeaponItem, _setChestpieceItem, _setLeggingsItem, _setArmorDye);
 
         #endregion
     }
     public void Init_DeleteCharacterPrompt(bool isTrue)
     {
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        if(_pap == null)
+        if(GameManager._current == null)
         {
             return;
         }
 
-        if (_pap._savedCharacterList <= 0)
+        if (System.Array.FindAll(ProfileDataManager._current._characterFiles, _file => _file != null).Length <= 0)
         {
             _deleteCharacterPrompt = false;
             return;
@@ -313,10 +314,10 @@ public class CharacterSelectManager : MonoBehaviour
 
     public void Init_DeleteCharacter()
     {
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
-        ProfileDataManager _pdm = Claim.Player.Retrieve_PlayerMotherProfile();
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
+        ProfileDataManager _pdm = ProfileDataManager._current;
 
-        if (_pap == null)
+        if (GameManager._current == null)
         {
             return;
         }
@@ -326,7 +327,7 @@ public class CharacterSelectManager : MonoBehaviour
             return;
         }
 
-        if (_pdm._profile._savedCharacters[_pap._selectedSaveFile]._characterName != _characterDeleteConfirmInput.text)
+        if (_pdm._characterFiles[_pdm.SelectedFileIndex]._nickName != _characterDeleteConfirmInput.text)
         {
             return;
         }
@@ -338,7 +339,7 @@ public class CharacterSelectManager : MonoBehaviour
 
         _characterDeleteConfirmInput.text = null;
 
-        _pdm.Remove_CharacterFile(_pap._selectedSaveFile);
+        _pdm.Remove_CharacterFile(_pdm.SelectedFileIndex);
 
         Initalize_CharacterFiles(_pdm.Claim_SavedCharacterData());
 
@@ -348,13 +349,13 @@ public class CharacterSelectManager : MonoBehaviour
     public void Initalize_CharacterFiles(CharacterFile [] _characterFiles)
     {
         Clear_SelectEntries();
-        GM._current.Retrieve_PlayerMotherProfile().Save_ProfileData();
+        ProfileDataManager._current.Cache_CharacterFiles();
 
         for(int i = 0; i < _characterFiles.Length; i++)
         {
             if(_characterFiles[i] == null)
             {
-                return;
+                continue;
             }
 
             CharacterSelectListDataEntry _entry = Instantiate(_characterSelectPrefab, _characterSelectListContent).GetComponent<CharacterSelectListDataEntry>();
@@ -362,7 +363,7 @@ public class CharacterSelectManager : MonoBehaviour
 
             _entry.Init_CharacterSelectListDataEntry
                 (
-                this, _characterFiles[i]._characterName, i
+                this, _characterFiles[i]._nickName, i
                 );
         }
     }
@@ -377,37 +378,43 @@ public class CharacterSelectManager : MonoBehaviour
         _characterSelectEntries.Clear();
     }
 
+    public void Clone_CharacterFileClass(int _index)
+    {
+        ProfileDataManager._current._characterFile = ProfileDataManager._current._characterFiles[_index];
+        Apply_CharacterSelectDisplay();
+    }
+
     public void Select_CharacterFile()
     {
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
-        ProfileDataManager _pdm = Claim.Player.Retrieve_PlayerMotherProfile();
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
+        ProfileDataManager _pdm = ProfileDataManager._current;
 
         for(int i = 0; i < _characterSelectEntries.Count; i++)
         {
-            if(_characterSelectEntries[i]._entryIsSelected == true)
+            if(_characterSelectEntries[i]._isHighlighted == true)
             {
-                _pap._selectedSaveFile = i;
+                _pdm.Set_FileIndex(i);
             }
         }
 
         // Do not remove this. Useful for color armor persistence.
-        PlayerAppearance_Profile _savedAppearance = _pdm._profile._savedCharacters[_pap._selectedSaveFile]._savedAppearance;
-        PlayerArmoryLoadout [] _setRaceWeapons = _pdm.Claim_ScriptableRaceArmorLoadout(_savedAppearance._baseRaceIndex, _savedAppearance._raceIndex)._armoryOperations._weapon;
-        _pap._mainArmoryOperations = _savedAppearance._mainArmoryOperations;
-        _pap._mainArmoryOperations._weapon = _setRaceWeapons;
-        _pap._currentWeaponSelected = _savedAppearance._currentWeaponSelected;
+        PlayerAppearanceStruct _savedAppearance = _pdm._characterFiles[_pdm.SelectedFileIndex]._appearanceProfile;
+        ScriptableWeapon [] _setRaceWeapons = GameManager._current.LocateRace(_savedAppearance._setRaceTag)._startingWeapons;
+        _pap = _savedAppearance;
+        _mainMenuManager._characterCreationManager.SetWeaponIndex = System.Array.IndexOf(_setRaceWeapons, GameManager._current.LocateItem(_pdm._characterFiles[_pdm.SelectedFileIndex]._inventoryProfile[0]._itemName));
+        _pdm._characterFile = _pdm._characterFiles[_pdm.SelectedFileIndex];
     }
 
     public void Send_CharacterFile()
     {
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        if(_pap == null)
+        if(GameManager._current == null)
         {
             return;
         }
 
-        if(_pap._selectedSaveFile < 0)
+        if(ProfileDataManager._current.SelectedFileIndex < 0)
         {
             return;
         }
@@ -417,7 +424,7 @@ public class CharacterSelectManager : MonoBehaviour
             return;
         }
 
-        Claim.Door._current.Retrieve_Fade().Handle_InitiateFade(1);
+        LoadSceneManager._current.Handle_InitiateFade(1);
 
         StartCoroutine(Process_SendCharacterFile());
 
@@ -425,19 +432,19 @@ public class CharacterSelectManager : MonoBehaviour
     }
     public IEnumerator Process_SendCharacterFile()
     {
-        PlayerAppearance_Profile _pap = Claim.Player.Claim_CustomizationElement(3);
+        PlayerAppearanceStruct _pap = GameManager._current.Claim_CustomizationElement(3);
 
-        if (_pap == null)
+        if (GameManager._current == null)
         {
             yield break;
         }
 
-        GM._current._localGameMode = NetworkClient.isHostClient ? GameModeType.CO_OP : GameModeType.COMPETITIVE;
+        _mainMenuManager._networkInitCondition = NetworkClient.isHostClient ? NetworkInitCondition.Singleplayer : NetworkInitCondition.Host_Multiplayer;
 
         _isSendingCharacterFile = true;
         yield return new WaitForSeconds(1.80f);
 
-        Claim.Door._current.Retrieve_Auth().Transmit_CharacterResponse(_pap._selectedSaveFile);
+        ProfileDataManager._current.Load_ProfileData(ProfileDataManager._current.SelectedFileIndex); AtlyssNetworkManager._current._profileDataSender.Client_SendCharacterFileData();
 
         _isSendingCharacterFile = false;
 
@@ -446,9 +453,9 @@ public class CharacterSelectManager : MonoBehaviour
 
     public IEnumerator Refresh_EnterGameButton()
     {
-        _enterGameButton.GetComponent<LegacyItemListDataEntry>()._itemSelectButton.gameObject.SetActive(false);
+        _enterGameButton.gameObject.SetActive(false);
         NetworkClient.Disconnect();
-        _enterGameButton.GetComponent<LegacyItemListDataEntry>()._itemSelectButton.gameObject.SetActive(true);
+        _enterGameButton.gameObject.SetActive(true);
 
         yield break;
     }

@@ -90,9 +90,9 @@ public partial class CombatCollider : MonoBehaviour
 
         Get_ParentObjectInfo();
 
-        if (_colliderType == CombatColliderType.Melee)
+        if (_scriptWeapon != null)
         {
-            _dmgType = _scriptWeapon._weaponType.weaponDamageType;
+            _dmgType = _scriptWeapon.weaponType.weaponDamageType;
             _combatElement = _scriptWeapon._combatElement;
         }
     }
@@ -107,7 +107,7 @@ public partial class CombatCollider : MonoBehaviour
             _isParentPlayer = _parentObject.GetComponent<PlayerStats>();
 
             if (_isParentPlayer != null)
-                _colliderType = CombatColliderType.Player;
+                _colliderType = CombatColliderType.OFFENSIVE;
         }
 
         if (_isParentCreep == null)
@@ -115,12 +115,12 @@ public partial class CombatCollider : MonoBehaviour
             _isParentCreep = _parentObject.GetComponent<Creep>();
 
             if (_isParentCreep != null)
-                _colliderType = CombatColliderType.NPC;
+                _colliderType = CombatColliderType.OFFENSIVE;
         }
 
         if(_isParentPlayer != null || _isParentCreep != null)
         {
-            _dmgType = DamageType.PHYSICAL;
+            _dmgType = DamageType.Strength;
         }
     }
 
@@ -227,12 +227,12 @@ public partial class CombatCollider : MonoBehaviour
             if (_hitPlayer == _parentObject.GetComponent<PlayerStats>())
                 return;
 
-            if(_hitPlayer._playerDead || _hitPlayer._isInvincible)
+            if(_hitPlayer._playerStatus._isDead || _hitPlayer._player._inIFrame)
                 return;
 
             if(_isParentPlayer != null)
             {
-                if (_isParentPlayer._netIdentity.netId == _hitPlayer._netIdentity.netId)
+                if (_isParentPlayer.netId == _hitPlayer.netId)
                     return;
             }
         }else if(_hitEntity.layer == LayerMask.NameToLayer("Creep"))
@@ -245,20 +245,20 @@ public partial class CombatCollider : MonoBehaviour
             if (_hitCreep == _parentObject.GetComponent<Creep>())
                 return;
 
-            if (_hitCreep._entityDead)
+            if (_hitCreep._statusEntity._isDead)
                 return;
         }
 
         if (_hitPlayer != null)
         {
-            if(_hitPlayer._iFramesActive && !_ignoreIFrames)
+            if(_hitPlayer._player._inIFrame && !_ignoreIFrames)
             {
                 return;
             }
 
-            if(!_ignoreEvasionChance && _isParentCreep != null && _hitPlayer._entityEquipmentCache._chance_eva > 0.0f)
+            if(!_ignoreEvasionChance && _isParentCreep != null && _hitPlayer._statStruct._evasion > 0.0f)
             {
-                if(StatLogics._rng.Next(0,100) <= _hitPlayer._entityEquipmentCache._chance_eva)
+                if(StatLogics._rng.Next(0,100) <= _hitPlayer._statStruct._evasion * 100)
                 {
                     return;
                 }
@@ -266,11 +266,11 @@ public partial class CombatCollider : MonoBehaviour
 
             if (_isParentPlayer != null)
             {
-                if(_isParentPlayer._playerPVP_Enabled && _hitPlayer._playerPVP_Enabled)
+                if(_isParentPlayer._player._pPvp._currentVersusCondition == VersusCondition.PVP && _hitPlayer._player._pPvp._currentVersusCondition == VersusCondition.PVP)
                 {
-                    int _levelDifference = Mathf.Abs(_isParentPlayer.Network_playerLevel - _hitPlayer.Network_playerLevel);
+                    int _levelDifference = Mathf.Abs(_isParentPlayer._currentLevel - _hitPlayer._currentLevel);
 
-                    if(_levelDifference >= Player._playerPVP_LevelDifference)
+                    if(_levelDifference >= GameManager._current._statLogics._playerPVP_LevelDifference)
                     {
                         return;
                     }
@@ -283,25 +283,25 @@ public partial class CombatCollider : MonoBehaviour
 
         }
 
-        if(_colliderType == CombatColliderType.Projectile)
+        if(_projectileObject != null)
         {
             Init_ProjectileCallback(_hitEntity.GetComponent<StatusEntity>(), _hitPoint);
             return;
         }
 
-        if (_damageable.Network_entityHealth > 0)
+        if (_hitEntity.GetComponent<StatusEntity>()._currentHealth > 0)
         {
             if (_isParentCreep != null)
-                Calculate_Damage(_damageable, _hitPlayer.Network_playerLevel, _hitPlayer.Network_playerStats._statusValues[(int)StatusValueType.PHYSICAL_DEFENSE], _hitPlayer.Network_playerStats._statusValues[(int)StatusValueType.MAGIC_DEFENSE], _hitPlayer._entityEquipmentCache._chance_eva, _hitPoint);
+                Calculate_Damage(_damageable, _hitPlayer._currentLevel, _hitPlayer._statStruct._defense, _hitPlayer._statStruct._magicDefense, _hitPlayer._statStruct._evasion, _hitPoint);
             else if (_isParentPlayer != null)
-                Calculate_Damage(_damageable, _hitCreep.Network_creepLevel, _hitCreep.Network_creepDefense, _hitCreep.Network_creepDefense, 0.0f, _hitPoint);
+                Calculate_Damage(_damageable, _hitCreep._creepLevel, _hitCreep._statStruct._defense, _hitCreep._statStruct._magicDefense, 0.0f, _hitPoint);
         }
         else
         {
-            if(_combatElement._applyCondition)
+            if(_scriptableConditionSlot._scriptableCondition != null)
             {
-                ConditionStruct _c = new ConditionStruct(_scriptableConditionSlot.Return_ConditionSlotClone());
-                _damageable.Sub_AddCondition(_c);
+                StatusEntity _c = _hitEntity.GetComponent<StatusEntity>();
+                _c.Apply_Condition(_scriptableConditionSlot, _forceConditionApply, _parentObject != null ? _parentObject.GetComponent<NetworkIdentity>() : null, default(StatStruct));
             }
         }
             
@@ -311,11 +311,11 @@ public partial class CombatCollider : MonoBehaviour
     {
         if (_hitPlayer != null)
         {
-            _hitPlayer.CallBack_ProcessProjectileHit(_projectileObject, _hitPoint);
+            Calculate_Damage(_hitEntity, _hitPlayer._currentLevel, _hitPlayer._statStruct._defense, _hitPlayer._statStruct._magicDefense, _hitPlayer._statStruct._evasion, _hitPoint);
         }
         else if (_hitCreep != null)
         {
-            _hitCreep.CallBack_ProcessProjectileHit(_projectileObject, _hitPoint);
+            Calculate_Damage(_hitEntity, _hitCreep._creepLevel, _hitCreep._statStruct._defense, _hitCreep._statStruct._magicDefense, 0.0f, _hitPoint);
         }
 
         if (_projectileObject.gameObject.layer == 21)
@@ -324,14 +324,14 @@ public partial class CombatCollider : MonoBehaviour
 
     public void Calculate_Damage(ITakeDamage _damageable, int _recieverLevel, int _recieverDefense, int _recieverMagicDefense, float _recieverEvasion, Vector3 _hitPoint)
     {
-        int _levelDifference = Mathf.Abs(_recieverLevel - Network_parentLevel);
-        StatStruct _statStruct = new StatStruct(null, EntityType.NONE, null);
-        StatLogics _sl = new StatLogics();
+        int _levelDifference = Mathf.Abs(_recieverLevel - (_isParentPlayer != null ? _isParentPlayer._currentLevel : _isParentCreep != null ? _isParentCreep._creepLevel : 0));
+        StatStruct _statStruct = _isParentPlayer != null ? _isParentPlayer._statStruct : _isParentCreep != null ? _isParentCreep._statStruct : default(StatStruct);
+        StatLogics _sl = GameManager._current._statLogics;
 
         switch (_dmgType)
         {
-            case DamageType.PHYSICAL:
-                int _senderAttack = Mathf.Abs(Network_dmgOutput - _statStruct._statusValues[(int)StatusValueType.PHYSICAL_ATTACK]);
+            case DamageType.Strength:
+                int _senderAttack = Mathf.Abs(this._dmgOutput - _statStruct._attackPower);
                 float _senderCritChance = _setPhysCritChance;
 
                 int _dmgOutput = _sl.Calc_DMG(_senderAttack, _recieverDefense);
@@ -342,8 +342,8 @@ public partial class CombatCollider : MonoBehaviour
 
                 Apply_Damage(_damageable, _levelDifference, _dmgOutput, _isCriticalHit, _combatElement, _hitPoint);
                 break;
-            case DamageType.MAGIC:
-                _senderAttack = Mathf.Abs(Network_dmgOutput - _statStruct._statusValues[(int)StatusValueType.MAGIC_ATTACK]);
+            case DamageType.Mind:
+                _senderAttack = Mathf.Abs(this._dmgOutput - _statStruct._magicPower);
                 _senderCritChance = _setMagicCritChance;
 
                 _dmgOutput = _sl.Calc_DMG(_senderAttack, _recieverMagicDefense);
@@ -354,9 +354,9 @@ public partial class CombatCollider : MonoBehaviour
 
                 Apply_Damage(_damageable, _levelDifference, _dmgOutput, _isCriticalHit, _combatElement, _hitPoint);
                 break;
-            case DamageType.HYBRID:
-                _senderAttack = Mathf.Abs(Network_dmgOutput - _statStruct._statusValues[(int)StatusValueType.PHYSICAL_ATTACK]);
-                _senderAttack += Mathf.Abs(Network_dmgOutput - _statStruct._statusValues[(int)StatusValueType.MAGIC_ATTACK]);
+            case DamageType.Dexterity:
+                _senderAttack = Mathf.Abs(this._dmgOutput - _statStruct._attackPower);
+                _senderAttack += Mathf.Abs(this._dmgOutput - _statStruct._magicPower);
 
                 _senderCritChance = _setPhysCritChance;
                 _senderCritChance += _setMagicCritChance;
@@ -369,8 +369,8 @@ public partial class CombatCollider : MonoBehaviour
 
                 Apply_Damage(_damageable, _levelDifference, _dmgOutput, _isCriticalHit, _combatElement, _hitPoint);
                 break;
-            case DamageType.PURE:
-                _senderAttack = Mathf.Abs(Network_dmgOutput - _statStruct._statusValues[(int)StatusValueType.MAGIC_ATTACK]);
+            case DamageType.Pure:
+                _senderAttack = Mathf.Abs(this._dmgOutput - _statStruct._magicPower);
 
                 _senderCritChance = _setMagicCritChance;
 
@@ -383,7 +383,7 @@ public partial class CombatCollider : MonoBehaviour
                 Apply_Damage(_damageable, _levelDifference, _dmgOutput, _isCriticalHit, _combatElement, _hitPoint);
                 break;
             case DamageType.TRUE:
-                _senderAttack = Mathf.Abs(Network_dmgOutput - _statStruct._statusValues[(int)StatusValueType.MAGIC_ATTACK]);
+                _senderAttack = Mathf.Abs(this._dmgOutput - _statStruct._magicPower);
 
                 _senderCritChance = _setMagicCritChance;
 
@@ -404,43 +404,33 @@ public partial class CombatCollider : MonoBehaviour
 
     public void Apply_Damage(ITakeDamage _damageable, int _passedLevel, int _damageValue, bool _isCriticalHit, ScriptableCombatElement _combatElement, Vector3 _hitPoint)
     {
-        DamageStruct _tDMG = new DamageStruct(
-            gameObject,
-            _parentObject, 
-            _scriptWeapon, 
-            _damageValue, 
-            _passedLevel,
-            _hitPoint,
-            _dmgType, 
-            DamageForce.None,
-            _combatElement,                        
+        DamageStruct _tDMG = new DamageStruct
+        {
+            _netObj = _parentObject != null ? _parentObject.GetComponent<NetworkIdentity>() : null,
+            _damageElement = _combatElement,
+            _conditionSlot = _scriptableConditionSlot,
+            _forceConditionApply = _forceConditionApply,
+            _levelDifference = _passedLevel,
+            _damageValue = _damageValue,
+            _appliedForce = _damageForce,
+            _threatAmount = _threatAmount,
+            _damageType = _dmgType,
+            _damageWeight = _dmgWeight,
+            _entityDamageType = _isParentPlayer != null ? EntityDamageType.PLAYER : _isParentCreep != null ? EntityDamageType.CREEP : EntityDamageType.NULL,
+            _colliderType = _colliderType,
+            _damageDirection = transform.forward,
+            _colliderHitPoint = _hitPoint,
+            _isCriticalHit = _isCriticalHit,
+            _ignoreIFrames = _ignoreIFrames,
+            _noHitStun = _noHitstunChance,
+            _forceOnly = _forceOnlyCollider,
+            _isProjectileCollider = _projectileObject != null,
+            _canReflect = true,
+            _ignorePlayerBlock = _ignoreBlock,
+            _allowParryStagger = _canParryStagger
+        };
 
-            _damageForce, 
-            _forceOnlyCollider,
-            _applyDirectionalForce,
-
-            _isCriticalHit, 
-            _damageCreeps, 
-            _ignoreIFrames,
-            _ignoreEvasionChance,  
-            _ignoreCriticalChance,
-
-            _resetCritChanceOnEnable,
-            _flattenEntityEffect, 
-            _disableOnHurt,
-
-            _noHitstunChance,
-            _ignoreBlock,
-
-            _canParryStagger,
-            _clientsideHitbox,
-            _clientSideBuffer,
-
-            _forceConditionApply,
-            _threatAmount,
-            true);
-
-        _damageable.Sub_TakeDamage(_tDMG);
+        _damageable.Take_Damage(_tDMG);
     }
     #endregion
 }

@@ -113,6 +113,11 @@ public class Creep : NetworkBehaviour
 
     public AudioSource[] _aSrcCache;
 
+    [Header("Behavior Params")]
+    public string forceIdleAnimation_Param;
+    public Vector3 _moveDirection;
+    [SyncVar] public byte _customSyncvar;
+
     //Awake is called when the script instance is being loaded.
     public void Awake()
     {
@@ -183,27 +188,27 @@ public class Creep : NetworkBehaviour
     {
         if (_scriptCreep != null)
         {
-            _creepBehavior = _scriptCreep._creepBehavior;
+            _creepBehavior = GetComponentInChildren<CreepBehavior>();
+            _statStruct = _scriptCreep._creepStatStruct;
+            _creepDisplayName = _scriptCreep._creepName;
+            _creepNameID = _scriptCreep._creepName;
+            _creepLevel = _scriptCreep._creepLevel;
+            _combatElement = _scriptCreep._combatElement;
+            _creepDamageType = _scriptCreep._creepDamageType;
         }
 
         if (_scriptStatModifier != null)
         {
+            float _statMod = 1f + _scriptStatModifier._creepStatModifierPercentage;
+            _statStruct._attackPower = (int)(_statStruct._attackPower * _statMod);
+            _statStruct._dexPower = (int)(_statStruct._dexPower * _statMod);
+            _statStruct._magicPower = (int)(_statStruct._magicPower * _statMod);
+            _statStruct._defense = (int)(_statStruct._defense * _statMod);
+            _statStruct._magicDefense = (int)(_statStruct._magicDefense * _statMod);
+            _statStruct._experience = (int)(_statStruct._experience * (1f + _scriptStatModifier._experiencePercentage));
 
-            _statStruct._vitality = _scriptStatModifier._statStruct._vitality;
-            _statStruct._resistance = _scriptStatModifier._statStruct._resistance;
-            _statStruct._strength = _scriptStatModifier._statStruct._strength;
-            _statStruct._intelligence = _scriptStatModifier._statStruct._intelligence;
-            _statStruct._dexterity = _scriptStatModifier._statStruct._dexterity;
-            _statStruct._attackSpeed = _scriptStatModifier._statStruct._attackSpeed;
-            _statStruct._cooldownReduction = _scriptStatModifier._statStruct._cooldownReduction;
-            _statStruct._luck = _scriptStatModifier._statStruct._luck;
-            _statStruct._dodgeRate = _scriptStatModifier._statStruct._dodgeRate;
-            _statStruct._accuracy = _scriptStatModifier._statStruct._accuracy;
-            _statStruct._pierce = _scriptStatModifier._statStruct._pierce;
-            _statStruct._crit = _scriptStatModifier._statStruct._crit;
-            _statStruct._procRate = _scriptStatModifier._statStruct._procRate;
-
-            _statStruct._currentHealth = _scriptStatModifier._statStruct._maxHealth;
+            _statStruct._maxHealth = (int)(_statStruct._maxHealth * (1f + _scriptStatModifier._creepMaxHealthBoostPercentage));
+            if (_scriptStatModifier._overrideDamageType) _creepDamageType = _scriptStatModifier._damageType;
         }
     }
 
@@ -212,19 +217,13 @@ public class Creep : NetworkBehaviour
     {
         if (_pathFindCtrl != null && _scriptCreep != null)
         {           
-            _pathFindCtrl._moveSpeed = _scriptCreep._moveSpeed;
-            _pathFindCtrl._rotateSpeed = _scriptCreep._rotateSpeed;
-            _pathFindCtrl._isGrounded = _scriptCreep._isGrounded;
-            _pathFindCtrl._canJump = _scriptCreep._canJump;
-            _pathFindCtrl._jumpForce = _scriptCreep._jumpForce;
+            _pathFindCtrl._baseMovSpeed = _pathFindCtrl._currentMovSpeed = _scriptCreep._pathfindParams._movementSpeed;
+            _pathFindCtrl._disableGravity = _scriptCreep._ignoreGravity;
+            _pathFindCtrl._canJump = !_scriptCreep._pathfindParams._disableHeightJump;
 
-            _pathFindCtrl._objectRB = _creepRB;
-            _pathFindCtrl._baseCreep = this;
-            _pathFindCtrl._statStruct = _statStruct;
+            _pathFindCtrl._rb = _creepRB;
+            _pathFindCtrl._creep = this;
         }
-
-        _wanderBehavior._rotateSpeed = _scriptCreep._rotateSpeed;
-        _wanderBehavior._moveSpeed = _scriptCreep._moveSpeed;
 
     }
 
@@ -331,22 +330,19 @@ public class Creep : NetworkBehaviour
         }
 
         PathfindingParams _creepPathfindParams = new PathfindingParams();
-        _creepPathfindParams._pathfindFinder = _pathFindCtrl;
-        _creepPathfindParams = _creepPathfindParams._pathfindFinder._pathfindingParams;
+        _creepPathfindParams = _scriptCreep._pathfindParams;
        
-        float _ledgeJumpForce = _pathFindCtrl._jumpForce;
+        float _ledgeJumpForce = _creepPathfindParams._ledgeJumpForce;
         float _ledgeJumpForwardForce = 1f;
 
         RaycastHit _ledgeJumpHit;
-        if (Physics.Raycast(_ledgeJumpcaster.position, _ledgeJumpcaster.forward, out _ledgeJumpHit, 3f, _pathFindCtrl._layerMask))
+        if (Physics.Raycast(_ledgeJumpcaster.position, _ledgeJumpcaster.forward, out _ledgeJumpHit, 3f, _pathFindCtrl._layer))
         {
-            if (_creepPathfindParams._pathfindFinder._canJump && _pathFindCtrl._rb.velocity.magnitude > 0)
+            if (_pathFindCtrl._canJump && _pathFindCtrl._rb.velocity.magnitude > 0)
             {
                 if (_isMoving)
                 {
-                    _creepPathfindParams._pathfindFinder._canJump = false;
-
-                    _creepPathfindParams._pathfindFinder._moveInstruction <<= 2;
+                    _pathFindCtrl._canJump = false;
                     _pathFindCtrl._rb.velocity = Vector3.zero;
 
                     float _offsetValue = 3f;
@@ -355,14 +351,14 @@ public class Creep : NetworkBehaviour
                     Vector3 _localRightleft3D = new Vector3(_ledgeJumpcaster.position.x, _ledgeJumpcaster.position.y + _offsetValue, _ledgeJumpcaster.position.z) + -_ledgeJumpcaster.right.normalized;
 
                     RaycastHit _lNorHitCheck;
-                    if (Physics.Raycast(_ledgeJumpcaster.position, _localLeftRight3D - _ledgeJumpcaster.position, out _lNorHitCheck, 3f, _pathFindCtrl._layerMask))
+                    if (Physics.Raycast(_ledgeJumpcaster.position, _localLeftRight3D - _ledgeJumpcaster.position, out _lNorHitCheck, 3f, _pathFindCtrl._layer))
                     {
                         _pathFindCtrl._rb.velocity += _ledgeJumpcaster.right * _ledgeJumpForwardForce;
                         _pathFindCtrl._rb.velocity = new Vector3(_pathFindCtrl._rb.velocity.x, _ledgeJumpForce, _pathFindCtrl._rb.velocity.z);
                     }
 
                     RaycastHit _rNorHitCheck;
-                    if (Physics.Raycast(_ledgeJumpcaster.position, _localRightleft3D - _ledgeJumpcaster.position, out _rNorHitCheck, 3f, _pathFindCtrl._layerMask))
+                    if (Physics.Raycast(_ledgeJumpcaster.position, _localRightleft3D - _ledgeJumpcaster.position, out _rNorHitCheck, 3f, _pathFindCtrl._layer))
                     {
                         _pathFindCtrl._rb.velocity -= _ledgeJumpcaster.right * _ledgeJumpForwardForce;
                         _pathFindCtrl._rb.velocity = new Vector3(_pathFindCtrl._rb.velocity.x, _ledgeJumpForce, _pathFindCtrl._rb.velocity.z);
@@ -372,7 +368,7 @@ public class Creep : NetworkBehaviour
         }
 
         RaycastHit _frontHeightJumpHit;
-        if (Physics.Raycast(_heightJumpCheckerPos.position, _heightJumpCheckerPos.position - _heightJumpCheckerPos.forward, out _frontHeightJumpHit, _heightJumpDetection, _pathFindCtrl._layerMask))
+        if (Physics.Raycast(_heightJumpCheckerPos.position, _heightJumpCheckerPos.position - _heightJumpCheckerPos.forward, out _frontHeightJumpHit, _heightJumpDetection, _pathFindCtrl._layer))
         {
             Rpc_PlayCreepJumpEffect();
         }
@@ -444,15 +440,15 @@ public class Creep : NetworkBehaviour
             return;
 
         CreepThreatSlot _getNewSlot = new CreepThreatSlot();
-        _getNewSlot._trackedNetObj = _netObj;
+        _getNewSlot._netObj = _netObj;
 
-        _getNewSlot._threatTotal += +_value;
+        _getNewSlot._currentThreat += +_value;
 
         for (int i = 0; i < _creepThreatSlots.Count; i++)
         {
-            if (_creepThreatSlots[i]._trackedNetObj == _netObj)
+            if (_creepThreatSlots[i]._netObj == _netObj)
             {
-                _creepThreatSlots[i]._threatTotal = _creepThreatSlots[i]._threatTotal + _value;
+                _creepThreatSlots[i]._currentThreat = _creepThreatSlots[i]._currentThreat + _value;
 
                 Server_HandleAggroParams();
 
@@ -469,11 +465,11 @@ public class Creep : NetworkBehaviour
         if (_disableAggro)
             return;
 
-        CreepThreatSlot _topTargetSlot = _creepThreatSlots.OrderByDescending(x => x._threatTotal).FirstOrDefault();
+        CreepThreatSlot _topTargetSlot = _creepThreatSlots.OrderByDescending(x => x._currentThreat).FirstOrDefault();
 
-        if (_topTargetSlot != null && _topTargetSlot._trackedNetObj != null)
+        if (_topTargetSlot != null && _topTargetSlot._netObj != null)
         {
-            _aggroedNetObj = _topTargetSlot._trackedNetObj;
+            _aggroedNetObj = _topTargetSlot._netObj;
         }
     }
 
@@ -524,7 +520,7 @@ public class Creep : NetworkBehaviour
 
         _isTargetable = true;
 
-        switch (_scriptCreep._isBaseGrounded)
+        switch (!_scriptCreep._ignoreGravity)
         {
             case true:
                 _creepRB.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
@@ -534,10 +530,9 @@ public class Creep : NetworkBehaviour
                 break;
         }
 
-        _statusEntity.Server_HandleHPInitialize(_statStruct.Server_AssignMaxHealth());
+        _statusEntity.Server_HandleHPInitialize(_statStruct._maxHealth);
 
-        _wanderBehavior._suppressRandomWander = false;
-        _wanderBehavior._suppressIdleWander = false;
+        _wanderBehavior._disableWanderBehavior = _suppressWandererBehavior;
 
         Update_CreepObject();
     }
@@ -565,7 +560,7 @@ public class Creep : NetworkBehaviour
     {
         if (!isServer) return;
 
-        gameObject.RpcFunction_ChangeColor(Color.red, 0.01f, true, 0.08f, 0f, true);
+        Rpc_TintRender(Color.red);
 
         Rpc_PlayCreepHurtEffect();
     }
@@ -584,6 +579,47 @@ public class Creep : NetworkBehaviour
         StartCoroutine(Init_SpawnInEffect());
 
         Rpc_InitCreepDeathParams(_statusEntity._isGibbed);
+    }
+
+    public void SetDirection(Vector3 _direction)
+    {
+        _moveDirection = _direction;
+    }
+
+    public Vector3 GetDirection()
+    {
+        return _moveDirection;
+    }
+
+    public void ClosestTeleport(Transform _teleportTransform)
+    {
+        transform.position = _teleportTransform.position;
+    }
+
+    public void Set_Custom_Syncvar(byte _value, string _syncvarName)
+    {
+        _customSyncvar = _value;
+    }
+
+    public byte Get_Custom_Syncvar()
+    {
+        return _customSyncvar;
+    }
+
+    [ServerCallback]
+    public void OnUnspawn(bool _isForced = false)
+    {
+        if (_parentCreepSpawner != null)
+            _parentCreepSpawner._spawnedCreeps.Remove(this);
+
+        NetworkServer.Destroy(gameObject);
+    }
+
+    public IEnumerator DeleteEntityObject(float _time)
+    {
+        yield return new WaitForSeconds(_time);
+
+        OnUnspawn();
     }
 
     [ServerCallback]
@@ -611,7 +647,7 @@ public class Creep : NetworkBehaviour
     {
         _isTargetable = true;
 
-        switch (_scriptCreep._isBaseGrounded)
+        switch (!_scriptCreep._ignoreGravity)
         {
             case true:
                 _creepRB.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
@@ -621,8 +657,7 @@ public class Creep : NetworkBehaviour
                 break;
         }
 
-        _wanderBehavior._suppressRandomWander = false;
-        _wanderBehavior._suppressIdleWander = false;
+        _wanderBehavior._disableWanderBehavior = _suppressWandererBehavior;
 
         if (_creepRigidbodyCollider != null)
         {

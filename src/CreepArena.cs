@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Mirror;
 
@@ -17,6 +18,12 @@ public class CreepArena : NetworkBehaviour
 
     [Space]
     public bool _oneTimeArena;
+    public Dialog _npcMainDialogue;
+    public ScriptableLootTable _arenaLootTable;
+    public int _setArenaID;
+    public int _jumpInArenaID;
+    public CreepArena _nextCreepArena;
+    public bool _isMythicalRoute;
 
     [SyncVar]
     public bool _arenaReady;
@@ -63,7 +70,10 @@ public class CreepArena : NetworkBehaviour
     [SerializeField]
     public ParticleSystem _initCreepArenaEffect;
 
-    public override void OnValidate()
+    public ScriptableCreep[] Creep_OrderCollection { get { return _setArenaSlot._creepArenaWaves[_currentWave]._creepPool; } }
+    public List<int> _indexCreepOrderCollection = new List<int>();
+
+    protected override void OnValidate()
     {
         if(_oneTimeArena)
         {
@@ -91,8 +101,8 @@ public class CreepArena : NetworkBehaviour
         {
             if(_creepArenaSlots[i] != null)
             {
-                _creepArenaSlots[i]._parentArena = this;
-                _maxCreepsToKill = _maxCreepsToKill + _creepArenaSlots[i]._initialCreepsToSpawn;
+                foreach (CreepArenaWave _wave in _creepArenaSlots[i]._creepArenaWaves)
+                _maxCreepsToKill = _maxCreepsToKill + _wave._creepPool.Length;
             }
         }
 
@@ -110,7 +120,7 @@ public class CreepArena : NetworkBehaviour
             {
                 if (_arenaJoinTeleports[i] != null)
                 {
-                    _arenaJoinTeleports[i]._teleportableObject._statusEntity._joinedCreepArenas.Add(_patternInstanceManager);
+
                 }
             }
         }
@@ -195,7 +205,7 @@ public class CreepArena : NetworkBehaviour
                 for (int i = 0; i < _wallDisplayLerpPositions.Length; i++)
                 {
 
-                    _wallDisplayLerpPositions[i].Init_LerpPositionToPoint();
+                    _wallDisplayLerpPositions[i].Apply_PositionIndex(1);
                 }
             }
         }
@@ -206,7 +216,7 @@ public class CreepArena : NetworkBehaviour
                 for (int i = 0; i < _wallDisplayLerpPositions.Length; i++)
                 {
 
-                    _wallDisplayLerpPositions[i].Init_LerpPositionBackToStart();
+                    _wallDisplayLerpPositions[i].Apply_PositionIndex(0);
                 }
             }
         }
@@ -231,7 +241,7 @@ public class CreepArena : NetworkBehaviour
                 {
                     if (_triggersToActivate[i] != null)
                     {                     
-                        _triggersToActivate[i].Init_ToggleTrigger(true, _triggerMessage);
+                        _triggersToActivate[i].Init_EnableTrigger();
                     }
                 }
             }
@@ -252,7 +262,7 @@ public class CreepArena : NetworkBehaviour
                 {
                     if (_triggersToActivate[i] != null)
                     {
-                        _triggersToActivate[i].Init_ToggleTrigger(false, _triggerMessage);
+                        _triggersToActivate[i].Init_DisableTrigger();
                     }
                 }
             }
@@ -290,17 +300,16 @@ public class CreepArena : NetworkBehaviour
 
         if (_creepSpawnerObject != null)
         {
-            _creepSpawnerObject._isArenaReady = true;
-            _creepSpawnerObject._spawnerAwareness.gameObject.SetActive(true);
+            _creepSpawnerObject._disableSpawner = false;
         }
 
-        if (_creepSpawnerObject != null && _creepSpawnerObject._cachedCreepList.Count > 0)
+        if (_creepSpawnerObject != null && _creepSpawnerObject._spawnedCreeps.Count > 0)
         {
-            for (int i = 0; i < _creepSpawnerObject._cachedCreepList.Count; i++)
+            for (int i = 0; i < _creepSpawnerObject._spawnedCreeps.Count; i++)
             {
-                if (_creepSpawnerObject._cachedCreepList[i]._container != null)
+                if (_creepSpawnerObject._spawnedCreeps[i] != null)
                 {
-                    _creepSpawnerObject._cachedCreepList[i]._container._respawnBuffer = 0.1f;
+                    _creepSpawnerObject._spawnedCreeps[i]._respawnBuffer = 0.1f;
                 }
             }
         }
@@ -311,31 +320,40 @@ public class CreepArena : NetworkBehaviour
         if (!isServer && !isClient)
             return;
 
-        TeleportableObject teleportableObject;
-        if(other.gameObject.TryGetComponent<TeleportableObject>(out teleportableObject))
+        StatusEntity teleportableObject;
+        if(other.gameObject.TryGetComponent<StatusEntity>(out teleportableObject))
         {
             if (isServer)
             {
-                if (teleportableObject._teleportableType == TeleportableType.isPlayer)
+                if (teleportableObject.isPlayer)
                 {
-                    if (teleportableObject._statusEntity._isDead)
+                    if (teleportableObject._isDead)
                     {
                         return;
                     }
 
-                    if (teleportableObject._statusEntity._joinedCreepArenas.Contains(_patternInstanceManager))
+                    if (teleportableObject._joinedCreepArenas.Contains(_patternInstanceManager))
                     {
                         return;
                     }
                     else
                     {                    
-                        teleportableObject._statusEntity._joinedCreepArenas.Add(_patternInstanceManager);                      
+                        teleportableObject._joinedCreepArenas.Add(_patternInstanceManager);                      
 
                         Init_SendTriggerMessage();
                     }
                 }
             }
         }
+    }
+
+    [ServerCallback]
+    public void Allocate_CreepOrder(CreepSpawnOrder _spawnOrder)
+    {
+        _indexCreepOrderCollection.Clear();
+
+        for (int i = 0; i < Creep_OrderCollection.Length; i++)
+            _indexCreepOrderCollection.Insert(_spawnOrder == CreepSpawnOrder.RANDOM ? Random.Range(0, i + 1) : _spawnOrder == CreepSpawnOrder.REVERSE_ORDER ? 0 : i, i);
     }
 
     [ServerCallback]
@@ -347,7 +365,8 @@ public class CreepArena : NetworkBehaviour
             {
                 if (_triggersToActivate[i] != null)
                 {
-                    _triggersToActivate[i].ServerTrigger(_triggerMessage);
+                    _triggersToActivate[i].Init_OnTriggerEvent();
+                    _triggersToActivate[i].Init_SendTriggerMessage();
                 }
             }
         }

@@ -112,9 +112,9 @@ public class CreepAwareness : MonoBehaviour
         Player player;
         if (other.gameObject.TryGetComponent<Player>(out player))
         {
-            if (_baseCreep._creepBehavior._lowMeleeBehavior != null)
+            if (_baseCreep._creepBehavior != null)
             {
-                _baseCreep._creepBehavior._lowMeleeBehavior.Init_PlayerAwarenessEvent(player);
+                _baseCreep._creepBehavior.Init_PlayerAwarenessEvent(player);
 
             }
 
@@ -134,13 +134,13 @@ public class CreepAwareness : MonoBehaviour
                     return;
 
                 //LowMeleeBehavior here, since it's not a Player, but a Basic Creep, has it's own LowMeleeBehavior.
-                _baseCreep._creepBehavior._lowMeleeBehavior.Init_CharacterAwarenessEvent(_cB);
+                _baseCreep._creepBehavior.Init_CharacterAwarenessEvent(_cB);
             }
 
             ProjectileObject _getProjectileObject;
             if (other.gameObject.TryGetComponent<ProjectileObject>(out _getProjectileObject))
             {
-                _baseCreep._creepBehavior._lowMeleeBehavior.Init_ProjectileObjectEvent(_getProjectileObject);
+                _baseCreep._creepBehavior.Init_ProjectileObjectEvent(_getProjectileObject);
             }
         }
     }

@@ -47,11 +47,11 @@ public class CreepBehavior_Mekboar : CreepBehavior
 
     public override void Behavior_OnUpdate()
     {
-        if (NetworkCheckControl.HeadlessNetworkConnection())
+        if (IsBehaviorServer())
         {
             if (_isChargeAttacking)
             {
-                _locateTarget.LookAtTarget();
+                LookAtTarget();
             }
             else
             {
@@ -63,13 +63,13 @@ public class CreepBehavior_Mekboar : CreepBehavior
 
     public override void Behavior_OnFixedUpdate()
     {
-        if (NetworkCheckControl.HeadlessNetworkConnection())
+        if (IsBehaviorServer())
         {
             var chance = Random.Range(0, 100);
 
-            if (_locateTarget.IsTargetLocated())
+            if (IsTargetLocated())
             {
-                if (!_isChargeAttacking && _locateTarget.LookingAtTarget())
+                if (!_isChargeAttacking && LookingAtTarget())
                 {
                     var chargeLuck = Random.Range(0, 100);
                     var chargeMinimum = 95;
@@ -86,31 +86,31 @@ public class CreepBehavior_Mekboar : CreepBehavior
     public IEnumerator Mekboar_Charge()
     {
         _isChargeAttacking = true;
-        _onCreep.forceIdleAnimation_Param = "_charge";
-        _onCreep.SetDirection(_locateTarget.GetTargetDirection());
+        _baseCreep.forceIdleAnimation_Param = "_charge";
+        _baseCreep.SetDirection(GetTargetDirection());
 
         yield return new WaitForSeconds(_chargeRevUpTime);
 
         Play_DustEffect();
         _chargeFocus = true;
-        _onCreep.stopMove = true;
+        _baseCreep._pathFindCtrl._disablePathing = true;
 
         // Speed is raised only after the rev-up and reset with ResetCurrentSpeed at the end, so
         // the boost lasts _chargeColliderDisableBuffer plus _chargeRestBufferTime.
-        _onCreep.SetCurrentSpeed(_onCreep.GetSpeed() + 5f);
+        _baseCreep._pathFindCtrl._currentMovSpeed = _baseCreep._pathFindCtrl._baseMovSpeed + 5f;
         yield return new WaitForSeconds(_chargeColliderDisableBuffer);
 
-        _locateTarget.LookAtTarget();
+        LookAtTarget();
 
         yield return new WaitForSeconds(_chargeRestBufferTime);
 
-        _onCreep.ResetCurrentSpeed();
-        _rigid.velocity = Vector3.zero;
+        _baseCreep._pathFindCtrl._currentMovSpeed = _baseCreep._pathFindCtrl._baseMovSpeed;
+        _baseCreep._creepRB.velocity = Vector3.zero;
 
         _chargeFocus = false;
         _isChargeAttacking = false;
-        _onCreep.stopMove = false;
-        _onCreep.forceIdleAnimation_Param = "";
+        _baseCreep._pathFindCtrl._disablePathing = false;
+        _baseCreep.forceIdleAnimation_Param = "";
 
         yield return new WaitForSeconds(_chargeCooldown);
 

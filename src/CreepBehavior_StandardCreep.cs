@@ -32,7 +32,7 @@ public class CreepBehavior_StandardCreep : CreepBehavior
 
     public override void Server_Behavior_OnSpawn()
     {
-        StartCoroutine(_baseCreep.Init_CreepAI());
+        _baseCreep._pathFindCtrl.ReEnable_Pathfinding();
     }
 
     public override void Update()
@@ -41,14 +41,14 @@ public class CreepBehavior_StandardCreep : CreepBehavior
 
         if (IsBehaviorServer())
         {
-            if (_statusEntity.Get_CreepAI == null)
+            if (_baseCreep._pathFindCtrl == null)
             {
                 return;
             }
 
-            if (_statusEntity.Get_CreepAI._isMoving)
+            if (_baseCreep._isMoving)
             {
-                Player _playerAggroTarget = _baseCreep._creepCombatAggro._enemyDamageAggro.Get_AggroedPlayerObj(null);
+                Player _playerAggroTarget = _baseCreep._aggroedNetObj != null ? _baseCreep._aggroedNetObj.GetComponent<Player>() : null;
 
                 if (_playerAggroTarget != null)
                 {
@@ -60,13 +60,13 @@ public class CreepBehavior_StandardCreep : CreepBehavior
                     {
                         // Distance Dash To Target. 
                         // (Until movement can be locked in fully while attacking, this only works with default creep AI.)
-                        _statusEntity.Get_CreepAI._movementSpeedMod = 5.5f;
+                        _baseCreep._pathFindCtrl._currentMovSpeed = _baseCreep._pathFindCtrl._baseMovSpeed + 5.5f;
                     } else
                     {
                         // Reset speed mod to normal if not dashing to target.
-                        if (_statusEntity.Get_CreepAI._movementSpeedMod != 0)
+                        if (_baseCreep._pathFindCtrl._currentMovSpeed != _baseCreep._pathFindCtrl._baseMovSpeed)
                         {
-                            _statusEntity.Get_CreepAI._movementSpeedMod = 0f;
+                            _baseCreep._pathFindCtrl._currentMovSpeed = _baseCreep._pathFindCtrl._baseMovSpeed;
                         }
                     }
 
@@ -92,9 +92,6 @@ public class CreepBehavior_StandardCreep : CreepBehavior
 
     public void StandardCreep_OnAttack()
     {
-        _baseCreep._svBase._CreepLogicState = CreepLogicState.Combat;
-        _baseCreep._creepActionState = 1;
-
         switch (_randomizeSwingState)
         {
             case false:
@@ -118,11 +115,11 @@ public class CreepBehavior_StandardCreep : CreepBehavior
             switch (_attackAnimSmoothReset)
             {
                 case false:
-                    _baseCreep._attackStateTime = _baseCreep._creepAnimator.GetCurrentAnimatorStateInfo(0).length + 0.05f;
+                    _baseCreep._attackActionBuffer = _baseCreep._creepAnim.GetCurrentAnimatorStateInfo(0).length + 0.05f;
                     break;
 
                 case true:
-                    _baseCreep._attackStateTime = 0.6f;
+                    _baseCreep._attackActionBuffer = 0.6f;
                     break;
             }
         }
@@ -130,8 +127,8 @@ public class CreepBehavior_StandardCreep : CreepBehavior
 
     public void Stop_Movement()
     {
-        _baseCreep._rb.velocity = new Vector3(0, 0, 0);
-        _baseCreep._agent.ResetPath();
+        _baseCreep._creepRB.velocity = new Vector3(0, 0, 0);
+        _baseCreep._pathFindCtrl.Disable_Pathfinding(_attackRate);
     }
 
     public void Init_FreezeTransforms()
@@ -139,20 +136,19 @@ public class CreepBehavior_StandardCreep : CreepBehavior
         _freezeMovementTimer = _attackRate;
         _freezeRotationTimer = _attackRate;
 
-        _baseCreep._agent.isStopped = true;
+        _baseCreep._pathFindCtrl.Disable_Pathfinding(_attackRate);
     }
 
     public override void Behavior_OnHurt()
     {
-        _baseCreep._creepTauntTimer = -1;
     }
 
     public override void Reset_Behavior()
     {
-        _baseCreep._creepAnimator.SetInteger("GenAutoAtkValue", 0);
+        _baseCreep._creepAnim.SetInteger("GenAutoAtkValue", 0);
 
         // Reset Attack State/Anim On Spawn
-        _baseCreep._creepActionState = 0;
+        _baseCreep._attackActionBuffer = 0;
 
         _currentAttackRateBuffer = _attackRate;
         _freezeRotationTimer = 0;
@@ -172,10 +168,10 @@ public class CreepBehavior_StandardCreep : CreepBehavior
         {
             StandardCreep_OnAttack();
 
-            Creep _aggroedCreepTarget = _baseCreep._creepCombatAggro._enemyDamageAggro._currentTarget;
+            NetworkIdentity _aggroedCreepTarget = _baseCreep._aggroedNetObj;
             if (_aggroedCreepTarget != null)
             {
-                _baseCreep.transform.LookAt(_aggroedCreepTarget._cameraLookAtTransform);
+                _baseCreep.transform.LookAt(_aggroedCreepTarget.transform);
             }
 
             if (_distanceAttackChanceBuffer > 0f)
@@ -186,13 +182,13 @@ public class CreepBehavior_StandardCreep : CreepBehavior
             {
                 _distanceAttackChanceBuffer = 0f;
 
-                List<Player> _playerList = SnapNetworkManager.singleton._playerInstance._mapInstance._playersWithinMap;
+                List<Player> _playerList = _baseCreep._parentCreepSpawner._mapInstance._peersInInstance.ConvertAll(_id => _id.GetComponent<Player>());
 
                 for (int i = _playerList.Count - 1; i >= 0; i--)
                 {
                     Player _player = _playerList[i];
 
-                    if (_player.isDisconnecting || _player.isDead)
+                    if (_player.connectionToClient == null || _player._currentPlayerCondition == PlayerCondition.DEAD)
                     {
                         _playerList.RemoveAt(i);
                     }
@@ -202,7 +198,7 @@ public class CreepBehavior_StandardCreep : CreepBehavior
                 {
                     foreach (Player _player in _playerList)
                     {
-                        if (_player._creepSpawnerTrigger.IsCreepWithinTriggerColliders(_baseCreep))
+                        if (_baseCreep._parentCreepSpawner._playersWithinSpawnerRadius.Contains(_player))
                         {
                             return;
                         }
@@ -210,11 +206,11 @@ public class CreepBehavior_StandardCreep : CreepBehavior
                 }
 
                 _initDistanceAttack = false;
-                _baseCreep._creepActionState = 0;
+                _baseCreep._attackActionBuffer = 0;
             }
         }
 
-        if (_baseCreep._creepActionState == 2 && _stopMovementWhileAttacking)
+        if (_baseCreep._currentCreepCondition == CreepCondition.DEAD && _stopMovementWhileAttacking)
         {
             _freezeRotationTimer = 0;
             _freezeMovementTimer = 0;
@@ -225,7 +221,7 @@ public class CreepBehavior_StandardCreep : CreepBehavior
             {
                 if (_stopMovementWhileAttacking)
                 {
-                    _baseCreep._agent.isStopped = false;
+                    _baseCreep._pathFindCtrl.ReEnable_Pathfinding();
                 }
 
 
@@ -280,9 +276,9 @@ public class CreepBehavior_StandardCreep : CreepBehavior
                 if (IsBehaviorServer())
                 {
                     var _obj = Instantiate(_projectiles[i], _projectileAimer.position, transform.rotation);
-                    var _projComp = _obj.GetComponent<CreepProjectile>();
-                    _projComp._creepOwner = this._baseCreep;
-                    _projComp._ignoreProjectileYAxis = _ignoreYAxis;
+                    var _projComp = _obj.GetComponent<ProjectileObject>();
+                    foreach (CombatCollider _col in _projComp._dmgColliders) _col._parentObject = this._baseCreep.gameObject;
+                    _projComp._ignoreYAxisRotation = _ignoreYAxis;
                 }
             }
         }

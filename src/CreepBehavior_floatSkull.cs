@@ -42,6 +42,8 @@ public class CreepBehavior_floatSkull : CreepBehavior
     [SerializeField]
     float _chargeBubbleBufferSet;
     public bool _bubbleDisabled;
+    [SerializeField]
+    protected Renderer _renderer;
     /// <summary>
     /// Seconds spent with the bubble down; compared against _regainBubbleBuffer and zeroed when the
     /// bubble returns.
@@ -50,12 +52,12 @@ public class CreepBehavior_floatSkull : CreepBehavior
     public float _chargeBubbleBuffer;
     public override void Behavior_OnFixedUpdate()
     {
-        if (!((Networked_Creep)_saveCreep).isServer)
+        if (!_baseCreep.isServer)
             return;
 
         // Neither mode runs until a target is located, so the regain timer also stands still
         // without one.
-        if (_locateTarget.IsTargetLocated())
+        if (IsTargetLocated())
         {
             if (!_bubbleDisabled)
             {
@@ -74,7 +76,7 @@ public class CreepBehavior_floatSkull : CreepBehavior
     }
     public override void Behavior_OnUpdate()
     {
-        if (!((Networked_Creep)_saveCreep).isServer)
+        if (!_baseCreep.isServer)
             return;
 
         // Float roll in 0.01 to 100; values up to 1 give roughly a 1% chance per frame of choosing
@@ -87,12 +89,12 @@ public class CreepBehavior_floatSkull : CreepBehavior
     }
     public void Handle_DisabledBubbleBehavior()
     {
-        _locateTarget.Rotate_ToDirection(_onCreep.GetDirection(), _onCreep.GetRotateSpeed());
+        Rotate_ToDirection(_baseCreep.GetDirection(), _baseCreep._pathFindCtrl._turnSpeed);
 
-        if (_onCreep.GetCurrentSpeed() != 0f)
-            _rigid.AddForce(_onCreep.GetDirection() * _onCreep.GetCurrentSpeed(), ForceMode.Acceleration);
+        if (_baseCreep._pathFindCtrl._currentMovSpeed != 0f)
+            _baseCreep._creepRB.AddForce(_baseCreep.GetDirection() * _baseCreep._pathFindCtrl._currentMovSpeed, ForceMode.Acceleration);
 
-        var farFromEdges = _locateTarget.IsNotAtFloatingEdge();
+        var farFromEdges = IsNotAtFloatingEdge();
 
         // The timer keeps counting near an edge, so once past _regainBubbleBuffer the bubble
         // returns on the first step away from the edge; with 3 s and 0.02 s steps that takes just
@@ -120,14 +122,14 @@ public class CreepBehavior_floatSkull : CreepBehavior
     IEnumerator ChargeAtTarget()
     {
         _isChargingAtTarget = true;
-        _onCreep.SetDirection(_locateTarget.GetTargetDirection());
+        _baseCreep.SetDirection(GetTargetDirection());
 
         // stopMove is set only when the creep's minimum current speed is above zero, but it is
         // cleared after the charge in every case.
-        if (_onCreep.impairments.CurrentSpeed.GetMin() > 0)
-            _saveCreep.stopMove = true;
+        if (_baseCreep._pathFindCtrl._currentMovSpeed > 0)
+            _baseCreep._pathFindCtrl._disablePathing = true;
 
-        if (_chargeBubbleParticleEffect != null && NetworkCheckControl.HeadlessNetworkConnection())
+        if (_chargeBubbleParticleEffect != null && IsBehaviorServer())
         {
             BubbleEffect_Play();
         }
@@ -137,7 +139,7 @@ public class CreepBehavior_floatSkull : CreepBehavior
         yield return new WaitForSeconds(_timeBeforeChargeAttack);
         yield return new WaitForSeconds(Random.Range(0.2f, 0.5f));
 
-        if (NetworkCheckControl.HeadlessNetworkConnection())
+        if (IsBehaviorServer())
         {
             BubbleEffect_Stop();
         }
@@ -152,26 +154,26 @@ public class CreepBehavior_floatSkull : CreepBehavior
             if (chance <= 5)
                 break;
 
-            _locateTarget.LookAtTarget();
+            LookAtTarget();
 
 
-            if (_onCreep.GetDirection() != Vector3.zero)
+            if (_baseCreep.GetDirection() != Vector3.zero)
             {
                 // Calculate the new direction:
-                Vector3 newDirection = Vector3.RotateTowards(transform.forward, _onCreep.GetDirection(), (_onCreep.GetRotateSpeed() * 2) * Time.deltaTime, 0.0f);
+                Vector3 newDirection = Vector3.RotateTowards(transform.forward, _baseCreep.GetDirection(), (_baseCreep._pathFindCtrl._turnSpeed * 2) * Time.deltaTime, 0.0f);
 
                 // Check the angle
-                float angle = Vector3.Angle(transform.forward, _onCreep.GetDirection());
+                float angle = Vector3.Angle(transform.forward, _baseCreep.GetDirection());
 
                 // Calculate the adjusted speed based on the angle
                 // This function will make the speed lower when the angle is larger
                 float speedMultiplier = Mathf.Clamp(1 - (angle / 30f), 0f, 1f);
                 // Example: at 15 degrees off, the multiplier is 0.5, so the velocity equals the
                 // base speed; at 30 degrees or more the creep stops while it turns.
-                float adjustedSpeed = (_onCreep.GetCurrentSpeed() * 2f) * speedMultiplier;
+                float adjustedSpeed = (_baseCreep._pathFindCtrl._currentMovSpeed * 2f) * speedMultiplier;
 
                 // Apply adjusted speed
-                _rigid.velocity = newDirection * adjustedSpeed;
+                _baseCreep._creepRB.velocity = newDirection * adjustedSpeed;
 
                 // Rotate the creep to face the new direction:
                 transform.rotation = Quaternion.LookRotation(newDirection);
@@ -182,7 +184,7 @@ public class CreepBehavior_floatSkull : CreepBehavior
             // While the charge runs, the current path is cleared every random 0.2 to 1 s.
             if (currentBuffer <= 0)
             {
-                _onCreep.ClearPath();
+                _baseCreep._pathFindCtrl._target = null;
                 currentBuffer = Random.Range(0.2f, 1f);
             }
             else
@@ -195,7 +197,7 @@ public class CreepBehavior_floatSkull : CreepBehavior
             yield return null;
         }
 
-        _saveCreep.stopMove = false;
+        _baseCreep._pathFindCtrl._disablePathing = false;
 
         // The cooldown runs after movement is released, so the creep moves normally but cannot
         // charge again until the cooldown ends.
@@ -211,7 +213,7 @@ public class CreepBehavior_floatSkull : CreepBehavior
         var direction = UnityEngine.Random.insideUnitSphere * 9f;
         direction.y = 0;
 
-        _onCreep.SetDirection(direction);
+        _baseCreep.SetDirection(direction);
 
         yield break;
     }
@@ -226,9 +228,9 @@ public class CreepBehavior_floatSkull : CreepBehavior
     public void Activate_Bubble()
     {
         _isChargingAtTarget = false;
-        _locateTarget.ResetDashAndRotationLocks();
+        ResetDashAndRotationLocks();
 
-        if (NetworkCheckControl.HeadlessNetworkConnection())
+        if (IsBehaviorServer())
         {
             if (_bubbleParticleEffect != null)
             {
@@ -236,25 +238,25 @@ public class CreepBehavior_floatSkull : CreepBehavior
                     _bubbleParticleEffect.Play();
             }
 
-            _grade.ResetHitState();
+
         }
 
-        if (_saveCreep.isClient)
+        if (_baseCreep.isClient)
         {
             if (_renderer != null)
-                _renderer.material.SetColor("_OutlineColor", _grade.outline_color); 
+                _renderer.material.SetColor("_OutlineColor", Color.white); 
         }
     }
     public void Deactivate_Bubble()
     {
-        if (_saveCreep.isClient)
+        if (_baseCreep.isClient)
         {
             if (_renderer != null)
                 _renderer.material.SetColor("_OutlineColor", _floatSkullNonBubbleTint);
         }
 
-        _locateTarget.ResetDashAndRotationLocks();
-        if (NetworkCheckControl.HeadlessNetworkConnection())
+        ResetDashAndRotationLocks();
+        if (IsBehaviorServer())
         {
             if (_bubbleParticleEffect != null)
             {
@@ -262,7 +264,7 @@ public class CreepBehavior_floatSkull : CreepBehavior
                     _bubbleParticleEffect.Stop();
             }
 
-            _onCreep.ClearPath();
+            _baseCreep._pathFindCtrl._target = null;
         }
     }
     /// <summary>

@@ -103,14 +103,14 @@ public class CreepBehavior_kingGolem : CreepBehavior
     {
         Handle_KingGolemServerParams();
 
-        if (((Networked_Creep)_saveCreep).isServer)
+        if (_baseCreep.isServer)
         {
             if (_currentState == KingGolemState.WAKING_UP)
             {
                 OnTriggerEnter(_wakeupCollider);
             }
 
-            _currentDistanceToTarget = _locateTarget.GetDistance();
+            _currentDistanceToTarget = GetDistance();
         }
         else
         {
@@ -120,11 +120,11 @@ public class CreepBehavior_kingGolem : CreepBehavior
         // During the rail attack the golem turns to the target every frame, on the server and on
         // clients alike.
         if (_currentState == KingGolemState.RAIL)
-            _locateTarget.LookAtTarget();
+            LookAtTarget();
     }
     public override void Behavior_OnFixedUpdate()
     {
-        if (!((Networked_Creep)_saveCreep).isServer)
+        if (!_baseCreep.isServer)
             return;
 
         if(_currentState == KingGolemState.IDLE)
@@ -197,8 +197,8 @@ public class CreepBehavior_kingGolem : CreepBehavior
     }
     public IEnumerator Init_Shockwave()
     {
-        if(_onCreep.forceIdleAnimation_Param != "_shockwave")
-            _onCreep.forceIdleAnimation_Param = "_shockwave";
+        if(_baseCreep.forceIdleAnimation_Param != "_shockwave")
+            _baseCreep.forceIdleAnimation_Param = "_shockwave";
 
 
         // Shockwave timing: trigger, 1 s, stop walking and face the target, 1.5 s, spawn, 1 s,
@@ -209,7 +209,7 @@ public class CreepBehavior_kingGolem : CreepBehavior
 
         base.Anim_SetBoolState("_isWalking", false);
 
-        _locateTarget.LookAtTarget();
+        LookAtTarget();
 
         yield return new WaitForSeconds(1.5f);
 
@@ -217,8 +217,8 @@ public class CreepBehavior_kingGolem : CreepBehavior
 
         yield return new WaitForSeconds(1.0f);
 
-        if (_onCreep.forceIdleAnimation_Param != "")
-            _onCreep.forceIdleAnimation_Param = "";
+        if (_baseCreep.forceIdleAnimation_Param != "")
+            _baseCreep.forceIdleAnimation_Param = "";
 
         _currentState = KingGolemState.IDLE;
 
@@ -229,57 +229,57 @@ public class CreepBehavior_kingGolem : CreepBehavior
         // Rail timing: 1.6 s, back force, _timeBeforeRail, stop walking,
         // _timeBeforeRotationFreeze, LockTarget, _timeBEforeRotationUnlock, then IDLE and
         // UnlockTarget.
-        if (_onCreep.forceIdleAnimation_Param != "_staticReview")
-            _onCreep.forceIdleAnimation_Param = "_staticReview";
+        if (_baseCreep.forceIdleAnimation_Param != "_staticReview")
+            _baseCreep.forceIdleAnimation_Param = "_staticReview";
 
         base.Anim_SetTriggerState("_eyeRail", true);
 
         yield return new WaitForSeconds(1.6f);
 
-        _onCreep.AddBackForce(_backForceBeforeRail);
+        _baseCreep._pathFindCtrl.VelocityDash_Forward(-_backForceBeforeRail);
 
         yield return new WaitForSeconds(_timeBeforeRail);
         base.Anim_SetBoolState("_isWalking", false);
 
         yield return new WaitForSeconds(_timeBeforeRotationFreeze);
-        _locateTarget.LockTarget();
+        _baseCreep._pathFindCtrl.Disable_LookRotation(_timeBEforeRotationUnlock);
 
         yield return new WaitForSeconds(_timeBEforeRotationUnlock);
 
-        if (_onCreep.forceIdleAnimation_Param != "")
-            _onCreep.forceIdleAnimation_Param = "";
+        if (_baseCreep.forceIdleAnimation_Param != "")
+            _baseCreep.forceIdleAnimation_Param = "";
 
         _currentState = KingGolemState.IDLE;
-        _locateTarget.UnlockTarget();
+        _baseCreep._pathFindCtrl.ReEnable_LookRotation();
         yield break;
     }
     public IEnumerator Init_Dashclap()
     {
         // When _hasAggro is true the _lowHealth delay is used, otherwise the _highHealth one; the
         // delay is chosen once, when the clap starts.
-        float _currentTimeBeforeDash = (_hasAggro) ? _timeBeforeDash_lowHealth : _timeBeforeDash_highHealth;
+        float _currentTimeBeforeDash = (_statusEntity._currentHealth < _statusEntity._maxHealth / 2) ? _timeBeforeDash_lowHealth : _timeBeforeDash_highHealth;
 
-        if (_onCreep.forceIdleAnimation_Param != "_dashClap")
-            _onCreep.forceIdleAnimation_Param = "_dashClap";
+        if (_baseCreep.forceIdleAnimation_Param != "_dashClap")
+            _baseCreep.forceIdleAnimation_Param = "_dashClap";
 
         base.Anim_SetTriggerState("_dashClap", true);
 
         yield return new WaitForSeconds(1.5f);
 
-        _locateTarget.LookAtTarget();
+        LookAtTarget();
 
         yield return new WaitForSeconds(_currentTimeBeforeDash);
 
         // The dash follows the wind-up delay; 0.2 s later the walk animation is stopped and the
         // state returns to IDLE.
-        _locateTarget.AddDash(_dashForce);
+        VelocityDash_Forward(_dashForce);
 
         yield return new WaitForSeconds(0.2f);
 
         base.Anim_SetBoolState("_isWalking", false);
 
-        if (_onCreep.forceIdleAnimation_Param != "")
-            _onCreep.forceIdleAnimation_Param = "";
+        if (_baseCreep.forceIdleAnimation_Param != "")
+            _baseCreep.forceIdleAnimation_Param = "";
 
         _currentState = KingGolemState.IDLE;
 
@@ -287,36 +287,36 @@ public class CreepBehavior_kingGolem : CreepBehavior
     }
     public void Spawn_Shockwave()
     {
-        Handle.PoolThis(_shockwavePrefab, _shockwaveAimerPos, _shockwaveAimerPos.position, _shockwaveAimerPos.rotation, _grade);
+        NetworkServer.Spawn(Instantiate(_shockwavePrefab, _shockwaveAimerPos.position, _shockwaveAimerPos.rotation));
     }
     public void Handle_KingGolemServerParams()
     {
-        if (((Networked_Creep)_saveCreep).isClient)
+        if (_baseCreep.isClient)
             return;
 
-        if (_onCreep == null)
+        if (_baseCreep == null)
             return;
 
-        if (!_saveCreep.spawned)
+        if (!NetworkServer.spawned.ContainsValue(_baseCreep.netIdentity))
             return;
 
         // Calls Ai_SpawnMinions whenever summons are enabled, health is below half and
         // _summonedMinions is still false.
-        if (_toggleMinionSummons && !_summonedMinions && _onCreep.currentHealth < (_onCreep.maxHealth / 2))
+        if (_toggleMinionSummons && !_summonedMinions && _statusEntity._currentHealth < (_statusEntity._maxHealth / 2))
         {
             Ai_SpawnMinions();
         }
 
-        if (_saveCreep.isServer)
+        if (_baseCreep.isServer)
         {
             // The server publishes the state as a byte under the name passed here; the other
             // branch maps the received integer back to a state and ignores unknown values.
             var savedState = (byte)_currentState;
-            _onCreep.Set_Custom_Syncvar(savedState, "_customSyncvarString");
+            _baseCreep.Set_Custom_Syncvar(savedState, "_customSyncvarString");
         }
         else
         {
-            switch (_onCreep.Get_Custom_Syncvar())
+            switch (_baseCreep.Get_Custom_Syncvar())
             {
                 case (int)KingGolemState.ASLEEP:
                     _currentState = KingGolemState.ASLEEP;
@@ -410,13 +410,13 @@ public class CreepBehavior_kingGolem : CreepBehavior
     {
         // Movement is held during the 2 s wake-up; the physics step starts attacking only once the
         // state reaches IDLE.
-        _onCreep.stopMove = true;
+        _baseCreep._pathFindCtrl._disablePathing = true;
         _currentState = KingGolemState.WAKING_UP;
 
         yield return new WaitForSeconds(2.0f);
 
         _currentState = KingGolemState.IDLE;
-        _onCreep.stopMove = false;
+        _baseCreep._pathFindCtrl._disablePathing = false;
 
         yield break;
     }

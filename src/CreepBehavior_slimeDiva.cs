@@ -59,11 +59,11 @@ public class CreepBehavior_slimeDiva : CreepBehavior
     }
     public IEnumerator SlimeDiva_InitBehavior()
     {
-        var __movement = _creepBehaviorCore._entityMovementNav;
+        var __movement = _baseCreep._pathFindCtrl;
 
-        if (_creepBehaviorCore._idlePlayers.Count > 0)
+        if (_baseCreep._parentCreepSpawner._playersWithinSpawnerRadius.Count > 0)
         {
-            __movement.Server_ModifyEntityMovementState(Mirror_EntityNavigation.EntityMovementState.ref_approch);
+            __movement.ReEnable_Pathfinding();
 
             // Integer Random.Range excludes its upper bound, so the first call gives 1 or 2 and
             // the second gives 2 to 5 before CorrectedRandomRange adjusts them. A result of 1
@@ -86,25 +86,25 @@ public class CreepBehavior_slimeDiva : CreepBehavior
                 // The orb target is a random point up to 20 units from the flattened target
                 // position. The creature is held stationary while its nav target is pinned there
                 // for one second; then control is released and local movement resumes.
-                var _gamePlanarPos = GameManager.FlattenVector3(_creepBehaviorCore._targetAtThreshhold.transform.position);
+                var _gamePlanarPos = GameManager.FlattenVector3(_baseCreep._aggroedNetObj.transform.position);
                 var _navSphereRandom = Random.insideUnitSphere * 20;
                 var _navSpherePosNormal = _navSphereRandom + _gamePlanarPos;
 
                 SpawnStartVfx(_slimeOrbPrefab, _slimeOrbSpawnpoint.position, Vector3.zero, float.NaN, false);
 
-                __movement.Server_ModifyEntityMovementState(Mirror_EntityNavigation.EntityMovementState.ref_stationary);
+                __movement.Disable_Pathfinding(1f);
 
-                __movement.Server_OverrideTargetControl(true, _navSpherePosNormal);
+                _baseCreep._wanderBehavior.InitMoveTo(_navSpherePosNormal);
 
                 yield return new WaitForSeconds(1);
 
-                __movement.Server_OverrideTargetControl(false);
-                __movement.Server_ModifyEntityMovementState(Mirror_EntityNavigation.EntityMovementState.ref_local);
+                __movement._target = _baseCreep._aggroedNetObj != null ? _baseCreep._aggroedNetObj.transform : null;
+                _baseCreep._wanderBehavior.Reset();
 
             }
             yield return new WaitForSeconds(5f);
 
-            __movement.Server_ModifyEntityMovementState(Mirror_EntityNavigation.EntityMovementState.ref_local);
+            _baseCreep._wanderBehavior.Reset();
 
         }
     }
@@ -117,17 +117,17 @@ public class CreepBehavior_slimeDiva : CreepBehavior
     /// </summary>
     public void Init_AoeAttackSwing()
     {
-        var __movement = _creepBehaviorCore._entityMovementNav;
+        var __movement = _baseCreep._pathFindCtrl;
 
-        __movement.Server_ModifyEntityMovementState(Mirror_EntityNavigation.EntityMovementState.ref_approch);
+        __movement.ReEnable_Pathfinding();
 
-        if (_creepBehaviorCore._idlePlayers.Count > 0 && _creepBehaviorCore._isGroundTouch)
+        if (_baseCreep._parentCreepSpawner._playersWithinSpawnerRadius.Count > 0 && _baseCreep._pathFindCtrl._isGrounded)
         {
             var __xRange = Random.Range(-25, 25);
             var __zRange = Random.Range(-25, 25);
-            var __checkDistance = Vector3.Distance(transform.position, _creepBehaviorCore._idlePlayers[0].CmdProvideRotationData().position);
+            var __checkDistance = Vector3.Distance(transform.position, _baseCreep._parentCreepSpawner._playersWithinSpawnerRadius[0].transform.position);
 
-            __movement.Server_ModifyEntityMovementState(Mirror_EntityNavigation.EntityMovementState.ref_approch);
+            __movement.ReEnable_Pathfinding();
 
             if (__checkDistance > 5)
             {
@@ -139,13 +139,13 @@ public class CreepBehavior_slimeDiva : CreepBehavior
 
                 SpawnStartVfx(_aoeAttackObject, transform.position, Vector3.zero, 10, true);
 
-                _audioSfxSource.pitch = GameManager._current.CorrectedRandomRange(Random.Range(0.7f, 1f));
-                _creepBehaviorCore._audioSource.PlayOneShot(_aoeAttackClip);
+                _tittyBulletAsrc.pitch = GameManager._current.CorrectedRandomRange(Random.Range(0.7f, 1f));
+                _tittyBulletAsrc.PlayOneShot(_aoeAttackClip);
 
                 // lock movements
-                FreezeEntityMovement(2f);
+                _baseCreep._pathFindCtrl.Disable_Pathfinding(2f);
 
-                __movement.Server_OverrideTargetControl(true, __targetPos);
+                _baseCreep._wanderBehavior.InitMoveTo(__targetPos);
             }
         }
             
@@ -156,14 +156,27 @@ public class CreepBehavior_slimeDiva : CreepBehavior
     /// </summary>
     public void SlimeDiva_AoeAttack()
     {
-        if (_creepBehaviorCore._idlePlayers.Count > 0)
+        if (_baseCreep._parentCreepSpawner._playersWithinSpawnerRadius.Count > 0)
         {
-            var __checkDistance = Vector3.Distance(transform.position, _creepBehaviorCore._idlePlayers[0].CmdProvideRotationData().position);
+            var __checkDistance = Vector3.Distance(transform.position, _baseCreep._parentCreepSpawner._playersWithinSpawnerRadius[0].transform.position);
 
             if (__checkDistance <= 5)
                 Init_AoeAttackSwing();
         }
     }
+    public void SpawnStartVfx(GameObject _prefab, Vector3 _position, Vector3 _eulerAngles, float _lifetime, bool _parentToCreep)
+    {
+        GameObject _vfx = Instantiate(_prefab, _position, Quaternion.Euler(_eulerAngles));
+
+        if (_parentToCreep)
+            _vfx.transform.SetParent(transform, true);
+
+        NetworkServer.Spawn(_vfx);
+
+        if (!float.IsNaN(_lifetime))
+            Destroy(_vfx, _lifetime);
+    }
+
     public void SlimeDiva_OrbAttack()
     {
 
@@ -179,7 +192,7 @@ public class CreepBehavior_slimeDiva : CreepBehavior
     /// </summary>
     public IEnumerator TitBullet_Shoot()
     {
-        if (_creepBehaviorCore._idlePlayers.Count > 0)
+        if (_baseCreep._parentCreepSpawner._playersWithinSpawnerRadius.Count > 0)
         {
             for (int i = 0; i < _titBulletAmount; i++)
             {

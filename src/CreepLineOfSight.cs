@@ -37,7 +37,7 @@ public class CreepLineOfSight : MonoBehaviour
         if (!_baseCreep.isClient && !_baseCreep.isServer)
             return;
 
-        if (_baseCreep._creepBehavior._lowMeleeBehavior != null)
+        if (_baseCreep._creepBehavior != null)
         {
             if (!_baseCreep._wanderBehavior._suppressEntityDetection)
             {

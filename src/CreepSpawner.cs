@@ -87,29 +87,12 @@ public class CreepSpawner : NetworkBehaviour
         }
     }
 
-    public override void OnValidate()
+    protected override void OnValidate()
     {
         // Validate base creep.
         if (_creepToSpawn != null)
         {
             ScriptableCreep _creepObj = _creepToSpawn;
-
-            for (int i = 0; i < _creepModifierSlots.Length; i++)
-            {
-                StatModifierSlot _statModSlot = _creepModifierSlots[i];
-                StatStruct _newStatBase = _creepObj._creepStatStruct;
-
-                if (_statModSlot._currencyModSlot)
-                {
-                    _statModSlot._statToModify.StatValue = ( (_creepObj._creepStatStruct._baseStat.StatValue + _statModSlot._statValueMod) * _statModSlot._statMod );
-                    _newStatBase = _statModSlot._statToModify;
-                } else
-                {
-                    _newStatBase._baseStat.StatValue = _creepObj._creepStatStruct._baseStat.StatValue * _statModSlot._statMod;
-                }
-
-                _statModSlot.OnValidate(_creepObj._creepStatStruct);
-            }
         }
     }
 
@@ -130,14 +113,14 @@ public class CreepSpawner : NetworkBehaviour
             _locRandom = new Vector3(_spawnerPos.x + _x, _spawnerPos.y + _y, _spawnerPos.z + _z);
 
             GameObject _spawnObj = new GameObject();
-            _spawnObj.name = "CreepSpawnPos_0" + this.GetComponent<MapSpawnFlag>()._spawnObjPos;
+            _spawnObj.name = "CreepSpawnPos_0" + i;
             _spawnPositions[i] = _spawnObj.transform;
             _spawnPositions[i].SetParent(this.transform);
             _spawnPositions[i].position = _locRandom;
 
             if (i >= 9)
             {
-                _spawnObj.name = "CreepSpawnPos_" + this.GetComponent<MapSpawnFlag>()._spawnObjPos;
+                _spawnObj.name = "CreepSpawnPos_" + i;
             }
         }
     }
@@ -203,7 +186,7 @@ public class CreepSpawner : NetworkBehaviour
     {
         StartCoroutine("Init_SpawnLocations");
 
-        if (_spawnerWorldTime == WorldTime.All)
+        if (_spawnerWorldTime == WorldTime.NULL)
         {
             Init_CreepArenaSpawnPool();
             Start_EnemySpawns();
@@ -217,11 +200,6 @@ public class CreepSpawner : NetworkBehaviour
         {
             StartCoroutine(Init_SpawnedCreeps(_spawnInitializeTime));
         }
-        
-        if (_deathCounterTrigger != null)
-        {
-            _deathCounterTrigger.Trigger_IncreaseCount_Toggle = true;
-        }
     }
 
     public void Update()
@@ -230,8 +208,8 @@ public class CreepSpawner : NetworkBehaviour
         {
             switch (_spawnerWorldTime)
             {
-                case WorldTime.Day:
-                case WorldTime.Night:
+                case WorldTime.DAY:
+                case WorldTime.NIGHT:
                     Server_DayNightSpawnBehavior();
                     break;
             }
@@ -250,26 +228,26 @@ public class CreepSpawner : NetworkBehaviour
 
         switch (_spawnerWorldTime)
         {
-            case WorldTime.Day:
+            case WorldTime.DAY:
 
-                if (MapManager._currentWorldTime == 1 && _antiSpawnInit == false)
+                if (_mapInstance._instanceWorldTime == WorldTime.DAY && _antiSpawnInit == false)
                 {
                     StartCoroutine(Init_SpawnedCreeps(_spawnInitializeTime));
                 }
 
-                if (MapManager._currentWorldTime == 0 && _antiSpawnInit == true)
+                if (_mapInstance._instanceWorldTime == WorldTime.NIGHT && _antiSpawnInit == true)
                 {
                     Init_DestroyAllSpawnedCreeps();
                 }
 
                 break;
 
-            case WorldTime.Night:
+            case WorldTime.NIGHT:
 
-                if (MapManager._currentWorldTime == 0 && _antiSpawnInit == false)
+                if (_mapInstance._instanceWorldTime == WorldTime.NIGHT && _antiSpawnInit == false)
                 {
                     StartCoroutine(Init_SpawnedCreeps(_spawnInitializeTime));
-                } else if (MapManager._currentWorldTime == 1 && _antiSpawnInit == true)
+                } else if (_mapInstance._instanceWorldTime == WorldTime.DAY && _antiSpawnInit == true)
                     {
                         Init_DestroyAllSpawnedCreeps();
                     }
@@ -283,7 +261,7 @@ public class CreepSpawner : NetworkBehaviour
     {
         switch (_spawnerWorldTime)
         {
-            case WorldTime.All:
+            case WorldTime.NULL:
                 float _kc = Mathf.Clamp((float)_currentKillCount, 0, float.MaxValue);
                 _chanceToRespawn = ((_kc * 2.75f) / 100000f) + _originChanceToRespawn;
                 break;
@@ -300,7 +278,7 @@ public class CreepSpawner : NetworkBehaviour
     {
         _disableSpawner = false;
 
-        if (_spawnerWorldTime == WorldTime.All && !_spawnedCreeps.Any() && _creepArena == null)
+        if (_spawnerWorldTime == WorldTime.NULL && !_spawnedCreeps.Any() && _creepArena == null)
         {
             StartCoroutine(Init_SpawnedCreeps(_spawnInitializeTime));
         }
@@ -311,7 +289,7 @@ public class CreepSpawner : NetworkBehaviour
     {
         _disableSpawner = true;
 
-        if (_forceDeleteAggroedCreeps || _spawnerWorldTime != WorldTime.All)
+        if (_forceDeleteAggroedCreeps || _spawnerWorldTime != WorldTime.NULL)
         {
             // Spawner is set to always respawn, regardless if aggroed or not. *OR* instance is offline. No need to check for aggro.
 
@@ -322,7 +300,7 @@ public class CreepSpawner : NetworkBehaviour
 
             foreach (Creep _creepObj in _spawnedCreeps.ToList())
             {
-                if (_creepObj._creepCombatAggro._currentCreepStatus == Creep.CreepStatus.passive)
+                if (_creepObj._aggroedNetObj == null)
                 {
                     Destroy_SingleCreep(_creepObj.gameObject);
                 }
@@ -335,13 +313,8 @@ public class CreepSpawner : NetworkBehaviour
     {
         if (_creepArena != null && _spawnPositions.Length > 0)
         {
-            _creepArena._creepSpawner = this;
+            _creepArena._creepSpawnerObject = this;
             _creepArena.Allocate_CreepOrder(_spawnOrderType);
-
-            if (_deathCounterTrigger != null)
-            {
-                _deathCounterTrigger.Trigger_IncreaseCount_Toggle = true;
-            }
         }
     }
 
@@ -397,7 +370,7 @@ public class CreepSpawner : NetworkBehaviour
         Set_CreepSpawnPosition(_spawnPositions[_spawnPosIndex]);
 
         Creep _creep = _creepObj.GetComponent<Creep>();
-        _creep._creepSpawner = this;
+        _creep._parentCreepSpawner = this;
         _spawnedCreeps.Add(_creep);
 
         Init_CreepSpawn(_creep);
@@ -413,7 +386,7 @@ public class CreepSpawner : NetworkBehaviour
             {
                 Creep _targetCreep = _spawnedCreeps[i];
 
-                _targetCreep._creepAgent.Warp(_baseCreepObj.transform.position);
+                _targetCreep.transform.position = _baseCreepObj.transform.position;
                 _targetCreep.transform.rotation = _baseCreepObj.transform.rotation;
 
                 return;
@@ -432,21 +405,20 @@ public class CreepSpawner : NetworkBehaviour
     [ServerCallback]
     public IEnumerator CreepSpawn(Creep _baseCreepObj)
     {
-        float _respawnTime = _baseCreepObj._unspawnTimer + 0.5f;   // If re-spawning baseCreep, creep unspawn timer can block code from going forward.
+        float _respawnTime = _baseCreepObj._deathBuffer + 0.5f;   // If re-spawning baseCreep, creep unspawn timer can block code from going forward.
 
         yield return new WaitForSeconds(_respawnTime);
 
-        _baseCreepObj.SetNetworkComponents(true);
+        _baseCreepObj.Update_CreepObject();
+        if (!NetworkServer.spawned.ContainsValue(_baseCreepObj.netIdentity)) NetworkServer.Spawn(_baseCreepObj.gameObject);
 
-        _baseCreepObj._svBase._CurrentHealth = _baseCreepObj._statusEntity.MaxHealth;
-        _baseCreepObj._statusEntity._creatureCurrentHealth = _baseCreepObj._statusEntity.MaxHealth;
+        _baseCreepObj._statusEntity._currentHealth = _baseCreepObj._statusEntity._maxHealth;
         _baseCreepObj._statusEntity.Restore_CreatureStamina(-1);
 
-        _baseCreepObj._isCreepServerDead = false;
+        _baseCreepObj._currentCreepCondition = CreepCondition.ACTIVE;
 
-        _baseCreepObj._creepCombatAggro.Reset_CreepThreat(_baseCreepObj._scriptCreep._levelDifferenceToIgnore, _baseCreepObj._scriptCreep._awarenessChance);
-        _baseCreepObj._creepCombatAggro._enemyDamageAggro.Refresh_ThreatObjectList();
-        _baseCreepObj._creepCombatAggro._enemyHealAggro.Refresh_ThreatObjectList();
+        _baseCreepObj.Reset_AggroParameters();
+        _baseCreepObj._creepThreatSlots.Clear();
     }
 
     [ServerCallback]
@@ -470,7 +442,7 @@ public class CreepSpawner : NetworkBehaviour
         yield return new WaitForSeconds(_destroyInitializeTime);
 
         List<Creep> _copyCreeps_buffer = new List<Creep>();
-        _copyCreeps_buffer = _spawnedCreeps;
+        _copyCreeps_buffer.AddRange(_spawnedCreeps);
 
         for (int i = 0; i < _copyCreeps_buffer.Count; i++)
         {
@@ -487,7 +459,7 @@ public class CreepSpawner : NetworkBehaviour
 
         if (_playersWithinSpawnerRadius.Count <= 0 && _playerObj != null)
         {
-            if (_spawnerWorldTime != WorldTime.All || _spawnedCreeps.Count <= 0 && !_isSpawningCreeps && !_disableSpawner && _creepArena == null)
+            if (_spawnerWorldTime != WorldTime.NULL || _spawnedCreeps.Count <= 0 && !_isSpawningCreeps && !_disableSpawner && _creepArena == null)
             {
                 StartCoroutine(Init_SpawnedCreeps(_spawnInitializeTime));
             }
@@ -519,7 +491,7 @@ public class CreepSpawner : NetworkBehaviour
             {
                 Player _player = _playersWithinSpawnerRadius[i];
 
-                if (_player.isDisconnecting || _player.isDead)
+                if (_player.connectionToClient == null || _player._statusEntity._isDead)
                 {
                     _playersWithinSpawnerRadius.Remove(_player);
                 }

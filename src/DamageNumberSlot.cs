@@ -10,4 +10,6 @@ public class DamageNumberSlot
 	public NetworkIdentity _netObj;
 
 	public FloatingValue _floatValue;
+
+	public FloatTextColor _floatTextColor;
 }

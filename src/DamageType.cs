@@ -6,5 +6,7 @@ public enum DamageType : byte
 	Strength,
 	Dexterity,
 	Mind,
-	Pure
+	Pure,
+	TRUE,
+	STATUS
 }

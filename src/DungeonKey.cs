@@ -20,7 +20,7 @@ public class DungeonKey : NetworkBehaviour {
             return;
         }
 
-        _dungeonInstance._bossKeyPickedUp = true;
+        _dungeonInstance._dungeonKeysAquired++;
 
         //Turn visuals / particle systems off
         _keyVisualMesh.SetActive(false);
@@ -31,7 +31,7 @@ public class DungeonKey : NetworkBehaviour {
     }
 
     public void Awake() {
-        ScriptableAudio.Init_NetAudio(_interactTrigger._triggerASrc, ScriptableAudio._current._pickUpNormal);
+        ScriptableAudio.Init_NetAudio(_interactTrigger._activateTriggerAsrc, ScriptableAudio._current._pickUpNormal);
     }
 
     //Only Server executes this on match end or internal combat instance destruction
@@ -39,7 +39,7 @@ public class DungeonKey : NetworkBehaviour {
     public void Init_PickupKey() {
         //Initialize PickUp Boss Key Automatically, Hookup to the OnPickupKey() hook
         NetAudio_Subparams _netAsrcParams = ScriptableAudio._current.Get_NewAudioSubParams(0.3f, 1.1f, 0.8f, 1.4f);
-        ScriptableAudio._current.Play_NetAudio(_interactTrigger._triggerASrc, _netAsrcParams, 0.4f);
+        ScriptableAudio._current.Play_NetAudio(_interactTrigger._activateTriggerAsrc, _netAsrcParams, 0.4f);
         _isPickedUp = true;
     }
     #endregion

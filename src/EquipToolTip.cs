@@ -90,7 +90,7 @@ public class EquipToolTip : TooltipElement {
         _setItemData = GameManager._current._nullItemData;
         _statStruct = GameManager._current._nullStatStruct;
 
-        _toolTipMenuElement.Close_MenuElement();
+        _toolTipMenuElement.EnableElement(false);
     }
 
     public void Apply_EquipStats(ScriptableEquipment _scriptEquip, ItemData _itemData) {
@@ -101,7 +101,7 @@ public class EquipToolTip : TooltipElement {
             }
         }
         
-        _toolTipMenuElement.Elem_Open();
+        _toolTipMenuElement.EnableElement(true);
 
         //Apply Primary Tooltip Display Elements
         ItemRarity _itemRarity;

@@ -57,6 +57,10 @@ public class FloatingValue : MonoBehaviour
     {
 
     }
+    public void InstancePositionCooldown()
+    {
+        GameManager._current._floatTextDirNum = 0;
+    }
 
     public void Update()
     {

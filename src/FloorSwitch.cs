@@ -73,6 +73,15 @@ public partial class FloorSwitch : NetworkBehaviour
         }
     }
 
+    public bool Server_CheckForUnlock()
+    {
+        if (!_netTrigger._requireDungeonKey)
+            return true;
+
+        PatternInstanceManager _patternInstance = GetComponentInParent<PatternInstanceManager>();
+        return _patternInstance != null && _patternInstance._dungeonKeysAquired > 0;
+    }
+
     [ServerCallback]
     public void OnTriggerStay(Collider other)
     {

@@ -6,6 +6,7 @@
  * offset is shared across calls through _floatTextDirNum.
  */
 using Mirror;
+using Steamworks;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -36,6 +37,85 @@ public partial class GameManager : MonoBehaviour
     public readonly Dictionary<string, ScriptableSkill> _cachedScriptableSkills = new Dictionary<string, ScriptableSkill>(); // skill
 
     public int _floatTextDirNum;
+
+    [Header("Menus / Character Customization")]
+    public bool _inMenu;
+    public PlayerAppearanceStruct _customizationAppearance;
+
+    [Header("Layers")]
+    public int _levelGroundLayer = 12;
+    public int _playerCharacterLayer = LayerMask.NameToLayer("Player");
+
+    [Header("Map Instances")]
+    public static WorldIndex _worldIndex;
+    public readonly Dictionary<System.Guid, List<KeyValuePair<uint, MapInstance>>> _playerInstances = new Dictionary<System.Guid, List<KeyValuePair<uint, MapInstance>>>();
+    public readonly List<uint> _playerInstanceIDs = new List<uint>();
+    public Vector2 _localPartyBeacon;
+
+    [Header("Pixel Filter Slots")]
+    public List<FilterSetSlot> _pixelSpriteSlots = new List<FilterSetSlot>();
+    public List<FilterSetSlot> _pixelUISlots = new List<FilterSetSlot>();
+    public List<FilterSetSlot> _pixelSkinSlots = new List<FilterSetSlot>();
+    public List<FilterSetSlot> _pixelTextureSlots = new List<FilterSetSlot>();
+
+    public readonly ItemData _nullItemData = new ItemData();
+    public readonly StatStruct _nullStatStruct = default(StatStruct);
+
+    public float _dayNightStepForm => Player._mainPlayer._playerMapInstance._dayNightCycleSmooth;
+    public int _realPingTimeMs => (int)(NetworkTime.rtt * 1000);
+    public int _steam_lobbyJoinedUserCount => SteamMatchmaking.GetNumLobbyMembers(new CSteamID(SteamLobby._current._currentLobbyID));
+
+    // the appearance that character creation and selection edit in place
+    public ref PlayerAppearanceStruct Claim_CustomizationElement(int _index)
+    {
+        return ref _customizationAppearance;
+    }
+    public GameObject Instantiate_ItemDropObject(bool _isLocalObject)
+    {
+        return _isLocalObject ? AtlyssNetworkManager._current._networkObjectLibrary._localItemObject : AtlyssNetworkManager._current._networkObjectLibrary._networkItemObject;
+    }
+    public void Activate_ItemObjectScripts(ItemObject _itemObject, Net_ItemObject _netItemObject)
+    {
+        _itemObject.enabled = true;
+    }
+    public void AddLocalPartyBeacon(float _xPos, float _yPos)
+    {
+        _localPartyBeacon = new Vector2(_xPos, _yPos);
+    }
+    public Color Get_CalculatedElementColor(ScriptableCombatElement _element)
+    {
+        return Color.white;
+    }
+    public int CorrectedRandomRange(int _value)
+    {
+        return _value;
+    }
+    public float CorrectedRandomRange(float _value)
+    {
+        return _value;
+    }
+    public static Vector3 FlattenVector3(Vector3 _vector)
+    {
+        return new Vector3(_vector.x, 0, _vector.z);
+    }
+    public static bool OverlapCheck_withinPositional(Vector3 _position, Vector3 _direction, float _distance)
+    {
+        return !Physics.Raycast(_position, _direction, _distance);
+    }
+    public void Steam_Lobbies_InviteFriendsOverlay()
+    {
+        SteamFriends.ActivateGameOverlayInviteDialog(new CSteamID(SteamLobby._current._currentLobbyID));
+    }
+    public void HostConsole()
+    {
+        global::HostConsole._current._isOpen = true;
+        global::HostConsole._current._hostConsoleElement.EnableElement(true);
+        global::HostConsole._current.Iterate_DataListEntries();
+    }
+    public void Refresh_TabMenuElements()
+    {
+        _inMenu = false;
+    }
     /// <summary>
     /// OnValidate runs in the editor when values change, so _current is set even outside play mode.
     /// </summary>
@@ -61,13 +141,13 @@ public partial class GameManager : MonoBehaviour
     {
         // When several hub maps are loaded, the last one in the list wins; with none,
         // _loadedHubScene is left unchanged.
-        var __loadedHubs = SceneLoader._current._mapIsLoadedInstances;
+        var __loadedHubs = MapInstancingManager._current._loadedInstances;
 
         // make sure we are showing our local hub scene
 
         for (int i = 0; i < __loadedHubs.Count; i++)
         {
-            if (__loadedHubs[i]._mapRootData.mapTier == ScriptableMap.mapType.hub)
+            if (__loadedHubs[i]._isHubMap)
                 _loadedHubScene = __loadedHubs[i];
         }
     }
@@ -81,20 +161,20 @@ public partial class GameManager : MonoBehaviour
             _cachedScriptableItems.Add(__item._itemName, __item);
 
         foreach (var __creep in Resources.LoadAll<ScriptableCreep>(""))
-            _cachedScriptableCreeps.Add(__creep._entityName, __creep);
+            _cachedScriptableCreeps.Add(__creep._creepName, __creep);
 
         foreach (var __quest in Resources.LoadAll<ScriptableQuest>(""))
-            if (__quest._questID != null)
-                _cachedScriptableQuests.Add(__quest._questID, __quest);
+            if (__quest._questName != null)
+                _cachedScriptableQuests.Add(__quest._questName, __quest);
 
         foreach (var __card in Resources.LoadAll<ScriptablePlayerRace>(""))
-            _cachedScriptableRaces.Add(__card._playerClassName, __card);
+            _cachedScriptableRaces.Add(__card._raceName, __card);
 
         foreach (var __condition in Resources.LoadAll<ScriptableCondition>(""))
             _cachedScriptableConditions.Add(__condition._conditionName, __condition);
 
         foreach (var __sm in Resources.LoadAll<ScriptableStatModifier>(""))
-            _cachedScriptableStatModifiers.Add(__sm._statName, __sm);
+            _cachedScriptableStatModifiers.Add(__sm._modifierTag, __sm);
 
         foreach (var __ce in Resources.LoadAll<ScriptableCombatElement>(""))
             _cachedScriptableCombatElements.Add(__ce._elementName, __ce);
@@ -172,9 +252,9 @@ public partial class GameManager : MonoBehaviour
     {
         var __itemObj = Instantiate(Instantiate_ItemDropObject(false), _position, Quaternion.identity);
 
-        __itemObj.GetComponent<WorldItemProperty>()._itemData = _itemData;
-        __itemObj.GetComponent<WorldItemProperty>()._holdingID = _taggedID;
-        __itemObj.GetComponent<WorldItemProperty>()._currencyAmount = _currencyAmount;
+        __itemObj.GetComponent<Net_ItemObject>()._syncItemData = _itemData;
+        __itemObj.GetComponent<Net_ItemObject>()._taggedID = _taggedID;
+        __itemObj.GetComponent<Net_ItemObject>()._currencyDropAmount = _currencyAmount;
 
         Scene _worldItemScene = SceneManager.GetSceneByName(_scene.name);
         SceneManager.MoveGameObjectToScene(__itemObj.gameObject, _worldItemScene);

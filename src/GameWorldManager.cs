@@ -41,11 +41,9 @@ public class GameWorldManager : MonoBehaviour
     #region Day/Night Cycle - Runtime
     public void Server_DayNightCycleRuntime()
     {
-        if (_worldTime._isConfigured)
+        if (_worldTime != WorldTime.NULL)
         {
-            // AsLiteral must return digits only or int.Parse throws. "0545" becomes 545, which is
-            // night, and "0600" becomes 600, which is day.
-            int _convertTime = int.Parse(_worldTime.AsLiteral());
+            int _convertTime = (int)(_clockSetting._currentTime / 360f * 2400f);
 
             _timeDisplay = (_convertTime);
 
@@ -77,10 +75,6 @@ public class GameWorldManager : MonoBehaviour
                     _dayNightASrc.PlayOneShot(_wolf);
                 }
             }
-
-            // The clock's step per real second is the reciprocal of _dayNightCycleSmooth: 4 gives
-            // 0.25.
-            _worldTime.m_realtimeSecondStep = (1f / _dayNightCycleSmooth);
         }
     }
     #endregion

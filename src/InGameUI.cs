@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using Mirror;
+using Steamworks;
 
 public class InGameUI : MonoBehaviour
 {
@@ -193,13 +194,13 @@ public class InGameUI : MonoBehaviour
 
     public void Init_SteamLobby_InviteFriends()
     {
-        GameManager._current.Steam_Lobbies_InviteFriendsOverlay();
+        SteamFriends.ActivateGameOverlayInviteDialog(new CSteamID(SteamLobby._current._currentLobbyID));
     }
 
     public void Init_HostConsole()
     {
         _current._hostConsoleButton.gameObject.SetActive(false);
-        GameManager._current.HostConsole();
+        HostConsole._current._hostConsoleElement.EnableElement(true);
     }
 
 
@@ -217,7 +218,7 @@ public class InGameUI : MonoBehaviour
         if (_updateFpsCounterTime < 1.1f)
             return;
         if (fpsCounter)
-            fpsCounter.text = "FPS: " + ((int)(1f / Time.unscaledDeltaTime)).ToString() + " / PING: " + GameManager._current._realPingTimeMs + "ms";
+            fpsCounter.text = "FPS: " + ((int)(1f / Time.unscaledDeltaTime)).ToString() + " / PING: " + Player._mainPlayer._latency + "ms";
 
 
 
@@ -252,8 +253,6 @@ public class InGameUI : MonoBehaviour
             _escapeMenuElement.EnableElement(false);
 
             _escapeMenuBuffer = 1f;
-
-            GameManager._current.Refresh_TabMenuElements();
         }
     }
 
@@ -269,9 +268,6 @@ public class InGameUI : MonoBehaviour
 
 
         _current._escapeMenuElement.EnableElement(false);
-
-        GameUI.instance.PauseGame(false);
-
 
         _current._isDisconnecting = true;
         _current._disconnectAsrc.pitch = Random.Range(0.8f, 1.0f);
@@ -298,9 +294,9 @@ public class InGameUI : MonoBehaviour
     // Settings Menu button trigger
     public void Init_SettingsMenu()
     {
-        if (SettingsMenuHandler._settingsRef != null)
+        if (SettingsManager._current != null)
         {
-            SettingsMenuHandler._settingsRef.EnableElement(true);
+            SettingsManager._current.Open_SettingsMenu();
 
             _escapeMenuBuffer = 1f;
         }
@@ -308,7 +304,7 @@ public class InGameUI : MonoBehaviour
 
     public void Handle_InGameUI()
     {
-        if (KeyAssignManager._current._hotkeys[88] && _escapeMenuBuffer <= 0.5f)
+        if (Input.GetKeyDown(InputControlManager.current._hideUI) && _escapeMenuBuffer <= 0.5f)
         {
 
             _displayUI = !_displayUI;
@@ -316,18 +312,18 @@ public class InGameUI : MonoBehaviour
 
 
 
-        if (KeyAssignManager._current._hotkeys[14] && SettingsMenuHandler._current._interactableSettingsElement == false && _displayUI)
+        if (Input.GetKeyDown(KeyCode.Escape) && SettingsManager._current._isOpen == false && _displayUI)
         {
             _escapeMenuElement.EnableElement(!_escapeMenuElement.isEnabled);
 
             if (_escapeMenuElement.isEnabled)
             {
-                _inviteToLobbyButton.interactable = (PlayerPrefsHandler._current._useSteam && GameManager._current._steamLobbyID > 0 && GameManager._current._steam_lobbyJoinedUserCount < GameManager._current._net_maxAllowedPlayers);
+                _inviteToLobbyButton.interactable = (AtlyssNetworkManager._current._steamworksMode && SteamLobby._current._currentLobbyID > 0 && NetworkServer.connections.Count < NetworkManager.singleton.maxConnections);
 
                 if (_inviteToLobbyButton.IsInteractable())
                     _inviteToLobbyButton.image.color = new Color(_inviteToLobbyButton.image.color.r, _inviteToLobbyButton.image.color.g, _inviteToLobbyButton.image.color.b, 0.25f);
 
-                _hostConsoleButton.interactable = !PlayerPrefsHandler._current._renderServerGame;
+                _hostConsoleButton.interactable = !AtlyssNetworkManager._current._serverMode;
 
                 if (_hostConsoleButton.IsInteractable())
                     _hostConsoleButton.image.color = new Color(_hostConsoleButton.image.color.r, _hostConsoleButton.image.color.g, _hostConsoleButton.image.color.b, 0.25f);
@@ -359,9 +355,9 @@ public class InGameUI : MonoBehaviour
     // Create visual fill load based on the player's health, mana, and experience values
     public void Handle_StatusFillBars()
     {
-        _healthFillAmount = Mathf.Lerp(_healthFillAmount, (_mainPlayer._health * 1f) / (_mainPlayer._maxHealth * 1f), 0.001f + Time.fixedDeltaTime * 5f);
-        _manaFillAmount = Mathf.Lerp(_manaFillAmount, (_mainPlayer._mana * 1f) / (_mainPlayer._maxMana * 1f), 0.001f + Time.fixedDeltaTime * 5f);
-        _expFillAmount = Mathf.Lerp(_expFillAmount, (_mainPlayer._experienceCount - _mainPlayer._expLevelFloor * 1f) / (_mainPlayer._expLevelTarget * 1f), 0.001f + Time.fixedDeltaTime * 5f);
+        _healthFillAmount = Mathf.Lerp(_healthFillAmount, (_mainPlayer._statusEntity._currentHealth * 1f) / (_mainPlayer._pStats._statStruct._maxHealth * 1f), 0.001f + Time.fixedDeltaTime * 5f);
+        _manaFillAmount = Mathf.Lerp(_manaFillAmount, (_mainPlayer._statusEntity._currentMana * 1f) / (_mainPlayer._pStats._statStruct._maxMana * 1f), 0.001f + Time.fixedDeltaTime * 5f);
+        _expFillAmount = Mathf.Lerp(_expFillAmount, (_mainPlayer._pStats._currentExp - 0 * 1f) / (100 * 1f), 0.001f + Time.fixedDeltaTime * 5f);
 
         _barFill_health.fillAmount = _healthFillAmount;
         _barFill_mana.fillAmount = _manaFillAmount;
@@ -371,17 +367,17 @@ public class InGameUI : MonoBehaviour
     // Handle Point Notice visibility
     public void Handle_PointNoticeBars()
     {
-        _statPointNoticeElement.EnableElement(_mainPlayer._statPointCount > 0 ? true : false);
+        _statPointNoticeElement.EnableElement(_mainPlayer._pStats._currentAttributePoints > 0 ? true : false);
 
-        _skillPointNoticeElement.EnableElement(_mainPlayer._skillPointCount > 0 ? true : false);
+        _skillPointNoticeElement.EnableElement(_mainPlayer._pStats._currentSkillPoints > 0 ? true : false);
 
-        _statPointNoticeCounter.text = _mainPlayer._statPointCount > 0 ? _mainPlayer._statPointCount.ToString() : null;
-        _skillPointNoticeCounter.text = _mainPlayer._skillPointCount > 0 ? _mainPlayer._skillPointCount.ToString() : null;
+        _statPointNoticeCounter.text = _mainPlayer._pStats._currentAttributePoints > 0 ? _mainPlayer._pStats._currentAttributePoints.ToString() : null;
+        _skillPointNoticeCounter.text = _mainPlayer._pStats._currentSkillPoints > 0 ? _mainPlayer._pStats._currentSkillPoints.ToString() : null;
 
 
-        _statPointHotkeyText.text = KeyAssignManager._current._hotkeys[10] ? "[" + KeyAssignManager._current._hotkeys[10].ToString() + "]" : null;
+        _statPointHotkeyText.text = InputControlManager.current._statMenuHotkey != KeyCode.None ? "[" + InputControlManager.current._statMenuHotkey.ToString() + "]" : null;
 
-        _skillPointHotkeyText.text = KeyAssignManager._current._hotkeys[11] ? "[" + KeyAssignManager._current._hotkeys[11].ToString() + "]" : null;
+        _skillPointHotkeyText.text = InputControlManager.current._skillMenuHotkey != KeyCode.None ? "[" + InputControlManager.current._skillMenuHotkey.ToString() + "]" : null;
     }
 
 
@@ -389,7 +385,7 @@ public class InGameUI : MonoBehaviour
     public void Add_ConditionListEntry(ConditionData _conditionData)
     {
         // Trigger notice to audio listeners
-        AudioManager._current.EmitConditionApplyNotice(_conditionData._conditionClass._conditionTag);
+        AudioManager.instance.EmitConditionApplyNotice(_conditionData._scriptableCondition._conditionName);
 
 
 
@@ -410,16 +406,16 @@ public class InGameUI : MonoBehaviour
         if (GameManager._current == null)
             return;
 
-        _dayNightPendulumAnim.SetFloat("_float_pivot", Mathf.Round(GameManager._current._dayNightStepForm));
+        _dayNightPendulumAnim.SetFloat("_float_pivot", Mathf.Round((int)_mainPlayer._playerMapInstance._instanceWorldTime));
     }
 
 
     // Display currency info
     public void Handle_CurrencyDisplay()
     {
-        if (_currencyTally == -1 || ((float)_mainPlayer._principleCurrencyCount) != _currencyTally)
+        if (_currencyTally == -1 || ((float)_mainPlayer._pInventory._heldCurrency) != _currencyTally)
         {
-            int _stat = (_mainPlayer._principleCurrencyCount);
+            int _stat = (_mainPlayer._pInventory._heldCurrency);
             _text_currencyCounter.text = _stat.ToString();
         }
         else
@@ -433,7 +429,7 @@ public class InGameUI : MonoBehaviour
             if (_currencyTallySrc.isPlaying == false)
                 _currencyTallySrc.Play();
 
-        _currencyTally = (int)Mathf.Lerp(_currencyTally, (_mainPlayer._principleCurrencyCount * 1f), _currencyTallySpeed);
+        _currencyTally = (int)Mathf.Lerp(_currencyTally, (_mainPlayer._pInventory._heldCurrency * 1f), _currencyTallySpeed);
 
         _text_currencyCounter.text = _currencyTally.ToString();
     }
@@ -441,17 +437,17 @@ public class InGameUI : MonoBehaviour
 
     public void Handle_DungeonKeyDisplay()
     {
-        if (CameraController._current._instanceRef == null)
+        if (_mainPlayer._playerMapInstance._patternInstance == null)
         {
             _dungeonKeySlotElement.EnableElement(false);
             _bossRoomQueueElement.EnableElement(false);
             return;
         }
 
-        if (CameraController._current._instanceRef._dungeonKeysRequired > 0)
+        if (_mainPlayer._playerMapInstance._patternInstance._dungeonKeysRequired > 0)
         {
             _dungeonKeySlotElement.EnableElement(true);
-            _dungeonKeyCounter.text = "x" + ((CameraController._current._cameraMapInstance._dungeonKeyTally) + " / " + CameraController._current._instanceRef._dungeonKeysRequired);
+            _dungeonKeyCounter.text = "x" + ((_mainPlayer._playerMapInstance._patternInstance._dungeonKeysAquired) + " / " + _mainPlayer._playerMapInstance._patternInstance._dungeonKeysRequired);
         }
         else
         {
@@ -459,17 +455,17 @@ public class InGameUI : MonoBehaviour
             return;
         }
 
-        bool _mPlayerHasField = (CameraController._current._instanceRef.CheckExistingDungeonQueue(_mainPlayer._playerName));
+        bool _mPlayerHasField = (_mainPlayer._playerMapInstance._patternInstance._bossRoomTeleporter._playersWithinRadius.Contains(_mainPlayer));
 
         _bossRoomQueueElement.EnableElement(_mPlayerHasField);
 
         if (_bossRoomQueueElement.isEnabled)
         {
 
-            if (CameraController._current._instanceRef._disableDungeonMultiplayerLock)
+            if (_mainPlayer._playerMapInstance._patternInstance._disableDungeonMultiplayerLock)
                 _bossRoomQueueText.text = "Multiplayer Lock: Off";
             else
-                _bossRoomQueueText.text = GameManager._current.GetCheckInRaidStatus() ? "Dungeon Boss Entered" : "Dungeon Boss Queued";
+                _bossRoomQueueText.text = _mainPlayer._playerMapInstance._patternInstance._isBossEngaged ? "Dungeon Boss Entered" : "Dungeon Boss Queued";
         }
         else
         {
@@ -480,18 +476,12 @@ public class InGameUI : MonoBehaviour
 
     public void Handle_ArenaElementDisplay()
     {
-        if (CameraController._current._instanceRef == null)
+        if (_mainPlayer._playerMapInstance._patternInstance == null)
         {
             _autoPVPFlagElement.EnableElement(false);
             return;
         }
 
-        if (CameraController._current._instanceRef._pvpSettings._autoCaptureFlagBearer)
-        {
-            _autoPVPFlagElement.EnableElement(true);
-            _autoPVPFlagCounter.text = "x" + (CameraController._current._cameraMapInstance._attachedPvpArena._pvpFlagsHarvestedTally);
-        }
-        else
         {
             _autoPVPFlagElement.EnableElement(false);
             return;
@@ -514,12 +504,8 @@ public class InGameUI : MonoBehaviour
             _mapNameText.text = _setInstance._mapName;
 
 
-            if (_setInstance._sceneProfileRef._pointsOfInterest)
-                _mapNameText.text += ", " + _setInstance._sceneProfileRef._pointsOfInterest;
-
-
-            int _getZoneCompat = (int)_setInstance._mapZoneType;
-            string _tag = _setInstance._mapZoneType.ToString();
+            int _getZoneCompat = (int)_setInstance._zoneType;
+            string _tag = _setInstance._zoneType.ToString();
 
             if (_getZoneCompat > 0)
                 _mapZoneTypeText.text = _tag.Substring(0, _tag.Length - 4);
@@ -543,7 +529,7 @@ public class InGameUI : MonoBehaviour
         _contextPromptText.text = _promptString;
         _contextPromptElement.EnableElement(_isOpen);
 
-        _interactKeyText.text = KeyAssignManager._current._hotkeys[4] ? "[" + KeyAssignManager._current._hotkeys[4] + "]" : null;
+        _interactKeyText.text = InputControlManager.current._interact != KeyCode.None ? "[" + InputControlManager.current._interact + "]" : null;
     }
 
     public void DisablePortalCaption()

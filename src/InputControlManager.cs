@@ -83,6 +83,12 @@ public class InputControlManager : MonoBehaviour
 	public float _analogAltAxisModifier;
 	public float altHoriz_input;
 	public float altVert_input;
+	public string _horizontalAltAxis = "RightStickHorizontal";
+	public string _verticalAltAxis = "RightStickVertical";
+
+	[Header("Skill Inputs")]
+	public bool _skillInput_s;
+	public float _skillInput_d;
 	/// <summary>
 	/// The first instance wins; later ones leave current untouched.
 	/// </summary>
@@ -118,9 +124,9 @@ public class InputControlManager : MonoBehaviour
 			var _onLoadSetting = File.ReadAllText(dataPath);
 
 			JsonUtility.FromJsonOverwrite(_onLoadSetting, _inputProfile);
-			GetComponent<GameSettingsManager>()._controlsData = JsonUtility.FromJson<ControlInputProfile>(System.IO.File.ReadAllText(GameSettingsManager.current._controlsDataPath));
+			GetComponent<SettingsManager>()._controlsData = JsonUtility.FromJson<ControlInputProfile>(System.IO.File.ReadAllText(SettingsManager._current._controlsDataPath));
 
-			GameSettingsManager.UpdatedSettingsReference?.Invoke();
+			SettingsManager.UpdatedSettingsReference?.Invoke();
 		}
     }
 

@@ -22,4 +22,9 @@ public class InstancePattern
     public NetworkIdentity[] _netObjects;
     public Teleporter[] _teleporters;
     public PatternInstanceObject[] _localObjects;
+
+    [Space]
+    public GameObject[] _setArenas;
+    public GameObject[] _row_FIRST_JUMPIN_ARENAS;
+    public Dialog _setDialogue;
 }

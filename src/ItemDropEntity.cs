@@ -28,7 +28,7 @@ public class ItemDropEntity : NetworkBehaviour {
 
 #region Entity Timer Section
     
-    public override void OnValidate() { }
+    protected override void OnValidate() { }
 
     public void Awake() {
 

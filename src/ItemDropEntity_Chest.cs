@@ -50,7 +50,7 @@ public class ItemDropEntity_Chest : ItemDropEntity {
         _visualScaler.enabled = true;
     }
 
-    public override void OnValidate() { }
+    protected override void OnValidate() { }
 
 
 

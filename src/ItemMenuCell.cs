@@ -153,7 +153,7 @@ public class ItemMenuCell : TabMenuCell {
 
         _swapSlot = -1;
         _selectedTooltipObject = _listEntry._itemSlot.gameObject;
-        _itemPromptWindowElement.Open_MenuElement();
+        _itemPromptWindowElement.EnableElement(true);
         PromptButton_CloseTooltip();
     }
 
@@ -283,7 +283,7 @@ public class ItemMenuCell : TabMenuCell {
     }
     public void Cancel_ItemPromptWindow() {
         PromptButton_CloseTooltip();
-        _itemPromptWindowElement.Close_MenuElement();
+        _itemPromptWindowElement.EnableElement(false);
     }
     #endregion
 

@@ -59,14 +59,14 @@ public class ItemObject : MonoBehaviour, IInteractable {
     }
 
     public void OnEnable() {
-        _itemObjVisual._visualParentObj.SetActive(!_itemObjVisual._visualParentObj.activeInHierarchy);
+        _itemObjVisual._visualRootObject.SetActive(!_itemObjVisual._visualRootObject.activeInHierarchy);
 
         //Local only call that activates this script after checking our ItemObject reference
         GameManager._current.Activate_ItemObjectScripts(this, null);
         
         //Free the ItemObject by removing its PickUp Tag
         Mirror.NetworkIdentity taggedID = gameObject.GetComponent<Mirror.NetworkIdentity>();
-        PlayerCmdScript player = NetworkClient.localPlayer.GetComponent<PlayerCmdScript>();
+        PlayerInventory player = NetworkClient.localPlayer.GetComponent<PlayerInventory>();
         player.Handle_RemoveClaimItemTag(taggedID);
 
         //Add accompanying delay to the destroyTimer to allow our billboard to spin in the air
@@ -78,19 +78,19 @@ public class ItemObject : MonoBehaviour, IInteractable {
         _local_itemData = _setItemData;
 
         //Set ItemID / StackCount values from ScriptableLootTable's randomized value
-        _netItemObj._itemID = _setItemData.Get_ItemID();
-        _netItemObj._itemCount = _setItemData.Get_ItemCount();
-        _netItemObj._equipModifierRef = _setItemData.Get_EquipModifierID();
+        _netItemObj._syncItemData._itemName = _setItemData._itemName;
+        _netItemObj._syncItemData._quantity = _setItemData._quantity;
+        _netItemObj._syncItemData._modifierTag = _setItemData._modifierTag;
 
         //Hookup the item's NetItemData from the given local item ref
-        _foundItem = ScriptableItem._current.Get_ScriptableItemByID(_setItemData.Get_ItemID());
+        _foundItem = GameManager._current.LocateItem(_setItemData._itemName);
 
         _netItemObj._itemType = (int)_foundItem._itemType;
         switch(_netItemObj._itemType) {
-            case 1:
-                _netItemObj._equipItem = ScriptableItem._current.Fetch_ScriptableEquipment(_foundItem, _netItemObj._equipModifierRef);
+            case 0:
+                _netItemObj._equipItem = _foundItem as ScriptableEquipment;
                 break;
-            case 2: case 3: case 4:
+            case 1: case 2:
                 break;
             default: return;
         }
@@ -98,22 +98,22 @@ public class ItemObject : MonoBehaviour, IInteractable {
 
     public void Init_itemObject() {
         //Uses the local value of _foundItem as a substitute to match the Net object's ItemID before hookup to _foundItem
-        _foundItem = ScriptableItem._current.Get_ScriptableItemByID(_netItemObj._itemID);
+        _foundItem = GameManager._current.LocateItem(_netItemObj._syncItemData._itemName);
         if(_foundItem == null) {
-            Debug.Log("_foundItem does not exist for the given _itemID: " + _netItemObj._itemID);
+            Debug.Log("_foundItem does not exist for the given _itemID: " + _netItemObj._syncItemData._itemName);
             return;
         }
 
         _netItemObj._itemType = (int)_foundItem._itemType;
         switch(_netItemObj._itemType) {
-            case 1:
-                _netItemObj._equipItem = ScriptableItem._current.Fetch_ScriptableEquipment(_foundItem, _netItemObj._equipModifierRef);
+            case 0:
+                _netItemObj._equipItem = _foundItem as ScriptableEquipment;
 
                 if(_netItemObj._equipItem == null) {
                     Debug.Log("_equipItem does not exist for the given _itemID");
                 }
                 break;
-            case 2: case 3: case 4:
+            case 1: case 2:
                 break;
             default: return;
         }
@@ -144,7 +144,7 @@ public class ItemObject : MonoBehaviour, IInteractable {
     }
 
     public void UnspawnObject() {
-        PlayerCmdScript player = NetworkClient.localPlayer.GetComponent<PlayerCmdScript>();
+        PlayerInventory player = NetworkClient.localPlayer.GetComponent<PlayerInventory>();
         player.Handle_RemoveClaimItemTag(_local_taggedID);
 
         StartCoroutine(Init_UnspawnObject());
@@ -155,8 +155,8 @@ public class ItemObject : MonoBehaviour, IInteractable {
             yield return null;
             
             //Final step to handle Unspawning the ItemObject, returning it to the ItemObjectPool
-            ItemObjectPool _pool = ItemObjectPool._current;
-            _pool.Return_ToPool(_netItemObj._itemObject);
+            ItemPickup _pool = ItemPickup.singleton;
+            _pool.Return_ToPool(gameObject);
 
             ScriptableAudio._current.Init_NewGlobalAudioClip(ScriptableAudio._current._uiCursor_Grab["NPCTalk"], 0.1f);
             yield break;

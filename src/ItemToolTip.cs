@@ -35,24 +35,24 @@ public class ItemToolTip : TooltipElement {
 
     public override void Disable_ToolTip() {
         StopAllCoroutines();
-        _toolTipMenuElement.Close_MenuElement();
+        _toolTipMenuElement.EnableElement(false);
     }
 
     public void Apply_ItemStats() {
-        _toolTipMenuElement.Elem_Open();
+        _toolTipMenuElement.EnableElement(true);
 
         //Apply Item Name and Description
         _toolTipName.text = _scriptItem._itemName;
-        _toolTipSubName.text = _scriptItem._subName;
+        _toolTipSubName.text = "";
         _itemToolTipType.text = _scriptItem._itemType.ToString();
 
         _toolTipDescription.text = _scriptItem._itemDescription;
 
         //Balance Icon Back Color
-        _itemIconBackground.color = ScriptableModifier._current.Get_ModifierTagColorByRarity(_scriptItem._itemRarityType);
+        _itemIconBackground.color = GameManager._current._statLogics._itemRarityColors[(int)_scriptItem._itemRarity];
 
         //Calculate Item Vendor value based on Item Level Multiplier
-        _vendorValue = _scriptItem._itemLvlReq;
+        _vendorValue = _scriptItem._vendorCost;
         _vendorValue *= _setItemQuantity;
 
         Sprite _itemIcon = _scriptItem._itemIcon;

@@ -11,4 +11,12 @@ public class KeyBindButton
     public Button _button;
     public Text _buttonLabel;
     public bool waitForKeyPress;
+    public bool _isRebindable;
+    public string _defaultKeyBind;
+
+    public void Reset_BindKey()
+    {
+        _keyBind = _defaultKeyBind;
+        _buttonLabel.text = _keyBind;
+    }
 }

@@ -4,6 +4,7 @@ public class LadderEndCap : MonoBehaviour
 {
     [Header("Ladder End Cap")]
     public bool _bottomEndcap = false;
+    public bool _canJumpOff;
     [SerializeField]private float _topEndCapJumpForce;
 
     public void Awake()
@@ -23,11 +24,18 @@ public class LadderEndCap : MonoBehaviour
 
         if(_p != null)
         {
-            if(!_bottomEndcap)
+            _canJumpOff = true;
+
+            if(!_bottomEndcap && _p.isLocalPlayer)
             {
-                _p._entityRigid.velocity = Vector3.zero;
-                _p._entityRigid.velocity += Vector3.up * _topEndCapJumpForce;
+                _p._player._pMove.Init_Jump(_topEndCapJumpForce, 0, _p._player._pMove._baseGravityMultiplier);
             }
         }
+    }
+
+    public void OnTriggerExit(Collider other)
+    {
+        if (other.GetComponentInParent<PlayerStats>() != null)
+            _canJumpOff = false;
     }
 }

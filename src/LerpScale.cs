@@ -11,6 +11,7 @@ public class LerpScale : MonoBehaviour
 
     public Vector3 setScale;
     public Vector3 originScale;
+    public bool _isLocked;
     public void OnEnable()
     {
         Apply_OriginScale();
@@ -18,6 +19,11 @@ public class LerpScale : MonoBehaviour
     public void Apply_OriginScale()
     {
         originScale = transform.localScale;
+    }
+    public void Play_LerpScale()
+    {
+        _isLocked = true;
+        transform.localScale = originScale;
     }
     public void Update()
     {

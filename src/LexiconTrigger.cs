@@ -47,7 +47,7 @@ public class LexiconTrigger : MonoBehaviour
 
         if(_p != null)
         {         
-            if(_p.Network_mySteamID == SteamUser.GetSteamID().m_SteamID && !_wasTriggered)
+            if(_p.isLocalPlayer && !_wasTriggered)
             {
                 _p.Cmd_UpdateLexicon(_lexiconInfo);
             }

@@ -130,4 +130,26 @@ public class LoadSceneManager : MonoBehaviour
         _isLoadingScreen = false;
         _fadeIn = true;
     }
+
+    public void Handle_FadeState(bool _fadeState)
+    {
+        _isLoadingScreen = _fadeState;
+        _fadeIn = false;
+    }
+
+    public void Quick_FadeIn()
+    {
+        _fadeGroup.alpha = 1f;
+    }
+
+    public void Handle_InitiateFade(int _fadeTime)
+    {
+        Handle_FadeState(true);
+        Invoke(nameof(End_Fade), _fadeTime);
+    }
+
+    public void End_Fade()
+    {
+        Handle_FadeState(false);
+    }
 }

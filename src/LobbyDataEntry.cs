@@ -13,6 +13,8 @@ public class LobbyDataEntry : MonoBehaviour
     public string _lobbyVersion;
     public string _lobbyPlayerCount;
     public string _lobbyMaxPlayers;
+    public string _lobbyFocus;
+    public string _lobbyType;
     public int _lobbyPing;
 
     public bool passwordLobby;

@@ -57,6 +57,7 @@ public class LobbyListManager : MonoBehaviour
     public Slider _lobbyMaxConnectionSlider;
     public Text _lobbyMaxConnectionCounter;
     public Toggle _streamModeToggle;
+    public bool _isJoiningConnection;
 
     public void Awake()
     {
@@ -70,10 +71,31 @@ public class LobbyListManager : MonoBehaviour
 
     public void Init_RefreshLobbyList()
     {
-        if(ActiveLobbyListConnection._current != null)
+        if(LobbyListManager._current != null)
         {
-            ActiveLobbyListConnection._current.Update_LobbyList();
+            LobbyListManager._current.Update_LobbyList();
         }
+    }
+
+    public void Update_LobbyList()
+    {
+        SteamLobby._current.GetLobbiesList();
+        StartCoroutine(RefreshButtonBuffer());
+    }
+
+    public void Join_LobbyListHost(CSteamID _lobbyID, string _hostAddress)
+    {
+        AtlyssNetworkManager._current._sentPassword = _joinLobbyPasswordInput.text;
+        SteamLobby._current.JoinLobby(_lobbyID);
+    }
+
+    public void Cancel_LobbyHostConnection()
+    {
+        _joinPasswordLobbyButton.interactable = true;
+        _cancelPasswordLobbyButton.interactable = true;
+        passwordWindow_element.EnableElement(false);
+        _heldCSteamID = default;
+        MainMenuManager._current.Set_MenuCondition(0);
     }
 
     public IEnumerator RefreshButtonBuffer()
@@ -105,20 +127,20 @@ public class LobbyListManager : MonoBehaviour
     {
         CSteamID steamIDLobby = new CSteamID(result.m_ulSteamIDLobby);
 
-        if (ActiveLobbyListConnection._current != null)
+        if (LobbyListManager._current != null)
         {
-            GameObject lobbyListEntry = Instantiate(_lobbyListEntryPrefab, ActiveLobbyListConnection._current.transform.position, Quaternion.identity);
+            GameObject lobbyListEntry = Instantiate(_lobbyListEntryPrefab, LobbyListManager._current.transform.position, Quaternion.identity);
 
-            LobbyEntryManager _entryManager = lobbyListEntry.GetComponent<LobbyEntryManager>();
-            _entryManager._lobbySteamID = steamIDLobby;
+            LobbyDataEntry _entryManager = lobbyListEntry.GetComponent<LobbyDataEntry>();
+            _entryManager.lobbyID = steamIDLobby;
             _entryManager._lobbyName = SteamMatchmaking.GetLobbyData(steamIDLobby, "LobbyName");
-            _entryManager._lobbyActivePlayers = SteamMatchmaking.GetLobbyData(steamIDLobby, "LobbyActivePlayers");
+            _entryManager._lobbyPlayerCount = SteamMatchmaking.GetLobbyData(steamIDLobby, "LobbyActivePlayers");
             _entryManager._lobbyMaxPlayers = SteamMatchmaking.GetLobbyData(steamIDLobby, "LobbyMaxPlayers");
             _entryManager._lobbyFocus = SteamMatchmaking.GetLobbyData(steamIDLobby, "LobbyFocus");
             _entryManager._lobbyType = SteamMatchmaking.GetLobbyData(steamIDLobby, "LobbyType");
-            _entryManager._lobbyPassword = SteamMatchmaking.GetLobbyData(steamIDLobby, "LobbyPassword");
+            _entryManager.passwordLobby = SteamMatchmaking.GetLobbyData(steamIDLobby, "LobbyPassword") != "";
 
-            lobbyListEntry.transform.SetParent(ActiveLobbyListConnection._current._lobbyListContent.transform, false);
+            lobbyListEntry.transform.SetParent(LobbyListManager._current._lobbyListContent.transform, false);
         }
     }
 
@@ -126,7 +148,7 @@ public class LobbyListManager : MonoBehaviour
     {
         dropDown_lobbyListFilter.value = 0;
 
-        transform.GetComponent<PromptUI>().Init_CloseUI();
+        transform.GetComponent<MenuElement>().EnableElement(false);
     }
 
     public void Enable_LobbyHostWindow()
@@ -142,7 +164,7 @@ public class LobbyListManager : MonoBehaviour
 
         _hostLobbyButton.GetComponentInChildren<Text>().text = "Host Lobby";
 
-        _lobbyMaxConnectionSlider.value = MainMenu._current._defaultServerMaxCount;
+        _lobbyMaxConnectionSlider.value = ProfileDataManager._current._hostSettingsProfile._maxAllowedConnections;
 
         _streamModeToggle.isOn = false;
 
@@ -163,7 +185,7 @@ public class LobbyListManager : MonoBehaviour
 
     public void Init_HostSteamLobby()
     {
-        MainMenu._current._serverMaxPlayerText = _lobbyMaxConnectionCounter;
+        MainMenuManager._current._serverMaxPlayerText = _lobbyMaxConnectionCounter;
 
         SteamLobby._current.HostLobby((ELobbyType)_lobbyTypeDropdown.value);
     }
@@ -177,13 +199,13 @@ public class LobbyListManager : MonoBehaviour
 
             if (_joinLobbyPasswordInput.text == SteamMatchmaking.GetLobbyData(_heldCSteamID, "LobbyPassword"))
             {
-                ActiveLobbyListConnection._current.Join_LobbyListHost(_heldCSteamID, SteamMatchmaking.GetLobbyData(_heldCSteamID, SteamLobby._hostAddressKey));
+                LobbyListManager._current.Join_LobbyListHost(_heldCSteamID, SteamMatchmaking.GetLobbyData(_heldCSteamID, SteamLobby._hostAddressKey));
 
-                _joinLobbyPasswordInput.GetComponent<MenuInputField>().Init_CloseUI();
+                passwordWindow_element.EnableElement(false);
             }
             else
             {
-                ActiveLobbyListConnection._current.Cancel_LobbyHostConnection();
+                LobbyListManager._current.Cancel_LobbyHostConnection();
             }
 
             _joinPasswordLobbyButton.gameObject.GetComponent<UI_Tooltip_Info>().SetTitle("Button");
@@ -201,6 +223,6 @@ public class LobbyListManager : MonoBehaviour
         _joinPasswordLobbyButton.interactable = false;
         _cancelPasswordLobbyButton.interactable = false;
 
-        ActiveLobbyListConnection._current.Cancel_LobbyHostConnection();
+        LobbyListManager._current.Cancel_LobbyHostConnection();
     }
 }

@@ -10,6 +10,7 @@ public class MainMenuManager : MonoBehaviour
     public static MainMenuManager _current;
 
     public CharacterSelectManager _characterSelectManager;
+    public CharacterCreationManager _characterCreationManager;
 
     [Header("Main Menu Management")]
     public MainMenuCondition _mainMenuCondition;
@@ -38,6 +39,10 @@ public class MainMenuManager : MonoBehaviour
     public string _inputPassword;
     [SerializeField] public InputField _ipAddressField, 
         _passwordField;
+
+    [Header("Lobby")]
+    public Text _serverMaxPlayerText;
+    public GameObject _uiPanel_SecondaryMenu;
 
     [Header("Effects")]
     [SerializeField] public Color _mainMenuFogColor;
@@ -73,8 +78,8 @@ public class MainMenuManager : MonoBehaviour
 
         Set_MenuCondition(0);
         // Black out
-        Claim.Door._current.Retrieve_Fade().Handle_FadeState(true);
-        Claim.Door._current.Retrieve_Fade().Quick_FadeIn();
+        LoadSceneManager._current.Handle_FadeState(true);
+        LoadSceneManager._current.Quick_FadeIn();
     }
 
     public void Quit_Game()
@@ -91,7 +96,7 @@ public class MainMenuManager : MonoBehaviour
         switch (_index)
         {
             case 0:
-                _mainMenuCondition = MainMenuCondition.Main_Menu_Init;
+                _mainMenuCondition = MainMenuCondition.MainMenu;
                 _mainMenuParentObject.SetActive(true);
                 _mainMenuCanvasObject.SetActive(true);
                 _mainMenuSelectionBarObject.SetActive(true);
@@ -107,12 +112,12 @@ public class MainMenuManager : MonoBehaviour
                 _characterCreateAsrc.enabled = false;
                 _menuFlyByAsrc.enabled = true;
                 RenderSettings.fogColor = _mainmenuAmbientColor;
-                if (_current._networkInitCondition != NetworkInitCondition.Client_CoOp && _current._networkInitCondition != NetworkInitCondition.Client_Competitive && _current._networkInitCondition != NetworkInitCondition.Disconnected)
+                if (_current._networkInitCondition != NetworkInitCondition.Singleplayer && _current._networkInitCondition != NetworkInitCondition.Host_Multiplayer && _current._networkInitCondition != NetworkInitCondition.Disconnected)
                 _current._networkInitCondition = NetworkInitCondition.Disconnected;
                 break;
 
             case 1:
-                _mainMenuCondition = MainMenuCondition.Character_Select_Start;
+                _mainMenuCondition = MainMenuCondition.CharacterSelect;
                 _mainMenuParentObject.SetActive(false);
                 _mainMenuCanvasObject.SetActive(false);
                 _mainMenuSelectionBarObject.SetActive(false);
@@ -130,7 +135,7 @@ public class MainMenuManager : MonoBehaviour
                 break;
 
             case 2:
-                _mainMenuCondition = MainMenuCondition.Character_Create;
+                _mainMenuCondition = MainMenuCondition.CharacterCreation;
                 _mainMenuParentObject.SetActive(false);
                 _mainMenuCanvasObject.SetActive(false);
                 _mainMenuSelectionBarObject.SetActive(false);
@@ -148,7 +153,7 @@ public class MainMenuManager : MonoBehaviour
                 break;
 
             case 3:
-                _mainMenuCondition = MainMenuCondition.InGame;
+                _mainMenuCondition = MainMenuCondition.In_Game;
                 _mainMenuParentObject.SetActive(false);
                 _mainMenuCanvasObject.SetActive(false);
                 _mainMenuSelectionBarObject.SetActive(false);
@@ -165,41 +170,41 @@ public class MainMenuManager : MonoBehaviour
 
     public void Update()
     {
-        _versionDisplayText.text = Claim.Auth._current._version;
+        _versionDisplayText.text = GlobalStats._version;
     }
 
 
     public void Save_HostSettingsToProfile()
     {
-        ProfileDataManager _pdm = Claim.Player.Retrieve_PlayerMotherProfile();
-        _pdm._profile._hostSettings = new GameHostSettings();
+        ProfileDataManager _pdm = ProfileDataManager._current;
+        _pdm._hostSettingsProfile ??= new ServerHostSettings_Profile();
 
-        GameHostSettings _hostSettings = Claim.Player.Retrieve_PlayerMotherProfile()._profile._hostSettings;
+        ServerHostSettings_Profile _hostSettings = ProfileDataManager._current._hostSettingsProfile;
         _hostSettings._gameHostModeIndex = 0;
-        _hostSettings._hostName = _serverNameInput.text;
-        _hostSettings._hostPassword = _serverPasswordInput.text;
-        _hostSettings._hostMaxConnections = int.Parse(_serverMaxConnectionsInput.text);
+        _hostSettings._serverName = _serverNameInput.text;
+        _hostSettings._serverPassword = _serverPasswordInput.text;
+        _hostSettings._maxAllowedConnections = int.Parse(_serverMaxConnectionsInput.text);
 
         NetworkManager.singleton.maxConnections = int.Parse(_serverMaxConnectionsInput.text);
     }
 
     public void Load_HostSettings()
     {
-        ProfileDataManager _pdm = Claim.Player.Retrieve_PlayerMotherProfile();
+        ProfileDataManager _pdm = ProfileDataManager._current;
 
-        if (_pdm._profile._hostSettings != null)
+        if (_pdm._hostSettingsProfile != null)
         {
-            _serverNameInput.text = _pdm._profile._hostSettings._hostName;
-            _serverPasswordInput.text = _pdm._profile._hostSettings._hostPassword;
-            _serverMaxConnectionsInput.text = _pdm._profile._hostSettings._hostMaxConnections.ToString();
+            _serverNameInput.text = _pdm._hostSettingsProfile._serverName;
+            _serverPasswordInput.text = _pdm._hostSettingsProfile._serverPassword;
+            _serverMaxConnectionsInput.text = _pdm._hostSettingsProfile._maxAllowedConnections.ToString();
         }
     }
 
     public void Open_SettingsMenu()
     {
-        GM._current._inMenu = !GM._current._inMenu;
+        GameManager._current._inMenu = !GameManager._current._inMenu;
 
-        Claim.Menu.Claim_InGame_Menu_Parent_Element().Set_MenuState(GM._current._inMenu);
+        SettingsManager._current._settingsMenuElement.EnableElement(GameManager._current._inMenu);
     }
     public void Set_HostMode(int _value)
     {
@@ -229,13 +234,13 @@ public class MainMenuManager : MonoBehaviour
             return;
         }
 
-        _networkInitCondition = NetworkInitCondition.Client_CoOp;
+        _networkInitCondition = NetworkInitCondition.Singleplayer;
 
-        Claim.Door._current.Retrieve_Auth().Cache_SteamLobby();
+        SteamLobby._current.Cache_SteamLobby();
 
         NetworkManager.singleton.StartHost();
 
-        Claim.Door._current.Retrieve_Fade().Handle_InitiateFade(3);
+        LoadSceneManager._current.Handle_InitiateFade(3);
     }
 
     public void Init_MultiplayerHost()
@@ -247,9 +252,9 @@ public class MainMenuManager : MonoBehaviour
             return;
         }
 
-        _networkInitCondition = NetworkInitCondition.Client_Competitive;
+        _networkInitCondition = NetworkInitCondition.Host_Multiplayer;
 
-        Claim.Door._current.Retrieve_Auth().Cache_SteamLobby();
+        SteamLobby._current.Cache_SteamLobby();
 
         NetworkManager.singleton.StartHost();
     }
@@ -268,13 +273,13 @@ public class MainMenuManager : MonoBehaviour
             return;
         }
 
-        _networkInitCondition = NetworkInitCondition.Client_Competitive;
+        _networkInitCondition = NetworkInitCondition.Host_Multiplayer;
 
-        Claim.Door._current.Retrieve_Auth().Cache_SteamLobby();
+        SteamLobby._current.Cache_SteamLobby();
 
         NetworkManager.singleton.StartHost();
 
-        _mainMenuCondition = MainMenuCondition.Server_Selection_Active;
+        _mainMenuCondition = MainMenuCondition.ServerMenu;
     }
 
     public void Connect_ToServer()

@@ -19,6 +19,7 @@ public partial class MapInstance : NetworkBehaviour
     [SyncVar]public bool _isWeatherEnabled;
     public bool _unloadMapIfEmpty;
     public bool _isHubMap;
+    public string instanceMatchID;
 
     [Space]
     public List<SpawnPoint> _instanceSpawnPoints;
@@ -109,6 +110,35 @@ public partial class MapInstance : NetworkBehaviour
                 instanceMatchID = me.ToString();
                 _instanceWorldTime = WorldTime.NULL;
             }
+        }
+    }
+
+    [ClientRpc]
+    public void Rpc_AddToEnvironmentCollider(GameObject _colliderObj)
+    {
+        if (!isServer)
+            _environmentHostColliders.Add(_colliderObj);
+    }
+
+    [Command(requiresAuthority = false)]
+    public void Cmd_ProcessWeatherEffect(int _value)
+    {
+        Rpc_ProcessWeatherEffect(_value);
+    }
+
+    [ClientRpc]
+    public void Rpc_ProcessWeatherEffect(int _value)
+    {
+        if (_mapVisuals._weatherParticleSystem != null)
+        {
+            if (_value == 1) _mapVisuals._weatherParticleSystem.Play();
+            else _mapVisuals._weatherParticleSystem.Stop();
+        }
+
+        if (_weatherASrc != null)
+        {
+            if (_value == 1) _weatherASrc.Play();
+            else _weatherASrc.Stop();
         }
     }
 
@@ -538,7 +568,7 @@ public partial class MapInstance : NetworkBehaviour
         if (_mapName == "NULL")
             return;
 
-        if(NetworkRoomManagerExt._current._doNotUpdateVisuals)
+        if(_useOverrideVisuals)
         {
             _directionalLightObj.transform.rotation = Quaternion.Euler(_originDirectionalLightRotation);
 
@@ -585,20 +615,14 @@ public partial class MapInstance : NetworkBehaviour
             _skyboxCamera.gameObject.SetActive(false);
             _skyboxCamera.forceIntoRenderTexture = false;
 
-            if (UIManager._current._debugParts != null)
-            {
-                foreach (Renderer _r in UIManager._current._debugParts)
-                {
-                    _r.material.SetColor("_Color", Color.white);
-                }
-            }
+
         }
         else if ((_instanceTime >= _instanceClockSetting._calculatedTime[5] && _instanceTime <= _instanceClockSetting._calculatedTime[7]) && !_skyboxCamera.gameObject.activeInHierarchy)
         {
             _directionalLightObj.gameObject.SetActive(true);
             _skyboxCamera.forceIntoRenderTexture = true;
 
-            _skyboxCamera.backgroundColor = _mapVisuals._skyBackgroundColor;
+            _skyboxCamera.backgroundColor = _mapVisuals._skySolidColor;
             _skyboxCamera.clearFlags = _mapVisuals._skyBackgroundType;
 
         }
@@ -606,7 +630,7 @@ public partial class MapInstance : NetworkBehaviour
         {
             _directionalLightObj.gameObject.SetActive(false);
 
-            _skyboxCamera.backgroundColor = _mapVisuals._skyBackgroundColor;
+            _skyboxCamera.backgroundColor = _mapVisuals._skySolidColor;
             _skyboxCamera.clearFlags = _mapVisuals._skyBackgroundType;
         }
         else if ((_instanceTime >= _instanceClockSetting._calculatedTime[2] && _instanceTime <= _instanceClockSetting._calculatedTime[4]) && !_skyboxCamera.gameObject.activeInHierarchy)
@@ -616,7 +640,7 @@ public partial class MapInstance : NetworkBehaviour
             _skyboxCamera.forceIntoRenderTexture = true;
 
             _skyboxCamera.clearFlags = CameraClearFlags.Skybox;
-            _skyboxCamera.backgroundColor = _mapVisuals._skyBackgroundColor;
+            _skyboxCamera.backgroundColor = _mapVisuals._skySolidColor;
         }
         else if ((_instanceTime >= _instanceClockSetting._calculatedTime[4] && _instanceTime <= _instanceClockSetting._calculatedTime[5]) && !_skyboxCamera.gameObject.activeInHierarchy)
         {
@@ -634,7 +658,7 @@ public partial class MapInstance : NetworkBehaviour
             _skyboxCamera.forceIntoRenderTexture = true;
 
             _skyboxCamera.clearFlags = CameraClearFlags.Color;
-            _skyboxCamera.backgroundColor = _mapVisuals._skyBackgroundColor;
+            _skyboxCamera.backgroundColor = _mapVisuals._skySolidColor;
         }
 
         float _lightOpacity = 0;

@@ -14,6 +14,8 @@ public class MapInstanceVisuals
 
     [Space]
     public Color _skySolidColor;
+    public CameraClearFlags _skyBackgroundType;
+    public BakeLightMode _bakeLightMode;
     public Color _fogColor;
     public bool _shareFogWithSkyColor;
     public Color _ambientColor;
@@ -40,4 +42,11 @@ public class MapInstanceVisuals
     /// </summary>
     [Range(0, 100)] public int _chanceForWeather;
     public float _weatherIntervalBuffer;
+
+    public enum BakeLightMode
+    {
+        NONE,
+        DAY,
+        NIGHT
+    }
 }

@@ -16,6 +16,8 @@ public class MapInstancingManager : MonoBehaviour
 
     public void Awake()
     {
+        _current = this;
+        _loadedInstances = new List<MapInstance>();
     }
 
     public void Update()

@@ -15,19 +15,20 @@ public class MapVisualOverrideTrigger : MonoBehaviour
         {
             if(_setMapInstance != null)
             {
-                if (_setMapInstance._mapVisualOverride != null)
-                    Destroy(_setMapInstance._mapVisualOverride);
+                if (_setMapInstance._setOverrideVisuals != null)
+                    _setMapInstance._setOverrideVisuals = null;
             }
 
-            var __overrideInst = Instantiate(_overrideVisuals, transform.position, Quaternion.identity);
-            _setMapInstance._mapVisualOverride = __overrideInst.gameObject;
+            var __overrideInst = _overrideVisuals;
+            _setMapInstance._setOverrideVisuals = __overrideInst;
+            _setMapInstance._useOverrideVisuals = true;
         }
     }
     public void OnTriggerExit(Collider other)
     {
         if (other.gameObject.layer == GameManager._current._playerCharacterLayer)
         {
-            _setMapInstance._mapVisualOverride = null;
+            _setMapInstance._useOverrideVisuals = false;
         }
     }
 }

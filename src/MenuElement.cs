@@ -15,11 +15,27 @@ public class MenuElement : MonoBehaviour
     public CanvasGroup _canvasGroup = null;
     [SerializeField]
     public bool _startDisabledOnEnable = true;
+    public bool _isSelected;
+    public bool _continueCoroutine;
+    public int _incrementValue = 1;
+    public GameObject _objectToTrack;
 
     // Enable the element
     public void EnableElement(bool isTrue)
     {
         this.isEnabled = isTrue;
+        _continueCoroutine = !isTrue;
+    }
+
+    public void Refresh_MenuVisibility()
+    {
+        isEnabled = _isSelected;
+    }
+
+    public static void Init_UpdateAllElements()
+    {
+        foreach (MenuElement _element in FindObjectsOfType<MenuElement>())
+            _element.Init_StartElement();
     }
 
     // Start is called before the first frame update

@@ -10,5 +10,6 @@ public enum MovementAction : byte
     JUMPDASH,
     FALL,
     CLIMB,
-    LEDGEGRAB
+    LEDGEGRAB,
+    ATTACKFORCE
 }

@@ -19,16 +19,16 @@ public class NameTagElement : MonoBehaviour
 
     public void Update()
     {
-        if (CameraController._current == null) return;
+        if (CameraFunction._current == null) return;
 
-        _nicknameText.enabled = _enableNameTag || (Vector3.Distance(CameraController._current.transform.position, transform.position) <= _distanceToScaleTag);
+        _nicknameText.enabled = _enableNameTag || (Vector3.Distance(CameraFunction._current.transform.position, transform.position) <= _distanceToScaleTag);
 
         if (_distanceDisableNameTag)
         {
-            _nameTagObject.SetActive(Vector3.Distance(CameraController._current.transform.position, transform.position) <= _distanceToShowTag || _enableNameTag);
+            _nameTagObject.SetActive(Vector3.Distance(CameraFunction._current.transform.position, transform.position) <= _distanceToShowTag || _enableNameTag);
         }
 
-        _nameTagObject.transform.rotation = Quaternion.Slerp(_nameTagObject.transform.rotation, Quaternion.Euler(new Vector2(30f, CameraController._current.transform.eulerAngles.y)), Time.deltaTime * 5f);
+        _nameTagObject.transform.rotation = Quaternion.Slerp(_nameTagObject.transform.rotation, Quaternion.Euler(new Vector2(30f, CameraFunction._current.transform.eulerAngles.y)), Time.deltaTime * 5f);
 
         _nameTagScaleObject.localScale = Vector3.Lerp(_nameTagScaleObject.localScale, Vector3.one, 15f * Time.deltaTime);
     }

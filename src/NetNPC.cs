@@ -48,7 +48,7 @@ public class NetNPC : NetworkBehaviour
     public void Start() 
     {
         _animator = GetComponent<Animator>(); 
-        _bufferBetweenPoints = _hasNavigation ? _navigationWaypoints[_currentWaypoint]._wayPointBuffer : 0f;
+        _bufferBetweenPoints = _hasNavigation ? _navigationWaypoints[_currentWaypoint]._bufferTime : 0f;
     }
 
     public void Update()
@@ -57,21 +57,21 @@ public class NetNPC : NetworkBehaviour
         Handle_Navigation();
         Handle_LookAtPeers();
 
-        if (_nameTagElement._hasCreated && _nameTagElement._userIcon.text != _npcName)
-            _nameTagElement._userIcon.text = _npcName;
+        if (_nameTagElement._nicknameText != null && _nameTagElement._nicknameText.text != _npcName)
+            _nameTagElement._nicknameText.text = _npcName;
     }
 
     public void Handle_LookAtPeers()
     {
         if (_lookAtInteractedPeer && _netSyncPlayerInteraction != null)
         {
-            var lookTarget = _netSyncPlayerInteraction._transform.position; 
+            var lookTarget = _netSyncPlayerInteraction.transform.position; 
             { 
                 // If 0,0,0 then the Player Entity does NOT exist yet, so look at client controller position instead
                 if (lookTarget.x == 0f && lookTarget.y == 0f && lookTarget.z == 0f)
                 {
                     if (_localPlayerInteraction != null)
-                        lookTarget = _localPlayerInteraction._playerEntity._controller._travis.position;
+                        lookTarget = _localPlayerInteraction.transform.position;
                 }
             }
 
@@ -175,6 +175,12 @@ public class NetNPC : NetworkBehaviour
         Local_CrossFade_Anim(_animName, _smoothTime, _layer);
     }
 
+    public void Facilitate_NPCEvent(string _animName, string _achievementTag)
+    {
+        Rpc_CrossFade_Anim(_animName, 0.1f, 0);
+        SteamAchievementManager.current.Init_EarnAchievement(_achievementTag);
+    }
+
     [ServerCallback]
     public void Handle_Navigation()
     {
@@ -183,9 +189,9 @@ public class NetNPC : NetworkBehaviour
         
         if (_hasNavigation)
         {
-            if (_isMoving == false && _currentWaypoint > 0 && !_nameTagElement._userIcon.gameObject.activeInHierarchy) 
+            if (_isMoving == false && _currentWaypoint > 0 && !_nameTagElement._nicknameText.gameObject.activeInHierarchy) 
             {
-                _nameTagElement._userIcon.gameObject.SetActive(true);
+                _nameTagElement._nicknameText.gameObject.SetActive(true);
             }
 
             if (_currentWaypoint < _navigationWaypoints.Length)
@@ -196,7 +202,7 @@ public class NetNPC : NetworkBehaviour
                 {
                     if (_bufferBetweenPoints <= 0f)
                     {
-                        var sphereOffset = waypointRequested.gameObject.transform.position;
+                        var sphereOffset = waypointRequested._waypoint.position;
 
                         transform.position = sphereOffset;
                         Local_CrossFade_Anim(_lastAnimName, 0.5f, 0);
@@ -212,14 +218,14 @@ public class NetNPC : NetworkBehaviour
 
                 if (_isMoving)
                 {
-                    float distanceFromWaypoint = (transform.position - waypointRequested.gameObject.transform.position).sqrMagnitude;
+                    float distanceFromWaypoint = (transform.position - waypointRequested._waypoint.position).sqrMagnitude;
 
-                    if (distanceFromWaypoint <= _navigationWaypoints[_currentWaypoint]._wayPointRange)
+                    if (distanceFromWaypoint <= _navigationWaypoints[_currentWaypoint]._distanceToStop)
                     {
                         if (_currentWaypoint + 1 < _navigationWaypoints.Length)
                         {
                             _currentWaypoint++;
-                            _bufferBetweenPoints = _navigationWaypoints[_currentWaypoint]._wayPointBuffer;
+                            _bufferBetweenPoints = _navigationWaypoints[_currentWaypoint]._bufferTime;
 
                             Local_CrossFade_Anim("IdleCharacter", 0.5f, 0);
                         }
@@ -235,14 +241,14 @@ public class NetNPC : NetworkBehaviour
                     {
                         if (_bufferBetweenPoints <= 0f)
                         {
-                            var myDirection = (waypointRequested.gameObject.transform.position - transform.position).normalized;
+                            var myDirection = (waypointRequested._waypoint.position - transform.position).normalized;
 
                             transform.position += myDirection * Time.deltaTime * _moveSpeed;
                             _lastAnimName = "Walking_Creature";
 
-                            Vector3 targetPosition = new Vector3(waypointRequested.gameObject.transform.position.x, transform.position.y, waypointRequested.gameObject.transform.position.z) ;
+                            Vector3 targetPosition = new Vector3(waypointRequested._waypoint.position.x, transform.position.y, waypointRequested._waypoint.position.z) ;
                             transform.LookAt(targetPosition);
-                            _nameTagElement._userIcon.gameObject.SetActive(false);
+                            _nameTagElement._nicknameText.gameObject.SetActive(false);
                         }
                         else 
                         {

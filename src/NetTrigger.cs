@@ -15,6 +15,7 @@ public class NetTrigger : NetworkBehaviour, IInteractable
     [SyncVar] public bool _requireInteractionKey;
     [SerializeField] private bool _oneTimeOnly;
     [SerializeField] private bool _playerOnlyTrigger;
+    [SyncVar] public bool _isTriggered;
     private float _triggerBuffer; // <-- If trigger is only meant to be enabled once, then once the buffer has been consumed... cancel out...
     [Space(10f)]
     [HideInInspector] public NetworkIdentity _lastNetID;
@@ -54,7 +55,7 @@ public class NetTrigger : NetworkBehaviour, IInteractable
     protected override void OnValidate() 
     {
         // If requestMessage is NOT none and triggerMessage is EMPTY, then request an init.
-        if (_triggerMessage._requestMessage != TriggerType.None && _triggerMessage._messageEntries.Length == 0) 
+        if (!string.IsNullOrEmpty(_triggerMessage._singleMessage) && _triggerMessage._triggerMessageArray.Length == 0) 
         {
             Debug.LogWarning($"Missing: [ Generate Default Message ] for [ {name} ]");
         }
@@ -130,6 +131,18 @@ public class NetTrigger : NetworkBehaviour, IInteractable
             _triggerBuffer = -1f;
 
         _triggerEnabled = false;
+    }
+
+    [ServerCallback]
+    public void Server_TriggerSwitch(bool _unlock, bool _on)
+    {
+        if (!_unlock)
+            return;
+
+        _isTriggered = _on;
+
+        if (_on) Init_OnTriggerEvent();
+        else Init_OffTriggerEvent();
     }
 
     public void Add_Counter()
@@ -243,7 +256,7 @@ public class NetTrigger : NetworkBehaviour, IInteractable
     [ServerCallback]
     public void Init_SendTriggerMessage() 
     {
-        if (_triggerMessage._requestMessage != TriggerType.None)
+        if (_triggerMessage._triggerMessageArray.Length > 0)
         {
             var getPeers = NetworkServer.connections;
             
@@ -260,23 +273,11 @@ public class NetTrigger : NetworkBehaviour, IInteractable
                 if (p != null)
                 {
                     // Here is the hard-coded runtime that spits out the pickup message and range.
-                    for (int i = 0; i < _triggerMessage._messageEntries.Length; ++i)
+                    for (int i = 0; i < _triggerMessage._triggerMessageArray.Length; ++i)
                     {
-                        var trigEntry = _triggerMessage._messageEntries[i];
+                        var trigEntry = _triggerMessage._triggerMessageArray[i];
 
-                        switch(trigEntry._messageType)
-                        {
-                            // Tell player to activate and what activation keys they can use.
-                            case ( TriggerType.Lever ) :
-                                p._playerNetChat.RPC_InitLocalChatMessage("Press [ " + _triggerMessage._entryMessageColor + trigEntry._activationKeyCode + " </color>] to " + trigEntry._actionVerb + " [ " + _triggerMessage._entryMessageColor + trigEntry._interactName + " </color>]", Channel.Scene, ChatTagType.Info);
-                            break;
-                            case ( TriggerType.GwaelightDischargePlatform ) :
-                                p._playerNetChat.RPC_InitLocalChatMessage("Press [ " + _triggerMessage._entryMessageColor + trigEntry._activationKeyCode + " </color>] to " + trigEntry._actionVerb + " [ " + _triggerMessage._entryMessageColor + trigEntry._interactName + " </color>]", Channel.Scene, ChatTagType.Info);
-                            break;
-                            case ( TriggerType.FullDischarge ) :
-                                p._playerNetChat.RPC_InitLocalChatMessage("Press [ " + _triggerMessage._entryMessageColor + trigEntry._activationKeyCode + " </color>] to open [ " + _triggerMessage._entryMessageColor + trigEntry._interactName + " </color>]", Channel.Scene, ChatTagType.Info);
-                            break;
-                        }
+                        p._cB.Target_RecieveTriggerMessage(trigEntry);
                     }
                 }
             }

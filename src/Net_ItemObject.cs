@@ -17,6 +17,8 @@ public class Net_ItemObject : NetworkBehaviour
 	[Header("Item Data")]
 	[SyncVar] public int _currencyDropAmount;
 	[SyncVar] public ItemData _syncItemData = new ItemData();
+	public int _itemType;
+	public ScriptableEquipment _equipItem;
 
 
 	public void Awake() 
@@ -35,7 +37,7 @@ public class Net_ItemObject : NetworkBehaviour
     {
         // SET LOCAL PICKUP BOOL/TAG:
         GetComponent<BoxCollider>().enabled = false;
-        _itemObj._isPickedUp = true;
+        _itemObj.Init_PickupItem(_netID);
 
         // SET COUNTED CLIENT STATUSENTITY AS TAGGED OBJECT...
         _taggedID = _netID;

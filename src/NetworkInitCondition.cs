@@ -5,5 +5,6 @@ public enum NetworkInitCondition : byte
 {
     Singleplayer,
     Host_Multiplayer,
-    Join_Multiplayer
+    Join_Multiplayer,
+    Disconnected
 }

@@ -35,10 +35,10 @@ public class PartyObjectBehavior : NetworkBehaviour
                 {
                     for (int i = 0; i < _syncPartyPeers.Count; ++i)
                     {
-                        if (_syncPartyPeers[i] != null && _syncPartyPeers[i]._inPatternInstance == false)
+                        if (_syncPartyPeers[i] != null && _syncPartyPeers[i]._partyObject != this)
                         {
                             Debug.Log("PeerReferencePurge: " + _syncPartyPeers[i].gameObject.name);
-                            _syncPartyPeers[i]._partyTransaction.CmdRequest_EjectPartyHandler("Removing lost Peer[ " + _syncPartyPeers[i].gameObject.name + " ]");
+                            _syncPartyPeers.RemoveAt(i--);
                         }
                     }
 

@@ -22,27 +22,27 @@ public class PartyUIDataEntry : MonoBehaviour
     {
         if (_player != null)
         {
-            _playerNameText.text = _player._nicknameEntry;
+            _playerNameText.text = _player._nickname;
 
             _playerMapLocationText.text = _player._playerMapInstance._mapName;
 
-            _manabarFill.fillAmount = (float)_player._mana / (float)_player._maxMana;
-            _healthbarFill.fillAmount = (float)_player._health / (float)_player._maxHealth;
+            _manabarFill.fillAmount = (float)_player._statusEntity._currentMana / (float)_player._pStats._statStruct._maxMana;
+            _healthbarFill.fillAmount = (float)_player._statusEntity._currentHealth / (float)_player._pStats._statStruct._maxHealth;
 
-            _playerLevelCounterText.text = "" + _player._accountLevel;
+            _playerLevelCounterText.text = "" + _player._pStats._currentLevel;
 
-            _playerVersusTagObject.SetActive(_player._pvpMode == 1);
+            _playerVersusTagObject.SetActive(_player._pPvp._currentVersusCondition == VersusCondition.PVP);
 
-            if (_player.TryGetComponent<RacialAvatar>(out RacialAvatar rA))
+            if (_player._pVisual._playerRaceModel is PlayerRaceModel rA)
             {
-                if (rA._racialBuildData == null)
+                if (rA._scriptablePlayerRace == null)
                     return;
 
-                _raceAvatar.sprite = rA._racialBuildData._raceIcon;
+                _raceAvatar.sprite = rA._scriptablePlayerRace._raceEmblemIcon;
 
                 if (_player.TryGetComponent<PlayerStats>(out PlayerStats pS))
                 {
-                    _classIcon.sprite = pS._pStatStruct._iconRef;
+                    _classIcon.sprite = pS._class._classIcon;
                 }
             }
 

@@ -34,30 +34,29 @@ public class PartyUIManager : MonoBehaviour
     public void AcceptPartyInvite()
     {
         _partyPanelGroup.blocksRaycasts = true;
-        NotificationManager._current.TriggerNotification("Accepted Party Invitation", "");
+        ErrorPromptTextManager.current.Init_ErrorPrompt("Accepted Party Invitation");
 
         _partyInviteElement.EnableElement(false);
-        _partyObject._inviteQueued = false;
+        Player._mainPlayer.Cmd_SetPartyInviteCondition(PartyInviteStatus.ACCEPTED);
     }
 
     public void DeclinePartyInvite()
     {
-        NotificationManager._current.TriggerNotification("Declined Party Invitation", "");
+        ErrorPromptTextManager.current.Init_ErrorPrompt("Declined Party Invitation");
 
         _partyInviteElement.EnableElement(false);
-        _partyObject._inviteQueued = false;
+        Player._mainPlayer.Cmd_SetPartyInviteCondition(PartyInviteStatus.DECLINED);
     }
 
 
     public void Init_PartyInviteWindow()
     {
         _partyInviteElement.EnableElement(true);
-        _partyObject._localAcceptTrigger = false;
-        _invitedByPrompt.text = "Invitation from: " + _partyObject._partyCreator;
+        _invitedByPrompt.text = "Invitation from: " + _partyObject._partyLeaderPlayer._nickname;
 
         if (GameManager._current)
         {
-            GameManager._current.AddLocalPartyBeacon(GameManager._current._actor._xPos, GameManager._current._actor._yPos);
+            GameManager._current.AddLocalPartyBeacon(Player._mainPlayer.transform.position.x, Player._mainPlayer.transform.position.z);
         }
     }
 
@@ -68,30 +67,28 @@ public class PartyUIManager : MonoBehaviour
 
     public void Handle_PartyUIDisplay()
     {
-        if (_partyObject == null || _partyObject._playerSlotsCount <= 1)
+        if (_partyObject == null || _partyObject._syncPartyPeers.Count <= 1)
         {
             _partyPanelGroup.alpha = 0f;
             return;
         }
 
-        if (_partyObject._playerSlotsCount > 1)
+        if (_partyObject._syncPartyPeers.Count > 1)
         {
             _partyPanelGroup.alpha = 1f;
 
             for (int i = 0; i < _partyDataEntries.Length; ++i)
             {
-                if (_partyObject._netIDSlots[i] != 0)
+                if (i < _partyObject._syncPartyPeers.Count && _partyObject._syncPartyPeers[i] != null)
                 {
-                    if (NetworkClient.localPlayer.netId == _partyObject._netIDSlots[i])
+                    if (NetworkClient.localPlayer.netId == _partyObject._syncPartyPeers[i].netId)
                     {
                         Clear_PartyDataEntry(_partyDataEntries[i]);
                     }
                     else
                     {
                         if (_partyDataEntries[i]._player == null)
-                            if (NetworkIdentityManager._current != null)
-                                if (NetworkIdentityManager._current._serverActiveNetIDPool.ContainsKey(_partyObject._netIDSlots[i]))
-                                    _partyDataEntries[i]._player = NetworkIdentityManager._current._serverActiveNetIDPool[_partyObject._netIDSlots[i]].GetComponent<Player>();
+                                    _partyDataEntries[i]._player = _partyObject._syncPartyPeers[i];
                     }
 
                     _partyDataEntries[i].transform.SetParent(_partyDataEntryContainer);

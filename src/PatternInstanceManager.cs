@@ -41,12 +41,15 @@ public partial class PatternInstanceManager : NetworkBehaviour
 
     [Space(10f)]
     public List<CreepArena> _setInstanceCreepArenas;
+    public readonly List<CreepArena> _activeCreepArenas = new List<CreepArena>();
 
     [Header("Interface")]
     [SerializeField] private GameObject _minimapDeathSpotIcon;
 
     [Header("Dungeon Parameters")]
     [SyncVar(hook = nameof(On_DungeonKeyChange))] public int _dungeonKeysAquired; // <-- Tallied when player grabs a dungeon key.
+    public int _dungeonKeysRequired;
+    public bool _disableDungeonMultiplayerLock;
 
     [Header("Instance Music")]
     public AudioSource _muAmbienceSrc;
@@ -71,7 +74,7 @@ public partial class PatternInstanceManager : NetworkBehaviour
         // Request Dummy Data
         if (_instancePatterns.Length == 0) 
         {
-            InstancePattern iPattern = ScriptableObject.CreateInstance<InstancePattern>();
+            InstancePattern iPattern = new InstancePattern();
             _instancePatterns = new InstancePattern[System.Enum.GetNames(typeof(ZoneDifficulty)).Length];
             _difficultyBreakableLootTables = new ScriptableLootTable[System.Enum.GetNames(typeof(ZoneDifficulty)).Length];
             _difficultyChestLootTables = new ScriptableLootTable[System.Enum.GetNames(typeof(ZoneDifficulty)).Length];
@@ -93,6 +96,20 @@ public partial class PatternInstanceManager : NetworkBehaviour
 
     public void On_DungeonKeyChange(int _old, int _new) {}
 
+    [ServerCallback]
+    public void Server_AddCreepArenaSession(CreepArena _arena)
+    {
+        if (!_activeCreepArenas.Contains(_arena))
+            _activeCreepArenas.Add(_arena);
+    }
+
+    [ServerCallback]
+    public void Server_RemoveCreepArenaSession(CreepArena _arena)
+    {
+        _activeCreepArenas.Remove(_arena);
+        _allArenasBeaten = _setInstanceCreepArenas.TrueForAll(_a => _a._arenaCompleted);
+    }
+
     public override void OnStartServer()
     {
         // Init Boss Room Teleporter (Only on Server)
@@ -102,17 +119,17 @@ public partial class PatternInstanceManager : NetworkBehaviour
     public override void OnStartClient()
     {
         // Magically declare this to the local playerNetMap.
-        NetActions._netMap._patternInstanceManager = this;
+        _mapInstance._patternInstance = this;
 
         _minimapDeathSpotIcon.SetActive(false);
-        _muActionSrc.clip = _mapInstance._map._mapSoundProfile._combatMusic;
+        _muActionSrc.clip = _mapInstance._actionMusic.clip;
     }
 
     public void Update() 
     {
         if (isServer)
         {
-            if (_setInstancePattern)
+            if (_setInstancePattern != null)
             {
                 if (!_isSettingPattern)
                     StartCoroutine(Init_SetPattern());
@@ -164,8 +181,8 @@ public partial class PatternInstanceManager : NetworkBehaviour
                 // Magically add some things to the instancedArena
                 CreepArena arena = instancedArena.GetComponent<CreepArena>();
                 arena._npcMainDialogue = _setPattern._setDialogue;
-                arena._arenaLootTable = _difficultyBreakableLootTables[(int)_instanceParty._setDungeonDifficulty];
-                arena._setDungeonDifficulty = _instanceParty._setDungeonDifficulty;
+                arena._arenaLootTable = _difficultyBreakableLootTables[(int)_setDungeonDifficulty];
+                arena._setDifficulty = _setDungeonDifficulty;
                 _setInstanceCreepArenas.Add(arena);
 
                 // Magically add some things to the LootChest at the end of the Arena
@@ -173,7 +190,7 @@ public partial class PatternInstanceManager : NetworkBehaviour
                 {
                     Transform itemDropChest = arena.gameObject.transform.Find("ItemDropChest");
                     _bossLootChest = itemDropChest.gameObject.GetComponent<ItemDropEntity_Chest>();
-                    _bossLootChest._lootTable = _difficultyChestLootTables[(int)_instanceParty._setDungeonDifficulty];
+                    _bossLootChest._lootTableOverride = _difficultyChestLootTables[(int)_setDungeonDifficulty];
                 }
                
                 if (i == 1)
@@ -184,11 +201,11 @@ public partial class PatternInstanceManager : NetworkBehaviour
                         ++_instanceIndex;
 
                         var getLength = _setPattern._row_FIRST_JUMPIN_ARENAS.Length - 1;
-                        var randomNum = GetRanNum(0, getLength);
+                        var randomNum = Random.Range(0, getLength + 1);
 
                         while (arena._setArenaID == randomNum) 
                         {
-                            randomNum = GetRanNum(0, getLength);
+                            randomNum = Random.Range(0, getLength + 1);
                         }
 
                         GameObject extraArena = Instantiate(_setPattern._row_FIRST_JUMPIN_ARENAS[randomNum], transform.position, Quaternion.identity, gameObject.transform);
@@ -199,8 +216,8 @@ public partial class PatternInstanceManager : NetworkBehaviour
                         // Magically add some things to the instancedArena
                         CreepArena _arena = extraArena.GetComponent<CreepArena>();
                         _arena._npcMainDialogue = _setPattern._setDialogue;
-                        _arena._arenaLootTable = _difficultyBreakableLootTables[(int)_instanceParty._setDungeonDifficulty];
-                        _arena._setDungeonDifficulty = _instanceParty._setDungeonDifficulty;
+                        _arena._arenaLootTable = _difficultyBreakableLootTables[(int)_setDungeonDifficulty];
+                        _arena._setDifficulty = _setDungeonDifficulty;
                         _setInstanceCreepArenas.Add(_arena);
                     }
                 }
@@ -236,7 +253,7 @@ public partial class PatternInstanceManager : NetworkBehaviour
 
         // Arbitrarily fetch arena index [0] and invoke it's CmdInit_Start() to begin the mapping process.
         var getMasterArena = _setInstanceCreepArenas[0];
-        getMasterArena.Cmd_InitArena_Start(); 
+        getMasterArena.Server_InitArenaSession(); 
 
         _generatingPattern = true;
         _isSettingPattern = false;

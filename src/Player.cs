@@ -22,6 +22,7 @@ public partial class Player : NetworkBehaviour
     [HideInInspector] public PlayerSound _pSound;
     [HideInInspector] public StatusEntity _statusEntity;
     [HideInInspector] public ChatBehaviour _cB;
+    [HideInInspector] public PlayerQuesting _pQuest;
     public NetworkTransformUnreliable _netTransform;
 
     [SerializeField] public GameObject[] _NonLocalPlayerDisableObjects;
@@ -165,7 +166,7 @@ public partial class Player : NetworkBehaviour
 
             if (isLocalPlayer)
             {
-                Chat_Display._current.Init_NewChatText("You have joined a party!", "blue", "#FFA03D");
+                _cB.Init_GameLogicMessage("You have joined a party!");
                 SteamAchievementManager.current.AddStatValue("STAT_Player_Joined_Parties");
             }
         }
@@ -177,48 +178,30 @@ public partial class Player : NetworkBehaviour
 
             if (isLocalPlayer)
             {
-                Chat_Display._current.Init_NewChatText("You have left a party.", "blue", "#FFA03D");
+                _cB.Init_GameLogicMessage("You have left a party.");
             }
         }
     }
 
     public void Awake()
     {
-        Menu_Manager._current.Local_SetLobbyRefreshingWindowStatus(true);
+        LoadSceneManager._current.Init_LoadScreen();
     }
 
     public void Start()
     {
         OnGameConditionChange(GameCondition.NORMAL_ANGEL, GameCondition.NORMAL_ANGEL);
 
-        if (MainMenu._current != null)
+        if (MainMenuManager._current != null)
         {
-            MainMenu._current.MainMenu_Local_CleanUpUI();
-            return;
+            MainMenuManager._current.Set_MenuCondition(3);
         }
 
-        if (DisableClientParams._current != null)
-        {
-            DisableClientParams._current.Init_ServerClientSideCleanUp();
-        }
-
-        Chat_Display._current.Init_DisplayServerMessage(_nickname + " has spawned.");
-
-        if (isServer == true && isLocalPlayer == true)
-        {
-            BaseServerCmdList._current.Init_ServerLoadCache();
-        }
+        ChatBehaviour._current.New_ChatMessage(_nickname + " has spawned.");
 
         if (isClient == true && isLocalPlayer == true)
         {
-            Menu_Manager._current.Local_SetLobbyRefreshingWindowStatus(false);
-        }
-
-
-        if (isLocalPlayer == false)
-        {
-            Ui_Minimap._current.Clear_MinimapPlayerIcons();
-            Ui_Minimap._current.Init_GenerateMinimapPlayerIcons();
+            LoadSceneManager._current.Disable_LoadScreen();
         }
     }
 
@@ -226,11 +209,11 @@ public partial class Player : NetworkBehaviour
     {
         if (_isInSaveLoop == true)
         {
-            StartCoroutine(IE_SaveData());
+            ProfileDataManager._current.Init_SaveRoutine();
         }
         else
         {
-            DataPersistenceManager._current.SaveGame();
+            ProfileDataManager._current.Init_SaveRoutine();
         }
     }
 
@@ -252,110 +235,33 @@ public partial class Player : NetworkBehaviour
 
                 if (NetworkManager.singleton != null)
                 {
-                    if (HUD_Manager._current != null)
+                    if (InGameUI._current != null)
                     {
-                        Menu_Local_Features._current._localPlayerUI_nicknameText.text = _nickname;
-                        Menu_Local_Features._current._localPlayerUI_levelText.text = _pStats._level.ToString();
-                        Menu_Local_Features._current._classPanelText.text = _pStats._combatClassData._className;
-                        Menu_Local_Features._current._playerPanelMenu._characterPortrait.sprite = _pStats._combatClassData._icon;
-
-                        Ui_Minimap._current.Init_GenerateMinimapPlayerIcons();
+                        InGameUI._current._text_mainPlayerLevel.text = _pStats._currentLevel.ToString();
                     }
 
                     Cmd_SetSteamID(_CSteamID.ToString());
                 }
             }
 
-            if (HUD_Manager._current != null &&
-                HUD_Manager._current._localPlayerUIPanels != null)
+            if (MainMenuManager._current != null &&
+                MainMenuManager._current._inGameUIObject != null)
             {
-                HUD_Manager._current._localPlayerUIPanels.SetActive(true);
+                MainMenuManager._current._inGameUIObject.SetActive(true);
             }
 
-            if (SteamHandler._current != null)
+            if (SteamAchievementManager.current != null)
             {
                 SteamAchievementManager.current.AddStatValue("STAT_Player_Sluggin_it_Out");
             }
 
-            if (DataPersistenceManager._current != null) // Gets the Conditions for achivements from JSON data
-            {
-                if (DataPersistenceManager._current._gameData._achivedPlayerTutorialSite == false)
-                {
-                    Handle_TutorialSite_Achievements._current._hoverboardObject.SetActive(false);
-                    Handle_TutorialSite_Achievements._current._stormgarmObject.SetActive(false);
-                    Handle_TutorialSite_Achievements._current._spire1Object.SetActive(true);
-                }
-                else
-                {
-                    Handle_TutorialSite_Achievements._current._stormgarmObject.SetActive(true);
-                    Handle_TutorialSite_Achievements._current._spire1Object.SetActive(false);
-                    Handle_TutorialSite_Achievements._current._hoverboardObject.SetActive(true);
-                }
-
-
-                if (DataPersistenceManager._current._gameData._achivedPlayerPortalWaypointPurchase == false)
-                {
-                    Handle_WaypointSite_Achievements._current._fogAttunementObject.SetActive(false);
-                    Handle_WaypointSite_Achievements._current._foggygateObject.SetActive(false);
-                    Handle_WaypointSite_Achievements._current._graveyardAttunementObject.SetActive(false);
-                    Handle_WaypointSite_Achievements._current._lighthouseAttunementObject.SetActive(false);
-                    Handle_WaypointSite_Achievements._current._ironbarkLandingAttunementObject.SetActive(false);
-                    Handle_WaypointSite_Achievements._current._pineBarrensAttunementObject.SetActive(false);
-                    Handle_WaypointSite_Achievements._current._heartwoodAttunementObject.SetActive(false);
-                    Handle_WaypointSite_Achievements._current._stumpBuddyAttunementObject.SetActive(false);
-                }
-                else
-                {
-                    Handle_WaypointSite_Achievements._current._fogAttunementObject.SetActive(true);
-                    Handle_WaypointSite_Achievements._current._foggygateObject.SetActive(true);
-                    Handle_WaypointSite_Achievements._current._graveyardAttunementObject.SetActive(true);
-                    Handle_WaypointSite_Achievements._current._lighthouseAttunementObject.SetActive(true);
-                    Handle_WaypointSite_Achievements._current._ironbarkLandingAttunementObject.SetActive(true);
-                    Handle_WaypointSite_Achievements._current._pineBarrensAttunementObject.SetActive(true);
-                    Handle_WaypointSite_Achievements._current._heartwoodAttunementObject.SetActive(true);
-                    Handle_WaypointSite_Achievements._current._stumpBuddyAttunementObject.SetActive(true);
-                }
-
-
-                if (DataPersistenceManager._current._gameData._achivedGrimedWaySpireOne == false)
-                {
-                    Handle_GrimedWay_Achievements._current._spire1Object.SetActive(false);
-                }
-                else
-                {
-                    Handle_GrimedWay_Achievements._current._spire1Object.SetActive(true);
-                }
-
-                if (DataPersistenceManager._current._gameData._achivedGrimedWaySpireTwo == false)
-                {
-                    Handle_GrimedWay_Achievements._current._spire2Object.SetActive(false);
-                }
-                else
-                {
-                    Handle_GrimedWay_Achievements._current._spire2Object.SetActive(true);
-                }
-
-                if (DataPersistenceManager._current._gameData._achivedGrimedWaySpireThree == false)
-                {
-                    Handle_GrimedWay_Achievements._current._spire3Object.SetActive(false);
-                }
-                else
-                {
-                    Handle_GrimedWay_Achievements._current._spire3Object.SetActive(true);
-                }
-            }
-
-
             if (isServer)
             {
                 _currentPlayerAction = PlayerAction.INCOMBAT;
-                MenuPauseManager._current.MenuPauseState(false);
-                MapInstance_Handler._current.Add_Instance(_playerMapInstance);
+                MapInstancingManager._current._loadedInstances.Add(_playerMapInstance);
 
                 if (NetworkServer.connections.Count == 1)
                 {
-                    MapInstance_Handler._current.Init_SkipBufferMapPopulation(_playerMapInstance.gameObject);
-
                     _isHostPlayer = true;
                     Debug.Log("Host Player initialized.");
                 }
@@ -364,74 +270,23 @@ public partial class Player : NetworkBehaviour
                     _isHostPlayer = false;
                     Debug.Log("This is not the host player!");
                 }
-
-                if (UI_Spawn_Boss_Features._current != null)
-                {
-                    Debug.Log("Init");
-                    UI_Spawn_Boss_Features._current.Init_BossFeatures();
-                }
             }
 
             if (isClient)
             {
                 _currentPlayerAction = PlayerAction.INCOMBAT;
 
-                if (MapInstance_Handler._current != null)
+                if (CameraFunction._current != null)
                 {
-                    if (_playerMapInstance != MapInstance_Handler._current.Get_PlayerMapInstance())
-                        MapInstance_Handler._current.Player_JoinInstance(_playerMapInstance);
-                }
-
-                if (PlayerInput_Manager._current != null)
-                {
-                    PlayerInput_Manager._current.Start_TabInventory();
-                }
-
-                if (HUD_Manager._current != null)
-                {
-                    if (HUD_Manager._current._inCombatOverlayObj != null)
-                    {
-                        HUD_Manager._current._inCombatOverlayObj.SetActive(false);
-                        HUD_Manager._current._inCombatAssetObj.SetActive(false);
-                        HUD_Manager._current._inCombatObj.SetActive(false);
-                    }                        
-                }
-
-                if (_cB != null)
-                {
-                    _cB.Init_DisplaySteamName();
-                }
-
-                if (CameraManager._current != null)
-                {
-                    CameraManager._current._fogInSceneCamera = Camera.main;
+                    CameraFunction._current._fogInSceneCamera = Camera.main;
                 }
 
 
                 _noLatencyCheckBuffer = 2;
 
-                _cB.Cmd_SendChatMessage(_nickname + " has spawned.");
+                _cB.Cmd_SendChatMessage(_nickname + " has spawned.", ChatBehaviour.ChatChannel.GLOBAL);
                 Init_CameraResetParams();
                 FlashPlayerLowHealth();
-                Ui_Minimap._current.Init_GenerateMinimapPlayerIcons();
-
-                if (DataPersistenceManager._current != null && DataPersistenceManager._current._gameData._serverPlayers.Length > 0)
-                {
-                    foreach (ServerPlayerData data in DataPersistenceManager._current._gameData._serverPlayers)
-                    {
-                        if (data._steamID == _steamID)
-                        {
-                            _statusEntity._netZoneDifficulty = data._lastPerkDifficulty;
-                            _statusEntity.OnZoneDifficultyChange(_statusEntity._netZoneDifficulty, _statusEntity._netZoneDifficulty);
-
-                            _playerMapInstance = data._playerMapInstance;
-
-                            _pStats.Set_CurrentHealthCount(data._currentHealth, _pStats._maxHealth);
-                            _pStats.Set_CurrentManaCount(data._currentMana);
-                            _pStats.CurrentStamCount = data._currentStam;
-                        }
-                    }
-                }
             }
         }
         else
@@ -469,11 +324,11 @@ public partial class Player : NetworkBehaviour
             }
             else
             {
-                if (MenuPauseManager._current != null)
+                if (InGameUI._current != null)
                 {
-                    if (MenuPauseManager._current._isPaused == false)
+                    if (InGameUI._current._escapeMenuElement.isEnabled == false)
                     {
-                        if (InputHandler.anyInput == true)
+                        if (Input.anyKey == true)
                         {
                             _isAfk = false;
                             _afkBufferTimer = 10;
@@ -525,7 +380,7 @@ public partial class Player : NetworkBehaviour
                         {
                             _highLatencyCheckBuffer = 0;
 
-                            if(_playerZoneType == ZoneType.SAFE)
+                            if(_playerZoneType == ZoneType.Safe)
                             {
                                 if (_inChat == true)
                                 {
@@ -587,10 +442,6 @@ public partial class Player : NetworkBehaviour
     {
         if(isLocalPlayer == true)
         {
-            if (Hud_LowHealth._current != null)
-            {
-                Hud_LowHealth._current.Init_FlashComponent();
-            }
         }
     }
 
@@ -636,7 +487,7 @@ public partial class Player : NetworkBehaviour
                 }
                 else
                 {
-                    if (_currentPlayerAction != PlayerAction.DEAD)
+                    if (_currentPlayerCondition != PlayerCondition.DEAD)
                         _currentPlayerAction = PlayerAction.INSAFETY;
                 }
             }
@@ -648,34 +499,29 @@ public partial class Player : NetworkBehaviour
     {
         if (isServer)
         {
-            if (MapInstance_Handler._current != null)
+            if (_playerMapInstance != null)
             {
-                if (MapInstance_Handler._current.Get_ZoneType(_playerMapInstance) != _playerZoneType)
+                if (_playerMapInstance._zoneType != _playerZoneType)
                 {
                     if (isLocalPlayer)
                     {
-                        if (_playerZoneType == ZoneType.SAFE)
+                        if (_playerZoneType == ZoneType.Safe)
                         {
-                            if (Hud_LowHealth._current != null && Hud_LowHealth._current._onLowHealth == true)
+                            if (CameraFunction._current != null)
                             {
-                                Hud_LowHealth._current.Init_FlashComponent();
-                            }
-
-                            if (CameraManager._current != null)
-                            {
-                                CameraManager._current.Init_OutOfSafetyZoneEffects();
+                                CameraFunction._current.Init_OutOfSafetyZoneEffects();
                             }
                         }
                         else
                         {
-                            if (CameraManager._current != null)
+                            if (CameraFunction._current != null)
                             {
-                                CameraManager._current.Init_OutOfSafetyZoneEffects();
+                                CameraFunction._current.Init_OutOfSafetyZoneEffects();
                             }
                         }
                     }
 
-                    if (_playerZoneType == ZoneType.SAFE)
+                    if (_playerZoneType == ZoneType.Safe)
                     {
                         if (_currentGameCondition != GameCondition.NORMAL_ANGEL)
                             _currentGameCondition = GameCondition.NORMAL_ANGEL;
@@ -720,15 +566,10 @@ public partial class Player : NetworkBehaviour
 
     public void Init_CameraResetParams() // in case the spirit drone isnt destroyed via loading screen in time
     {
-        if (_pCombat != null && _pCombat._spiritDrone != null)
+        if (CameraFunction._current != null)
         {
-            Destroy(_pCombat._spiritDrone);
-        }
-
-        if (CameraManager._current != null)
-        {
-            if (CameraManager._current._cameraTarget != null)
-                Destroy(CameraManager._current._cameraTarget);
+            if (CameraFunction._current._cameraTarget != null)
+                Destroy(CameraFunction._current._cameraTarget);
         }
         
         gameObject.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + 2f, gameObject.transform.position.z);
@@ -737,9 +578,9 @@ public partial class Player : NetworkBehaviour
     [Command]
     public void Cmd_Respawn()
     {
-        Server_SceneTransport(_cachedSpawnPointTag, null, _statusEntity._netZoneDifficulty);
+        Server_SceneTransport(MapInstancingManager._current._hubMap, MapInstancingManager._current._hubRespawnPointTag, _statusEntity._netZoneDifficulty);
 
-        RequestPlayerCondition(PlayerCondition.NORMAL);
+        RequestPlayerCondition(PlayerCondition.ACTIVE);
     }
 
     [Command]
@@ -761,76 +602,63 @@ public partial class Player : NetworkBehaviour
     {
         if (isServer)
         {
-            if (MapInstance_Handler._current != null)
+            if (MapInstancingManager._current != null)
             {
-                if (_currentPlayerAction != PlayerAction.DEAD)
-                    _recalledMapInstance = MapInstance_Handler._current.Get_CachedMapInstance(_mapName);
+                if (_currentPlayerCondition != PlayerCondition.DEAD)
+                    _recalledMapInstance = gameObject.scene.name;
 
                 Debug.Log(_recalledMapInstance);
-
-                if (_pCombat != null && _pCombat._spiritDrone != null)
-                {
-                    _pCombat.Spirit_CleanUp();
-                }
 
 
                 // Cleanup Player Stats and Zones
 
                 _statusEntity._netZoneDifficulty = _difficultyValue;
-                _statusEntity._pStats._debuffEquipmentZoneBoost = false;
 
-                if (_playerZoneType != ZoneType.SAFE)
+                if (_playerZoneType != ZoneType.Safe)
                 {
-                    MapInstance_Handler._current.Remove_InstanceConnection(_playerMapInstance._mapName, _playerMapInstance, _statusEntity._netZoneDifficulty);
-                    MapInstance_Handler._current.Remove_PlayerConnections();
+                    _playerMapInstance._peersInInstance.Remove(netIdentity);
                 }
 
 
                 // Load into new map
 
-                _playerMapInstance = MapInstance_Handler._current.Instance_SceneTransport(_subScene, _statusEntity._netZoneDifficulty);
-                _playerZoneType = MapInstance_Handler._current.Get_ZoneType(_playerMapInstance);
+                MapInstancingManager._current.Init_SendPeer_ToScene(connectionToClient, gameObject.scene.name, _subScene, _spawnTag, _statusEntity._netZoneDifficulty);
+                _playerZoneType = _playerMapInstance._zoneType;
 
 
                 // Cleanup Player Stats and Zones for new map
 
                 if (_pCombat != null)
                 {
-                    _pCombat._healingBufferClock = -5;
-                    _pCombat._healingBufferCheck = false;
-
-                    if (_currentPlayerAction != PlayerAction.DEAD)
+                    if (_currentPlayerCondition != PlayerCondition.DEAD)
                     {
                         _currentPlayerAction = PlayerAction.INSAFETY;
                     }
                 }
 
 
-                _currentPlayerCondition = PlayerCondition.NONE;
+                _currentPlayerCondition = PlayerCondition.SPAWNING;
 
-                if (_playerZoneType == ZoneType.SAFE)
+                if (_playerZoneType == ZoneType.Safe)
                 {
-                    if (_currentPlayerAction != PlayerAction.DEAD)
+                    if (_currentPlayerCondition != PlayerCondition.DEAD)
                     {
-                        _pStats.Set_CurrentHealthCount(_pStats._maxHealth);
-                        _pStats.Set_CurrentManaCount(_pStats._maxMana);
-                        _pStats.CurrentStamCount = _pStats._maxStam;
+                        _statusEntity._currentHealth = _statusEntity._maxHealth;
+                        _statusEntity._currentMana = _statusEntity._maxMana;
+                        _statusEntity._currentStamina = _statusEntity._maxStamina;
                     }
 
-                    _pStats.Init_EquipmentZoneBoost(false);
                     _currentGameCondition = GameCondition.NORMAL_ANGEL;
 
-                    MapInstance_Handler._current.Add_Instance(_playerMapInstance);
+                    MapInstancingManager._current._loadedInstances.Add(_playerMapInstance);
                 }
                 else
                 {
                     _currentPlayerAction = PlayerAction.INCOMBAT;
 
-                    _pStats.Init_EquipmentZoneBoost(true);
                     _currentGameCondition = GameCondition.NORMAL_DEVIL;
 
-                    MapInstance_Handler._current.Add_Connection(_playerMapInstance);
-                    MapInstance_Handler._current.Add_PlayerInstance(_playerMapInstance);
+                    _playerMapInstance._peersInInstance.Add(netIdentity);
                 }
 
 
@@ -858,7 +686,7 @@ public partial class Player : NetworkBehaviour
     {
         if (_partyObject != null)
         {
-            _partyObject._currentParty.Remove(this);
+            _partyObject._syncPartyPeers.Remove(this);
 
             NetworkServer.Destroy(_partyObject.gameObject);
         }
@@ -919,13 +747,12 @@ public partial class Player : NetworkBehaviour
                 {
                     _cachedInvitedPlayer = this;
 
-                    if (HUD_Manager._current != null)
-                        HUD_Manager._current._invitedPartyPlayerName.text = _invitedByPlayer._nickname;
+                    if (PartyUIManager._current != null)
+                        PartyUIManager._current._invitedByPrompt.text = _invitedByPlayer._nickname;
 
-                    if (Menu_Manager._current != null)
+                    if (PartyUIManager._current != null)
                     {
-                        Menu_Manager._current.Handlers_DisableAll();
-                        Menu_Manager._current._invitedPromptUI.GetComponent<PromptUI>().Init_OpenUI();
+                        PartyUIManager._current.Init_PartyInviteWindow();
                     }
                 }
             }
@@ -935,13 +762,12 @@ public partial class Player : NetworkBehaviour
                 {
                     if (_cachedInvitedPlayer == this)
                     {
-                        if (HUD_Manager._current != null)
-                            HUD_Manager._current._invitedPartyPlayerName.text = "NICKNAME";
+                        if (PartyUIManager._current != null)
+                            PartyUIManager._current._invitedByPrompt.text = "NICKNAME";
 
-                        if (Menu_Manager._current != null && Menu_Manager._current._invitedPromptUI.GetComponent<PromptUI>()._promptVisibiliy == PromptVisibility.VISIBLE)
+                        if (PartyUIManager._current != null && PartyUIManager._current._partyInviteElement.isEnabled)
                         {
-                            Menu_Manager._current._invitedPromptUI.GetComponent<PromptUI>().Init_CloseUI();
-                            Menu_Manager._current.Local_ReturnToPlayerMenu();
+                            PartyUIManager._current._partyInviteElement.EnableElement(false);
                         }
 
                         _cachedInvitedPlayer = null;
@@ -956,9 +782,9 @@ public partial class Player : NetworkBehaviour
             {
                 if (_cachedInvitedPlayer == this)
                 {
-                    if(Menu_Manager._current._invitedPromptUI.GetComponent<PromptUI>()._promptVisibiliy == PromptVisibility.VISIBLE)
+                    if(PartyUIManager._current._partyInviteElement.isEnabled)
                     {
-                        Menu_Manager._current._invitedPromptUI.GetComponent<PromptUI>().Init_CloseUI();
+                        PartyUIManager._current._partyInviteElement.EnableElement(false);
                     }
 
                     _cachedInvitedPlayer = null;
@@ -966,8 +792,6 @@ public partial class Player : NetworkBehaviour
                 }
             }
         }
-
-        PartyDataManager._current.Init_OutLinePlayersInParty();
     }
 
     [ServerCallback]
@@ -975,5 +799,75 @@ public partial class Player : NetworkBehaviour
     {
         _partyDeclineBuffer = 30;
         _partyInviteStatus = PartyInviteStatus.INVITED;
+    }
+
+    [Command]
+    public void RequestGameCondition(GameCondition _condition)
+    {
+        _currentGameCondition = _condition;
+    }
+
+    [ServerCallback]
+    public void RequestPlayerCondition(PlayerCondition _condition)
+    {
+        _currentPlayerCondition = _condition;
+    }
+
+    [Command]
+    public void Cmd_InitHurtCondition(bool _isTrue)
+    {
+        _isHurt = _isTrue;
+    }
+
+    [TargetRpc]
+    public void Target_StartedIFrame()
+    {
+        _inIFrame = true;
+    }
+
+    [Command]
+    public void Target_EndedIFrame()
+    {
+        _inIFrame = false;
+    }
+
+    [ClientRpc]
+    public void RpcHandleNewSpawnPoint(string _spawnTag)
+    {
+        _playerMapInstance.SendPeer_ToSpawnPoint(gameObject, _spawnTag);
+        _netTransform.enabled = true;
+    }
+
+    [TargetRpc]
+    public void Target_GetBlockedPlayer()
+    {
+        _cB.Init_GameLogicMessage("Sent a party invite to " + _cachedInvitedPlayer._nickname + ".");
+    }
+
+    [TargetRpc]
+    public void Target_NotifyInviteFailure(string _message)
+    {
+        _cB.Init_GameLogicMessage(_message);
+    }
+
+    public void Cmd_UpdateLexicon(string _lexiconInfo)
+    {
+        TutorialManager._current.Init_TutorialMessage(_lexiconInfo, null);
+        _pSound._aSrcLexicon.PlayOneShot(_pSound._lexiconBell);
+    }
+
+    [TargetRpc]
+    public void Move_Player(Vector3 _position)
+    {
+        transform.position = _position;
+    }
+
+    [ServerCallback]
+    public void Server_SendPeerOnEnter(PeerEnterType _peerEnterType, NetworkIdentity _peer)
+    {
+        ChatBehaviour _peerChat = _peer.GetComponent<ChatBehaviour>();
+
+        if (_peerChat != null)
+            _peerChat.Target_GameLogicMessage(_nickname + (_peerEnterType == PeerEnterType.ENTER ? " has entered the area." : " has left the area."));
     }
 }

@@ -6,5 +6,7 @@ public enum PlayerAction : byte
     IDLE,
     ATTACKING,
     BLOCKING,
-    CASTING
+    CASTING,
+    INCOMBAT,
+    INSAFETY
 }

@@ -55,6 +55,15 @@ public struct PlayerAppearanceStruct
     public float _miscContrast;
     public float _miscSaturation;
 
+    public float _footHue;
+    public float _footBrightness;
+    public float _footContrast;
+    public float _footSaturation;
+    public float _clothHue;
+    public float _clothBrightness;
+    public float _clothContrast;
+    public float _clothSaturation;
+
     public bool _hideHelm;
     public bool _hideCape;
     public bool _hideChest;

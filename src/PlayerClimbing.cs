@@ -56,6 +56,13 @@ public class PlayerClimbing : NetworkBehaviour
 
     public bool _onLedge;
     public RaycastHit _hit;
+    public CHARACTERSTATE _characterState;
+
+    public enum CHARACTERSTATE
+    {
+        Standing,
+        Vaulting
+    }
     #endregion
 
     public void Awake()
@@ -87,7 +94,7 @@ public class PlayerClimbing : NetworkBehaviour
         else
         {
             // ignore special conditions
-            if(_ledgePlayerPositionOffset >= 2 && _player._pMove.curRideObject != null)
+            if(_ledgePlayerPositionOffset >= 2 && false)
             {
                 return;
             }
@@ -98,7 +105,7 @@ public class PlayerClimbing : NetworkBehaviour
         {
             // player is grounded
             // make sure the grounded is something we can stand on
-            if (_parentGroundTypeObject._vaultTop)
+            if (_parentGroundTypeObject._canLedgeClimb)
             {
                 return;
             }
@@ -124,13 +131,13 @@ public class PlayerClimbing : NetworkBehaviour
             {
                 if (!Input.GetKey(KeyCode.Space))
                 {
-                    if (_statusEntity._characterState == CHARACTERSTATE.Vaulting)
+                    if (_characterState == CHARACTERSTATE.Vaulting)
                     {
                         // set the state interruption check to ensure we don't overlap standing states
                         // vault onto surface
-                        _statusEntity._characterState = CHARACTERSTATE.Standing;
+                        _characterState = CHARACTERSTATE.Standing;
                         _pVisual.FaceTarget_Horizontal(_hit.point - transform.position);
-                        _pVisual._anim.SetTrigger("LedgeClimb");
+                        _pVisual._visualAnimator.SetTrigger("LedgeClimb");
                     }
                 }
 
@@ -138,10 +145,10 @@ public class PlayerClimbing : NetworkBehaviour
                 if (Input.GetKeyUp(KeyCode.Space))
                 {
                     // punish the quick vaults to avoid quick vaults
-                    if(_airTimeNeededToLedgeClimb >= _statusEntity._airTime )
+                    if(_airTimeNeededToLedgeClimb >= _pMove._airTime )
                     {
                         // force the player momentum back and reset climb state system
-                        _statusEntity._characterState = CHARACTERSTATE.Standing;
+                        _characterState = CHARACTERSTATE.Standing;
 
                         Init_JumpOffLedgeGrab(_ledgeJumpUpForce, -_ledgeJumpForwardForce, 0);
                     }
@@ -149,11 +156,11 @@ public class PlayerClimbing : NetworkBehaviour
                     {
                         // look at the grab surface
                         _pVisual.FaceTarget_Horizontal(_hit.point - transform.position);
-                        _statusEntity._characterState = CHARACTERSTATE.Vaulting;
+                        _characterState = CHARACTERSTATE.Vaulting;
                         // stop current moving persist
-                        _pMove.Stop_ForceFromRoll();
+                        _pMove._attackForce = 0;
                         // vault test air tiem
-                        _airTimeNeededToLedgeClimb = _statusEntity._airTime- 0.5f;
+                        _airTimeNeededToLedgeClimb = _pMove._airTime- 0.5f;
                     }
                 }
             }
@@ -183,24 +190,8 @@ public class PlayerClimbing : NetworkBehaviour
     {
         // allow physics so player can collide with ground
         _playerController.enabled = false;
-        // hit ledge reset rigid to kinematic for proper floor collider collection
-        _player._rb.isKinematic = false;
-        // give gravity
-        _player._rb.useGravity = true;
-        // temp gravity so that we can slightly hover, before we punish heavy.
-        _player._rb.drag = 600;
-        // jump up
-        _player._rb.AddForce(transform.up * _force, ForceMode.Impulse);
-        // kick back
-        _player._rb.AddForce(transform.forward * _fowardForce, ForceMode.Impulse);
-        // negate gravity
-        _statusEntity._altGravity = _altGravity;
-
-        // reset the connection for ground type when jumping off of a climb
-        _statusEntity._grounded = null;
-
-        // turn overrides off, and have the player just walk up the onject
-        _pMove._dominantInput = true;
+        // jump up and kick back
+        _pMove.Init_Jump(_force, _fowardForce, _altGravity);
     }
 
     #endregion
@@ -211,9 +202,6 @@ public class PlayerClimbing : NetworkBehaviour
     // for ropes and ladders, climbing off of surface planes
     public void Handle_RopeClimbControl()
     {
-        // cache into veritcal for translations
-        _pMove.yAxisOffset = Input.GetAxis("Vertical");
-
         // climb down a ladder, dont compare within the 
         // manual check for enterring from top only
         // ignore ropes
@@ -237,11 +225,9 @@ public class PlayerClimbing : NetworkBehaviour
         if (_onRope)
         {
             // reset any gravity persisting
-            _statusEntity._altGravity = 0;
+            _pMove._gravMultiply = 0;
             if (!_isClimbing)
             {
-                // disable gravity
-                _player._rb.useGravity = false;
                 // pulled into the rope
                 if (_climbInitBuffer > 0)
                 {
@@ -270,7 +256,7 @@ public class PlayerClimbing : NetworkBehaviour
             }
 
             // head to the next pylon point
-            _pMove.controller.Move(transform.up * Input.GetAxis("Vertical"));
+            _pMove._playerController.Move(transform.up * Input.GetAxis("Vertical"));
 
 
             // jump off rope
@@ -283,7 +269,7 @@ public class PlayerClimbing : NetworkBehaviour
                 if(_ladderParentEndCaps[i]._canJumpOff)
                 {
                     // if this end is the bottom end cap, and the player is looking at the end cap
-                    if(_ladderParentEndCaps[i]._isAtBottom)
+                    if(_ladderParentEndCaps[i]._bottomEndcap)
                     {
                         // the player can jump oiff the bottom with a "forward intent"
                         _canStepOffBottom = true;
@@ -324,7 +310,7 @@ public class PlayerClimbing : NetworkBehaviour
             {
                 // when not on the rope
                 // ignore
-                _pVisual._showPlayerModel = true;
+                _pVisual.Emit_RenderDisplay(true);
                 // cancel out active ropes
                 _ropeParent = null;
               
@@ -338,13 +324,17 @@ public class PlayerClimbing : NetworkBehaviour
     {
         // allow physics so player can collide with ground
         _playerController.enabled = false;
-        // have the player bounce off
-        _player._rb.isKinematic = false;
-        _player._rb.useGravity = true;
-        // jump up
-        _player._rb.AddForce(transform.up * _upwardsJumpForce, ForceMode.Impulse);
-        // kick back
-        _player._rb.AddForce(transform.forward * _forwardsForce, ForceMode.Impulse);
+        // have the player bounce off: jump up and kick back
+        _pMove.Init_Jump(_upwardsJumpForce, _forwardsForce, _pMove._baseGravityMultiplier);
+    }
+
+    [ClientCallback]
+    public void Cmd_ClimbAction()
+    {
+        _ropeParent = null;
+        _isClimbing = false;
+        _isGoingDown = false;
+        _pVisual.Emit_RenderDisplay(true);
     }
 
     [ClientCallback]
@@ -357,7 +347,7 @@ public class PlayerClimbing : NetworkBehaviour
             _ropeParent = other.GetComponentInParent<GroundType>().transform;
             _ladderParentEndCaps = _ropeParent.GetComponentsInChildren<LadderEndCap>();
             _onRope = true;
-            _pVisual._showPlayerModel = false;
+            _pVisual.Emit_RenderDisplay(false);
         }
     }
 
@@ -371,8 +361,8 @@ public class PlayerClimbing : NetworkBehaviour
             _onRope = false;
             _isClimbing = false;
             _isGoingDown = false;
-            _pVisual._showPlayerModel = true;
-            _pMove.Clear_MoveVelocity();
+            _pVisual.Emit_RenderDisplay(true);
+            _pMove.Reset_PlayerControllerParams();
         }
     }
     #endregion

@@ -86,6 +86,13 @@ public class PlayerCombat : NetworkBehaviour
 
     public bool _weaponSwapQueued, _withinAttackQueue;
 
+    [Header("Targeting / Aim")]
+    public Transform _projectileAim;
+    public SphereCollider _maxAttackRange;
+
+    [Header("Skill Modifiers")]
+    public bool _bulwarkFuncEnabled;
+
     
 
     #region Attack/Weapon Util
@@ -163,7 +170,7 @@ public class PlayerCombat : NetworkBehaviour
         }
 
 
-        if (_player._pController.JumpInput() && _jumpAttackBuffer <= 0 && _switchWeaponBuffer <= 0 &&
+        if (_pMove.JumpInput() && _jumpAttackBuffer <= 0 && _switchWeaponBuffer <= 0 &&
             CanJumpAttack())
         {
             Init_Attack();
@@ -171,82 +178,56 @@ public class PlayerCombat : NetworkBehaviour
         }
 
 
-        if (_player._pController.JumpInput() && _jumpAttackBuffer <= 0 && _switchWeaponBuffer <= 0 &&
+        if (_pMove.JumpInput() && _jumpAttackBuffer <= 0 && _switchWeaponBuffer <= 0 &&
             CanDetectGroundFromJump())
         {
-            _player._pCameraController.Handle_FreezeCamRotation(false, _jumpAttackBuffer, false);
-            _player._pAnimController.Set_TriggerBool("_jumpTrig");
-            _player._pAnimController.Set_TriggerBool("_forceRefreshLocomotion");
-            _player._pController.Request_JumpExecution();
+            CameraFunction._current.Handle_FreezeCamRotation(false, _jumpAttackBuffer, false);
+            _pVisual._visualAnimator.SetTrigger("_jumpTrig");
+            _pVisual._visualAnimator.SetTrigger("_forceRefreshLocomotion");
+            _pMove.JumpPress();
             _jumpAttackBuffer = 0.5f;
         }
 
 
         // Attack Handling
-        if (_player._pController.AttackInput())
+        if (_pMove.AttackInput())
         {
             Init_Attack();
         }
 
-        if (_player._pController.BlockInput())
+        if (_pMove.BlockInput())
         {
             if (_equippedWeapon == null || _equippedWeapon._blockEquipType == ScriptableWeapon.BlockEquipType.NONE)
             {
                 return;
             }
 
-            if (!_isBlocking && _blockControlBuffer <= 0 && _player._pMove.CanBlock() && !_player._pStats.HasStamina() ||
+            if (!_isBlocking && _blockControlBuffer <= 0 && _player._pMove.CanBlock() && _statusEntity._currentStamina >= _setWepTypeCombatParams._staminaCost ||
                 _isBlocking && _blockControlBuffer <= 0)
             {
                 if (!_isBlocking)
                 {
-                    if (_currentSheathCondition == WeaponSheatheCondition.UNSHEATHED)
+                    if (_currentSheathCondition == WeaponSheatheCondition.TAKEN_OUT)
                     {
-                        Cmd_SheatheWeapon(WeaponSheatheCondition.SHEATHED);
+                        Cmd_SheatheWeapon(WeaponSheatheCondition.PUT_AWAY);
                     }
 
                     if (!_withinAttackQueue)
                     {
                         _pVisual.Reset_AttackTriggers();
                         _currentSwingState = 0;
-                        _player._pController._attackAndBlockInputResetBuffer = 0.5f;
+                        _pMove._attackAndBlockInputResetBuffer = 0.5f;
                     }
                 }
 
                 _blockControlBuffer = 0.25f;
-                _player._pAnimController.Set_BoolAnimation(!_isBlocking, "isBlocking");
+                _pVisual._visualAnimator.SetBool("isBlocking", !_isBlocking);
                 Cmd_ApplyBlockCondition(!_isBlocking);
 
                 if (_isBlocking)
                 {
-                    Ability abil = new Ability
-                    {
-                        _disableServerMode = false,
-                        _guardParry = true,
-                        _isInterruptable = false,
-                        _spawnOnSource = true,
-                        _persistCastFacingDirection = true,
-                        _visualizeRangeOnCast = true,
-                        _useRayDetection = false,
-                        _doNotSnapOnTag = false,
-                        _initOnSelf = true,
-                        _setInterruptedManuallyOnCancel = true,
-                        _holdComponentDelayTimer = 0.45f,
-                        _spawnableComponents = new List<ScriptableSpawnableComponent>(),
-                        _eventRelays = new List<AbilityHitboxRelay>(),
-                        _scriptToAttach = new List<MonoBehaviour>(),
-                        _startupDelay = 0,
-                        _castingBuffer = 0,
-                        _castingLockDuration = 0.45f,
-                        _stoppedMovementSpeed = 0,
-                        _castingMovementSpeed = 1,
-                        _abilityMovementSlowMultiplier = 1
-                    };
 
-                    _player._pAnimController.Set_IntAnimation(0, "_blockingParryEntry");
-
-                    _player._pCasting.CreateAbilityParams(abil);
-                    _player._pCasting.Init_Cast(null);
+                    _pVisual._visualAnimator.SetInteger("_blockingParryEntry", 0);
                 }
             }
             else
@@ -257,13 +238,13 @@ public class PlayerCombat : NetworkBehaviour
                     _isBlocking)
                 {
                     _blockControlBuffer = 0.25f;
-                    _player._pAnimController.Set_BoolAnimation(!_isBlocking, "isBlocking");
+                    _pVisual._visualAnimator.SetBool("isBlocking", !_isBlocking);
                     Cmd_ApplyBlockCondition(!_isBlocking);
 
-                    if (!_isChargingWeapon && _player._pController._attackAndBlockInputResetBuffer <= 0 &&
+                    if (!_isChargingWeapon && _pMove._attackAndBlockInputResetBuffer <= 0 &&
                         !_withinAttackQueue && _attackControlBuffer <= 0)
                     {
-                        Cmd_SheatheWeapon(WeaponSheatheCondition.UNSHEATHED);
+                        Cmd_SheatheWeapon(WeaponSheatheCondition.TAKEN_OUT);
                     }
                 }
             }
@@ -276,7 +257,7 @@ public class PlayerCombat : NetworkBehaviour
 
     public bool CanUnsheathWeapon()
     {
-        if (_currentSheathCondition == WeaponSheatheCondition.SHEATHED && !_isBlocking &&
+        if (_currentSheathCondition == WeaponSheatheCondition.PUT_AWAY && !_isBlocking &&
             !_weaponSwapQueued || _equippedWeapon == null)
         {
             return false;
@@ -295,31 +276,31 @@ public class PlayerCombat : NetworkBehaviour
             // Handles Normal Weaponry Equips
             if (_foundShieldEquip == null)
             {
-                if (!_isUsingAltWeapon && _foundWeaponEquip._itemData._itemSlot != null)
+                if (!_isUsingAltWeapon && _foundWeaponEquip._scriptableEquip != null)
                 {
-                    if (!_pEquipment._equips.ContainsKey(_foundWeaponEquip._itemData._itemSlot._slotName) ||
-                        _foundWeaponEquip._itemData._itemSlot._slotName == "RH")
+                    if (!_pEquipment._equips.ContainsKey(_foundWeaponEquip._scriptableEquip._equipType.ToString()) ||
+                        _foundWeaponEquip._scriptableEquip._equipType.ToString() == "RH")
                     {
-                        _pEquipment.Cmd_QueryEquipChange_VanityCheck(_foundWeaponEquip._itemData._itemSlot._slotAlias);
+                        _pEquipment.Cmd_QueryEquipChange_VanityCheck(_foundWeaponEquip._scriptableEquip._equipType.ToString());
                         return;
                     }
                 }
                 else if (_isUsingAltWeapon)
                 {
-                    if (!_pEquipment._equips.ContainsKey(_foundAltWeaponEquip._itemData._itemSlot._slotName) ||
-                        _foundAltWeaponEquip._itemData._itemSlot._slotName == "LH")
+                    if (!_pEquipment._equips.ContainsKey(_foundAltWeaponEquip._scriptableEquip._equipType.ToString()) ||
+                        _foundAltWeaponEquip._scriptableEquip._equipType.ToString() == "LH")
                     {
-                        _pEquipment.Cmd_QueryEquipChange_VanityCheck(_foundAltWeaponEquip._itemData._itemSlot._slotAlias);
+                        _pEquipment.Cmd_QueryEquipChange_VanityCheck(_foundAltWeaponEquip._scriptableEquip._equipType.ToString());
                     }
                 }
             }
             // Shield
             else
             {
-                if (!_pEquipment._equips.ContainsKey(_foundShieldEquip._itemData._itemSlot._slotName) ||
-                    _foundShieldEquip._itemData._itemSlot._slotName == "LH")
+                if (!_pEquipment._equips.ContainsKey(_foundShieldEquip._scriptableEquip._equipType.ToString()) ||
+                    _foundShieldEquip._scriptableEquip._equipType.ToString() == "LH")
                 {
-                    _pEquipment.Cmd_QueryEquipChange_VanityCheck(_foundShieldEquip._itemData._itemSlot._slotAlias);
+                    _pEquipment.Cmd_QueryEquipChange_VanityCheck(_foundShieldEquip._scriptableEquip._equipType.ToString());
                 }
             }
         }
@@ -335,27 +316,27 @@ public class PlayerCombat : NetworkBehaviour
         {
             if (_equippedWeapon == null)
             {
-                if (_meleeDamageCollider._enabled)
+                if (_meleeDamageCollider._collider.enabled)
                 {
-                    _meleeDamageCollider._enabled = false;
+                    _meleeDamageCollider._collider.enabled = false;
                     _meleeHitBox.enabled = false;
                 }
 
-                if (_meleeJumpDamageCollider._enabled)
+                if (_meleeJumpDamageCollider._collider.enabled)
                 {
-                    _meleeJumpDamageCollider._enabled = false;
+                    _meleeJumpDamageCollider._collider.enabled = false;
                     _meleeJumpHitBox.enabled = false;
                 }
 
-                if (_meleeJumpLandDamageCollider._enabled)
+                if (_meleeJumpLandDamageCollider._collider.enabled)
                 {
-                    _meleeJumpLandDamageCollider._enabled = false;
+                    _meleeJumpLandDamageCollider._collider.enabled = false;
                     _meleeJumpLandHitBox.enabled = false;
                 }
 
-                if (_meleeChargeCollider._enabled)
+                if (_meleeChargeCollider._collider.enabled)
                 {
-                    _meleeChargeCollider._enabled = false;
+                    _meleeChargeCollider._collider.enabled = false;
                     _meleeChargeHitBox.enabled = false;
                 }
             }
@@ -367,9 +348,9 @@ public class PlayerCombat : NetworkBehaviour
     {
         if ((_equippedWeapon == null ||
              _equippedWeapon != null && _equippedWeapon._anim_attackType == ScriptableWeapon.AttackAnimationType.MELEE)
-            && _meleeDamageCollider._enabled || _meleeHitBox.enabled)
+            && _meleeDamageCollider._collider.enabled || _meleeHitBox.enabled)
         {
-            _meleeDamageCollider._enabled = false;
+            _meleeDamageCollider._collider.enabled = false;
             _meleeHitBox.enabled = false;
         }
     }
@@ -436,12 +417,12 @@ public class PlayerCombat : NetworkBehaviour
 
         _quickSwapBufferTimer -= Time.deltaTime;
 
-        if (!CanQuickSwapWeapon(_player._pController.SwitchWeaponInput()))
+        if (!CanQuickSwapWeapon(_pMove.SwitchWeaponInput()))
         {
             return;
         }
 
-        if (_player._pController.SwitchWeaponInput() && _quickSwapBufferTimer <= 0 || CanQuickSwapWeapon(false) &&
+        if (_pMove.SwitchWeaponInput() && _quickSwapBufferTimer <= 0 || CanQuickSwapWeapon(false) &&
             _quickSwapBufferTimer <= 0 && !_weaponSwapQueued)
         {
             _quickSwapBufferTimer = 0.99f;
@@ -477,9 +458,9 @@ public class PlayerCombat : NetworkBehaviour
             return;
         }
 
-        if (_currentSheathCondition == WeaponSheatheCondition.UNSHEATHED)
+        if (_currentSheathCondition == WeaponSheatheCondition.TAKEN_OUT)
         {
-            _currentCommandTimer = _player._pController._switchWeaponCommandBuffer;
+            _currentCommandTimer = _pMove._switchWeaponCommandBuffer;
             _commandBufferTimer = 0.3f;
             _commandBuffer = true;
         }
@@ -493,13 +474,13 @@ public class PlayerCombat : NetworkBehaviour
     public IEnumerator Queue_WeaponSwap()
     {
         _weaponSwapQueued = true;
-        if (_currentSheathCondition != WeaponSheatheCondition.SHEATHED)
+        if (_currentSheathCondition != WeaponSheatheCondition.PUT_AWAY)
         {
             _currentAttackConditionBuffer = 0.95f;
-            Cmd_SheatheWeapon(WeaponSheatheCondition.SHEATHED);
+            Cmd_SheatheWeapon(WeaponSheatheCondition.PUT_AWAY);
         }
 
-        while (_currentSheathCondition != WeaponSheatheCondition.SHEATHED)
+        while (_currentSheathCondition != WeaponSheatheCondition.PUT_AWAY)
         {
             yield return null;
         }
@@ -515,7 +496,7 @@ public class PlayerCombat : NetworkBehaviour
         _weaponSwapQueued = false;
         if (isLocalPlayer)
         {
-            Cmd_SheatheWeapon(WeaponSheatheCondition.UNSHEATHED);
+            Cmd_SheatheWeapon(WeaponSheatheCondition.TAKEN_OUT);
         }
     }
 
@@ -528,7 +509,7 @@ public class PlayerCombat : NetworkBehaviour
 
     public void OnWeaponSheatheChange(WeaponSheatheCondition _oldValue, WeaponSheatheCondition _newValue)
     {
-        if (_newValue == WeaponSheatheCondition.SHEATHED && _equippedWeapon != null)
+        if (_newValue == WeaponSheatheCondition.PUT_AWAY && _equippedWeapon != null)
         {
             if (_pVisual._rightTrail.activeInHierarchy)
             {
@@ -549,12 +530,12 @@ public class PlayerCombat : NetworkBehaviour
     [ClientCallback]
     public void Client_Handle_WeaponSheatheControl()
     {
-        if (_player._pController.SwitchWeaponInput() && CanUnsheathWeapon() &&
+        if (_pMove.SwitchWeaponInput() && CanUnsheathWeapon() &&
             _equippedWeapon != null)
         {
             {
                 // Sheathed & Weapon Queued
-                if (_currentSheathCondition == WeaponSheatheCondition.SHEATHED && _weaponSwapQueued == true)
+                if (_currentSheathCondition == WeaponSheatheCondition.PUT_AWAY && _weaponSwapQueued == true)
                 {
                     _currentAttackConditionBuffer = 0.95f;
                     StopCoroutine("Queue_WeaponSheatheCondition");
@@ -565,9 +546,9 @@ public class PlayerCombat : NetworkBehaviour
                 {
                     if (_equippedWeapon)
                     {
-                        Cmd_SheatheWeapon(_currentSheathCondition == WeaponSheatheCondition.UNSHEATHED
-                            ? WeaponSheatheCondition.SHEATHED
-                            : WeaponSheatheCondition.UNSHEATHED);
+                        Cmd_SheatheWeapon(_currentSheathCondition == WeaponSheatheCondition.TAKEN_OUT
+                            ? WeaponSheatheCondition.PUT_AWAY
+                            : WeaponSheatheCondition.TAKEN_OUT);
                     }
                 }
             }
@@ -577,9 +558,9 @@ public class PlayerCombat : NetworkBehaviour
         if (_commandBuffer && _commandBufferTimer > 0 && _currentCommandTimer <= 0)
         {
             _commandBuffer = false;
-            Cmd_SheatheWeapon(_currentSheathCondition == WeaponSheatheCondition.UNSHEATHED
-                ? WeaponSheatheCondition.SHEATHED
-                : WeaponSheatheCondition.UNSHEATHED);
+            Cmd_SheatheWeapon(_currentSheathCondition == WeaponSheatheCondition.TAKEN_OUT
+                ? WeaponSheatheCondition.PUT_AWAY
+                : WeaponSheatheCondition.TAKEN_OUT);
             _focusWindowBuffer = 0;
         }
 
@@ -644,7 +625,7 @@ public class PlayerCombat : NetworkBehaviour
             _pVisual.Set_WeaponEquipSide(_isUsingAltWeapon);
         }
 
-        Cmd_SheatheWeapon(WeaponSheatheCondition.UNSHEATHED);
+        Cmd_SheatheWeapon(WeaponSheatheCondition.TAKEN_OUT);
     }
 
     public void CombatInterrupt()
@@ -677,11 +658,11 @@ public class PlayerCombat : NetworkBehaviour
         // Charge Weapon Combat System
         if (_equippedWeapon == null ||
             (_equippedWeapon._anim_attackType == ScriptableWeapon.AttackAnimationType.MELEE &&
-             _equippedWeapon._weaponType == ScriptableWeaponType.WeaponType.MELEE &&
-             _equippedWeapon._meleeEquipType != ScriptableWeaponType.MeleeEquipType.STRAIGHTSWORD ||
+             _equippedWeapon.weaponType._weaponType == ScriptableWeaponType.WeaponType.MELEE &&
+             _equippedWeapon.weaponType._meleeEquipType != ScriptableWeaponType.MeleeEquipType.STRAIGHTSWORD ||
              _equippedWeapon._anim_attackType == ScriptableWeapon.AttackAnimationType.MELEE &&
-             _equippedWeapon._weaponType == ScriptableWeaponType.WeaponType.RANGED &&
-             _setWepTypeCombatParams._rangeAttack._weaponConformIndex != 2))
+             _equippedWeapon.weaponType._weaponType == ScriptableWeaponType.WeaponType.RANGED &&
+             !_setWepTypeCombatParams._allowChargeAttack))
         {
             _isChargingWeapon = false;
 
@@ -695,17 +676,17 @@ public class PlayerCombat : NetworkBehaviour
 
         if (_equippedWeapon != null &&
             (_equippedWeapon._anim_attackType == ScriptableWeapon.AttackAnimationType.MELEE &&
-             _equippedWeapon._weaponType == ScriptableWeaponType.WeaponType.MELEE &&
-             _equippedWeapon._meleeEquipType == ScriptableWeaponType.MeleeEquipType.STRAIGHTSWORD ||
+             _equippedWeapon.weaponType._weaponType == ScriptableWeaponType.WeaponType.MELEE &&
+             _equippedWeapon.weaponType._meleeEquipType == ScriptableWeaponType.MeleeEquipType.STRAIGHTSWORD ||
              _equippedWeapon._anim_attackType == ScriptableWeapon.AttackAnimationType.MELEE &&
-             _equippedWeapon._weaponType == ScriptableWeaponType.WeaponType.RANGED &&
-             _setWepTypeCombatParams._rangeAttack._weaponConformIndex == 2) &&
-            _player._pController.AttackInput())
+             _equippedWeapon.weaponType._weaponType == ScriptableWeaponType.WeaponType.RANGED &&
+             _setWepTypeCombatParams._allowChargeAttack) &&
+            _pMove.AttackInput())
         {
-            if (_isBlocking || _weaponSwapQueued || _switchWeaponBuffer > 0 || _currentSheathCondition == WeaponSheatheCondition.SHEATHED ||
+            if (_isBlocking || _weaponSwapQueued || _switchWeaponBuffer > 0 || _currentSheathCondition == WeaponSheatheCondition.PUT_AWAY ||
                 _equippedWeapon._anim_attackType == ScriptableWeapon.AttackAnimationType.MELEE &&
-                _equippedWeapon._weaponType == ScriptableWeaponType.WeaponType.RANGED &&
-                _setWepTypeCombatParams._rangeAttack._weaponConformIndex == 2)
+                _equippedWeapon.weaponType._weaponType == ScriptableWeaponType.WeaponType.RANGED &&
+                _setWepTypeCombatParams._allowChargeAttack)
             {
                 _isChargingWeapon = false;
 
@@ -716,7 +697,7 @@ public class PlayerCombat : NetworkBehaviour
                 return;
             }
 
-            float _chargeBuff = _player._pController._atkAndSwitchBuffer;
+            float _chargeBuff = _pMove._atkAndSwitchBuffer;
             if (_currentChargeBuffer >= _chargeBuff || _isBlocking)
             {
                 _isChargingWeapon = false;
@@ -733,7 +714,7 @@ public class PlayerCombat : NetworkBehaviour
                     StopCoroutine("Init_AttackQueue");
                 }
 
-                if (_currentChargeBuffer >= _chargeBuff && _player._pStats._staminaCost <= 0)
+                if (_currentChargeBuffer >= _chargeBuff && _statusEntity._currentStamina >= _setWepTypeCombatParams._staminaCost)
                 {
                     Release_WeaponCharge();
                 }
@@ -743,7 +724,7 @@ public class PlayerCombat : NetworkBehaviour
             {
                 _isChargingWeapon = true;
 
-                if (_player._pStats._staminaCost <= 0)
+                if (_statusEntity._currentStamina >= _setWepTypeCombatParams._staminaCost)
                 {
                     _currentChargeBuffer += Time.deltaTime;
                 }
@@ -762,7 +743,7 @@ public class PlayerCombat : NetworkBehaviour
         {
             if (_isChargingWeapon == true)
             {
-                if (_currentChargeBuffer >= _player._pController._atkAndSwitchBuffer || _isBlocking)
+                if (_currentChargeBuffer >= _pMove._atkAndSwitchBuffer || _isBlocking)
                 {
                     Release_WeaponCharge();
                 }
@@ -773,13 +754,13 @@ public class PlayerCombat : NetworkBehaviour
                     _pVisual._rightTrail.SetActive(false);
                     _pVisual._leftTrail.SetActive(false);
                     _pVisual._isTrailEnabled = false;
-                    _player._pAnimController.Set_IntAnimation(0, _player._pPlayerCombat._currentSheathCondition == WeaponSheatheCondition.SHEATHED
+                    _pVisual._visualAnimator.SetInteger(_player._pCombat._currentSheathCondition == WeaponSheatheCondition.PUT_AWAY
                         ? "Sheath"
-                        : "Unsheath");
+                        : "Unsheath", 0);
 
-                    Cmd_SheatheWeapon(WeaponSheatheCondition.SHEATHED);
-                    _player._pController._walkSlow = true;
-                    _player._pController._walkSlowBuffer = 0.45f;
+                    Cmd_SheatheWeapon(WeaponSheatheCondition.PUT_AWAY);
+                    _pMove._walkSlow = true;
+                    _pMove._walkSlowBuffer = 0.45f;
 
                     _attackControlBuffer = 0;
                     _withinAttackQueue = false;
@@ -787,8 +768,8 @@ public class PlayerCombat : NetworkBehaviour
             }
             else
             {
-                if (_player._pController._switchWeaponBuffer <= 0 &&
-                    !_player._pController._block_swingAttackCondition)
+                if (_switchWeaponBuffer <= 0 &&
+                    !_pMove._block_swingAttackCondition)
                 {
                     _currentChargeBuffer = 0;
                 }
@@ -815,7 +796,7 @@ public class PlayerCombat : NetworkBehaviour
     public void Server_Handle_BlockCondition()
     {
         _localBlockingInput = false;
-        _pVisual.Handle_BarrierState();
+        _pVisual.Handle_BlockOrbEffects();
     }
 
     [Command]
@@ -826,24 +807,36 @@ public class PlayerCombat : NetworkBehaviour
     }
 
 
+    [Command]
+    public void Cmd_ReloadCurrentWeaponBlockData()
+    {
+        _staminaReductionRate = GameManager._current._statLogics._blockStaminaReductionRate;
+        _parryChanceModifier = GameManager._current._statLogics._baseParryChanceBuffer;
+    }
+
     [TargetRpc]
     public void Target_CancelBlock()
     {
-        _player._pController.Init_AttackInterruption();
-        _player._pPlayerCombat.Cmd_ApplyBlockCondition(false);
+        Init_Interrupt();
+        _player._pCombat.Cmd_ApplyBlockCondition(false);
     }
 
     #endregion
 
     #region Jump Attacking
 
+    public bool CanDetectGroundFromJump()
+    {
+        return !_pMove.IsJumping();
+    }
+
     [ClientCallback]
     public bool CanJumpAttack()
     {
         if (!_player._pMove._jumpAttackReady ||
-            _player._pMove.CanMove() && !_player._pMove.IsJumping() || _player._pMove._isJumpActive ||
-            _player._pController.JumpInput() && _player._pMove.IsJumping() ||
-             _player._pPlayerCombat._isBlocking ||
+            _player._pMove.CanMove() && !_player._pMove.IsJumping() || _player._pMove._isJumpInput ||
+            _pMove.JumpInput() && _player._pMove.IsJumping() ||
+             _player._pCombat._isBlocking ||
             _isBlocking ||
             _equippedWeapon == null)
         {
@@ -857,25 +850,25 @@ public class PlayerCombat : NetworkBehaviour
     [ClientCallback]
     public void Init_Attack()
     {
-        if (_player._pAnimController.Get_AnimStateInfo(0, "Resting")
+        if (_pVisual._visualAnimator.GetCurrentAnimatorStateInfo(0)
                 .IsName("Resting") &&
-            !_player._pAnimController.IsTransitioning(0) ||
-            _player._pAnimController.Get_AnimStateInfo(0, "Block")
+            !_pVisual._visualAnimator.IsInTransition(0) ||
+            _pVisual._visualAnimator.GetCurrentAnimatorStateInfo(0)
                 .IsName("Block") ||
-            _player._pAnimController.Get_AnimStateInfo(0, "BlockTo")
+            _pVisual._visualAnimator.GetCurrentAnimatorStateInfo(0)
                 .IsName("BlockTo") ||
-            _player._pAnimController.Get_AnimStateInfo(0, "BlockReceiveHit")
+            _pVisual._visualAnimator.GetCurrentAnimatorStateInfo(0)
                 .IsName("BlockReceiveHit") ||
-            _player._pAnimController.Get_AnimStateInfo(0, "ParryComplete")
+            _pVisual._visualAnimator.GetCurrentAnimatorStateInfo(0)
                 .IsName("ParryComplete") ||
-            _player._pAnimController.Get_AnimStateInfo(0, "BlockETo")
+            _pVisual._visualAnimator.GetCurrentAnimatorStateInfo(0)
                 .IsName("BlockETo") ||
             _player._pCasting._isCasting)
         {
             return;
         }
 
-        Client_InitAttackAction(_player._pController._atkAndSwitchBuffer);
+        Client_InitAttackAction(_pMove._atkAndSwitchBuffer);
     }
 
 
@@ -883,10 +876,10 @@ public class PlayerCombat : NetworkBehaviour
     public void Init_PlayerJump()
     {
         _player._pMove._debugLongJump = false;
-        _player._pCameraController.Handle_FreezeCamRotation(false, _jumpAttackBuffer, false);
-        _player._pAnimController.Set_TriggerBool("_jumpTrig");
-        _player._pAnimController.Set_TriggerBool("_forceRefreshLocomotion");
-        _player._pController.Request_JumpExecution();
+        CameraFunction._current.Handle_FreezeCamRotation(false, _jumpAttackBuffer, false);
+        _pVisual._visualAnimator.SetTrigger("_jumpTrig");
+        _pVisual._visualAnimator.SetTrigger("_forceRefreshLocomotion");
+        _pMove.JumpPress();
     }
 
     public IEnumerator Init_AirAttack()
@@ -906,10 +899,10 @@ public class PlayerCombat : NetworkBehaviour
 
             _allowComboResetBuffer = true;
             _localAirAttackInput = false;
-            _player._pCameraController.Handle_FreezeCamRotation(true, _jumpAttackBuffer, false);
+            CameraFunction._current.Handle_FreezeCamRotation(true, _jumpAttackBuffer, false);
 
-            _player._pAnimController.Set_SlowAnimation(_player._pController._isUsingSpecialWalk == true ? 0.2f : 0.35f,
-                0.5f);
+            _pVisual._visualAnimator.SetFloat("PlaybackSpeed", _pMove._isUsingSpecialWalk == true ? 0.2f : 0.35f,
+                0.5f, Time.deltaTime);
         }
     }
 
@@ -925,9 +918,9 @@ public class PlayerCombat : NetworkBehaviour
         _player._pMove._isLongJump = false;
         _player._pMove._forceJumpInterrupt = false;
 
-        _player._pAnimController.Set_TriggerBool("_damageTrig");
-        _player._pAnimController.Set_IntAnimation(0, "_interruptType");
-        _player._pAnimController.Set_BoolAnimation(true, "_forceRefreshLocomotion");
+        _pVisual._visualAnimator.SetTrigger("_damageTrig");
+        _pVisual._visualAnimator.SetInteger("_interruptType", 0);
+        _pVisual._visualAnimator.SetBool("_forceRefreshLocomotion", true);
     }
 
     #endregion
@@ -963,7 +956,7 @@ public class PlayerCombat : NetworkBehaviour
         _pSound.Handle_AtkSfx((int)PlayerSound.WeaponAtkType.CHARGED);
         _pVisual.Init_WeaponTrail(true);
         Cmd_WeaponChargeDisplay(2);
-        if (_player._pStats._staminaCost <= 0)
+        if (_statusEntity._currentStamina >= _setWepTypeCombatParams._staminaCost)
         {
             _currentChargeInterval = _maxChargeInterval;
         }
@@ -979,7 +972,7 @@ public class PlayerCombat : NetworkBehaviour
         }
         else
         {
-            _player._pCameraController.Handle_FreezeCamRotation(true, 0.1f, false);
+            CameraFunction._current.Handle_FreezeCamRotation(true, 0.1f, false);
         }
     }
 
@@ -1016,50 +1009,11 @@ public class PlayerCombat : NetworkBehaviour
             _pVisual._defaultLeftCrossArrow.SetActive(false);
         }
 
-        Transform _bulletTransform =
-            _setWepTypeCombatParams._rangeAttack._attacks[_swingState]
-                ._spawnProjectileOnVisualizeTime
-                ? _pVisual._visualizeMarker.transform
-                : _rangeWeaponBulletPos;
+        Transform _bulletTransform = _rangeWeaponBulletPos;
 
-        AbilityStruct _newAttackProperty = new AbilityStruct
-        {
-            _projectile = _setWepTypeCombatParams._rangeAttack._attacks[_swingState]._projectilePrefab,
-            _createOnClientEnd = false,
-            _obj = gameObject,
-            _skillCast = null,
-            _causeOwnStunToBreak = false,
-            _useCollisionCallback = true,
-            _collisionAOE = 0,
-            _collisionAOEDamage = 0,
-            _alwaysResetCollPos = false,
-            _transform = _bulletTransform,
-            _pos = _bulletTransform.position,
-            _dir = _bulletTransform.forward,
-            _rot = transform.rotation,
-            _projectileSpeed = _setWepTypeCombatParams._rangeAttack._attacks[_swingState]
-                ._rangeWeaponBulletSpeed,
-            _projectileTravelTime = _setWepTypeCombatParams._rangeAttack._attacks[_swingState]
-                ._rangeWeaponBulletTravelTime,
-            _projectilePersistsOnOwner = false,
-            _order = _swingState,
-            _projectileCooldown = 0,
-            _percentageBasedTakeDown = false,
-            _assignSkillJson = null,
-            _projectileChargeTimeUp = false,
-            _useRayDetection = true,
-            _useMouseAccuracy = false,
-            _useCollisionDamage = true,
-            _overrideDamageType = true,
-            _stoppedMovementSpeed = 1f,
-            _castingMovementSpeed = 1f,
-            _abilityMovementSlowMultiplier = 1f,
-            _directionBack = false,
-            _projectileShield = null
-        };
-
-        _player._pCasting.CreateAbility(_newAttackProperty);
-        _player._pCasting.Init_Cast(null);
+        GameObject _projectile = Instantiate(_equippedWeapon._weaponProjectileSet._projectileObjects[_swingState], _bulletTransform.position, transform.rotation);
+        foreach (CombatCollider _col in _projectile.GetComponentsInChildren<CombatCollider>())
+            _col._parentObject = gameObject;
     }
 
     #endregion

@@ -303,4 +303,35 @@ public class PlayerEquipment : NetworkBehaviour
     {
         Cmd_SyncVanityStruct(_vanitySyncStruct);
     }
+
+    public StatStruct Get_EquipmentStatStruct()
+    {
+        StatStruct _equipStats = new StatStruct();
+
+        foreach (EquipData _equip in _equips.Values)
+        {
+            if (_equip != null && _equip._scriptableEquip != null)
+                _equipStats = StatStruct.Combine(_equipStats, _equip._scriptableEquip._statArray, 1f);
+        }
+
+        return _equipStats;
+    }
+
+    public StatStruct Get_BonusStatStruct()
+    {
+        StatStruct _bonusStats = new StatStruct();
+
+        foreach (EquipData _equip in _equips.Values)
+        {
+            if (_equip == null || _equip._heldItem == null || string.IsNullOrEmpty(_equip._heldItem._modifierTag))
+                continue;
+
+            ScriptableStatModifier _statModifier = GameManager._current.LocateStatModifier(_equip._heldItem._modifierTag);
+
+            if (_statModifier != null)
+                _bonusStats = StatStruct.Combine(_bonusStats, _statModifier._modifierStatStruct, _statModifier._modifierPercentage);
+        }
+
+        return _bonusStats;
+    }
 }

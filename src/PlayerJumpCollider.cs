@@ -22,20 +22,15 @@ public class PlayerJumpCollider : MonoBehaviour
         var player = other.GetComponent<Player>(); 
         if (player != null) 
         {
-            var isControlActive = player._playerEntity._controller._isControlsActive;
+            var isControlActive = !player._pMove._lockControl;
             {
                 if (isControlActive) 
                 {
-                    var playerController = player._playerEntity._controller;
+                    var playerController = player._pMove;
                     {
-                        if (_onlyWorkMidAir && !playerController._isGrounded) 
+                        if (_onlyWorkMidAir && !playerController._playerController.isGrounded) 
                         {
-                            // Cancel Slam if mid-air;
-                            if (playerController._slamBuffer > 0f)
-                                playerController._slamBuffer = 0f;
-
-                            player._playerEntity._rBody.AddExplosionForce(_upwardsForce, playerController._travis.forward * _forwardForce, 5f);
-                            playerController.ForceGround_Override(2f);
+                            playerController.Init_Jump(_upwardsForce, _forwardForce, _gravityMod);
                         }
                     }
                 }

@@ -124,6 +124,19 @@ public partial class PlayerMove : NetworkBehaviour
 
     public bool _jumpToLandBuffer; // Used to delay double jump inputs 
 
+    [Header("Skill Movement Mods")]
+    public bool _airControlTimerActive = true;
+    public bool _disableEntityLanding;
+    public bool _disableForceGroundCheck;
+    public bool _isUpright;
+    public bool _isGrounded;
+    public bool _isGravityApplied = true;
+    public System.Action _jumpGravityModAction;
+    public Vector3 _jumpMods;
+    public Vector3 _targetDir;
+    public Transform _viewVector;
+    public LayerMask _wallLayers;
+
     [Header("Dash Dodge")]
     [SerializeField]
     public float dashSpeed; // float speed of dash
@@ -169,6 +182,23 @@ public partial class PlayerMove : NetworkBehaviour
 
     public Vector3 _attackForceInput;
 
+    [Header("Controller Input")]
+    public float _attackAndBlockInputResetBuffer;
+    public float _switchWeaponCommandBuffer;
+    public float _atkAndSwitchBuffer;
+    public float _walkSlowBuffer;
+    public bool _walkSlow;
+    public bool _block_swingAttackCondition;
+    public bool _isUsingSpecialWalk;
+
+    [Header("Jump Flags")]
+    public bool _forceJumpInterrupt;
+    public bool _debugLongJump;
+    public bool _isRunningQueued;
+    public bool _isJumpForward;
+    public bool _isLongJump;
+    public bool _jumpAttackReady;
+
     // @ENDSECTION
 
     // @SECTION: General Functions
@@ -212,7 +242,64 @@ public partial class PlayerMove : NetworkBehaviour
     public void Server_WorldPositioning()
     {
         if (transform.position.y < -200f)
-            transform.position = _player._returnSpawnTransform.position;
+            _player.RpcHandleNewSpawnPoint(_player._cachedSpawnPointTag);
+    }
+
+    // Controller Input
+    public bool AttackInput()
+    {
+        return !_player._inChat && !_player._inUI && Input.GetKeyDown(InputControlManager.current._attack);
+    }
+
+    public bool BlockInput()
+    {
+        return !_player._inChat && !_player._inUI && Input.GetKeyDown(InputControlManager.current._block);
+    }
+
+    public bool JumpInput()
+    {
+        return !_player._inChat && !_player._inUI && Input.GetKeyDown(InputControlManager.current._jump);
+    }
+
+    public bool SwitchWeaponInput()
+    {
+        return !_player._inChat && !_player._inUI && Input.GetKeyDown(InputControlManager.current._quickSwapWeapon);
+    }
+
+    public bool MovementInput()
+    {
+        return InputControlManager.current.horiz_input != 0 || InputControlManager.current.vert_input != 0;
+    }
+
+    public bool CanMove()
+    {
+        return !_lockControl && _freezeMovementBuffer <= 0;
+    }
+
+    public bool CanBlock()
+    {
+        return CanMove();
+    }
+
+    public bool IsJumping()
+    {
+        return !_playerController.isGrounded;
+    }
+
+    public bool On_WalkableSlope()
+    {
+        if (Physics.SphereCast(transform.position + Vector3.up, _slopeDetectRadius, Vector3.down, out RaycastHit _slopeHit, _slopeDetectDistance))
+        {
+            _hitPointNormal = _slopeHit.normal;
+            return Vector3.Angle(_hitPointNormal, Vector3.up) <= _playerController.slopeLimit;
+        }
+
+        return false;
+    }
+
+    public void Init_JumpForceControl(float _force)
+    {
+        _jumpForce = _force;
     }
 
     // Lock and Unlock Control
@@ -225,12 +312,12 @@ public partial class PlayerMove : NetworkBehaviour
             _worldSpaceInput = Vector3.zero;
             _cachedLastInput = Vector3.zero;
 
-            if (!_pVisual._animHandler._animator.GetBool("isMoving"))
-                _pVisual._animHandler._animator.SetBool("isMoving", true);
+            if (!_pVisual._visualAnimator.GetBool("isMoving"))
+                _pVisual._visualAnimator.SetBool("isMoving", true);
 
-            _pVisual._animHandler._animator.SetFloat("moveX", 0, 50f * Time.deltaTime, Time.deltaTime);
-            _pVisual._animHandler._animator.SetFloat("moveY", 0, 50f * Time.deltaTime, Time.deltaTime);
-            _pVisual._animHandler._animator.SetBool("isMoving", false);
+            _pVisual._visualAnimator.SetFloat("moveX", 0, 50f * Time.deltaTime, Time.deltaTime);
+            _pVisual._visualAnimator.SetFloat("moveY", 0, 50f * Time.deltaTime, Time.deltaTime);
+            _pVisual._visualAnimator.SetBool("isMoving", false);
         }
     }
 
@@ -238,18 +325,18 @@ public partial class PlayerMove : NetworkBehaviour
     [ClientCallback]
     public void Reset_PlayerControllerParams()
     {
-        _currentMovementAction = MovementAction.NONE;
+        _currentMovementAction = MovementAction.IDLE;
 
         _worldSpaceInput = Vector3.zero;
         _cachedLastInput = Vector3.zero;
 
-        if (!_pVisual._animHandler._animator.GetBool("isMoving"))
-            _pVisual._animHandler._animator.SetBool("isMoving", true);
+        if (!_pVisual._visualAnimator.GetBool("isMoving"))
+            _pVisual._visualAnimator.SetBool("isMoving", true);
 
-        _pVisual._animHandler._animator.SetFloat("moveX", 0, 50f * Time.deltaTime, Time.deltaTime);
-        _pVisual._animHandler._animator.SetFloat("moveY", 0, 50f * Time.deltaTime, Time.deltaTime);
+        _pVisual._visualAnimator.SetFloat("moveX", 0, 50f * Time.deltaTime, Time.deltaTime);
+        _pVisual._visualAnimator.SetFloat("moveY", 0, 50f * Time.deltaTime, Time.deltaTime);
 
-        _pVisual._animHandler._animator.SetBool("isMoving", false);
+        _pVisual._visualAnimator.SetBool("isMoving", false);
     }
 
     // Move Parameters !!! Use this to set refs to change any speed variation locations across player continuum
@@ -259,40 +346,26 @@ public partial class PlayerMove : NetworkBehaviour
 
         _modMoveSpeed += _currentRevUpSpeed;
 
-        // Additional Speed Modifier Effect
-        if (!_pCombat._onCombat)
-        {
-            _modMoveSpeed += _player._pSync.SyncVisualProfile().idleMoveBonus;
-        }
-        else
-        {
-            _modMoveSpeed += _player._pSync.SyncVisualProfile().combatMoveBonus;
-        }
+        _pVisual._visualAnimator.SetFloat("moveX", Mathf.Clamp(_worldSpaceInput.x, -1f, 1f) * _pVisual._playerRaceModel._baseMovementMultiplier * _modMoveSpeed, 0.05f, Time.fixedDeltaTime);
 
-        _modMoveSpeed += _player._pSync.SyncVisualProfile().moveBuffValue;
-
-        _pVisual._animHandler._animator.SetFloat("moveX", Mathf.Clamp(_worldSpaceInput.x, -1f, 1f) * _raceModel._baseMovementMultiplier * _modMoveSpeed, 0.05f, Time.fixedDeltaTime);
-
-        _pVisual._animHandler._animator.SetFloat("moveY", Mathf.Clamp(_worldSpaceInput.z, -1f, 1f) * _raceModel._baseMovementMultiplier * _modMoveSpeed, 0.05f, Time.fixedDeltaTime);
+        _pVisual._visualAnimator.SetFloat("moveY", Mathf.Clamp(_worldSpaceInput.z, -1f, 1f) * _pVisual._playerRaceModel._baseMovementMultiplier * _modMoveSpeed, 0.05f, Time.fixedDeltaTime);
 
         if (_worldSpaceInput != Vector3.zero)
         {
-            _pVisual._animHandler._animator.SetBool("isMoving", true);
+            _pVisual._visualAnimator.SetBool("isMoving", true);
             _pSound.Cmd_PlaySound("FootStep", SoundType.VARYING);
 
         }
-        else if (_worldSpaceInput == Vector3.zero && _pVisual._animHandler._animator.GetBool("isMoving") == true && !_pCasting._animatingCasting && _currentMovementAction != MovementAction.DASH)
+        else if (_worldSpaceInput == Vector3.zero && _pVisual._visualAnimator.GetBool("isMoving") == true && !_pCasting._isCasting && _currentMovementAction != MovementAction.DASH)
         {
-            _pVisual._animHandler._animator.SetBool("isMoving", false);
+            _pVisual._visualAnimator.SetBool("isMoving", false);
         }
 
         // In water Walk
-        if (_pWater._inWater && _pWater._overWaterLevel && _pVisual._animHandler._animator.GetBool("isMoving") == true)
+        if (_pWater._isInWater && _pWater._overWaterLevel && _pVisual._visualAnimator.GetBool("isMoving") == true)
         {
-            _pVisual._animHandler._animator.SetBool("isMoving", false);
+            _pVisual._visualAnimator.SetBool("isMoving", false);
         }
-
-        _pVisual._velValue = Vector3.zero;
     }
 
     // Set Movement Action
@@ -326,9 +399,9 @@ public partial class PlayerMove : NetworkBehaviour
         _movLockBuffer = _timer;
 
         // Handle Control Lock types so clients cannot input move
-        _lockControlBuffer = _pClimb._onWall ? _timer : 0;
+        _lockControlBuffer = _pClimb._onRope ? _timer : 0;
 
-        if (_lockType == MovementLockType.FREEZE)
+        if (_lockType == MovementLockType.HARD_LOCK)
             _lockControl = true;
     }
 
@@ -354,7 +427,7 @@ public partial class PlayerMove : NetworkBehaviour
 
 
         // Cannot Move, disable cursor cleanup
-        if (_pAttributes._playerIsDead || _pVisual._sitMed || _pVisual._sitLounge)
+        if (_player._currentPlayerCondition == PlayerCondition.DEAD || _pVisual._sitMed || _pVisual._sitLounge)
         {
             Reset_PlayerControllerParams();
             _lockControl = true;
@@ -375,9 +448,9 @@ public partial class PlayerMove : NetworkBehaviour
         _worldSpaceInput = Vector3.zero;
 
         // -- Strafe Toggling Input Controller
-        if (_pCasting._castingAction != CastingAction.NONE)
+        if (_pCasting._isCasting)
         {
-            if (_pCasting._currentCastStats.spellData.castStrafeLocked)
+            if (_pCasting._currentCastSkill._strafeDirection)
             {
                 _castStrafeLock = true;
 
@@ -411,7 +484,7 @@ public partial class PlayerMove : NetworkBehaviour
         }
 
         // -- Target Look Rotation Lock
-        if (_pTargeting._targetObj != null && _pTargeting._hasTarget && !_pTargeting._seekingTarget)
+        if (_pTargeting._targetedEntity != null && _pTargeting._isTargetingEntity)
         {
             _netTransform.syncAngles = false;
         }
@@ -447,8 +520,8 @@ public partial class PlayerMove : NetworkBehaviour
                 {
                     if (_playerController != null)
                     {
-                        _worldSpaceInput = (transform.right * _pVisual._sideInputValue) +
-                            (transform.forward * _pVisual._forwardInputValue);
+                        _worldSpaceInput = (transform.right * InputControlManager.current.horiz_input) +
+                            (transform.forward * InputControlManager.current.vert_input);
 
                         _worldSpaceInput.Normalize();
 
@@ -458,13 +531,13 @@ public partial class PlayerMove : NetworkBehaviour
                     }
                     else
                     {
-                        _player.CMDHandler.ExecuteCommand("RESET_CONTROLLER");
+                        _playerController = GetComponent<CharacterController>();
                     }
                 }
                 else
                 {
                     // Momentum Lock Check
-                    if (_pClimb._onWallBuffer != 0 && _freezeMovementBuffer > 0)
+                    if (_pClimb._climbAttachBuffer != 0 && _freezeMovementBuffer > 0)
                     {
                         // Clear Movement force on immediate buffer frame
                         _freezeMovementBuffer = -0.1f;
@@ -500,7 +573,7 @@ public partial class PlayerMove : NetworkBehaviour
         // _airTime Handling
         if (_airTimeLockBuffer <= 0)
         {
-            if (!_playerController.isGrounded && _airTime < ((-gravityScale / 2f) * 1.12f) && _pWater._inWater == false)
+            if (!_playerController.isGrounded && _airTime < ((-gravityScale / 2f) * 1.12f) && _pWater._isInWater == false)
             {
                 _airTime += _gravity.y * _gravMultiply * Time.deltaTime;
             }
@@ -515,7 +588,7 @@ public partial class PlayerMove : NetworkBehaviour
         }
 
         // Reset Jump Param if grounded or In Water
-        if ((_playerController.isGrounded && _pWater._inWater == false) ||
+        if ((_playerController.isGrounded && _pWater._isInWater == false) ||
             _player._pMove._playerController.collisionFlags == CollisionFlags.CollidedBelow)
         {
             // Reset Jump
@@ -536,7 +609,7 @@ public partial class PlayerMove : NetworkBehaviour
         }
 
         // Handle Player Jump, always check for sit state
-        if (_pVisual._sitMed == false || _pVisual._sitLounge == false || _pCombat._onCombat == true)
+        if (_pVisual._sitMed == false || _pVisual._sitLounge == false || _pCombat._currentSheathCondition == WeaponSheatheCondition.TAKEN_OUT)
         {
             Handle_JumpControl();
         }
@@ -546,9 +619,9 @@ public partial class PlayerMove : NetworkBehaviour
     [ClientCallback]
     public void Reset_CastStrafeLock()
     {
-        if(_pCasting._castingAction == CastingAction.NONE)
+        if(!_pCasting._isCasting)
         {
-            if(_cB.chatMode != ChatMode.EDITING)
+            if(!_player._inChat)
             {
                 _castStrafeLock = false;
                 _strafeToggle = false;
@@ -560,7 +633,7 @@ public partial class PlayerMove : NetworkBehaviour
     [ClientCallback]
     public void Apply_CastStrafeLock()
     {
-        if (_pCasting._castingAction == CastingAction.NONE || _pCasting._currentCastStats.spellData == null)
+        if (!_pCasting._isCasting || _pCasting._currentCastSkill == null)
         {
             _strafeToggle = false;
             _castStrafeLock = false;
@@ -577,7 +650,7 @@ public partial class PlayerMove : NetworkBehaviour
     public void Handle_Gravity()
     {
         // On underwater, increase gravity apply
-        if (_pWater._inWater)
+        if (_pWater._isInWater)
         {
             _gravity.y = (gravityScale * _underwaterGravityScaleMod) * _gravMultiply;
         }
@@ -594,7 +667,7 @@ public partial class PlayerMove : NetworkBehaviour
     public void Handle_JumpControl()
     {
         // Hold jump
-        if (!_pWater._inWater && _playerController.isGrounded)
+        if (!_pWater._isInWater && _playerController.isGrounded)
         {
             if (initJumpPress)
                 Init_Jump(_jumpForce, _standardJumpForce / 2f, _baseGravityMultiplier); // Gravity multiply keeps gravity light for smooth jump path
@@ -604,7 +677,7 @@ public partial class PlayerMove : NetworkBehaviour
         else
         {
             // Buffers for Jump Inputs and Check state until gravity active to inject hold jump input
-            if (_pWater._inWater && _playerController.isGrounded)
+            if (_pWater._isInWater && _playerController.isGrounded)
             {
                 _jumpToLandBuffer = false;
             }
@@ -613,7 +686,7 @@ public partial class PlayerMove : NetworkBehaviour
             {
                 if ((_currentJumps + 1) <= _maxJumps)
                 {
-                    if (_pWater._inWater)
+                    if (_pWater._isInWater)
                     {
                         _disableDoubleJumpAnim = true;
                         Init_Jump(_underwaterJumpForce, _standardJumpForce / 2f, _baseGravityMultiplier);
@@ -629,15 +702,15 @@ public partial class PlayerMove : NetworkBehaviour
             }
 
             // Handle Double Jump Animation
-            if (_pVisual._animHandler._animator.GetBool("isJumping"))
+            if (_pVisual._visualAnimator.GetBool("isJumping"))
             { // Break and set jump false to handle anim prompts
-                if (_currentJumps > 1 && !_pWater._inWater)
+                if (_currentJumps > 1 && !_pWater._isInWater)
                 {
                     _currentJumps = 1;
 
                     // First Set Animations
-                    _pVisual._animHandler._animator.SetBool("isJumping", false);
-                    _pVisual._animHandler._animator.SetInteger("doubleJumps", 1);
+                    _pVisual._visualAnimator.SetBool("isJumping", false);
+                    _pVisual._visualAnimator.SetInteger("doubleJumps", 1);
 
                     Init_JumpForceControl(2.5f);
                     StartCoroutine(Init_DoubleJumpAnimPrompt());
@@ -655,7 +728,7 @@ public partial class PlayerMove : NetworkBehaviour
             // Check JumpForce after _standardJumpForce is 0
             if (initJumpPress == false && _jumpForce > 0)
             {
-                if (_currentJumps > 1 || _pWater._inWater)
+                if (_currentJumps > 1 || _pWater._isInWater)
                 {
                     _jumpForce = 0.0f;
                 }
@@ -663,23 +736,23 @@ public partial class PlayerMove : NetworkBehaviour
         }
 
         // -- Handle animations for jump
-        if (_playerController.isGrounded == false && !_pWater._inWater)
+        if (_playerController.isGrounded == false && !_pWater._isInWater)
         {
-            if (_pVisual._animHandler._animator.GetBool("isJumping") == false)
+            if (_pVisual._visualAnimator.GetBool("isJumping") == false)
             {
                 _currentJumps = 1;
 
-                _pVisual._animHandler._animator.SetBool("isJumping", true);
+                _pVisual._visualAnimator.SetBool("isJumping", true);
                 _isJumpInput = false;
             }
         }
-        else if (_pWater._inWater)
+        else if (_pWater._isInWater)
         {
-            if (_pVisual._animHandler._animator.GetBool("isJumping") == true)
+            if (_pVisual._visualAnimator.GetBool("isJumping") == true)
             {
                 _currentJumps = 0;
 
-                _pVisual._animHandler._animator.SetBool("isJumping", false);
+                _pVisual._visualAnimator.SetBool("isJumping", false);
                 _isJumpInput = false;
             }
         }
@@ -693,6 +766,36 @@ public partial class PlayerMove : NetworkBehaviour
     }
 
 
+    public void Server_QuickMoveReset()
+    {
+        _airTime = 0f;
+        _jumpForwardForce = 0f;
+    }
+
+    [Command]
+    public void CmdProvideVelocity(Vector3 _velocity)
+    {
+        _playerController.Move(_velocity * Time.deltaTime);
+    }
+
+    [Command]
+    public void CmdProcessMidAirMovement(Vector3 _movement)
+    {
+        _playerController.Move(_movement * Time.deltaTime);
+    }
+
+    [Command]
+    public void CmdProcessMomentum(Vector3 _momentum)
+    {
+        _playerController.Move(_momentum * Time.deltaTime);
+    }
+
+    [Command]
+    public void Cmd_ModifyPlayerModel(Vector3 _eulerAngles)
+    {
+        _pVisual._raceModelObject.transform.localEulerAngles = _eulerAngles;
+    }
+
     // Init_Jumping Where player can use added _forwardForce
     [ClientCallback]
     public void Init_Jump(float _force, float _forwardForce, float _gravityMultiply)
@@ -701,8 +804,8 @@ public partial class PlayerMove : NetworkBehaviour
             return;
 
         if(_player._pCasting != null)
-            if (_pCasting._castingAction != CastingAction.NONE)
-               _pCasting.Cmd_ChangeCastingState(CastingAction.NONE);
+            if (_pCasting._isCasting)
+               _pCasting.Cmd_InitCastInterrupt();
 
 
         _airTime = -0.5f;
@@ -722,18 +825,9 @@ public partial class PlayerMove : NetworkBehaviour
     {
         if (!On_WalkableSlope())
         {
-            if (_holdJumpBuffer <= 0 && _pAttributes.playerCurrentHealth > 0 && _lockControl == false
-                && _pVisual._sitMed == false && _pVisual._sitLounge == false && _pCasting._castingAction == CastingAction.NONE)
+            if (_holdJumpBuffer <= 0 && _statusEntity._currentHealth > 0 && _lockControl == false
+                && _pVisual._sitMed == false && _pVisual._sitLounge == false && !_pCasting._isCasting)
             {
-                // Check if Left/Right Mouse Input for strafing jump
-                if ((Input.GetAxis("Vertical") == 0 && Input.GetAxis("Horizontal") == 0) &&
-                    ((_pControls.rightInputDown + _pControls.leftInputDown) > 0) && _pVisual._animHandler._animator.GetBool("isJumping") == false)
-                {
-                    // Clear buffers and reset input
-                    _pControls.rightInputDown = 0;
-                    _pControls.leftInputDown = 0;
-                }
-
                 initJumpPress = true;
             }
         }
@@ -751,8 +845,8 @@ public partial class PlayerMove : NetworkBehaviour
     {
         yield return new WaitForEndOfFrame();
 
-        if (_pWater._inWater == false)
-            _pVisual._animHandler._animator.SetBool("isJumping", false);
+        if (_pWater._isInWater == false)
+            _pVisual._visualAnimator.SetBool("isJumping", false);
     }
 
     // Init_AttackForceApply -- Forward Force when attacking
@@ -792,8 +886,8 @@ public partial class PlayerMove : NetworkBehaviour
             if (!_inputDirectionAttackForce)
             {
                 // Cache attack force direction lock
-                _attackForceInput = (transform.right * _pVisual._sideInputValue) +
-                    (transform.forward * _pVisual._forwardInputValue);
+                _attackForceInput = (transform.right * InputControlManager.current.horiz_input) +
+                    (transform.forward * InputControlManager.current.vert_input);
                 _attackForceInput.Normalize();
 
                 // Clear input direction and Danpen
@@ -801,7 +895,7 @@ public partial class PlayerMove : NetworkBehaviour
                 _worldSpaceInput = Vector3.zero;
             }
 
-            _pVisual._animHandler._animator.SetBool("isMoving", true);
+            _pVisual._visualAnimator.SetBool("isMoving", true);
 
             // --  Attack Force Controller -- 
             Vector3 dashMove = new Vector3(_attackForceInput.x, 0, _attackForceInput.z).normalized;
@@ -825,7 +919,7 @@ public partial class PlayerMove : NetworkBehaviour
         {
             // Check for attack energy, when 0, end force
             if (_currentMovementAction == MovementAction.ATTACKFORCE)
-                _currentMovementAction = MovementAction.NONE;
+                _currentMovementAction = MovementAction.IDLE;
 
             // Clear Input Attack Dir
             _attackForceInput = Vector3.zero;
@@ -838,20 +932,20 @@ public partial class PlayerMove : NetworkBehaviour
     // Dash Controller
     public void Init_DashAnim()
     {
-        _pVisual._animHandler._animator.SetInteger("dash", UnityEngine.Random.Range(0, 2));
-        _pVisual._animHandler._animator.SetTrigger("boosting");
+        _pVisual._visualAnimator.SetInteger("dash", UnityEngine.Random.Range(0, 2));
+        _pVisual._visualAnimator.SetTrigger("boosting");
     }
 
     [ClientCallback]
     public void Handle_DashControl()
     {
         // DASH
-        if (Input.GetKeyDown(KeyCode.X) && _pControls._sprintInterical > 0.5f
-            && !_pAttributes._cacheInputLock && _dashCooldown == false
-            && _pAttributes.playerCurrentHealth > 0
-            && _pClimb._climbAction == ClimbAction.NONE)
+        if (Input.GetKeyDown(KeyCode.X)
+            && !(_player._inChat || _player._inUI) && _dashCooldown == false
+            && _statusEntity._currentHealth > 0
+            && !_pClimb._onRope)
         {
-            if (_pCasting._castingAction == CastingAction.NONE)
+            if (!_pCasting._isCasting)
             {
                 _dashActionBuffer = false;
 
@@ -864,8 +958,8 @@ public partial class PlayerMove : NetworkBehaviour
                 // Set Dash Anim
                 Init_DashAnim();
 
-                if (_pSound.VaryingAudioSource != null)
-                    _pSound.VaryingAudioSource.Stop();
+                if (_pSound._aSrcFootstep != null)
+                    _pSound._aSrcFootstep.Stop();
 
                 _pSound.Cmd_PlaySound("DashDodge", SoundType.SPELL);
 
@@ -874,14 +968,14 @@ public partial class PlayerMove : NetworkBehaviour
             else
             {
                 _dashActionBuffer = true;
-                _pCasting.Cmd_ChangeCastingState(CastingAction.NONE);
+                _pCasting.Cmd_InitCastInterrupt();
             }
         }
 
         // Call Dash
-        if (_dashActionBuffer == true && _pCasting._castingAction == CastingAction.NONE)
+        if (_dashActionBuffer == true && !_pCasting._isCasting)
         {
-            _pCasting.Cmd_ChangeCastingState(CastingAction.NONE);
+            _pCasting.Cmd_InitCastInterrupt();
 
             _dashActionBuffer = false;
             _dashCooldown = false;
@@ -891,8 +985,8 @@ public partial class PlayerMove : NetworkBehaviour
 
             StartCoroutine(DashEvent());
 
-            if (_pSound.VaryingAudioSource != null)
-                _pSound.VaryingAudioSource.Stop();
+            if (_pSound._aSrcFootstep != null)
+                _pSound._aSrcFootstep.Stop();
 
             _pSound.Cmd_PlaySound("DashDodge", SoundType.SPELL);
         }
@@ -902,22 +996,22 @@ public partial class PlayerMove : NetworkBehaviour
         {
             _currentMovementAction = MovementAction.DASH;
 
-            if (!_pVisual._animHandler._animator.GetBool("sprint"))
-                _pVisual._animHandler._animator.SetBool("sprint", true);
+            if (!_pVisual._visualAnimator.GetBool("sprint"))
+                _pVisual._visualAnimator.SetBool("sprint", true);
 
-            if (On_WalkableSlope() && _pClimb._climbAction == ClimbAction.NONE)
+            if (On_WalkableSlope() && !_pClimb._onRope)
             {
-                _pClimb._climbAction = ClimbAction.NONE;
+                _pClimb._onRope = false;
             }
 
-            if (_pClimb._climbAction != ClimbAction.NONE)
+            if (_pClimb._onRope)
             {
-                _pClimb._climbAction = ClimbAction.NONE;
+                _pClimb._onRope = false;
                 _pClimb.Cmd_ClimbAction();
                 _dashCallbackTimer = 0;
-                _currentMovementAction = MovementAction.NONE;
+                _currentMovementAction = MovementAction.IDLE;
                 _netTransform.syncAngles = true;
-                Apply_MovementLockCondition(MovementLockType.FREEZE, _airTimeLockBuffer > 0 ? _airTimeLockBuffer : 0.5f);
+                Apply_MovementLockCondition(MovementLockType.HARD_LOCK, _airTimeLockBuffer > 0 ? _airTimeLockBuffer : 0.5f);
 
             }
 
@@ -928,7 +1022,7 @@ public partial class PlayerMove : NetworkBehaviour
         else
         {
             if (_currentMovementAction == MovementAction.DASH)
-                _currentMovementAction = MovementAction.NONE;
+                _currentMovementAction = MovementAction.IDLE;
         }
     }
 

@@ -10,7 +10,7 @@ public struct PlayerProfileDataMessage : NetworkMessage
     public string _nickName;
     public string _version;
     public string _password;
-    public PlayerAppearance_Profile _appearanceProfile;
+    public PlayerAppearanceStruct _appearanceProfile;
     public PlayerStats_Profile _statsProfile;
     public PlayerCasting_SkillsProfile _skillsProfile;
     public int _currency;

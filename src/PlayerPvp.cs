@@ -62,7 +62,7 @@ public class PlayerPvp : NetworkBehaviour
     [ServerCallback]
     public void Server_HandleConditions()
     {
-        if (_player._worldZone._zoneState == WorldZoneState.SAFE)
+        if (_player._playerZoneType == ZoneType.Safe)
         {
             Cmd_FlagPvp(false);
         }
@@ -72,7 +72,7 @@ public class PlayerPvp : NetworkBehaviour
     public void Cmd_FlagPvp(bool _isTrue)
     {
         // If Global_PvP is enabled, server only allows versus to be made on players. (when false player can not pvp Ever!)
-        if (_player._worldZone._zoneState != WorldZoneState.SAFE)
+        if (_player._playerZoneType != ZoneType.Safe)
         {
             if (_isTrue)
             {
@@ -82,20 +82,15 @@ public class PlayerPvp : NetworkBehaviour
             }
             else
             {
-                if (_player._worldZone._zoneState != WorldZoneState.SAFE)
+                if (_player._playerZoneType != ZoneType.Safe)
                 {
                     if (VersusCondition.PVE != _currentVersusCondition)
                     {
-                        _currentVersusCondition = VersusCondition.DECAY;
+                        _pvpToggleBuffer = _maxPvpToggleBuffer;
                     }
                 }
             }
         }
-
-        if (_isTrue)
-            _player.pFaction.Cmd_SetFaction(FactionWorldType.AENEAN);
-        else
-            _player.pFaction.Cmd_SetFaction(FactionWorldType.AEONIAN);
     }
 
     // Only Local Clients Handlers
@@ -121,7 +116,6 @@ public class PlayerPvp : NetworkBehaviour
         {
             if (VersusCondition.PVP == _currentVersusCondition)
             {
-                _currentVersusCondition = VersusCondition.DECAY;
                 _pvpToggleBuffer = _maxPvpToggleBuffer;
             }
         }

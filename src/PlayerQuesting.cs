@@ -58,7 +58,7 @@ public partial class PlayerQuesting : NetworkBehaviour
 
         for (int i = 0; i < _questProgressData.Count; i++)
         {
-            _aquiredQuestTags[i] = _questProgressData[i]._scriptableQuest._questTag;
+            _aquiredQuestTags[i] = _questProgressData[i]._questTag;
         }
 
         string[] _completedQuests = new string[_finishedQuests.Keys.Count];
@@ -87,12 +87,12 @@ public partial class PlayerQuesting : NetworkBehaviour
     public void Accept_Quest(ScriptableQuest _newQuest)
     {
         ScriptableQuest _questInstance = Instantiate(_newQuest);
-        _questProgressData.Add(new QuestProgressStruct(_questInstance, GenerateQuestProgress(_questInstance)));
+        _questProgressData.Add(GenerateQuestProgress(_questInstance));
 
         // Append a quest progress dialog to current action 
         Apply_QuestProgressNote
             ("<color=#910231>[ ]</color> <i>Accepted</i> - " +
-            _questInstance._questTitle);
+            _questInstance._questName);
     }
 
 
@@ -100,7 +100,57 @@ public partial class PlayerQuesting : NetworkBehaviour
     [ClientCallback]
     public void Apply_QuestProgressNote(string _string)
     {
-        _cB.Notify_ApplySpecial(_string);
+        _cB.Init_GameLogicMessage(_string);
+    }
+
+    public QuestProgressStruct GenerateQuestProgress(ScriptableQuest _quest)
+    {
+        QuestProgressStruct _progress = new QuestProgressStruct();
+        _progress._questTag = _quest._questName;
+        _progress._itemProgressValues = new int[_quest._questObjective._questItemRequirements.Length];
+        _progress._creepKillProgressValues = new int[_quest._questObjective._questCreepRequirements.Length];
+        _progress._triggerProgressValues = new int[_quest._questObjective._questTriggerRequirements.Length];
+        _progress._scriptableQuest = _quest;
+        return _progress;
+    }
+
+    public bool CheckKillLimits(int _index)
+    {
+        QuestProgressStruct _progress = _questProgressData[_index];
+        QuestObjective _objective = _progress._scriptableQuest._questObjective;
+
+        for (int i = 0; i < _objective._questItemRequirements.Length; i++)
+            if (_progress._itemProgressValues[i] < _objective._questItemRequirements[i]._itemsNeeded) return false;
+
+        for (int i = 0; i < _objective._questCreepRequirements.Length; i++)
+            if (_progress._creepKillProgressValues[i] < _objective._questCreepRequirements[i]._creepsKilled) return false;
+
+        for (int i = 0; i < _objective._questTriggerRequirements.Length; i++)
+            if (_progress._triggerProgressValues[i] < _objective._questTriggerRequirements[i]._triggerEmitsNeeded) return false;
+
+        return true;
+    }
+
+    public QuestProgressStruct Obtain_QuestProgressStruct(ScriptableQuest _quest)
+    {
+        return _quest == null ? null : _questProgressData.Find(_q => _q._questTag == _quest._questName);
+    }
+
+    public int Obtain_Quest(string _questTag)
+    {
+        return _questProgressData.FindIndex(_q => _q._questTag == _questTag);
+    }
+
+    public void Remove_Quest(int _index)
+    {
+        if (_index >= 0)
+            Abandon_Quest(_index);
+    }
+
+    public ItemData Obtain_ClientItemDataFromPrefab(string _itemName)
+    {
+        ScriptableItem _scriptItem = GameManager._current.LocateItem(_itemName);
+        return _scriptItem == null ? null : new ItemData { _itemName = _scriptItem._itemName, _quantity = 1 };
     }
 
     // Additively called by player item discovery
@@ -113,14 +163,14 @@ public partial class PlayerQuesting : NetworkBehaviour
             if (!NetworkServer.active)
             {
                 // Check if active quest has item requirements
-                if (_questProgressData[i]._scriptableQuest._itemRequirements.Length > 0)
+                if (_questProgressData[i]._scriptableQuest._questObjective._questItemRequirements.Length > 0)
                 {
                     // Check QuestID is item use case
-                    for (int x = 0; x < _questProgressData[i]._scriptableQuest._itemRequirements.Length; x++)
+                    for (int x = 0; x < _questProgressData[i]._scriptableQuest._questObjective._questItemRequirements.Length; x++)
                     {
-                        QuestItemRequirement q = _questProgressData[i]._scriptableQuest._itemRequirements[x];
+                        QuestItemRequirement q = _questProgressData[i]._scriptableQuest._questObjective._questItemRequirements[x];
 
-                        if (q.Item == _scriptItem)
+                        if (q._questItem == _scriptItem)
                         {
                             Check_QuestCompletion(i);
                         }
@@ -135,7 +185,7 @@ public partial class PlayerQuesting : NetworkBehaviour
     public void Target_Query_CreepKillProgress(string _creepTag)
     {
         // Get from server creep dictionary
-        ScriptableCreep _scriptCreep = ResourceBook._current._quests._creepQuestDictionary[_creepTag];
+        ScriptableCreep _scriptCreep = GameManager._current.LocateCreep(_creepTag);
 
         // Client only compute
         if (NetworkServer.active)
@@ -145,13 +195,13 @@ public partial class PlayerQuesting : NetworkBehaviour
         for (int i = 0; i < _questProgressData.Count; i++)
         {
             // Check if active quest has kill requirements
-            if (_questProgressData[i]._scriptableQuest._creepRequirements.Length > 0)
+            if (_questProgressData[i]._scriptableQuest._questObjective._questCreepRequirements.Length > 0)
             {
-                int[] _newCreepKillArray = _questProgressData[i]._creepKillCount;
+                int[] _newCreepKillArray = _questProgressData[i]._creepKillProgressValues;
 
-                for (int x = 0; x < _questProgressData[i]._scriptableQuest._creepRequirements.Length; x++)
+                for (int x = 0; x < _questProgressData[i]._scriptableQuest._questObjective._questCreepRequirements.Length; x++)
                 {
-                    ScriptableCreep creepStruct = _questProgressData[i]._scriptableQuest._creepRequirements[x];
+                    ScriptableCreep creepStruct = _questProgressData[i]._scriptableQuest._questObjective._questCreepRequirements[x]._questCreep;
 
                     if (creepStruct.Equals(_scriptCreep))
                     {
@@ -188,12 +238,13 @@ public partial class PlayerQuesting : NetworkBehaviour
         for (int i = 0; i < _questProgressData.Count; i++)
         {
             // Check if active quest has volume requirements
-            if (_questProgressData[i]._scriptableQuest._questVolumeRequirements.Length > 0)
+            if (_questProgressData[i]._scriptableQuest._questObjective._questTriggerRequirements.Length > 0)
             {
+                for (int x = 0; x < _questProgressData[i]._scriptableQuest._questObjective._questTriggerRequirements.Length; x++)
                 // Check QuestID is the same as the record
-                if (_questProgressData[i]._scriptableQuest._questVolumeRequirements == _triggerTag)
+                if (_questProgressData[i]._scriptableQuest._questObjective._questTriggerRequirements[x]._questTriggerTag == _triggerTag)
                 {
-                    _questProgressData[i]._triggerFired = true;
+                    _questProgressData[i]._triggerProgressValues[x]++;
 
                     // Check if quest finished
                     Check_QuestCompletion(i);
@@ -216,7 +267,7 @@ public partial class PlayerQuesting : NetworkBehaviour
             // initial quest completion
             if (CheckKillLimits(_index))
             {
-                if (_questProgressData[_index]._scriptableQuest._isRepeatableQuest)
+                if (_questProgressData[_index]._scriptableQuest._questType == QuestType.REPEATABLE)
                 {
                     StartCoroutine(Buffer_AutoComplete(_index));
                 }
@@ -240,11 +291,11 @@ public partial class PlayerQuesting : NetworkBehaviour
         _isAutoCompletingQuest = true;
 
         // Send kill info
-        for (int i = 0; i < _questProgressData[_index]._scriptableQuest._creepRequirements.Length; i++)
+        for (int i = 0; i < _questProgressData[_index]._scriptableQuest._questObjective._questCreepRequirements.Length; i++)
         {
-            string _name = _questProgressData[_index]._scriptableQuest._creepRequirements[i]._creepTag;
-            int _kills = _questProgressData[_index]._creepKillCount[i];
-            int _killLimit = _questProgressData[_index]._scriptableQuest._creepKillLimits[i];
+            string _name = _questProgressData[_index]._scriptableQuest._questObjective._questCreepRequirements[i]._questCreep._creepName;
+            int _kills = _questProgressData[_index]._creepKillProgressValues[i];
+            int _killLimit = _questProgressData[_index]._scriptableQuest._questObjective._questCreepRequirements[i]._creepsKilled;
 
             string note = "<color=#910231>[x]</color> <i>" + _name + "</i> - " + _kills + "/" + _killLimit;
 
@@ -271,10 +322,10 @@ public partial class PlayerQuesting : NetworkBehaviour
         if (NetworkServer.active)
             return;
 
-        _questProgressData[_index]._progressState = QuestProgressState.COMPLETED;
+        _questProgressData[_index]._questComplete = true;
 
         // Add string to finished quest with model reference
-        string _qName = _questProgressData[_index]._scriptableQuest.name;
+        string _qName = _questProgressData[_index]._scriptableQuest._questName;
         ScriptableQuest _qSQ = _questProgressData[_index]._scriptableQuest;
 
         _finishedQuests[_qName] = _qSQ;
@@ -286,8 +337,8 @@ public partial class PlayerQuesting : NetworkBehaviour
         // Output notice
         Apply_QuestProgressNote(
             "<color=#910231>[x]</color> <i>Completed</i> - " +
-             _questProgressData[_index]._scriptableQuest._questTitle + " " +
-             "<color=#910231>[" + _questProgressData[_index]._scriptableQuest._questSummaryString + "]</color>");
+             _questProgressData[_index]._scriptableQuest._questName + " " +
+             "<color=#910231>[" + _questProgressData[_index]._scriptableQuest._questCompleteReturnMessage + "]</color>");
 
         _questProgressData.RemoveAt(_index);
     }
@@ -297,26 +348,13 @@ public partial class PlayerQuesting : NetworkBehaviour
     public void Cmd_InitServersideQuestRewards(string _questTag)
     {
         // @This should then communicate and load the reward phases for update
-        ScriptableQuest _q = ResourceBook._current._quests._questRegistry[_questTag];
+        ScriptableQuest _q = GameManager._current.LocateQuest(_questTag);
 
         if (_q == null)
             return;
 
         // Handle Questable Rewards
-        if (ResourceBook._current._quests._scriptableRewardRegistry.Count > 0)
-        {
-            if (_q._scriptQuestRewards.Length > 0)
-            {
-                for (int i = 0; i < _q._scriptQuestRewards.Length; i++)
-                {
-                    if (ResourceBook._current._quests._scriptableRewardRegistry.Contains(_q._scriptQuestRewards[i]))
-                    {
-                        // Add reward to set dynamic values
-                        _q._scriptQuestRewards[i] = _player._pMenu.Server_GenerateQuestReward(_q._scriptQuestRewards[i]);
-                    }
-                }
-            }
-        }
+        _pStats.GainExp((int)(_q._questExperiencePercentage * 100), int.MaxValue);
 
         // Pass to quest target template to handle rewards
         Target_LoadQuestProgressProfile();
@@ -331,8 +369,8 @@ public partial class PlayerQuesting : NetworkBehaviour
 
         Apply_QuestProgressNote(
             "<color=#910231>[ ]</color> <i>Abandoned</i> - " +
-            _questProgressData[_index]._scriptableQuest._questTitle + " " +
-            "<color=#910231>[" + _questProgressData[_index]._scriptableQuest._questSummaryString + "]</color>");
+            _questProgressData[_index]._scriptableQuest._questName + " " +
+            "<color=#910231>[" + _questProgressData[_index]._scriptableQuest._questDescription + "]</color>");
 
         // Clear Data Index
         _questProgressData.RemoveAt(_index);

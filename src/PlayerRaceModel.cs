@@ -189,9 +189,9 @@ public partial class PlayerRaceModel : MonoBehaviour
         }
         else
         {
-            if (_currentEyeCondition != EyeCondition.NONE)
+            if (_currentEyeCondition != EyeCondition.Center)
             {
-                _currentEyeCondition = EyeCondition.NONE;
+                _currentEyeCondition = EyeCondition.Center;
             }
         }
 
@@ -202,16 +202,16 @@ public partial class PlayerRaceModel : MonoBehaviour
         }
         else
         {
-            if (_currentMouthCondition != MouthCondition.NONE)
+            if (_currentMouthCondition != MouthCondition.Closed)
             {
-                _currentMouthCondition = MouthCondition.NONE;
+                _currentMouthCondition = MouthCondition.Closed;
             }
         }
 
         // Expression Handler
         switch (_currentEyeCondition)
         {
-            case EyeCondition.NONE:
+            case EyeCondition.Center:
 
                 if (!_restBlink)
                 {
@@ -219,20 +219,20 @@ public partial class PlayerRaceModel : MonoBehaviour
                 }
                 break;
 
-            case EyeCondition.ANGRY:
-                _player._pVisual.Target_GenerateWorldGesture(WorldGestureType.ANGRY);
+            case EyeCondition.Pissed:
+                SetEyeIndex = _setEyeIndex;
                 break;
 
-            case EyeCondition.SAD:
-                _player._pVisual.Target_GenerateWorldGesture(WorldGestureType.SAD);
+            case EyeCondition.Hurt:
+                SetEyeIndex = _setEyeIndex;
                 break;
 
-            case EyeCondition.STAR:
-                _player._pVisual.Target_GenerateWorldGesture(WorldGestureType.STAR);
+            case EyeCondition.Happy:
+                SetEyeIndex = _setEyeIndex;
                 break;
 
-            case EyeCondition.CLOSED:
-                SetEyeIndex = ResourceBook._current._globalSearch._faceEyeProfileReference.Count - 2;
+            case EyeCondition.Closed:
+                SetEyeIndex = _setEyeIndex;
                 break;
 
         }
@@ -240,28 +240,28 @@ public partial class PlayerRaceModel : MonoBehaviour
         // Mouth Settlement
         switch (_currentMouthCondition)
         {
-            case MouthCondition.NONE:
+            case MouthCondition.Closed:
                 SetMouthIndex = _setMouthIndex;
                 break;
 
-            case MouthCondition.SMILE:
-                _player._pVisual.Target_GenerateWorldGesture(WorldGestureType.CONTENT);
+            case MouthCondition.Smile:
+                SetMouthIndex = _setMouthIndex;
                 break;
 
-            case MouthCondition.YAP:
-                _player._pVisual.Target_GenerateWorldGesture(WorldGestureType.YAPPY);
+            case MouthCondition.Yap:
+                SetMouthIndex = _setMouthIndex;
                 break;
 
-            case MouthCondition.OPEN:
-                SetMouthIndex = ResourceBook._current._globalSearch._faceMouthProfileReference.Count - 2;
+            case MouthCondition.Open:
+                SetMouthIndex = _setMouthIndex;
                 break;
         }
     }
 
     public void ResetRestBlink()
     {
-        _currentMouthCondition = MouthCondition.NONE;
-        _currentEyeCondition = EyeCondition.NONE;
+        _currentMouthCondition = MouthCondition.Closed;
+        _currentEyeCondition = EyeCondition.Center;
         _restBlink = false;
         SetEyeIndex = _setEyeIndex;
     }
@@ -270,7 +270,7 @@ public partial class PlayerRaceModel : MonoBehaviour
     public void Handle_CharacterBlinkEffect()
     {
         // Check combat state Handle
-        if (_player._pCombat._onCombat)
+        if (_player._pCombat._currentSheathCondition == WeaponSheatheCondition.TAKEN_OUT)
         {
             ResetRestBlink();
             return;
@@ -281,8 +281,8 @@ public partial class PlayerRaceModel : MonoBehaviour
         {
             if (!_restBlink)
             {
-                _currentMouthCondition = MouthCondition.OPEN;
-                _currentEyeCondition = EyeCondition.CLOSED;
+                _currentMouthCondition = MouthCondition.Open;
+                _currentEyeCondition = EyeCondition.Closed;
                 _restBlink = true;
             }
         }
@@ -295,32 +295,32 @@ public partial class PlayerRaceModel : MonoBehaviour
     public void ResetIdleAlt()
     {
         _isIdleAnim = false;
-        _player._pVisual._animHandler._animator.SetBool("isIdle", false);
+        _player._pVisual._visualAnimator.SetBool("isIdle", false);
     }
 
     public void Handle_CharacterAltIdle()
     {
-        if (_player._pCombat._onCombat)
+        if (_player._pCombat._currentSheathCondition == WeaponSheatheCondition.TAKEN_OUT)
         {
             ResetIdleAlt();
             return;
         }
 
-        if (_player._pVisual._animHandler._animator.GetBool("isIdle") && _canAltIdleAnim)
+        if (_player._pVisual._visualAnimator.GetBool("isIdle") && _canAltIdleAnim)
         {
             if (!_isIdleAnim)
             {
                 _isIdleAnim = true;
-                _player._pVisual._animHandler._animator.SetBool("randomAltIdle", UnityEngine.Random.Range(0.0f, 7.92f) > 2.24f ? true : false);
+                _player._pVisual._visualAnimator.SetBool("randomAltIdle", UnityEngine.Random.Range(0.0f, 7.92f) > 2.24f ? true : false);
 
                 bool _set = false;
 
-                for (int i = 0; i < _player._pParty._partyMemberStructs.Count; i++)
+                for (int i = 0; i < _player._partyObject._syncPartyPeers.Count; i++)
                 {
-                    if (_player._pParty._partyMemberStructs[i] != null
-                        && _player._pParty._partyMemberStructs[i]._playerNetObj != null)
+                    if (_player._partyObject._syncPartyPeers[i] != null
+                        && _player._partyObject._syncPartyPeers[i].netIdentity != null)
                     {
-                        if (_player._pParty._partyMemberStructs[i]._playerNetObj._netUpID == _player._pNetworking._connectionID)
+                        if (_player._partyObject._syncPartyPeers[i].netId == _player.netId)
                         {
                             _set = true;
                         }
@@ -328,7 +328,7 @@ public partial class PlayerRaceModel : MonoBehaviour
                 }
 
                 if (!_set)
-                    _player._pVisual._animHandler._animator.SetTrigger("altIdle");
+                    _player._pVisual._visualAnimator.SetTrigger("altIdle");
             }
         }
         else
@@ -342,17 +342,133 @@ public partial class PlayerRaceModel : MonoBehaviour
     {
     }
 
+    public void LoadModelCharacterData()
+    {
+        if (_raceAnimator == null)
+            _raceAnimator = GetComponentInChildren<Animator>();
+    }
+
+    public void Handle_DynamicBoneWeights()
+    {
+        foreach (DynamicBone _bone in _boobDynamicBones)
+            _bone._m_Elasticity = _bone._setOriginElasticity + _boobWeight;
+        foreach (DynamicBone _bone in _assDynamicBones)
+            _bone._m_Elasticity = _bone._setOriginElasticity + _bottomWeight;
+        foreach (DynamicBone _bone in _bellyDynamicBone)
+            _bone._m_Elasticity = _bone._setOriginElasticity + _bellyWeight;
+    }
+
+    public int SetEyeIndex
+    {
+        set
+        {
+            EyeTextureGroup _eyes = _scriptablePlayerRace._eyeTextures[value];
+            switch (_currentEyeCondition)
+            {
+                case EyeCondition.Up: _faceMesh.material.SetTexture("_EyeTex", _eyes._up); break;
+                case EyeCondition.Down: _faceMesh.material.SetTexture("_EyeTex", _eyes._down); break;
+                case EyeCondition.Left: _faceMesh.material.SetTexture("_EyeTex", _eyes._left); break;
+                case EyeCondition.Right: _faceMesh.material.SetTexture("_EyeTex", _eyes._right); break;
+                case EyeCondition.Hurt: _faceMesh.material.SetTexture("_EyeTex", _eyes._hurt); break;
+                case EyeCondition.Pissed: _faceMesh.material.SetTexture("_EyeTex", _eyes._pissed); break;
+                case EyeCondition.Closed: _faceMesh.material.SetTexture("_EyeTex", _eyes._closed); break;
+                default: _faceMesh.material.SetTexture("_EyeTex", _eyes._center); break;
+            }
+        }
+    }
+
+    public int SetMouthIndex
+    {
+        set
+        {
+            MouthTextureGroup _mouth = _scriptablePlayerRace._mouthTextures[value];
+            _faceMesh.material.SetTexture("_MouthTex", _currentMouthCondition == MouthCondition.Closed ? _mouth._closed : _mouth._open);
+        }
+    }
+
+    public void Set_ActivePropProperties(MeshRenderer _prop, float _hue, float _brightness, float _contrast, float _saturation)
+    {
+        _setMiscIndex = _prop == null ? 0 : System.Array.IndexOf(_miscDisplays, _prop);
+        _setMiscColorProfile._hue = _hue;
+        _setMiscColorProfile._brightness = _brightness;
+        _setMiscColorProfile._contrast = _contrast;
+        _setMiscColorProfile._saturation = _saturation;
+        Apply_CharacterDisplay();
+    }
+
+    public void Set_ActivePropProperties(bool _isActive, float _hue, float _brightness, float _contrast, float _saturation)
+    {
+        _hairStyleMeshRenderer.enabled = _isActive;
+        _setHairColorProfile._hue = _hue;
+        _setHairColorProfile._brightness = _brightness;
+        _setHairColorProfile._contrast = _contrast;
+        _setHairColorProfile._saturation = _saturation;
+        Apply_CharacterDisplay();
+    }
+
+    public void Reset_RaceModel()
+    {
+        gameObject.SetActive(false);
+    }
+
+    public void Apply_RaceModelColorDisplay(float _hue, float _brightness, float _contrast, float _saturation, float _footHue, float _footBrightness, float _footContrast, float _footSaturation, ScriptablePlayerRace _race)
+    {
+        _scriptablePlayerRace = _race;
+        _setSkinColorProfile._hue = _hue;
+        _setSkinColorProfile._brightness = _brightness;
+        _setSkinColorProfile._contrast = _contrast;
+        _setSkinColorProfile._saturation = _saturation;
+        Apply_CharacterDisplay();
+    }
+
+    public void Init_EquipModelDisplay(int _raceIndex, PlayerAppearanceStruct _appearance, ScriptablePlayerRace _race)
+    {
+        _scriptablePlayerRace = _race;
+        _setTextureIndex = _appearance._textureID;
+        _setEyeIndex = _appearance._eyeID;
+        _setMouthIndex = _appearance._mouthID;
+        _setEarIndex = _appearance._earID;
+        _setHairIndex = _appearance._hairStyleID;
+        _setMiscIndex = _appearance._miscID;
+        _setTailIndex = _appearance._tailID;
+        _hairHueIsBodyHue = _appearance._hairIsBodyColor;
+        _displayBoobs = _appearance._displayBoobs;
+        _headWidth = _appearance._headWidth;
+        _muzzleWeight = _appearance._muzzleWeight;
+        _heightWeight = _appearance._heightWeight;
+        _widthWeight = _appearance._widthWeight;
+        _torsoWeight = _appearance._torsoWeight;
+        _armWeight = _appearance._armWeight;
+        _boobWeight = _appearance._boobWeight;
+        _bellyWeight = _appearance._bellyWeight;
+        _bottomWeight = _appearance._bottomWeight;
+        _setMiscColorProfile._hue = _appearance._miscHue;
+        _setMiscColorProfile._brightness = _appearance._miscBrightness;
+        _setMiscColorProfile._contrast = _appearance._miscContrast;
+        _setMiscColorProfile._saturation = _appearance._miscSaturation;
+        Apply_CharacterDisplay();
+    }
+
+    public void Init_ArmorDisplay(ItemData _weapon, ItemData _chestpiece, ItemData _leggings, int _armorDye)
+    {
+        _equipDisplay._chestDyeIndex = _armorDye;
+        _equipDisplay._legsDyeIndex = _armorDye;
+        _equipDisplay.Apply_WeaponDisplay(GameManager._current.LocateItem(_weapon._itemName) as ScriptableWeapon, _weapon._modifierTag);
+        _equipDisplay.Apply_ArmorDisplay(GameManager._current.LocateItem(_chestpiece._itemName) as ScriptableArmor);
+        _equipDisplay.Apply_ArmorDisplay(GameManager._current.LocateItem(_leggings._itemName) as ScriptableArmor);
+    }
+
     public void Set_DynamicBoneParams()
     {
-        Global_Playable pGlobal =
-            Object.FindFirstObjectByType<Global_Playable>();
+        GameManager pGlobal =
+            Object.FindFirstObjectByType<GameManager>();
 
         if (pGlobal != null)
         {
-            if (ResourceBook._current._characterSettings._dynamicBoneParam != null)
+            if (_boobDynamicBones != null)
             {
                 _boobDynamicBones =
-                    (DynamicBone[])ResourceBook._current._characterSettings.Clone();
+                    (DynamicBone[])_boobDynamicBones.Clone();
 
                 // Set Boob and Body Values
                 _boobDynamicBones[0]._m_Elasticity = _boobDynamicBones[0]._setOriginElasticity + _boobWeight; // Boobs
@@ -360,7 +476,7 @@ public partial class PlayerRaceModel : MonoBehaviour
                 // Append Individual if exist
                 if (_scriptablePlayerRace._dynamicBoneParamOverride != null)
                 {
-                    _boobDynamicBones[0]._m_Elasticity += _scriptablePlayerRace._dynamicBoneParamOverride._elasticityBoost;
+                    _boobDynamicBones[0]._m_Elasticity += _scriptablePlayerRace._dynamicBoneParamOverride._m_Elasticity;
                 }
 
                 _boobDynamicBones[1]._m_Elasticity = _boobDynamicBones[1]._setOriginElasticity + _boobWeight; // Boobs
@@ -385,8 +501,8 @@ public partial class PlayerRaceModel : MonoBehaviour
 
     public void Reset_Expression()
     {
-        _currentEyeCondition = EyeCondition.NONE;
-        _currentMouthCondition = MouthCondition.NONE;
+        _currentEyeCondition = EyeCondition.Center;
+        _currentMouthCondition = MouthCondition.Closed;
 
         Handle_CharacterExpression();
     }

@@ -97,9 +97,9 @@ public class PlayerSound : NetworkBehaviour {
             _cachedAudioSources[i].enabled = (AudioListener.volume != 0) ? true : false;
             _cachedAudioSources[i].volume = AudioListener.volume;
 
-            if (_player._pMove._allowWalk)
+            if (!_player._pMove._lockControl)
             {
-                if ( _player.direct == Player.playerDirect.Local)
+                if ( _player.isLocalPlayer)
                     _cachedAudioSources[i].spatialBlend = 0f;
                 else
                     _cachedAudioSources[i].spatialBlend = 1f;
@@ -107,12 +107,44 @@ public class PlayerSound : NetworkBehaviour {
         }
 
         // Handle Pitch
-        float pitchVal = (_player.direct == Player.playerDirect.Local)
+        float pitchVal = (_player.isLocalPlayer)
             ? 1f
             : _voicePitch;
 
         _aSrcFootstep.pitch = pitchVal;
         _aSrcJump.pitch = pitchVal;
+    }
+
+    public enum WeaponAtkType : byte
+    {
+        NORMAL,
+        CHARGED
+    }
+
+    public void Cmd_PlaySound(string _soundName, SoundType _soundType)
+    {
+        if (_soundName == "FootStep")
+        {
+            if (!_aSrcFootstep.isPlaying && _footstepSounds.Length > 0)
+            {
+                _aSrcFootstep.clip = _footstepSounds[Random.Range(0, _footstepSounds.Length)];
+                _aSrcFootstep.Play();
+            }
+        }
+        else if (_soundName == "DashDodge")
+        {
+            _aSrcGeneral.Play();
+        }
+    }
+
+    public void Handle_AtkSfx(int _atkType)
+    {
+        _aSrcCombat.Play();
+    }
+
+    public void Handle_EquipSfx(bool _isEquip, bool _isWeapon, bool _isAltWeapon)
+    {
+        _aSrcGeneral.PlayOneShot(_isEquip ? _equipSound : _unEquipSound);
     }
 
     public void ReCache_AudioSources()

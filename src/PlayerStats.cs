@@ -23,18 +23,8 @@ public class PlayerStats : NetworkBehaviour {
     [Header("Stat Struct Repository")]
     [SyncVar(hook = nameof(OnStatStructChange))] public StatStruct _statStruct;
     [SyncVar] public StatStruct _bonusStatStruct;
-    [SyncVar] public StatStruct _baseStatStruct = new StatStruct(
-                                                        0.20f,// moveSpeed
-                                                        15,// attack
-                                                        12,// defense
-                                                        5,// speed
-                                                        25,// agility
-                                                        25,// wisdom
-                                                        0.25f,// casting
-                                                        5,//faith
-                                                        15,// endurance
-                                                        5); // spirit
-    StatStruct _newStatStruct;
+    [SyncVar] public StatStruct _baseStatStruct;
+    StatStruct _equipStatStruct;
 
     [Header("Class")]
     [SyncVar(hook = nameof(OnSyncClassChange))] public string _syncClass;
@@ -51,6 +41,7 @@ public class PlayerStats : NetworkBehaviour {
     public readonly SyncList<AttributeStruct> _syncAttributes = new SyncList<AttributeStruct>();
 
     public FloatingValue _cachedExpFloatValue;
+    public SkillListDataEntry _skillListDataEntry;
 
     #region Hooks
     // -------------------------------------- HOOKS ---------------------------------------
@@ -62,25 +53,15 @@ public class PlayerStats : NetworkBehaviour {
                 Random.Range(-_spawnOffset, _spawnOffset),
                 _spawnOffset,
                 Random.Range(-_spawnOffset, _spawnOffset));
-        PoolManager.Instance.Spawn("AttributeGauge", _spawnArea, transform.rotation);
-
-        if (_player.direct == Player.playerDirect.Local)
-            _player._pInteract.displayPlayerAttributeUI = true;
     }
 
     public void OnSyncClassChange(string _old, string _new)
     {
-        PlayerClass playerClass = Resources.Load<PlayerClass>("Class/" + _syncClass);
-        _class = playerClass._cacheBaseStruct;
-        _statStruct = _class.IterateStatStructArray(_currentLevel, _classTier);
-
-        if(_pVisual != null) _pVisual.Reset_ActiveSkeletons();
+        _class = GameManager._current.LocateClass(_syncClass);
     }
 
     public void OnStatStructChange(StatStruct _old, StatStruct _new)
     {
-        _playerStatus._speed.SetIteratedBaseValue(_statStruct.sMove * (1 + _bonusStatStruct.sMove));
-        _cachedExpFloatValue = Resources.Load<StatusEffect>("Classification/Resource").newExpCurve;
     }
     #endregion
 
@@ -97,9 +78,6 @@ public class PlayerStats : NetworkBehaviour {
     }
     public void Start()
     {
-        if (_player.direct == Player.playerDirect.Local)
-            _cachedExpFloatValue = Resources.Load<StatusEffect>("Classification/Resource").newExpCurve;
-
         Server_HandleRuntimeStats();
         Client_HandleRuntimeStats();
     }
@@ -116,21 +94,11 @@ public class PlayerStats : NetworkBehaviour {
     [ClientCallback]
     public void Client_HandleRuntimeStats()
     {
-        if (_player.direct == Player.playerDirect.NPC)
-        {
-            if (_pVisual._renderers_Bodies[0] == null)
-                _pVisual.Reset_BodyMeshes(_pVisual._activeBodyParts);
-            if (_pVisual._activeSkeletons.Length <= 1)
-                _pVisual.Reset_ActiveSkeletons();
-        }
-
-        transform.localScale = new Vector3(_class._visualScale, _class._visualScale, _class._visualScale);
     }
     [ServerCallback]
     public void Server_HandleRuntimeStats()
     {
         Apply_StatCalculations();
-        _playerStatsProfile.Cache_StatProfile(_classTier);
     }
 
     [ServerCallback]
@@ -145,8 +113,7 @@ public class PlayerStats : NetworkBehaviour {
     [ServerCallback]
     public void Init_ServerResetSkillPoints()
     {
-        for (int i = 0; i < _pCombat._maxAttackReadiness.Length; i++)
-            _pCombat._maxAttackReadiness[i] = 0;
+        _pCasting.Clear_SkillStructRanks();
 
         Server_HandleRuntimeStats();
         Target_ResetSkillPoints();
@@ -155,33 +122,13 @@ public class PlayerStats : NetworkBehaviour {
     [TargetRpc]
     public void Target_ResetSkillPoints()
     {
-        GameObject skillManager = GameObject.Find("MenuManager").GetComponent<MenuManager>()._allMenus[9];
-        PlayerSkillManager script = skillManager.GetComponent<PlayerSkillManager>();
-
-        for (int i = 0; i < script._skillButtons.Count; i++)
-        {
-            script._skillButtons[i].gameObject.GetComponent<PlayerSkillNode>().Reset_Server();
-        }
         Reset_SkillPoints();
     }
 
     [ClientCallback]
     public void Reset_SkillPoints()
     {
-        GameObject _skillMgr = GameObject.Find("MenuManager").GetComponent<MenuManager>()._allMenus[9];
-        PlayerSkillManager script = _skillMgr.GetComponent<PlayerSkillManager>();
-
-        for (int i = 0; i < script._skillButtons.Count; i++)
-        {
-            for (int x = 0; x < _player._pCombat._cachedAttacks.Count; x++)
-                if (script._skillButtons[i]._relevantAttack._attackType == _player._pCombat._cachedAttacks[x]._attackType)
-                {
-                    _player._pCombat._cachedAttackFloats[x]._atkLevel = 1;
-                    break;
-                }
-
-            script._skillButtons[i].gameObject.GetComponent<PlayerSkillNode>().Reset_Client();
-        }
+        _pCasting.Target_New_SkillsProfile();
     }
     #endregion
 
@@ -191,12 +138,10 @@ public class PlayerStats : NetworkBehaviour {
         {
             case SyncList<AttributeStruct>.Operation.OP_SET:
                 // Service Side Handling
-                _bonusStatStruct = _playerStatsProfile.Cache_EquipmentStatStruct();
+                _bonusStatStruct = _pEquipment.Get_BonusStatStruct();
 
                 // Local Side Handling
                 _newAttribute = _playerAttributes[_i];
-
-                _newAttribute.allocated = _oldAttribute.allocated;
                 _playerAttributes[_i] = _newAttribute;
                 break;
         }
@@ -213,7 +158,7 @@ public class PlayerStats : NetworkBehaviour {
         long _totalIncrease = 0;
         for (int i = 0; i < _syncAttributes.Count; i++)
         {
-            long _increase = (long)_attributeValues[i] - _syncAttributes[i].value;
+            long _increase = (long)_attributeValues[i] - _syncAttributes[i]._attributeValue;
             if (_increase < 0 || _pointsSpent[i] < 0)
                 return;
             _totalIncrease += _increase;
@@ -225,15 +170,14 @@ public class PlayerStats : NetworkBehaviour {
         {
             AttributeStruct _newAttribute = _syncAttributes[i];
 
-            _newAttribute.value = _attributeValues[i];
-            _newAttribute.allocated = _pointsSpent[i];
+            _newAttribute._attributeValue = _attributeValues[i];
 
             _syncAttributes[i] = _newAttribute;
         }
 
-        _newStatStruct = _playerStatsProfile.Cache_ApplyAttributePointsStruct();
+        Apply_StatCalculations();
 
-        _currentAttributePoints = 0;
+        _currentAttributePoints -= (int)_totalIncrease;
     }
 
     [ServerCallback]
@@ -243,17 +187,14 @@ public class PlayerStats : NetworkBehaviour {
         while (_syncAttributes.Count < _playerAttributes.Count)
             _syncAttributes.Add(new AttributeStruct()
             {
-                value = 0
+                _attributeValue = 0
             });
         for (int i = 0; i < _syncAttributes.Count; i++)
         {
             AttributeStruct _newAttribute = _syncAttributes[i];
 
-            _newAttribute.dispName = _playerAttributes[i].dispName;
-            _newAttribute.desc = _playerAttributes[i].desc;
-            _newAttribute.icon = _playerAttributes[i].icon;
-
-            _newAttribute.allocated = _playerAttributes[i].allocated;
+            _newAttribute._attributeName = _playerAttributes[i]._attributeName;
+            _newAttribute._attributeID = _playerAttributes[i]._attributeID;
 
             _syncAttributes[i] = _newAttribute;
         }
@@ -274,7 +215,7 @@ public class PlayerStats : NetworkBehaviour {
         Target_DisplayExpFloatText(_expGain);
 
         // void if NO MORE STAT GAINS are allowed
-        if (_player._status._currentLevel >= _passedLevel)
+        if (_currentLevel >= _passedLevel)
             return;
 
         int _levelSkip = (int)Mathf.Floor(_currentExp / 100);
@@ -297,7 +238,7 @@ public class PlayerStats : NetworkBehaviour {
         _currentExp -= 100;
         _currentLevel += 1;
         _currentSkillPoints += 1;
-        _currentAttributePoints += 1 + _bonusStatStruct.sAttributePoints;
+        _currentAttributePoints += GameManager._current._statLogics._attributePointsEachLevel;
 
         Rpc_LevelUpEffect();
 
@@ -313,25 +254,19 @@ public class PlayerStats : NetworkBehaviour {
         _pSound._aSrcPlayerUI.pitch = Random.Range(0.95f, 1.05f);
         _pSound._aSrcPlayerUI.Play();
 
-        // Play Level Art
-		PoolManager.Instance.Spawn("LevelUpNotif", _player.transform.position, Quaternion.identity);
-        
-		// Display Stat Increment Notif
-		if(_player.direct == Player.playerDirect.Local)
-           _player.GetComponent<PlayerInteraction>().displayPlayerLevel = true;
     }
 
     [TargetRpc]
     public void Target_DisplayExpFloatText(int _value)
     {
-		_cB.ChatMessage("You have gained " + _value + " experience!", ChatBehaviour.MessageType.Information);
+		_cB.Init_GameLogicMessage("You have gained " + _value + " experience!");
     }
 
     // ------------------------------ CLASSES ----------------------------- //
     #region Player Class
     [ClientCallback] public bool Check_RequestForClass(string _classTag, int _classTier, bool _isButtonPrompt)
     {
-        if (_classTier < _playerStatsProfile._statProfile[0]._baseClassTier)
+        if (_classTier < 0)
             return false;
 
         List<string> _errors = new List<string>();
@@ -397,17 +332,40 @@ public class PlayerStats : NetworkBehaviour {
         _syncClass = _classTag;
         this._classTier = _classTier;
 
-        // Clear Active Skills
-        _pCombat._activeSkillFloats.Clear();
-
         // Cache Starting Skills
-        for (int i = 0; i < _pCombat._cachedAttacks.Count; i++)
-        {
-            ScriptableSkillAttack _cachedAtk = _pCombat._cachedAttacks[i];
+        _pCasting.Target_InitSkillLibrary(_pVisual._playerAppearanceStruct._setRaceTag, _classTag, _classTier);
+    }
 
-            if (_cachedAtk._isStartingSkill)
-                _pCombat._activeSkillFloats.Add(_pCombat._cachedAttackFloats[i]);
-        }
+    [Command]
+    public void Cmd_ClassTomeConsume(ScriptableClassTome _classTome, PlayerStats _pStats)
+    {
+        Apply_RequestClass(_classTome._scriptableClass._className, _classTome._classTierApply);
+        Server_HandleRuntimeStats();
+    }
+
+    [Command]
+    public void Cmd_SkillScrollConsume(ScriptableSkillScroll _skillScroll, PlayerStats _pStats)
+    {
+    }
+
+    [Command]
+    public void Cmd_StatusConsumableConsume(ScriptableStatusConsumable _consumable, PlayerStats _pStats)
+    {
+        _playerStatus._currentHealth = Mathf.Clamp(_playerStatus._currentHealth + _consumable._healthApply, 0, _playerStatus._maxHealth);
+        _playerStatus._currentMana = Mathf.Clamp(_playerStatus._currentMana + _consumable._manaApply, 0, _playerStatus._maxMana);
+        _playerStatus._currentStamina = Mathf.Clamp(_playerStatus._currentStamina + _consumable._staminaApply, 0, _playerStatus._maxStamina);
+
+        if (_consumable._expGain > 0)
+            GainExp(_consumable._expGain, GameManager._current._statLogics._maxMainLevel);
+
+        foreach (ScriptableCondition _condition in _consumable._selfConditions)
+            _playerStatus.Apply_Condition(new ConditionSlot { _scriptableCondition = _condition, _chance = 1f }, true, netIdentity, _statStruct);
+
+        if (_consumable._resetSkillPoints)
+            Init_ServerResetSkillPoints();
+
+        if (_consumable._resetAttributePoints)
+            Reset_AttributePoints();
     }
 
     [ServerCallback]
@@ -423,71 +381,24 @@ public class PlayerStats : NetworkBehaviour {
     }
     public void Apply_EquipmentStats(StatStruct _struct)
     {
-        _playerStatsProfile._equipStatStruct = _struct;
+        _equipStatStruct = _struct;
     }
     public void Apply_ToStatProfile()
     {
-        StatProfile _profile = _playerStatsProfile._statProfile[_classTier];
+        StatLogics _sl = GameManager._current._statLogics;
 
-        // Apply Items Bonuses
-        _bonusStatStruct = _playerStatsProfile.Cache_EquipmentStatStruct();
+        // Build StatStruct from the level curves, the attribute points, the equipment and the bonuses
+        StatStruct _newStatStruct = _baseStatStruct;
+        _newStatStruct._maxHealth += (int)_sl._maxHealthCurve.Evaluate(_currentLevel);
+        _newStatStruct._maxMana += (int)_sl._maxManaCurve.Evaluate(_currentLevel);
+        _newStatStruct._maxStamina += (int)_sl._maxStaminaCurve.Evaluate(_currentLevel);
+        _newStatStruct._evasion += _sl._baseEvasion;
 
-        // Build StatStruct from Stat Profile and Attribute Profile
-        _statStruct = new StatStruct
-        {
-            sMove = 
-                (_syncAttributes.Count > 4)
-                ? _profile.Construct_StatProfile()._moveSpeed * (1 + (_syncAttributes[4].value * 0.0015f))// + Agility
-                : _profile.Construct_StatProfile()._moveSpeed,
+        for (int i = 0; i < _syncAttributes.Count && i < _sl._statAttributes.Length; i++)
+            _newStatStruct = StatStruct.Combine(_newStatStruct, _sl._statAttributes[i]._attributeModifier._statStruct, _syncAttributes[i]._attributeValue * _sl._statAttributes[i]._attributeModifier._statIncreasePercentage);
 
-            sAttack =
-                (_syncAttributes.Count > 1)
-                ? _profile.Construct_StatProfile()._attack * (1 + (_syncAttributes[1].value * 0.025f))// + Attack
-                : _profile.Construct_StatProfile()._attack,
-
-            sDefense =
-                (_syncAttributes.Count > 2)
-                ? _profile.Construct_StatProfile()._defense * (1 + (_syncAttributes[2].value * 0.025f))// + Defense
-                : _profile.Construct_StatProfile()._defense,
-
-            sSpeed =
-                (_syncAttributes.Count > (int)Attributes.Speed)
-                ? _profile.Construct_StatProfile()._speed * (1 + (_syncAttributes[(int)Attributes.Speed].value * 0.01f))// + Speed
-                : _profile.Construct_StatProfile()._speed,
-
-            sAgility =
-                (_syncAttributes.Count > (int)Attributes.Agility)
-                ? _profile.Construct_StatProfile()._agility + (_syncAttributes[(int)Attributes.Agility].value * 2)// + Agility
-                : 0,
-
-            sWisdom =
-                (_syncAttributes.Count > (int)Attributes.Wisdom)
-                ? _profile.Construct_StatProfile()._wisdom + (_syncAttributes[(int)Attributes.Wisdom].value * 2)// + Wisdom
-                : 0,
-
-            sCasting =
-                (_syncAttributes.Count > 6)
-                ? _profile.Construct_StatProfile()._casting * (1 + (_syncAttributes[6].value * 0.025f))// + Faith
-                : _profile.Construct_StatProfile()._casting,
-
-            sFaith =
-                (_syncAttributes.Count > 7)
-                ? _profile.Construct_StatProfile()._faith * (1 + (_syncAttributes[7].value * 0.025f))// + Faith
-                : _profile.Construct_StatProfile()._faith,
-
-            sEndurance =
-                (_syncAttributes.Count > 8)
-                ? _profile.Construct_StatProfile()._endurance * (1 + (_syncAttributes[8].value * 0.025f))// + Endurance
-                : _profile.Construct_StatProfile()._endurance,
-
-            sSpirit =
-                (_syncAttributes.Count > 9)
-                ? _profile.Construct_StatProfile()._spirit * (1 + (_syncAttributes[9].value * 0.025f))// + Spirit
-                : _profile.Construct_StatProfile()._spirit,
-        };
-
-        // Add Quest Bonuses
-        _newStatStruct = _playerStatsProfile.Cache_QuestStatStruct(_statStruct);
+        _newStatStruct = StatStruct.Combine(_newStatStruct, _equipStatStruct, 1f);
+        _statStruct = StatStruct.Combine(_newStatStruct, _bonusStatStruct, 1f);
     }
 
     #endregion

@@ -43,7 +43,7 @@ public partial class PlayerTargeting : NetworkBehaviour {
         _pCombat = GetComponent<PlayerCombat>();
         _pSound = GetComponent<PlayerSound>();
         _playerStatus = GetComponent<StatusEntity>();
-        camFunc = Get_CamFunc();
+        camFunc = CameraFunction._current;
     }
 
 	public void Start() {
@@ -139,7 +139,7 @@ public partial class PlayerTargeting : NetworkBehaviour {
             RaycastHit _hit;
 
             if (Physics.Raycast(
-                _player._playerCamera.transform.position,
+                camFunc._cam.transform.position,
                 _direction,
                 out _hit))
             {

@@ -44,33 +44,29 @@ public partial class PlayerVisual : NetworkBehaviour {
 		}
 
     //PLAYER APPEARANCE STRUCT OWNER
-    if(_player._isMine){
-      if(PlayerGameManager.Instance.Check_RaceTag()){
-  			Cmd_SendNew_PlayerAppearanceStruct(_player._playerMP._playerAppearanceStruct);
+    if(_player.isLocalPlayer){
+      if(!string.IsNullOrEmpty(_playerAppearanceStruct._setRaceTag)){
+  			Cmd_SendNew_PlayerAppearanceStruct(_playerAppearanceStruct);
       }
     }
     else{
-      if(_player._playerVisual._playerRaceModel == null){
+      if(_player._pVisual._playerRaceModel == null){
         StartCoroutine(Create_PlayerRaceModel());
       }
     }
 	}
 
 	public IEnumerator Create_PlayerRaceModel(){
-		while(PlayerGameManager.Instance == null){
-			yield return null;
-		}
-		yield return new WaitUntil(() => _player._playerMP._RaceData != null);
-		_raceModelObject = Instantiate(_player._playerMP._RaceData._RaceVisualModel);
+		yield return new WaitUntil(() => GameManager._current.LocateRace(_playerAppearanceStruct._setRaceTag) != null);
+		_raceModelObject = Instantiate(GameManager._current.LocateRace(_playerAppearanceStruct._setRaceTag)._raceModel);
 	  _raceModelObject.transform.SetParent(_raceModelContainer, false);
 	  _playerRaceModel = _raceModelObject.GetComponent(typeof(PlayerRaceModel)) as PlayerRaceModel;
 	  _raceModelED = _raceModelObject.GetComponent(typeof(RaceModelEquipDisplay)) as RaceModelEquipDisplay;
     _raceModelRenderMod = _raceModelObject.GetComponent(typeof(RenderModify)) as RenderModify;
-    _visualAnimator = _playerRaceModel._modelAnimator;
-    _raceModelAnimManager = _playerRaceModel._modelAnimManager;
+    _visualAnimator = _playerRaceModel._raceAnimator;
     _raceModelRotater = _raceModelObject.GetComponent(typeof(RotateObject)) as RotateObject;
 
-		_playerRaceModel._modelAnimator.enabled = true;
+		_playerRaceModel._raceAnimator.enabled = true;
 	}
 #region Player Model
 	[Header("Player Model")]
@@ -93,7 +89,6 @@ public partial class PlayerVisual : NetworkBehaviour {
 #region Player Animation
 	[Header("Player Animator")]
   	public Animator _visualAnimator;
-  	public PlayerModelAnimManager _raceModelAnimManager;
 
   	[SyncVar]
 	public float _movementAnimSpeedMod;
@@ -101,6 +96,8 @@ public partial class PlayerVisual : NetworkBehaviour {
 	public float _animSpeedModify;
 
 	public bool _flattenedCharacter;
+	public bool _sitMed, _sitLounge;
+	public bool _rideAnim;
 
   [Command]
   public void Cmd_SendNew_PlayerAppearanceStruct(PlayerAppearanceStruct _newStruct){
@@ -119,21 +116,42 @@ public partial class PlayerVisual : NetworkBehaviour {
 
 	[ClientCallback]
 	public void Handle_BlockOrbEffects(){
-		if(_pCombat._blocking){
+		if(_pCombat._isBlocking){
 			if(!_blockOrbEffect._isLocked){
 				_blockOrbEffect.Play_LerpScale();
-				if(_player._neutralTag._teamTag == TeamIndex.NEUTRAL){
-					_blockOrbRender.material = PlayerGameManager.Instance.GetNonTeamMaterial_Neutral(NonTeamIndex.WHITE);
-				}
-				else{
-					_blockOrbRender.material = PlayerGameManager.Instance.GetNonTeamMaterial_Neutral(_player._neutralTag._neutralIndex);
-				}
 			}
 		}
 		else{
 			_blockOrbEffect._isLocked = false;
 			_blockOrbEffect.gameObject.transform.localScale = new Vector3(0, 0, 0);
 		}
+	}
+
+	[Header("Weapon Effects")]
+	public GameObject _rightTrail, _leftTrail;
+	public bool _isTrailEnabled;
+	public ParticleSystem _chargeVisual;
+	public GameObject _rightPalm, _leftPalm;
+	public GameObject _defaultRightArrow, _defaultLeftArrow, _defaultRightCrossArrow, _defaultLeftCrossArrow;
+
+	public void Reset_AttackTriggers(){
+	}
+
+	public void Clear_WeaponMarkers(){
+		_rightPalm.SetActive(false);
+		_leftPalm.SetActive(false);
+		_defaultRightArrow.SetActive(false);
+		_defaultLeftArrow.SetActive(false);
+		_defaultRightCrossArrow.SetActive(false);
+		_defaultLeftCrossArrow.SetActive(false);
+	}
+
+	public void Set_WeaponEquipSide(bool _isAltSide){
+	}
+
+	public void Init_WeaponTrail(bool _isTrue){
+		_isTrailEnabled = _isTrue;
+		_rightTrail.SetActive(_isTrue);
 	}
 
 	[Space]
@@ -144,8 +162,8 @@ public partial class PlayerVisual : NetworkBehaviour {
 	[ClientCallback]
 	public void Handle_WaterRipplingEffect(){
 		if(_pWater._isInWater){
-			if(_player._pMove._velocity != Vector2.zero){
-				if(_player._pMove._velocity.magnitude > 0.3f){
+			if(_player._pMove._playerController.velocity != Vector3.zero){
+				if(_player._pMove._playerController.velocity.magnitude > 0.3f){
 					if(!_waterRippleEffect.isPlaying){
 						_waterRippleEffect.gameObject.SetActive(true);
 						_waterRippleEffect.Play(!_waterRippleEffect.isPlaying);
@@ -154,7 +172,7 @@ public partial class PlayerVisual : NetworkBehaviour {
 				else{
 					_waterRippleEffect.gameObject.SetActive(false);
 				}
-				if(_player._pMove._velocity.magnitude > 0.3f){
+				if(_player._pMove._playerController.velocity.magnitude > 0.3f){
 					if(!_waterRippleEffectFoot.isPlaying){
 						_waterRippleEffectFoot.gameObject.SetActive(true);
 						_waterRippleEffectFoot.Play(!_waterRippleEffectFoot.isPlaying);
@@ -258,7 +276,7 @@ public partial class PlayerVisual : NetworkBehaviour {
 	// trigger an anim locally on the local, client, server
 	// (useful to show effects directly)
 	public void Local_CrossFadeAnim(string _animName, float _animFadeTime, int _animLayer){
-		_raceModelAnimManager.CrossFadeAnim(_animName,_animFadeTime, _animLayer, true);
+		_visualAnimator.CrossFade(_animName, _animFadeTime, _animLayer);
 	}
 
 	// trigger an anim on the server and all observers (not the owner)
@@ -272,13 +290,13 @@ public partial class PlayerVisual : NetworkBehaviour {
 	[ClientRpc(includeOwner = false)]
 	public void Rpc_CrossFadeAnim(string _animName, float _animFadeTime, int _animLayer){
 		// apply to all observers. useful for target/local target.
-		_raceModelAnimManager.CrossFadeAnim(_animName,_animFadeTime, _animLayer, true);
+		_visualAnimator.CrossFade(_animName, _animFadeTime, _animLayer);
 	}
 
 	[ClientRpc]
 	public void IncludeRpc_Crossfade(string _animName, float _animFadeTime, int _animLayer){
 		Debug.Log("RPC? " + _animName);
-		_raceModelAnimManager.CrossFadeAnim(_animName,_animFadeTime, _animLayer, true);
+		_visualAnimator.CrossFade(_animName, _animFadeTime, _animLayer);
 	}
 
 	[Command]
@@ -388,6 +406,12 @@ public partial class PlayerVisual : NetworkBehaviour {
 					}
 				}
 			}
+	}
+
+	public void FaceTarget_Horizontal(Vector3 _direction){
+		_direction.y = 0f;
+		if(_direction != Vector3.zero)
+			transform.rotation = Quaternion.LookRotation(_direction);
 	}
 
 	public void Emit_RenderDisplay(bool _isTrue){

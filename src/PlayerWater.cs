@@ -10,6 +10,7 @@ public class PlayerWater : MonoBehaviour {
 	[SerializeField]
 	public float _currentLoadBuffer;
 	public bool _isInWater;
+	public bool _overWaterLevel;
 
 	public bool _canSwimUp;
 	public float _allowSwimUpBuffer;
@@ -24,14 +25,14 @@ public class PlayerWater : MonoBehaviour {
 
 	public void Handle_UnderwaterGravity(){
 		if(_isInWater){
-			_pMove._velocity.y -= _pMove._riser.RiserRun() * 0.8f;
-			_pMove._velocity.x *= 0.95f;
-			if(_pMove._velocity.y < -12){
-				_pMove._velocity.y = -12;
+			_pMove._gravity.y -= _pMove.gravityScale * 0.8f;
+			_pMove._gravity.x *= 0.95f;
+			if(_pMove._gravity.y < -12){
+				_pMove._gravity.y = -12;
 			}
 			if(Time.timeScale < 0.91f){ //does not apply to the other events
-				if(_pMove._velocity.x < 1.0f && _pMove._velocity.x > -1.0f){
-					_pMove._velocity.x = 0f;
+				if(_pMove._gravity.x < 1.0f && _pMove._gravity.x > -1.0f){
+					_pMove._gravity.x = 0f;
 				}
 			}
 		}
@@ -40,7 +41,7 @@ public class PlayerWater : MonoBehaviour {
 	public void Handle_LoadBuffer(){
 		if(_currentLoadBuffer > 0){
 			_currentLoadBuffer -= Time.deltaTime * 0.8f;
-      _pMove._controller.Move((_pMove._velocity * 2.2f) * Time.deltaTime);
+      _pMove._playerController.Move((_pMove._gravity * 2.2f) * Time.deltaTime);
 		}
 		else{
 			_allowSwimUpBuffer -= Time.deltaTime * 4.8f;

@@ -52,19 +52,15 @@ public class Portal : NetworkBehaviour
         // Set Scene Data to Portal
         if (_scenePortal != null)
         {
-            var playerMap = NetActions._netMap;
             var playerController = NetActions.LocalPlayer();
 
             // Is ON same map
-            if (_scenePortal._completeMap._difficultyMapDatas[(int)playerMap._zoneDifficulty]._sceneName == _scenePortal._openAccessMap._difficultyMapDatas[(int)playerMap._zoneDifficulty]._sceneName)
-                _scenePortal._isDirectPortal = true;
-            else 
-                _scenePortal._isDirectPortal = false;
+            _scenePortal._isDirectPortal = true;
 
             PortalRuntimeStatus _portalRuntimeStatusIndex = new PortalRuntimeStatus();
 
             // Is the portal in an Outdungeon Location
-            if (_scriptQuestOverride == null && _scenePortal._completeMap._difficultyMapDatas[(int)playerMap._zoneDifficulty]._sceneName == GlobalStats._mapScene_01)
+            if (_scriptQuestOverride == null)
                 _portalRuntimeStatusIndex = PortalRuntimeStatus.CanOpen;    
             else 
             {
@@ -113,14 +109,14 @@ public class Portal : NetworkBehaviour
 
     public void Handle_QuestOverrideConditions(Player _p) 
     {
-        var getQuestDictEntry = _p._playerQuesting._questDictionary.TryGetValue(_scriptQuestOverride._fileID, out var questNumObj) ? questNumObj : null;
+        var getQuestDictEntry = _p._pQuest._questProgressData.Find(_q => _q._questTag == _scriptQuestOverride._questName);
 
         // Set the portal to not be allowed to be opened.
         _scenePortal._isAllowed = false;
 
         if (getQuestDictEntry != null)
         {
-            if (getQuestDictEntry._isActive)
+            if (!getQuestDictEntry._questComplete)
             {
                 if (_openPortalIfOnQuest)
                 { 
@@ -147,30 +143,22 @@ public class Portal : NetworkBehaviour
     public void Server_InteractPortal(NetworkIdentity _netID, ZoneDifficulty _setDifficulty) 
     {
         // !=  Party Portal
-        if (!_scenePortal._isPartyPortal)
         {
             var getPlayer = _netID.GetComponent<Player>();
-            var getPlayerTransaction = getPlayer._playerEntity._playerTransaction;
 
-            _netID.GetComponent<Player>()._controller.StopPreAction();
-            _netID.GetComponent<Player>()._controller.StopActions();
+            _netID.GetComponent<Player>()._pMove.Reset_PlayerControllerParams();
+            _netID.GetComponent<Player>()._pCasting.Reset_CastConditions();
 
             if (NetworkServer.active && _netID.isClient) 
             {
-                // Location Updater
-                getPlayerTransaction.CmdInvoke_PlayerMapLocation(_setDifficulty);
-
-                // Clear Controls
-                getPlayer._controller.InputReset();
-
                 if (!_netDisablePortal)
                 {
-                    if (_scenePortal._openAccessMap != null)
+                    if (!string.IsNullOrEmpty(_scenePortal._subScene))
                     {
-                        getPlayerTransaction.CmdInvoke_PlayerMapTransfer(_setDifficulty, getPlayer._network._mapInstanceRef, _scenePortal);
+                        getPlayer.Server_SceneTransport(_scenePortal._subScene, _scenePortal._spawnPointTag, _setDifficulty);
                         return;
                     }
-                    else getPlayerTransaction.CmdAppend_LobbyMessage("<color=red>ERROR: Cannot interact with portal NAME[" + name + "]. Missing portal scene data.</color>");
+                    else getPlayer._cB.Target_RecieveMessage("<color=red>ERROR: Cannot interact with portal NAME[" + name + "]. Missing portal scene data.</color>");
                 }
             }
         }

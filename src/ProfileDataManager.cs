@@ -76,6 +76,29 @@ public partial class ProfileDataManager : MonoBehaviour
         }
     }
 
+    public void OnActiveSceneChanged(Scene _oldScene, Scene _newScene)
+    {
+    }
+
+    public CharacterFile[] Claim_SavedCharacterData()
+    {
+        Cache_CharacterFiles();
+        return _characterFiles;
+    }
+
+    public void Add_CharacterFile(CharacterFile _file)
+    {
+        Set_FileIndex(System.Array.IndexOf(_characterFiles, null));
+        _characterFile = _file;
+        Save_ProfileData();
+    }
+
+    public void Remove_CharacterFile(int _index)
+    {
+        Set_FileIndex(_index);
+        Delete_ProfileData();
+    }
+
     public void Set_FileIndex(int _i) 
     {
         _selectedFileIndex = _i;
@@ -96,9 +119,9 @@ public partial class ProfileDataManager : MonoBehaviour
 
         var _character = NetActions.LocalPlayer();
         {
-            _characterFile._setCharacterMatrix = _character.GetComponent<MatrixCustomizationController>()._matrix;
-            _characterFile._setCharBehaviors = _character.GetComponent<CharacterBehavior_CreateController>()._charBehavior;
-            _characterFile._setSkillController = _character.GetComponent<StaticSkill_CreateController>()._skillController;
+            _characterFile._appearanceProfile = _character.GetComponent<PlayerVisual>()._playerAppearanceStruct;
+            _characterFile._nickName = _character.GetComponent<Player>()._nickname;
+            _characterFile._skillsProfile = new PlayerCasting_SkillsProfile { _setSkillsProfile = _character.GetComponent<PlayerCasting>()._playerSkillStructs.ToArray() };
         }
 
         yield return null;
@@ -139,7 +162,7 @@ public partial class ProfileDataManager : MonoBehaviour
         // Fetch the byte array of the file, then convert from byte[] to CharacterFile Obj and then JSON decoded after LZ4 Write Internal.
         _characterFile = JsonMessagePack.Fetch_Resolved_CharacterFile(getBinaryFile);
 
-        Debug.Log(_characterFile._characterName + " Profile Loaded");
+        Debug.Log(_characterFile._nickName + " Profile Loaded");
     }
 
     [ContextMenu("Delete Character Profile")]
@@ -150,7 +173,7 @@ public partial class ProfileDataManager : MonoBehaviour
         // Cache stored files.
         Cache_CharacterFiles();
 
-        Debug.LogWarning(_characterFile._characterName + " Profile Deleted!");
+        Debug.LogWarning(_characterFile._nickName + " Profile Deleted!");
     }
 #endregion
 

@@ -16,6 +16,7 @@ public class ProjectileObject : MonoBehaviour
 {
     public Rigidbody _rb;
     public CombatCollider[] _dmgColliders;
+    public bool _isPlayerProjectile => _dmgColliders.Length > 0 && _dmgColliders[0]._isParentPlayer != null;
 
     [Header("Spawn Conditions")]
     public DelaySpawn[] _delaySpawns;

@@ -47,7 +47,7 @@ public class PushBlock : NetworkBehaviour
     [SerializeField]                    public AudioSource  _aSrc_pushblockStop;                        // Track played when the pushblock stops.
 
 
-    public override void OnValidate ()
+    protected override void OnValidate ()
     {
 
     }

@@ -67,102 +67,68 @@ public class QuestMenuCell : TabMenuCell
                 }
             }
 
-            QuestProgressStruct _pQS = _scriptQuest.Obtain_QuestProgressStruct();
+            QuestProgressStruct _pQS = _pQuest.Obtain_QuestProgressStruct(_scriptQuest);
+            QuestObjective _objective = _scriptQuest._questObjective;
 
-            _questHeaderText.text = "Quest Log: " + _pQS._questName;
+            _questHeaderText.text = "Quest Log: " + _scriptQuest._questName;
 
-            string _summary = _pQS._questSummary;
+            string _summary = _scriptQuest._questDescription;
 
             _questSummaryText.text = _summary;
 
             string _errands = "~ Errands ~";
             
-            if(_scriptQuest._questCompleted) {
+            if(_pQS == null || _pQS._questComplete) {
                 _errands = _errands + "\n...";
 
-                if (_scriptQuest._questCompletionMessage != null) {
-                    _questSummaryText.text = _questSummaryText.text + "\n" + _scriptQuest._questCompletionMessage._summary;
+                if (_scriptQuest._questCompleteReturnMessage != null) {
+                    _questSummaryText.text = _questSummaryText.text + "\n" + _scriptQuest._questCompleteReturnMessage;
                 }
-            }
+            } else {
+                for (int i = 0; i < _objective._questTriggerRequirements.Length; i++) {
+                    QuestTriggerRequirement _req = _objective._questTriggerRequirements[i];
+                    _errands = _errands + "\n- " + _req._prefix + " " + _pQS._triggerProgressValues[i] + " / " + _req._triggerEmitsNeeded + " " + _req._suffix;
+                }
 
-            for (int i = 0; i < _pQS._currentMissionIndex; i++) {
-                _errands = _errands + "\n~ " + _pQS._currentObjectives[i]._missionMessage._summary;
-            }
+                for (int i = 0; i < _objective._questCreepRequirements.Length; i++) {
+                    _errands = _errands + "\n- " + _objective._questCreepRequirements[i]._questCreep._creepName + " " + _pQS._creepKillProgressValues[i] + " / " + _objective._questCreepRequirements[i]._creepsKilled;
+                }
 
-            for (int i = 0; i < _pQS._currentObjectives.Length; i++) {
-                bool _hasCompleted = _pQS._currentMissionIndex > i ? true : false;   
+                for (int i = 0; i < _objective._questItemRequirements.Length; i++) {
+                    _errands = _errands + "\n- " + _objective._questItemRequirements[i]._questItem._itemName + " " + _pQS._itemProgressValues[i] + " / " + _objective._questItemRequirements[i]._itemsNeeded;
+                }
 
-                if (!_hasCompleted) {
-                    if (_pQS._currentObjectives[i]._missionMessage._summary == "Mission Complete.") return;
-
-                    _errands = _errands + "\n- " + _pQS._currentObjectives[i]._missionMessage._summary;
-
-                    if (_pQS._currentObjectives[i]._type == ScriptableQuest.QuestType.Delivery || _pQS._currentObjectives[i]._type == ScriptableQuest.QuestType.Gathering || 
-                        _pQS._currentObjectives[i]._type == ScriptableQuest.QuestType.GatherToDeliver) {
-                        _objectiveItemPanel.SetActive(true);
-                        if (!_pQS._objectiveIsItem) {
-                            _objectiveItemEntry.transform.GetChild(0).GetComponent<ItemSlotUI>().
-                                Set_QuestItemSlot(_pQS._targetObject._itemData);
-                            _objectiveItemEntry.transform.GetChild(1).GetComponent<Text>().text = "/ " + _pQS._currentIntScript._intRequirement;
-                            _objectiveItemEntry.transform.GetChild(2).GetComponent<Text>().text = _pQS._currentObjectiveValue.ToString();
-                        } else {
-                            _objectiveItemEntry.transform.GetChild(0).GetComponent<ItemSlotUI>().
-                                Set_QuestItemSlot(_pQuest.Obtain_ClientItemDataFromPrefab(_pQS._currentItemScript._itemName));
-                            _objectiveItemEntry.transform.GetChild(1).GetComponent<Text>().text = "/ " + _pQS._currentIntScript._intRequirement;
-                            _objectiveItemEntry.transform.GetChild(2).GetComponent<Text>().text = _pQS._objectCounter.ToString();
-                        }
-
-                        break;
-                    }
+                if (_objective._questItemRequirements.Length > 0) {
+                    _objectiveItemPanel.SetActive(true);
+                    _objectiveItemEntry.transform.GetChild(0).GetComponent<ItemSlotUI>().
+                        Set_QuestItemSlot(_pQuest.Obtain_ClientItemDataFromPrefab(_objective._questItemRequirements[0]._questItem._itemName));
+                    _objectiveItemEntry.transform.GetChild(1).GetComponent<Text>().text = "/ " + _objective._questItemRequirements[0]._itemsNeeded;
+                    _objectiveItemEntry.transform.GetChild(2).GetComponent<Text>().text = _pQS._itemProgressValues[0].ToString();
+                } else if (_scriptQuest._questObjectiveItem._scriptItem != null) {
+                    _objectiveItemPanel.SetActive(true);
+                    _objectiveItemEntry.transform.GetChild(0).GetComponent<ItemSlotUI>().
+                        Set_QuestItemSlot(_pQuest.Obtain_ClientItemDataFromPrefab(_scriptQuest._questObjectiveItem._scriptItem._itemName));
+                    _objectiveItemEntry.transform.GetChild(1).GetComponent<Text>().text = "/ " + _scriptQuest._questObjectiveItem._setItemData._quantity;
+                    _objectiveItemEntry.transform.GetChild(2).GetComponent<Text>().text = "0";
                 }
             }
 
             _questErrandsText.text = _errands;
 
-            QuestRewards _rewards = _pQS._questRewards;
             _rewardsPanelObject.SetActive(true);
-            _rewardsPanelText_experience.text = "" + _rewards._experience;
-            _rewardsPanelText_currency.text = "" + _rewards._gold;
+            _rewardsPanelText_experience.text = "" + (int)(_scriptQuest._questExperiencePercentage * 100);
+            _rewardsPanelText_currency.text = "" + _scriptQuest._questCurrencyReward;
 
             int _slotCounter = 0;
-            if (_rewards._rewardItem0 != null) {
-                _itemRewardDataEntries[_slotCounter].transform.GetChild(0).GetComponent<ItemSlotUI>().Set_QuestItemSlot(_pQuest.Obtain_ClientItemDataFromPrefab(_rewards._rewardItem0._itemName));
-                _itemRewardDataEntries[_slotCounter]._rewardIntReq = _pQS._questRewards._itemRewardIntReqs[0];
-                _itemRewardDataEntries[_slotCounter].transform.GetChild(1).GetComponent<Text>().text = "X " + _pQS._questRewards._itemRewardIntReqs[0];
+            for (int k = 0; k < _scriptQuest._questItemRewards.Length && _slotCounter < _itemRewardDataEntries.Length; k++) {
+                QuestItemReward _reward = _scriptQuest._questItemRewards[k];
+                if (_reward._scriptItem != null) {
+                _itemRewardDataEntries[_slotCounter].transform.GetChild(0).GetComponent<ItemSlotUI>().Set_QuestItemSlot(_pQuest.Obtain_ClientItemDataFromPrefab(_reward._scriptItem._itemName));
+                _itemRewardDataEntries[_slotCounter]._rewardIntReq = _reward._setItemData._quantity;
+                _itemRewardDataEntries[_slotCounter].transform.GetChild(1).GetComponent<Text>().text = "X " + _reward._setItemData._quantity;
                 _itemRewardDataEntries[_slotCounter].gameObject.SetActive(true);
                 _slotCounter++;
-            }
-
-            if (_rewards._rewardItem1 != null) {
-                _itemRewardDataEntries[_slotCounter].transform.GetChild(0).GetComponent<ItemSlotUI>().Set_QuestItemSlot(_pQuest.Obtain_ClientItemDataFromPrefab(_rewards._rewardItem1._itemName));
-                _itemRewardDataEntries[_slotCounter]._rewardIntReq = _pQS._questRewards._itemRewardIntReqs[1];
-                _itemRewardDataEntries[_slotCounter].transform.GetChild(1).GetComponent<Text>().text = "X " + _pQS._questRewards._itemRewardIntReqs[1];
-                _itemRewardDataEntries[_slotCounter].gameObject.SetActive(true);
-                _slotCounter++;
-            }
-
-            if (_rewards._rewardItem2 != null) {
-                _itemRewardDataEntries[_slotCounter].transform.GetChild(0).GetComponent<ItemSlotUI>().Set_QuestItemSlot(_pQuest.Obtain_ClientItemDataFromPrefab(_rewards._rewardItem2._itemName));
-                _itemRewardDataEntries[_slotCounter]._rewardIntReq = _pQS._questRewards._itemRewardIntReqs[2];
-                _itemRewardDataEntries[_slotCounter].transform.GetChild(1).GetComponent<Text>().text = "X " + _pQS._questRewards._itemRewardIntReqs[2];
-                _itemRewardDataEntries[_slotCounter].gameObject.SetActive(true);
-                _slotCounter++;
-            }
-
-            if (_rewards._rewardItem3 != null) {
-                _itemRewardDataEntries[_slotCounter].transform.GetChild(0).GetComponent<ItemSlotUI>().Set_QuestItemSlot(_pQuest.Obtain_ClientItemDataFromPrefab(_rewards._rewardItem3._itemName));
-                _itemRewardDataEntries[_slotCounter]._rewardIntReq = _pQS._questRewards._itemRewardIntReqs[3];
-                _itemRewardDataEntries[_slotCounter].transform.GetChild(1).GetComponent<Text>().text = "X " + _pQS._questRewards._itemRewardIntReqs[3];
-                _itemRewardDataEntries[_slotCounter].gameObject.SetActive(true);
-                _slotCounter++;
-            }
-
-            if (_rewards._rewardItem4 != null) {
-                _itemRewardDataEntries[_slotCounter].transform.GetChild(0).GetComponent<ItemSlotUI>().Set_QuestItemSlot(_pQuest.Obtain_ClientItemDataFromPrefab(_rewards._rewardItem4._itemName));
-                _itemRewardDataEntries[_slotCounter]._rewardIntReq = _pQS._questRewards._itemRewardIntReqs[4];
-                _itemRewardDataEntries[_slotCounter].transform.GetChild(1).GetComponent<Text>().text = "X " + _pQS._questRewards._itemRewardIntReqs[4];
-                _itemRewardDataEntries[_slotCounter].gameObject.SetActive(true);
-                _slotCounter++;
+                }
             }
         }
 
@@ -178,10 +144,8 @@ public class QuestMenuCell : TabMenuCell
     public void Abandon_Quest() {
         if (_selectedQuest == null)
             return;
-        ScriptableQuest _maybeQuest = _pQuest.Obtain_Quest(_selectedQuest._questID);
-        if (_maybeQuest != null) {
-            _pSound._pAudioManager._allPlayerLogs.ReportLog(_pSound._pAudioManager._serverLogs, Chat_InterMessenger.PlayerLogType.ServerMessage,
-                _pUI._menuSettings._mSettings._colors[_pUI._menuSettings._mSettings._colors.Length - 1], (_selectedQuest._questName + " was abandoned."));
+        int _maybeQuest = _pQuest.Obtain_Quest(_selectedQuest._questName);
+        if (_maybeQuest >= 0) {
             _pQuest.Remove_Quest(_maybeQuest);
             Select_QuestSlot(null);
         }

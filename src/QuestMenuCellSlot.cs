@@ -35,15 +35,15 @@ public class QuestMenuCellSlot : MonoBehaviour
             _slotFillImage.enabled = false;
             _questStatusIconObject.SetActive(false);
         } else {
-            _questProgressStruct = _scriptQuest.Obtain_QuestProgressStruct();
-            QuestMessage _missionMessage = _questProgressStruct._currentObjectives[_questProgressStruct._currentMissionIndex]._missionMessage;
-            bool _hasReached = _questProgressStruct._hasReachedTrigger;
+            _questProgressStruct = QuestMenuCell._current._pQuest.Obtain_QuestProgressStruct(_scriptQuest);
+            bool _readyToTurnIn = _questProgressStruct == null || _questProgressStruct._questComplete;
+            bool _hasReached = _questProgressStruct == null;
 
-            _slotTag.text = _questProgressStruct._questName;
+            _slotTag.text = _scriptQuest._questName;
 
-            if (_missionMessage._requirementStatus >= ScriptableQuest.RequirementStatus.InProgress) {
+            if (!_readyToTurnIn) {
                 _questStatusIcon.sprite = _questStatusSprite_inProgress;
-            } else if (_questProgressStruct._hasCompletedQuest || _missionMessage._requirementStatus == ScriptableQuest.RequirementStatus.ReadyToTurnIn) {
+            } else if (_readyToTurnIn) {
                 _questStatusIcon.sprite = _questStatusSprite_completed;
                 _slotFillImage.enabled = true;
                 if(_hasReached) _questStatusIconObject.SetActive(false);

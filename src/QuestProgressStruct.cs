@@ -10,4 +10,7 @@ public class QuestProgressStruct
     public int[] _creepKillProgressValues;
     public int[] _triggerProgressValues;
     public bool _questComplete;
+    [System.NonSerialized] public ScriptableQuest _scriptableQuest;
+
+    public int _questProgressCount => System.Linq.Enumerable.Sum(_itemProgressValues) + System.Linq.Enumerable.Sum(_creepKillProgressValues) + System.Linq.Enumerable.Sum(_triggerProgressValues);
 }

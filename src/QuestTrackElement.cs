@@ -23,14 +23,14 @@ public class QuestTrackElement : MonoBehaviour
         PlayerQuesting _pQuest = QuestTrackerManager._current._pQuest;
         if (_pQuest)
         {
-            if (_pQuest._activeQuestSlots.Count > _questIndex)
+            if (_pQuest._questProgressData.Count > _questIndex)
             {
-                _scriptQuest = _pQuest._activeQuestSlots[_questIndex]._scriptQuest;
+                _scriptQuest = _pQuest._questProgressData[_questIndex]._scriptableQuest;
                 if (_scriptQuest)
                 {
                     _trackQuestNameText.text = _scriptQuest._questName;
 
-                    _trackElementText.text = _pQuest._activeQuestSlots[_questIndex]._questProgressCount + " / " + _scriptQuest._questGoalCount;
+                    _trackElementText.text = _pQuest._questProgressData[_questIndex]._questProgressCount + " / " + _scriptQuest._questGoalCount;
                 }
                 else
                 {

@@ -83,7 +83,7 @@ public class QuestTrackerManager : MonoBehaviour
         // Handle Track Creation / Deletion based on player active quests
         for (int i = 0; i < _questTrackElements.Count; ++i)
         {
-            if (i + 1 > _mainPlayer._pQuest._activeQuestSlots.Count)
+            if (i + 1 > _mainPlayer._pQuest._questProgressData.Count)
             {
                 _questTrackElements[i]._scriptQuest = null;
                 _questTrackElements[i]._trackQuestNameText.text = null;
@@ -91,7 +91,7 @@ public class QuestTrackerManager : MonoBehaviour
             }
             else
             {
-                _questTrackElements[i]._scriptQuest = _mainPlayer._pQuest._activeQuestSlots[i]._scriptQuest;
+                _questTrackElements[i]._scriptQuest = _mainPlayer._pQuest._questProgressData[i]._scriptableQuest;
                 _questTrackElements[i]._trackQuestNameText.text = _questTrackElements[i]._scriptQuest._questName;
                 _questTrackElements[i]._questIndex = i;
             }
@@ -127,12 +127,12 @@ public class QuestTrackerManager : MonoBehaviour
 
     public IEnumerator Create_Elements()
     {
-        for (int i = 0; i < _mainPlayer._pQuest._questTrackCount; ++i)
+        for (int i = 0; i < _mainPlayer._pQuest._questProgressData.Count; ++i)
         {
             GameObject newTrackPrefab = Instantiate(_questTrackPrefab, _questTrackContainer);
 
-            newTrackPrefab.GetComponent<QuestTrackElement>()._scriptQuest = _mainPlayer._pQuest._activeQuestSlots[i]._scriptQuest;
-            newTrackPrefab.GetComponent<QuestTrackElement>()._trackQuestNameText.text = _mainPlayer._pQuest._activeQuestSlots[i]._scriptQuest._questName;
+            newTrackPrefab.GetComponent<QuestTrackElement>()._scriptQuest = _mainPlayer._pQuest._questProgressData[i]._scriptableQuest;
+            newTrackPrefab.GetComponent<QuestTrackElement>()._trackQuestNameText.text = _mainPlayer._pQuest._questProgressData[i]._scriptableQuest._questName;
             newTrackPrefab.GetComponent<QuestTrackElement>()._questIndex = i;
 
             // Add to the list

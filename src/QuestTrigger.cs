@@ -56,7 +56,7 @@ public class QuestTrigger : NetworkBehaviour, IInteractable
 
     
 
-    public override void OnValidate ()
+    protected override void OnValidate ()
     {
 
     }

@@ -27,7 +27,7 @@ public class QuickItemSlot : MonoBehaviour, IPointerDownHandler
     {
         if (_setItemName != null)
         {
-            ScriptableItem _scriptItemRef = ItemList._current.SearchResourcesForItemByName(_setItemName);
+            ScriptableItem _scriptItemRef = GameManager._current.LocateItem(_setItemName);
 
             if (_scriptItemRef != null)
             {
@@ -39,7 +39,7 @@ public class QuickItemSlot : MonoBehaviour, IPointerDownHandler
                     _itemIcon.sprite = _scriptItemRef._itemIcon;
                 }
 
-                if (_scriptItemRef._isSingleton)
+                if (_scriptItemRef._maxStackAmount <= 1)
                     _quantityCounter.text = "";
                 else
                     _quantityCounter.text = "x" + _quantityFound;
@@ -70,7 +70,7 @@ public class QuickItemSlot : MonoBehaviour, IPointerDownHandler
     // Method to use item through slot
     public void Use_QuickSlotItem()
     {
-        ScriptableItem _scriptItemRef = ItemList._current.SearchResourcesForItemByName(_setItemName);
+        ScriptableItem _scriptItemRef = GameManager._current.LocateItem(_setItemName);
 
         if (_scriptItemRef != null)
         {

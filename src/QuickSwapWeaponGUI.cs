@@ -33,11 +33,11 @@ public class QuickSwapWeaponGUI : MonoBehaviour
 
         PlayerInventory pInv = PlayerInventory._current;
 
-        bool _onCooldown = pInv._weaponSwapTimer > 0f && pInv._weaponSwapTimer < pInv._weaponSwapDuration;
+        bool _onCooldown = pInv._pCombat._switchWeaponBuffer > 0f;
         _swapQueueElement.EnableElement(_onCooldown);
 
 
-        bool _enableMainWeaponQuickSlot = (pInv._weaponQuickSwapItem != null) && pInv._handActions[0]._isHidden == false && pInv._origin == PlayerInventory.IDLE_ORIGIN_TYPE.LocalPlayer;
+        bool _enableMainWeaponQuickSlot = (pInv._weaponQuickSwapItem != null) && pInv.isLocalPlayer;
 
         _weaponQuickSwapSlot.EnableElement(_enableMainWeaponQuickSlot);
 
@@ -49,7 +49,7 @@ public class QuickSwapWeaponGUI : MonoBehaviour
         }
 
 
-        bool _enableAltWeaponQuickSlot = (pInv._weaponAltSwapItem != null) && pInv._handActions[1]._isHidden == false && pInv._origin == PlayerInventory.IDLE_ORIGIN_TYPE.LocalPlayer;
+        bool _enableAltWeaponQuickSlot = (pInv._weaponAltSwapItem != null) && pInv.isLocalPlayer;
 
         _altWeaponQuickSwapSlot.EnableElement(_enableAltWeaponQuickSlot);
 
@@ -61,6 +61,6 @@ public class QuickSwapWeaponGUI : MonoBehaviour
         }
 
 
-        _quickSwapHotkeyText.text = KeyAssignManager._current._hotkeys[9] ? "[" + KeyAssignManager._current._hotkeys[9].ToString() + "]" : null;
+        _quickSwapHotkeyText.text = "[" + InputControlManager.current._quickSwapWeapon.ToString() + "]";
     }
 }

@@ -26,6 +26,7 @@ public class RaycastPathFinder : NetworkBehaviour
     [SerializeField]                                        public LayerMask _layer;            // Mask for when to avoid target.
     [Space]
     public bool _disablePathing;
+    public bool _canJump;
 
     [SyncVar]                                               public bool _dontLookAtTarget = false;  // Disables pathfinding and only lets this object go straight at the target and work its way around objects.
 

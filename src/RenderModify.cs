@@ -8,6 +8,7 @@ using UnityEngine;
 
 public class RenderModify : MonoBehaviour
 {
+    public MeshRenderer _meshRender;
     public GameObject _objModel;                                                                // Key visual object that will be centered around for boss scroll.
 
     [Header ("Render Meshes")]

@@ -72,6 +72,17 @@ public class RotateObject : MonoBehaviour
     }
 
 
+    public void Init_RandomSpinRotation (Vector3 _rot, float _time)
+    {
+        _lerpTime = _time;
+        Alter_RotationValues(_rot);
+    }
+
+    public void Reset_RotationYAxis ()
+    {
+        Alter_RotationValues(new Vector3(_rotX, 0, _rotZ));
+    }
+
     // --- Modify the transform over the duration of this update ---
     public void Handle_Rotation ()
     {

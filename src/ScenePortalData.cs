@@ -16,6 +16,8 @@ public class ScenePortalData
     [Scene] public string _subScene;
     public string _portalCaptionTitle;
     public string _spawnPointTag;
+    [HideInInspector] public bool _isDirectPortal;
+    [HideInInspector] public bool _isAllowed;
 
     [Header("Dungeon Portal")]
     public int _easyLevelRequirement;

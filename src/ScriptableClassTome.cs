@@ -7,6 +7,11 @@ public partial class ScriptableClassTome : ScriptableConsumable
     public ScriptablePlayerBaseClass _scriptableClass;
     public int _classTierApply;
 
+    public override bool CanUseConsumable(StatusEntity _statusEntity, bool _isButtonPrompt)
+    {
+        return _statusEntity._pStats.Check_RequestForClass(_scriptableClass._className, _classTierApply, _isButtonPrompt);
+    }
+
     // APPLY PROPERTIES...
     public override void Use_Consumable(StatusEntity _statusEntity)
     {
@@ -16,6 +21,6 @@ public partial class ScriptableClassTome : ScriptableConsumable
 
     public void Apply_ClassTomeConsumable(PlayerStats _pStats)
     {
-        _pStats._playerSkillBoard.Cmd_ClassTomeConsume(this, _pStats);
+        _pStats.Cmd_ClassTomeConsume(this, _pStats);
     }
 }

@@ -57,6 +57,9 @@ public class ScriptableCreep : ScriptableObject
     [Header("Visual / Audio")]
     public GeneralCreepVisual _generalCreepVisual;
     public GeneralCreepAudio _generalCreepAudio;
+    public GameObject _model;
+    public Material _glowMaterial;
+    public string _hasGlowString;
 
     public void OnValidate()
     {

@@ -53,7 +53,8 @@ public class ScriptablePlayerRace : ScriptableObject
     public Mesh[] _hairStyleMeshes;                                                         // The original hair styles that will override the other meshes
     public Mesh _helmHairMesh;                                                              // The hair style that is meshed with the helmet.
     
-    public bool _muzzleWeightIsHead;                                                        // If the muzzle count for this race should use head model as muzzle is not extruded from body.
+    public bool _muzzleWeightIsHead;
+    public DynamicBone _dynamicBoneParamOverride;                                                        // If the muzzle count for this race should use head model as muzzle is not extruded from body.
     
     [Space]
     public SkinTextureGroup[] _skinTextureGroups;                                           // Any of the skintexture objects that the face can display.

@@ -59,6 +59,8 @@ public class ScriptableQuest : ScriptableObject
     [Header ("Misc Params")]
     public bool _displayEndDemoPrompt;                                                          // After this quest, Character will be notified that will take them to the end of demo scene.
 
+    public int _questGoalCount => System.Linq.Enumerable.Sum(_questObjective._questItemRequirements, _r => _r._itemsNeeded) + System.Linq.Enumerable.Sum(_questObjective._questCreepRequirements, _r => _r._creepsKilled) + System.Linq.Enumerable.Sum(_questObjective._questTriggerRequirements, _r => _r._triggerEmitsNeeded);
+
     public void OnValidate ()
     {
 

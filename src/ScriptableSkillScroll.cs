@@ -6,6 +6,11 @@ public partial class ScriptableSkillScroll : ScriptableConsumable
     [Header("Skill Scroll Consumable")]
     public ScriptableSkill _scriptableSkill;
 
+    public override bool CanUseConsumable(StatusEntity _statusEntity, bool _isButtonPrompt)
+    {
+        return _statusEntity._pStats._currentLevel >= _levelRequirement;
+    }
+
     // APPLY PROPERTIES...
     public override void Use_Consumable(StatusEntity _statusEntity)
     {
@@ -15,6 +20,6 @@ public partial class ScriptableSkillScroll : ScriptableConsumable
     public void Apply_SkillScroll(StatusEntity _statusEntity)
     {
         // GET PLAYER SKILLBOARD...
-        _statusEntity._pStats._playerSkillBoard.Cmd_SkillScrollConsume(this, _statusEntity._pStats);
+        _statusEntity._pStats.Cmd_SkillScrollConsume(this, _statusEntity._pStats);
     }
 }

@@ -17,6 +17,11 @@ public partial class ScriptableStatusConsumable : ScriptableConsumable
     [Space]
     public ScriptableCondition[] _selfConditions;
 
+    public override bool CanUseConsumable(StatusEntity _statusEntity, bool _isButtonPrompt)
+    {
+        return !_statusEntity._isDead && _statusEntity._pStats._currentLevel >= _levelRequirement;
+    }
+
     // APPLY PROPERTIES...
     public override void Use_Consumable(StatusEntity _statusEntity)
     {
@@ -28,6 +33,6 @@ public partial class ScriptableStatusConsumable : ScriptableConsumable
     {
         // GET PLAYER SKILLBOARD...
         PlayerStats _pStats = _statusEntity._pStats;
-        _pStats._playerSkillBoard.Cmd_StatusConsumableConsume(this, _pStats);
+        _pStats.Cmd_StatusConsumableConsume(this, _pStats);
     }
 }

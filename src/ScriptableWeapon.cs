@@ -6,6 +6,18 @@ using UnityEngine;
 [CreateAssetMenu(fileName = "weapon_", menuName = "ScriptableObjects/Item/Equipment/Weapon", order = 4)]
 public class ScriptableWeapon : ScriptableEquipment
 {
+    public enum BlockEquipType : byte
+    {
+        NONE,
+        BLOCK
+    }
+
+    public enum AttackAnimationType : byte
+    {
+        MELEE,
+        RANGED
+    }
+
     [Header("Weapon Parameters")]
     public int _weaponDamage;
 	public int _damageBonus;
@@ -18,6 +30,9 @@ public class ScriptableWeapon : ScriptableEquipment
     // WEAPON TYPE
     [Space]
     public ScriptableWeaponType weaponType;
+    public bool _useAltWeaponType;
+    public BlockEquipType _blockEquipType;
+    public AttackAnimationType _anim_attackType;
 
     // COMBAT ELEMENT TYPES
     public ScriptableCombatElement _combatElement;

@@ -9,6 +9,7 @@ public class ServerHostSettings_Profile
     public string _serverPassword;
     public string _serverMotd;
     public int _maxAllowedConnections;
+    public int _gameHostModeIndex;
     public bool _streamMode;
     public BannedClientParameter[] _banList;
     public BannedClientParameter[] _mutedList;

@@ -18,6 +18,9 @@ public class SettingsManager : MonoBehaviour {
 
     [Header("Save Profile")]
     public SettingsProfile _settingsProfile;
+    public ControlInputProfile _controlsData;
+    public string _controlsDataPath;
+    public static System.Action UpdatedSettingsReference;
 
     #region - BEGIN VIDEO SETTINGS PARAMETERS -
 
@@ -157,7 +160,7 @@ public class SettingsManager : MonoBehaviour {
 
     public void Open_SettingsMenu() {
         _isOpen = true;
-        _settingsMenuElement.Open_MenuElement();
+        _settingsMenuElement.EnableElement(true);
     }
     public void Close_SettingsMenu() {
         _isOpen = false;
@@ -244,28 +247,28 @@ public class SettingsManager : MonoBehaviour {
         for(int i = 0; i < keyBindButtons.Length; i++) {
             KeyBindButton keyBindButton = keyBindButtons[i];
             if(keyBindButton._isRebindable) {
-                switch(keyBindButton._keyRef){
+                switch(keyBindButton._inputReference){
                     case "MouseX":
                         break;
                     default:
-                        Apply_KeyToProfile(keyBindButton, keyBindButton._keyRef);
+                        Apply_KeyToProfile(keyBindButton, keyBindButton._inputReference);
                         break;
                 }
-                Apply_KeyToProfile(keyBindButton, keyBindButton._keyRef);
+                Apply_KeyToProfile(keyBindButton, keyBindButton._inputReference);
             }
         }
 
         if(_settingsProfile == null) { return; }
         
         SettingsProfile currentSettingsProfile = _settingsProfile;
-        currentSettingsProfile._keySettingsProfile._cameraSensitivityValue = _cameraSensitivitySlider.value;
+        currentSettingsProfile._cameraSensitivity = _cameraSensitivitySlider.value;
     }
 
     public void OnClick_KeybindButton(int index) {
         KeyBindButton _keybindButton = keyBindButtons[index];
         _currentKeyBindButton = _keybindButton;
         _keyBindPressAsrc.Play();
-        _keybindButton._waitingForKey = true;
+        _keybindButton.waitForKeyPress = true;
     }
     public void ResetAllInputs() {
         for(int i = 0; i < keyBindButtons.Length; i++) {
@@ -282,7 +285,7 @@ public class SettingsManager : MonoBehaviour {
 
         if(_waitingForKey && _keyEvent.isKey) {
             _pressedKey = _keyEvent.keyCode;
-            _currentKeyBindButton._profileKeyCode = _pressedKey;
+            _currentKeyBindButton._keyBind = _pressedKey.ToString();
         }
     }
     
@@ -290,10 +293,10 @@ public class SettingsManager : MonoBehaviour {
         //Bind Field key codes to a variable in ScriptableKeyBinds
         switch (_inputRef) {
         case "Keyboard_Interact":
-            ScriptableKeyBinds._current._cache_interactKeyCode = _keybindButton._profileKeyCode;
+            InputControlManager.current._interact = System.Enum.Parse<KeyCode>(_keybindButton._keyBind);
             break;
         case "Keyboard_UseHotKey":
-            ScriptableKeyBinds._current._cache_UseHot1KeyCode = _keybindButton._profileKeyCode;
+            InputControlManager.current._consumableSlot_0 = System.Enum.Parse<KeyCode>(_keybindButton._keyBind);
             break;
         }
     }

@@ -3,8 +3,8 @@
  * Init_MovementExecution, or ends the skill at once when mana is short. Update spawns the
  * condition indicator each frame and counts dash presses: the first press, or holding dash
  * afterwards, starts another execution, and a second press ends the skill. BlinkAction moves a
- * player forward instantly with fast animation and onlyWander navigation, which
- * Init_MovementExecution resets after 0.15 seconds.
+ * player forward instantly with fast animation, which Init_MovementExecution resets after 0.15
+ * seconds.
  */
 using UnityEngine;
 using System.Collections;
@@ -26,7 +26,7 @@ public class SkillBehavior_Blink : SkillObjectBehavior
         if (_pStatus._currentMana >= _manaCost)
         {
 			_executeMovement = false;
-			_directionalInput = _pMove.Cmd_ReturnCameraFlat(transform.up, true);
+			_directionalInput = GameManager._current.CameraRelativeFlatten(transform.up, Vector3.up);
 
             StartCoroutine(Init_MovementExecution());
         }
@@ -57,7 +57,6 @@ public class SkillBehavior_Blink : SkillObjectBehavior
         _p.gameObject.gameObject.transform.position = _movePos;
         _p.gameObject.GetComponent<Animator>().speed = 4;
         _p.gameObject.transform.rotation = _moveRot;
-        _p.gameObject.GetComponent<EntityMovementNav>().entityMovementState = EntityMovementNav.EntityMovementState.onlyWander;
     }
     public IEnumerator Init_MovementExecution()
     {
@@ -71,18 +70,17 @@ public class SkillBehavior_Blink : SkillObjectBehavior
 
         yield return new WaitForSeconds(0.15f);
 
-        _p.GetComponent<EntityMovementNav>().entityMovementState = EntityMovementNav.EntityMovementState.normal;
         _p.GetComponent<Animator>().speed = 1;
         _executeMovement = false;
     }
     public override void Update_SkillBehavior()
     {
         // Runs every frame, so a new indicator object is spawned on each frame.
-        SpawnNewObject(_blinkConditionVisual.conditionIndicatorVisual, transform.position, transform.localRotation.eulerAngles);
+        SpawnNewObject(_blinkConditionVisual._conditionObject, transform.position, transform.localRotation.eulerAngles);
 
         // do this behavior every frame because skill visual is being used
 
-        if (Input.GetKeyDown(_pInputManager._dash))
+        if (Input.GetKeyDown(InputControlManager.current._dash))
         {
             _dashPresses++;
 
@@ -91,7 +89,7 @@ public class SkillBehavior_Blink : SkillObjectBehavior
             else
                 _isInitializing = false;
         }
-        else if (Input.GetKey(_pInputManager._dash))
+        else if (Input.GetKey(InputControlManager.current._dash))
         {
 
             // Holding dash after the first press starts a new execution on every frame.

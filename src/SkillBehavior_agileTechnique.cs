@@ -54,14 +54,14 @@ public class SkillBehavior_agileTechnique : SkillObjectBehavior
     public override void Init_SkillBehavior()
     {
         _pMove._airControlTimerActive = false;
-        _pMove._maximumJumps = 3 + _maxJumpModifier;
+        _pMove._maxJumps = 3 + _maxJumpModifier;
         _statusEntity._applyNaturalRegen = false;
         _pMove._disableEntityLanding = true;
     }
     public override void End_SkillBehavior()
     {
         _pMove._airControlTimerActive = true;
-        _pMove._maximumJumps = 2;
+        _pMove._maxJumps = 2;
         _pMove._jumpGravityModAction = null;
         _statusEntity._applyNaturalRegen = true;
         _pMove._disableEntityLanding = false;
@@ -75,7 +75,7 @@ public class SkillBehavior_agileTechnique : SkillObjectBehavior
     public void OnDestroy()
     {
         _pMove._airControlTimerActive = true;
-        _pMove._maximumJumps = 2;
+        _pMove._maxJumps = 2;
         _pMove._jumpGravityModAction = null;
         _statusEntity._applyNaturalRegen = true;
         _pMove._disableEntityLanding = false;
@@ -134,7 +134,7 @@ public class SkillBehavior_agileTechnique : SkillObjectBehavior
             bool _isGround_Left = Physics.Raycast(transform.position, transform.TransformDirection(Vector3.left), out __hit, _wallKickDetection, __ledgeMask);
 
             // True when the player is not grounded, which the kick requires.
-            var __groundedCheck = !_pMove.Server_IsPlayerGrounded();
+            var __groundedCheck = !_pMove._playerController.isGrounded;
 
             if ((_isGround || _isGround_Back || _isGround_Right || _isGround_Left) && __groundedCheck)
             {
@@ -148,17 +148,17 @@ public class SkillBehavior_agileTechnique : SkillObjectBehavior
 
                 _isKicking = true;
 
-                _p?.Server_TriggerAudio("Walljump");
+                _p?._pSound.Cmd_PlaySound("Walljump", SoundType.VARYING);
 
-                _pVisual.Cmd_UpdateAnimatorState("jump");
+                _pVisual.Cmd_CrossFadeAnim("jump", 0.1f, 0);
                 _pMove._isUpright = true;
                 _pMove._jumpGravityModAction = null;
                 _pMove._disableForceGroundCheck = true;
                 _pMove.Server_QuickMoveReset();
                 // The new velocity is the current velocity scaled by _wallKickForwardForce plus
                 // the random push, sent before the jump impulse of _wallKickJumpForce + 1.
-                _pMove.CmdProvideVelocity(_pMove._myRig.velocity * _wallKickForwardForce + __slopeDetectionRange);
-                _pMove.Server_OnPlayerJump(_wallKickJumpForce + 1);
+                _pMove.CmdProvideVelocity(_pMove._playerController.velocity * _wallKickForwardForce + __slopeDetectionRange);
+                _pMove.Init_Jump(_wallKickJumpForce + 1, 0f, _pMove._baseGravityMultiplier);
 
                 if (_lockControlWhileWallKick)
                     _pMove._airControlTimerActive = false;
@@ -191,7 +191,7 @@ public class SkillBehavior_agileTechnique : SkillObjectBehavior
         }
         else
         {
-            _pMove.Server_OnPlayerJump(_pMove._jumpForce);
+            _pMove.Init_Jump(_pMove._jumpForce, 0f, _pMove._baseGravityMultiplier);
             SpawnStartVfx(_wallSlideDust, transform.position, Vector3.zero, Mathf.NegativeInfinity, true);
         }
     }
@@ -206,8 +206,8 @@ public class SkillBehavior_agileTechnique : SkillObjectBehavior
     {
         var __dashButtonHeld = Input.GetKey(_pInputManager._dash);
 
-        float __horizFloat = Input.GetAxis(_pInputManager._horizontalAltAxis);
-        float __vertFloat = Input.GetAxis(_pInputManager._verticalAltAxis);
+        float __horizFloat = _pInputManager.altHoriz_input;
+        float __vertFloat = _pInputManager.altVert_input;
 
         bool __keyboardCheck = !Input.GetKey(_pInputManager._up) && !Input.GetKey(_pInputManager._down) && !Input.GetKey(_pInputManager._left) && !Input.GetKey(_pInputManager._right);
         bool __alternateCheck = __horizFloat == 0 && __vertFloat == 0;
@@ -243,13 +243,13 @@ public class SkillBehavior_agileTechnique : SkillObjectBehavior
 
             // Re-sends the current velocity, adds _dashJumpForwardForce along the facing
             // direction, then jumps with _dashJumpForce + 1.
-            _pMove.CmdProvideVelocity(_pMove._myRig.velocity);
+            _pMove.CmdProvideVelocity(_pMove._playerController.velocity);
             _pMove.CmdProcessMidAirMovement(transform.forward * _dashJumpForwardForce);
-            _pMove.Server_OnPlayerJump(_dashJumpForce + 1);
-            _pVisual.Cmd_UpdateAnimatorState("jump");
+            _pMove.Init_Jump(_dashJumpForce + 1, 0f, _pMove._baseGravityMultiplier);
+            _pVisual.Cmd_CrossFadeAnim("jump", 0.1f, 0);
 
             SpawnStartVfx(_dashTrailEffect, transform.position, Vector3.zero, 3, false);
-            _p?.Server_TriggerAudio("Dash");
+            _p?._pSound.Cmd_PlaySound("Dash", SoundType.VARYING);
 
             // For _timeBeforeDashLongJump seconds no further long jump can start and air control
             // stays off; afterwards the counter returns to 0.

@@ -91,14 +91,14 @@ public class SkillBehavior_bombtrap : SkillObjectBehavior
         // give 3 seconds.
         var _AddTimeBeforeExplosion = _timeBeforeExplosion / _AbilityEssentialsStats.baseCastingStat + 1;
 
-        _p?.Cmd_EntityAnimatorState("BombSkill");
+        _p?._pVisual.Cmd_CrossFadeAnim("BombSkill", 0.1f, 0);
 
         yield return new WaitForSeconds(_AddTimeBeforeExplosion);
 
-        _pVisual.Cmd_UpdateAnimatorState("idle");
+        _pVisual.Cmd_CrossFadeAnim("idle", 0.1f, 0);
         SpawnStartVfx(_bombExplosionObject, transform.position, Vector3.zero, Mathf.NegativeInfinity, true);
 
-        _p?.Server_TriggerAudio("Explosion");
+        _p?._pSound.Cmd_PlaySound("Explosion", SoundType.VARYING);
 
         // Clearing _isInitializing marks the skill finished once the explosion has spawned.
         _isInitializing = false;

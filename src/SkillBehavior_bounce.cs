@@ -40,13 +40,13 @@ public class SkillBehavior_bounce : SkillObjectBehavior
     }
     public override void Update_SkillBehavior()
     {
-        if (_pInputManager._skillInput_d != 0 || _pInputManager._skillInput_s)
+        if (_skillInput_d != 0 || _skillInput_s)
         {
             // While the player is sprinting, held input does nothing.
             if (!_p._isSprinting)
             {
                 _inputHoldBuffer = 0.2f;
-                _p?.Cmd_EntityAnimatorState("BounceSkill");
+                _p?._pVisual.Cmd_CrossFadeAnim("BounceSkill", 0.1f, 0);
 
                 // The wall check runs only while _hitwallCooldownBuffer is zero or below; a hit
                 // sets it to 0.6.
@@ -63,11 +63,11 @@ public class SkillBehavior_bounce : SkillObjectBehavior
 
                     SpawnStartVfx(_bounceCollideVisual, transform.position, Vector3.zero, Mathf.NegativeInfinity, false);
 
-                    _p?.Server_TriggerAudio("Drill");
+                    _p?._pSound.Cmd_PlaySound("Drill", SoundType.VARYING);
 
                     if (Physics.Linecast(transform.position, _endpos, _layerMask))
                     {
-                        _pMove.CmdProvideVelocity(_pMove._myRig.velocity);
+                        _pMove.CmdProvideVelocity(_pMove._playerController.velocity);
                         // Knockback is a momentum of 25 opposite the facing direction, applied on
                         // top of the re-sent current velocity.
                         _pMove.CmdProcessMomentum(-_bounceDir * 25);
@@ -89,25 +89,25 @@ public class SkillBehavior_bounce : SkillObjectBehavior
             else
             {
                 // An airborne player loses air control instead of bouncing.
-                if (!_pMove.Server_IsPlayerGrounded())
+                if (!_pMove._playerController.isGrounded)
                     _pMove._airControlTimerActive = false;
                 else
                 {
-                    _p?.Server_TriggerAudio("BounceJump");
+                    _p?._pSound.Cmd_PlaySound("BounceJump", SoundType.VARYING);
 
-                    _pVisual.Cmd_UpdateAnimatorState("jump");
+                    _pVisual.Cmd_CrossFadeAnim("jump", 0.1f, 0);
 
                     _isBouncing = true;
 
                     _pMove.Server_QuickMoveReset();
 
-                    _pMove.Server_OnPlayerJump(_initBounceJumpForce + 1);
+                    _pMove.Init_Jump(_initBounceJumpForce + 1, 0f, _pMove._baseGravityMultiplier);
 
                     // The forward push follows _pMove._viewVector's forward rather than this
                     // transform's: a force of 10 adds 10 units along that view.
                     Vector3 _jumpDir = _pMove._viewVector.transform.forward * _initBounceJumpForwardForce;
 
-                    _pMove.CmdProvideVelocity(_pMove._myRig.velocity);
+                    _pMove.CmdProvideVelocity(_pMove._playerController.velocity);
                     _pMove.CmdProcessMidAirMovement(_jumpDir);
 
                     // With _initBounceJumpGravityMod 1.5, the lambda sets _jumpMods.y to -2.5.
@@ -122,7 +122,7 @@ public class SkillBehavior_bounce : SkillObjectBehavior
                     _pMove._airControlTimerActive = false;
 
                     // Zeroing the jumps blocks extra jumps until Init_BounceFunction resets them.
-                    _pCasting._maximumJumps = 0;
+                    _pMove._maxJumps = 0;
 
                     _pMove.Cmd_ModifyPlayerModel(new Vector3(-12, 0, 0));
                     StartCoroutine(Init_BounceFunction());
@@ -135,7 +135,7 @@ public class SkillBehavior_bounce : SkillObjectBehavior
         yield return new WaitForSeconds(1.5f);
 
         // Restores 3 minus _maximumJumpsModifier, so a modifier of 1 leaves 2 jumps.
-        _pCasting._maximumJumps = 3 - _pCasting._maximumJumpsModifier;
+        _pMove._maxJumps = 3 - _pCasting._maximumJumpsModifier;
         _isBouncing = false;
         _hitwallCooldownBuffer = 0;
 

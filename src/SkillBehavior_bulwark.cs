@@ -36,7 +36,7 @@ public class SkillBehavior_bulwark : SkillObjectBehavior
         // server-synced stamina: 80 stamina gives 40.
         if (_statusEntity._currentHealth <= _statusEntity._maxHealth / 2)
         {
-            _parryTimeWindowModifier = _statusEntity._statusSyncer_Server.stamina / 2;
+            _parryTimeWindowModifier = _statusEntity._currentStamina / 2;
         }
     }
     public void OnDestroy()

@@ -13,7 +13,7 @@ public class SkillBehavior_cyclone : SkillObjectBehavior
     public bool _isComplete;
     public void OnEnable()
     {
-		_pRME.Cmd_ForceAnimation("ChargeAttack");
+		_pCombat._pVisual.Cmd_CrossFadeAnim("ChargeAttack", 0.1f, 0);
 	}
     public override void Init_SkillBehavior()
     {
@@ -28,8 +28,8 @@ public class SkillBehavior_cyclone : SkillObjectBehavior
     }
     public override void End_SkillBehavior()
     {
-        _pCombat._isCasting = false;
-        _pCombat._element = ScriptableCombatElement.statusType.none;
+        _pCombat._pCasting._isCasting = false;
+        _pCombat._useDamageTypeOverride = false;
 
         _isInitializing = false;
 	}

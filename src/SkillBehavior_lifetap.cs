@@ -25,7 +25,7 @@ public class SkillBehavior_lifetap : SkillObjectBehavior
     }
     public override void Update_SkillBehavior()
     {
-        if (_pInputManager._skillInput_s && _pInputManager._skillInput_d == 0)
+        if (_skillInput_s && _skillInput_d == 0)
         {
             if(_pCombat._lifeTapDivideMaxHealth > 0)
             {
@@ -42,14 +42,14 @@ public class SkillBehavior_lifetap : SkillObjectBehavior
                 SetEntityCastingState("LifeTap");
             }
         }
-        else if (_pInputManager._skillInput_s || _pInputManager._skillInput_d == 0)
+        else if (_skillInput_s || _skillInput_d == 0)
         {
             // The search radius grows with intelligence: intel 40 gives 10 + 40 × 0.25 = 20 units.
-            float _range = 10 + (_pStatSys._statCalculationLogic.intel * 0.25f);
-            var _radiusTarget = _pStatSys.SpherecastTargetDetection(gameObject, _range);
+            float _range = 10 + (_p._pStats._statStruct._magicPower * 0.25f);
+            var _radiusTarget = SpherecastTargetDetection(gameObject, _range);
 
             if (_radiusTarget != null)
-                _pTarSys.Cmd_ProvideNewTargetData(_radiusTarget);
+                _pTarSys.Cmd_TargetSyncCreep(_radiusTarget.netIdentity);
         }
     }
     public override void Init_SkillBehavior()

@@ -47,7 +47,7 @@ public class SkillBehavior_manaflow : SkillObjectBehavior
 
                     _statusEntity._currentManaRegenBuffer = 0;
                     _statusEntity.CmdModifyEntityStates("mana", _calculation, true);
-                    _p?.Cmd_ProcessSpawnFloatingText(_calculation, 16, 30, 12f, 4, true);
+                    GameManager._current.Spawn_FloatingText(_calculation, _statusEntity.netIdentity, FloatTextColor.HEAL, 1f, 4f);
                 }
             }
         }

@@ -43,11 +43,11 @@ public class SkillToolTip : TooltipElement {
 
     public override void Disable_ToolTip() {
         StopAllCoroutines();
-        _toolTipMenuElement.Close_MenuElement();
+        _toolTipMenuElement.EnableElement(false);
     }
 
     public void Apply_SkillStats() {
-        _toolTipMenuElement.Elem_Open();
+        _toolTipMenuElement.EnableElement(true);
 
         Apply_SkillDecriptorInfo(0);
 

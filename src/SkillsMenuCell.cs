@@ -71,7 +71,7 @@ public class SkillsMenuCell : TabMenuCell
     #region ~~~ -- NEW -- Skill Prompt Window Functions ~~~
     public void Cancel_SkillPromptWindow() {
         PromptButton_CloseTooltip();
-        _itemPromptWindowElement.Close_MenuElement();
+        _itemPromptWindowElement.EnableElement(false);
     }
     public void Init_SkillPromptWindow(SkillListDataEntry _skillListEntry) {
         _itemPromptWindowElement._objectToTrack = _skillListEntry.gameObject;
@@ -82,10 +82,10 @@ public class SkillsMenuCell : TabMenuCell
         _currentSkillTab = _skillListEntry._currentTab;
         _selectedListEntry = _skillListEntry;
 
-        if (_skillListEntry._pSkillSlot.Obtain_ScriptSkill()._skillRarity == ScriptableSkill.SkillRarity.Novice) {
+        if (_skillListEntry._currentTab == SkillTier.NOVICE) {
             _unassignSkillButton.gameObject.SetActive(true);
         } else  {
-            if (_skillListEntry._mentionedScriptSkill._isAssigned) {
+            if (_skillListEntry._mentionedScriptSkill.Obtain_FormattedSkillStructure()._isAppliedToLoadout) {
                 _unassignSkillButton.gameObject.SetActive(true);
             } else {
                 _unlearnSkillButton.gameObject.SetActive(true);
@@ -94,7 +94,7 @@ public class SkillsMenuCell : TabMenuCell
 
         _swapSlot = -1;
         _selectedTooltipObject = _skillListEntry.gameObject;
-        _itemPromptWindowElement.Open_MenuElement();
+        _itemPromptWindowElement.EnableElement(true);
 
         PromptButton_CloseTooltip();
     }
@@ -102,16 +102,16 @@ public class SkillsMenuCell : TabMenuCell
     public void PromptButton_UnassignSkill() {
         ScriptableSkill _heldSkill = null; 
 
-        for(int i = 0; i < _pCasting._skillLoadoutDisplay._skillLoadDisplaySlots.Length; i++) {
-            if (_pCasting._skillLoadoutDisplay._skillLoadDisplaySlots[i].Obtain_ScriptSkill() == _selectedListEntry._pSkillSlot.Obtain_ScriptSkill()) {
-                _heldSkill = _pCasting._skillLoadoutDisplay._skillLoadDisplaySlots[i].Obtain_ScriptSkill();
+        for(int i = 0; i < _pCasting._skillLoadoutSlots.Length; i++) {
+            if (_pCasting._skillLoadoutSlots[i]._scriptSkill == _selectedListEntry._pSkillSlot.Obtain_ScriptSkill()) {
+                _heldSkill = _pCasting._skillLoadoutSlots[i]._scriptSkill;
                 _pCasting.CmdUpdate_AssignedSkill(false, _heldSkill, i);
                 break;
             }
         }
         
         if (_heldSkill != null)
-            _cB.Server_TransmitSystemMessage(_pUI._localPlayer.name + " unassigned " + _heldSkill._skillName + "!", true);
+            _cB.Init_GameLogicMessage(_pUI._localPlayer.name + " unassigned " + _heldSkill._skillName + "!");
 
         Cancel_SkillPromptWindow();
     }
@@ -127,7 +127,7 @@ public class SkillsMenuCell : TabMenuCell
             _pStats = UIManager._current._localPlayer._pStats;
         }
 
-        switch(_pStats._playerClass._currentTier) {
+        switch(_pStats._classTier) {
             case 0:
                 _skillsCell_noviceIcon.enabled = true;
                 _skillsCell_classIcon.enabled = false;
@@ -154,7 +154,7 @@ public class SkillsMenuCell : TabMenuCell
                 break;
         }
 
-        _skillsCell_skillPointCounter.text = _pStats._skillPoints > 99 ? "Max. Skill Points Reached!" : "Available Skill Points: " + _pStats._skillPoints;
+        _skillsCell_skillPointCounter.text = _pStats._currentSkillPoints > 99 ? "Max. Skill Points Reached!" : "Available Skill Points: " + _pStats._currentSkillPoints;
 
         Handle_DragControl();
         Handle_DragSkillIconControl();
@@ -211,8 +211,8 @@ public class SkillsMenuCell : TabMenuCell
     public void Handle_DragSkillIconControl() {
         _skillDragIconObject.SetActive(_isDraggingSkillIcon);
         if (_isDraggingSkillIcon) _skillDragIconRect.transform.position = new Vector3(Input.mousePosition.x + 45, Input.mousePosition.y - 30, Input.mousePosition.z);
-        if(_skillStructDrag._iconSprite != null)
-            _skillDragIconSprite.sprite = _skillStructDrag._iconSprite;
+        if(_skillStructDrag != null)
+            _skillDragIconSprite.sprite = GameManager._current.LocateSkill(_skillStructDrag._skillName)._skillIcon;
     }
     public void Set_DragIconInfo(ScriptableSkill _scriptSkill) {
         _skillStructDrag = _scriptSkill.Obtain_FormattedSkillStructure();
@@ -225,15 +225,15 @@ public class SkillsMenuCell : TabMenuCell
         PromptButton_CloseTooltip();
         UIManager._current.AudioManager_PlayAudioSource(7); // Clear Skill Loadout
         
-        _pStats.Send_ClearedSkillLoadout(_pStats._playerNetID);
+        _pCasting.Clear_SkillLoadout();
 
-        _cB.Server_TransmitSystemMessage(UIManager._current._localPlayer.name + " cleared their skillbar!", true);
+        _cB.Init_GameLogicMessage(UIManager._current._localPlayer.name + " cleared their skillbar!");
     }
     #endregion
     #region ~~~ Update Skill List Elements ~~~
     public void Create_SkillListData() {
-        for (int i = 0; i < _pStats._preSkillList.Length; i++) {
-            SkillStruct _skillStruct = _pStats._preSkillList[i].Obtain_FormattedSkillStructure();
+        for (int i = 0; i < _pCasting._skillLibrary.Count; i++) {
+            SkillStruct _skillStruct = _pCasting._skillLibrary[i]._scriptSkill.Obtain_FormattedSkillStructure();
 
             int _j = i;
 
@@ -273,8 +273,8 @@ public class SkillsMenuCell : TabMenuCell
     #region ~~~ Skill Cell Tabs - Tooltip Initialization ~~~
     public void Init_ClassTabTooltip(int _tabValue) {
         string _toolTipString =
-            _pStats._playerClass._currentTier == 0 ? "Novice Skills - Tab: " + (_tabValue+1) :
-            _pStats._playerClass._currentTier == 1 ? (_tabValue == 0 ? "Novice Skills - Tab: 1" : "Class Skills - Tab: " + (_tabValue+1)) :
+            _pStats._classTier == 0 ? "Novice Skills - Tab: " + (_tabValue+1) :
+            _pStats._classTier == 1 ? (_tabValue == 0 ? "Novice Skills - Tab: 1" : "Class Skills - Tab: " + (_tabValue+1)) :
             (_tabValue <= 1 ? "Novice Skills - Tab: 1" : (_tabValue == 2 ? "Class Skills - Tab: " + (_tabValue-1) : "Sub-Class Skills - Tab: " + (_tabValue-1)));
         Init_Tooltip(_toolTipString);
     }

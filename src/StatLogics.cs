@@ -3,6 +3,8 @@ using UnityEngine;
 
 public class StatLogics : MonoBehaviour
 {
+    public static readonly System.Random _rng = new System.Random();
+
     [Header("Player Class Params")]
     public string _emptyClassName = "Adventurer";
     public Sprite _emptyClassEmblem;
@@ -130,6 +132,7 @@ public class StatLogics : MonoBehaviour
 
     public float _blockStaminaReductionRate = 0.1f;
     public float _baseParryChanceBuffer = 0.25f;
+    public int _playerPVP_LevelDifference = 10;
 
     [Header("Skill / Attribute Point")]
     public float _skillGlobalCooldown = 1.0f;
@@ -158,4 +161,17 @@ public class StatLogics : MonoBehaviour
     [Header("Armor Dyes")]
     public ScriptableArmorDye _defaultArmorDye;
     public ScriptableArmorDye[] _armorDyes;
+
+    public int Calc_DMG(int _attack, int _defense)
+    {
+        int _floor = Mathf.RoundToInt(_attack * _weaponFloorPercent);
+        int _ceiling = _attack + Mathf.RoundToInt(_attack * _weaponDamageCeilingPercent);
+
+        return Mathf.Max(1, Mathf.Clamp(_attack - _defense, _floor, _ceiling));
+    }
+
+    public bool Calc_CriticalHit(float _critChance)
+    {
+        return _rng.Next(0, 100) < _critChance;
+    }
 }

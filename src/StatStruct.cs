@@ -32,4 +32,21 @@ public struct StatStruct
 
     [Range(0, 1)]
     public float _evasion;
+
+    public static StatStruct Combine(StatStruct _a, StatStruct _b, float _scale)
+    {
+        _a._maxHealth += (int)(_b._maxHealth * _scale);
+        _a._maxMana += (int)(_b._maxMana * _scale);
+        _a._maxStamina += (int)(_b._maxStamina * _scale);
+        _a._experience += (int)(_b._experience * _scale);
+        _a._attackPower += (int)(_b._attackPower * _scale);
+        _a._dexPower += (int)(_b._dexPower * _scale);
+        _a._magicPower += (int)(_b._magicPower * _scale);
+        _a._criticalRate += _b._criticalRate * _scale;
+        _a._magicCriticalRate += _b._magicCriticalRate * _scale;
+        _a._defense += (int)(_b._defense * _scale);
+        _a._magicDefense += (int)(_b._magicDefense * _scale);
+        _a._evasion += _b._evasion * _scale;
+        return _a;
+    }
 }

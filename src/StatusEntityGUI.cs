@@ -62,21 +62,21 @@ public class StatusEntityGUI : NetworkBehaviour
         {
             DamageNumberSlot _numSlot = _floatNumberSlots[i];
 
-            if (_numSlot._text_dNum.gameObject.activeInHierarchy)
+            if (_numSlot._floatValue._textMesh.gameObject.activeInHierarchy)
             {
-                _numSlot._textSkinBase.anchoredPosition = Vector2.Lerp(_numSlot._textSkinBase.anchoredPosition, new Vector2(Random.Range(-15, 15), Random.Range(5, 15)), Time.deltaTime * 6);
+                _numSlot._floatValue._setNumberContainer.localPosition = Vector2.Lerp(_numSlot._floatValue._setNumberContainer.localPosition, new Vector2(Random.Range(-15, 15), Random.Range(5, 15)), Time.deltaTime * 6);
 
-                _numSlot._text_dNum.text = "" + _numSlot._floatingNumber;
+                _numSlot._floatValue._textMesh.text = "" + _numSlot._floatValue._value;
 
-                _numSlot._animCon.SetBool("_dNum_activated", true);
+                _numSlot._floatValue._lerpScaler.Play_LerpScale();
 
-                _numSlot._currentLifespan -= Time.fixedDeltaTime;
-                if (_numSlot._currentLifespan < 0)
+                _numSlot._floatValue._displayTimer -= Time.fixedDeltaTime;
+                if (_numSlot._floatValue._displayTimer < 0)
                 {
-                    _numSlot._animCon.SetBool("_dNum_activated", false);
+                    _numSlot._floatValue._lerpScaler.Apply_OriginScale();
 
-                    if (_numSlot._textSkinBase.localScale.x <= 0.025f)
-                        _numSlot._text_dNum.gameObject.SetActive(false);
+                    if (_numSlot._floatValue._setNumberContainer.localScale.x <= 0.025f)
+                        _numSlot._floatValue._textMesh.gameObject.SetActive(false);
                 }
             }
         }
@@ -91,10 +91,10 @@ public class StatusEntityGUI : NetworkBehaviour
     {
         string _setNickName = _statusEntity._nicknameEntry;
 
-        if (_statusEntity._scriptBuild)
-            _setNickName = _statusEntity._scriptBuild._buildName;
+        if (_isPlayer)
+            _setNickName = _isPlayer._nickname;
          else if (_isCreep)
-            _setNickName = _statusEntity._scriptBuild._buildName;
+            _setNickName = _isCreep._creepDisplayName;
         
 
         _nameTagElement._nicknameText.text = _setNickName + _lvlDisp;
@@ -106,9 +106,9 @@ public class StatusEntityGUI : NetworkBehaviour
     {
         int _maxHealth = _statusEntity._maxHealth;
 
-        if (_maxHealth == 0 || _statusEntity._health <= 0)
+        if (_maxHealth == 0 || _statusEntity._currentHealth <= 0)
         {
-            if (_isPlayer.enabled && _healthBarObject.activeSelf == false && (_isPlayer == GameManager._current._actor))
+            if (_isPlayer.enabled && _healthBarObject.activeSelf == false && (_isPlayer == Player._mainPlayer))
                 _healthBarObject.SetActive(true);
             else
                 _healthBarObject.SetActive(false);
@@ -117,9 +117,9 @@ public class StatusEntityGUI : NetworkBehaviour
         }
         else
         {
-            if (_isPlayer.enabled && _healthBarObject.activeSelf == false && (_isPlayer == GameManager._current._actor)) _healthBarObject.SetActive(true);
+            if (_isPlayer.enabled && _healthBarObject.activeSelf == false && (_isPlayer == Player._mainPlayer)) _healthBarObject.SetActive(true);
 
-            _healthFillAmount = Mathf.Lerp(_healthFillAmount, (_statusEntity._health * 1f) / (_statusEntity._maxHealth * 1f), 10f * Time.deltaTime);
+            _healthFillAmount = Mathf.Lerp(_healthFillAmount, (_statusEntity._currentHealth * 1f) / (_statusEntity._maxHealth * 1f), 10f * Time.deltaTime);
 
             _healthBarFill.fillAmount = _healthFillAmount;
         }
@@ -129,13 +129,13 @@ public class StatusEntityGUI : NetworkBehaviour
     [ClientCallback]
     public void Client_StaminaWheelDisplay()
     {
-        if (_pStats._maxStamina <= 0
+        if (_pStats._statStruct._maxStamina <= 0
             ||
-            (_isCreep ? (!_isCreep._isPriorityTarget && _isCreep._raceLevel <= 0) : false)
+            (_isCreep ? (_isCreep._creepLevel <= 0) : false)
             ||
-            (_pStats._st <= 0 && _pStats._maxStamina <= 0)
+            (_statusEntity._currentStamina <= 0 && _pStats._statStruct._maxStamina <= 0)
             ||
-            (_pStats._unopposedOutputMulti < 1)
+            (false)
             )
         {
             _stamWheelGroup.alpha = 0f;
@@ -144,30 +144,30 @@ public class StatusEntityGUI : NetworkBehaviour
         else
             _stamWheelGroup.alpha = 1f;
 
-        _stamFillAmount = Mathf.Lerp(_stamFillAmount, (_pStats._st * 1f) / (_pStats._maxStamina), (0.0001f + Time.deltaTime * 2) * 5);
+        _stamFillAmount = Mathf.Lerp(_stamFillAmount, (_statusEntity._currentStamina * 1f) / (_pStats._statStruct._maxStamina), (0.0001f + Time.deltaTime * 2) * 5);
 
-        if (_stamWheelFill.fillAmount <= 0.015f || _pCombat._poisedParry)
+        if (_stamWheelFill.fillAmount <= 0.015f || _pCombat._inParryWindow)
         {
-            if (_pCombat._poisedParry)
+            if (_pCombat._inParryWindow)
                 _stamFillAmount = 1f;
 
             _stamGhostFillAmount = 1f;
         }
 
-        if (_pStats._st >= _pStats._maxStamina || _pStats._st > 0 && _pStats._st >= _pStats._utilizedStamina)
+        if (_statusEntity._currentStamina >= _pStats._statStruct._maxStamina || _statusEntity._currentStamina > 0 && _statusEntity._currentStamina >= _stamGhostFillAmount * _pStats._statStruct._maxStamina)
         {
             _stamWheelBackdrop.color = new(0, 0.2f, 0.033f);
-            _stamWheelFill.color = GlobalColorCodes._current.mGreenLime;
+            _stamWheelFill.color = new Color(0.6f, 1f, 0.2f);
         }
-        else if (_pCombat._stamBuffer > Time.time)
+        else if (_statusEntity._staminaRegenDelay > 0)
         {
             _stamWheelBackdrop.color = new(0.2f, 0, 0.033f);
-            _stamWheelFill.color = GlobalColorCodes._current.mRedFire;
+            _stamWheelFill.color = new Color(1f, 0.25f, 0.1f);
         }
 
         _stamWheelFill.fillAmount = _stamFillAmount;
 
-        _stamGhostFillAmount = Mathf.Lerp(_stamGhostFillAmount, (_pStats._utilizedStamina * 1f) / (_pStats._maxStamina), (0.0001f + Time.deltaTime * 0.5f) * 5);
+        _stamGhostFillAmount = Mathf.Lerp(_stamGhostFillAmount, (_statusEntity._currentStamina * 1f) / (_pStats._statStruct._maxStamina), (0.0001f + Time.deltaTime * 0.5f) * 5);
 
         _stamWheelGhostFill.fillAmount = _stamGhostFillAmount;
     }
@@ -178,11 +178,11 @@ public class StatusEntityGUI : NetworkBehaviour
     public void Target_Display_FloatingNumber(NetworkIdentity _followObj, FloatTextColor _floatTextColor, int _value)
     {
         // Prime float struct
-        var _newFloatNumberSlot = new DamageNumberSlot();
-        _newFloatNumberSlot._followTarget = _followObj;
+        var _newFloatNumberSlot = new DamageNumberSlot { _floatValue = GameManager._current.Spawn_FloatingText(_value, _followObj, _floatTextColor, 1f, 1f) };
+        _newFloatNumberSlot._netObj = _followObj;
         _newFloatNumberSlot._floatTextColor = _floatTextColor;
-        _newFloatNumberSlot._floatingNumber = _value;
-        _newFloatNumberSlot._currentLifespan = 3f;
+        _newFloatNumberSlot._floatValue._value = _value;
+        _newFloatNumberSlot._floatValue._displayTimer = 3f;
 
         // Check for duplicate floating number slots, replacing them if earlier index legible
         bool _foundDuplicate = false;
@@ -190,14 +190,14 @@ public class StatusEntityGUI : NetworkBehaviour
         {
             DamageNumberSlot _checkSlot = _floatNumberSlots[i];
 
-            if (_checkSlot._followTarget == _followObj)
+            if (_checkSlot._netObj == _followObj)
             {
-                float _absTotal = Mathf.Abs(_value + _checkSlot._floatingNumber);
+                float _absTotal = Mathf.Abs(_value + _checkSlot._floatValue._value);
 
                 // Preserve floating text count, update newfloat stack values
                 if (_floatTextColor == _checkSlot._floatTextColor && _absTotal < 1000)
                 {
-                    _newFloatNumberSlot._floatingNumber = _value + _checkSlot._floatingNumber;
+                    _newFloatNumberSlot._floatValue._value = _value + _checkSlot._floatValue._value;
                     _floatNumberSlots[i] = _newFloatNumberSlot;
                     _foundDuplicate = true;
                 }

@@ -23,7 +23,7 @@ public class SteamAchievementTrigger : MonoBehaviour
     public void OnTriggerEnter(Collider other)
     {
         if (other.GetComponent<Player>() != null && other.GetComponent<Player>().isLocalPlayer == true && _patternInstance != null
-            && other.GetComponent<Player>()._currentPlayerAction != PlayerAction.DEAD)
+            && other.GetComponent<Player>()._currentPlayerCondition != PlayerCondition.DEAD)
         {
             if (_triggerTag == "Battle_FoggyForge_Level3")
             {

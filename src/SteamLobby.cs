@@ -30,9 +30,9 @@ public class SteamLobby : MonoBehaviour
 
     public void Start()
     {
-        if (DataPersistenceManager._current != null && DataPersistenceManager._current._gameData != null)
+        if (SteamManager.Initialized)
         {
-            _cachedSteamID = DataPersistenceManager._current._gameData._steamID;
+            _cachedSteamID = SteamUser.GetSteamID();
         }
 
         Init_LobbyCallbacks();
@@ -47,6 +47,11 @@ public class SteamLobby : MonoBehaviour
         _lobbyKicked = Callback<LobbyKicked_t>.Create(OnLobbyKicked);
         _LobbyList = Callback<LobbyMatchList_t>.Create(OnGetLobbyList);
         _LobbyDataUpdated = Callback<LobbyDataUpdate_t>.Create(OnGetLobbyData);
+    }
+
+    public void Cache_SteamLobby()
+    {
+        _cachedSteamID = SteamUser.GetSteamID();
     }
 
     public void HostLobby(ELobbyType lobbyType)
@@ -69,7 +74,7 @@ public class SteamLobby : MonoBehaviour
             NetworkManager.singleton.StartHost();
             Set_HostLocation(new CSteamID(_callback.m_ulSteamIDLobby));
 
-            LobbyListManager._current.transform.GetComponent<PromptUI>().Init_CloseUI();
+            LobbyListManager._current.transform.GetComponent<MenuElement>().EnableElement(false);
         }
     }
 
@@ -137,16 +142,16 @@ public class SteamLobby : MonoBehaviour
             DisableClientParams._current._disablePropsGameObjectsOnBossJoin = false;
         }
 
-        if (ActiveLobbyListConnection._current != null)
+        if (LobbyListManager._current != null)
         {
-            ActiveLobbyListConnection._current._isJoiningConnection = true;
+            LobbyListManager._current._isJoiningConnection = true;
         }
 
         yield return new WaitForSeconds(0.2f);
 
         NetworkManager.singleton.StartClient();
 
-        LobbyListManager._current.transform.GetComponent<PromptUI>().Init_CloseUI();
+        LobbyListManager._current.transform.GetComponent<MenuElement>().EnableElement(false);
     }
 
     public void OnLobbyEntered(LobbyEnter_t _callback)
@@ -154,7 +159,7 @@ public class SteamLobby : MonoBehaviour
         if (NetworkServer.active) 
             return;
 
-        MainMenu._current._serverMaxPlayerText.text = SteamMatchmaking.GetLobbyData((CSteamID)_callback.m_ulSteamIDLobby, "LobbyActivePlayers") 
+        MainMenuManager._current._serverMaxPlayerText.text = SteamMatchmaking.GetLobbyData((CSteamID)_callback.m_ulSteamIDLobby, "LobbyActivePlayers") 
             + " / " + SteamMatchmaking.GetLobbyData((CSteamID)_callback.m_ulSteamIDLobby, "LobbyMaxPlayers");
 
         StartCoroutine(Connect_ToLobby((CSteamID)_callback.m_ulSteamIDLobby));
@@ -162,13 +167,13 @@ public class SteamLobby : MonoBehaviour
 
     public void OnLobbyKicked(LobbyKicked_t _callback)
     {
-        MainMenu._current._uiPanel_SecondaryMenu.GetComponent<PromptUI>().Init_CloseUI();
-        MainMenu._current._uiPanel_PrimaryMenu.GetComponent<PromptUI>().Init_OpenUI();
+        MainMenuManager._current._uiPanel_SecondaryMenu.GetComponent<MenuElement>().EnableElement(false);
+        MainMenuManager._current._mainMenuCanvasObject.GetComponent<MenuElement>().EnableElement(true);
 
         MenuElement.Init_UpdateAllElements();
 
-        MainMenu._current._problemPrompt.SetActive(true);
-        MainMenu._current._problemText.text = "You were kicked from the lobby. Please respect the rules!";
+        ErrorPromptTextManager.current.errorPromptGroup.gameObject.SetActive(true);
+        ErrorPromptTextManager.current.errorPromptText.text = "You were kicked from the lobby. Please respect the rules!";
     }
 
     public void GetLobbiesList()

@@ -45,34 +45,26 @@ public class TargetInfoDisplayManager : MonoBehaviour
 
     public void Handle_TargetInfoDisplay()
     {
-        if (NetworkIdentityManager._current == null || PlayerTargeting._current == null || CameraController._current == null)
+        if (Player._mainPlayer == null || CameraFunction._current == null)
             return;
 
-        if (PlayerTargeting._current._targetIDNET <= 0 || (PlayerTargeting._current._targetIDNET != 0 && PlayerTargeting._current._targetObject == null))
+        if (Player._mainPlayer._pTargeting._syncSelectedEntity == null || Player._mainPlayer._pTargeting._targetedEntity == null)
         {
             _displayGroup.alpha = 0f;
             Clear_ConditionGrid();
             return;
         }
 
-        if (PlayerTargeting._current._assignedTargetPlayer != null)
-            PlayerTargeting._current._assignedTargetPlayer.TryGetComponent(out _setStatusEntityTarget);
-        else if (PlayerTargeting._current._assignedCreep != null)
+        if (Player._mainPlayer._pTargeting._targetedEntity.GetComponent<Player>() != null)
+            Player._mainPlayer._pTargeting._targetedEntity.GetComponent<Player>().TryGetComponent(out _setStatusEntityTarget);
+        else if (Player._mainPlayer._pTargeting._targetedEntity.GetComponent<Creep>() != null)
         {
-            PlayerTargeting._current._assignedCreep.TryGetComponent(out _setStatusEntityTarget);
-            _cachedCreepTarget = PlayerTargeting._current._assignedCreep;
-        }
-        else
-        {
-            if (PlayerInventory._current)
-                PlayerInventory._current.Clear_TransparentQuestNPCSprite();
+            Player._mainPlayer._pTargeting._targetedEntity.GetComponent<Creep>().TryGetComponent(out _setStatusEntityTarget);
+            _cachedCreepTarget = Player._mainPlayer._pTargeting._targetedEntity.GetComponent<Creep>();
         }
 
         if (_setStatusEntityTarget == null)
         {
-            if (PlayerInventory._current)
-                PlayerInventory._current.Clear_TransparentQuestNPCSprite();
-
             _displayGroup.alpha = 0f;
             Clear_ConditionGrid();
             return;
@@ -86,12 +78,12 @@ public class TargetInfoDisplayManager : MonoBehaviour
         {
             _targetNameField.text = _setStatusEntityTarget._nicknameEntry;
 
-            _healthFillAmount = Mathf.Lerp(_healthFillAmount, (float)_setStatusEntityTarget._health / (float)_setStatusEntityTarget._maxHealth, 10f * Time.deltaTime);
+            _healthFillAmount = Mathf.Lerp(_healthFillAmount, (float)_setStatusEntityTarget._currentHealth / (float)_setStatusEntityTarget._maxHealth, 10f * Time.deltaTime);
 
             // Display race influence
-            if ((PlayerTargeting._current._assignedTargetPlayer.TryGetComponent<CameraController>(out CameraController cC)))
+            if (_setStatusEntityTarget._player._pVisual._playerRaceModel != null)
             {
-                _targetElementIcon.sprite = cC._sceneEntry._cachedRaceAvatar._racialBuildData._raceIcon;
+                _targetElementIcon.sprite = _setStatusEntityTarget._player._pVisual._playerRaceModel._scriptablePlayerRace._raceEmblemIcon;
             }
 
             _targetElementIconGroup.alpha = 1f;
@@ -100,7 +92,7 @@ public class TargetInfoDisplayManager : MonoBehaviour
         {
             _targetNameField.text = _setStatusEntityTarget._nicknameEntry;
 
-            _healthFillAmount = Mathf.Lerp(_healthFillAmount, (float)_setStatusEntityTarget._health / (float)_setStatusEntityTarget._maxHealth, 10f * Time.deltaTime);
+            _healthFillAmount = Mathf.Lerp(_healthFillAmount, (float)_setStatusEntityTarget._currentHealth / (float)_setStatusEntityTarget._maxHealth, 10f * Time.deltaTime);
 
             _targetElementIcon.sprite = null;
             _targetElementIconGroup.alpha = 0f;
@@ -112,11 +104,11 @@ public class TargetInfoDisplayManager : MonoBehaviour
         _targetDefenseCounter.text = "Def: " + _setStatusEntityTarget._defenseCount;
         _targetMagicDefenseCounter.text = "Res: " + _setStatusEntityTarget._magicDefenseCount;
 
-        _targetLevelCounter.color = _setStatusEntityTarget._raceLevel > PlayerController._current._playerStats._accountLevel ? Color.white : _lowDefColor;
+        _targetLevelCounter.color = _setStatusEntityTarget._raceLevel > Player._mainPlayer._pStats._currentLevel ? Color.white : _lowDefColor;
 
-        _targetDefenseCounter.color = _setStatusEntityTarget._defenseCount >= PlayerController._current._playerStats._defenseCount ? Color.white : _lowDefColor;
+        _targetDefenseCounter.color = _setStatusEntityTarget._defenseCount >= Player._mainPlayer._pStats._statStruct._defense ? Color.white : _lowDefColor;
 
-        _targetMagicDefenseCounter.color = _setStatusEntityTarget._magicDefenseCount >= PlayerController._current._playerStats._magicDefenseCount ? Color.white : _lowDefColor;
+        _targetMagicDefenseCounter.color = _setStatusEntityTarget._magicDefenseCount >= Player._mainPlayer._pStats._statStruct._magicDefense ? Color.white : _lowDefColor;
 
 
 
@@ -170,7 +162,7 @@ public class TargetInfoDisplayManager : MonoBehaviour
         _newEntry.GetComponent<ConditionListDataEntry>()._isActiveAndEnabled = false;
         _newEntry.GetComponent<ConditionListDataEntry>()._scriptCreep = _cachedCreepTarget;
         _newEntry.GetComponent<ConditionListDataEntry>()._conditionData = _conditionData;
-        _newEntry.GetComponent<ConditionListDataEntry>()._attachedPlayer = PlayerTargeting._current._assignedTargetPlayer;
+        _newEntry.GetComponent<ConditionListDataEntry>()._attachedPlayer = Player._mainPlayer._pTargeting._targetedEntity.GetComponent<Player>();
         _conditionDataEntries.Add(_newEntry.GetComponent<ConditionListDataEntry>());
     }
 

@@ -33,6 +33,12 @@ public class ToolTipManager : MonoBehaviour {
         _genericToolTip.Enable_ToolTip();
     }
 
+    public void Set_ToolTip(string _name, string _description, string _subName, string _line_01, string _line_02, string _line_03, string _line_04) {
+        _genericToolTip._toolTipName.text = _name;
+        _genericToolTip._toolTipSubName.text = _subName;
+        _genericToolTip._toolTipDescription.text = _description + "\n" + _line_01 + "\n" + _line_02 + "\n" + _line_03 + "\n" + _line_04;
+    }
+
     public void Apply_SkillDataToolTip(ScriptableSkill _scriptSkill, SkillStruct _skillStruct) {
         _skillToolTip._scriptSkill = _scriptSkill;
         _skillToolTip._skillStruct = _skillStruct;
@@ -62,7 +68,7 @@ public class ToolTipManager : MonoBehaviour {
         }
 
         _equipToolTip._isGambleItem = _isGambleItem;
-        _equipToolTip.Apply_EquipStats(_scriptEquip, _scriptEquip._localItemData);
+        _equipToolTip.Apply_EquipStats(_scriptEquip, null);
     }
     #endregion
 }

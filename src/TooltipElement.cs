@@ -32,7 +32,7 @@ public class TooltipElement : MonoBehaviour {
         yield return new WaitForSeconds(_tooltipTime);
 
         Update();
-        _toolTipMenuElement.Elem_Open();
+        _toolTipMenuElement.EnableElement(true);
     }
     #endregion
 }

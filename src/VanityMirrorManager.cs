@@ -97,11 +97,11 @@ public class VanityMirrorManager : MonoBehaviour {
 
     public IEnumerator Init_MenuElement() {
         Apply_RaceModelDisplayParams();
-        UIManager._current.Open_MenuElement(_menuElement);
+        _menuElement.EnableElement(true);
         _isOpen = true;
         yield return new WaitForSeconds(.1f);
-        VanityMirror _vM = UIManager._current._activeVanityMirror;
-        _setRaceModel = _vM._raceModel[PlayerDataManager._current._currentPlayerSlot];
+        _pVisual = Player._mainPlayer._pVisual;
+        _setRaceModel = _pVisual._playerRaceModel;
     }
 
     #region ~~~ Character Viewport Management ~~~
@@ -118,15 +118,15 @@ public class VanityMirrorManager : MonoBehaviour {
             _customizationTabs[i]._canvasGroup.alpha = 0f;
             _customizationTabs[i]._canvasGroup.interactable = false;
             _customizationTabs[i]._canvasGroup.blocksRaycasts = false;
-            _customizationTabs[i]._isActive = false;
+            _customizationTabs[i].isEnabled = false;
             if (i == _index) {
                 _customizationTabs[i]._canvasGroup.alpha = 1f;
                 _customizationTabs[i]._canvasGroup.interactable = true;
                 _customizationTabs[i]._canvasGroup.blocksRaycasts = true;
-                _customizationTabs[i]._isActive = true;
+                _customizationTabs[i].isEnabled = true;
             }
         }
-        UIManager._current.AudioManager_PlayAudioSource(19); // Tab Click
+        AudioManager.instance.sounds[19].source.Play(); // Tab Click
     }
     public void Start_RaceModelDisplayRotation_Left() {
         _isRotatingDisplay = true;
@@ -154,7 +154,7 @@ public class VanityMirrorManager : MonoBehaviour {
     #endregion
     #region ~~~ Color Customization ~~~
     public void Apply_TextureValue(int _value) {
-        _pVisual._textureValue = _value;
+        _pVisual._playerAppearanceStruct._textureID = _value;
         _changedColor = true;
     }
     public void Randomize_ColorSliders() {
@@ -200,7 +200,7 @@ public class VanityMirrorManager : MonoBehaviour {
     #endregion
     #region ~~~ Head Customization ~~~
     public void Apply_EarValue(int _value) {
-        _pVisual._earValue = _value;
+        _pVisual._playerAppearanceStruct._earID = _value;
         _changedHead = true;
         if (_value <= 0) {
             _earSelectorObj.SetActive(false);
@@ -209,34 +209,32 @@ public class VanityMirrorManager : MonoBehaviour {
         }
     }
     public void Apply_EyeValue(int _value) {
-        _pVisual._eyeValue = _value;
+        _pVisual._playerAppearanceStruct._eyeID = _value;
         _changedHead = true;
     }
     public void Apply_MouthValue(int _value) {
-        _pVisual._mouthValue = _value;
+        _pVisual._playerAppearanceStruct._mouthID = _value;
         _changedHead = true;
         if (_value >= 1) {
             _mouthSelectorObj.SetActive(false);
-            _pVisual._facialHair_Int = 0;
         } else {
             _mouthSelectorObj.SetActive(true);
         }
     }
     public void Apply_HairValue(int _value) {
-        _pVisual._hairValue = _value;
+        _pVisual._playerAppearanceStruct._hairStyleID = _value;
         _changedHead = true;
     }
     public void Apply_MiscValue(int _value) {
-        _pVisual._miscValue = _value;
+        _pVisual._playerAppearanceStruct._miscID = _value;
         _changedHead = true;
     }
     public void Reset_Head() {
-        _pVisual._earValue = 0;
-        _pVisual._eyeValue = 0;
-        _pVisual._mouthValue = 0;
-        _pVisual._hairValue = 0;
-        _pVisual._miscValue = 0;
-        _pVisual._facialHair_Int = 0;
+        _pVisual._playerAppearanceStruct._earID = 0;
+        _pVisual._playerAppearanceStruct._eyeID = 0;
+        _pVisual._playerAppearanceStruct._mouthID = 0;
+        _pVisual._playerAppearanceStruct._hairStyleID = 0;
+        _pVisual._playerAppearanceStruct._miscID = 0;
         _headSlider_headWidth.value = 1f;
         _headSlider_muzzle.value = 1f;
         _voicePitchSlider.value = 50f;
@@ -252,38 +250,38 @@ public class VanityMirrorManager : MonoBehaviour {
         _hairContrastSlider.value = Random.Range(.8f, 1.2f);
         _hairBrightnessSlider.value = Random.Range(-.1f, .1f);
         _hairSaturationSlider.value = Random.Range(.8f, 1.4f);
-        _pVisual._hairValue = Random.Range(0, _pVisual._maxHairStyle+1);
+        _pVisual._playerAppearanceStruct._hairStyleID = Random.Range(0, (_pVisual._playerRaceModel._scriptablePlayerRace._hairStyleMeshes.Length - 1)+1);
     }
     public void Randomize_Misc() {
         _miscHueSlider.value = Random.Range(-1f, 1f);
         _miscContrastSlider.value = Random.Range(.8f, 2f);
         _miscBrightnessSlider.value = Random.Range(.7f, 2.8f);
         _miscSaturationSlider.value = Random.Range(-.5f, 1f);
-        _pVisual._miscValue = Random.Range(0, _pVisual._maxMiscStyle+1);
+        _pVisual._playerAppearanceStruct._miscID = Random.Range(0, (_pVisual._playerRaceModel._miscDisplays.Length - 1)+1);
     }
     public void Randomize_Face() {
-        _pVisual._earValue = Random.Range(0, _pVisual._maxEarIndex+1);
-        _pVisual._eyeValue = Random.Range(0, _pVisual._maxEyeIndex + 1 );
-        _pVisual._mouthValue = Random.Range(0, _pVisual._maxMouthIndex + 1);
-        _pVisual._facialHair_Int = Random.Range(0, 3);
+        _pVisual._playerAppearanceStruct._earID = Random.Range(0, (_pVisual._playerRaceModel._earDisplays.Length - 1)+1);
+        _pVisual._playerAppearanceStruct._eyeID = Random.Range(0, (_pVisual._playerRaceModel._scriptablePlayerRace._eyeTextures.Length - 1) + 1 );
+        _pVisual._playerAppearanceStruct._mouthID = Random.Range(0, (_pVisual._playerRaceModel._scriptablePlayerRace._mouthTextures.Length - 1) + 1);
+        Random.Range(0, 3);
         _headSlider_headWidth.value = Random.Range(.8f, 1.2f);
         _headSlider_muzzle.value = Random.Range(.8f, 1.2f);
     }
     #endregion
     #region ~~~ Body Customization ~~~
     public void SelectBodyPreset_Male() {
-        _pVisual.Apply_BodyPreset(0);
+        _pVisual._playerAppearanceStruct = _pVisual._playerRaceModel._scriptablePlayerRace._appearanceTemplates[0];
     }
     public void SelectBodyPreset_Female() {
-        _pVisual.Apply_BodyPreset(1);
+        _pVisual._playerAppearanceStruct = _pVisual._playerRaceModel._scriptablePlayerRace._appearanceTemplates[1];
     }
     public void Apply_TailValue(int _value) {
-        _pVisual._tailValue = _value;
+        _pVisual._playerAppearanceStruct._tailID = _value;
         _changedBody = true;
     }
     public void Randomize_BodySliders() {
         _bodySlider_height.value = Random.Range(.8f, 1.2f);
-        _pVisual._raceModel._height = _bodySlider_height.value;
+        _pVisual._playerRaceModel._heightWeight = _bodySlider_height.value;
 
         _bodySlider_width.value = Random.Range(.7f, 1.3f);
         _bodySlider_armWidth.value = Random.Range(.8f, 2f);
@@ -299,19 +297,19 @@ public class VanityMirrorManager : MonoBehaviour {
             _displayBoobs = true;
             _chestIcon.sprite = _torsoIcoSprite;
         }
-        _pVisual.Apply_RaceModelParameters();
+        _pVisual.Apply_NetworkedCharacterDisplay();
     }
     public void Reset_Body() {
-        _pVisual._tailValue = 0;
-        _pVisual._raceModel._height = 1f;
+        _pVisual._playerAppearanceStruct._tailID = 0;
+        _pVisual._playerRaceModel._heightWeight = 1f;
         _bodySlider_height.value = 1f;
         _bodySlider_width.value = 1f;
         _bodySlider_armWidth.value = 1f;
         _bodySlider_chestSize.value = 1f;
         _bodySlider_bellySize.value = 1f;
         _bodySlider_bottomWidth.value = 1f;
-        _pVisual.Send_RaceModelParameters(0);
-        _pVisual.Apply_RaceModelParameters();
+        _pVisual.Cmd_SendNew_PlayerAppearanceStruct(_pVisual._playerAppearanceStruct);
+        _pVisual.Apply_NetworkedCharacterDisplay();
     }
     #endregion
 
@@ -323,127 +321,115 @@ public class VanityMirrorManager : MonoBehaviour {
         Reset_Body();
         _displayBoobs = false;
         _chestIcon.sprite = _boobIcoSprite;
-        _pVisual.Send_RaceModelParameters(0);
+        _pVisual.Cmd_SendNew_PlayerAppearanceStruct(_pVisual._playerAppearanceStruct);
         yield return new WaitForSeconds(.1f);
         Apply_RaceModelDisplayParams();
     }
 
     #region ~~~ Application ~~~
     public void Apply_RaceModelDisplayParams() {
-        _pVisual._scriptRace = UIManager._current._tempVanity_scriptRace;
-        _pVisual._raceModel = _setRaceModel;
-        _pVisual._eD = GetComponent<RaceModelEquipDisplay>();
-        _pVisual._eD._raceModel = _setRaceModel;
-        _pVisual._eD._scriptRace = _scriptRace;
-        _pVisual._modelType = UIManager._current._tempVanity_modelType;
-        _pVisual.Instantiate_NonEquipRaceModel();
-        _pVisual.Apply_AppearanceData(0);
-        UIManager._current._tempVanity_pVisual.Instantiate_RaceModel(0);
+        _scriptRace = _setRaceModel._scriptablePlayerRace;
+        _pVisual._playerRaceModel = _setRaceModel;
+        _pVisual._raceModelED = GetComponent<RaceModelEquipDisplay>();
+        _pVisual._raceModelED._pRM = _setRaceModel;
+        _pVisual._raceModelED._pRM._scriptablePlayerRace = _scriptRace;
+        _pVisual.StartCoroutine(_pVisual.Create_PlayerRaceModel());
+        _pVisual.Apply_NetworkedCharacterDisplay();
+        Player._mainPlayer._pVisual.StartCoroutine(Player._mainPlayer._pVisual.Create_PlayerRaceModel());
     }
 
     public void Send_NewCharacterAppearance() {
-        PlayerAppearance_Profile _pap = PlayerDataManager._current._playerCharacter_Data._profile[PlayerDataManager._current._currentPlayerSlot]._playerAppearance;
+        PlayerAppearanceStruct _pap = ProfileDataManager._current._characterFile._appearanceProfile;
 
-        _pap._raceID = _pVisual._raceValue;
-        _pap._modelType = _pVisual._modelType;
+        _pap._setRaceTag = _pVisual._playerAppearanceStruct._setRaceTag;
 
-        _pap._hasChangedHead = _changedHead;
-        _pap._earValue = _pVisual._earValue;
-        _pap._eyeValue = _pVisual._eyeValue;
-        _pap._hairValue = _pVisual._hairValue;
-        _pap._mouthValue = _pVisual._mouthValue;
-        _pap._facialHairValue = _pVisual._facialHair_Int;
-        _pap._miscValue = _pVisual._miscValue;
+        _pap._earID = _pVisual._playerAppearanceStruct._earID;
+        _pap._eyeID = _pVisual._playerAppearanceStruct._eyeID;
+        _pap._hairStyleID = _pVisual._playerAppearanceStruct._hairStyleID;
+        _pap._mouthID = _pVisual._playerAppearanceStruct._mouthID;
+        _pap._miscID = _pVisual._playerAppearanceStruct._miscID;
         _pap._headWidth = _headSlider_headWidth.value;
-        _pap._muzzleValue = _headSlider_muzzle.value;
+        _pap._muzzleWeight = _headSlider_muzzle.value;
         _pap._voicePitch = _voicePitchSlider.value;
 
-        _pap._hasChangedColor = _changedColor;
-        _pap._colorID = _pVisual._colorSwapID;
-        _pap._textureValue = _pVisual._textureValue;
-        _pap._lockHairToBodyColor = _hairIsBodyColorToggle.isOn;
-        _pap._bodyHue = _hueSlider.value;
-        _pap._bodyBrightness = _brightnessSlider.value;
-        _pap._bodyContrast = _contrastSlider.value;
-        _pap._bodySaturation = _saturationSlider.value;
+        _pap._textureID = _pVisual._playerAppearanceStruct._textureID;
+        _pap._hairIsBodyColor = _hairIsBodyColorToggle.isOn;
+        _pap._bodyColorHue = _hueSlider.value;
+        _pap._bodyColorBrightness = _brightnessSlider.value;
+        _pap._bodyColorContrast = _contrastSlider.value;
+        _pap._bodyColorSaturation = _saturationSlider.value;
 
-        _pap._hairHue = _hairHueSlider.value;
-        _pap._hairBrightness = _hairBrightnessSlider.value;
-        _pap._hairContrast = _hairContrastSlider.value;
-        _pap._hairSaturation = _hairSaturationSlider.value;
+        _pap._hairStyleHue = _hairHueSlider.value;
+        _pap._hairStyleBrightness = _hairBrightnessSlider.value;
+        _pap._hairStyleContrast = _hairContrastSlider.value;
+        _pap._hairStyleSaturation = _hairSaturationSlider.value;
 
         _pap._miscHue = _miscHueSlider.value;
         _pap._miscBrightness = _miscBrightnessSlider.value;
         _pap._miscContrast = _miscContrastSlider.value;
         _pap._miscSaturation = _miscSaturationSlider.value;
 
-        _pap._hasChangedBody = _changedBody;
-        _pap._height = _bodySlider_height.value;
-        _pap._width = _bodySlider_width.value;
-        _pap._armWidth = _bodySlider_armWidth.value;
-        _pap._chestSize = _bodySlider_chestSize.value;
-        _pap._bellySize = _bodySlider_bellySize.value;
-        _pap._bottomWidth = _bodySlider_bottomWidth.value;
-        _pap._tailValue = _pVisual._tailValue;
+        _pap._heightWeight = _bodySlider_height.value;
+        _pap._widthWeight = _bodySlider_width.value;
+        _pap._armWeight = _bodySlider_armWidth.value;
+        _pap._boobWeight = _bodySlider_chestSize.value;
+        _pap._bellyWeight = _bodySlider_bellySize.value;
+        _pap._bottomWeight = _bodySlider_bottomWidth.value;
+        _pap._tailID = _pVisual._playerAppearanceStruct._tailID;
 
-        _pap._equipLeftHanded = _leftHandedToggle.isOn;
+        _pap._isLeftHanded = _leftHandedToggle.isOn;
         _pap._displayBoobs = _displayBoobs;
 
         Send_NewCommand_AppearanceSequence();
 
         void Send_NewCommand_AppearanceSequence() {
-            Player _player = UIManager._current._localPlayer;
+            Player _player = Player._mainPlayer;
             Debug.Log("Applying new appearance...");
-            PlayerUISlotData _pUISD = UIManager._current._playerUISlotData[UIManager._current._activePlayerUI];
+            ProfileDataManager _pUISD = ProfileDataManager._current;
 
-            _player._pAppearance._raceID = _pap._raceID;
+            _player._pVisual._playerAppearanceStruct._setRaceTag = _pap._setRaceTag;
 
-            _player._pAppearance._hasChangedHead = _pap._hasChangedHead;
-            _player._pAppearance._earValue = _pap._earValue;
-            _player._pAppearance._eyeValue = _pap._eyeValue;
-            _player._pAppearance._mouthValue = _pap._mouthValue;
-            _player._pAppearance._hairValue = _pap._hairValue;
-            _player._pAppearance._miscValue = _pap._miscValue;
-            _player._pAppearance._facialHairValue = _pap._facialHairValue;
-            _player._pAppearance._headWidth = _pap._headWidth;
-            _player._pAppearance._muzzleValue = _pap._muzzleValue;
+            _player._pVisual._playerAppearanceStruct._earID = _pap._earID;
+            _player._pVisual._playerAppearanceStruct._eyeID = _pap._eyeID;
+            _player._pVisual._playerAppearanceStruct._mouthID = _pap._mouthID;
+            _player._pVisual._playerAppearanceStruct._hairStyleID = _pap._hairStyleID;
+            _player._pVisual._playerAppearanceStruct._miscID = _pap._miscID;
+            _player._pVisual._playerAppearanceStruct._headWidth = _pap._headWidth;
+            _player._pVisual._playerAppearanceStruct._muzzleWeight = _pap._muzzleWeight;
 
-            _player._pAppearance._hasChangedColor = _pap._hasChangedColor;
-            _player._pAppearance._colorID = _pap._colorID;
-            _player._pAppearance._textureValue = _pap._textureValue;
+            _player._pVisual._playerAppearanceStruct._textureID = _pap._textureID;
 
-            _player._pAppearance._bodyHue = _pap._bodyHue;
-            _player._pAppearance._bodyContrast = _pap._bodyContrast;
-            _player._pAppearance._bodyBrightness = _pap._bodyBrightness;
-            _player._pAppearance._bodySaturation = _pap._bodySaturation;
+            _player._pVisual._playerAppearanceStruct._bodyColorHue = _pap._bodyColorHue;
+            _player._pVisual._playerAppearanceStruct._bodyColorContrast = _pap._bodyColorContrast;
+            _player._pVisual._playerAppearanceStruct._bodyColorBrightness = _pap._bodyColorBrightness;
+            _player._pVisual._playerAppearanceStruct._bodyColorSaturation = _pap._bodyColorSaturation;
 
-            _player._pAppearance._lockHairToBodyColor = _pap._lockHairToBodyColor;
-            _player._pAppearance._hairHue = _pap._hairHue;
-            _player._pAppearance._hairContrast = _pap._hairContrast;
-            _player._pAppearance._hairBrightness = _pap._hairBrightness;
-            _player._pAppearance._hairSaturation = _pap._hairSaturation;
+            _player._pVisual._playerAppearanceStruct._hairIsBodyColor = _pap._hairIsBodyColor;
+            _player._pVisual._playerAppearanceStruct._hairStyleHue = _pap._hairStyleHue;
+            _player._pVisual._playerAppearanceStruct._hairStyleContrast = _pap._hairStyleContrast;
+            _player._pVisual._playerAppearanceStruct._hairStyleBrightness = _pap._hairStyleBrightness;
+            _player._pVisual._playerAppearanceStruct._hairStyleSaturation = _pap._hairStyleSaturation;
 
-            _player._pAppearance._miscHue = _pap._miscHue;
-            _player._pAppearance._miscContrast = _pap._miscContrast;
-            _player._pAppearance._miscBrightness = _pap._miscBrightness;
-            _player._pAppearance._miscSaturation = _pap._miscSaturation;
+            _player._pVisual._playerAppearanceStruct._miscHue = _pap._miscHue;
+            _player._pVisual._playerAppearanceStruct._miscContrast = _pap._miscContrast;
+            _player._pVisual._playerAppearanceStruct._miscBrightness = _pap._miscBrightness;
+            _player._pVisual._playerAppearanceStruct._miscSaturation = _pap._miscSaturation;
 
-            _player._pAppearance._hasChangedBody = _pap._hasChangedBody;
-            _player._pAppearance._height = _pap._height;
-            _player._pAppearance._width = _pap._width;
-            _player._pAppearance._bottomWidth = _pap._bottomWidth;
-            _player._pAppearance._bellySize = _pap._bellySize;
-            _player._pAppearance._chestSize = _pap._chestSize;
-            _player._pAppearance._armWidth = _pap._armWidth;
-            _player._pAppearance._tailValue = _pap._tailValue;
-            _player._pAppearance._equipLeftHanded = _pap._equipLeftHanded;
-            _player._pAppearance._displayBoobs = _pap._displayBoobs;
+            _player._pVisual._playerAppearanceStruct._heightWeight = _pap._heightWeight;
+            _player._pVisual._playerAppearanceStruct._widthWeight = _pap._widthWeight;
+            _player._pVisual._playerAppearanceStruct._bottomWeight = _pap._bottomWeight;
+            _player._pVisual._playerAppearanceStruct._bellyWeight = _pap._bellyWeight;
+            _player._pVisual._playerAppearanceStruct._boobWeight = _pap._boobWeight;
+            _player._pVisual._playerAppearanceStruct._armWeight = _pap._armWeight;
+            _player._pVisual._playerAppearanceStruct._tailID = _pap._tailID;
+            _player._pVisual._playerAppearanceStruct._isLeftHanded = _pap._isLeftHanded;
+            _player._pVisual._playerAppearanceStruct._displayBoobs = _pap._displayBoobs;
 
-            _player._pAppearance._voicePitch = _pap._voicePitch;
+            _player._pVisual._playerAppearanceStruct._voicePitch = _pap._voicePitch;
 
-            VanityMirror _vMirror = UIManager._current._activeVanityMirror;
-            _vMirror.CmdSend_NewCharacterAppearance(_pap, _clothesOff, _vMirror._pointIndex);
-            UIManager._current._characterSelector.Set_CharacterButtonVisualData(_pap, _pUISD._slotIndex);
+            PlayerVisual _vMirror = _player._pVisual;
+            _vMirror.Cmd_SendNew_PlayerAppearanceStruct(_pap);
+            _pUISD._characterFile._appearanceProfile = _pap;
         }
     }
 

@@ -4,13 +4,6 @@
  */
 using UnityEngine;
 
-public enum BlendMode
-{
-    Multiply,
-    Overlay,
-    Screen
-}
-
 public class WaterCamera : MonoBehaviour
 {
     public Material Wobble;

@@ -12,11 +12,9 @@ public class ZoneSelectionEntry : MonoBehaviour
 
     public void Awake()
     {
-        DayNightResourceMaker _dNrM = gameObject.GetComponent<DayNightResourceMaker>();
-
-        if (_dNrM)
+        if (_scriptMapData != null)
         {
-            _zoneIcon.sprite = _dNrM.mSpriteDay.sprite;
+            _zoneIcon.sprite = _scriptMapData._mapSelectionIcon;
         }
     }
 
@@ -25,12 +23,12 @@ public class ZoneSelectionEntry : MonoBehaviour
     {
         _zoneSelector.SetActive(_isSelected);
 
-        if(_scriptMapData == null || _scriptMapData._mapTitle != _zoneTitleText.text)
+        if(_scriptMapData == null || _scriptMapData._mapCaptionTitle != _zoneTitleText.text)
         {
             bool _mapDataChange = false;
-            foreach(ScriptableMapData _sMapData in GameLoadManager._current._scriptableMapLibrary)
+            foreach(ScriptableMapData _sMapData in ZoneSelectionManager._current._worldPortal._worldPortalSlots)
             {
-                if (_sMapData._mapTitle == _zoneTitleText.text)
+                if (_sMapData._mapCaptionTitle == _zoneTitleText.text)
                 {
                     _scriptMapData = _sMapData;
                     _mapDataChange = true;
@@ -51,7 +49,7 @@ public class ZoneSelectionEntry : MonoBehaviour
     {
         if (ZoneSelectionManager._current)
         {
-            ZoneSelectionManager._current._worldPortal._setMap = _scriptMapData;
+            ZoneSelectionManager._current._worldPortal._selectedPortalEntry = _dataID;
         }
     }
 }

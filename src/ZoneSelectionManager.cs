@@ -47,7 +47,7 @@ public class ZoneSelectionManager : MonoBehaviour
     {
         for (int i = 0; i < _zoneSelectPrefabs.Count; i++)
         {
-            if (i >= GameLoadManager._current._scriptableMapLibrary.Count)
+            if (i >= _worldPortal._worldPortalSlots.Length)
             {
                 if (_zoneSelectPrefabs[i].TryGetComponent(out ZoneSelectionEntry _sMapE))
                 {
@@ -60,8 +60,8 @@ public class ZoneSelectionManager : MonoBehaviour
             {
                 if (_zoneSelectPrefabs[i].TryGetComponent(out ZoneSelectionEntry _sMapE))
                 {
-                    _sMapE._scriptMapData = GameLoadManager._current._scriptableMapLibrary[i];
-                    _sMapE._zoneTitleText.text = _sMapE._scriptMapData._mapTitle;
+                    _sMapE._scriptMapData = _worldPortal._worldPortalSlots[i];
+                    _sMapE._zoneTitleText.text = _sMapE._scriptMapData._mapCaptionTitle;
                     _sMapE._dataID = i;
                 }
             }
@@ -77,7 +77,7 @@ public class ZoneSelectionManager : MonoBehaviour
 
         for (int i = 0; i < _zoneSelectPrefabs.Count; i++, tally++)
         {
-            if(tally >= GameLoadManager._current._scriptableMapLibrary.Count)
+            if(tally >= _worldPortal._worldPortalSlots.Length)
             {
                 if (_zoneSelectPrefabs[i].TryGetComponent(out ZoneSelectionEntry _sMapE))
                 {
@@ -90,8 +90,8 @@ public class ZoneSelectionManager : MonoBehaviour
             {
                 if (_zoneSelectPrefabs[i].TryGetComponent(out ZoneSelectionEntry _sMapE))
                 {
-                    _sMapE._scriptMapData = GameLoadManager._current._scriptableMapLibrary[tally];
-                    _sMapE._zoneTitleText.text = _sMapE._scriptMapData._mapTitle;
+                    _sMapE._scriptMapData = _worldPortal._worldPortalSlots[tally];
+                    _sMapE._zoneTitleText.text = _sMapE._scriptMapData._mapCaptionTitle;
                     _sMapE._dataID = tally;
                 }
             }
@@ -99,6 +99,6 @@ public class ZoneSelectionManager : MonoBehaviour
 
         _previousPageButton.interactable = CurrentZoneSelectionPage != 0;
 
-        _nextPageButton.interactable = (CurrentZoneSelectionPage * 20) + 20 < GameLoadManager._current._scriptableMapLibrary.Count;
+        _nextPageButton.interactable = (CurrentZoneSelectionPage * 20) + 20 < _worldPortal._worldPortalSlots.Length;
     }
 }

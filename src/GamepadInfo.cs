@@ -1,0 +1,7 @@
+/*
+ * Details of the connected gamepad.
+ */
+[System.Serializable]
+public class GamepadInfo
+{
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class ItemListDataEntry : ListDataEntry
+{
+    [Header("Item List Data Entry")]
+    public ItemListEntryType _entryType;
+    public ItemData _itemData;
+    public ItemSlotUI _itemSlot;
+    public int _tabValue;
+    public int _rewardIntReq;
+
+    [Header("Owner")]
+    public PlayerInventory _inventory;
+    public PlayerEquipment _playerEquipment;
+}

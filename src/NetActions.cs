@@ -1,0 +1,12 @@
+/*
+ * Shortcuts to the local client's networked objects.
+ */
+using Mirror;
+
+public static class NetActions
+{
+    public static Player LocalPlayer()
+    {
+        return NetworkClient.localPlayer.GetComponent<Player>();
+    }
+}

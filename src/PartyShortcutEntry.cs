@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class PartyShortcutEntry
+{
+    public bool _isPartyLeader;
+    public GameObject _playerObject;
+}

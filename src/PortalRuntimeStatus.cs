@@ -1,0 +1,5 @@
+public enum PortalRuntimeStatus : byte
+{
+    Closed,
+    CanOpen
+}

@@ -1,0 +1,315 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Mirror;
+
+public class StatusEntity : NetworkBehaviour, ITakeDamage
+{
+    public static readonly List<StatusEntity> allStatusEntities = new List<StatusEntity>();
+
+    public enum entityTypes
+    {
+        PLAYER,
+        CREEP,
+        BOSS
+    }
+
+    [HideInInspector] public Player _player;
+    [HideInInspector] public Creep _creep;
+    [HideInInspector] public PlayerStats _pStats;
+    [HideInInspector] public PlayerCasting _pCasting;
+    [HideInInspector] public PlayerEquipment _pEquip;
+
+    [Header("Entity Params")]
+    public entityTypes _hostility;
+    [SyncVar(hook = nameof(OnZoneDifficultyChange))]
+    public ZoneDifficulty _netZoneDifficulty;
+    public List<PatternInstanceManager> _joinedCreepArenas = new List<PatternInstanceManager>();
+
+    [Header("Resources")]
+    [SyncVar] public int _currentHealth;
+    [SyncVar] public int _currentMana;
+    [SyncVar] public int _currentStamina;
+    [SyncVar] public bool _isDead;
+    [SyncVar] public bool _isGibbed;
+
+    [Header("Regeneration")]
+    public bool _applyNaturalRegen = true;
+    public bool _manaRegenEnabled;
+    public float _manaRegenBuffer = 1f;
+    public float _currentManaRegenBuffer;
+    public float _manaRegenDelay;
+    public float _staminaRegenDelay;
+    private float _manaRegenAmount, _staminaRegenAmount;
+
+    [Header("Conditions")]
+    public List<ConditionData> _conditionalData = new List<ConditionData>();
+
+    public bool isPlayer => _player != null;
+    public string _nicknameEntry => isPlayer ? _player._nickname : _creep._creepDisplayName;
+    public int _raceLevel => isPlayer ? _pStats._currentLevel : _creep._creepLevel;
+    public StatStruct _statStruct => isPlayer ? _pStats._statStruct : _creep._statStruct;
+    public int _maxHealth => _statStruct._maxHealth;
+    public int _maxMana => _statStruct._maxMana;
+    public int _maxStamina => _statStruct._maxStamina;
+    public int _defenseCount => _statStruct._defense;
+    public int _magicDefenseCount => _statStruct._magicDefense;
+    public bool _canRegenMana => !_isDead && _manaRegenDelay <= 0;
+    public bool _isStunned => _conditionalData.Exists(c => c._scriptableCondition._conditionType == ConditionType.STUN);
+
+    public void Awake()
+    {
+        _player = GetComponent<Player>();
+        _creep = GetComponent<Creep>();
+        _pStats = GetComponent<PlayerStats>();
+        _pCasting = GetComponent<PlayerCasting>();
+        _pEquip = GetComponent<PlayerEquipment>();
+        _hostility = isPlayer ? entityTypes.PLAYER : entityTypes.CREEP;
+    }
+
+    public void OnEnable()
+    {
+        allStatusEntities.Add(this);
+    }
+
+    public void OnDisable()
+    {
+        allStatusEntities.Remove(this);
+    }
+
+    public void OnZoneDifficultyChange(ZoneDifficulty _old, ZoneDifficulty _new)
+    {
+    }
+
+    public void Update()
+    {
+        if (isServer)
+        {
+            Server_HandleRegeneration();
+            Server_HandleConditions();
+        }
+    }
+
+    [ServerCallback]
+    public void Server_HandleRegeneration()
+    {
+        StatLogics _sl = GameManager._current._statLogics;
+
+        if (_manaRegenDelay > 0) _manaRegenDelay -= Time.deltaTime;
+        if (_staminaRegenDelay > 0) _staminaRegenDelay -= Time.deltaTime;
+
+        if (!_applyNaturalRegen || _isDead)
+            return;
+
+        if (_canRegenMana && _currentMana < _maxMana)
+        {
+            _manaRegenAmount += _sl._baseManaRegenRate * Time.deltaTime;
+            _currentMana = Mathf.Clamp(_currentMana + (int)_manaRegenAmount, 0, _maxMana);
+            _manaRegenAmount -= (int)_manaRegenAmount;
+        }
+
+        if (_staminaRegenDelay <= 0 && _currentStamina < _maxStamina)
+        {
+            _staminaRegenAmount += _sl._baseStaminaRegenRate * Time.deltaTime;
+            _currentStamina = Mathf.Clamp(_currentStamina + (int)_staminaRegenAmount, 0, _maxStamina);
+            _staminaRegenAmount -= (int)_staminaRegenAmount;
+        }
+    }
+
+    [ServerCallback]
+    public void Server_HandleHPInitialize(int _max)
+    {
+        _isDead = false;
+        _currentHealth = _max;
+    }
+
+    [ServerCallback]
+    public void Server_HandleReset()
+    {
+        for (int i = _conditionalData.Count - 1; i >= 0; i--)
+            Remove_Condition(_conditionalData[i]);
+
+        _isDead = false;
+        _isGibbed = false;
+        _currentHealth = _maxHealth;
+        _currentMana = _maxMana;
+        _currentStamina = _maxStamina;
+    }
+
+    [ServerCallback]
+    public void Restore_CreatureStamina(int _value)
+    {
+        _currentStamina = _value == -1 ? _maxStamina : Mathf.Clamp(_currentStamina + _value, 0, _maxStamina);
+    }
+
+    [Command]
+    public void CmdModifyEntityStates(string _state, int _value, bool _add)
+    {
+        int _delta = _add ? _value : -_value;
+
+        switch (_state)
+        {
+            case "health":
+                _currentHealth = Mathf.Clamp(_currentHealth + _delta, 0, _maxHealth);
+                break;
+            case "mana":
+                _currentMana = Mathf.Clamp(_currentMana + _delta, 0, _maxMana);
+                if (!_add) _manaRegenDelay = GameManager._current._statLogics._timeBeforeManaRegen;
+                break;
+            case "stamina":
+                _currentStamina = Mathf.Clamp(_currentStamina + _delta, 0, _maxStamina);
+                if (!_add) _staminaRegenDelay = GameManager._current._statLogics._timeBeforeStaminaRegen;
+                break;
+        }
+    }
+
+    public void Client_TargetStart()
+    {
+    }
+
+    public void Client_TargetEnd()
+    {
+    }
+
+    #region <Conditions>
+    [ServerCallback]
+    public void Apply_Condition(ConditionSlot _slot, bool _forceApply, NetworkIdentity _sender, StatStruct _senderStats)
+    {
+        if (_slot == null || _slot._scriptableCondition == null || _isDead)
+            return;
+
+        if (!_forceApply && Random.value > _slot._chance)
+            return;
+
+        ScriptableCondition _condition = _slot._scriptableCondition;
+        ConditionData _existing = _conditionalData.Find(c => c._scriptableCondition == _condition);
+
+        if (_existing != null && !_condition._isStackable)
+        {
+            if (_condition._isRefreshable)
+                _existing._currentDuration = _condition._duration;
+            return;
+        }
+
+        ConditionData _data = new ConditionData
+        {
+            _scriptableCondition = _condition,
+            _senderOfConditionID = _sender,
+            _statStruct = _senderStats,
+            _currentDuration = _condition._duration,
+            _currentRepeatRate = _condition._repeatRate
+        };
+
+        if (_condition._conditionObject != null)
+        {
+            _data._conditionEffectObject = Instantiate(_condition._conditionObject, transform);
+            ConditionObject _conObj = _data._conditionEffectObject.GetComponent<ConditionObject>();
+            if (_conObj != null) _conObj._statusEntity = this;
+        }
+
+        _conditionalData.Add(_data);
+        _condition.Init_ConditionEffect(this, _senderStats);
+    }
+
+    [ServerCallback]
+    public void Server_HandleConditions()
+    {
+        for (int i = _conditionalData.Count - 1; i >= 0; i--)
+        {
+            ConditionData _data = _conditionalData[i];
+            _data._scriptableCondition.Update_ConditionEffect(this, _data);
+
+            if (_data._scriptableCondition._isPermanent)
+                continue;
+
+            _data._currentDuration -= Time.deltaTime;
+
+            if (_data._currentDuration <= 0)
+                Remove_Condition(_data);
+        }
+    }
+
+    [ServerCallback]
+    public void Remove_Condition(ConditionData _data)
+    {
+        _conditionalData.Remove(_data);
+        _data._scriptableCondition.End_ConditionEffect(this);
+
+        if (_data._conditionEffectObject != null)
+            Destroy(_data._conditionEffectObject);
+
+        if (_data._scriptableCondition._endConditionObject != null)
+            Instantiate(_data._scriptableCondition._endConditionObject, transform.position, Quaternion.identity);
+    }
+    #endregion
+
+    #region <Damage>
+    [ServerCallback]
+    public void Take_Damage(DamageStruct _damage)
+    {
+        if (_isDead)
+            return;
+
+        if (isPlayer && _player._inIFrame && !_damage._ignoreIFrames)
+            return;
+
+        for (int i = _conditionalData.Count - 1; i >= 0; i--)
+        {
+            if (_conditionalData[i]._scriptableCondition._cancelOnHit)
+                Remove_Condition(_conditionalData[i]);
+        }
+
+        _currentHealth = Mathf.Clamp(_currentHealth - _damage._damageValue, 0, _maxHealth);
+
+        if (isPlayer)
+        {
+            _player.Set_IFrame(_damage._entityDamageType == EntityDamageType.PLAYER ? GameManager._current._statLogics._pvpPlayerHitBuffer : GameManager._current._statLogics._pvePlayerHitBuffer);
+            _player._isHurt = true;
+        }
+        else
+        {
+            if (_damage._netObj != null)
+                _creep.Server_AddThreat(_damage._netObj, _damage._threatAmount);
+
+            _creep.Server_BaseCreep_OnHurt();
+        }
+
+        Apply_Condition(_damage._conditionSlot, _damage._forceConditionApply, _damage._netObj, default(StatStruct));
+
+        if (_currentHealth <= 0)
+            Server_OnDeath(_damage);
+    }
+
+    [ServerCallback]
+    public void Server_OnDeath(DamageStruct _damage)
+    {
+        _isDead = true;
+        _isGibbed = _damage._damageWeight == DamageWeight.HEAVY;
+
+        if (isPlayer)
+        {
+            _player._currentPlayerCondition = PlayerCondition.DEAD;
+            _player.Player_OnDeath();
+        }
+        else
+        {
+            _creep._currentCreepCondition = CreepCondition.DEAD;
+            _creep.BaseCreep_OnDeath();
+
+            PlayerStats _killer = _damage._netObj != null ? _damage._netObj.GetComponent<PlayerStats>() : null;
+            if (_killer != null)
+                _killer.GainExp(_creep._statStruct._experience, _creep._creepLevel);
+        }
+    }
+
+    public IEnumerator Init_DestroyCreep(ParticleSystem _gibEffect, ParticleSystem _bloodEffect, ParticleSystem _spawnInEffect, bool _isGibbed)
+    {
+        yield return null;
+
+        if (_isGibbed)
+            _gibEffect.Play();
+        else
+            _bloodEffect.Play();
+    }
+    #endregion
+}

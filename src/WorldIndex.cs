@@ -1,0 +1,4 @@
+public enum WorldIndex : byte
+{
+    INIT_WORLD
+}

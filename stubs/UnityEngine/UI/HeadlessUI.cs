@@ -1,0 +1,64 @@
+// Stand-in for the UI input of a player: clicks, typing and the text on screen, called by the headless command reader.
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public static class HeadlessUI
+    {
+        // A click as the event system delivers it: pointer down, then pointer click, each to the first object
+        // up from the clicked one that handles it. Nothing reaches an inactive object or one under a CanvasGroup
+        // that blocks no raycasts. Button and Toggle answer the click themselves.
+        public static void Click(GameObject go)
+        {
+            if (go == null || !go.activeInHierarchy || !ReceivesRaycasts(go.transform)) return;
+            var data = new PointerEventData();
+            foreach (var h in Handlers<IPointerDownHandler>(go)) h.OnPointerDown(data);
+            foreach (var h in Handlers<IPointerClickHandler>(go)) h.OnPointerClick(data);
+        }
+
+        // Typing into an input field, then leaving it: the text is set (firing onValueChanged), then onEndEdit.
+        public static void Type(GameObject go, string text)
+        {
+            InputField field = go == null ? null : go.GetComponent<InputField>();
+            if (field == null || !field.IsActive() || !field.IsInteractable()) return;
+            field.text = text;
+            field.onEndEdit.Invoke(field.text);
+        }
+
+        // The screen: one line "<path>: <text>" for every active and enabled Text or TMP text.
+        public static IEnumerable<string> Texts()
+        {
+            foreach (MaskableGraphic g in Object.FindObjectsOfType<MaskableGraphic>())
+                if (g.isActiveAndEnabled && (g is Text || g is TMP_Text)) yield return Line(g, g is Text t ? t.text : ((TMP_Text)g).text);
+        }
+
+        static string Line(Component c, string text)
+        {
+            string path = c.gameObject.name;
+            for (Transform p = c.transform.parent; p != null; p = p.parent) path = p.gameObject.name + "/" + path;
+            return path + ": " + text.Replace("\r", "").Replace("\n", "\\n");
+        }
+
+        static bool ReceivesRaycasts(Transform t)
+        {
+            for (; t != null; t = t.parent)
+            {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                if (group != null && group.enabled && !group.blocksRaycasts) return false;
+            }
+            return true;
+        }
+
+        // The handlers of the first object, from go upward, that has an enabled component handling T.
+        static List<T> Handlers<T>(GameObject go) where T : class, IEventSystemHandler
+        {
+            var found = new List<T>();
+            for (Transform t = go.transform; t != null && found.Count == 0; t = t.parent)
+                foreach (MonoBehaviour b in t.GetComponents<MonoBehaviour>())
+                    if (b is T h && b.isActiveAndEnabled) found.Add(h);
+            return found;
+        }
+    }
+}
