@@ -78,6 +78,14 @@ public partial class CombatCollider : MonoBehaviour
     {
     }
 
+    public bool spawned => _collider.enabled;
+
+    public void Spawn()
+    {
+        _currentHitsApplied = 0;
+        _collider.enabled = true;
+    }
+
     public void Initalize_ColliderData()
     {
         StartCoroutine(Cache_ColliderData());

@@ -143,7 +143,7 @@ public class CreepBehavior_GeistLord : CreepBehavior
 
     public override void Behavior_OnFixedUpdate()
     {
-        if (!((Networked_Creep)_saveCreep).isServer)
+        if (!_baseCreep.isServer)
             return;
 
         if (_currentAction == GeistLordAction.IDLE)
@@ -152,7 +152,7 @@ public class CreepBehavior_GeistLord : CreepBehavior
             // 50 is a 50% chance otherwise.
             var chance = Random.Range(0, 100);
 
-            if (Leveling.IsSolo())
+            if (_baseCreep._parentCreepSpawner._playersWithinSpawnerRadius.Count <= 1)
             {
                 // Has atleast a 1% chance to start attacking at a random time
                 bool isLucky = chance < 5;
@@ -210,19 +210,15 @@ public class CreepBehavior_GeistLord : CreepBehavior
     }
     public override void Behavior_OnUpdate()
     {
-        if (!((Networked_Creep)_saveCreep).isServer)
+        if (!_baseCreep.isServer)
             return;
-
-        // Runs the trigger handler every frame with the boss's own trigger collider, whether or
-        // not a physics contact happened.
-        OnTriggerEnter(_triggerCollider);
 
         // During a laser beam the boss keeps turning to the target and movement stays held every
         // frame, alongside the coroutine doing the same.
         if (_currentAction == GeistLordAction.LASERBEAM)
         {
-            _locateTarget.LookAtTarget();
-            _onCreep.stopMove = true;
+            LookAtTarget();
+            _baseCreep._pathFindCtrl._disablePathing = true;
         }
     }
     public override void Reset_Behavior()
@@ -257,14 +253,14 @@ public class CreepBehavior_GeistLord : CreepBehavior
         yield return new WaitForSeconds(_teleportBufferTime);
 
         // back the boss away a little bit
-        _onCreep.AddBackForce(_backAwayForceBeforeTeleport);
+        VelocityDash_Forward(-_backAwayForceBeforeTeleport);
 
         float _currentTime = 0;
         // After backing away, the boss keeps facing the target for another _teleportBufferTime
         // seconds before it moves to the teleport point.
         while (_currentTime <= _teleportBufferTime)
         {
-            _locateTarget.LookAtTarget();
+            LookAtTarget();
 
             _currentTime += Time.deltaTime;
             yield return null;
@@ -272,7 +268,7 @@ public class CreepBehavior_GeistLord : CreepBehavior
 
         // Moves to the point that ClosestTeleport chooses from _lastTeleportTransform, then
         // reopens action selection.
-        _onCreep.ClosestTeleport(_lastTeleportTransform);
+        _baseCreep.transform.position = _lastTeleportTransform.position;
 
         _currentActionBuffer = 0;
         _currentAction = GeistLordAction.IDLE;
@@ -285,8 +281,8 @@ public class CreepBehavior_GeistLord : CreepBehavior
         if (_meleeSwipeCollider.spawned)
             return;
 
-        _locateTarget.LookAtTarget();
-        _onCreep.AddBackForce(_preemptiveMeleeSwipeForce);
+        LookAtTarget();
+        VelocityDash_Forward(-_preemptiveMeleeSwipeForce);
 
         _meleeSwipeCollider.Spawn();
     }
@@ -298,7 +294,7 @@ public class CreepBehavior_GeistLord : CreepBehavior
 
         // Waits frame by frame while the target is within _distanceToMeleeSwipe; the swipe goes
         // ahead only once the target is farther away than that.
-        while (_locateTarget.GetDistance() <= _distanceToMeleeSwipe)
+        while (GetDistance() <= _distanceToMeleeSwipe)
         {
             yield return null;
         }
@@ -308,12 +304,12 @@ public class CreepBehavior_GeistLord : CreepBehavior
         // velocity is zeroed to end the dash.
         yield return new WaitForSeconds(0.8f);
 
-        _locateTarget.LookAtTarget();
-        _locateTarget.AddDash(_meleeSwipeForwardForce);
+        LookAtTarget();
+        VelocityDash_Forward(_meleeSwipeForwardForce);
 
         yield return new WaitForSeconds(0.3f);
 
-        _rigid.velocity = Vector3.zero;
+        _baseCreep._creepRB.velocity = Vector3.zero;
         _currentActionBuffer = 0;
         _currentAction = GeistLordAction.IDLE;
 
@@ -330,27 +326,27 @@ public class CreepBehavior_GeistLord : CreepBehavior
 
         // Three orbs 0.4 s apart, then 1 s of recovery: the action lasts _timeBeforeDarkOrbs + 1.8
         // s.
-        Handle.PoolThis(_darkOrbProjectile, _darkOrbSpawnPosition, _darkOrbSpawnPosition.transform.position, _darkOrbSpawnPosition.transform.rotation, _grade);
+        NetworkServer.Spawn(Instantiate(_darkOrbProjectile, _darkOrbSpawnPosition.transform.position, _darkOrbSpawnPosition.transform.rotation));
         yield return new WaitForSeconds(0.4f);
-        Handle.PoolThis(_darkOrbProjectile, _darkOrbSpawnPosition, _darkOrbSpawnPosition.transform.position, _darkOrbSpawnPosition.transform.rotation, _grade);
+        NetworkServer.Spawn(Instantiate(_darkOrbProjectile, _darkOrbSpawnPosition.transform.position, _darkOrbSpawnPosition.transform.rotation));
         yield return new WaitForSeconds(0.4f);
-        Handle.PoolThis(_darkOrbProjectile, _darkOrbSpawnPosition, _darkOrbSpawnPosition.transform.position, _darkOrbSpawnPosition.transform.rotation, _grade);
+        NetworkServer.Spawn(Instantiate(_darkOrbProjectile, _darkOrbSpawnPosition.transform.position, _darkOrbSpawnPosition.transform.rotation));
         yield return new WaitForSeconds(1.0f);
 
         _currentActionBuffer = 0;
         _currentAction = GeistLordAction.IDLE;
-        _onCreep.stopMove = false;
+        _baseCreep._pathFindCtrl._disablePathing = false;
 
         yield break;
     }
     public void Init_DarkOrbExecution()
     {
         // Movement is held here and released only at the end of GeistLord_DarkOrbs.
-        _onCreep.stopMove = true;
+        _baseCreep._pathFindCtrl._disablePathing = true;
         
         base.Anim_SetBoolState("_isWalking", false);
 
-        _locateTarget.LookAtTarget();
+        LookAtTarget();
         StartCoroutine(GeistLord_DarkOrbs());
     }
     public IEnumerator GeistLord_MagicScythes()
@@ -358,33 +354,33 @@ public class CreepBehavior_GeistLord : CreepBehavior
         yield return new WaitForSeconds(_timeBeforeMagicScythe);
         // Polls once a second until the target is within _distanceToScythe; a target that never
         // comes close keeps the action running and the boss held in place.
-        if(_locateTarget.GetDistance() > _distanceToScythe)
+        if(GetDistance() > _distanceToScythe)
         {
-            while(_locateTarget.GetDistance() > _distanceToScythe)
+            while(GetDistance() > _distanceToScythe)
             {
-                if (_locateTarget.GetDistance() < _distanceToScythe)
+                if (GetDistance() < _distanceToScythe)
                     break;
 
                 yield return new WaitForSeconds(1f);
             }
         }
         // One scythe per action, followed by 1 s of recovery before returning to IDLE.
-        Handle.PoolThis(_magicScytheProjectile, _magicScytheSpawnPosition, _magicScytheSpawnPosition.transform.position, _magicScytheSpawnPosition.transform.rotation, _grade);
+        NetworkServer.Spawn(Instantiate(_magicScytheProjectile, _magicScytheSpawnPosition.transform.position, _magicScytheSpawnPosition.transform.rotation));
 
 
         yield return new WaitForSeconds(1f);
 
         _currentActionBuffer = 0;
         _currentAction = GeistLordAction.IDLE;
-        _onCreep.stopMove = false;
+        _baseCreep._pathFindCtrl._disablePathing = false;
 
         yield break;
     }
     public void Init_MagicScytheExecution()
     {
-        _onCreep.stopMove = true;
+        _baseCreep._pathFindCtrl._disablePathing = true;
         base.Anim_SetBoolState("_isWalking", false);
-        _locateTarget.LookAtTarget();
+        LookAtTarget();
         StartCoroutine(GeistLord_MagicScythes());
     }
     public IEnumerator GeistLord_LaserBeam()
@@ -404,23 +400,28 @@ public class CreepBehavior_GeistLord : CreepBehavior
             yield return null;
 
             currentTime += Time.deltaTime;
-            _locateTarget.LookAtTarget();
-            _onCreep.stopMove = true;
+            LookAtTarget();
+            _baseCreep._pathFindCtrl._disablePathing = true;
         }
         ShootLaser(false);
 
 
         _currentActionBuffer = 0;
         _currentAction = GeistLordAction.IDLE;
-        _onCreep.stopMove = false;
+        _baseCreep._pathFindCtrl._disablePathing = false;
 
         yield break;
     }
+    public void ShootLaser(bool _isTrue)
+    {
+        _laserBeamProjectile.SetActive(_isTrue);
+    }
+
     public void Init_LaserBeamExecution()
     {
-        _onCreep.stopMove = true;
+        _baseCreep._pathFindCtrl._disablePathing = true;
         base.Anim_SetBoolState("_isWalking", false);
-        _locateTarget.LookAtTarget();
+        LookAtTarget();
         StartCoroutine(GeistLord_LaserBeam());
     }
 }

@@ -94,7 +94,7 @@ public class EquipToolTip : TooltipElement {
     }
 
     public void Apply_EquipStats(ScriptableEquipment _scriptEquip, ItemData _itemData) {
-        if(_scriptEquip._itemEquipType != ScriptableEquipment.ItemEquipType.Misc){
+        if(_scriptEquip != null){
             if(_cachedCompareEquip != _scriptEquip || _cachedCompareItemData != _itemData) {
                 _cachedCompareEquip = _scriptEquip;
                 _cachedCompareItemData = _itemData;
@@ -106,113 +106,92 @@ public class EquipToolTip : TooltipElement {
         //Apply Primary Tooltip Display Elements
         ItemRarity _itemRarity;
         string _modifierTag;
+        ScriptableStatModifier _modifier = _itemData == null || string.IsNullOrEmpty(_itemData._modifierTag) ? null : GameManager._current.LocateStatModifier(_itemData._modifierTag);
+        ScriptableCombatElement _element = _scriptEquip is ScriptableWeapon _elementWeapon ? _elementWeapon._combatElement : _scriptEquip is ScriptableShield _elementShield ? _elementShield._elementType : null;
 
         //Assume this is a Loot Drop
         if(_itemData == null) {
-            _itemRarity = ScriptableModifier._current.Get_ModifierRarity(_scriptEquip.Get_BaseItemModifier());
-            _modifierTag = ScriptableModifier._current.Get_ModifierNameTag(_scriptEquip.Get_BaseItemModifier());
+            _itemRarity = _scriptEquip._itemRarity;
+            _modifierTag = "";
         } else {
             //Assume this is actually an inventory item, refer rarity / nametag to its Item ID
-            _itemRarity = ScriptableModifier._current.Get_ModifierRarity(_itemData.Get_EquipModifierID());
-            _modifierTag = ScriptableModifier._current.Get_ModifierNameTag(_itemData.Get_EquipModifierID());
+            _itemRarity = _scriptEquip._itemRarity;
+            _modifierTag = _modifier == null ? "" : _modifier._modifierTag + " ";
         }
 
         _toolTipIcon.sprite = _scriptEquip._itemIcon;
-        _equipIconBackground.color = GameManager._current._itemRarityColors[(int)_itemRarity];
+        _equipIconBackground.color = GameManager._current._statLogics._itemRarityColors[(int)_itemRarity];
 
         _toolTipName.text = _modifierTag + _scriptEquip._itemName;
-        _toolTipSubName.text = _scriptEquip._subName;
-        _equipToolTipType.text = _scriptEquip._itemEquipType.ToString();
+        _toolTipSubName.text = "";
+        _equipToolTipType.text = _scriptEquip._equipType.ToString();
 
-        _toolTipDescription.text = _scriptEquip._equipItemDescription;
+        _toolTipDescription.text = _scriptEquip._itemDescription;
 
         //Apply Weapon Damage Type and Element Type
-        if(_scriptEquip._weaponDmgType == ScriptableEquipment.WeaponDamageType.None) {
+        if(!(_scriptEquip is ScriptableWeapon)) {
             _weaponDamageTypeTab.SetActive(false);
         } else {
             _weaponDamageTypeTab.SetActive(true);
         }
 
-        _equipWeaponDamageType.text = _scriptEquip._weaponDmgType.ToString();
-        _damageTypeIcon.sprite = _scriptEquip.Get_DamageTypeIcon();
+        _equipWeaponDamageType.text = _scriptEquip is ScriptableWeapon _weapon ? (_itemData != null && _itemData._useDamageTypeOverride ? _itemData._damageTypeOverride : _weapon.weaponType.weaponDamageType).ToString() : "";
+        _damageTypeIcon.sprite = null;
 
-        _equipElementText.text = _scriptEquip._elementType.ToString();
-        _equipElementalTypeIcon.sprite = _scriptEquip.Get_ElementTypeIcon();
+        _equipElementText.text = _element == null ? "" : _element._elementName;
+        _equipElementalTypeIcon.sprite = _element == null ? null : _element._elementIcon;
 
         //Apply Class Requirement and Level Requirements
-        if(_scriptEquip._raceRequirement == RaceType.None) {
+        if(_scriptEquip._classRequirement == null) {
             _classRequirementTab.SetActive(false);
         } else {
             _classRequirementTab.SetActive(true);
         }
 
-        _equipClassRequirement.text = _scriptEquip._raceRequirement.ToString() + " Only";
-        _classRequirementIcon.sprite = _scriptEquip.Get_RaceIcon();
-        _equipLevelRequirement.text = "dLvl " + _scriptEquip._levelRequirement.ToString();
+        _equipClassRequirement.text = (_scriptEquip._classRequirement == null ? "" : _scriptEquip._classRequirement._className) + " Only";
+        _classRequirementIcon.sprite = _scriptEquip._classRequirement == null ? null : _scriptEquip._classRequirement._classIcon;
+        _equipLevelRequirement.text = "dLvl " + _scriptEquip._equipmentLevel.ToString();
 
         //Store Stat Base Modifiers and Item Modifer
-        _statStruct = ScrObj_StatBases._current.Get_StatStructByIDTag(_scriptEquip._statBaseRef);
+        _statStruct = _scriptEquip._statArray;
 
-        _statStruct._damageMin *= ScriptableModifier._current.Get_ModifierValue(_scriptEquip.Get_BaseItemModifier());
-        _statStruct._damageMax *= ScriptableModifier._current.Get_ModifierValue(_scriptEquip.Get_BaseItemModifier());
-        _statStruct._mgkDmgMin *= ScriptableModifier._current.Get_ModifierValue(_scriptEquip.Get_BaseItemModifier());
-        _statStruct._mgkDmgMax *= ScriptableModifier._current.Get_ModifierValue(_scriptEquip.Get_BaseItemModifier());
-        _statStruct._critChance *= ScriptableModifier._current.Get_ModifierValue(_scriptEquip.Get_BaseItemModifier());
-        _statStruct._mgkCrit *= ScriptableModifier._current.Get_ModifierValue(_scriptEquip.Get_BaseItemModifier());
-        _statStruct._evasion *= ScriptableModifier._current.Get_ModifierValue(_scriptEquip.Get_BaseItemModifier());
-        _statStruct._physDef *= ScriptableModifier._current.Get_ModifierValue(_scriptEquip.Get_BaseItemModifier());
-        _statStruct._mgkDef *= ScriptableModifier._current.Get_ModifierValue(_scriptEquip.Get_BaseItemModifier());
-        _statStruct._hp *= ScriptableModifier._current.Get_ModifierValue(_scriptEquip.Get_BaseItemModifier());
-        _statStruct._mp *= ScriptableModifier._current.Get_ModifierValue(_scriptEquip.Get_BaseItemModifier());
-        _statStruct._st *= ScriptableModifier._current.Get_ModifierValue(_scriptEquip.Get_BaseItemModifier());
 
         //Check the loaded _itemData modifiers
-        if(_itemData != null) {
-            _statStruct._damageMin *= ScriptableModifier._current.Get_ModifierValue(_itemData.Get_EquipModifierID());
-            _statStruct._damageMax *= ScriptableModifier._current.Get_ModifierValue(_itemData.Get_EquipModifierID());
-            _statStruct._mgkDmgMin *= ScriptableModifier._current.Get_ModifierValue(_itemData.Get_EquipModifierID());
-            _statStruct._mgkDmgMax *= ScriptableModifier._current.Get_ModifierValue(_itemData.Get_EquipModifierID());
-            _statStruct._critChance *= ScriptableModifier._current.Get_ModifierValue(_itemData.Get_EquipModifierID());
-            _statStruct._mgkCrit *= ScriptableModifier._current.Get_ModifierValue(_itemData.Get_EquipModifierID());
-            _statStruct._evasion *= ScriptableModifier._current.Get_ModifierValue(_itemData.Get_EquipModifierID());
-            _statStruct._physDef *= ScriptableModifier._current.Get_ModifierValue(_itemData.Get_EquipModifierID());
-            _statStruct._mgkDef *= ScriptableModifier._current.Get_ModifierValue(_itemData.Get_EquipModifierID());
-            _statStruct._hp *= ScriptableModifier._current.Get_ModifierValue(_itemData.Get_EquipModifierID());
-            _statStruct._mp *= ScriptableModifier._current.Get_ModifierValue(_itemData.Get_EquipModifierID());
-            _statStruct._st *= ScriptableModifier._current.Get_ModifierValue(_itemData.Get_EquipModifierID());
+        if(_modifier != null) {
+            _statStruct = StatStruct.Combine(_statStruct, _modifier._modifierStatStruct, _modifier._modifierPercentage);
         }
         
         //Apply Stat Display based on the cached _statStruct
-        if(_statStruct._damageMax >= 1) {
+        if(_statStruct._attackPower >= 1) {
             _attackPowerCell.SetActive(true);
             _attackPowerTag.text = "Attack Power";
-            _attackPowerCounter.text = _statStruct._damageMin.ToString() + " - " + _statStruct._damageMax.ToString();
+            _attackPowerCounter.text = _statStruct._attackPower.ToString() + " - " + _statStruct._attackPower.ToString();
         } else {
             _attackPowerCell.SetActive(false);
         }
         
-        if(_statStruct._critChance >= 1) {
+        if(_statStruct._criticalRate >= 1) {
             _criticalCell.SetActive(true);
             _criticalTag.text = "Critical";
-            _criticalCounter.text = _statStruct._critChance.ToString();
+            _criticalCounter.text = _statStruct._criticalRate.ToString();
         } else {
             _criticalCell.SetActive(false);
         }
 
-        if(_statStruct._mgkDmgMax >= 1) {
+        if(_statStruct._magicPower >= 1) {
             _magicPowerCell.SetActive(true);
-            Color mgkPowerColor = GameManager._current.Get_CalculatedElementColor(_scriptEquip._elementType);
+            Color mgkPowerColor = GameManager._current.Get_CalculatedElementColor(_element);
             _magicPowerTag.text = "<color=#" + ColorUtility.ToHtmlStringRGB(mgkPowerColor) + ">Magic Power</color>";
-            _magicPowerCounter.text = _statStruct._mgkDmgMin.ToString() + " - " + _statStruct._mgkDmgMax.ToString();
+            _magicPowerCounter.text = _statStruct._magicPower.ToString() + " - " + _statStruct._magicPower.ToString();
         } else {
             _magicPowerCell.SetActive(false);
         }
 
-        if(_statStruct._mgkCrit >= 1) {
+        if(_statStruct._magicCriticalRate >= 1) {
            _mgkCritCell.SetActive(true);
-            Color mgkCritColor = GameManager._current.Get_CalculatedElementColor(_scriptEquip._elementType);
+            Color mgkCritColor = GameManager._current.Get_CalculatedElementColor(_element);
             _magicCriticalTag.text = "<color=#" + ColorUtility.ToHtmlStringRGB(mgkCritColor) + ">Magic Critical</color>";
-            _magicCriticalCounter.text = _statStruct._mgkCrit.ToString();            
+            _magicCriticalCounter.text = _statStruct._magicCriticalRate.ToString();            
         } else {
             _mgkCritCell.SetActive(false);
         }
@@ -225,55 +204,55 @@ public class EquipToolTip : TooltipElement {
             _evasionCell.SetActive(false);
         }
         
-        if(_statStruct._physDef >= 1) {
+        if(_statStruct._defense >= 1) {
             _defenseCell.SetActive(true);
             _defenseTag.text = "Defense";
-            _defenseCounter.text = "+" + _statStruct._physDef.ToString();
+            _defenseCounter.text = "+" + _statStruct._defense.ToString();
         } else {
             _defenseCell.SetActive(false);
         }
 
-        if(_statStruct._mgkDef >= 1) {
+        if(_statStruct._magicDefense >= 1) {
             _mgkDefenseCell.SetActive(true);
-            Color mgkDefColor = GameManager._current.Get_CalculatedElementColor(_scriptEquip._elementType);
+            Color mgkDefColor = GameManager._current.Get_CalculatedElementColor(_element);
             _magicDefenseTag.text = "<color=#" + ColorUtility.ToHtmlStringRGB(mgkDefColor) + ">Magic Defense</color>";
-            _magicDefenseCounter.text = _statStruct._mgkDef.ToString();
+            _magicDefenseCounter.text = _statStruct._magicDefense.ToString();
         } else {
             _mgkDefenseCell.SetActive(false);
         }
 
-        if(_statStruct._hp >= 1) {
+        if(_statStruct._maxHealth >= 1) {
             _maxHealthCell.SetActive(true);
             _maxHealthTag.text = "Max Health";
-            _maxHealthCounter.text = "+" + _statStruct._hp.ToString();
+            _maxHealthCounter.text = "+" + _statStruct._maxHealth.ToString();
         } else {
             _maxHealthCell.SetActive(false);
         }
 
-        if(_statStruct._mp >= 1) {
+        if(_statStruct._maxMana >= 1) {
             _maxManaCell.SetActive(true);
             _maxManaTag.text = "Max Mana";
-            _maxManaCounter.text = "+" + _statStruct._mp.ToString();
+            _maxManaCounter.text = "+" + _statStruct._maxMana.ToString();
         } else {
             _maxManaCell.SetActive(false);
         }
 
-        if(_statStruct._st >= 1) {
+        if(_statStruct._maxStamina >= 1) {
             _maxStaminaCell.SetActive(true);
             _maxStaminaTag.text = "Max Stamina";
-            _maxStaminaCounter.text = "+" + _statStruct._st.ToString();
+            _maxStaminaCounter.text = "+" + _statStruct._maxStamina.ToString();
         } else {
             _maxStaminaCell.SetActive(false);
         }
 
         //Calculate Item Vendor value based on Item Level Multiplier
-        _vendorValue = _scriptEquip._itemLevelReq;
+        _vendorValue = _scriptEquip._vendorCost;
 
         #region Calculate Item Rarity and adjust Vendor value
         if(_itemData != null) {
-            if(ScriptableModifier._current.Get_ModifierRarity(_itemData.Get_EquipModifierID()) == ItemRarity.Common) {
+            if(_scriptEquip._itemRarity == ItemRarity.Common) {
                 _vendorValue *= 10;
-            } else if(ScriptableModifier._current.Get_ModifierRarity(_itemData.Get_EquipModifierID()) == ItemRarity.Unique) {
+            } else if(_scriptEquip._itemRarity == ItemRarity.Rare) {
                 _vendorValue *= 18;
             } else {
                 _vendorValue *= 1000;

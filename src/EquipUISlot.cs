@@ -33,7 +33,7 @@ public class EquipUISlot : MonoBehaviour,
         if (_equipSlot_ID == 0) _slot_image.color = new Color32(100, 100, 100, 255);
 
         if (_equipSlot_ID == 10) { // Prof Slot
-            if (_pEquipment._playerStats._playerClass._hasChangedClass) {
+            if (_pEquipment._pStats._classTier > 0) {
                 _slot_image.sprite = UIManager._current._itemCell_equipSlotIcons[11];
             } else {
                 _slot_image.sprite = UIManager._current._itemCell_equipSlotIcons[10];
@@ -68,7 +68,7 @@ public class EquipUISlot : MonoBehaviour,
         if (_equipSlot_ID == 0) _slot_image.color = new Color32(100, 100, 100, 255);
 
         if (_equipSlot_ID == 10) { // Prof Slot
-            if (_pEquipment._playerStats._playerClass._hasChangedClass) {
+            if (_pEquipment._pStats._classTier > 0) {
                 _slot_image.sprite = UIManager._current._itemCell_equipSlotIcons[11];
             } else {
                 _slot_image.sprite = UIManager._current._itemCell_equipSlotIcons[10];
@@ -108,9 +108,9 @@ public class EquipUISlot : MonoBehaviour,
             } else if (_equipSlot_ID == 10) {
                 UIManager._current.AudioManager_PlayAudioSource(21); // Item Slot Click
                 ClassSelector _c = null;
-                if (PlayerDataManager._current._currentPlayer != null) {
-                    _c = PlayerDataManager._current._currentPlayer._pStats.Obtain_ClassSelectorObject();
-                    _c.Open_ClassSelector(_pEquipment._pMenu._menuElement);
+                if (Player._mainPlayer != null) {
+                    _c = Player._mainPlayer._pStats.Obtain_ClassSelectorObject();
+                    _c.Open_ClassSelector(GetComponentInParent<MenuElement>());
                 } else {
                     Debug.LogWarning("Local player doesnt exist...");
                 }
@@ -119,29 +119,29 @@ public class EquipUISlot : MonoBehaviour,
     }
     #region ~~~ Drag n' Drop Equip Management ~~~
     public void Init_EquipOnEntryDrop(ItemListDataEntry _ILDE) {
-        if (_ILDE._itemData._itemEquipType == ItemData.ItemEquipType.Accessory) {
+        if (GameManager._current.LocateItem(_ILDE._itemData._itemName) is ScriptableRing) {
             _pEquipment.CmdUse_EquipItem(_pEquipment.Obtain_InventorySlotIndex(_ILDE._itemData), _equipSlot_ID);
-        } else if (_ILDE._itemData._itemEquipType == ItemData.ItemEquipType.Helm ||
-            _ILDE._itemData._itemEquipType == ItemData.ItemEquipType.Chest ||
-            _ILDE._itemData._itemEquipType == ItemData.ItemEquipType.Leggings ||
-            _ILDE._itemData._itemEquipType == ItemData.ItemEquipType.Cape) {
+        } else if (GameManager._current.LocateItem(_ILDE._itemData._itemName) is ScriptableHelm ||
+            GameManager._current.LocateItem(_ILDE._itemData._itemName) is ScriptableChestpiece ||
+            GameManager._current.LocateItem(_ILDE._itemData._itemName) is ScriptableLeggings ||
+            GameManager._current.LocateItem(_ILDE._itemData._itemName) is ScriptableCape) {
 
             int _slotIndex = 0;
 
-            switch (_ILDE._itemData._itemEquipType) {
-                case ItemData.ItemEquipType.Helm:
+            switch (GameManager._current.LocateItem(_ILDE._itemData._itemName)) {
+                case ScriptableHelm _:
                     _slotIndex = 2;
                     break;
 
-                case ItemData.ItemEquipType.Cape:
+                case ScriptableCape _:
                     _slotIndex = 3;
                     break;
 
-                case ItemData.ItemEquipType.Chest:
+                case ScriptableChestpiece _:
                     _slotIndex = 4;
                     break;
 
-                case ItemData.ItemEquipType.Leggings:
+                case ScriptableLeggings _:
                     _slotIndex = 5;
                     break;
 
@@ -164,7 +164,7 @@ public class EquipUISlot : MonoBehaviour,
     }
 
     public IEnumerator Init_EquipWeaponSlot(bool _isAltWeapon, ItemListDataEntry _ILDE) {
-        _pEquipment.CmdUse_EquipItem(_pEquipment._inventory.Find_ItemSlot(_ILDE._itemData), _equipSlot_ID);
+        _pEquipment.CmdUse_EquipItem(_pEquipment._pInventory.Find_ItemSlot(_ILDE._itemData), _equipSlot_ID);
         yield return new WaitForSeconds(.1f);
         _pEquipment.CmdSend_ModifyHandState(_isAltWeapon);
     }
@@ -180,11 +180,11 @@ public class EquipUISlot : MonoBehaviour,
             } else {
                 _slot_image.sprite = UIManager._current._itemCell_equipSlotIcons[UIManager._current._itemCell_equipSlotIcons.Length - 1];
                 if (GetComponent<EquipUISlot>()._setEntry == null) return;
-                bool _isHelmItem = _equipSlot_ID == 2 && GetComponent<EquipUISlot>()._setEntry._itemData._itemEquipType == ItemData.ItemEquipType.Helm ? true : false;
-                bool _isChestItem = _equipSlot_ID == 4 && GetComponent<EquipUISlot>()._setEntry._itemData._itemEquipType == ItemData.ItemEquipType.Chest ? true : false;
-                bool _isLeggingItem = _equipSlot_ID == 5 && GetComponent<EquipUISlot>()._setEntry._itemData._itemEquipType == ItemData.ItemEquipType.Leggings ? true : false;
-                bool _isCapeItem = _equipSlot_ID == 3 && GetComponent<EquipUISlot>()._setEntry._itemData._itemEquipType == ItemData.ItemEquipType.Cape ? true : false;
-                bool _isShieldItem = _equipSlot_ID == 7 && GetComponent<EquipUISlot>()._setEntry._itemData._itemEquipType == ItemData.ItemEquipType.Shield ? true : false;
+                bool _isHelmItem = _equipSlot_ID == 2 && GameManager._current.LocateItem(GetComponent<EquipUISlot>()._setEntry._itemData._itemName) is ScriptableHelm ? true : false;
+                bool _isChestItem = _equipSlot_ID == 4 && GameManager._current.LocateItem(GetComponent<EquipUISlot>()._setEntry._itemData._itemName) is ScriptableChestpiece ? true : false;
+                bool _isLeggingItem = _equipSlot_ID == 5 && GameManager._current.LocateItem(GetComponent<EquipUISlot>()._setEntry._itemData._itemName) is ScriptableLeggings ? true : false;
+                bool _isCapeItem = _equipSlot_ID == 3 && GameManager._current.LocateItem(GetComponent<EquipUISlot>()._setEntry._itemData._itemName) is ScriptableCape ? true : false;
+                bool _isShieldItem = _equipSlot_ID == 7 && GameManager._current.LocateItem(GetComponent<EquipUISlot>()._setEntry._itemData._itemName) is ScriptableShield ? true : false;
 
                 if (_isHelmItem || _isChestItem || _isLeggingItem || _isCapeItem) {
                     _slot_image.sprite = UIManager._current._itemCell_equipSlotIcons[12];

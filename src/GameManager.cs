@@ -45,6 +45,7 @@ public partial class GameManager : MonoBehaviour
     [Header("Layers")]
     public int _levelGroundLayer = 12;
     public int _playerCharacterLayer = LayerMask.NameToLayer("Player");
+    public int _environmentLayer;
 
     [Header("Map Instances")]
     public static WorldIndex _worldIndex;

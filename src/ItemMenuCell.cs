@@ -47,6 +47,7 @@ public class ItemMenuCell : TabMenuCell {
     [Header("Inventory Tabs")]
     public ItemType _currentTab;
     public EquipCellTab _currentEquipCellTab;
+    public bool _showAllTabs;
     public GameObject _itemCellTabObject, _equipCellTabDockObject;
     public Transform _itemCell_gearContent;
     public Transform _itemCell_consumableContent;
@@ -104,20 +105,20 @@ public class ItemMenuCell : TabMenuCell {
         _removeButton.gameObject.SetActive(false);
         _useButton.gameObject.SetActive(false);
 
-        _currentTab = _listEntry._itemData._itemType;
+        _currentTab = GameManager._current.LocateItem(_listEntry._itemData._itemName)._itemType;
         _selectedItemListDataEntry = _listEntry;
 
-        if (_listEntry._itemData._equipSlot == ItemData.EquipSlotRequirement.NA) {
+        if (!(GameManager._current.LocateItem(_listEntry._itemData._itemName) is ScriptableEquipment)) {
             _useButton.gameObject.SetActive(true);
         } else {
-            if (_currentEquipCellTab == EquipCellTab.EquipTab) {
-                if (_listEntry._isEquipped) {
+            if (_currentEquipCellTab == EquipCellTab.GEAR) {
+                if (_listEntry._itemData._isEquipped) {
                     _removeButton.gameObject.SetActive(true);
                 } else {
-                     if (_listEntry._itemData._itemEquipType == ItemData.ItemEquipType.Helm ||
-                     _listEntry._itemData._itemEquipType == ItemData.ItemEquipType.Chest ||
-                     _listEntry._itemData._itemEquipType == ItemData.ItemEquipType.Leggings ||
-                     _listEntry._itemData._itemEquipType == ItemData.ItemEquipType.Cape) {
+                     if (GameManager._current.LocateItem(_listEntry._itemData._itemName) is ScriptableHelm ||
+                     GameManager._current.LocateItem(_listEntry._itemData._itemName) is ScriptableChestpiece ||
+                     GameManager._current.LocateItem(_listEntry._itemData._itemName) is ScriptableLeggings ||
+                     GameManager._current.LocateItem(_listEntry._itemData._itemName) is ScriptableCape) {
                         for(int i = 2; i < _equipSlots.Length-4; i++) {
                             if (_itemPromptWindowElement._objectToTrack == _equipSlots[i].gameObject) {
                                 if (_equipSlots[i]._pEquipment._equipLoadout[i] == null || _listEntry._itemData._itemName != _equipSlots[i]._pEquipment._equipLoadout[i]._itemName) {
@@ -133,12 +134,12 @@ public class ItemMenuCell : TabMenuCell {
                         }
                     } else {
                         _equipButton.gameObject.SetActive(true);
-                        if (_listEntry._itemData._slotIndex == 7) {
+                        if (_listEntry._itemData._slotNumber == 7) {
                             _shieldErrorIcon.enabled = _equipSlots[7]._pEquipment._equipLoadout[8] != null ? true : false;
                         }
                     }                    
                 }
-            } else if (_currentEquipCellTab == EquipCellTab.VanityTab) {
+            } else if (_currentEquipCellTab == EquipCellTab.VANITY) {
                 if (AbleToTransmogEquip(_listEntry)) {
                     _transmogButton.gameObject.SetActive(true);
                 }                
@@ -173,17 +174,17 @@ public class ItemMenuCell : TabMenuCell {
         Init_QuestionTooltip("TRANSMOG? This will permanently use the item.", "TRANSMOG");
     }
     public void PromptCmd_EquipItem(ItemListDataEntry _listEntry) {
-        if (_currentEquipCellTab == EquipCellTab.EquipTab) {
+        if (_currentEquipCellTab == EquipCellTab.GEAR) {
             for (int i = 0; i < _equipSlots.Length; i++) {
                 if (_itemPromptWindowElement._objectToTrack == _equipSlots[i].gameObject) {
-                    _listEntry._playerEquipment.CmdUse_EquipItem(_listEntry._slotIndex, i);
+                    _listEntry._playerEquipment.CmdUse_EquipItem(_listEntry._inventory.Find_ItemSlot(_listEntry._itemData), i);
                     break;
                 }
             }
-        } else if (_currentEquipCellTab == EquipCellTab.VanityTab) {
+        } else if (_currentEquipCellTab == EquipCellTab.VANITY) {
             for (int i = 0; i < _equipSlots.Length; i++) {
                 if (_itemPromptWindowElement._objectToTrack == _equipSlots[i].gameObject) {
-                    _listEntry._playerEquipment.CmdUse_EquipVanityItem(_listEntry._slotIndex, true);
+                    _listEntry._playerEquipment.CmdUse_EquipVanityItem(_listEntry._inventory.Find_ItemSlot(_listEntry._itemData), true);
                     break;
                 }
             }
@@ -200,15 +201,15 @@ public class ItemMenuCell : TabMenuCell {
     public void PromptCmd_TransmogEquip(ItemListDataEntry _listEntry) {
         for (int i = 0; i < _equipSlots.Length; i++) {
             if (_itemPromptWindowElement._objectToTrack == _equipSlots[i].gameObject) {
-                _listEntry._playerEquipment.CmdUse_TransmogItem(_listEntry._slotIndex, i);
+                _listEntry._playerEquipment.CmdUse_TransmogItem(_listEntry._inventory.Find_ItemSlot(_listEntry._itemData), i);
                 break;
             } 
         }
     }
     public void PromptButton_UseItem() {
-        if (_selectedItemListDataEntry._itemData._isLootable == false) {
-            _selectedItemListDataEntry._itemData.Use_Item();
-            Actions_WithOtherMenus(_selectedItemListDataEntry._itemSlot.gameObject, _selectedItemListDataEntry._itemData._isConsumable);
+        if (false == false) {
+            _selectedItemListDataEntry._inventory.Cmd_UseItem(_selectedItemListDataEntry._inventory.Find_ItemSlot(_selectedItemListDataEntry._itemData));
+            Actions_WithOtherMenus(_selectedItemListDataEntry._itemSlot.gameObject, GameManager._current.LocateItem(_selectedItemListDataEntry._itemData._itemName)._itemType == ItemType.CONSUMABLE);
         } else {
             Init_QuestionTooltip("Do you want to USE this chest?", "USE CHEST");
         }
@@ -218,7 +219,7 @@ public class ItemMenuCell : TabMenuCell {
     #region ~~~ Enable Quantity Prompt for Drops ~~~
     public void Enable_QuantityPrompt() {
         PromptEnable_QuantityPrompt(true);
-        _itemCell_quantityDropInputField.text = "" + _selectedItemListDataEntry._itemData._itemQuantity;
+        _itemCell_quantityDropInputField.text = "" + _selectedItemListDataEntry._itemData._quantity;
     }
     public void PromptEnable_QuantityPrompt(bool _isTrue) {
         _itemCell_quantityPromptElement.gameObject.SetActive(_isTrue);
@@ -230,7 +231,7 @@ public class ItemMenuCell : TabMenuCell {
     public void OnClick_AddQuantity() {
         int _heldNumber = int.Parse(_itemCell_quantityDropInputField.text);
 
-        if (_heldNumber != _selectedItemListDataEntry._itemData._itemQuantity) {
+        if (_heldNumber != _selectedItemListDataEntry._itemData._quantity) {
             _heldNumber+=1;
         }
 
@@ -271,12 +272,12 @@ public class ItemMenuCell : TabMenuCell {
         if(_itemName[_itemName.Length-1] == 'S') {
             _itemName = _itemName.Remove(_itemName.Length-1);
         }
-        string _message = _quantity + " " + _itemName + (_itemData._itemQuantity > 1 ? "s" : "") + " were dropped.";
-        _itemData.Drop_Item(_quantity);
+        string _message = _quantity + " " + _itemName + (_itemData._quantity > 1 ? "s" : "") + " were dropped.";
+        _inventory.Cmd_DropItem(_inventory.Find_ItemSlot(_itemData), _quantity);
         PlayerStats_Messenger(_message);
     }
     public void PromptCmd_DropCurrency() {
-        _selectedItemListDataEntry._itemData.Drop_Item(_selectedItemListDataEntry._itemData._itemQuantity);
+        _inventory.Cmd_DropItem(_inventory.Find_ItemSlot(_selectedItemListDataEntry._itemData), _selectedItemListDataEntry._itemData._quantity);
         Cancel_ItemPromptWindow();
         Destroy_ItemCells_SingleListData(_selectedItemListDataEntry._itemData);
         Close_ItemTooltip();
@@ -302,10 +303,10 @@ public class ItemMenuCell : TabMenuCell {
         for(int x = 0; x < _itemSlots.Length; x++) _itemSlots[x] = _itemSlotArray[x];
     }
     public bool AbleToTransmogEquip(ItemListDataEntry _listEntry) {
-        ItemData.ItemEquipType _hasEquipType = _listEntry._itemData._itemEquipType;
+        ScriptableItem _hasEquipType = GameManager._current.LocateItem(_listEntry._itemData._itemName);
 
         switch (_hasEquipType) {
-            case ItemData.ItemEquipType.Chest: case ItemData.ItemEquipType.Leggings: case ItemData.ItemEquipType.Helm:
+            case ScriptableChestpiece _: case ScriptableLeggings _: case ScriptableHelm _:
                 for (int i = 2; i < _equipSlots.Length-4; i++) {
                     if (_itemPromptWindowElement._objectToTrack == _equipSlots[i].gameObject) {
                         if (_equipSlots[i]._pEquipment._equipLoadout[i] != null) {
@@ -325,16 +326,14 @@ public class ItemMenuCell : TabMenuCell {
     }
     #region ~~~ Equip Tab Viewport Display ~~~
     public void Display_EquipmentPanel() {
-        _currentEquipCellTab = EquipCellTab.EquipTab;
+        _currentEquipCellTab = EquipCellTab.GEAR;
         _equipCellTabDockObject.SetActive(true);
         _equipTabHeader.text = "Equipment";
-        _playerStats.Obtain_PlayerMenu().Open_PlayerProfileElement(this);
     }
     public void Display_VanityPanel() {
-        _currentEquipCellTab = EquipCellTab.VanityTab;
+        _currentEquipCellTab = EquipCellTab.VANITY;
         _equipCellTabDockObject.SetActive(true);
         _equipTabHeader.text = "Vanity";
-        _playerStats.Obtain_PlayerMenu().Open_PlayerVanityCompartment(this);
     }
     public void Display_StatsPanel() {
     }
@@ -357,8 +356,6 @@ public class ItemMenuCell : TabMenuCell {
         _setRaceModel.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
     }
     public void Apply_RaceModelDisplayParams() {
-        _pVisual.Apply_ColorSwap(_pVisual._raceModel.GetComponent<Race_MaterialColorController>()._netColor);
-        _pVisual.Instantiate_NonEquipRaceModel();
     }
     #endregion
     #endregion
@@ -389,14 +386,14 @@ public class ItemMenuCell : TabMenuCell {
     }
     public void Refresh_EquipCells() {
         for (int i = 2; i < _equipSlots.Length-4; i++) {
-            ItemListDataEntry _heldEntry = _equipSlots[i]._pEquipment._equipLoadout[i] != null ? _equipSlots[i]._pEquipment._equipLoadout[i]._itemListEntry : null;
+            ItemListDataEntry _heldEntry = _equipSlots[i]._pEquipment._equipLoadout[i] != null ? _inventory._itemUIList.Find(x => x._itemData == _equipSlots[i]._pEquipment._equipLoadout[i]) : null;
             if (_heldEntry != null) {
-                _playerStats._playerEquipment.Send_ReapplyEquipmentFromInventory(_heldEntry, i);
+                _playerStats._pEquipment.Send_ReapplyEquipmentFromInventory(_heldEntry, i);
             }
         }
     }
     public void Sort_Items() {
-        _currentTab = ItemType.None;
+        _showAllTabs = true;
         for(int i = 0; i < _inventoryTabButtons.Length; i++) {
             _inventoryTabButtons[i].interactable = true;
         }
@@ -410,7 +407,7 @@ public class ItemMenuCell : TabMenuCell {
 
     #region ~~~ --NEW-- Armor Visual Control ~~~
     public bool Check_IfCanHideArmorRender() {
-        InventorySlot[] _armor = _inventory.Obtain_InventorySlotCollection(ItemType.Armor);
+        ItemData[] _armor = _inventory.Obtain_InventorySlotCollection(ItemType.GEAR);
 
         bool _hasHelm = false;
         bool _hasChest = false;
@@ -418,17 +415,17 @@ public class ItemMenuCell : TabMenuCell {
         bool _hasCape = false;
 
         for (int i = 0; i < _armor.Length; i++) {
-            if (_armor[i]._itemData != null) {
-                if (!_hasHelm && _armor[i]._itemData._itemEquipType == ItemData.ItemEquipType.Helm) {
+            if (_armor[i] != null) {
+                if (!_hasHelm && GameManager._current.LocateItem(_armor[i]._itemName) is ScriptableHelm) {
                     _hasHelm = true;
                 } else
-                if (!_hasChest && _armor[i]._itemData._itemEquipType == ItemData.ItemEquipType.Chest) {
+                if (!_hasChest && GameManager._current.LocateItem(_armor[i]._itemName) is ScriptableChestpiece) {
                     _hasChest = true;
                 } else
-                if (!_hasLegging && _armor[i]._itemData._itemEquipType == ItemData.ItemEquipType.Leggings) {
+                if (!_hasLegging && GameManager._current.LocateItem(_armor[i]._itemName) is ScriptableLeggings) {
                     _hasLegging = true;
                 } else
-                if (!_hasCape && _armor[i]._itemData._itemEquipType == ItemData.ItemEquipType.Cape) {
+                if (!_hasCape && GameManager._current.LocateItem(_armor[i]._itemName) is ScriptableCape) {
                     _hasCape = true;
                 }
             }
@@ -441,41 +438,40 @@ public class ItemMenuCell : TabMenuCell {
 
     #region ~~~ Armor Vanity Toggles ~~~
     public void PromptCmd_HideHelm() {
-        _pVisual.CmdSend_VanityHeadGeo(_playerNetID, _atp._hideHelmToggle.isOn);
-        if (_atp._hideHelmToggle.isOn == true) {
-            _atp.Instantiate_HeadGeo(true, _atp._raceModel.transform.GetChild(1).transform, _atp._setHandedness);
+        _pVisual.Cmd_HideArmorRender(0, _hideHelmToggle.isOn);
+        if (_hideHelmToggle.isOn == true) {
+            _pVisual._raceModelED.Remove_HelmDisplay();
         }
         _showErrorTooltip = true;
     }
     public void PromptCmd_HideCape() {
-        _pVisual.CmdSend_VanityCapeGeo(_playerNetID, _atp._hideCapeToggle.isOn);
-        if (_atp._hideCapeToggle.isOn == true) {
-            _atp.Instantiate_BackGeo(true, _atp._raceModel.transform.GetChild(1).transform, _atp._setHandedness);
+        _pVisual.Cmd_HideArmorRender(1, _hideCapeToggle.isOn);
+        if (_hideCapeToggle.isOn == true) {
+            _pVisual._raceModelED.Remove_CapeDisplay();
         }
         _showErrorTooltip = true;
     }
     public void PromptCmd_HideChest() {
-        _pVisual.CmdSend_VanityChestGeo(_playerNetID, _atp._hideChestToggle.isOn);
-        if (_atp._hideChestToggle.isOn == true) {
-            _atp.Instantiate_ChestGeo(true, true);
-            _atp.Instantiate_HandGeo(true);
+        _pVisual.Cmd_HideArmorRender(2, _hideChestToggle.isOn);
+        if (_hideChestToggle.isOn == true) {
+            _pVisual._raceModelED.Remove_ChestPieceDisplay();
         }
         _showErrorTooltip = true;
     }
     public void PromptCmd_HideLeggings() {
-        _pVisual.CmdSend_VanityLeggingGeo(_playerNetID, _atp._hideLeggingsToggle.isOn);
-        if (_atp._hideLeggingsToggle.isOn) {
-            _atp.Instantiate_LeggingGeo(true);
+        _pVisual.Cmd_HideArmorRender(3, _hideLeggingsToggle.isOn);
+        if (_hideLeggingsToggle.isOn) {
+            _pVisual._raceModelED.Remove_LeggingsDisplay();
         }
         _showErrorTooltip = true;
     }
     #endregion
     #region ~~~ --NEW-- Item Tab Cell Generation ~~~
     public void Create_AllItemListDataEntries() {
-        List<InventorySlot> _listInvSlots = _inventory._inventorySlots;
+        List<ItemData> _listInvSlots = _inventory._inventorySlots;
         for (int i = _listInvSlots.Count - 1; i > -1; i--) {
-            if (_listInvSlots[i]._itemData != null) {
-                ItemData _itemData = _listInvSlots[i]._itemData;
+            if (_listInvSlots[i] != null) {
+                ItemData _itemData = _listInvSlots[i];
 
                 Create_ItemListData(_itemData);
             }
@@ -485,7 +481,8 @@ public class ItemMenuCell : TabMenuCell {
 
     // Item UI Prefabs
     public void Create_ItemListData(ItemData _itemData) {
-        Transform _container = _itemData._itemType == ItemType.Gear || _itemData._itemType == ItemType.Consumable || _itemData._itemType == ItemType.Trade ? (_itemData._itemType == ItemType.Gear ? _itemCell_gearContent : _itemData._itemType == ItemType.Consumable ? _itemCell_consumableContent : _itemCell_tradeContent) : null;
+        ItemType _itemType = GameManager._current.LocateItem(_itemData._itemName)._itemType;
+        Transform _container = _itemType == ItemType.GEAR || _itemType == ItemType.CONSUMABLE || _itemType == ItemType.TRADE ? (_itemType == ItemType.GEAR ? _itemCell_gearContent : _itemType == ItemType.CONSUMABLE ? _itemCell_consumableContent : _itemCell_tradeContent) : null;
         if (_container == null) return;
 
         ItemListDataEntry _listEntry = new ItemListDataEntry();
@@ -494,16 +491,17 @@ public class ItemMenuCell : TabMenuCell {
         _listEntry._inventory = _inventory;
         _listEntry._playerEquipment = _playerEquipment;
 
-        _listEntry._tabValue = (int)_listEntry._itemData._itemType;
+        _listEntry._tabValue = (int)_itemType;
 
-        _listEntry._itemData.Apply_DataToItemListDataEntry(_listEntry);
+        _listEntry._dataNameText.text = _listEntry._itemData._itemName;
    
         _inventory.PopulateItemUIList(_listEntry);
     }
 
     public void Destroy_ItemCells_SingleListData(ItemData _itemData) {
         // Find Item from Holder
-        Transform _container = _itemData._itemType == ItemType.Gear || _itemData._itemType == ItemType.Consumable || _itemData._itemType == ItemType.Trade ? (_itemData._itemType == ItemType.Gear ? _itemCell_gearContent : _itemData._itemType == ItemType.Consumable ? _itemCell_consumableContent : _itemCell_tradeContent) : null;
+        ItemType _itemType = GameManager._current.LocateItem(_itemData._itemName)._itemType;
+        Transform _container = _itemType == ItemType.GEAR || _itemType == ItemType.CONSUMABLE || _itemType == ItemType.TRADE ? (_itemType == ItemType.GEAR ? _itemCell_gearContent : _itemType == ItemType.CONSUMABLE ? _itemCell_consumableContent : _itemCell_tradeContent) : null;
         if (_container == null) return;
 
         Component[] _entries = _container.GetComponentsInChildren<ItemListDataEntry>();

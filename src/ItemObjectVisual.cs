@@ -126,32 +126,32 @@ public partial class ItemObjectVisual : MonoBehaviour
 		Disable_AllVisuals();
 
 		// SET RARITY COLOR PARAM
-		switch((int)_NetItemObj._syncItemData._itemRarity)
+		switch((int)_itemObject._foundItem._itemRarity)
 		{
 			case 0:
-				_setItemRarityColor = ColorPalette._commonRarityColor;
+				_setItemRarityColor = GameManager._current._statLogics._itemRarityColors[0];
 			break;
 			case 1:
-                _setItemRarityColor = ColorPalette._uncommonRarityColor; 
+                _setItemRarityColor = GameManager._current._statLogics._itemRarityColors[1]; 
 		        _aSrc_rareSpawn.pitch = Random.Range(1.95f, 2.05f);
                 _aSrc_rareSpawn.volume = 0.45f;
                 _aSrcCache = new AudioSource[] { _aSrc_rareSpawn };
 			break;
 			case 2:         
-                _setItemRarityColor = ColorPalette._rareRarityColor; 
+                _setItemRarityColor = GameManager._current._statLogics._itemRarityColors[2]; 
 				_rareParticleEffect.gameObject.SetActive(true);
 		        _aSrc_rareSpawn.pitch = Random.Range(0.95f, 1.05f);
                 _aSrc_rareSpawn.volume = 1.0f;
                 _aSrcCache = new AudioSource[] { _aSrc_rareSpawn, _spawnSound_00, _spawnSound_01 };
 			break;
 			case 3:
-                _setItemRarityColor = ColorPalette._exoticRarityColor; 
+                _setItemRarityColor = GameManager._current._statLogics._itemRarityColors[3]; 
 				_rareParticleEffect.gameObject.SetActive(true);
 				_exoticParticleEffect.gameObject.SetActive(true);
                 _aSrcCache = new AudioSource[] { _aSrc_rareSpawn, _spawnSound_00, _spawnSound_01 };
 			break;
 			case 4:
-                _setItemRarityColor = ColorPalette._legendaryRarityColor;
+                _setItemRarityColor = GameManager._current._statLogics._itemRarityColors[4];
 				_rareParticleEffect.gameObject.SetActive(true);
 				_legendaryParticleEffect.gameObject.SetActive(true);
                 _aSrcCache = new AudioSource[] { _aSrc_rareSpawn, _spawnSound_00, _spawnSound_01 };
@@ -159,55 +159,55 @@ public partial class ItemObjectVisual : MonoBehaviour
 		}
 		
 		// APPLY RARITY COLOR
-		if(_NetItemObj._syncItemData._itemScriptable._itemType == ItemType.Equipment || _NetItemObj._syncItemData._itemScriptable._itemType == ItemType.Consumable)
+		if(_itemObject._foundItem._itemType == ItemType.GEAR || _itemObject._foundItem._itemType == ItemType.CONSUMABLE)
 		{
-			switch((int)_NetItemObj._syncItemData._itemRarity)
+			switch((int)_itemObject._foundItem._itemRarity)
 			{
 				case 0: 
-                    Handle_ScriptableName(_itemObject._syncItemData);
+                    Handle_ScriptableName(_NetItemObj._syncItemData);
 		            _visualRootObject.SetActive(true); 
-					_itemNameText.color = ColorPalette._commonRarityColor;
+					_itemNameText.color = GameManager._current._statLogics._itemRarityColors[0];
 				break;
 				case 1: 	
-                    Handle_ScriptableName(_itemObject._syncItemData);
+                    Handle_ScriptableName(_NetItemObj._syncItemData);
 					_visualRootObject.SetActive(true); 
-					_itemNameText.color = ColorPalette._uncommonRarityColor;
+					_itemNameText.color = GameManager._current._statLogics._itemRarityColors[1];
 				break;
 				case 2: 
-                    Handle_ScriptableName(_itemObject._syncItemData);
+                    Handle_ScriptableName(_NetItemObj._syncItemData);
 					_visualRootObject.SetActive(true);
-					_itemNameText.color = ColorPalette._rareRarityColor;
+					_itemNameText.color = GameManager._current._statLogics._itemRarityColors[2];
 				break;
 				case 3: 
-                    Handle_ScriptableName(_itemObject._syncItemData);
+                    Handle_ScriptableName(_NetItemObj._syncItemData);
 					_visualRootObject.SetActive(true);
-					_itemNameText.color = ColorPalette._exoticRarityColor;
+					_itemNameText.color = GameManager._current._statLogics._itemRarityColors[3];
 				break;
 				case 4: 
-                    Handle_ScriptableName(_itemObject._syncItemData);
+                    Handle_ScriptableName(_NetItemObj._syncItemData);
 					_visualRootObject.SetActive(true);
-					_itemNameText.color = ColorPalette._legendaryRarityColor;
+					_itemNameText.color = GameManager._current._statLogics._itemRarityColors[4];
 				break;
 				default:
-					Debug.Log($"{this} No Rarity Assigned To {_NetItemObj._syncItemData._itemScriptable._itemName}");
+					Debug.Log($"{this} No Rarity Assigned To {_itemObject._foundItem._itemName}");
 				break;
 			}
 		}
 
 		// TABLETOP ASSIGNMENTS...
-		if(_NetItemObj._syncItemData._itemScriptable._itemType == ItemType.TradeItem)
+		if(_itemObject._foundItem._itemType == ItemType.TRADE)
 		{
 			_visualRootObject.SetActive(false);
 			_spriteVisualContainer.SetActive(false);
 
-			var _tableTopMesh = _currencyMeshVisualContainer.transform.GetChild((int)_NetItemObj._syncItemData._itemSubtype).gameObject;
+			var _tableTopMesh = _currencyMeshVisualContainer.transform.GetChild(Get_ItemSubtype(_itemObject._foundItem)).gameObject;
 			_tableTopMesh.SetActive(true);
 		}
 
 		// APPLY MESH AND SPRITE...
-		if(_NetItemObj._syncItemData._itemScriptable._itemType == ItemType.Equipment)
+		if(_itemObject._foundItem._itemType == ItemType.GEAR)
 		{
-			switch((int)_NetItemObj._syncItemData._itemSubtype)
+			switch(Get_ItemSubtype(_itemObject._foundItem))
 			{
 				case 0: 
 	                _itemObjectParticle = _helmEquipMeshContainer.GetComponent<ParticleSystem>();
@@ -243,7 +243,7 @@ public partial class ItemObjectVisual : MonoBehaviour
 				break;
 				case 8: 
 	                _itemObjectParticle = _weaponMeshObject.GetComponent<ParticleSystem>();	
-	                ScriptableWeapon _scriptableWeapon = (ScriptableWeapon)_itemObject._syncItemData._itemScriptable;
+	                ScriptableWeapon _scriptableWeapon = (ScriptableWeapon)_itemObject._foundItem;
 	                if(_scriptableWeapon == null)
 					Debug.Log($"{this} Couldnt Find The Weapon Component...");
 
@@ -266,15 +266,14 @@ public partial class ItemObjectVisual : MonoBehaviour
 			Material _vismat = _itemObjectParticle.GetComponent<MeshRenderer>().material;
 			
 			// APPLY ARMOR COLOR
-			if(_NetItemObj._syncItemData._itemTexture.bytesPerPixel > 0 && !_NetItemObj._syncItemData._isDefaultTexture)
+			if(_itemObject._foundItem is ScriptableArmor _armor && _armor._armorTexture != null)
 			{
-				Texture2D _tex = new Texture2D(64, 64);
-				_tex.LoadImage(_NetItemObj._syncItemData._itemTexture.bytes);
+				Texture _tex = _armor._armorTexture;
 				_vismat.SetTexture("_MainTex", _tex);
 			}
 
-			if(_NetItemObj._syncItemData._itemTexture.bytesPerPixel > 0 && !_NetItemObj._syncItemData._isDefaultTexture)
-			Apply_ColorAdjustShader(_vismat, _NetItemObj._syncItemData._colorAdjustParams);
+			if(_itemObject._foundItem is ScriptableArmor _armorParams && _armorParams._armorTexture != null)
+			Apply_ColorAdjustShader(_vismat, _armorParams._colorAdjustParams);
 
 		}
 		// SET DEFAULT POSITION FOR ITEM TEXT:
@@ -284,13 +283,33 @@ public partial class ItemObjectVisual : MonoBehaviour
 
 		void Apply_ColorAdjustShader(Material _mat, ColorAdjustShader_Profile _colorAdjustProfile)
 	   	{
-		    _mat.SetFloat(_HUE, _colorAdjustProfile._inHue);
-		    _mat.SetFloat(_SATURATION, _colorAdjustProfile._inSat);
-			_mat.SetFloat(_BRIGHTNESS, _colorAdjustProfile._inBri);
-			_mat.SetFloat(_CONTRAST, _colorAdjustProfile._inCon);
-			_mat.SetColor(_TINT, _colorAdjustProfile._inTint);
+		    _mat.SetFloat(_HUE, _colorAdjustProfile._hue);
+		    _mat.SetFloat(_SATURATION, _colorAdjustProfile._saturation);
+			_mat.SetFloat(_BRIGHTNESS, _colorAdjustProfile._brightness);
+			_mat.SetFloat(_CONTRAST, _colorAdjustProfile._contrast);
+			_mat.SetColor(_TINT, Color.white);
 		}
     }
+
+	public int Get_ItemSubtype(ScriptableItem _scriptItem)
+	{
+		if (_scriptItem is ScriptableShield) return 1;
+		if (_scriptItem is ScriptableCape) return 2;
+		if (_scriptItem is ScriptableChestpiece) return 3;
+		if (_scriptItem is ScriptableLeggings) return 6;
+		if (_scriptItem is ScriptableWeapon) return 8;
+		return 0;
+	}
+
+	public void Handle_ScriptableName(ItemData _itemData)
+	{
+		if (_itemObject._currencyDropAmount > 0)
+		{
+			_itemNameText.text = _itemObject._currencyDropAmount + " " + GameManager._current._statLogics._currencyName;
+			return;
+		}
+		_itemNameText.text = (string.IsNullOrEmpty(_itemData._modifierTag) ? "" : _itemData._modifierTag + " ") + _itemData._itemName + (_itemData._quantity > 1 ? " x" + _itemData._quantity : "");
+	}
 
 	public void Handle_ItemPickupVisual()
 	{

@@ -37,8 +37,8 @@ public class MouseWorldPosition : MonoBehaviour
     public void Update() 
     {
         // Player Entity Init.
-        var getPlayerEntity = NetActions.LocalPlayer_PE();
-        var getAbilityEvents = getPlayerEntity.AE();
+        var getPlayerEntity = NetActions.LocalPlayer();
+        var getAbilityEvents = getPlayerEntity._pCasting;
 
         ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
@@ -46,7 +46,7 @@ public class MouseWorldPosition : MonoBehaviour
         {
             int rayLayer = hitData.collider.gameObject.layer;
 
-            if (rayLayer == GlobalStats._current._terrainLayer || rayLayer == GlobalStats._current._environmentLayer)
+            if (rayLayer == GameManager._current._levelGroundLayer || rayLayer == GameManager._current._environmentLayer)
             {
                 worldPosition = hitData.point;
                 _normal = hitData.normal;
@@ -55,7 +55,7 @@ public class MouseWorldPosition : MonoBehaviour
 
         if (_IP != null)
         {
-            bool withinRange = Vector3.Distance(_displayObj.transform.position, getPlayerEntity._characterTransform.position) <= _IP._skillIndicator._maxRange ? true : false;
+            bool withinRange = Vector3.Distance(_displayObj.transform.position, getPlayerEntity.transform.position) <= _IP._skillIndicator._maxRange ? true : false;
             var getCanCast = CombatHelper.Check_CanActivateAbility(getPlayerEntity, _IP._skillIndicator, _IP._iType, CombatHelper._isOnCooldown);
 
             if (withinRange && getCanCast)
@@ -63,9 +63,9 @@ public class MouseWorldPosition : MonoBehaviour
                 if (!_displayObj.gameObject.activeInHierarchy)
                     _displayObj.gameObject.SetActive(true);
 
-                if (getAbilityEvents._isStateUpdating)
+                if (getAbilityEvents._isCasting)
                     _displayObj.localScale = new Vector3(_IP._skillIndicator._maxRadius, _IP._skillIndicator._maxRadius, 0f);
-                else if (!getAbilityEvents._isStateUpdating)
+                else if (!getAbilityEvents._isCasting)
                     _displayObj.localScale = new Vector3(_IP._skillIndicator._indic_RadiusScale, _IP._skillIndicator._indic_RadiusScale, 0f);
 
                 // If NOT above AimableSkill that REQUIRE direction (like line shots)
@@ -80,28 +80,28 @@ public class MouseWorldPosition : MonoBehaviour
                         {
                             if (_objRend != null)
                             {
-                                if (_objRend.isVisible && !_IP._isOBJInView && getAbilityEvents._isStateUpdating)
+                                if (_objRend.isVisible && !_IP._isOBJInView && getAbilityEvents._isCasting)
                                 {
                                     _displayObj.position = worldPosition; // Update position to mousePosition.
                                     _displayObj.rotation = _IP._skillIndicator._hasRotations ? Quaternion.Euler(new Vector3(90, 0, 0)) : Quaternion.Euler(new Vector3(0, 0, 0));
 
                                     _IP._isOBJInView = true;
                                 }
-                                else if (!_objRend.isVisible && _IP._isOBJInView && !getAbilityEvents._isStateUpdating)
+                                else if (!_objRend.isVisible && _IP._isOBJInView && !getAbilityEvents._isCasting)
                                 {
                                     _IP._isOBJInView = false;
                                 }
                             }
                             else if (_objRend == null)
                             {
-                                if (getAbilityEvents._isStateUpdating)
+                                if (getAbilityEvents._isCasting)
                                 {
                                     _displayObj.position = worldPosition; // Update position to mousePosition.
                                     _displayObj.rotation = _IP._skillIndicator._hasRotations ? Quaternion.Euler(new Vector3(90, 0, 0)) : Quaternion.Euler(new Vector3(0, 0, 0));
 
                                     _IP._isOBJInView = true;
                                 }    
-                                else if (!getAbilityEvents._isStateUpdating)
+                                else if (!getAbilityEvents._isCasting)
                                 {
                                     _IP._isOBJInView = false;
                                 }
@@ -110,7 +110,7 @@ public class MouseWorldPosition : MonoBehaviour
                             // Execute networked Targeted/Confirm skill.
                             if (_IP._skillIndicator._vPredictor == SkillIndicatorObject.AbilityVectorPredictor.TARGETED && _IP._isOBJInView && CombatHelper.Check_CanCastAbility(getPlayerEntity, _IP._skillIndicator, _IP._iType, _IP._abilityName, CombatHelper._isOnCooldown))
                             {
-                                getPlayerEntity._playerSkills.CmdInteract_NetworkedTargetAbility(_IP._skillIndicator, _IP._iType, _IP._abilityName, _displayObj.position, _displayObj.localScale,_displayObj.rotation);
+                                getPlayerEntity._pCasting.CmdInteract_NetworkedTargetAbility(_IP._skillIndicator, _IP._iType, _IP._abilityName, _displayObj.position, _displayObj.localScale,_displayObj.rotation);
                             }
                         }
                     }
@@ -142,7 +142,7 @@ public class MouseWorldPosition : MonoBehaviour
                 // Cancel Floor Indicator if NOT within range.
                 if (Input.GetMouseButtonDown(0)) 
                 {
-                    if (getAbilityEvents._isStateUpdating) getAbilityEvents.Cancel_OngoingAction(false);
+                    if (getAbilityEvents._isCasting) getAbilityEvents.Cmd_InitCastInterrupt();
                     return;
                 }
             }

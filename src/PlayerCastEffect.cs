@@ -47,6 +47,12 @@ public class PlayerCastEffect : MonoBehaviour
 
     }
 
+    public void Init_CasterEffect(ScriptableSkill _skill)
+    {
+        _currentSkill = _skill;
+        Play_ChannelEffect(_skill);
+    }
+
     public void Play_InterruptEffect()
     {
         _interruptCastEffect.Play();

@@ -31,6 +31,7 @@ public class PlayerCasting : NetworkBehaviour
     [Header("Recall Skill")]
     public ScriptableSkill _recallSkill;
     public float _recallCurrentCooldown;
+    public float _recallCooldown;
 
     #endregion
 
@@ -55,6 +56,10 @@ public class PlayerCasting : NetworkBehaviour
     public bool _earlySkillObjectEmitted;
     public bool _initCastInterruptInput;
     public bool _castInput;
+    public int _maximumJumpsModifier;
+    public GameObject _effect_EquipmentUse;
+    public PlayerCharacterPrimaryState _primaryState;
+    public PlayerCharacterSecondaryState _secondaryState;
 
     #endregion
 
@@ -62,7 +67,8 @@ public class PlayerCasting : NetworkBehaviour
 
     [Header("Runtime Passive Objects")]
     public List<GameObject> _passiveSkillObjects;
-    public ProjectileObject _cachedProjectileObj;
+    public SkillObject _cachedProjectileObj;
+    public Dictionary<int, GameObject> _activeSkillObjects = new Dictionary<int, GameObject>();
 
     #endregion
 
@@ -157,34 +163,34 @@ public class PlayerCasting : NetworkBehaviour
 
         for (int i = 0; i < _skillStructs.Length; i++)
         {
-            for (int h = 0; h < _skillStructs[i]._skillSlots.Length; h++)
+            ScriptableSkill _passiveSkill = GameManager._current.LocateSkill(_skillStructs[i]._skillName);
             {
-                if (_skillStructs[i]._skillSlots[h]._scriptSkill)
+                if (_passiveSkill)
                 {
-                    var skillSlot = _skillStructs[i]._skillSlots[h];
-                    for (int x = 0; x < skillSlot._scriptSkill._skillEffects.Length; x++)
+                    var skillSlot = _skillStructs[i];
+                    if (skillSlot._rank < _passiveSkill._skillRanks.Length)
                     {
                         // is a valid skill script
-                        if (!skillSlot._scriptSkill)
+                        if (!_passiveSkill)
                             break;
 
-                        if (skillSlot._scriptSkill != null)
+                        if (_passiveSkill != null)
                         {
                             // set as passive spell effect
-                            if (skillSlot._scriptSkill._skillEffects[x]._isPassiveEffect)
+                            if (_passiveSkill._skillControlType == SkillControlType.Passive)
                             {
                                 // this is cached on the client for proper ownership
-                                _cachedProjectileObj = Instantiate(skillSlot._scriptSkill._skillEffects[x]._projectileObject);
+                                _cachedProjectileObj = Instantiate(_passiveSkill._skillRanks[skillSlot._rank]._skillObjectOutput._skillObject).GetComponent<SkillObject>();
                                 // track the log
                                 _cachedProjectileObj._skillRank = skillSlot._rank;
-                                _cachedProjectileObj._skillOwner = this.gameObject;
+                                _cachedProjectileObj._parentPlayer = _player;
                                 // cache into passive tracking
                                 _passiveSkillObjects.Add(_cachedProjectileObj.gameObject);
                                 // set local player as its parent instead of server reference
                                 _cachedProjectileObj.transform.SetParent(this.transform);
                                 // internal func to initiate object
                                 // parameters should be excutable if script exists
-                                _cachedProjectileObj.Init_ProjectileeObject();
+                                _cachedProjectileObj._scriptSkill = _passiveSkill;
                             }
                         }
                     }
@@ -210,18 +216,18 @@ public class PlayerCasting : NetworkBehaviour
     public void Init_SkillLibrary(ScriptablePlayerRace _scriptRace, ScriptablePlayerBaseClass _scriptBaseClass, int _classTier)
     {
         // iterate through the base slots of the script race
-        for (int i = 0; i < _scriptRace._skillLibrary.Length; i++)
+        for (int i = 0; i < _scriptRace._racialSkills.Length; i++)
         {
             // the scriptable skills here already have the default rank
-            _skillLibrary.Add(_scriptRace._skillLibrary[i]);
+            _skillLibrary.Add(new SkillLibrarySlot { _skillTag = _scriptRace._racialSkills[i]._skillName, _scriptSkill = _scriptRace._racialSkills[i], _skillTier = SkillTier.NOVICE });
         }
 
 
         // iterate through the base slots of the base class
-        for (int i = 0; i < _scriptBaseClass._classTiers[_classTier]._skillLibrary.Length; i++)
+        for (int i = 0; i < _scriptBaseClass._playerClassTiers[_classTier]._classTierSkills.Length; i++)
         {
             // the scriptable skills here already have the default rank
-            _skillLibrary.Add(_scriptBaseClass._classTiers[_classTier]._skillLibrary[i]);
+            _skillLibrary.Add(new SkillLibrarySlot { _skillTag = _scriptBaseClass._playerClassTiers[_classTier]._classTierSkills[i]._skillName, _scriptSkill = _scriptBaseClass._playerClassTiers[_classTier]._classTierSkills[i], _skillTier = (SkillTier)_classTier });
         }
     }
 
@@ -229,59 +235,51 @@ public class PlayerCasting : NetworkBehaviour
     // called from server to target all new characters of their skill data
     public void Target_New_SkillsProfile()
     {
-        Debug.Log(LogUtils.InitString("3") + "Received Skill Storage.");
+        Debug.Log("Received Skill Storage.");
         // find initial parameters based off of results
-        var _pdm = _player.clientManager.gameObject.GetComponent<ProfileDataManager>();
+        var _pdm = ProfileDataManager._current;
 
         // reset the library
         _playerSkillStructs.Clear();
 
         // iterate through all new data entries
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < _pdm._characterFile._skillsProfile._setSkillsProfile.Length; i++)
         {
             // cache new entry
             SkillStruct _newSkillStruct = new SkillStruct();
 
             // add the skill slots
-            for (int m = 0; m < 6; m++)
             {
-                _newSkillStruct._skillSlots[m] = new SkillSlot();
                 // query the database with the server call
-                _newSkillStruct._skillSlots[m]._scriptSkill = ScriptableSkill.Find_SkillInDatabase(_pdm._skillScrolls[i]._skillTags[m]);
+                _newSkillStruct._skillName = _pdm._characterFile._skillsProfile._setSkillsProfile[i]._skillName;
                 // set the rank from the profile
-                _newSkillStruct._skillSlots[m]._rank = _pdm._skillScrolls[i]._skillRanks[m];
+                _newSkillStruct._rank = _pdm._characterFile._skillsProfile._setSkillsProfile[i]._rank;
             }
 
             // add to the cache
             _playerSkillStructs.Add(_newSkillStruct);
         }
-        Debug.Log(LogUtils.InitString("3") + "Added Skill Structures & Cached.");
+        Debug.Log("Added Skill Structures & Cached.");
     }
 
     [ClientCallback]
     public void Upgrade_SkillRank(int _index)
     {
         // iterate in parent skill
-        for (int i = 0; i < _skillLoadoutSlots[_index]._skillStruct._skillSlots.Length; i++)
         {
 
             // get the current rank
-            int _currentRank = _skillLoadoutSlots[_index]._skillStruct._skillSlots[i]._rank;
+            int _currentRank = _playerSkillStructs[_skillLoadoutSlots[_index]._skillStructIndex]._rank;
 
             // find the data skill object
-            var _foundSS = GameManager.Instance.scriptManager.Find_ScriptableSkill(_skillLoadoutSlots[_index]._skillStruct._skillSlots[i]._scriptSkill._skillTag);
+            var _foundSS = GameManager._current.LocateSkill(_skillLoadoutSlots[_index]._scriptSkill._skillName);
 
             // get the next rank
             var _nextRankSpot = _foundSS._skillRanks[_currentRank];
 
             // set the current rank into the data object
-            _skillLoadoutSlots[_index]._skillStruct._skillSlots[i]._rank += 1;
+            _playerSkillStructs[_skillLoadoutSlots[_index]._skillStructIndex]._rank += 1;
 
-            // set the new base values into our live object
-            _skillLoadoutSlots[_index]._scriptSkill._basePower = _nextRankSpot._basePower;
-            _skillLoadoutSlots[_index]._scriptSkill._baseCooldown = _nextRankSpot._baseCooldown;
-            _skillLoadoutSlots[_index]._scriptSkill._baseResource = _nextRankSpot._baseResource;
-            _skillLoadoutSlots[_index]._scriptSkill._baseVelocity = _nextRankSpot._baseVelocity;
         
         }
     }
@@ -290,12 +288,11 @@ public class PlayerCasting : NetworkBehaviour
     [ClientCallback]
     public void Clear_SkillStructRanks()
     {
-        for (int l = 0; l < 20; l++)
+        for (int l = 0; l < _playerSkillStructs.Count; l++)
         {
-            for (int i = 0; i < _playerSkillStructs[l]._skillSlots.Length; i++)
             {
-                _playerSkillStructs[l]._skillSlots[i]._rank = 0;
-                _playerSkillStructs[l]._skillSlots[i]._scriptSkill = null;
+                _playerSkillStructs[l]._rank = 0;
+                _playerSkillStructs[l]._skillName = null;
             }
         }
     }
@@ -317,11 +314,9 @@ public class PlayerCasting : NetworkBehaviour
         for (int j = 0; j < _skillLoadoutSlots.Length; j++)
         {
             // if this caster has a level ups for the particular class bonus skill name
-            if (_skillLoadoutSlots[j]._skillStruct._skillSlots[0]._rank == 0)
+            if (_skillLoadoutSlots[j]._skillStructIndex < 0 || _playerSkillStructs[_skillLoadoutSlots[j]._skillStructIndex]._rank == 0)
             {
                 //...null out the reference
-                _skillLoadoutSlots[j]._skillStruct._skillSlots[0]._scriptSkill = null;
-                _skillLoadoutSlots[j]._skillStruct._skillSlots[0]._rank = 0;
                 // re set the reference to the base and get the color zeroed out
                 _skillLoadoutSlots[j]._scriptSkill = null;
                 _skillLoadoutSlots[j].EmptySlot(_skillLoadoutSlots[j]);
@@ -334,7 +329,7 @@ public class PlayerCasting : NetworkBehaviour
     {   
         if(_cachedInput == KeyCode.P)
         {
-            var go = GameObject.Find(_skillLoadoutSlots[9]._skillStruct._skillSlots[0]._scriptSkill._skillTag + " " + GetComponent<NetworkIdentity>().netId);
+            var go = GameObject.Find(_skillLoadoutSlots[9]._scriptSkill._skillName + " " + GetComponent<NetworkIdentity>().netId);
             if(go)
                 go.GetComponent<SkillObject>().Cancel_Effect();
         }
@@ -346,13 +341,13 @@ public class PlayerCasting : NetworkBehaviour
             if (_skillLoadoutSlots[i]._scriptSkill)
             {
                 // if we found a match with the cast input
-                if(_cachedInput == _skillLoadoutSlots[i]._scriptSkill._associatedKey)
+                if(_cachedInput == Get_SlotKey(i))
                 {
                     // if this skill is already casing, queue the next skill
                     if(_isCasting && _currentCastSkill != _skillLoadoutSlots[i]._scriptSkill)
                     {
                        
-                        StartCoroutine(Queue_SkillCast_Local(i, _skillLoadoutSlots[i]._skillStruct, false));
+                        StartCoroutine(Queue_SkillCast_Local(i, _playerSkillStructs[_skillLoadoutSlots[i]._skillStructIndex], false));
                     }
                     else
                     {
@@ -378,10 +373,10 @@ public class PlayerCasting : NetworkBehaviour
         if (_isCasting)
             return;
 
-        if (_skillLoadoutSlots[_index]._skillStruct._skillSlots[0]._scriptSkill)
+        if (_skillLoadoutSlots[_index]._scriptSkill)
         {
             // init all the settings from the target skill given the index
-            Client_InitCastParams(_skillLoadoutSlots[_index]._skillStruct._skillSlots[0]._scriptSkill._skillTag);
+            Client_InitCastParams(_skillLoadoutSlots[_index]._scriptSkill._skillName);
         }
         else
         {
@@ -401,15 +396,6 @@ public class PlayerCasting : NetworkBehaviour
     // used to queue up skills quickly
     public IEnumerator Queue_SkillCast_Local(int _index, SkillStruct _foundSkillStruct, bool _wepSwapQueued)
     {
-        // find the correct caster out of the loadout
-        ScriptableSkillCaster _foundCaster = _skillLoadoutSlots[_index]._scriptCaster;
-
-        // do not exceed the max but uses
-        if(_foundCaster)
-        if (_currentCastSkill == _foundCaster._cachedUseSkill)
-            if (_foundCaster._casterUseCount >= _foundCaster._castUseMax)
-                yield break;
-
         int ATTEMPT_TO_CAST = 10;
         while (ATTEMPT_TO_CAST >= 0)
         {
@@ -431,11 +417,11 @@ public class PlayerCasting : NetworkBehaviour
             return;
 
         // not ready to use yet
-        if (_recallCurrentCooldown <= PlayerModule.Instance.cdRecall)
+        if (_recallCurrentCooldown <= _recallCooldown)
             return;
 
         // init parameters
-        Client_InitCastParams(_recallSkill._skillTag);
+        Client_InitCastParams(_recallSkill._skillName);
 
         // cache index into local params
         _currentCoolDownIndex = 10;
@@ -455,7 +441,7 @@ public class PlayerCasting : NetworkBehaviour
     public void Client_InitCastParams(string _skillName)
     {
         // search a valid skill from target name
-        ScriptableSkill _foundSkill = GameManager.Instance.scriptManager.Find_ScriptableSkill(_skillName);
+        ScriptableSkill _foundSkill = GameManager._current.LocateSkill(_skillName);
         if (_foundSkill == null)
         {
             Debug.Log("Skill Null ");
@@ -488,7 +474,7 @@ public class PlayerCasting : NetworkBehaviour
     public bool Check_ConditionToCast()
     {
         // search a valid skill from target name
-        ScriptableSkill _foundSkill = GameManager.Instance.scriptManager.Find_ScriptableSkill(_playerCastEffect._name.text);
+        ScriptableSkill _foundSkill = _playerCastEffect._currentSkill;
         if (_foundSkill == null)
            return false;
 
@@ -496,7 +482,7 @@ public class PlayerCasting : NetworkBehaviour
         for (int i = 0; i < _skillLoadoutSlots.Length; i++)
         {
             // find this skill set
-            if (_skillLoadoutSlots[i]._skillStruct._skillSlots[0]._scriptSkill ==_foundSkill)
+            if (_skillLoadoutSlots[i]._scriptSkill ==_foundSkill)
             {
                 // check cooldown advanced reached
                 if(_skillCoolDowns[i] <= _globalCooldown)
@@ -523,7 +509,7 @@ public class PlayerCasting : NetworkBehaviour
     public void Rpc_InitSkill(string _skillName)
     {
         // search a valid skill from target name
-        ScriptableSkill _foundSkill = GameManager.Instance.scriptManager.Find_ScriptableSkill(_skillName);
+        ScriptableSkill _foundSkill = GameManager._current.LocateSkill(_skillName);
 
         // basic troubleshouting
         if (_foundSkill == null)
@@ -533,24 +519,23 @@ public class PlayerCasting : NetworkBehaviour
         _cooldownTimer = _globalCooldown;
 
         // set skill slot cooldown
-        Set_Cooldown(_currentCoolDownIndex, _foundSkill._skillCooldown);
+        Set_Cooldown(_currentCoolDownIndex, _foundSkill._skillRanks[_currentCastRank]._coolDown);
 
         // find this rank
-        for (int i = 0; i < _skillLoadoutSlots[_currentCoolDownIndex]._skillStruct._skillSlots.Length; i++)
         {
-            if (_skillLoadoutSlots[_currentCoolDownIndex]._skillStruct._skillSlots[i]._scriptSkill)
+            if (_skillLoadoutSlots[_currentCoolDownIndex]._scriptSkill)
             {
-                if (_foundSkill._skillTag == _skillLoadoutSlots[_currentCoolDownIndex]._skillStruct._skillSlots[i]._scriptSkill._skillTag)
+                if (_foundSkill == _skillLoadoutSlots[_currentCoolDownIndex]._scriptSkill)
                 {
-                    _currentCastRank = _skillLoadoutSlots[_currentCoolDownIndex]._skillStruct._skillSlots[i]._rank;
+                    _currentCastRank = _playerSkillStructs[_skillLoadoutSlots[_currentCoolDownIndex]._skillStructIndex]._rank;
                 }
             }
         }
 
         // if we cast the health spell make the recall unable to cast again
-        if (_skillLoadoutSlots[_currentCoolDownIndex]._skillStruct._skillSlots[0]._scriptSkill._skillTag == "Heal_0")
+        if (_skillLoadoutSlots[_currentCoolDownIndex]._scriptSkill._skillName == "Heal_0")
         {
-            _recallCurrentCooldown = PlayerModule.Instance.cdRecall;
+            _recallCurrentCooldown = _recallCooldown;
         }
     }
 
@@ -574,10 +559,10 @@ public class PlayerCasting : NetworkBehaviour
         // not casting anything 
         if (_cooldownTimer <= 0)
         {
-            if (_recallCurrentCooldown >= PlayerModule.Instance.cdRecall)
+            if (_recallCurrentCooldown >= _recallCooldown)
             {
                 _underGlobalCooldown = false;
-                _recallCurrentCooldown = PlayerModule.Instance.cdRecall;
+                _recallCurrentCooldown = _recallCooldown;
             }
            
         }
@@ -600,7 +585,7 @@ public class PlayerCasting : NetworkBehaviour
     public void Handle_ChannelCasting()
     {
         // dont fire a new skill unless we have no cast time, or are casting
-        if (_currentCastSkill == null || _currentCastSkill._castTime == 0 || !_isCasting)
+        if (_currentCastSkill == null || _currentCastSkill._skillRanks[_currentCastRank]._castTime == 0 || !_isCasting)
         {
             return;
         }
@@ -613,7 +598,7 @@ public class PlayerCasting : NetworkBehaviour
         if (_castTimer <= 0)
         {
             // handle end
-            _cachedProjectileObj.Projectile_End();
+            _cachedProjectileObj.Cancel_Effect();
 
             // out of casting state
             _isCasting = false;
@@ -634,7 +619,7 @@ public class PlayerCasting : NetworkBehaviour
     [ClientRpc]
     public void Rpc_SpawnEarlySkillObj(int _castRank)
     {
-        _cachedProjectileObj.Early_EmitObject(_castRank);
+        Instantiate(_currentCastSkill._skillRanks[_castRank]._earlySkillObjectOutput._skillObject, transform.position, transform.rotation);
     }
 
     [ClientCallback]
@@ -645,7 +630,7 @@ public class PlayerCasting : NetworkBehaviour
         // cache into previous input mouse zero
         if (_skillLoadoutSlots[9]._scriptSkill)
         {
-            if (Input.GetKeyDown(_skillLoadoutSlots[9]._scriptSkill._associatedKey))
+            if (Input.GetKeyDown(Get_SlotKey(9)))
             {
                 // set input flag true
                 _initCastInterruptInput = true;
@@ -674,7 +659,7 @@ public class PlayerCasting : NetworkBehaviour
         if (_currentCastSkill != null)
         {   
             // players base attack can't be canceled skills can
-            if (_currentCastSkill._skillTag != "Base_Attack")
+            if (_currentCastSkill._skillName != "Base_Attack")
             {
                 // cache into previous input mouse zero
                 if (Input.GetKeyDown(_cachedInput))
@@ -682,7 +667,7 @@ public class PlayerCasting : NetworkBehaviour
                     // if skill instance has exited
                     if (_isCasting)
                     {
-                        _playerCastEffect.Cancel_CastEffect();
+                        _playerCastEffect.Play_InterruptEffect();
                         // set input flag true
                         _initCastInterruptInput = true;
                     }
@@ -697,9 +682,7 @@ public class PlayerCasting : NetworkBehaviour
             // manage move speed mods
             // keep this above the dominant skill reset and the isCasting bool so its
             // only really set true when the player is hitting it
-            _pMove.Init_CastingMoveMod(_cachedProjectileObj._skillEffect._mods._targetStat,
-                _cachedProjectileObj._skillEffect._mods._targetAmount,
-                _cachedProjectileObj._skillEffect._mods._modSpeed);
+            _pMove.Init_CastingMoveMod(_currentCastSkill._movementSpeedDecrease);
 
             Cmd_CastInit();
 
@@ -751,27 +734,27 @@ public class PlayerCasting : NetworkBehaviour
         // assume this is a new skill cast and we should be bothered with the caster has passives mods
         _locatingPassives = false;
 
-        ProjectileObject _foundObject = null;
+        SkillObject _foundObject = null;
         SkillObject _foundSkillObject = null;
 
         var _nid = GetComponent<NetworkIdentity>();
         if (_nid)
         {
-            foreach (var go in NetworkIdentity.spawned)
+            foreach (var go in _activeSkillObjects)
             {
-                if (go.Value.GetComponent<ProjectileObject>())
+                if (go.Value.GetComponent<SkillObject>())
                 {
 
-                    if (go.Value.GetComponent<ProjectileObject>()._skillEffect != null)
+                    if (go.Value.GetComponent<SkillObject>()._scriptSkill != null)
                     {
-                        if (go.Value.GetComponent<ProjectileObject>()._targetNID == _player.myIndex)
+                        if (go.Value.GetComponent<SkillObject>()._parentPlayer == _player)
                         {
                             if (go.Value.GetComponent<SkillObject>())
                             {
-                                if (go.Value.GetComponent<SkillObject>()._scriptSkill._skillTag == _skillLoadoutSlots[_currentCoolDownIndex]._skillStruct._skillSlots[0]._scriptSkill._skillTag)
+                                if (go.Value.GetComponent<SkillObject>()._scriptSkill == _skillLoadoutSlots[_currentCoolDownIndex]._scriptSkill)
                                 {
                                     _foundSkillObject = go.Value.GetComponent<SkillObject>();
-                                    _foundObject = go.Value.GetComponent<ProjectileObject>();
+                                    _foundObject = go.Value.GetComponent<SkillObject>();
                                     break;
                                 }
                             }
@@ -784,16 +767,16 @@ public class PlayerCasting : NetworkBehaviour
         if(_foundSkillObject)
         {
             // if this is a repeating skill and we haven't reached the max
-            if (_foundObject._skillEffect._isRepeating && _foundObject._currentRepeatCount <= _foundObject._maxNumOfRepeats)
+            if (_foundObject._isRepeating && _foundObject._currentRepeatCount <= _foundObject._maxNumOfRepeats)
             {
-                Rpc_CastSkill(_skillLoadoutSlots[_currentCoolDownIndex]._skillStruct._skillSlots[0]._scriptSkill._skillTag, 0, _currentCoolDownIndex);
+                Rpc_CastSkill(_skillLoadoutSlots[_currentCoolDownIndex]._scriptSkill._skillName, 0, _currentCoolDownIndex);
                 // this is an update during a repeating skill
                 return;
             }
             else
             {
                 // interruption on the cast when we are in the middle of repeating and get an interrupt input
-                if (_foundObject._skillEffect._isRepeating)
+                if (_foundObject._isRepeating)
                     // interrupt data rides
                     Rpc_InterruptCast();
 
@@ -805,10 +788,10 @@ public class PlayerCasting : NetworkBehaviour
 
         // check resource cost of skill here
         // define the projected resource
-        float _projectedResource = _player._resourceAmount - Mathf.CeilToInt(_currentCastSkill._baseResource);
+        float _projectedResource = _pStatus._currentMana - Mathf.CeilToInt(_currentCastSkill._skillRanks[_currentCastRank]._manaCost);
         if (_projectedResource < 0)
         {
-            _projectedResource = ((Mathf.Abs(_projectedResource) - Mathf.Abs(_player._resourceAmount)) + Mathf.Abs(_projectedResource)) - ((Mathf.Abs(_projectedResource) - Mathf.Abs(_player._resourceAmount)) - Mathf.Abs(_projectedResource));
+            _projectedResource = ((Mathf.Abs(_projectedResource) - Mathf.Abs(_pStatus._currentMana)) + Mathf.Abs(_projectedResource)) - ((Mathf.Abs(_projectedResource) - Mathf.Abs(_pStatus._currentMana)) - Mathf.Abs(_projectedResource));
             _projectedResource = 0;
 
             // pass instead a debuff and have this spell do 1% damage
@@ -824,19 +807,19 @@ public class PlayerCasting : NetworkBehaviour
         if (_ignoreCost)
         {
             // take it all
-            _player._resourceAmount -= _player._resourceAmount;
+            _pStatus._currentMana -= _pStatus._currentMana;
         }
         else
         {
             // only take base cost
-            _player._resourceAmount = _projectedResource;
+            _pStatus._currentMana = (int)_projectedResource;
         }
 
         // give a visual indicator that cooldown is in action
-        Set_Cooldown(_currentCoolDownIndex, _currentCastSkill._skillCooldown);
+        Set_Cooldown(_currentCoolDownIndex, _currentCastSkill._skillRanks[_currentCastRank]._coolDown);
 
         // sned the server cast request to al clients
-        Rpc_CastSkill(_skillLoadoutSlots[_currentCoolDownIndex]._skillStruct._skillSlots[0]._scriptSkill._skillTag, 0, _currentCoolDownIndex);
+        Rpc_CastSkill(_skillLoadoutSlots[_currentCoolDownIndex]._scriptSkill._skillName, 0, _currentCoolDownIndex);
     }
 
     [ClientRpc]
@@ -846,18 +829,18 @@ public class PlayerCasting : NetworkBehaviour
         var _nid = GetComponent<NetworkIdentity>();
         if (_nid)
         {
-            foreach (var go in NetworkIdentity.spawned)
+            foreach (var go in _activeSkillObjects)
             {
                 if (go.Value.GetComponent<SkillObject>())
                 {
-                    if(go.Value.GetComponent<SkillObject>()._scriptSkill._skillTag == _skillName)
+                    if(go.Value.GetComponent<SkillObject>()._scriptSkill._skillName == _skillName)
                     {
                         var _foundSkillObject = go.Value.GetComponent<SkillObject>();
-                        var _foundObject = go.Value.GetComponent<ProjectileObject>();
+                        var _foundObject = go.Value.GetComponent<SkillObject>();
                         if(_foundSkillObject)
                         {
                             // this is a repeating skill
-                            if(_foundObject._skillEffect._isRepeating)
+                            if(_foundObject._isRepeating)
                             {
                                 // record we have a repeat
                                 _foundObject._currentRepeatCount++;
@@ -874,21 +857,22 @@ public class PlayerCasting : NetworkBehaviour
             }
 
             // search a valid skill from target name
-            ScriptableSkill _foundSkill = GameManager.Instance.scriptManager.Find_ScriptableSkill(_skillName);
+            ScriptableSkill _foundSkill = GameManager._current.LocateSkill(_skillName);
             // spawn new object here instead of in the command, and layer the cast time in below to create a casting/channeling object type
             // cache spawn structure
-            var _spawned = Instantiate(_foundSkill._spawnObject);
+            var _spawned = Instantiate(_foundSkill._skillRanks[_rankValue]._skillObjectOutput._skillObject).GetComponent<SkillObject>();
             // find it's appropriate parent and connect the skill
-            _spawned._spawnTransform = GameObject.Find(LookupID.Query_SkillCasterID(_nid.ToString())).transform;
+            _spawned.transform.position = transform.position;
 
-            _cachedProjectileObj = _spawned._spawnTransform.GetComponentInChildren<ProjectileObject>();
+            _cachedProjectileObj = _spawned;
+            _activeSkillObjects[_spawned.GetInstanceID()] = _spawned.gameObject;
             // assign skillOwner reference
-            _cachedProjectileObj.Init_Projectile(transform.gameObject);
+            _cachedProjectileObj.Update_SkillObject(_foundSkill, _foundSkill._skillRanks[_rankValue], name, tag, transform.gameObject, null, false);
 
             // set initial mod values
             // casting mods
-            _pMove.Init_CastingMoveMod(_cachedProjectileObj._skillEffect._mods._targetStat, _cachedProjectileObj._skillEffect._mods._targetAmount, _cachedProjectileObj._skillEffect._mods._modSpeed);
-            _cachedProjectileObj.Start_ProjectileObject(transform.position, transform.rotation);
+            _pMove.Init_CastingMoveMod(_foundSkill._movementSpeedDecrease);
+            _cachedProjectileObj.transform.rotation = transform.rotation;
 
             // pass skill information into the cached cooldowns for the slot .. the timer on the caster is locked by the frame exacution condition above, but individual slots should be allowed to get these requests
             // for slot lock off of
@@ -913,6 +897,82 @@ public class PlayerCasting : NetworkBehaviour
     public void Reset_CastConditions()
     {
 
+    }
+
+    public KeyCode Get_SlotKey(int _index)
+    {
+        InputControlManager _input = InputControlManager.current;
+        switch (_index)
+        {
+            case 0: return _input.actionBar_0;
+            case 1: return _input.actionBar_1;
+            case 2: return _input.actionBar_2;
+            case 3: return _input.actionBar_3;
+            case 4: return _input.actionBar_4;
+            case 5: return _input.actionBar_5;
+            case 10: return _input._recall;
+            default: return KeyCode.None;
+        }
+    }
+
+    [Command]
+    public void CmdUpdate_AssignedSkill(bool _assign, string _skillName, int _slotIndex)
+    {
+        SkillLoadOutSlot _slot = _skillLoadoutSlots[_slotIndex];
+        int _structIndex = _playerSkillStructs.FindIndex(x => x._skillName == _skillName);
+        if (_assign)
+        {
+            _slot._loadoutTag = _skillName;
+            _slot._scriptSkill = GameManager._current.LocateSkill(_skillName);
+            _slot._skillStructIndex = _structIndex;
+        }
+        else
+            _slot.EmptySlot(_slot);
+
+        if (_structIndex < 0) return;
+        _playerSkillStructs[_structIndex]._isAppliedToLoadout = _assign;
+        _playerSkillStructs[_structIndex]._loadoutIndex = _assign ? _slotIndex : -1;
+    }
+
+    [Command]
+    public void CmdInteract_NetworkedTargetAbility(SkillIndicatorObject _skillIndicator, SkillControlType _iType, string _abilityName, Vector3 _position, Vector3 _scale, Quaternion _rotation)
+    {
+        if (GameManager._current.LocateSkill(_abilityName) == null) return;
+        Rpc_CastSkill(_abilityName, _currentCastRank, _currentCoolDownIndex);
+        _cachedProjectileObj.transform.position = _position;
+        _cachedProjectileObj.transform.rotation = _rotation;
+    }
+
+    [Command]
+    public void CmdProcess_PlayerSkillInput(string _skillName, int _rankValue)
+    {
+        GameManager._current.LocateSkill(_skillName).Init_SkillBehavior(_pStatus, _rankValue);
+    }
+
+    public void Set_CharacterPrimaryState(PlayerCharacterPrimaryState _state)
+    {
+        _primaryState = _state;
+    }
+
+    public void Set_CharacterSecondaryState(PlayerCharacterSecondaryState _state)
+    {
+        _secondaryState = _state;
+    }
+
+    public void Set_CharacterMovementState(MovementLockType _lockType)
+    {
+        _pMove._movementLockType = _lockType;
+    }
+
+    public void Start_Coroutine_AirTimeWait(ScriptableSkill _skill)
+    {
+        StartCoroutine(Init_AirTimeWait(_skill));
+    }
+
+    public IEnumerator Init_AirTimeWait(ScriptableSkill _skill)
+    {
+        yield return new WaitForSeconds(_skill._airTimeLockBuffer);
+        _pMove._airTimeLockBuffer = 0f;
     }
 
     #endregion

@@ -92,6 +92,9 @@ public class PlayerCombat : NetworkBehaviour
 
     [Header("Skill Modifiers")]
     public bool _bulwarkFuncEnabled;
+    public float _lifeTapModifier = 1;
+    public int _lifeTapDivideMaxHealth;
+    public string[] _projLargeDetection;
 
     
 
@@ -207,9 +210,9 @@ public class PlayerCombat : NetworkBehaviour
             {
                 if (!_isBlocking)
                 {
-                    if (_currentSheathCondition == WeaponSheatheCondition.TAKEN_OUT)
+                    if (_currentSheathCondition == WeaponSheatheCondition.UNSHEATHED)
                     {
-                        Cmd_SheatheWeapon(WeaponSheatheCondition.PUT_AWAY);
+                        Cmd_SheatheWeapon(WeaponSheatheCondition.SHEATHED);
                     }
 
                     if (!_withinAttackQueue)
@@ -244,7 +247,7 @@ public class PlayerCombat : NetworkBehaviour
                     if (!_isChargingWeapon && _pMove._attackAndBlockInputResetBuffer <= 0 &&
                         !_withinAttackQueue && _attackControlBuffer <= 0)
                     {
-                        Cmd_SheatheWeapon(WeaponSheatheCondition.TAKEN_OUT);
+                        Cmd_SheatheWeapon(WeaponSheatheCondition.UNSHEATHED);
                     }
                 }
             }
@@ -257,7 +260,7 @@ public class PlayerCombat : NetworkBehaviour
 
     public bool CanUnsheathWeapon()
     {
-        if (_currentSheathCondition == WeaponSheatheCondition.PUT_AWAY && !_isBlocking &&
+        if (_currentSheathCondition == WeaponSheatheCondition.SHEATHED && !_isBlocking &&
             !_weaponSwapQueued || _equippedWeapon == null)
         {
             return false;
@@ -458,7 +461,7 @@ public class PlayerCombat : NetworkBehaviour
             return;
         }
 
-        if (_currentSheathCondition == WeaponSheatheCondition.TAKEN_OUT)
+        if (_currentSheathCondition == WeaponSheatheCondition.UNSHEATHED)
         {
             _currentCommandTimer = _pMove._switchWeaponCommandBuffer;
             _commandBufferTimer = 0.3f;
@@ -474,13 +477,13 @@ public class PlayerCombat : NetworkBehaviour
     public IEnumerator Queue_WeaponSwap()
     {
         _weaponSwapQueued = true;
-        if (_currentSheathCondition != WeaponSheatheCondition.PUT_AWAY)
+        if (_currentSheathCondition != WeaponSheatheCondition.SHEATHED)
         {
             _currentAttackConditionBuffer = 0.95f;
-            Cmd_SheatheWeapon(WeaponSheatheCondition.PUT_AWAY);
+            Cmd_SheatheWeapon(WeaponSheatheCondition.SHEATHED);
         }
 
-        while (_currentSheathCondition != WeaponSheatheCondition.PUT_AWAY)
+        while (_currentSheathCondition != WeaponSheatheCondition.SHEATHED)
         {
             yield return null;
         }
@@ -496,7 +499,7 @@ public class PlayerCombat : NetworkBehaviour
         _weaponSwapQueued = false;
         if (isLocalPlayer)
         {
-            Cmd_SheatheWeapon(WeaponSheatheCondition.TAKEN_OUT);
+            Cmd_SheatheWeapon(WeaponSheatheCondition.UNSHEATHED);
         }
     }
 
@@ -509,7 +512,7 @@ public class PlayerCombat : NetworkBehaviour
 
     public void OnWeaponSheatheChange(WeaponSheatheCondition _oldValue, WeaponSheatheCondition _newValue)
     {
-        if (_newValue == WeaponSheatheCondition.PUT_AWAY && _equippedWeapon != null)
+        if (_newValue == WeaponSheatheCondition.SHEATHED && _equippedWeapon != null)
         {
             if (_pVisual._rightTrail.activeInHierarchy)
             {
@@ -535,7 +538,7 @@ public class PlayerCombat : NetworkBehaviour
         {
             {
                 // Sheathed & Weapon Queued
-                if (_currentSheathCondition == WeaponSheatheCondition.PUT_AWAY && _weaponSwapQueued == true)
+                if (_currentSheathCondition == WeaponSheatheCondition.SHEATHED && _weaponSwapQueued == true)
                 {
                     _currentAttackConditionBuffer = 0.95f;
                     StopCoroutine("Queue_WeaponSheatheCondition");
@@ -546,9 +549,9 @@ public class PlayerCombat : NetworkBehaviour
                 {
                     if (_equippedWeapon)
                     {
-                        Cmd_SheatheWeapon(_currentSheathCondition == WeaponSheatheCondition.TAKEN_OUT
-                            ? WeaponSheatheCondition.PUT_AWAY
-                            : WeaponSheatheCondition.TAKEN_OUT);
+                        Cmd_SheatheWeapon(_currentSheathCondition == WeaponSheatheCondition.UNSHEATHED
+                            ? WeaponSheatheCondition.SHEATHED
+                            : WeaponSheatheCondition.UNSHEATHED);
                     }
                 }
             }
@@ -558,9 +561,9 @@ public class PlayerCombat : NetworkBehaviour
         if (_commandBuffer && _commandBufferTimer > 0 && _currentCommandTimer <= 0)
         {
             _commandBuffer = false;
-            Cmd_SheatheWeapon(_currentSheathCondition == WeaponSheatheCondition.TAKEN_OUT
-                ? WeaponSheatheCondition.PUT_AWAY
-                : WeaponSheatheCondition.TAKEN_OUT);
+            Cmd_SheatheWeapon(_currentSheathCondition == WeaponSheatheCondition.UNSHEATHED
+                ? WeaponSheatheCondition.SHEATHED
+                : WeaponSheatheCondition.UNSHEATHED);
             _focusWindowBuffer = 0;
         }
 
@@ -625,7 +628,7 @@ public class PlayerCombat : NetworkBehaviour
             _pVisual.Set_WeaponEquipSide(_isUsingAltWeapon);
         }
 
-        Cmd_SheatheWeapon(WeaponSheatheCondition.TAKEN_OUT);
+        Cmd_SheatheWeapon(WeaponSheatheCondition.UNSHEATHED);
     }
 
     public void CombatInterrupt()
@@ -683,7 +686,7 @@ public class PlayerCombat : NetworkBehaviour
              _setWepTypeCombatParams._allowChargeAttack) &&
             _pMove.AttackInput())
         {
-            if (_isBlocking || _weaponSwapQueued || _switchWeaponBuffer > 0 || _currentSheathCondition == WeaponSheatheCondition.PUT_AWAY ||
+            if (_isBlocking || _weaponSwapQueued || _switchWeaponBuffer > 0 || _currentSheathCondition == WeaponSheatheCondition.SHEATHED ||
                 _equippedWeapon._anim_attackType == ScriptableWeapon.AttackAnimationType.MELEE &&
                 _equippedWeapon.weaponType._weaponType == ScriptableWeaponType.WeaponType.RANGED &&
                 _setWepTypeCombatParams._allowChargeAttack)
@@ -754,11 +757,11 @@ public class PlayerCombat : NetworkBehaviour
                     _pVisual._rightTrail.SetActive(false);
                     _pVisual._leftTrail.SetActive(false);
                     _pVisual._isTrailEnabled = false;
-                    _pVisual._visualAnimator.SetInteger(_player._pCombat._currentSheathCondition == WeaponSheatheCondition.PUT_AWAY
+                    _pVisual._visualAnimator.SetInteger(_player._pCombat._currentSheathCondition == WeaponSheatheCondition.SHEATHED
                         ? "Sheath"
                         : "Unsheath", 0);
 
-                    Cmd_SheatheWeapon(WeaponSheatheCondition.PUT_AWAY);
+                    Cmd_SheatheWeapon(WeaponSheatheCondition.SHEATHED);
                     _pMove._walkSlow = true;
                     _pMove._walkSlowBuffer = 0.45f;
 

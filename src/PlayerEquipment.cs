@@ -27,6 +27,22 @@ public class PlayerEquipment : NetworkBehaviour
     public Dictionary<string, EquipData> _equips = new Dictionary<string, EquipData>();
     
     public float _equipSoundInitBuffer;
+    public EquipData _query_Equipment;
+
+    [Header("Armor Dyes")]
+    public int _loadedHelmDyeSlotIndex = -1;
+    public int _loadedChestDyeSlotIndex = -1;
+    public int _loadedLegsDyeSlotIndex = -1;
+    public int _loadedCapeDyeIndex = -1;
+    public ArmorDyeSlot _helmDyeSlot, _chestDyeSlot, _legsDyeSlot, _capeDyeSlot;
+    public SkinnedMeshRenderer[] _skinnedLegRenderers;
+
+    // slot keys of the EquipSyncStruct slots, and of the equip UI slot IDs
+    public static readonly string[] _syncSlotKeys = { "Helm", "Chest", "Leggings", "Cape", "Ring", "RH", "LH", "Shield" };
+    public static readonly string[] _uiSlotKeys = { "", "Ring", "Helm", "Cape", "Chest", "Leggings", "", "Shield", "RH", "", "" };
+
+    public ItemData[] _equipLoadout => Obtain_Loadout(false);
+    public ItemData[] _vanityLoadout => Obtain_Loadout(true);
 
 
     public void OnEquipSyncChanged(EquipSyncStruct _old, EquipSyncStruct _new)
@@ -37,7 +53,7 @@ public class PlayerEquipment : NetworkBehaviour
     [ClientCallback]
     public void Init_EquipSfx(EquipSfx _setSfx)
     {
-        if (isLocalPlayer && _equipSoundInitBuffer <= 0 && !_pStats.IsWarping() && _player._pController.MovementInput())
+        if (isLocalPlayer && _equipSoundInitBuffer <= 0)
         {
             _equipSoundInitBuffer = 0.1f;
             if (_setSfx == EquipSfx.EQUIP)
@@ -65,84 +81,21 @@ public class PlayerEquipment : NetworkBehaviour
 
     public void Set_EquipParams_BySyncStructs()
     {
-        if (_equipSyncStruct._equippedEquipNames != null)
+        string[] _equippedEquipNames = { _equipSyncStruct._helmTag, _equipSyncStruct._chestTag, _equipSyncStruct._leggingTag, _equipSyncStruct._capeTag, _equipSyncStruct._ringTag, _equipSyncStruct._weaponTag, _equipSyncStruct._altWeaponTag, _equipSyncStruct._shieldTag };
+        string[] _equippedModifiers = { _equipSyncStruct._helmModifier, _equipSyncStruct._chestModifier, _equipSyncStruct._leggingModifier, _equipSyncStruct._capeModifier, _equipSyncStruct._ringModifier, _equipSyncStruct._weaponModifier, _equipSyncStruct._altWeaponModifier, _equipSyncStruct._shieldModifier };
+        if (_equippedEquipNames != null)
         {
-            for (int i = 0; i < _equipSyncStruct._equippedEquipNames.Length; i++)
+            for (int i = 0; i < _equippedEquipNames.Length; i++)
             {
-                _pInventory._targetEquip = _equipSyncStruct._equippedEquipNames[i];
-                _pInventory._targetVanity = _vanitySyncStruct._equippedEquipNames[i];
-
-                _pVisual._foundEquippedTarget =
-                    _player._pInventory._starterClasses[_equipSyncStruct._starterClassIndex]._startingGear.Find(x =>
-                        x._slotAlias == _equipSyncStruct._equippedEquipNames[i]);
-
-                _pVisual._foundTransmogTarget =
-                    _player._pInventory._starterClasses[_vanitySyncStruct._starterClassIndex]._startingGear.Find(x =>
-                        x._slotAlias == _vanitySyncStruct._equippedEquipNames[i]);
-
-                if (_pVisual._foundEquippedTarget == null)
+                if (string.IsNullOrEmpty(_equippedEquipNames[i]))
                 {
+                    if (_equips.ContainsKey(_syncSlotKeys[i]))
+                        Init_UnEquipItem(_equips[_syncSlotKeys[i]]._heldItem);
                     continue;
                 }
 
-                _pVisual.Init_Visualization(_pVisual._foundEquippedTarget._itemData);
-
-                if (_equipSyncStruct._equippedEquipNames[i] == "")
-                {
-                    continue;
-                }
-                // Switch
-                else if (_pVisual._foundEquippedTarget._itemData._equipType == ItemData.ItemEquipType.WEAPON)
-                {
-                    string[] WepNames = _pInventory._targetEquip.Split("_".ToCharArray());
-                    for (int y = 0; y < _equips.Count; y++)
-                    {
-                        const string slot = "RH";
-                        _pInventory._targetEquip = WepNames[0] + "_" + WepNames[1] + "_" + WepNames[2] + "_" +
-                                                   (y == 0
-                                                       ? "RH"
-                                                       : y == 1
-                                                           ? "LH"
-                                                           : slot);
-
-                        _pCombat._foundWeaponEquip = _pInventory.Query_SearchItemsBySlotAliasAndEquipState(true);
-                        if (_pVisual._foundEquippedTarget != null && _pVisual._foundTransmogTarget != null)
-                        {
-                            _pVisual._foundWeaponEquip = _pCombat._foundWeaponEquip;
-                        }
-                        else
-                        {
-                            continue;
-                        }
-
-                        if (_pVisual._foundWeaponEquip._itemData._itemSlot == null ||
-                            _pVisual._foundWeaponEquip._itemData._itemSlot._slotName != slot)
-                        {
-                            continue;
-                        }
-
-                        if (_pVisual._foundWeaponEquip._id == _pVisual._foundEquippedTarget._equipData._id &&
-                            _pVisual._foundWeaponEquip._name == _pVisual._foundEquippedTarget._equipData._name)
-                        {
-                            _pVisual.Init_Visualization(_pVisual._foundWeaponEquip._itemData);
-                            break;
-                        }
-                    }
-
-                    if (_pVisual._foundWeaponEquip == null)
-                    {
-                        Init_UnEquipItem(_pVisual._foundEquippedTarget._itemData);
-                    }
-                    else if (_pCombat._isUsingAltWeapon == false)
-                    {
-                        Init_UnEquipItem(_pVisual._foundEquippedTarget._itemData);
-                        Init_EquipItem(_pVisual._foundWeaponEquip._itemData);
-                    }
-                    else
-                    {
-                        Init_EquipItem(_pVisual._foundWeaponEquip._itemData);
-                    }
-                }
+                ItemData _foundEquippedTarget = _pInventory.Find_ItemByName(_equippedEquipNames[i]) ?? new ItemData { _itemName = _equippedEquipNames[i], _modifierTag = _equippedModifiers[i], _isAltWeapon = _syncSlotKeys[i] == "LH" };
+                Init_EquipItem(_foundEquippedTarget);
             }
         }
     }
@@ -150,75 +103,26 @@ public class PlayerEquipment : NetworkBehaviour
     [ClientCallback]
     public void Init_EquipItem(ItemData _itemData)
     {
-        if (_itemData._itemSlot == null)
+        ScriptableEquipment _scriptEquip = GameManager._current.LocateItem(_itemData._itemName) as ScriptableEquipment;
+        if (_scriptEquip == null)
         {
             return;
         }
 
-        _pInventory._targetEquip = null;
-        _pInventory._targetEquip = _itemData._equipSlotNames[_itemData._equipSlotIndex];
-        _pInventory._equipIndex = _itemData._equipSlotIndex;
+        bool _isWep = _scriptEquip is ScriptableWeapon;
+        bool _isAlt = _itemData._isAltWeapon;
 
-        _pCombat._foundWeaponEquip = _pInventory.Query_SearchItemsBySlotAliasAndEquipState(true);
-        bool _isWep = _itemData._equipType == ItemData.ItemEquipType.WEAPON;
-        bool _isAlt = _pCombat._isUsingAltWeapon;
+        string _key = Get_EquipSlotKey(_scriptEquip, _itemData);
 
-        string _key = _itemData._itemSlot._slotName == null ? "" : _itemData._itemSlot._slotName;
+        _itemData._isEquipped = true;
+        _equips[_key] = new EquipData { _scriptableEquip = _scriptEquip, _heldItem = _itemData };
 
-        ScriptableEquipment _scriptEquip;
-        if ((!_isWep || _isWep && _isAlt) && _key == "RH" || _key == "LH")
-        {
-            if (_isWep && _isAlt && isLocalPlayer && _pCombat._equippedWeapon != null &&
-                _pCombat._equippedWeapon._useAltWeaponType)
-            {
-                _key = "LH";
-            }
-            else
-            {
-                _key = "RH";
-            }
-        }
-
-
-        if (_itemData != null && _itemData._itemSlot != null && _itemData._itemSlot._slotName != null)
-        {
-            _scriptEquip = _pVisual.Query_EquipmentPrefab(_itemData, _itemData._itemSlot._slotName);
-            if (_scriptEquip != null)
-            {
-                _itemData._isEquipped = true;
-                StopCoroutine(Init_Equip(_key, _itemData, _scriptEquip));
-                StartCoroutine(Init_Equip(_key, _itemData, _scriptEquip));
-            }
-            else
-            {
-                Init_UnEquipItem(_itemData);
-                Debug.Log(" SCRIPT EQUIP NOT FOUND!!! - " + _itemData._name);
-            }
-        }
-
+        if (_isWep && !_isAlt)
+            _pCombat._foundWeaponEquip = _equips[_key];
         if (_isWep && _isAlt)
-        {
-            ItemData _otherEquip = _itemData;
+            _pCombat._foundAltWeaponEquip = _equips[_key];
 
-            // Find the other weapon type & current equip state
-            ItemData _otherWepData = _pInventory.Find_ItemByName(_otherEquip._name);
-            if (_otherWepData == null)
-            {
-                return;
-            }
-
-            _pInventory._targetEquip = null;
-            _pInventory._targetEquip = _itemData._equipSlotNames[_itemData._equipSlotIndex];
-            _pInventory._equipIndex = _itemData._equipSlotIndex;
-
-
-            _pCombat._foundAltWeaponEquip = _pInventory.Query_SearchItemsBySlotAliasAndEquipState(false);
-            ScriptableEquipment _scriptEquipLocal =
-                _pVisual.Query_EquipmentPrefab(_otherWepData, _otherWepData._itemSlot._slotName);
-
-            StopCoroutine(Init_Equip("Other", _otherWepData, _scriptEquipLocal));
-            StartCoroutine(Init_Equip("Other", _otherWepData, _scriptEquipLocal));
-        }
+        StartCoroutine(Init_Equip(_key, _itemData, _scriptEquip));
 
         if (isLocalPlayer)
         {
@@ -230,18 +134,33 @@ public class PlayerEquipment : NetworkBehaviour
     public IEnumerator Init_Equip(string _key, ItemData _itemData, ScriptableEquipment _scriptEquip)
     {
         yield return null;
-        _pVisual.Init_EquipVisualization(_key, _itemData, _scriptEquip);
+        if (_scriptEquip is ScriptableArmor)
+            _pVisual._raceModelED.Apply_ArmorDisplay((ScriptableArmor)_scriptEquip);
+        else if (_scriptEquip is ScriptableShield)
+            _pVisual._raceModelED.Apply_ShieldDisplay((ScriptableShield)_scriptEquip, _itemData._modifierTag);
+        else if (_scriptEquip is ScriptableWeapon && _key == "RH")
+            _pVisual._raceModelED.Apply_WeaponDisplay((ScriptableWeapon)_scriptEquip, _itemData._modifierTag);
+        _pStats.Apply_StatCalculations();
     }
 
     [ClientCallback]
     public void Init_UnEquipItem(ItemData _itemData)
     {
-        if (_itemData._itemSlot == null)
+        ScriptableEquipment _scriptEquip = _itemData == null ? null : GameManager._current.LocateItem(_itemData._itemName) as ScriptableEquipment;
+        if (_scriptEquip == null)
         {
             return;
         }
 
-        _pVisual.Clear_EquipsBasedOnItemSlot(_itemData);
+        _itemData._isEquipped = false;
+        _equips.Remove(Get_EquipSlotKey(_scriptEquip, _itemData));
+        if (_scriptEquip is ScriptableArmor)
+            _pVisual._raceModelED.Remove_ArmorDisplay((ScriptableArmor)_scriptEquip);
+        else if (_scriptEquip is ScriptableShield)
+            _pVisual._raceModelED.Remove_ShieldDisplay();
+        else if (_scriptEquip is ScriptableWeapon && !_itemData._isAltWeapon)
+            _pVisual._raceModelED.Remove_WeaponDisplay();
+        _pStats.Apply_StatCalculations();
     }
 
     [ClientCallback]
@@ -265,35 +184,23 @@ public class PlayerEquipment : NetworkBehaviour
     [Command]
     public void Cmd_QueryEquipChange_VanityCheck(string _key)
     {
-        _equips[_key] = _pInventory._query_Equipment;
+        _equips[_key] = _query_Equipment;
     }
 
     [ClientCallback]
     public void Init_TransmogItem(ItemData _itemData)
     {
-        if (_itemData._itemSlot == null)
+        ScriptableEquipment _vanityEquip = GameManager._current.LocateItem(_itemData._itemName) as ScriptableEquipment;
+        if (_vanityEquip == null)
         {
             return;
         }
 
-        _pInventory._targetVanity = _itemData._vanitySlotNames[_itemData._vanitySlotIndex];
-        _pInventory._targetVanity = _itemData._vanitySlotNames[_itemData._vanitySlotIndex];
+        string _key = Get_EquipSlotKey(_vanityEquip, _itemData);
+        if (_equips.ContainsKey(_key))
+            _equips[_key]._vanityEquip = _vanityEquip;
 
-        _pInventory.Query_SearchItemsBySlotAliasAndEquipState(true);
-
-        _pVisual.Init_EquipVisualization(_itemData._itemSlot._slotName, _itemData, _itemData._vanity);
-
-        _pCombat._foundWeaponEquip = _pInventory.Query_SearchItemsBySlotAliasAndEquipState(true);
-
-        _pInventory._targetEquip = null;
-
-        {
-            _pInventory._targetEquip = _itemData._equipSlotNames[_itemData._equipSlotIndex];
-            _pInventory._equipIndex = _itemData._vanitySlotIndex;
-
-
-            _pCombat._foundAltWeaponEquip = _pInventory.Query_SearchItemsBySlotAliasAndEquipState(false);
-        }
+        StartCoroutine(Init_Equip(_key, _itemData, _vanityEquip));
 
         Init_EquipSfx(EquipSfx.EQUIP);
     }
@@ -333,5 +240,113 @@ public class PlayerEquipment : NetworkBehaviour
         }
 
         return _bonusStats;
+    }
+
+    public string Get_EquipSlotKey(ScriptableEquipment _scriptEquip, ItemData _itemData)
+    {
+        if (_scriptEquip is ScriptableWeapon) return _itemData._isAltWeapon ? "LH" : "RH";
+        if (_scriptEquip is ScriptableShield) return "Shield";
+        if (_scriptEquip is ScriptableHelm) return "Helm";
+        if (_scriptEquip is ScriptableChestpiece) return "Chest";
+        if (_scriptEquip is ScriptableLeggings) return "Leggings";
+        if (_scriptEquip is ScriptableCape) return "Cape";
+        return "Ring";
+    }
+
+    public ItemData[] Obtain_Loadout(bool _isVanity)
+    {
+        ItemData[] _loadout = new ItemData[_uiSlotKeys.Length];
+        for (int i = 0; i < _loadout.Length; i++)
+        {
+            string _key = i == 7 && !_equips.ContainsKey("Shield") ? "LH" : _uiSlotKeys[i];
+            if (_key == "" || !_equips.TryGetValue(_key, out EquipData _equip)) continue;
+            _loadout[i] = !_isVanity ? _equip._heldItem : _equip._vanityEquip == null ? null : new ItemData { _itemName = _equip._vanityEquip._itemName };
+        }
+        return _loadout;
+    }
+
+    public int Obtain_InventorySlotIndex(ItemData _itemData)
+    {
+        return _pInventory.Find_ItemSlot(_itemData);
+    }
+
+    public void Verify_HandRequirements(ScriptableItem _scriptItem)
+    {
+        int _slot = _pInventory._inventorySlots.FindIndex(x => x._itemName == _scriptItem._itemName);
+        if (_slot >= 0) _pInventory.Cmd_UseItem(_slot);
+    }
+
+    public void Send_ReapplyEquipmentFromInventory(ItemListDataEntry _listEntry, int _slotID)
+    {
+        Init_EquipItem(_listEntry._itemData);
+    }
+
+    [Command]
+    public void CmdUse_EquipItem(int _invSlot, int _slotID)
+    {
+        ItemData _itemData = _pInventory._inventorySlots[_invSlot];
+        ScriptableEquipment _scriptEquip = GameManager._current.LocateItem(_itemData._itemName) as ScriptableEquipment;
+        if (_scriptEquip == null || !_scriptEquip.CanEquipItem(false)) return;
+
+        _itemData._isAltWeapon = _scriptEquip is ScriptableWeapon && _slotID == 7;
+        string _key = Get_EquipSlotKey(_scriptEquip, _itemData);
+        if (_equips.ContainsKey(_key)) _equips[_key]._heldItem._isEquipped = false;
+        _itemData._isEquipped = true;
+        Server_SetSyncSlot(_key, _itemData._itemName, _itemData._modifierTag, false);
+    }
+
+    [Command]
+    public void CmdUse_RemoveEquip(int _slotID)
+    {
+        ItemData _itemData = _equipLoadout[_slotID];
+        if (_itemData == null) return;
+
+        _itemData._isEquipped = false;
+        Server_SetSyncSlot(Get_EquipSlotKey(GameManager._current.LocateItem(_itemData._itemName) as ScriptableEquipment, _itemData), "", "", false);
+    }
+
+    [Command]
+    public void CmdUse_TransmogItem(int _invSlot, int _slotID)
+    {
+        ItemData _itemData = _pInventory._inventorySlots[_invSlot];
+        ScriptableEquipment _scriptEquip = GameManager._current.LocateItem(_itemData._itemName) as ScriptableEquipment;
+        if (_scriptEquip == null) return;
+
+        Server_SetSyncSlot(Get_EquipSlotKey(_scriptEquip, _itemData), _itemData._itemName, _itemData._modifierTag, true);
+        _pInventory.Server_RemoveItem(_itemData, 1);
+    }
+
+    [Command]
+    public void CmdUse_EquipVanityItem(int _invSlot, bool _isApplied)
+    {
+        ItemData _itemData = _pInventory._inventorySlots[_invSlot];
+        ScriptableEquipment _scriptEquip = GameManager._current.LocateItem(_itemData._itemName) as ScriptableEquipment;
+        if (_scriptEquip == null) return;
+
+        Server_SetSyncSlot(Get_EquipSlotKey(_scriptEquip, _itemData), _isApplied ? _itemData._itemName : "", _isApplied ? _itemData._modifierTag : "", true);
+    }
+
+    [Command]
+    public void CmdSend_ModifyHandState(bool _isUsingAltWeapon)
+    {
+        _pCombat._isUsingAltWeapon = _isUsingAltWeapon;
+    }
+
+    public void Server_SetSyncSlot(string _key, string _tag, string _modifier, bool _isVanity)
+    {
+        EquipSyncStruct _struct = _isVanity ? _vanitySyncStruct : _equipSyncStruct;
+        switch (_key)
+        {
+            case "Helm": _struct._helmTag = _tag; _struct._helmModifier = _modifier; break;
+            case "Chest": _struct._chestTag = _tag; _struct._chestModifier = _modifier; break;
+            case "Leggings": _struct._leggingTag = _tag; _struct._leggingModifier = _modifier; break;
+            case "Cape": _struct._capeTag = _tag; _struct._capeModifier = _modifier; break;
+            case "Ring": _struct._ringTag = _tag; _struct._ringModifier = _modifier; break;
+            case "RH": _struct._weaponTag = _tag; _struct._weaponModifier = _modifier; break;
+            case "LH": _struct._altWeaponTag = _tag; _struct._altWeaponModifier = _modifier; break;
+            case "Shield": _struct._shieldTag = _tag; _struct._shieldModifier = _modifier; break;
+        }
+        if (_isVanity) _vanitySyncStruct = _struct;
+        else _equipSyncStruct = _struct;
     }
 }

@@ -15,6 +15,7 @@ public class PlayerInventory : NetworkBehaviour
     [Header("Inventory")]
     public List<ItemData> _inventorySlots = new List<ItemData>();
     public List<ItemListDataEntry> _itemUIList = new List<ItemListDataEntry>();
+    [SyncVar] public int _heldCurrency;
 
     [Header("Consumable Cooldown")]
     public float _itemCooling;

@@ -609,7 +609,7 @@ public partial class PlayerMove : NetworkBehaviour
         }
 
         // Handle Player Jump, always check for sit state
-        if (_pVisual._sitMed == false || _pVisual._sitLounge == false || _pCombat._currentSheathCondition == WeaponSheatheCondition.TAKEN_OUT)
+        if (_pVisual._sitMed == false || _pVisual._sitLounge == false || _pCombat._currentSheathCondition == WeaponSheatheCondition.UNSHEATHED)
         {
             Handle_JumpControl();
         }
@@ -765,6 +765,11 @@ public partial class PlayerMove : NetworkBehaviour
         Init_Jump(_force, _forwardForce, _gravityMultiply);
     }
 
+
+    public void Init_CastingMoveMod(float _speedDecrease)
+    {
+        _attackMovementSpeedModifier = _speedDecrease;
+    }
 
     public void Server_QuickMoveReset()
     {

@@ -7,6 +7,8 @@ public partial class PlayerRaceModel : MonoBehaviour
     public RaceModelEquipDisplay _equipDisplay;
 
     public ScriptablePlayerRace _scriptablePlayerRace;
+    public int _rightHandPoseID;
+    public PlayerPowerResources _playerPowerResources;
 
     [HeaderAttribute("Base Display")]
     public Transform _armatureTransform;
@@ -270,7 +272,7 @@ public partial class PlayerRaceModel : MonoBehaviour
     public void Handle_CharacterBlinkEffect()
     {
         // Check combat state Handle
-        if (_player._pCombat._currentSheathCondition == WeaponSheatheCondition.TAKEN_OUT)
+        if (_player._pCombat._currentSheathCondition == WeaponSheatheCondition.UNSHEATHED)
         {
             ResetRestBlink();
             return;
@@ -300,7 +302,7 @@ public partial class PlayerRaceModel : MonoBehaviour
 
     public void Handle_CharacterAltIdle()
     {
-        if (_player._pCombat._currentSheathCondition == WeaponSheatheCondition.TAKEN_OUT)
+        if (_player._pCombat._currentSheathCondition == WeaponSheatheCondition.UNSHEATHED)
         {
             ResetIdleAlt();
             return;

@@ -42,6 +42,19 @@ public class PlayerStats : NetworkBehaviour {
 
     public FloatingValue _cachedExpFloatValue;
     public SkillListDataEntry _skillListDataEntry;
+    public ClassSelector _classSelector;
+    public List<StatValue> _statusBuffs = new List<StatValue>();
+
+    public void Init_ApplyStatusBuff(StatValue _statValue)
+    {
+        _statusBuffs.RemoveAll(x => x._buffID == _statValue._buffID && x._statKey == _statValue._statKey);
+        _statusBuffs.Add(_statValue);
+    }
+
+    public ClassSelector Obtain_ClassSelectorObject()
+    {
+        return _classSelector;
+    }
 
     #region Hooks
     // -------------------------------------- HOOKS ---------------------------------------

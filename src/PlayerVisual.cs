@@ -258,12 +258,12 @@ public partial class PlayerVisual : NetworkBehaviour {
 
 
 	public void Send_CrossFadeAnim(string _animName, float _animFadeTime, int _animLayer, LatencyCheck _latencyCheck){
-		if(!_latencyCheck._isEmitting){
-			StartCoroutine(Emit_AnimTime(_animName, _animFadeTime, _animLayer, _latencyCheck._latencyVal));
+		if(_latencyCheck == LatencyCheck.IGNORE_LATENCY){
+			StartCoroutine(Emit_AnimTime(_animName, _animFadeTime, _animLayer, 0));
 		}
 		else{
 			StopCoroutine(Emit_AnimTime(_animName, _animFadeTime, _animLayer, 0));
-			StartCoroutine(Emit_AnimTime(_animName, _animFadeTime, _animLayer, _latencyCheck._latencyVal));
+			StartCoroutine(Emit_AnimTime(_animName, _animFadeTime, _animLayer, _player._latency / 1000f));
 		}
 	}
 
@@ -306,7 +306,13 @@ public partial class PlayerVisual : NetworkBehaviour {
 
 	[ClientRpc]
 	public void Rpc_HideWeapon(float _time){
-		StartCoroutine(Hide_WeaponRender(_raceModelED._rightWeapon, _time));
+		StartCoroutine(Hide_WeaponRender(_raceModelED._rightHandWeaponRender, _time));
+	}
+
+	public IEnumerator Hide_WeaponRender(MeshRenderer _weaponRender, float _time){
+		_weaponRender.enabled = false;
+		yield return new WaitForSeconds(_time);
+		_weaponRender.enabled = true;
 	}
 
 	public void Iterate_AnimationCallback(string _animName, int _animLayer){
@@ -346,20 +352,16 @@ public partial class PlayerVisual : NetworkBehaviour {
 
 	[ClientRpc]
 	public void Rpc_AltMovementBool(bool _isTrue){
-		foreach(var _obj in _raceModelED._altRender){
-			_obj.SetActive(_isTrue);
+		foreach(var _obj in _raceModelED._backWeaponRenders){
+			_obj.gameObject.SetActive(_isTrue);
 		}
 
-		foreach(var _obj in _raceModelED._baseRender){
-			_obj.SetActive(!_isTrue);
+		foreach(Transform _obj in _raceModelED._leftHandWeaponRenderContainer){
+			_obj.gameObject.SetActive(!_isTrue);
 		}
 
-		foreach(var _obj in _raceModelED._leftHandNull._objectWeaponPrefabs){
-			_obj.SetActive(!_isTrue);
-		}
-
-		foreach(var _obj in _raceModelED._rightHandNull._objectWeaponPrefabs){
-			_obj.SetActive(!_isTrue);
+		foreach(Transform _obj in _raceModelED._rightHandWeaponRenderContainer){
+			_obj.gameObject.SetActive(!_isTrue);
 		}
 	}
 #endregion
@@ -373,36 +375,46 @@ public partial class PlayerVisual : NetworkBehaviour {
 		Rpc_HideArmorRender(_value, _isTrue);
 	}
 		
+	[ClientRpc]
+	public void Rpc_HideArmorRender(int _value, bool _isTrue){
+		switch((HideRenderType)_value){
+			case HideRenderType.HELM: _raceModelED._hideHelmVisual = _isTrue; break;
+			case HideRenderType.CAPE: _raceModelED._hideCapeVisual = _isTrue; break;
+			case HideRenderType.CHEST: _raceModelED._hideChestVisual = _isTrue; break;
+			case HideRenderType.LEGGINGS: _raceModelED._hideLeggingsVisual = _isTrue; break;
+		}
+	}
+
 	public void RenderPlayerModel(bool _isTrue){
 		if(_raceModelED == null)
 			return;
 
-			_raceModelED._baseRenderNull.SetActive(_isTrue);
+			_raceModelED._armorBodyMesh.gameObject.SetActive(_isTrue);
 
-			if(_pEquip._equipDisplayData[(byte)EquipType.HELM]._enabled){
-				if(_pEquip._equipDisplayData[(byte)EquipType.HELM]._genericED._useDefaultRender){
-					_raceModelED._rightHeadArmor.gameObject.SetActive(!_isTrue);
+			if(_raceModelED._helmMesh != null){
+				if(!_raceModelED._hideHelmVisual){
+					_raceModelED._helmMesh.gameObject.SetActive(!_isTrue);
 				}
 				else{
-					if(_pEquip._equipDisplayData[(byte)EquipType.HELM]._genericED._hideDefaultRender){
-						_raceModelED._rightHeadArmor.gameObject.SetActive(false);
+					if(_raceModelED._hideHelmVisual){
+						_raceModelED._helmMesh.gameObject.SetActive(false);
 					}
 					else{
-						_raceModelED._rightHeadArmor.gameObject.SetActive(true);
+						_raceModelED._helmMesh.gameObject.SetActive(true);
 					}
 				}
 			}
 
-			if(_pEquip._equipDisplayData[(byte)EquipType.CAPE]._enabled){
-				if(_pEquip._equipDisplayData[(byte)EquipType.CAPE]._genericED._useDefaultRender){
-					_raceModelED._backpackRender.SetActive(!_isTrue);
+			if(_raceModelED._capeMeshRender != null){
+				if(!_raceModelED._hideCapeVisual){
+					_raceModelED._capeMeshRender.gameObject.SetActive(!_isTrue);
 				}
 				else{
-					if(_pEquip._equipDisplayData[(byte)EquipType.CAPE]._genericED._hideDefaultRender){
-						_raceModelED._backpackRender.SetActive(false);
+					if(_raceModelED._hideCapeVisual){
+						_raceModelED._capeMeshRender.gameObject.SetActive(false);
 					}
 					else{
-						_raceModelED._backpackRender.SetActive(true);
+						_raceModelED._capeMeshRender.gameObject.SetActive(true);
 					}
 				}
 			}

@@ -153,12 +153,12 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
         //  up the player's equipment on login.
         // If looking at a profile display, however, we want to pass in a custom inventory so we don't have to overwrite the original inventory
         //      (Also, this whole process past this comment is after the ItemDisp script has modified the inventory for the profile display.)
-        ScriptableCharacterInventory _inv = _pEquip._scriptInventory;
+        System.Collections.Generic.Dictionary<string, EquipData> _inv = _pEquip._equips;
 
         // This path needs a spawned local player, since it reads NetworkClient.localPlayer with no
         // null check.
         if (_rendModify._scriptInventoryOverride == null && _locateLocalPlayerEquipment)
-            _inv = NetworkClient.localPlayer.GetComponent<PlayerEquipment>()._scriptInventory;
+            _inv = NetworkClient.localPlayer.GetComponent<PlayerEquipment>()._equips;
 
         else if (_rendModify._scriptInventoryOverride != null)
             _inv = _rendModify._scriptInventoryOverride;
@@ -175,10 +175,10 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
         //  up the player's equipment on login.
         // If looking at a profile display, however, we want to pass in a custom inventory so we don't have to overwrite the original inventory
         //      (Also, this whole process past this comment is after the ItemDisp script has modified the inventory for the profile display.)
-        ScriptableCharacterInventory _inv = _pEquip._scriptInventory;
+        System.Collections.Generic.Dictionary<string, EquipData> _inv = _pEquip._equips;
 
         if (_rendModify._scriptInventoryOverride == null && _locateLocalPlayerEquipment)
-            _inv = NetworkClient.localPlayer.GetComponent<PlayerEquipment>()._scriptInventory;
+            _inv = NetworkClient.localPlayer.GetComponent<PlayerEquipment>()._equips;
         else if (_rendModify._scriptInventoryOverride != null)
             _inv = _rendModify._scriptInventoryOverride;
     }
@@ -194,10 +194,10 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
     }
 
     /// <summary>
-    /// Supplies the model's _bodyGender, so callers pass only the array of renders.
+    /// Picks the render of the model's race, so callers pass only the array of renders.
     /// </summary>
     public RaceArmorRender Retrieve_RaceArmorRender(RaceArmorRender[] _armorRenders) => 
-        Retrieve_RaceArmorRender(_armorRenders, _pRM._bodyGender);
+        System.Array.Find(_armorRenders, x => x._scriptableRace == _pRM._scriptablePlayerRace);
     #endregion
 
     #region Load / Apply - Armor Display
@@ -207,13 +207,41 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
     /// </summary>
     public void Apply_ArmorDisplay(ScriptableArmor _scriptArmor)
     {
-        switch (_scriptArmor._armorType)
+        switch (_scriptArmor)
         {
-            case ArmorType.Helm: Apply_HelmDisplay(); break;
-            case ArmorType.Chest: Apply_ChestpieceDisplay(); break;
-            case ArmorType.Leggings: Apply_LeggingsDisplay(); break;
-            case ArmorType.Cape: Apply_CapeDisplay(); break;
+            case ScriptableHelm _: Apply_HelmDisplay(); break;
+            case ScriptableChestpiece _: Apply_ChestpieceDisplay(); break;
+            case ScriptableLeggings _: Apply_LeggingsDisplay(); break;
+            case ScriptableCape _: Apply_CapeDisplay(); break;
         }
+    }
+
+    public void Apply_HelmDisplay()
+    {
+        if (_helmMesh == null || !_pEquip._equips.TryGetValue("Helm", out EquipData _equip)) return;
+        _helmMesh.mesh = ((ScriptableHelm)_equip._scriptableEquip)._helmOverrideMesh;
+        _helmMesh.GetComponent<MeshRenderer>().enabled = !_hideHelmVisual;
+    }
+
+    public void Apply_ChestpieceDisplay()
+    {
+        if (!_pEquip._equips.TryGetValue("Chest", out EquipData _equip)) return;
+        _cachedChestpiece = (ScriptableChestpiece)_equip._scriptableEquip;
+        if (_chestPieceMeshRender != null) _chestPieceMeshRender.enabled = !_hideChestVisual;
+    }
+
+    public void Apply_LeggingsDisplay()
+    {
+        if (!_pEquip._equips.TryGetValue("Leggings", out EquipData _equip)) return;
+        _cachedLegs = (ScriptableArmor)_equip._scriptableEquip;
+        if (_legPieceMeshRender_01 != null) _legPieceMeshRender_01.enabled = !_hideLeggingsVisual;
+    }
+
+    public void Apply_CapeDisplay()
+    {
+        if (_capeMeshRender == null || !_pEquip._equips.TryGetValue("Cape", out EquipData _equip)) return;
+        _capeMeshRender.sharedMesh = ((ScriptableCape)_equip._scriptableEquip)._capeMesh;
+        _capeMeshRender.enabled = !_hideCapeVisual;
     }
 
     /// <summary>
@@ -221,12 +249,12 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
     /// </summary>
     public void Remove_ArmorDisplay(ScriptableArmor _scriptArmor)
     {
-        switch (_scriptArmor._armorType)
+        switch (_scriptArmor)
         {
-            case ArmorType.Helm: Remove_HelmDisplay(); break;
-            case ArmorType.Chest: Remove_ChestPieceDisplay(); break;
-            case ArmorType.Leggings: Remove_LeggingsDisplay(); break;
-            case ArmorType.Cape: Remove_CapeDisplay(); break;
+            case ScriptableHelm _: Remove_HelmDisplay(); break;
+            case ScriptableChestpiece _: Remove_ChestPieceDisplay(); break;
+            case ScriptableLeggings _: Remove_LeggingsDisplay(); break;
+            case ScriptableCape _: Remove_CapeDisplay(); break;
         }
     }
 
@@ -237,7 +265,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
     public void Remove_HelmDisplay()
     {
         if (_helmMesh != null)
-            _helmMesh.mesh = _pEquip._scriptInventory._helmSlot._itemMesh;
+            _helmMesh.mesh = _pEquip._equips.ContainsKey("Helm") ? ((ScriptableHelm)_pEquip._equips["Helm"]._scriptableEquip)._helmOverrideMesh : null;
 
         if (_helmMesh != null && _helmMesh.GetComponent<MeshRenderer>())
             _helmMesh.GetComponent<MeshRenderer>().enabled = false;
@@ -275,7 +303,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
 
         // The collar mesh is cleared only when the inventory's chest item defines a neck collar
         // mesh.
-        if (_pEquip._scriptInventory._chestSlot._neckCollarMesh != null)
+        if (_cachedChestpiece != null && _cachedChestpiece._neckCollarMesh != null)
             _neckCollarMesh.mesh = null;
     }
 
@@ -331,10 +359,10 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
     /// </summary>
     public void Apply_WeaponMeshesToRenderModifier()
     {
-        foreach (MeshRenderer _renderer in _pEquip._equipmentDisplayCache._handGlowRenderers)
+        foreach (MeshRenderer _renderer in new[] { _rightHandGlowRender, _leftHandGlowRender })
             _renderer.GetComponent<RenderModify>()._meshRender = _renderer;
 
-        foreach (MeshRenderer _renderer in _pEquip._equipmentDisplayCache._backWeaponGlowRenderers)
+        foreach (MeshRenderer _renderer in _backWeaponGlowRenders)
             _renderer.GetComponent<RenderModify>()._meshRender = _renderer;
     }
 
@@ -344,7 +372,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
     /// </summary>
     public void Apply_WeaponDisplay(ScriptableWeapon _scriptWeapon, string _modifierTag)
     {
-        if (_scriptWeapon._weaponType != WeaponType.None)
+        if (_scriptWeapon.weaponType != null)
             _pRM._rightHandPoseID = _scriptWeapon._posingSet.Find_WeaponPoseSet(WeaponHandSlot.Right_Hand)._poseID;
 
         Render_WeaponModify _renWepMod = gameObject.AddComponent<Render_WeaponModify>();
@@ -389,17 +417,17 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
     /// </summary>
     public void Display_TakenOutShield(string _modifierTag)
     {
-        if (_pRM._shieldVisualization != null)
+        if (_takenOutShieldRender != null && _putAwayShieldRender != null)
         {
-            _pRM._shieldVisualization._takenOutShieldRender.enabled = true;
-            _pRM._shieldVisualization._putAwayShieldRender.enabled = false;
+            _takenOutShieldRender.enabled = true;
+            _putAwayShieldRender.enabled = false;
         }
 
         // Unlike the toggle above, this step reads _shieldVisualization with no null check, so a
         // shield visualization carrying a Render_ShieldModify must exist.
-        Render_ShieldModify renWepMod = _pRM._shieldVisualization.GetComponent<Render_ShieldModify>();
+        Render_ShieldModify renWepMod = GetComponent<Render_ShieldModify>();
         renWepMod._modifierTag = _modifierTag;
-        renWepMod._meshRender = _pRM._shieldVisualization._takenOutShieldRender;
+        renWepMod._meshRender = _takenOutShieldRender;
         renWepMod.Init_ParticleElements();
     }
 
@@ -408,16 +436,16 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
     /// </summary>
     public void Display_PutAwayShield(string _modifierTag)
     {
-        if (_pRM._shieldVisualization != null)
+        if (_takenOutShieldRender != null && _putAwayShieldRender != null)
         {
-            _pRM._shieldVisualization._putAwayShieldRender.enabled = true;
-            _pRM._shieldVisualization._takenOutShieldRender.enabled = false;
+            _putAwayShieldRender.enabled = true;
+            _takenOutShieldRender.enabled = false;
         }
 
         // Apply Shader Client-Side
-        Render_ShieldModify renWepMod = _pRM._shieldVisualization.GetComponent<Render_ShieldModify>();
+        Render_ShieldModify renWepMod = GetComponent<Render_ShieldModify>();
         renWepMod._modifierTag = _modifierTag;
-        renWepMod._meshRender = _pRM._shieldVisualization._putAwayShieldRender;
+        renWepMod._meshRender = _putAwayShieldRender;
         renWepMod.Init_ParticleElements();
     }
 

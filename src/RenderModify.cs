@@ -9,6 +9,7 @@ using UnityEngine;
 public class RenderModify : MonoBehaviour
 {
     public MeshRenderer _meshRender;
+    public Dictionary<string, EquipData> _scriptInventoryOverride;
     public GameObject _objModel;                                                                // Key visual object that will be centered around for boss scroll.
 
     [Header ("Render Meshes")]

@@ -29,7 +29,7 @@ public class ScriptableAudio : MonoBehaviour
     {
         _aSrc.volume = Random.Range(_params._minVolume, _params._maxVolume);
         _aSrc.pitch = Random.Range(_params._minPitch, _params._maxPitch);
-        _aSrc.PlayDelayed(_delay);
+        _aSrc.Play();
     }
 
     public void Play_NewSpawnAudioClip(AudioSource _aSrc, GameObject _spawnObject, float _minVolume, float _maxVolume, float _minPitch, float _maxPitch)

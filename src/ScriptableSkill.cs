@@ -76,12 +76,12 @@ public class ScriptableSkill : ScriptableObject
 
         // When rank 0 has neither an animator behavior nor a cast effect, this return also skips
         // the per-rank prefab check below.
-        if (_skillRanks[0]._animatorBehavior == null && _castEffectCollection._castEffect == null)
+        if (_skillRanks[0]._animatorBehavior == null && _castEffectCollection._castSkillEffect == null)
             return;
 
-        if (_skillRanks[0]._animatorBehavior != null && _castEffectCollection._castEffect != null)
+        if (_skillRanks[0]._animatorBehavior != null && _castEffectCollection._castSkillEffect != null)
         {
-            _castEffectCollection._castEffect = null;
+            _castEffectCollection._castSkillEffect = null;
             Debug.LogError("You cannot use both a Skill Animator Behavior and a Skill Casting Effect together.");
         }
 
@@ -92,10 +92,10 @@ public class ScriptableSkill : ScriptableObject
             if (_rank._applyPrefabToPlayer)
                 continue;
 
-            if (_rank._skillPrefab != null)
+            if (_rank._skillObjectOutput._skillObject != null)
             {
-                _rank._skillPrefab = null;
-                Debug.LogError("You must enable [Apply Prefab To Player] for the '" + _rank._rank + "' rank in order to create the Skill from a prefab attached to the player.");
+                _rank._skillObjectOutput._skillObject = null;
+                Debug.LogError("You must enable [Apply Prefab To Player] for the '" + _rank._rankTag + "' rank in order to create the Skill from a prefab attached to the player.");
             }
         }
     }
@@ -118,9 +118,9 @@ public class ScriptableSkill : ScriptableObject
         #region Skill Stamina Regen Check
         // A cost of 0 skips the check. A cost equal to the current value passes: with a cost of
         // 20, stamina 20 can cast and stamina 19 is blocked.
-        if (_currentRank._skillStamina > 0)
+        if (_currentRank._staminaCost > 0)
         {
-            if (_obj._pStats._currentStamina < _currentRank._skillStamina)
+            if (_obj._currentStamina < _currentRank._staminaCost)
                 return true;
         }
         #endregion
@@ -130,15 +130,15 @@ public class ScriptableSkill : ScriptableObject
         // stamina and magicka.
         if (_currentRank._weaponStamina > 0)
         {
-            if (!_obj._aBase.Has_WeaponBlockStamina(_currentRank._weaponStamina))
+            if (_obj._currentStamina < _currentRank._weaponStamina)
                 return true;
         }
         #endregion
 
         #region Skill Magicka Regen Check
-        if (_currentRank._skillMagicka > 0)
+        if (_currentRank._manaCost > 0)
         {
-            if (_obj._pStats._currentMagicka < _currentRank._skillMagicka)
+            if (_obj._currentMana < _currentRank._manaCost)
                 return true;
         }
         #endregion
@@ -166,13 +166,13 @@ public class ScriptableSkill : ScriptableObject
             return;
 
         // Confirm if the skill can stack with another skill already playing
-        if (!_currentRank._canStackWithSkills && _obj._pCasting._playingSkill)
+        if (!_currentRank._canStackWithSkills && _obj._pCasting._isCasting)
             return;
 
         Debug.Log(this.name + " had an input pressed to begin it's effects.");
 
         // Send the command to the server; the server will verify that the command is valid
-        _obj._pCasting.CmdProcess_PlayerSkillInput(_pSkill: this, _rankValue);
+        _obj._pCasting.CmdProcess_PlayerSkillInput(_skillName, _rankValue);
     }
 
     /// <summary>
@@ -187,12 +187,12 @@ public class ScriptableSkill : ScriptableObject
         SkillRanking _currentRank = _skillRanks[_rankValue];
 
         // Confirm if the skill can stack with another skill already playing
-        if (!_currentRank._canStackWithSkills && _obj._pCasting._playingSkill)
+        if (!_currentRank._canStackWithSkills && _obj._pCasting._isCasting)
             return;
 
         // The object returned by Init_SkillObject goes straight into Init_NewSkillObject, which
         // also receives the same rank value.
-        Init_NewSkillObject(_obj._ePStats.Init_SkillObject(_skillRanks: _skillRanks, _rankValue), _obj, _rankValue);
+        Init_NewSkillObject(Instantiate(_skillRanks[_rankValue]._skillObjectOutput._skillObject), _obj, _rankValue);
     }
 
     /// <summary>
@@ -210,17 +210,17 @@ public class ScriptableSkill : ScriptableObject
         PlayerStats _pStats = _obj._pStats;
         PlayerCasting _pCasting = _obj._pCasting;
 
-        _skObj.GetComponent<SkillObject>().Update_SkillObject(this, _currentRank, _obj.name, _obj._tag, _obj.gameObject, _pStats._characterStats.GetListOfStats(), _refresh: false);
-        _skObj.transform.SetParent(_obj._ePStats._skillUseObj.transform);
+        _skObj.GetComponent<SkillObject>().Update_SkillObject(this, _currentRank, _obj.name, _obj.tag, _obj.gameObject, null, _refresh: false);
+        _skObj.transform.SetParent(_obj.transform);
 
         // Zeroing after SetParent places the object exactly at the origin of _skillUseObj.
         _skObj.transform.localPosition = Vector3.zero;
 
         // Store all Object Behavior scripts on the server-side to initialize them properly on the new object instance
-        ObjectBehavior_Base[] _obBases = _skObj.GetComponents<ObjectBehavior_Base>();
+        SkillObjectBehavior[] _obBases = _skObj.GetComponents<SkillObjectBehavior>();
 
-        foreach (ObjectBehavior_Base _obBase in _obBases)
-            _obBase._SkillObject = _skObj;
+        foreach (SkillObjectBehavior _obBase in _obBases)
+            _obBase._skillObject = _skObj.GetComponent<SkillObject>();
 
         _skObj.GetComponent<SkillObject>().Cache_AllChildParticleSystems();
         _skObj.GetComponent<SkillObject>().Init_ObjectLifeSpan();
@@ -230,9 +230,9 @@ public class ScriptableSkill : ScriptableObject
 
         // The air-time lock comes from the asset's _airTimeLockBuffer, so every rank shares the
         // same value.
-        _pCasting.Set_AirTimeLockTime(_airTimeLockBuffer);
-        _pCasting.Update_PlayingSkill(true);
-        _pCasting.CmdRecieve_PlayerSkillAnimation(this);
+        _pCasting._pMove._airTimeLockBuffer = _airTimeLockBuffer;
+        _pCasting._isCasting = true;
+        _pCasting._pVisual.Cmd_CrossFadeAnim(_skillCastAnimation, _animCastSmoothing, 0);
 
         if (_skillCastAnimation != null)
         {
@@ -252,7 +252,7 @@ public class ScriptableSkill : ScriptableObject
         // non-empty.
         if (_obBases.Length > 0)
         {
-            foreach (ObjectBehavior_Base _behavior in _obBases)
+            foreach (SkillObjectBehavior _behavior in _obBases)
             {
                 _behavior._maxLifespan = _currentRank._baseSkillLifespan;
 
@@ -260,6 +260,12 @@ public class ScriptableSkill : ScriptableObject
                     _behavior.Override_DefaultSettings(_currentRank._overrideBaseSettings);
             }
         }
+    }
+
+    public SkillStruct Obtain_FormattedSkillStructure()
+    {
+        SkillStruct _skillStruct = Player._mainPlayer._pCasting._playerSkillStructs.Find(x => x._skillName == _skillName);
+        return _skillStruct ?? new SkillStruct { _skillName = _skillName };
     }
     #endregion
 }

@@ -33,6 +33,7 @@ public class ScriptableWeapon : ScriptableEquipment
     public bool _useAltWeaponType;
     public BlockEquipType _blockEquipType;
     public AttackAnimationType _anim_attackType;
+    public WeaponPoseSet _posingSet;
 
     // COMBAT ELEMENT TYPES
     public ScriptableCombatElement _combatElement;

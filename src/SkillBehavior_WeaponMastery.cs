@@ -16,14 +16,14 @@ public class SkillBehavior_WeaponMastery : SkillObjectBehavior
 
     public override void Init_SkillBehavior()
     {
-        if (_skillObject._setPlayer == null || _skillObject._Stats == null)
+        if (_skillObject._parentPlayer == null || _skillObject._Stats == null)
             return;
 
-        PlayerEquipment _pEquip = _skillObject._setPlayer.GetComponent<PlayerEquipment>();
-        PlayerCharacterStats _pChar = _skillObject._setPlayer.GetComponent<PlayerCharacterStats>();
+        PlayerEquipment _pEquip = _skillObject._parentPlayer.GetComponent<PlayerEquipment>();
+        PlayerStats _pChar = _skillObject._parentPlayer.GetComponent<PlayerStats>();
 
         // Player must be weilding valid weapon type to enable this skill buff; conditions are checked by the server in PlayerCombat
-        if (_pEquip._scriptWeapon._weaponType != _setWeaponType)
+        if (_pEquip._pCombat._currentScriptableWeaponType != _setWeaponType)
             return;
 
         // The cast to int drops any fraction, so a parameter of 2.7 becomes 2.

@@ -43,7 +43,7 @@ public class SkillBehavior_bounce : SkillObjectBehavior
         if (_skillInput_d != 0 || _skillInput_s)
         {
             // While the player is sprinting, held input does nothing.
-            if (!_p._isSprinting)
+            if (!_p._pVisual._visualAnimator.GetBool("sprint"))
             {
                 _inputHoldBuffer = 0.2f;
                 _p?._pVisual.Cmd_CrossFadeAnim("BounceSkill", 0.1f, 0);

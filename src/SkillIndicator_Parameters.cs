@@ -21,4 +21,14 @@ public class SkillIndicator_Parameters
     public LayerMask layerMask;
     public Vector3 _clampAngleAxis;
     public bool _snapAngle;
+    public LayerMask _terrLayer;
+    public LayerMask _stairLayer;
+
+    [Header("Indicated Ability")]
+    public SkillIndicatorObject _skillIndicator;
+    public SkillControlType _iType;
+    public AbilityInputContext _IC;
+    public string _abilityName;
+    public Vector3 _playerPos;
+    public bool _isOBJInView;
 }

@@ -7,4 +7,11 @@ public class SkillLoadOutSlot
     public string _loadoutTag;
     public ScriptableSkill _scriptSkill;
     public int _skillStructIndex;
+
+    public void EmptySlot(SkillLoadOutSlot _slot)
+    {
+        _slot._loadoutTag = "";
+        _slot._scriptSkill = null;
+        _slot._skillStructIndex = -1;
+    }
 }

@@ -15,4 +15,47 @@ public class SkillObject : MonoBehaviour
     [Space]
     [HideInInspector] public Player _parentPlayer;
     [HideInInspector] public Creep _parentCreep;
+    public ParticleSystem[] _childParticleSystems;
+    public SkillObjectStats _Stats;
+
+    [Header("Repeating Skill")]
+    public bool _isRepeating;
+    public int _currentRepeatCount;
+    public int _maxNumOfRepeats;
+
+    public void Update_SkillObject(ScriptableSkill _setSkill, SkillRanking _setRank, string _casterName, string _casterTag, GameObject _caster, object _casterStats, bool _refresh)
+    {
+        _scriptSkill = _setSkill;
+        _skillRank = System.Array.IndexOf(_setSkill._skillRanks, _setRank);
+        _parentPlayer = _caster.GetComponent<Player>();
+        _parentCreep = _caster.GetComponent<Creep>();
+    }
+
+    public void Cache_AllChildParticleSystems()
+    {
+        _childParticleSystems = GetComponentsInChildren<ParticleSystem>();
+    }
+
+    public void Init_ObjectLifeSpan()
+    {
+        StartCoroutine(Handle_ObjectLifeSpan());
+    }
+
+    public System.Collections.IEnumerator Handle_ObjectLifeSpan()
+    {
+        yield return null;
+        float _lifespan = 0f;
+        foreach (SkillObjectBehavior _behavior in GetComponents<SkillObjectBehavior>())
+            _lifespan = Mathf.Max(_lifespan, _behavior._maxLifespan);
+        if (_lifespan <= 0f) yield break;
+        yield return new WaitForSeconds(_lifespan);
+        Cancel_Effect();
+    }
+
+    public void Cancel_Effect()
+    {
+        foreach (SkillObjectBehavior _behavior in GetComponents<SkillObjectBehavior>())
+            _behavior.End_SkillBehavior();
+        Destroy(gameObject);
+    }
 }

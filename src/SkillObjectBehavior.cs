@@ -24,6 +24,7 @@ public abstract class SkillObjectBehavior : MonoBehaviour
     public float _skillInput_d;
     public bool _skillInput_s;
     public AbilityEssentialsStats _AbilityEssentialsStats;
+    public System.Collections.Generic.List<string> _skillBaseSettings;
 
     [Header("Skill Behavior Visuals")]
     public Transform _pind;
@@ -48,6 +49,11 @@ public abstract class SkillObjectBehavior : MonoBehaviour
     {
         Init_Links();
         Init_SkillBehavior();
+    }
+
+    public void Override_DefaultSettings(System.Collections.Generic.List<string> _settings)
+    {
+        _skillBaseSettings = _settings;
     }
 
     public void Init_Links()

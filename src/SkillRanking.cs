@@ -35,4 +35,13 @@ public class SkillRanking
     public ScriptableCondition _selfConditionOutput;
     public SkillObjectSlot _earlySkillObjectOutput;
     public SkillObjectSlot _skillObjectOutput;
+
+    [Header("Skill Object Settings")]
+    public Object _animatorBehavior;
+    public bool _applyPrefabToPlayer;
+    public int _weaponStamina;
+    public bool _canStackWithSkills;
+    public float _baseSkillLifespan;
+    public MovementLockType _setMoveCondition;
+    public System.Collections.Generic.List<string> _overrideBaseSettings;
 }

@@ -55,90 +55,91 @@ public class SkillToolTip : TooltipElement {
         _scaleTypeText.text = "";
 
         #region Apply Skill Scale Type and its _statScalingType (ex. DMG (Statpoint) Scaling)
-        if(_scriptSkill._skillScaleType.ToString() == "Physical") {
+        if(_scriptSkill._skillDamageType == DamageType.Strength || _scriptSkill._skillDamageType == DamageType.Dexterity) {
 
             _scaleTypeText.text = "Physical Infusion";
             _scaleTypeIcon.color = Color.white;
 
-        } else if(_scriptSkill._skillScaleType.ToString() == "Magic") {
+        } else if(_scriptSkill._skillDamageType == DamageType.Mind) {
 
-            Color _skillMagicColor = ScriptableModifier._current.Get_ElementalColor(_scriptSkill._elementalType);
+            Color _skillMagicColor = Color.cyan;
             _scaleTypeText.text = "<color=#" + ColorUtility.ToHtmlStringRGB(_skillMagicColor) + ">Magic Infusion</color>";
             _scaleTypeIcon.color = _skillMagicColor;
 
-        } else if(_scriptSkill._skillScaleType.ToString() == "Physical_Plus") {
+        } else if(_scriptSkill._skillDamageType == DamageType.Pure) {
 
             _scaleTypeText.text = "Multiple Infusion";
             _scaleTypeIcon.color = Color.white;
         }
         #endregion
         #region Apply Skill Stronger Damage (DMG (StatPoint)) Scaling
-        if(_scriptSkill._statScalingType.ToString() == "AttackPower") {
+        if(_scriptSkill._skillDamageType == DamageType.Strength) {
             _scaleTypeText.text += " (Strength)";
-        } else if(_scriptSkill._statScalingType.ToString() == "DexPower") {
+        } else if(_scriptSkill._skillDamageType == DamageType.Dexterity) {
             _scaleTypeText.text += " (Dexterity)";
-        } else if(_scriptSkill._statScalingType.ToString() == "MagicPower") {
+        } else if(_scriptSkill._skillDamageType == DamageType.Mind) {
             _scaleTypeText.text += " (Intelligence)";
         }
         #endregion
 
         //Apply appropriate costs for the Skill
         #region - Assign Skill Cost / Cast Time Values -
-        if(_skillStruct._manaCost == 0) {
+        SkillRanking _rankParams = _scriptSkill._skillRanks[_skillStruct._rank];
+        if(_rankParams._manaCost == 0) {
             _manaCostTabObject.SetActive(false);
         } else {
             _manaCostTabObject.SetActive(true);
-            _manaCost.text = _skillStruct._manaCost.ToString() + " Mana";
+            _manaCost.text = _rankParams._manaCost.ToString() + " Mana";
         }
 
-        if(_skillStruct._healthCost == 0) {
+        if(_rankParams._healthCost == 0) {
             _healthCostTabObject.SetActive(false);
         } else {
             _healthCostTabObject.SetActive(true);
-            _healthCost.text = _skillStruct._healthCost.ToString() + " HP";
+            _healthCost.text = _rankParams._healthCost.ToString() + " HP";
         }
 
-        if(_skillStruct._staminaCost == 0) {
+        if(_rankParams._staminaCost == 0) {
             _staminaCostTabObject.SetActive(false);
         } else {
             _staminaCostTabObject.SetActive(true);
-            _staminaCost.text = _skillStruct._staminaCost.ToString() + " ST";
+            _staminaCost.text = _rankParams._staminaCost.ToString() + " ST";
         }
 
-        if(_skillStruct._itemObjCost == null && _skillStruct._itemCost == 0) {
+        if(_rankParams._requiredItem == null && _rankParams._requiredItemQuantity == 0) {
             _itemCostTabObject.SetActive(false);
         } else {
             _itemCostTabObject.SetActive(true);
             //Assume player has enough items
             ItemToolTip _itemToolTip = ToolTipManager._current._itemToolTip;
-            _itemToolTip._scriptItem = ScriptableItem._current.Get_ScriptableItemByID(_skillStruct._itemIDRef);
+            _itemToolTip._scriptItem = _rankParams._requiredItem;
             _itemIcon.sprite = _itemToolTip._scriptItem._itemIcon;
 
-            _itemCost.text = _skillStruct._itemCost.ToString();
+            _itemCost.text = _rankParams._requiredItemQuantity.ToString();
         }
         #endregion
 
         //Apply the Skill's Cast / Cooldown Time
-        _castTime.text = "Cast Time: " + _skillStruct._castTime.ToString() + "s";
-        _coolDown.text = _skillStruct._coolDown.ToString() + "s Cooldown";
+        _castTime.text = "Cast Time: " + _rankParams._castTime.ToString() + "s";
+        _coolDown.text = _rankParams._coolDown.ToString() + "s Cooldown";
 
         #region Apply / Display the Skill's Required Conditions
         //Index the Skill's required conditions in _skillConditionsListing
         _skillConditionsListing.text = "";
 
-        int _searchConditionIDTag = ScriptableSkill._current.Get_ConditionArrayIndex(_scriptSkill._skillIDTag);
+        int _searchConditionIDTag = _scriptSkill._weaponTypeRequirements.Length > 0 || _scriptSkill._requireShield ? 0 : -1;
 
         if(_searchConditionIDTag > -1) {
-            if(_scriptSkill._skillConditions._weaponType != 0) {
+            if(_scriptSkill._weaponTypeRequirements.Length > 0 && !_scriptSkill._weaponTypeRequirements[0]._wepType._isTwoHanded) {
                 _skillConditionsListing.text += " 1-Handed Weapon / Shield Only\n";
 
-            } else if(_scriptSkill._skillConditions._weapon2HType != 0) {
+            } else if(_scriptSkill._weaponTypeRequirements.Length > 0 && _scriptSkill._weaponTypeRequirements[0]._wepType._isTwoHanded) {
                 _skillConditionsListing.text += " Valid 2-Handed Weapon\n";
 
-            } else if(_scriptSkill._skillConditions._needsTwinWield) {
+            } else if(_scriptSkill._weaponTypeRequirements.Length > 1) {
                 _skillConditionsListing.text += " Valid Twin Wield Setup\n";
 
-            } else if(_scriptSkill._skillConditions._needsShield) {
+            } else if(_scriptSkill._requireShield) {
                 _skillConditionsListing.text += " Valid Shield\n";
 
             }

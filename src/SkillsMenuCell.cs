@@ -105,7 +105,7 @@ public class SkillsMenuCell : TabMenuCell
         for(int i = 0; i < _pCasting._skillLoadoutSlots.Length; i++) {
             if (_pCasting._skillLoadoutSlots[i]._scriptSkill == _selectedListEntry._pSkillSlot.Obtain_ScriptSkill()) {
                 _heldSkill = _pCasting._skillLoadoutSlots[i]._scriptSkill;
-                _pCasting.CmdUpdate_AssignedSkill(false, _heldSkill, i);
+                _pCasting.CmdUpdate_AssignedSkill(false, _heldSkill._skillName, i);
                 break;
             }
         }
@@ -211,7 +211,7 @@ public class SkillsMenuCell : TabMenuCell
     public void Handle_DragSkillIconControl() {
         _skillDragIconObject.SetActive(_isDraggingSkillIcon);
         if (_isDraggingSkillIcon) _skillDragIconRect.transform.position = new Vector3(Input.mousePosition.x + 45, Input.mousePosition.y - 30, Input.mousePosition.z);
-        if(_skillStructDrag != null)
+        if(_skillStructDrag != null && GameManager._current.LocateSkill(_skillStructDrag._skillName) != null)
             _skillDragIconSprite.sprite = GameManager._current.LocateSkill(_skillStructDrag._skillName)._skillIcon;
     }
     public void Set_DragIconInfo(ScriptableSkill _scriptSkill) {

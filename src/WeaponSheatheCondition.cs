@@ -2,6 +2,6 @@ using UnityEngine;
 
 public enum WeaponSheatheCondition : byte
 {
-    PUT_AWAY,
-    TAKEN_OUT,
+    SHEATHED,
+    UNSHEATHED,
 }

@@ -67,7 +67,16 @@ namespace UnityEngine
         // Runs one command (and the frame it is followed by); false once the loop should end.
         public static bool Execute(string line)
         {
-            line = line.Trim();
+            try { return Command(line.Trim()); }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is OverflowException)
+            {
+                Console.Out.WriteLine("error: " + line.Trim() + ": " + e.Message);
+                return !Application.s_quit;
+            }
+        }
+
+        static bool Command(string line)
+        {
             if (line.Length == 0 || line.StartsWith("#")) return !Application.s_quit;
             int sp = line.IndexOf(' ');
             string cmd = sp < 0 ? line : line.Substring(0, sp), rest = sp < 0 ? "" : line.Substring(sp + 1).Trim();

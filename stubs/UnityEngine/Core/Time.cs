@@ -59,7 +59,13 @@ namespace UnityEngine
         public static void Log(object message) => Write("", message);
         public static void LogWarning(object message) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
-        public static void LogException(Exception exception) => Write("Exception: ", exception);
+        public static void LogException(Exception exception)
+        {
+            var lines = new System.Collections.Generic.List<string> { exception.GetType().FullName + ": " + exception.Message };
+            foreach (var l in (exception.StackTrace ?? "").Split('\n'))
+                if (l.Trim().Length > 0 && !l.Contains(" System.Reflection.") && !l.Contains("InvokeStub_")) lines.Add(l.TrimEnd());
+            Write("Exception: ", string.Join("\n", lines));
+        }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f, bool depthTest = true) { }
     }

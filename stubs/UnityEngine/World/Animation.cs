@@ -10,22 +10,16 @@ namespace UnityEngine
         internal string _name;
         public float length, normalizedTime, speed;
         public bool loop;
-        public int shortNameHash => Animator.StringToHash(_name ?? "");
-        public int fullPathHash => Animator.StringToHash("Base Layer." + _name);
         public bool IsName(string name) => name == _name || name == "Base Layer." + _name;
-        public bool IsTag(string tag) => false;
     }
 
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
-        public bool applyRootMotion;
         readonly Dictionary<string, object> _params = new Dictionary<string, object>();
         readonly Dictionary<int, float> _weights = new Dictionary<int, float>();
         readonly Dictionary<int, string> _states = new Dictionary<int, string>();
-
-        public static int StringToHash(string name) { unchecked { int h = 23; foreach (char c in name) h = h * 31 + c; return h; } }
 
         T Get<T>(string name) => _params.TryGetValue(name, out object v) && v is T t ? t : default;
         public void SetBool(string name, bool value) => _params[name] = value;
@@ -40,11 +34,9 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f) => _states[layer < 0 ? 0 : layer] = stateName;
         public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = 0f) => Play(stateName, layer, normalizedTime);
-        public void CrossFadeInFixedTime(string stateName, float transitionDuration, int layer = -1) => Play(stateName, layer);
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { _name = _states.TryGetValue(layer, out var s) ? s : null, speed = speed };
         public bool IsInTransition(int layer) => false;
         public void SetLayerWeight(int layer, float weight) => _weights[layer] = weight;
         public float GetLayerWeight(int layer) => _weights.TryGetValue(layer, out float w) ? w : (layer == 0 ? 1f : 0f);
-        public void Rebind() { _states.Clear(); }
     }
 }

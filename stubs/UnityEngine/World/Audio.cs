@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine audio (AudioSource, AudioClip, AudioListener, AudioReverbZone, UnityEngine.Audio.AudioMixer/AudioMixerGroup): values kept, nothing heard.
+// Stand-in for UnityEngine audio (AudioSource, AudioClip, AudioListener, AudioReverbZone, UnityEngine.Audio.AudioMixer): values kept, nothing heard.
 using System.Collections.Generic;
 
 namespace UnityEngine.Audio
@@ -8,12 +8,6 @@ namespace UnityEngine.Audio
         readonly Dictionary<string, float> _values = new Dictionary<string, float>();
         public bool SetFloat(string name, float value) { _values[name] = value; return true; }
         public bool GetFloat(string name, out float value) => _values.TryGetValue(name, out value);
-        public bool ClearFloat(string name) => _values.Remove(name);
-    }
-
-    public class AudioMixerGroup : Object
-    {
-        public AudioMixer audioMixer;
     }
 }
 
@@ -24,16 +18,13 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length;
-        public int frequency = 44100, channels = 2;
-        public int samples => (int)(length * frequency);
     }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public Audio.AudioMixerGroup outputAudioMixerGroup;
         public float volume = 1f, pitch = 1f, spatialBlend, minDistance = 1f, maxDistance = 500f, time, panStereo, dopplerLevel = 1f, spread;
-        public bool loop, mute, playOnAwake = true, bypassEffects;
+        public bool loop, mute;
         public int priority = 128;
         public AudioRolloffMode rolloffMode;
         public bool isPlaying { get; private set; }
@@ -43,14 +34,11 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() { isPlaying = false; time = 0f; }
         public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = true; }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) { }
     }
 
     public class AudioListener : Behaviour
     {
         public static float volume = 1f;
-        public static bool pause;
     }
 
     public class AudioReverbZone : Behaviour

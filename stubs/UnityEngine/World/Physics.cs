@@ -27,7 +27,6 @@ namespace UnityEngine
     {
         public Vector3 point, normal;
         public Collider thisCollider, otherCollider;
-        public float separation;
     }
 
     public class Collision
@@ -38,8 +37,6 @@ namespace UnityEngine
         public GameObject gameObject => collider != null ? collider.gameObject : null;
         public Transform transform => collider != null ? collider.transform : null;
         public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public int contactCount => contacts.Length;
-        public ContactPoint GetContact(int i) => contacts[i];
     }
 
     public class Rigidbody : Component
@@ -69,7 +66,6 @@ namespace UnityEngine
         }
         public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
         public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
 
         internal void Step(float dt)
         {
@@ -91,8 +87,7 @@ namespace UnityEngine
     public class CharacterController : Collider
     {
         public Vector3 center;
-        public float height = 2f, radius = 0.5f, slopeLimit = 45f, stepOffset = 0.3f, skinWidth = 0.08f, minMoveDistance = 0.001f;
-        public bool detectCollisions = true;
+        public float height = 2f, radius = 0.5f, slopeLimit = 45f, stepOffset = 0.3f, skinWidth = 0.08f;
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
         public CollisionFlags collisionFlags { get; private set; }
@@ -128,7 +123,6 @@ namespace UnityEngine
             collisionFlags = flags;
             return flags;
         }
-        public bool SimpleMove(Vector3 speed) { Move((speed + Physics.gravity) * Time.deltaTime); return isGrounded; }
     }
 
     public struct PhysicsScene

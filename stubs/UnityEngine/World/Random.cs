@@ -65,6 +65,5 @@ namespace UnityEngine
             }
         }
 
-        public static Color ColorHSV() => Color.HSVToRGB(value, value, value);
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
     public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
     public enum LightmapBakeType { Realtime = 4, Baked = 2, Mixed = 1 }
-    public enum LightType { Spot, Directional, Point, Area }
 
     public class Shader : Object
     {
@@ -35,21 +34,17 @@ namespace UnityEngine
     public class Material : Object
     {
         public Shader shader;
-        public int renderQueue = 2000;
         readonly Dictionary<int, object> _props = new Dictionary<int, object>();
         Material() { }
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source)
         {
-            shader = source.shader; name = source.name; renderQueue = source.renderQueue;
+            shader = source.shader; name = source.name;
             foreach (var kv in source._props) _props[kv.Key] = kv.Value;
         }
         T Get<T>(int id, T fallback) => _props.TryGetValue(id, out object v) && v is T t ? t : fallback;
-        public bool HasProperty(string name) => _props.ContainsKey(Shader.PropertyToID(name));
-        public bool HasProperty(int id) => _props.ContainsKey(id);
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
         public void SetColor(string n, Color c) => SetColor(Shader.PropertyToID(n), c);
         public void SetColor(int id, Color c) => _props[id] = c;
         public Color GetColor(string n) => GetColor(Shader.PropertyToID(n));
@@ -61,19 +56,12 @@ namespace UnityEngine
         public void SetInt(string n, int v) => SetFloat(n, v);
         public void SetInt(int id, int v) => SetFloat(id, v);
         public int GetInt(string n) => (int)GetFloat(n);
-        public void SetVector(string n, Vector4 v) => SetVector(Shader.PropertyToID(n), v);
-        public void SetVector(int id, Vector4 v) => _props[id] = v;
-        public Vector4 GetVector(string n) => GetVector(Shader.PropertyToID(n));
-        public Vector4 GetVector(int id) => Get(id, Vector4.zero);
         public void SetTexture(string n, Texture t) => SetTexture(Shader.PropertyToID(n), t);
         public void SetTexture(int id, Texture t) => _props[id] = t;
         public Texture GetTexture(string n) => GetTexture(Shader.PropertyToID(n));
         public Texture GetTexture(int id) => Get<Texture>(id, null);
         public void SetTextureOffset(string n, Vector2 o) => _props[Shader.PropertyToID(n + "_ST.offset")] = o;
         public Vector2 GetTextureOffset(string n) => Get(Shader.PropertyToID(n + "_ST.offset"), Vector2.zero);
-        public void EnableKeyword(string k) => _props[Shader.PropertyToID("#" + k)] = true;
-        public void DisableKeyword(string k) => _props.Remove(Shader.PropertyToID("#" + k));
-        public bool IsKeywordEnabled(string k) => _props.ContainsKey(Shader.PropertyToID("#" + k));
     }
 
     public class Texture : Object
@@ -101,7 +89,6 @@ namespace UnityEngine
             }
             return true;
         }
-        public byte[] EncodeToPNG() => _data;
         public void Apply() { }
     }
 
@@ -114,7 +101,6 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture;
-        public Rect rect;
     }
 
     public class Mesh : Object
@@ -132,8 +118,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
-        public bool receiveShadows = true;
-        public int sortingOrder;
         Material[] _shared = new Material[0];
         bool _instanced;
         public bool isVisible => enabled && gameObject.activeInHierarchy;
@@ -164,8 +148,6 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh;
-        public Transform rootBone;
-        public Transform[] bones = new Transform[0];
         readonly Dictionary<int, float> _blend = new Dictionary<int, float>();
         public void SetBlendShapeWeight(int index, float value) => _blend[index] = value;
         public float GetBlendShapeWeight(int index) => _blend.TryGetValue(index, out float v) ? v : 0f;
@@ -175,12 +157,11 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
+        public bool flipX;
     }
 
     public class Light : Behaviour
     {
-        public LightType type = LightType.Point;
         public Color color = Color.white;
         public float intensity = 1f, range = 10f, spotAngle = 30f, colorTemperature = 6570f, shadowStrength = 1f;
         public Texture cookie;
@@ -195,7 +176,6 @@ namespace UnityEngine
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth, orthographicSize = 5f;
         public bool orthographic, forceIntoRenderTexture;
-        public int cullingMask = -1;
         public RenderTexture targetTexture;
         public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
         public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
@@ -251,7 +231,6 @@ namespace UnityEngine
         public static Color fogColor = Color.gray, ambientLight = Color.gray, ambientSkyColor = Color.gray;
         public static float fogDensity = 0.01f, fogStartDistance, fogEndDistance = 300f, ambientIntensity = 1f;
         public static FogMode fogMode = FogMode.ExponentialSquared;
-        public static Material skybox;
     }
 
     public static class QualitySettings

@@ -10,9 +10,9 @@ namespace UnityEngine
             RenderSettings.fog = false;
             RenderSettings.fogColor = RenderSettings.ambientLight = RenderSettings.ambientSkyColor = Color.gray;
             RenderSettings.fogDensity = 0.01f; RenderSettings.fogStartDistance = 0f; RenderSettings.fogEndDistance = 300f; RenderSettings.ambientIntensity = 1f;
-            RenderSettings.fogMode = FogMode.ExponentialSquared; RenderSettings.skybox = null;
+            RenderSettings.fogMode = FogMode.ExponentialSquared;
             QualitySettings.vSyncCount = 1; QualitySettings.antiAliasing = 0;
-            AudioListener.volume = 1f; AudioListener.pause = false;
+            AudioListener.volume = 1f;
         }
     }
 }

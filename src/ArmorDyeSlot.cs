@@ -1,0 +1,10 @@
+[System.Serializable]
+public class ArmorDyeSlot
+{
+    public ScriptableArmorDye _scriptDye;
+
+    public void EmptyOutSlot_Handler()
+    {
+        _scriptDye = null;
+    }
+}

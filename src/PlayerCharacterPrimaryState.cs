@@ -1,0 +1,5 @@
+public enum PlayerCharacterPrimaryState : byte
+{
+    None,
+    Skill_01
+}

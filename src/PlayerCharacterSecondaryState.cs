@@ -1,0 +1,5 @@
+public enum PlayerCharacterSecondaryState : byte
+{
+    None,
+    Skill_01
+}

@@ -1,0 +1,5 @@
+public enum StatKey : byte
+{
+    None,
+    WeaponMastery
+}

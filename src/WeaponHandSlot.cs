@@ -1,0 +1,5 @@
+public enum WeaponHandSlot : byte
+{
+    Right_Hand,
+    Left_Hand
+}
