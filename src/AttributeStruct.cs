@@ -11,4 +11,6 @@ public struct AttributeStruct
 	public int _attributeID;
 
 	public int _attributeValue;
+
+	public int allocated;
 }

@@ -104,13 +104,6 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public bool _isRollingStats;
 
-    [Header("Attribute Points")]
-    public int _unspentPoints;
-    public int _strengthAttribute;
-    public int _mindAttribute;
-    public int _dexterityAttribute;
-    public int _vitalityAttribute;
-
     public bool _clothesOff;
 
     public int _availableAttributePoints;
@@ -208,20 +201,20 @@ public partial class CharacterCreationManager : MonoBehaviour
         ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
         _availableAttributePoints = 20;
-        _strengthCounter.text = _strengthAttribute.ToString();
-        _mindCounter.text = _mindAttribute.ToString();
-        _dexterityCounter.text = _dexterityAttribute.ToString();
-        _vitalityCounter.text = _vitalityAttribute.ToString();
+        _strengthCounter.text = _pap._strengthAttribute.ToString();
+        _mindCounter.text = _pap._mindAttribute.ToString();
+        _dexterityCounter.text = _pap._dexterityAttribute.ToString();
+        _vitalityCounter.text = _pap._vitalityAttribute.ToString();
 
-        if (GameManager._current != null)
+        if (_pap != null)
         {
-            if (_unspentPoints != _availableAttributePoints)
+            if (_pap._unspentPoints != _availableAttributePoints)
             {
-                _unspentPointsCounter.text = (_unspentPoints.ToString() + ". You can have a second helping!");
+                _unspentPointsCounter.text = (_pap._unspentPoints.ToString() + ". You can have a second helping!");
             }
             else
             {
-                _unspentPointsCounter.text = _unspentPoints.ToString();
+                _unspentPointsCounter.text = _pap._unspentPoints.ToString();
             }
         }
     }
@@ -229,11 +222,11 @@ public partial class CharacterCreationManager : MonoBehaviour
     public void Handle_AttributeSetParams()
     {
         ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
-        int[] _playerStats = { _strengthAttribute, _mindAttribute, _dexterityAttribute, _vitalityAttribute };
+        int[] _playerStats = { _pap._strengthAttribute, _pap._mindAttribute, _pap._dexterityAttribute, _pap._vitalityAttribute };
 
-        if (GameManager._current != null)
+        if (_pap != null)
         {
-            if(_unspentPoints <= 0)
+            if(_pap._unspentPoints <= 0)
             {
                 for(int i = 0; i < _addPointButtons.Length; i++)
                 {
@@ -292,12 +285,12 @@ public partial class CharacterCreationManager : MonoBehaviour
     {
         ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        if (GameManager._current == null)
+        if (_pap == null)
         {
             return;
         }
 
-        if(_unspentPoints == 0)
+        if(_pap._unspentPoints == 0)
         {
             return;
         }
@@ -305,29 +298,29 @@ public partial class CharacterCreationManager : MonoBehaviour
         switch (_index)
         {
             case 0:
-                _strengthAttribute += _customizationTabs[7]._incrementValue;
+                _pap._strengthAttribute += _customizationTabs[7]._incrementValue;
                 break;
 
             case 1:
-                _mindAttribute += _customizationTabs[7]._incrementValue;
+                _pap._mindAttribute += _customizationTabs[7]._incrementValue;
                 break;
 
             case 2:
-                _dexterityAttribute += _customizationTabs[7]._incrementValue;
+                _pap._dexterityAttribute += _customizationTabs[7]._incrementValue;
                 break;
 
             case 3:
-                _vitalityAttribute += _customizationTabs[7]._incrementValue;
+                _pap._vitalityAttribute += _customizationTabs[7]._incrementValue;
                 break;
         }
 
-        _unspentPoints -= _customizationTabs[7]._incrementValue;
+        _pap._unspentPoints -= _customizationTabs[7]._incrementValue;
     }
     public void Subtract_PointToAttribute(int _index)
     {
         ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        if (GameManager._current == null)
+        if (_pap == null)
         {
             return;
         }
@@ -363,29 +356,29 @@ public partial class CharacterCreationManager : MonoBehaviour
         switch (_index)
         {
             case 0:
-                _strengthAttribute -= _customizationTabs[7]._incrementValue;
+                _pap._strengthAttribute -= _customizationTabs[7]._incrementValue;
                 break;
 
             case 1:
-                _mindAttribute -= _customizationTabs[7]._incrementValue;
+                _pap._mindAttribute -= _customizationTabs[7]._incrementValue;
                 break;
 
             case 2:
-                _dexterityAttribute -= _customizationTabs[7]._incrementValue;
+                _pap._dexterityAttribute -= _customizationTabs[7]._incrementValue;
                 break;
 
             case 3:
-                _vitalityAttribute -= _customizationTabs[7]._incrementValue;
+                _pap._vitalityAttribute -= _customizationTabs[7]._incrementValue;
                 break;
         }
 
-        _unspentPoints += _customizationTabs[7]._incrementValue;
+        _pap._unspentPoints += _customizationTabs[7]._incrementValue;
     }
 
     public void Roll_AttributePoints()
     {
         ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
-        _unspentPoints = 0;
+        _pap._unspentPoints = 0;
 
         _isRollingStats = true;
 
@@ -398,7 +391,7 @@ public partial class CharacterCreationManager : MonoBehaviour
             switch (_rand)
             {
                 case 0:
-                    _strengthAttribute++;
+                    _pap._strengthAttribute++;
                     _remainingPoints--;
 
                     if (_remainingPoints <= 0)
@@ -406,7 +399,7 @@ public partial class CharacterCreationManager : MonoBehaviour
                         break;
                     }
 
-                    _mindAttribute++;
+                    _pap._mindAttribute++;
                     _remainingPoints--;
 
                     if(_remainingPoints <= 0)
@@ -414,7 +407,7 @@ public partial class CharacterCreationManager : MonoBehaviour
                         break;
                     }
 
-                    _dexterityAttribute++;
+                    _pap._dexterityAttribute++;
                     _remainingPoints--;
 
                     if(_remainingPoints <= 0)
@@ -422,34 +415,34 @@ public partial class CharacterCreationManager : MonoBehaviour
                         break;
                     }
 
-                    _vitalityAttribute++;
+                    _pap._vitalityAttribute++;
                     _remainingPoints--;
                     break;
 
                 case 1:
 
-                    _strengthAttribute--;
+                    _pap._strengthAttribute--;
                     _remainingPoints--;
                     if (_remainingPoints <= 0)
                     {
                         break;
                     }
 
-                    _mindAttribute--;
+                    _pap._mindAttribute--;
                     _remainingPoints--;
                     if (_remainingPoints <= 0)
                     {
                         break;
                     }
 
-                    _dexterityAttribute--;
+                    _pap._dexterityAttribute--;
                     _remainingPoints--;
                     if (_remainingPoints <= 0)
                     {
                         break;
                     }
 
-                    _vitalityAttribute--;
+                    _pap._vitalityAttribute--;
                     _remainingPoints--; 
 
                     break;
@@ -465,11 +458,11 @@ public partial class CharacterCreationManager : MonoBehaviour
     public void Reset_AttributePoints()
     {
         ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
-        _strengthAttribute = 5;
-        _mindAttribute = 5;
-        _dexterityAttribute = 5;
-        _vitalityAttribute = 5;
-        _unspentPoints = 20;
+        _pap._strengthAttribute = 5;
+        _pap._mindAttribute = 5;
+        _pap._dexterityAttribute = 5;
+        _pap._vitalityAttribute = 5;
+        _pap._unspentPoints = 20;
     }
 
     public void ClearCharacterNameInputField()
@@ -513,7 +506,9 @@ public partial class CharacterCreationManager : MonoBehaviour
         _maxTemplateIndex = _scriptablePlayerRaces[_currentRaceSelected]._appearanceTemplates.Length;
 
         _currentTemplateIndex = 0;
+        var _points = (_pap._unspentPoints, _pap._strengthAttribute, _pap._mindAttribute, _pap._dexterityAttribute, _pap._vitalityAttribute);
         _pap = _scriptablePlayerRaces[_currentRaceSelected]._appearanceTemplates[0];
+        (_pap._unspentPoints, _pap._strengthAttribute, _pap._mindAttribute, _pap._dexterityAttribute, _pap._vitalityAttribute) = _points;
         _pap._setRaceTag = _scriptablePlayerRaces[_currentRaceSelected]._raceName;
         RandomizeAll();
     }
@@ -573,7 +568,7 @@ public partial class CharacterCreationManager : MonoBehaviour
     {
         ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        if (GameManager._current == null)
+        if (_pap == null)
         {
             return;
         }
@@ -1007,11 +1002,11 @@ public partial class CharacterCreationManager : MonoBehaviour
 
         _newFile._appearanceProfile = _pap;
 
-        _newFile._version = GlobalStats._version;
+        _newFile = _pdm.Scriptable_TransferActiveCharacterDataToSaveFile(_pap, _newFile);
 
         _newFile = _newFile.Init_ApplyBaseStats();
-        _newFile._statsProfile._attributePoints = _unspentPoints;
-        int[] _attributeValues = { _strengthAttribute, _mindAttribute, _dexterityAttribute, _vitalityAttribute };
+        _newFile._statsProfile._attributePoints = _pap._unspentPoints;
+        int[] _attributeValues = { _pap._strengthAttribute, _pap._mindAttribute, _pap._dexterityAttribute, _pap._vitalityAttribute };
         for (int i = 0; i < _attributeValues.Length; i++)
             _newFile._statsProfile._attributes[i]._attributeValue = _attributeValues[i];
 

@@ -170,7 +170,7 @@ public class CharacterSelectManager : MonoBehaviour
 
         if (_playerStats.Length == 0) return;
 
-        if (GameManager._current == null) return;
+        if (_pap == null) return;
 
         _pap = _pdm._characterFiles[_pdm.SelectedFileIndex]?._appearanceProfile ?? _pap;
 
@@ -298,7 +298,7 @@ public class CharacterSelectManager : MonoBehaviour
     {
         ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        if(GameManager._current == null)
+        if(_pap == null)
         {
             return;
         }
@@ -317,7 +317,7 @@ public class CharacterSelectManager : MonoBehaviour
         ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
         ProfileDataManager _pdm = ProfileDataManager._current;
 
-        if (GameManager._current == null)
+        if (_pap == null)
         {
             return;
         }
@@ -409,7 +409,7 @@ public class CharacterSelectManager : MonoBehaviour
     {
         ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        if(GameManager._current == null)
+        if(_pap == null)
         {
             return;
         }
@@ -434,7 +434,7 @@ public class CharacterSelectManager : MonoBehaviour
     {
         PlayerAppearanceStruct _pap = GameManager._current.Claim_CustomizationElement(3);
 
-        if (GameManager._current == null)
+        if (_pap == null)
         {
             yield break;
         }

@@ -79,6 +79,7 @@ public partial class CombatCollider : MonoBehaviour
     }
 
     public bool spawned => _collider.enabled;
+    public bool _enabled { get => _collider.enabled; set => _collider.enabled = value; }
 
     public void Spawn()
     {
@@ -278,7 +279,7 @@ public partial class CombatCollider : MonoBehaviour
                 {
                     int _levelDifference = Mathf.Abs(_isParentPlayer._currentLevel - _hitPlayer._currentLevel);
 
-                    if(_levelDifference >= GameManager._current._statLogics._playerPVP_LevelDifference)
+                    if(_levelDifference >= Player._playerPVP_LevelDifference)
                     {
                         return;
                     }
@@ -412,31 +413,47 @@ public partial class CombatCollider : MonoBehaviour
 
     public void Apply_Damage(ITakeDamage _damageable, int _passedLevel, int _damageValue, bool _isCriticalHit, ScriptableCombatElement _combatElement, Vector3 _hitPoint)
     {
-        DamageStruct _tDMG = new DamageStruct
-        {
-            _netObj = _parentObject != null ? _parentObject.GetComponent<NetworkIdentity>() : null,
-            _damageElement = _combatElement,
-            _conditionSlot = _scriptableConditionSlot,
-            _forceConditionApply = _forceConditionApply,
-            _levelDifference = _passedLevel,
-            _damageValue = _damageValue,
-            _appliedForce = _damageForce,
-            _threatAmount = _threatAmount,
-            _damageType = _dmgType,
-            _damageWeight = _dmgWeight,
-            _entityDamageType = _isParentPlayer != null ? EntityDamageType.PLAYER : _isParentCreep != null ? EntityDamageType.CREEP : EntityDamageType.NULL,
-            _colliderType = _colliderType,
-            _damageDirection = transform.forward,
-            _colliderHitPoint = _hitPoint,
-            _isCriticalHit = _isCriticalHit,
-            _ignoreIFrames = _ignoreIFrames,
-            _noHitStun = _noHitstunChance,
-            _forceOnly = _forceOnlyCollider,
-            _isProjectileCollider = _projectileObject != null,
-            _canReflect = true,
-            _ignorePlayerBlock = _ignoreBlock,
-            _allowParryStagger = _canParryStagger
-        };
+        DamageStruct _tDMG = new DamageStruct(
+            gameObject,
+            _parentObject, 
+            _scriptWeapon, 
+            _damageValue, 
+            _passedLevel,
+            _hitPoint,
+            _dmgType, 
+            DamageForce.None,
+            _combatElement,                        
+
+            _damageForce, 
+            _forceOnlyCollider,
+            _applyDirectionalForce,
+
+            _isCriticalHit, 
+            _damageCreeps, 
+            _ignoreIFrames,
+            _ignoreEvasionChance,  
+            _ignoreCriticalChance,
+
+            _resetCritChanceOnEnable,
+            _flattenEntityEffect, 
+            _disableOnHurt,
+
+            _noHitstunChance,
+            _ignoreBlock,
+
+            _canParryStagger,
+            _clientsideHitbox,
+            _clientSideBuffer,
+
+            _forceConditionApply,
+            _threatAmount,
+            true);
+
+        _tDMG._conditionSlot = _scriptableConditionSlot;
+        _tDMG._damageWeight = _dmgWeight;
+        _tDMG._entityDamageType = _isParentPlayer != null ? EntityDamageType.PLAYER : _isParentCreep != null ? EntityDamageType.CREEP : EntityDamageType.NULL;
+        _tDMG._colliderType = _colliderType;
+        _tDMG._isProjectileCollider = _projectileObject != null;
 
         _damageable.Take_Damage(_tDMG);
     }

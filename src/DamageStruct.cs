@@ -55,4 +55,30 @@ public struct DamageStruct
 	public bool _ignorePlayerBlock;
 
 	public bool _allowParryStagger;
+
+	public DamageStruct(GameObject _colliderObject, GameObject _parentObject, ScriptableWeapon _weapon, int _damageValue, int _levelDifference, Vector3 _hitPoint,
+		DamageType _damageType, DamageForce _force, ScriptableCombatElement _damageElement, float _appliedForce, bool _forceOnly, bool _applyDirectionalForce,
+		bool _isCriticalHit, bool _damageCreeps, bool _ignoreIFrames, bool _ignoreEvasion, bool _ignoreCritical, bool _resetCritOnEnable, bool _flattenEffect,
+		bool _disableOnHurt, bool _noHitStun, bool _ignorePlayerBlock, bool _allowParryStagger, bool _clientsideHitbox, float _clientSideBuffer,
+		bool _forceConditionApply, float _threatAmount, bool _canReflect)
+	{
+		this = default;
+		_netObj = _parentObject != null ? _parentObject.GetComponent<NetworkIdentity>() : null;
+		_damageDirection = _colliderObject.transform.forward;
+		_colliderHitPoint = _hitPoint;
+		this._damageValue = _damageValue;
+		this._levelDifference = _levelDifference;
+		this._damageType = _damageType;
+		this._damageElement = _damageElement;
+		this._appliedForce = _appliedForce;
+		this._forceOnly = _forceOnly;
+		this._isCriticalHit = _isCriticalHit;
+		this._ignoreIFrames = _ignoreIFrames;
+		this._noHitStun = _noHitStun;
+		this._ignorePlayerBlock = _ignorePlayerBlock;
+		this._allowParryStagger = _allowParryStagger;
+		this._forceConditionApply = _forceConditionApply;
+		this._threatAmount = _threatAmount;
+		this._canReflect = _canReflect;
+	}
 }

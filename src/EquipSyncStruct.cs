@@ -62,4 +62,6 @@ public struct EquipSyncStruct
 	public string _shieldTag;
 
 	public string _shieldModifier;
+
+	public string[] _equippedEquipNames => new string[] { _helmTag ?? "", _chestTag ?? "", _leggingTag ?? "", _capeTag ?? "", _ringTag ?? "", _weaponTag ?? "", _altWeaponTag ?? "", _shieldTag ?? "" };
 }

@@ -123,7 +123,7 @@ public class EquipToolTip : TooltipElement {
         _equipIconBackground.color = GameManager._current._statLogics._itemRarityColors[(int)_itemRarity];
 
         _toolTipName.text = _modifierTag + _scriptEquip._itemName;
-        _toolTipSubName.text = "";
+        _toolTipSubName.text = _scriptEquip._subName;
         _equipToolTipType.text = _scriptEquip._equipType.ToString();
 
         _toolTipDescription.text = _scriptEquip._itemDescription;
@@ -157,8 +157,8 @@ public class EquipToolTip : TooltipElement {
 
 
         //Check the loaded _itemData modifiers
-        if(_modifier != null) {
-            _statStruct = StatStruct.Combine(_statStruct, _modifier._modifierStatStruct, _modifier._modifierPercentage);
+        if(_itemData != null) {
+            if(_modifier != null) _statStruct = StatStruct.Combine(_statStruct, _modifier._modifierStatStruct, _modifier._modifierPercentage);
         }
         
         //Apply Stat Display based on the cached _statStruct

@@ -12,4 +12,7 @@ public class ItemListDataEntry : ListDataEntry
     [Header("Owner")]
     public PlayerInventory _inventory;
     public PlayerEquipment _playerEquipment;
+
+    public bool _isEquipped => _itemData._isEquipped;
+    public int _slotIndex => _inventory.Find_ItemSlot(_itemData);
 }

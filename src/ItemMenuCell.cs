@@ -47,7 +47,6 @@ public class ItemMenuCell : TabMenuCell {
     [Header("Inventory Tabs")]
     public ItemType _currentTab;
     public EquipCellTab _currentEquipCellTab;
-    public bool _showAllTabs;
     public GameObject _itemCellTabObject, _equipCellTabDockObject;
     public Transform _itemCell_gearContent;
     public Transform _itemCell_consumableContent;
@@ -105,14 +104,14 @@ public class ItemMenuCell : TabMenuCell {
         _removeButton.gameObject.SetActive(false);
         _useButton.gameObject.SetActive(false);
 
-        _currentTab = GameManager._current.LocateItem(_listEntry._itemData._itemName)._itemType;
+        _currentTab = _listEntry._itemData._itemType;
         _selectedItemListDataEntry = _listEntry;
 
         if (!(GameManager._current.LocateItem(_listEntry._itemData._itemName) is ScriptableEquipment)) {
             _useButton.gameObject.SetActive(true);
         } else {
             if (_currentEquipCellTab == EquipCellTab.GEAR) {
-                if (_listEntry._itemData._isEquipped) {
+                if (_listEntry._isEquipped) {
                     _removeButton.gameObject.SetActive(true);
                 } else {
                      if (GameManager._current.LocateItem(_listEntry._itemData._itemName) is ScriptableHelm ||
@@ -177,14 +176,14 @@ public class ItemMenuCell : TabMenuCell {
         if (_currentEquipCellTab == EquipCellTab.GEAR) {
             for (int i = 0; i < _equipSlots.Length; i++) {
                 if (_itemPromptWindowElement._objectToTrack == _equipSlots[i].gameObject) {
-                    _listEntry._playerEquipment.CmdUse_EquipItem(_listEntry._inventory.Find_ItemSlot(_listEntry._itemData), i);
+                    _listEntry._playerEquipment.CmdUse_EquipItem(_listEntry._slotIndex, i);
                     break;
                 }
             }
         } else if (_currentEquipCellTab == EquipCellTab.VANITY) {
             for (int i = 0; i < _equipSlots.Length; i++) {
                 if (_itemPromptWindowElement._objectToTrack == _equipSlots[i].gameObject) {
-                    _listEntry._playerEquipment.CmdUse_EquipVanityItem(_listEntry._inventory.Find_ItemSlot(_listEntry._itemData), true);
+                    _listEntry._playerEquipment.CmdUse_EquipVanityItem(_listEntry._slotIndex, true);
                     break;
                 }
             }
@@ -201,15 +200,15 @@ public class ItemMenuCell : TabMenuCell {
     public void PromptCmd_TransmogEquip(ItemListDataEntry _listEntry) {
         for (int i = 0; i < _equipSlots.Length; i++) {
             if (_itemPromptWindowElement._objectToTrack == _equipSlots[i].gameObject) {
-                _listEntry._playerEquipment.CmdUse_TransmogItem(_listEntry._inventory.Find_ItemSlot(_listEntry._itemData), i);
+                _listEntry._playerEquipment.CmdUse_TransmogItem(_listEntry._slotIndex, i);
                 break;
             } 
         }
     }
     public void PromptButton_UseItem() {
-        if (false == false) {
-            _selectedItemListDataEntry._inventory.Cmd_UseItem(_selectedItemListDataEntry._inventory.Find_ItemSlot(_selectedItemListDataEntry._itemData));
-            Actions_WithOtherMenus(_selectedItemListDataEntry._itemSlot.gameObject, GameManager._current.LocateItem(_selectedItemListDataEntry._itemData._itemName)._itemType == ItemType.CONSUMABLE);
+        if (_selectedItemListDataEntry._itemData._isLootable == false) {
+            _selectedItemListDataEntry._itemData.Use_Item();
+            Actions_WithOtherMenus(_selectedItemListDataEntry._itemSlot.gameObject, _selectedItemListDataEntry._itemData._isConsumable);
         } else {
             Init_QuestionTooltip("Do you want to USE this chest?", "USE CHEST");
         }
@@ -273,11 +272,11 @@ public class ItemMenuCell : TabMenuCell {
             _itemName = _itemName.Remove(_itemName.Length-1);
         }
         string _message = _quantity + " " + _itemName + (_itemData._quantity > 1 ? "s" : "") + " were dropped.";
-        _inventory.Cmd_DropItem(_inventory.Find_ItemSlot(_itemData), _quantity);
+        _itemData.Drop_Item(_quantity);
         PlayerStats_Messenger(_message);
     }
     public void PromptCmd_DropCurrency() {
-        _inventory.Cmd_DropItem(_inventory.Find_ItemSlot(_selectedItemListDataEntry._itemData), _selectedItemListDataEntry._itemData._quantity);
+        _selectedItemListDataEntry._itemData.Drop_Item(_selectedItemListDataEntry._itemData._quantity);
         Cancel_ItemPromptWindow();
         Destroy_ItemCells_SingleListData(_selectedItemListDataEntry._itemData);
         Close_ItemTooltip();
@@ -386,14 +385,14 @@ public class ItemMenuCell : TabMenuCell {
     }
     public void Refresh_EquipCells() {
         for (int i = 2; i < _equipSlots.Length-4; i++) {
-            ItemListDataEntry _heldEntry = _equipSlots[i]._pEquipment._equipLoadout[i] != null ? _inventory._itemUIList.Find(x => x._itemData == _equipSlots[i]._pEquipment._equipLoadout[i]) : null;
+            ItemListDataEntry _heldEntry = _equipSlots[i]._pEquipment._equipLoadout[i] != null ? _equipSlots[i]._pEquipment._equipLoadout[i]._itemListEntry : null;
             if (_heldEntry != null) {
                 _playerStats._pEquipment.Send_ReapplyEquipmentFromInventory(_heldEntry, i);
             }
         }
     }
     public void Sort_Items() {
-        _showAllTabs = true;
+        _currentTab = ItemType.None;
         for(int i = 0; i < _inventoryTabButtons.Length; i++) {
             _inventoryTabButtons[i].interactable = true;
         }
@@ -481,8 +480,7 @@ public class ItemMenuCell : TabMenuCell {
 
     // Item UI Prefabs
     public void Create_ItemListData(ItemData _itemData) {
-        ItemType _itemType = GameManager._current.LocateItem(_itemData._itemName)._itemType;
-        Transform _container = _itemType == ItemType.GEAR || _itemType == ItemType.CONSUMABLE || _itemType == ItemType.TRADE ? (_itemType == ItemType.GEAR ? _itemCell_gearContent : _itemType == ItemType.CONSUMABLE ? _itemCell_consumableContent : _itemCell_tradeContent) : null;
+        Transform _container = _itemData._itemType == ItemType.GEAR || _itemData._itemType == ItemType.CONSUMABLE || _itemData._itemType == ItemType.TRADE ? (_itemData._itemType == ItemType.GEAR ? _itemCell_gearContent : _itemData._itemType == ItemType.CONSUMABLE ? _itemCell_consumableContent : _itemCell_tradeContent) : null;
         if (_container == null) return;
 
         ItemListDataEntry _listEntry = new ItemListDataEntry();
@@ -491,17 +489,16 @@ public class ItemMenuCell : TabMenuCell {
         _listEntry._inventory = _inventory;
         _listEntry._playerEquipment = _playerEquipment;
 
-        _listEntry._tabValue = (int)_itemType;
+        _listEntry._tabValue = (int)_listEntry._itemData._itemType;
 
-        _listEntry._dataNameText.text = _listEntry._itemData._itemName;
+        _listEntry._itemData.Apply_DataToItemListDataEntry(_listEntry);
    
         _inventory.PopulateItemUIList(_listEntry);
     }
 
     public void Destroy_ItemCells_SingleListData(ItemData _itemData) {
         // Find Item from Holder
-        ItemType _itemType = GameManager._current.LocateItem(_itemData._itemName)._itemType;
-        Transform _container = _itemType == ItemType.GEAR || _itemType == ItemType.CONSUMABLE || _itemType == ItemType.TRADE ? (_itemType == ItemType.GEAR ? _itemCell_gearContent : _itemType == ItemType.CONSUMABLE ? _itemCell_consumableContent : _itemCell_tradeContent) : null;
+        Transform _container = _itemData._itemType == ItemType.GEAR || _itemData._itemType == ItemType.CONSUMABLE || _itemData._itemType == ItemType.TRADE ? (_itemData._itemType == ItemType.GEAR ? _itemCell_gearContent : _itemData._itemType == ItemType.CONSUMABLE ? _itemCell_consumableContent : _itemCell_tradeContent) : null;
         if (_container == null) return;
 
         Component[] _entries = _container.GetComponentsInChildren<ItemListDataEntry>();

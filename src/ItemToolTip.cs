@@ -43,7 +43,7 @@ public class ItemToolTip : TooltipElement {
 
         //Apply Item Name and Description
         _toolTipName.text = _scriptItem._itemName;
-        _toolTipSubName.text = "";
+        _toolTipSubName.text = _scriptItem._subName;
         _itemToolTipType.text = _scriptItem._itemType.ToString();
 
         _toolTipDescription.text = _scriptItem._itemDescription;

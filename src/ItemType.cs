@@ -5,5 +5,6 @@ public enum ItemType : byte
 {
     GEAR,
     CONSUMABLE,
-    TRADE
+    TRADE,
+    None
 }

@@ -9,6 +9,7 @@ using Steamworks;
 public partial class Player : NetworkBehaviour
 {
     public static Player _mainPlayer;
+    public static int _playerPVP_LevelDifference = 10;
 
     [HideInInspector] public PlayerMove _pMove;
     [HideInInspector] public PlayerStats _pStats;
@@ -566,6 +567,11 @@ public partial class Player : NetworkBehaviour
 
     public void Init_CameraResetParams() // in case the spirit drone isnt destroyed via loading screen in time
     {
+        if (_pCombat != null && _pCombat._spiritDrone != null)
+        {
+            Destroy(_pCombat._spiritDrone);
+        }
+
         if (CameraFunction._current != null)
         {
             if (CameraFunction._current._cameraTarget != null)
@@ -609,6 +615,11 @@ public partial class Player : NetworkBehaviour
 
                 Debug.Log(_recalledMapInstance);
 
+                if (_pCombat != null && _pCombat._spiritDrone != null)
+                {
+                    _pCombat.Spirit_CleanUp();
+                }
+
 
                 // Cleanup Player Stats and Zones
 
@@ -630,6 +641,9 @@ public partial class Player : NetworkBehaviour
 
                 if (_pCombat != null)
                 {
+                    _pCombat._healingBufferClock = -5;
+                    _pCombat._healingBufferCheck = false;
+
                     if (_currentPlayerCondition != PlayerCondition.DEAD)
                     {
                         _currentPlayerAction = PlayerAction.INSAFETY;

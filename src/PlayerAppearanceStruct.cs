@@ -64,8 +64,22 @@ public struct PlayerAppearanceStruct
     public float _clothContrast;
     public float _clothSaturation;
 
+    public int _unspentPoints;
+    public int _strengthAttribute;
+    public int _mindAttribute;
+    public int _dexterityAttribute;
+    public int _vitalityAttribute;
+
+    public int _facialHairValue;
+    public bool _hasChangedHead;
+    public bool _hasChangedColor;
+    public bool _hasChangedBody;
+
     public bool _hideHelm;
     public bool _hideCape;
     public bool _hideChest;
     public bool _hideLeggings;
+
+    public static bool operator ==(PlayerAppearanceStruct _a, PlayerAppearanceStruct _b) => _a.Equals(_b);
+    public static bool operator !=(PlayerAppearanceStruct _a, PlayerAppearanceStruct _b) => !_a.Equals(_b);
 }

@@ -619,7 +619,7 @@ public class PlayerCasting : NetworkBehaviour
     [ClientRpc]
     public void Rpc_SpawnEarlySkillObj(int _castRank)
     {
-        Instantiate(_currentCastSkill._skillRanks[_castRank]._earlySkillObjectOutput._skillObject, transform.position, transform.rotation);
+        _cachedProjectileObj.Early_EmitObject(_castRank);
     }
 
     [ClientCallback]
@@ -862,7 +862,6 @@ public class PlayerCasting : NetworkBehaviour
             // cache spawn structure
             var _spawned = Instantiate(_foundSkill._skillRanks[_rankValue]._skillObjectOutput._skillObject).GetComponent<SkillObject>();
             // find it's appropriate parent and connect the skill
-            _spawned.transform.position = transform.position;
 
             _cachedProjectileObj = _spawned;
             _activeSkillObjects[_spawned.GetInstanceID()] = _spawned.gameObject;
@@ -872,7 +871,7 @@ public class PlayerCasting : NetworkBehaviour
             // set initial mod values
             // casting mods
             _pMove.Init_CastingMoveMod(_foundSkill._movementSpeedDecrease);
-            _cachedProjectileObj.transform.rotation = transform.rotation;
+            _cachedProjectileObj.Start_ProjectileObject(transform.position, transform.rotation);
 
             // pass skill information into the cached cooldowns for the slot .. the timer on the caster is locked by the frame exacution condition above, but individual slots should be allowed to get these requests
             // for slot lock off of

@@ -96,6 +96,11 @@ public class PlayerCombat : NetworkBehaviour
     public int _lifeTapDivideMaxHealth;
     public string[] _projLargeDetection;
 
+    [Header("Spirit / Healing Buffer")]
+    public GameObject _spiritDrone;
+    public float _healingBufferClock;
+    public bool _healingBufferCheck;
+
     
 
     #region Attack/Weapon Util
@@ -319,27 +324,27 @@ public class PlayerCombat : NetworkBehaviour
         {
             if (_equippedWeapon == null)
             {
-                if (_meleeDamageCollider._collider.enabled)
+                if (_meleeDamageCollider._enabled)
                 {
-                    _meleeDamageCollider._collider.enabled = false;
+                    _meleeDamageCollider._enabled = false;
                     _meleeHitBox.enabled = false;
                 }
 
-                if (_meleeJumpDamageCollider._collider.enabled)
+                if (_meleeJumpDamageCollider._enabled)
                 {
-                    _meleeJumpDamageCollider._collider.enabled = false;
+                    _meleeJumpDamageCollider._enabled = false;
                     _meleeJumpHitBox.enabled = false;
                 }
 
-                if (_meleeJumpLandDamageCollider._collider.enabled)
+                if (_meleeJumpLandDamageCollider._enabled)
                 {
-                    _meleeJumpLandDamageCollider._collider.enabled = false;
+                    _meleeJumpLandDamageCollider._enabled = false;
                     _meleeJumpLandHitBox.enabled = false;
                 }
 
-                if (_meleeChargeCollider._collider.enabled)
+                if (_meleeChargeCollider._enabled)
                 {
-                    _meleeChargeCollider._collider.enabled = false;
+                    _meleeChargeCollider._enabled = false;
                     _meleeChargeHitBox.enabled = false;
                 }
             }
@@ -351,9 +356,9 @@ public class PlayerCombat : NetworkBehaviour
     {
         if ((_equippedWeapon == null ||
              _equippedWeapon != null && _equippedWeapon._anim_attackType == ScriptableWeapon.AttackAnimationType.MELEE)
-            && _meleeDamageCollider._collider.enabled || _meleeHitBox.enabled)
+            && _meleeDamageCollider._enabled || _meleeHitBox.enabled)
         {
-            _meleeDamageCollider._collider.enabled = false;
+            _meleeDamageCollider._enabled = false;
             _meleeHitBox.enabled = false;
         }
     }
@@ -822,6 +827,11 @@ public class PlayerCombat : NetworkBehaviour
     {
         Init_Interrupt();
         _player._pCombat.Cmd_ApplyBlockCondition(false);
+    }
+
+    public void Spirit_CleanUp()
+    {
+        Destroy(_spiritDrone);
     }
 
     #endregion

@@ -27,7 +27,6 @@ public class PlayerEquipment : NetworkBehaviour
     public Dictionary<string, EquipData> _equips = new Dictionary<string, EquipData>();
     
     public float _equipSoundInitBuffer;
-    public EquipData _query_Equipment;
 
     [Header("Armor Dyes")]
     public int _loadedHelmDyeSlotIndex = -1;
@@ -81,20 +80,19 @@ public class PlayerEquipment : NetworkBehaviour
 
     public void Set_EquipParams_BySyncStructs()
     {
-        string[] _equippedEquipNames = { _equipSyncStruct._helmTag, _equipSyncStruct._chestTag, _equipSyncStruct._leggingTag, _equipSyncStruct._capeTag, _equipSyncStruct._ringTag, _equipSyncStruct._weaponTag, _equipSyncStruct._altWeaponTag, _equipSyncStruct._shieldTag };
         string[] _equippedModifiers = { _equipSyncStruct._helmModifier, _equipSyncStruct._chestModifier, _equipSyncStruct._leggingModifier, _equipSyncStruct._capeModifier, _equipSyncStruct._ringModifier, _equipSyncStruct._weaponModifier, _equipSyncStruct._altWeaponModifier, _equipSyncStruct._shieldModifier };
-        if (_equippedEquipNames != null)
+        if (_equipSyncStruct._equippedEquipNames != null)
         {
-            for (int i = 0; i < _equippedEquipNames.Length; i++)
+            for (int i = 0; i < _equipSyncStruct._equippedEquipNames.Length; i++)
             {
-                if (string.IsNullOrEmpty(_equippedEquipNames[i]))
+                if (_equipSyncStruct._equippedEquipNames[i] == "")
                 {
                     if (_equips.ContainsKey(_syncSlotKeys[i]))
                         Init_UnEquipItem(_equips[_syncSlotKeys[i]]._heldItem);
                     continue;
                 }
 
-                ItemData _foundEquippedTarget = _pInventory.Find_ItemByName(_equippedEquipNames[i]) ?? new ItemData { _itemName = _equippedEquipNames[i], _modifierTag = _equippedModifiers[i], _isAltWeapon = _syncSlotKeys[i] == "LH" };
+                ItemData _foundEquippedTarget = _pInventory.Find_ItemByName(_equipSyncStruct._equippedEquipNames[i]) ?? new ItemData { _itemName = _equipSyncStruct._equippedEquipNames[i], _modifierTag = _equippedModifiers[i], _isAltWeapon = _syncSlotKeys[i] == "LH" };
                 Init_EquipItem(_foundEquippedTarget);
             }
         }
@@ -122,6 +120,7 @@ public class PlayerEquipment : NetworkBehaviour
         if (_isWep && _isAlt)
             _pCombat._foundAltWeaponEquip = _equips[_key];
 
+        StopCoroutine(Init_Equip(_key, _itemData, _scriptEquip));
         StartCoroutine(Init_Equip(_key, _itemData, _scriptEquip));
 
         if (isLocalPlayer)
@@ -134,12 +133,7 @@ public class PlayerEquipment : NetworkBehaviour
     public IEnumerator Init_Equip(string _key, ItemData _itemData, ScriptableEquipment _scriptEquip)
     {
         yield return null;
-        if (_scriptEquip is ScriptableArmor)
-            _pVisual._raceModelED.Apply_ArmorDisplay((ScriptableArmor)_scriptEquip);
-        else if (_scriptEquip is ScriptableShield)
-            _pVisual._raceModelED.Apply_ShieldDisplay((ScriptableShield)_scriptEquip, _itemData._modifierTag);
-        else if (_scriptEquip is ScriptableWeapon && _key == "RH")
-            _pVisual._raceModelED.Apply_WeaponDisplay((ScriptableWeapon)_scriptEquip, _itemData._modifierTag);
+        _pVisual.Init_EquipVisualization(_key, _itemData, _scriptEquip);
         _pStats.Apply_StatCalculations();
     }
 
@@ -154,12 +148,7 @@ public class PlayerEquipment : NetworkBehaviour
 
         _itemData._isEquipped = false;
         _equips.Remove(Get_EquipSlotKey(_scriptEquip, _itemData));
-        if (_scriptEquip is ScriptableArmor)
-            _pVisual._raceModelED.Remove_ArmorDisplay((ScriptableArmor)_scriptEquip);
-        else if (_scriptEquip is ScriptableShield)
-            _pVisual._raceModelED.Remove_ShieldDisplay();
-        else if (_scriptEquip is ScriptableWeapon && !_itemData._isAltWeapon)
-            _pVisual._raceModelED.Remove_WeaponDisplay();
+        _pVisual.Clear_EquipsBasedOnItemSlot(_itemData);
         _pStats.Apply_StatCalculations();
     }
 
@@ -184,7 +173,7 @@ public class PlayerEquipment : NetworkBehaviour
     [Command]
     public void Cmd_QueryEquipChange_VanityCheck(string _key)
     {
-        _equips[_key] = _query_Equipment;
+        _equips[_key] = _pInventory._query_Equipment;
     }
 
     [ClientCallback]

@@ -16,6 +16,7 @@ public class PlayerInventory : NetworkBehaviour
     public List<ItemData> _inventorySlots = new List<ItemData>();
     public List<ItemListDataEntry> _itemUIList = new List<ItemListDataEntry>();
     [SyncVar] public int _heldCurrency;
+    public EquipData _query_Equipment;
 
     [Header("Consumable Cooldown")]
     public float _itemCooling;

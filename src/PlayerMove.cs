@@ -362,7 +362,7 @@ public partial class PlayerMove : NetworkBehaviour
         }
 
         // In water Walk
-        if (_pWater._isInWater && _pWater._overWaterLevel && _pVisual._visualAnimator.GetBool("isMoving") == true)
+        if (_pWater._inWater && _pWater._overWaterLevel && _pVisual._visualAnimator.GetBool("isMoving") == true)
         {
             _pVisual._visualAnimator.SetBool("isMoving", false);
         }
@@ -573,7 +573,7 @@ public partial class PlayerMove : NetworkBehaviour
         // _airTime Handling
         if (_airTimeLockBuffer <= 0)
         {
-            if (!_playerController.isGrounded && _airTime < ((-gravityScale / 2f) * 1.12f) && _pWater._isInWater == false)
+            if (!_playerController.isGrounded && _airTime < ((-gravityScale / 2f) * 1.12f) && _pWater._inWater == false)
             {
                 _airTime += _gravity.y * _gravMultiply * Time.deltaTime;
             }
@@ -588,7 +588,7 @@ public partial class PlayerMove : NetworkBehaviour
         }
 
         // Reset Jump Param if grounded or In Water
-        if ((_playerController.isGrounded && _pWater._isInWater == false) ||
+        if ((_playerController.isGrounded && _pWater._inWater == false) ||
             _player._pMove._playerController.collisionFlags == CollisionFlags.CollidedBelow)
         {
             // Reset Jump
@@ -650,7 +650,7 @@ public partial class PlayerMove : NetworkBehaviour
     public void Handle_Gravity()
     {
         // On underwater, increase gravity apply
-        if (_pWater._isInWater)
+        if (_pWater._inWater)
         {
             _gravity.y = (gravityScale * _underwaterGravityScaleMod) * _gravMultiply;
         }
@@ -667,7 +667,7 @@ public partial class PlayerMove : NetworkBehaviour
     public void Handle_JumpControl()
     {
         // Hold jump
-        if (!_pWater._isInWater && _playerController.isGrounded)
+        if (!_pWater._inWater && _playerController.isGrounded)
         {
             if (initJumpPress)
                 Init_Jump(_jumpForce, _standardJumpForce / 2f, _baseGravityMultiplier); // Gravity multiply keeps gravity light for smooth jump path
@@ -677,7 +677,7 @@ public partial class PlayerMove : NetworkBehaviour
         else
         {
             // Buffers for Jump Inputs and Check state until gravity active to inject hold jump input
-            if (_pWater._isInWater && _playerController.isGrounded)
+            if (_pWater._inWater && _playerController.isGrounded)
             {
                 _jumpToLandBuffer = false;
             }
@@ -686,7 +686,7 @@ public partial class PlayerMove : NetworkBehaviour
             {
                 if ((_currentJumps + 1) <= _maxJumps)
                 {
-                    if (_pWater._isInWater)
+                    if (_pWater._inWater)
                     {
                         _disableDoubleJumpAnim = true;
                         Init_Jump(_underwaterJumpForce, _standardJumpForce / 2f, _baseGravityMultiplier);
@@ -704,7 +704,7 @@ public partial class PlayerMove : NetworkBehaviour
             // Handle Double Jump Animation
             if (_pVisual._visualAnimator.GetBool("isJumping"))
             { // Break and set jump false to handle anim prompts
-                if (_currentJumps > 1 && !_pWater._isInWater)
+                if (_currentJumps > 1 && !_pWater._inWater)
                 {
                     _currentJumps = 1;
 
@@ -728,7 +728,7 @@ public partial class PlayerMove : NetworkBehaviour
             // Check JumpForce after _standardJumpForce is 0
             if (initJumpPress == false && _jumpForce > 0)
             {
-                if (_currentJumps > 1 || _pWater._isInWater)
+                if (_currentJumps > 1 || _pWater._inWater)
                 {
                     _jumpForce = 0.0f;
                 }
@@ -736,7 +736,7 @@ public partial class PlayerMove : NetworkBehaviour
         }
 
         // -- Handle animations for jump
-        if (_playerController.isGrounded == false && !_pWater._isInWater)
+        if (_playerController.isGrounded == false && !_pWater._inWater)
         {
             if (_pVisual._visualAnimator.GetBool("isJumping") == false)
             {
@@ -746,7 +746,7 @@ public partial class PlayerMove : NetworkBehaviour
                 _isJumpInput = false;
             }
         }
-        else if (_pWater._isInWater)
+        else if (_pWater._inWater)
         {
             if (_pVisual._visualAnimator.GetBool("isJumping") == true)
             {
@@ -850,7 +850,7 @@ public partial class PlayerMove : NetworkBehaviour
     {
         yield return new WaitForEndOfFrame();
 
-        if (_pWater._isInWater == false)
+        if (_pWater._inWater == false)
             _pVisual._visualAnimator.SetBool("isJumping", false);
     }
 

@@ -136,13 +136,14 @@ public partial class PlayerQuesting : NetworkBehaviour
         return _quest == null ? null : _questProgressData.Find(_q => _q._questTag == _quest._questName);
     }
 
-    public int Obtain_Quest(string _questTag)
+    public ScriptableQuest Obtain_Quest(string _questTag)
     {
-        return _questProgressData.FindIndex(_q => _q._questTag == _questTag);
+        return _questProgressData.Exists(_q => _q._questTag == _questTag) ? GameManager._current.LocateQuest(_questTag) : null;
     }
 
-    public void Remove_Quest(int _index)
+    public void Remove_Quest(ScriptableQuest _quest)
     {
+        int _index = _questProgressData.FindIndex(_q => _q._questTag == _quest._questName);
         if (_index >= 0)
             Abandon_Quest(_index);
     }

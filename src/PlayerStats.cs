@@ -23,7 +23,18 @@ public class PlayerStats : NetworkBehaviour {
     [Header("Stat Struct Repository")]
     [SyncVar(hook = nameof(OnStatStructChange))] public StatStruct _statStruct;
     [SyncVar] public StatStruct _bonusStatStruct;
-    [SyncVar] public StatStruct _baseStatStruct;
+    [SyncVar] public StatStruct _baseStatStruct = new StatStruct(
+                                                        0.20f,// moveSpeed
+                                                        15,// attack
+                                                        12,// defense
+                                                        5,// speed
+                                                        25,// agility
+                                                        25,// wisdom
+                                                        0.25f,// casting
+                                                        5,//faith
+                                                        15,// endurance
+                                                        5); // spirit
+    StatStruct _newStatStruct;
     StatStruct _equipStatStruct;
 
     [Header("Class")]
@@ -155,6 +166,8 @@ public class PlayerStats : NetworkBehaviour {
 
                 // Local Side Handling
                 _newAttribute = _playerAttributes[_i];
+
+                _newAttribute.allocated = _oldAttribute.allocated;
                 _playerAttributes[_i] = _newAttribute;
                 break;
         }
@@ -184,6 +197,7 @@ public class PlayerStats : NetworkBehaviour {
             AttributeStruct _newAttribute = _syncAttributes[i];
 
             _newAttribute._attributeValue = _attributeValues[i];
+            _newAttribute.allocated = _pointsSpent[i];
 
             _syncAttributes[i] = _newAttribute;
         }
@@ -208,6 +222,8 @@ public class PlayerStats : NetworkBehaviour {
 
             _newAttribute._attributeName = _playerAttributes[i]._attributeName;
             _newAttribute._attributeID = _playerAttributes[i]._attributeID;
+
+            _newAttribute.allocated = _playerAttributes[i].allocated;
 
             _syncAttributes[i] = _newAttribute;
         }
@@ -401,7 +417,7 @@ public class PlayerStats : NetworkBehaviour {
         StatLogics _sl = GameManager._current._statLogics;
 
         // Build StatStruct from the level curves, the attribute points, the equipment and the bonuses
-        StatStruct _newStatStruct = _baseStatStruct;
+        _newStatStruct = _baseStatStruct;
         _newStatStruct._maxHealth += (int)_sl._maxHealthCurve.Evaluate(_currentLevel);
         _newStatStruct._maxMana += (int)_sl._maxManaCurve.Evaluate(_currentLevel);
         _newStatStruct._maxStamina += (int)_sl._maxStaminaCurve.Evaluate(_currentLevel);
@@ -410,6 +426,7 @@ public class PlayerStats : NetworkBehaviour {
         for (int i = 0; i < _syncAttributes.Count && i < _sl._statAttributes.Length; i++)
             _newStatStruct = StatStruct.Combine(_newStatStruct, _sl._statAttributes[i]._attributeModifier._statStruct, _syncAttributes[i]._attributeValue * _sl._statAttributes[i]._attributeModifier._statIncreasePercentage);
 
+        // Apply Items Bonuses
         _newStatStruct = StatStruct.Combine(_newStatStruct, _equipStatStruct, 1f);
         _statStruct = StatStruct.Combine(_newStatStruct, _bonusStatStruct, 1f);
     }

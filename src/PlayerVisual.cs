@@ -27,6 +27,7 @@ public partial class PlayerVisual : NetworkBehaviour {
 	[SyncVar(hook = nameof(OnAppearanceStructChange))]
 	public PlayerAppearanceStruct _playerAppearanceStruct;
 	public GameObject[] _objectsToHideOnSeperateScene;
+	public int _facialHair_Int;
 
 	public void OnAppearanceStructChange(PlayerAppearanceStruct _old, PlayerAppearanceStruct _new){
 	}
@@ -104,6 +105,10 @@ public partial class PlayerVisual : NetworkBehaviour {
     _playerAppearanceStruct = _newStruct;
   }
 
+	public void Apply_BodyPreset(int _presetIndex){
+		_playerAppearanceStruct = _playerRaceModel._scriptablePlayerRace._appearanceTemplates[_presetIndex];
+	}
+
 	[ContextMenu("Apply_Display(Debug)")]
 	public void Apply_NetworkedCharacterDisplay(){
 
@@ -161,7 +166,7 @@ public partial class PlayerVisual : NetworkBehaviour {
 	//PARTICLE EMISSIONS
 	[ClientCallback]
 	public void Handle_WaterRipplingEffect(){
-		if(_pWater._isInWater){
+		if(_pWater._inWater){
 			if(_player._pMove._playerController.velocity != Vector3.zero){
 				if(_player._pMove._playerController.velocity.magnitude > 0.3f){
 					if(!_waterRippleEffect.isPlaying){
@@ -476,5 +481,24 @@ public partial class PlayerVisual : NetworkBehaviour {
     _preventRotationLerp = true;
     yield return new WaitForSeconds(_time);
     _preventRotationLerp = false;
+  }
+
+  public void Init_EquipVisualization(string _key, ItemData _itemData, ScriptableEquipment _scriptEquip){
+    if (_scriptEquip is ScriptableArmor)
+      _raceModelED.Apply_ArmorDisplay((ScriptableArmor)_scriptEquip);
+    else if (_scriptEquip is ScriptableShield)
+      _raceModelED.Apply_ShieldDisplay((ScriptableShield)_scriptEquip, _itemData._modifierTag);
+    else if (_scriptEquip is ScriptableWeapon && _key == "RH")
+      _raceModelED.Apply_WeaponDisplay((ScriptableWeapon)_scriptEquip, _itemData._modifierTag);
+  }
+
+  public void Clear_EquipsBasedOnItemSlot(ItemData _itemData){
+    ScriptableEquipment _scriptEquip = GameManager._current.LocateItem(_itemData._itemName) as ScriptableEquipment;
+    if (_scriptEquip is ScriptableArmor)
+      _raceModelED.Remove_ArmorDisplay((ScriptableArmor)_scriptEquip);
+    else if (_scriptEquip is ScriptableShield)
+      _raceModelED.Remove_ShieldDisplay();
+    else if (_scriptEquip is ScriptableWeapon && !_itemData._isAltWeapon)
+      _raceModelED.Remove_WeaponDisplay();
   }
 }

@@ -9,7 +9,7 @@ public class PlayerWater : MonoBehaviour {
 	[Header("Player Water")]
 	[SerializeField]
 	public float _currentLoadBuffer;
-	public bool _isInWater;
+	public bool _inWater;
 	public bool _overWaterLevel;
 
 	public bool _canSwimUp;
@@ -24,7 +24,7 @@ public class PlayerWater : MonoBehaviour {
 	}
 
 	public void Handle_UnderwaterGravity(){
-		if(_isInWater){
+		if(_inWater){
 			_pMove._gravity.y -= _pMove.gravityScale * 0.8f;
 			_pMove._gravity.x *= 0.95f;
 			if(_pMove._gravity.y < -12){
@@ -58,8 +58,8 @@ public class PlayerWater : MonoBehaviour {
 	}
 
 	public void OnTriggerStay(Collider other){
-		if(!_isInWater){
-			_isInWater = true;
+		if(!_inWater){
+			_inWater = true;
 		}
 	}
 

@@ -99,6 +99,13 @@ public partial class ProfileDataManager : MonoBehaviour
         Delete_ProfileData();
     }
 
+    public CharacterFile Scriptable_TransferActiveCharacterDataToSaveFile(PlayerAppearanceStruct _appearance, CharacterFile _file)
+    {
+        _file._appearanceProfile = _appearance;
+        _file._version = GlobalStats._version;
+        return _file;
+    }
+
     public void Set_FileIndex(int _i) 
     {
         _selectedFileIndex = _i;

@@ -67,7 +67,7 @@ public class QuestMenuCell : TabMenuCell
                 }
             }
 
-            QuestProgressStruct _pQS = _pQuest.Obtain_QuestProgressStruct(_scriptQuest);
+            QuestProgressStruct _pQS = _scriptQuest.Obtain_QuestProgressStruct();
             QuestObjective _objective = _scriptQuest._questObjective;
 
             _questHeaderText.text = "Quest Log: " + _scriptQuest._questName;
@@ -78,7 +78,7 @@ public class QuestMenuCell : TabMenuCell
 
             string _errands = "~ Errands ~";
             
-            if(_pQS == null || _pQS._questComplete) {
+            if(_scriptQuest._questCompleted) {
                 _errands = _errands + "\n...";
 
                 if (_scriptQuest._questCompleteReturnMessage != null) {
@@ -144,8 +144,8 @@ public class QuestMenuCell : TabMenuCell
     public void Abandon_Quest() {
         if (_selectedQuest == null)
             return;
-        int _maybeQuest = _pQuest.Obtain_Quest(_selectedQuest._questName);
-        if (_maybeQuest >= 0) {
+        ScriptableQuest _maybeQuest = _pQuest.Obtain_Quest(_selectedQuest._questName);
+        if (_maybeQuest != null) {
             _pQuest.Remove_Quest(_maybeQuest);
             Select_QuestSlot(null);
         }

@@ -35,7 +35,7 @@ public class QuestMenuCellSlot : MonoBehaviour
             _slotFillImage.enabled = false;
             _questStatusIconObject.SetActive(false);
         } else {
-            _questProgressStruct = QuestMenuCell._current._pQuest.Obtain_QuestProgressStruct(_scriptQuest);
+            _questProgressStruct = _scriptQuest.Obtain_QuestProgressStruct();
             bool _readyToTurnIn = _questProgressStruct == null || _questProgressStruct._questComplete;
             bool _hasReached = _questProgressStruct == null;
 

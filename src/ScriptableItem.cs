@@ -7,6 +7,7 @@ public abstract class ScriptableItem : ScriptableObject
 	// --- GENERAL ITEM PARAMETERS
 	[Header("General Item Parameters")]
 	public string _itemName;
+	public string _subName;
 	public Sprite _itemIcon;
 	public ItemRarity _itemRarity;
 	[TextArea(1, 15)]

@@ -65,4 +65,11 @@ public class ScriptableQuest : ScriptableObject
     {
 
     }
+
+    public bool _questCompleted => Obtain_QuestProgressStruct() == null || Obtain_QuestProgressStruct()._questComplete;
+
+    public QuestProgressStruct Obtain_QuestProgressStruct()
+    {
+        return QuestMenuCell._current._pQuest.Obtain_QuestProgressStruct(this);
+    }
 }

@@ -31,6 +31,17 @@ public class SkillObject : MonoBehaviour
         _parentCreep = _caster.GetComponent<Creep>();
     }
 
+    public void Start_ProjectileObject(Vector3 _position, Quaternion _rotation)
+    {
+        transform.position = _position;
+        transform.rotation = _rotation;
+    }
+
+    public void Early_EmitObject(int _castRank)
+    {
+        Instantiate(_scriptSkill._skillRanks[_castRank]._earlySkillObjectOutput._skillObject, transform.position, transform.rotation);
+    }
+
     public void Cache_AllChildParticleSystems()
     {
         _childParticleSystems = GetComponentsInChildren<ParticleSystem>();

@@ -132,7 +132,6 @@ public class StatLogics : MonoBehaviour
 
     public float _blockStaminaReductionRate = 0.1f;
     public float _baseParryChanceBuffer = 0.25f;
-    public int _playerPVP_LevelDifference = 10;
 
     [Header("Skill / Attribute Point")]
     public float _skillGlobalCooldown = 1.0f;

@@ -33,6 +33,18 @@ public struct StatStruct
     [Range(0, 1)]
     public float _evasion;
 
+    public StatStruct(float _moveSpeed, int _attack, int _defense, int _speed, int _agility, int _wisdom, float _casting, int _faith, int _endurance, int _spirit)
+    {
+        this = default;
+        _attackPower = _attack;
+        this._defense = _defense;
+        _dexPower = _agility;
+        _magicPower = _wisdom;
+        _magicDefense = _faith;
+        _maxStamina = _endurance;
+        _maxMana = _spirit;
+    }
+
     public static StatStruct Combine(StatStruct _a, StatStruct _b, float _scale)
     {
         _a._maxHealth += (int)(_b._maxHealth * _scale);

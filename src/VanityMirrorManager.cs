@@ -217,6 +217,7 @@ public class VanityMirrorManager : MonoBehaviour {
         _changedHead = true;
         if (_value >= 1) {
             _mouthSelectorObj.SetActive(false);
+            _pVisual._facialHair_Int = 0;
         } else {
             _mouthSelectorObj.SetActive(true);
         }
@@ -235,6 +236,7 @@ public class VanityMirrorManager : MonoBehaviour {
         _pVisual._playerAppearanceStruct._mouthID = 0;
         _pVisual._playerAppearanceStruct._hairStyleID = 0;
         _pVisual._playerAppearanceStruct._miscID = 0;
+        _pVisual._facialHair_Int = 0;
         _headSlider_headWidth.value = 1f;
         _headSlider_muzzle.value = 1f;
         _voicePitchSlider.value = 50f;
@@ -263,17 +265,17 @@ public class VanityMirrorManager : MonoBehaviour {
         _pVisual._playerAppearanceStruct._earID = Random.Range(0, (_pVisual._playerRaceModel._earDisplays.Length - 1)+1);
         _pVisual._playerAppearanceStruct._eyeID = Random.Range(0, (_pVisual._playerRaceModel._scriptablePlayerRace._eyeTextures.Length - 1) + 1 );
         _pVisual._playerAppearanceStruct._mouthID = Random.Range(0, (_pVisual._playerRaceModel._scriptablePlayerRace._mouthTextures.Length - 1) + 1);
-        Random.Range(0, 3);
+        _pVisual._facialHair_Int = Random.Range(0, 3);
         _headSlider_headWidth.value = Random.Range(.8f, 1.2f);
         _headSlider_muzzle.value = Random.Range(.8f, 1.2f);
     }
     #endregion
     #region ~~~ Body Customization ~~~
     public void SelectBodyPreset_Male() {
-        _pVisual._playerAppearanceStruct = _pVisual._playerRaceModel._scriptablePlayerRace._appearanceTemplates[0];
+        _pVisual.Apply_BodyPreset(0);
     }
     public void SelectBodyPreset_Female() {
-        _pVisual._playerAppearanceStruct = _pVisual._playerRaceModel._scriptablePlayerRace._appearanceTemplates[1];
+        _pVisual.Apply_BodyPreset(1);
     }
     public void Apply_TailValue(int _value) {
         _pVisual._playerAppearanceStruct._tailID = _value;
@@ -343,15 +345,18 @@ public class VanityMirrorManager : MonoBehaviour {
 
         _pap._setRaceTag = _pVisual._playerAppearanceStruct._setRaceTag;
 
+        _pap._hasChangedHead = _changedHead;
         _pap._earID = _pVisual._playerAppearanceStruct._earID;
         _pap._eyeID = _pVisual._playerAppearanceStruct._eyeID;
         _pap._hairStyleID = _pVisual._playerAppearanceStruct._hairStyleID;
         _pap._mouthID = _pVisual._playerAppearanceStruct._mouthID;
+        _pap._facialHairValue = _pVisual._facialHair_Int;
         _pap._miscID = _pVisual._playerAppearanceStruct._miscID;
         _pap._headWidth = _headSlider_headWidth.value;
         _pap._muzzleWeight = _headSlider_muzzle.value;
         _pap._voicePitch = _voicePitchSlider.value;
 
+        _pap._hasChangedColor = _changedColor;
         _pap._textureID = _pVisual._playerAppearanceStruct._textureID;
         _pap._hairIsBodyColor = _hairIsBodyColorToggle.isOn;
         _pap._bodyColorHue = _hueSlider.value;
@@ -369,6 +374,7 @@ public class VanityMirrorManager : MonoBehaviour {
         _pap._miscContrast = _miscContrastSlider.value;
         _pap._miscSaturation = _miscSaturationSlider.value;
 
+        _pap._hasChangedBody = _changedBody;
         _pap._heightWeight = _bodySlider_height.value;
         _pap._widthWeight = _bodySlider_width.value;
         _pap._armWeight = _bodySlider_armWidth.value;
