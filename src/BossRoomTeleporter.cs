@@ -79,7 +79,7 @@ public class BossRoomTeleporter : NetworkBehaviour
         {
             Player _player = _playersWithinRadius[i];
 
-            if (_player._statusEntity._isDead || _player.connectionToClient == null)
+            if (_player.isDead || _player.isDisconnecting)
             {
                 _playersWithinRadius.Remove(_player);
             }

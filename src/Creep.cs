@@ -530,7 +530,7 @@ public class Creep : NetworkBehaviour
                 break;
         }
 
-        _statusEntity.Server_HandleHPInitialize(_statStruct._maxHealth);
+        _statusEntity.Server_HandleHPInitialize(_statStruct.Server_AssignMaxHealth());
 
         _wanderBehavior._disableWanderBehavior = _suppressWandererBehavior;
 
@@ -620,6 +620,21 @@ public class Creep : NetworkBehaviour
         yield return new WaitForSeconds(_time);
 
         OnUnspawn();
+    }
+
+    [ServerCallback]
+    public void SetNetworkComponents(bool _isTrue)
+    {
+        Update_CreepObject();
+
+        if (_isTrue && !NetworkServer.spawned.ContainsValue(netIdentity))
+            NetworkServer.Spawn(gameObject);
+    }
+
+    public IEnumerator Init_CreepAI()
+    {
+        _pathFindCtrl.ReEnable_Pathfinding();
+        yield break;
     }
 
     [ServerCallback]

@@ -268,7 +268,7 @@ public class CreepBehavior_GeistLord : CreepBehavior
 
         // Moves to the point that ClosestTeleport chooses from _lastTeleportTransform, then
         // reopens action selection.
-        _baseCreep.transform.position = _lastTeleportTransform.position;
+        _baseCreep.ClosestTeleport(_lastTeleportTransform);
 
         _currentActionBuffer = 0;
         _currentAction = GeistLordAction.IDLE;

@@ -32,7 +32,7 @@ public class CreepBehavior_StandardCreep : CreepBehavior
 
     public override void Server_Behavior_OnSpawn()
     {
-        _baseCreep._pathFindCtrl.ReEnable_Pathfinding();
+        StartCoroutine(_baseCreep.Init_CreepAI());
     }
 
     public override void Update()
@@ -188,7 +188,7 @@ public class CreepBehavior_StandardCreep : CreepBehavior
                 {
                     Player _player = _playerList[i];
 
-                    if (_player.connectionToClient == null || _player._currentPlayerCondition == PlayerCondition.DEAD)
+                    if (_player.isDisconnecting || _player.isDead)
                     {
                         _playerList.RemoveAt(i);
                     }

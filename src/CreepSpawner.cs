@@ -409,8 +409,7 @@ public class CreepSpawner : NetworkBehaviour
 
         yield return new WaitForSeconds(_respawnTime);
 
-        _baseCreepObj.Update_CreepObject();
-        if (!NetworkServer.spawned.ContainsValue(_baseCreepObj.netIdentity)) NetworkServer.Spawn(_baseCreepObj.gameObject);
+        _baseCreepObj.SetNetworkComponents(true);
 
         _baseCreepObj._statusEntity._currentHealth = _baseCreepObj._statusEntity._maxHealth;
         _baseCreepObj._statusEntity.Restore_CreatureStamina(-1);
@@ -491,7 +490,7 @@ public class CreepSpawner : NetworkBehaviour
             {
                 Player _player = _playersWithinSpawnerRadius[i];
 
-                if (_player.connectionToClient == null || _player._statusEntity._isDead)
+                if (_player.isDisconnecting || _player.isDead)
                 {
                     _playersWithinSpawnerRadius.Remove(_player);
                 }

@@ -117,6 +117,10 @@ public partial class GameManager : MonoBehaviour
     {
         _inMenu = false;
     }
+    public bool GetCheckInRaidStatus()
+    {
+        return Player._mainPlayer._playerMapInstance._patternInstance._isBossEngaged;
+    }
     /// <summary>
     /// OnValidate runs in the editor when values change, so _current is set even outside play mode.
     /// </summary>

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using Mirror;
-using Steamworks;
 
 public class InGameUI : MonoBehaviour
 {
@@ -194,13 +193,13 @@ public class InGameUI : MonoBehaviour
 
     public void Init_SteamLobby_InviteFriends()
     {
-        SteamFriends.ActivateGameOverlayInviteDialog(new CSteamID(SteamLobby._current._currentLobbyID));
+        GameManager._current.Steam_Lobbies_InviteFriendsOverlay();
     }
 
     public void Init_HostConsole()
     {
         _current._hostConsoleButton.gameObject.SetActive(false);
-        HostConsole._current._hostConsoleElement.EnableElement(true);
+        GameManager._current.HostConsole();
     }
 
 
@@ -218,7 +217,7 @@ public class InGameUI : MonoBehaviour
         if (_updateFpsCounterTime < 1.1f)
             return;
         if (fpsCounter)
-            fpsCounter.text = "FPS: " + ((int)(1f / Time.unscaledDeltaTime)).ToString() + " / PING: " + Player._mainPlayer._latency + "ms";
+            fpsCounter.text = "FPS: " + ((int)(1f / Time.unscaledDeltaTime)).ToString() + " / PING: " + GameManager._current._realPingTimeMs + "ms";
 
 
 
@@ -253,6 +252,8 @@ public class InGameUI : MonoBehaviour
             _escapeMenuElement.EnableElement(false);
 
             _escapeMenuBuffer = 1f;
+
+            GameManager._current.Refresh_TabMenuElements();
         }
     }
 
@@ -406,7 +407,7 @@ public class InGameUI : MonoBehaviour
         if (GameManager._current == null)
             return;
 
-        _dayNightPendulumAnim.SetFloat("_float_pivot", Mathf.Round((int)_mainPlayer._playerMapInstance._instanceWorldTime));
+        _dayNightPendulumAnim.SetFloat("_float_pivot", Mathf.Round(GameManager._current._dayNightStepForm));
     }
 
 
@@ -465,7 +466,7 @@ public class InGameUI : MonoBehaviour
             if (_mainPlayer._playerMapInstance._patternInstance._disableDungeonMultiplayerLock)
                 _bossRoomQueueText.text = "Multiplayer Lock: Off";
             else
-                _bossRoomQueueText.text = _mainPlayer._playerMapInstance._patternInstance._isBossEngaged ? "Dungeon Boss Entered" : "Dungeon Boss Queued";
+                _bossRoomQueueText.text = GameManager._current.GetCheckInRaidStatus() ? "Dungeon Boss Entered" : "Dungeon Boss Queued";
         }
         else
         {

@@ -61,6 +61,8 @@ public partial class Player : NetworkBehaviour
     [SyncVar(hook = nameof(OnPlayerConditionChange))]
     public PlayerCondition _currentPlayerCondition;
     public PlayerAction _currentPlayerAction;
+    public bool isDead => _statusEntity._isDead;
+    public bool isDisconnecting => connectionToClient == null;
 
     [Header("Player Party Params")]
     [SyncVar]

@@ -56,7 +56,6 @@ public class PlayerClimbing : NetworkBehaviour
 
     public bool _onLedge;
     public RaycastHit _hit;
-    public CHARACTERSTATE _characterState;
 
     public enum CHARACTERSTATE
     {
@@ -131,11 +130,11 @@ public class PlayerClimbing : NetworkBehaviour
             {
                 if (!Input.GetKey(KeyCode.Space))
                 {
-                    if (_characterState == CHARACTERSTATE.Vaulting)
+                    if (_statusEntity._characterState == CHARACTERSTATE.Vaulting)
                     {
                         // set the state interruption check to ensure we don't overlap standing states
                         // vault onto surface
-                        _characterState = CHARACTERSTATE.Standing;
+                        _statusEntity._characterState = CHARACTERSTATE.Standing;
                         _pVisual.FaceTarget_Horizontal(_hit.point - transform.position);
                         _pVisual._visualAnimator.SetTrigger("LedgeClimb");
                     }
@@ -148,7 +147,7 @@ public class PlayerClimbing : NetworkBehaviour
                     if(_airTimeNeededToLedgeClimb >= _pMove._airTime )
                     {
                         // force the player momentum back and reset climb state system
-                        _characterState = CHARACTERSTATE.Standing;
+                        _statusEntity._characterState = CHARACTERSTATE.Standing;
 
                         Init_JumpOffLedgeGrab(_ledgeJumpUpForce, -_ledgeJumpForwardForce, 0);
                     }
@@ -156,9 +155,9 @@ public class PlayerClimbing : NetworkBehaviour
                     {
                         // look at the grab surface
                         _pVisual.FaceTarget_Horizontal(_hit.point - transform.position);
-                        _characterState = CHARACTERSTATE.Vaulting;
+                        _statusEntity._characterState = CHARACTERSTATE.Vaulting;
                         // stop current moving persist
-                        _pMove._attackForce = 0;
+                        _pMove.Stop_ForceFromRoll();
                         // vault test air tiem
                         _airTimeNeededToLedgeClimb = _pMove._airTime- 0.5f;
                     }
@@ -324,7 +323,7 @@ public class PlayerClimbing : NetworkBehaviour
     {
         // allow physics so player can collide with ground
         _playerController.enabled = false;
-        // have the player bounce off: jump up and kick back
+        // have the player bounce off
         _pMove.Init_Jump(_upwardsJumpForce, _forwardsForce, _pMove._baseGravityMultiplier);
     }
 

@@ -861,6 +861,11 @@ public partial class PlayerMove : NetworkBehaviour
         StartCoroutine(Apply_AttackForceParams(_applyForce, _forceDampen, _timeBefore));
     }
 
+    public void Stop_ForceFromRoll()
+    {
+        _attackForce = 0;
+    }
+
     [ClientCallback]
     public IEnumerator Apply_AttackForceParams(float _applyForce, float _forceDampen, float _timeBefore)
     {

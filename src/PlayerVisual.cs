@@ -58,6 +58,9 @@ public partial class PlayerVisual : NetworkBehaviour {
 	}
 
 	public IEnumerator Create_PlayerRaceModel(){
+		while(GameManager._current == null){
+			yield return null;
+		}
 		yield return new WaitUntil(() => GameManager._current.LocateRace(_playerAppearanceStruct._setRaceTag) != null);
 		_raceModelObject = Instantiate(GameManager._current.LocateRace(_playerAppearanceStruct._setRaceTag)._raceModel);
 	  _raceModelObject.transform.SetParent(_raceModelContainer, false);

@@ -61,4 +61,9 @@ public struct StatStruct
         _a._evasion += _b._evasion * _scale;
         return _a;
     }
+
+    public int Server_AssignMaxHealth()
+    {
+        return _maxHealth;
+    }
 }

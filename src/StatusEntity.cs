@@ -41,6 +41,7 @@ public class StatusEntity : NetworkBehaviour, ITakeDamage
     public float _manaRegenDelay;
     public float _staminaRegenDelay;
     private float _manaRegenAmount, _staminaRegenAmount;
+    public PlayerClimbing.CHARACTERSTATE _characterState;
 
     [Header("Conditions")]
     public List<ConditionData> _conditionalData = new List<ConditionData>();

@@ -178,7 +178,8 @@ public class StatusEntityGUI : NetworkBehaviour
     public void Target_Display_FloatingNumber(NetworkIdentity _followObj, FloatTextColor _floatTextColor, int _value)
     {
         // Prime float struct
-        var _newFloatNumberSlot = new DamageNumberSlot { _floatValue = GameManager._current.Spawn_FloatingText(_value, _followObj, _floatTextColor, 1f, 1f) };
+        var _newFloatNumberSlot = new DamageNumberSlot();
+        _newFloatNumberSlot._floatValue = GameManager._current.Spawn_FloatingText(_value, _followObj, _floatTextColor, 1f, 1f);
         _newFloatNumberSlot._netObj = _followObj;
         _newFloatNumberSlot._floatTextColor = _floatTextColor;
         _newFloatNumberSlot._floatValue._value = _value;
