@@ -64,7 +64,6 @@ public partial class GameManager : MonoBehaviour
 
     public float _dayNightStepForm => Player._mainPlayer._playerMapInstance._dayNightCycleSmooth;
     public int _realPingTimeMs => (int)(NetworkTime.rtt * 1000);
-    public int _steam_lobbyJoinedUserCount => SteamMatchmaking.GetNumLobbyMembers(new CSteamID(SteamLobby._current._currentLobbyID));
 
     // the appearance that character creation and selection edit in place
     public ref PlayerAppearanceStruct Claim_CustomizationElement(int _index)
