@@ -194,6 +194,58 @@ public partial class CharacterCreationManager : MonoBehaviour
         {
             _customizationTabs[i].Refresh_MenuVisibility();
         }
+
+        Handle_CustomizationControls(null);
+        _currentRaceModel.Init_EquipModelDisplay(_currentRaceSelected, GameManager._current.Claim_CustomizationElement(3), _scriptablePlayerRaces[_currentRaceSelected]);
+    }
+
+    /// <summary>
+    /// Reads the changed color, body, head or voice control into the appearance under edit; with no
+    /// changed control, shows the appearance's values on every control without raising their events.
+    /// </summary>
+    public void Handle_CustomizationControls(Selectable _changedControl)
+    {
+        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
+
+        Sync(_hueSlider, ref _pap._bodyColorHue, _changedControl);
+        Sync(_brightnessSlider, ref _pap._bodyColorBrightness, _changedControl);
+        Sync(_contrastSlider, ref _pap._bodyColorContrast, _changedControl);
+        Sync(_saturationSlider, ref _pap._bodyColorSaturation, _changedControl);
+        Sync(_hairIsBodyColorToggle, ref _pap._hairIsBodyColor, _changedControl);
+        Sync(_hairHueSlider, ref _pap._hairStyleHue, _changedControl);
+        Sync(_hairBrightnessSlider, ref _pap._hairStyleBrightness, _changedControl);
+        Sync(_hairContrastSlider, ref _pap._hairStyleContrast, _changedControl);
+        Sync(_hairSaturationSlider, ref _pap._hairStyleSaturation, _changedControl);
+        Sync(_miscHueSlider, ref _pap._miscHue, _changedControl);
+        Sync(_miscBrightnessSlider, ref _pap._miscBrightness, _changedControl);
+        Sync(_miscContrastSlider, ref _pap._miscContrast, _changedControl);
+        Sync(_miscSaturationSlider, ref _pap._miscSaturation, _changedControl);
+        Sync(_bodySlider_height, ref _pap._heightWeight, _changedControl);
+        Sync(_bodySlider_width, ref _pap._widthWeight, _changedControl);
+        Sync(_bodySlider_armWidth, ref _pap._armWeight, _changedControl);
+        Sync(_bodySlider_chestSize, ref _pap._boobWeight, _changedControl);
+        Sync(_bodySlider_bellySize, ref _pap._bellyWeight, _changedControl);
+        Sync(_bodySlider_bottomWidth, ref _pap._bottomWeight, _changedControl);
+        Sync(_leftHandedToggle, ref _pap._isLeftHanded, _changedControl);
+        Sync(_headSlider_headWidth, ref _pap._headWidth, _changedControl);
+        Sync(_headSlider_muzzle, ref _pap._muzzleWeight, _changedControl);
+        Sync(_voicePitchSlider, ref _pap._voicePitch, _changedControl);
+    }
+
+    private static void Sync(Slider _slider, ref float _value, Selectable _changedControl)
+    {
+        if (_changedControl == null)
+            _slider.SetValueWithoutNotify(_value);
+        else if (_changedControl == _slider)
+            _value = _slider.value;
+    }
+
+    private static void Sync(Toggle _toggle, ref bool _value, Selectable _changedControl)
+    {
+        if (_changedControl == null)
+            _toggle.SetIsOnWithoutNotify(_value);
+        else if (_changedControl == _toggle)
+            _value = _toggle.isOn;
     }
 
     public void Handle_InterfaceParameters()
@@ -378,6 +430,7 @@ public partial class CharacterCreationManager : MonoBehaviour
     public void Roll_AttributePoints()
     {
         ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
+        Reset_AttributePoints();
         _pap._unspentPoints = 0;
 
         _isRollingStats = true;
@@ -421,28 +474,28 @@ public partial class CharacterCreationManager : MonoBehaviour
 
                 case 1:
 
-                    _pap._strengthAttribute--;
+                    _pap._strengthAttribute++;
                     _remainingPoints--;
                     if (_remainingPoints <= 0)
                     {
                         break;
                     }
 
-                    _pap._mindAttribute--;
+                    _pap._mindAttribute++;
                     _remainingPoints--;
                     if (_remainingPoints <= 0)
                     {
                         break;
                     }
 
-                    _pap._dexterityAttribute--;
+                    _pap._dexterityAttribute++;
                     _remainingPoints--;
                     if (_remainingPoints <= 0)
                     {
                         break;
                     }
 
-                    _pap._vitalityAttribute--;
+                    _pap._vitalityAttribute++;
                     _remainingPoints--; 
 
                     break;
@@ -497,6 +550,44 @@ public partial class CharacterCreationManager : MonoBehaviour
     public void SelectRace(int _i)
     {
         _currentRaceSelected = _i;
+
+        // The race's display model and panel.
+        ScriptablePlayerRace _race = _scriptablePlayerRaces[_i];
+        for (int i = 0; i < _raceDisplayModels.Length; i++)
+        {
+            _raceDisplayModels[i].gameObject.SetActive(i == _i);
+        }
+        _currentRaceModel = _raceDisplayModels[_i];
+        _eD = _currentRaceModel._equipDisplay;
+        _raceDescriptionHeader.text = _race._raceName;
+        _raceDescriptorField.text = _race._raceDescription;
+        _raceEmblemIcon.sprite = _race._raceEmblemIcon;
+        _miscTag.text = _race._miscName;
+        _earSelectorObj.SetActive(!_race._disableEarSelector);
+        _mouthSelectorObj.SetActive(!_race._disableMouthSelector);
+        _bodyHueSliderImage.sprite = _race._raceDisplayParams._bodyHueSliderSprite;
+
+        // The race's bounds for each control.
+        CharacterParamsGroup _params = _race._raceDisplayParams;
+        Set_SliderRange(_hueSlider, _params._bodyHueRange);
+        Set_SliderRange(_brightnessSlider, _params._bodyBrightnessRange);
+        Set_SliderRange(_contrastSlider, _params._bodyContrastRange);
+        Set_SliderRange(_saturationSlider, _params._bodySaturationRange);
+        Set_SliderRange(_headSlider_headWidth, _params._headWidthRange);
+        Set_SliderRange(_headSlider_muzzle, _params._headModRange);
+        Set_SliderRange(_bodySlider_height, _params._heightRange);
+        Set_SliderRange(_bodySlider_width, _params._widthRange);
+        Set_SliderRange(_bodySlider_armWidth, _params._armRange);
+        Set_SliderRange(_bodySlider_chestSize, _params._boobRange);
+        Set_SliderRange(_bodySlider_bellySize, _params._bellyRange);
+        Set_SliderRange(_bodySlider_bottomWidth, _params._bottomRange);
+        Set_SliderRange(_voicePitchSlider, _params._pitchRange);
+    }
+
+    private static void Set_SliderRange(Slider _slider, Vector2 _range)
+    {
+        _slider.minValue = _range.x;
+        _slider.maxValue = _range.y;
     }
     public void ApplyRaceTemplate()
     {
@@ -660,12 +751,12 @@ public partial class CharacterCreationManager : MonoBehaviour
     {
         ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        _pap._heightWeight = UnityEngine.Random.Range(-1, 1);
-        _pap._widthWeight = UnityEngine.Random.Range(-1, 1);
-        _pap._armWeight = UnityEngine.Random.Range(-1, 1);
-        _pap._torsoWeight = UnityEngine.Random.Range(-1, 1);
+        _pap._heightWeight = UnityEngine.Random.Range(-1f, 1f);
+        _pap._widthWeight = UnityEngine.Random.Range(-1f, 1f);
+        _pap._armWeight = UnityEngine.Random.Range(-1f, 1f);
+        _pap._torsoWeight = UnityEngine.Random.Range(-1f, 1f);
         _pap._boobWeight = UnityEngine.Random.Range(5, 20);
-        _pap._bellyWeight = UnityEngine.Random.Range(-1, 1);
+        _pap._bellyWeight = UnityEngine.Random.Range(-1f, 1f);
         _pap._isLeftHanded = (UnityEngine.Random.Range(0, 100) > 85) ? true : false;
     }
 
@@ -676,9 +767,10 @@ public partial class CharacterCreationManager : MonoBehaviour
         _pap._heightWeight = _bodySlider_height.value = 0;
         _pap._widthWeight = _bodySlider_width.value = 0;
         _pap._armWeight = _bodySlider_armWidth.value = 0;
-        _pap._torsoWeight = _bodySlider_chestSize.value = 0;
-        _pap._boobWeight = _bodySlider_bellySize.value = 12;
-        _pap._bellyWeight = _bodySlider_bottomWidth.value = 0;
+        _pap._torsoWeight = 0;
+        _pap._boobWeight = _bodySlider_chestSize.value = 12;
+        _pap._bellyWeight = _bodySlider_bellySize.value = 0;
+        _pap._bottomWeight = _bodySlider_bottomWidth.value = 0;
     }
 
     public void ToggleBoobs()
@@ -732,14 +824,14 @@ public partial class CharacterCreationManager : MonoBehaviour
     {
         ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
 
-        _pap._headWidth = UnityEngine.Random.Range(-1, 1);
-        _pap._muzzleWeight = UnityEngine.Random.Range(-1, 1);
+        _pap._headWidth = UnityEngine.Random.Range(-1f, 1f);
+        _pap._muzzleWeight = UnityEngine.Random.Range(-1f, 1f);
         _pap._eyeID = UnityEngine.Random.Range(0, 1);
-        _pap._hairStyleID = UnityEngine.Random.Range(0, 99);
+        _pap._hairStyleID = UnityEngine.Random.Range(0, _scriptablePlayerRaces[_currentRaceSelected]._hairStyleMeshes.Length);
         _pap._tailID = UnityEngine.Random.Range(0, (_currentRaceModel._tailDisplays.Length));
-        _pap._earID = UnityEngine.Random.Range(0, 10);
+        _pap._earID = UnityEngine.Random.Range(0, _currentRaceModel._earDisplays.Length);
 
-        _pap._miscID = UnityEngine.Random.Range(0, 99);
+        _pap._miscID = UnityEngine.Random.Range(0, _currentRaceModel._miscDisplays.Length);
 
         if(_pap._miscID > 75)
         {

@@ -1,9 +1,11 @@
 /*
- * One row of the character select list: a saved character's name and slot.
+ * One row of the character select list: a saved character's name and slot; clicking it selects
+ * that character.
  */
 using UnityEngine;
+using UnityEngine.EventSystems;
 
-public class CharacterSelectListDataEntry : ListDataEntry
+public class CharacterSelectListDataEntry : ListDataEntry, IPointerClickHandler
 {
     [Header("Character Select Entry")]
     public CharacterSelectManager _charSelectManager;
@@ -13,6 +15,11 @@ public class CharacterSelectListDataEntry : ListDataEntry
         _charSelectManager = _manager;
         _dataNameText.text = _characterName;
         _dataID = _index;
+    }
+
+    public void OnPointerClick(PointerEventData _eventData)
+    {
+        Select_Entry();
     }
 
     public void Select_Entry()

@@ -393,7 +393,7 @@ public class CharacterSelectManager : MonoBehaviour
         {
             if(_characterSelectEntries[i]._isHighlighted == true)
             {
-                _pdm.Set_FileIndex(i);
+                _pdm.Set_FileIndex(_characterSelectEntries[i]._dataID);
             }
         }
 

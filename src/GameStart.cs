@@ -3,7 +3,9 @@
  * links them), shows the main menu and hands control to the engine's frame loop.
  */
 using System;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -73,6 +75,17 @@ public static class GameStart
         _camera.gameObject.tag = "MainCamera";
         _camera.gameObject.SetActive(true);
 
+        ToolTipManager _toolTipManager = New_Object<ToolTipManager>("_ToolTipManager");
+        _toolTipManager._genericToolTip = New_Object<TooltipElement>("_genericToolTip", _toolTipManager.transform);
+        _toolTipManager._genericToolTip._toolTipMenuElement = New_MenuElement("_genericToolTipElement", _toolTipManager._genericToolTip.transform);
+        Place_Controls(_toolTipManager._genericToolTip, _toolTipManager._genericToolTip._toolTipMenuElement.transform);
+        _toolTipManager._genericToolTip.gameObject.SetActive(true);
+        _toolTipManager.gameObject.SetActive(true);
+
+        InputControlManager _inputManager = New_Object<InputControlManager>("_InputControlManager");
+        Set_DefaultKeys(_inputManager);
+        _inputManager.gameObject.SetActive(true);
+
         MainMenuManager _mainMenu = New_Object<MainMenuManager>("_MainMenuManager");
         Transform _menuRoot = _mainMenu.transform;
         _mainMenu._mainMenuCamera = _camera;
@@ -88,17 +101,148 @@ public static class GameStart
         _mainMenu._serverMaxConnectionsInput.text = "4";
 
         // The character screens stay inactive until the menu switches to them.
-        _mainMenu._characterSelectManager = New_Object<CharacterSelectManager>("_characterSelectManager", _mainMenu._characterSelectUIObject.transform);
-        _mainMenu._characterSelectManager._mainMenuManager = _mainMenu;
-        _mainMenu._characterSelectManager.gameObject.SetActive(true);
-        _mainMenu._characterCreationManager = New_Object<CharacterCreationManager>("_characterCreationManager", _mainMenu._characterCreationUIObject.transform);
-        _mainMenu._characterCreationManager.gameObject.SetActive(true);
+        Transform _characterMenu = _mainMenu._characterMenuParentObject.transform;
+        Transform _selectUI = _mainMenu._characterSelectUIObject.transform;
+        Transform _createUI = _mainMenu._characterCreationUIObject.transform;
         _mainMenu._characterSelectUIObject.SetActive(false);
         _mainMenu._characterCreationUIObject.SetActive(false);
+
+        CharacterSelectManager _select = New_Object<CharacterSelectManager>("_characterSelectManager", _selectUI);
+        _mainMenu._characterSelectManager = _select;
+        _select._mainMenuManager = _mainMenu;
+        _select._characterSelectPrefab = New_CharacterSelectEntryPrefab();
+        _select._characterSelectListContent = New_Group("_characterSelectListContent", _selectUI).transform;
+        Place_Controls(_select, _selectUI);
+        _select._returnButton.gameObject.AddComponent<Image>();
+        _select.gameObject.SetActive(true);
+
+        // A private serialized field, linked as the scene links it.
+        typeof(ProfileDataManager).GetField("_charSelectManager", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_profileDataManager, _select);
+
+        CharacterCreationManager _create = New_Object<CharacterCreationManager>("_characterCreationManager", _createUI);
+        _mainMenu._characterCreationManager = _create;
+        _create._charSelectManager = _select;
+        _create._scriptablePlayerRaces = Resources.LoadAll<ScriptablePlayerRace>("");
+        _create._raceDisplayModels = Array.ConvertAll(_create._scriptablePlayerRaces, _race => New_RaceDisplayModel(_race, _characterMenu));
+        _create._currentRaceModel = _create._raceDisplayModels[0];
+        _create._eD = _create._currentRaceModel._equipDisplay;
+        _create._customizationTabs = new MenuElement[8];
+        for (int i = 0; i < _create._customizationTabs.Length; i++)
+            _create._customizationTabs[i] = New_MenuElement("_customizationTab" + i, _createUI);
+        Place_Controls(_create, _createUI);
+        // The trait counters show on the select screen too.
+        Transform _traitPanel = New_Group("_traitPanel", _characterMenu).transform;
+        foreach (Text _counter in new[] { _create._strengthCounter, _create._mindCounter, _create._dexterityCounter, _create._vitalityCounter })
+            _counter.transform.SetParent(_traitPanel, false);
+        // Each slider and toggle of the looks reports its change to the manager.
+        foreach (FieldInfo _field in typeof(CharacterCreationManager).GetFields())
+        {
+            if (_field.GetValue(_create) is Slider _slider)
+                _slider.onValueChanged.AddListener(_value => _create.Handle_CustomizationControls(_slider));
+            else if (_field.GetValue(_create) is Toggle _toggle)
+                _toggle.onValueChanged.AddListener(_isOn => _create.Handle_CustomizationControls(_toggle));
+        }
+        _create.gameObject.SetActive(true);
         _mainMenu.gameObject.SetActive(true);
 
         SettingsManager _settingsManager = New_Object<SettingsManager>("_SettingsManager");
         _settingsManager._settingsMenuElement = New_MenuElement("_settingsMenu", _settingsManager.transform);
+        Transform _settingsMenu = _settingsManager._settingsMenuElement.transform;
+        _settingsManager._videoTabElement = New_MenuElement("_videoTab", _settingsMenu);
+        _settingsManager._audioTabElement = New_MenuElement("_audioTab", _settingsMenu);
+        _settingsManager._inputTabElement = New_MenuElement("_inputTab", _settingsMenu);
+        _settingsManager._networkTabElement = New_MenuElement("_networkTab", _settingsMenu);
+        Place_Controls(_settingsManager, _settingsMenu);
+        Add_Options(_settingsManager._antiAliasingDropdown, "Off", "2x", "4x", "8x");
+        Add_Options(_settingsManager._textureQualityDropdown, "Full", "Half", "Quarter");
+        Add_Options(_settingsManager._textureFilterDropdown, "Point", "Bilinear", "Trilinear");
+        _settingsManager.keyBindButtons = new[]
+        {
+            New_KeyBindButton(_settingsManager, 0, "Keyboard_Interact", _inputManager._interact, _settingsMenu),
+            New_KeyBindButton(_settingsManager, 1, "Keyboard_UseHotKey", _inputManager._consumableSlot_0, _settingsMenu),
+        };
         _settingsManager.gameObject.SetActive(true);
+    }
+
+    // The UI controls that a component names get their objects in the scene, under the given parent, named as its fields.
+    private static void Place_Controls(Component _owner, Transform _parent)
+    {
+        foreach (FieldInfo _field in _owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            if (_field.GetValue(_owner) is UIBehaviour _control && !_control.gameObject.scene.IsValid())
+                _control.transform.SetParent(_parent, false);
+    }
+
+    private static void Add_Options(Dropdown _dropdown, params string[] _options)
+    {
+        foreach (string _option in _options)
+            _dropdown.options.Add(new Dropdown.OptionData(_option));
+    }
+
+    // The default keys, as the scene gives them; a saved input profile replaces them at start.
+    private static void Set_DefaultKeys(InputControlManager _input)
+    {
+        _input._up = KeyCode.W; _input._down = KeyCode.S; _input._left = KeyCode.A; _input._right = KeyCode.D;
+        _input._jump = KeyCode.Space; _input._dash = KeyCode.LeftShift; _input._lockDirection = KeyCode.LeftControl;
+        _input._attack = KeyCode.Mouse0; _input._chargeAttack = KeyCode.Mouse1; _input._block = KeyCode.Q;
+        _input._target = KeyCode.Tab; _input._interact = KeyCode.E; _input._flagPvp = KeyCode.P; _input._resetCamera = KeyCode.Mouse2;
+        _input.actionBar_0 = KeyCode.Alpha1; _input.actionBar_1 = KeyCode.Alpha2; _input.actionBar_2 = KeyCode.Alpha3;
+        _input.actionBar_3 = KeyCode.Alpha4; _input.actionBar_4 = KeyCode.Alpha5; _input.actionBar_5 = KeyCode.Alpha6;
+        _input._recall = KeyCode.R; _input._quickSwapWeapon = KeyCode.X; _input._sheatheWeapon = KeyCode.Z; _input._sit = KeyCode.C;
+        _input.gamepad_InitActionbar = KeyCode.JoystickButton4;
+        _input._consumableSlot_0 = KeyCode.F1; _input._consumableSlot_1 = KeyCode.F2; _input._consumableSlot_2 = KeyCode.F3;
+        _input._consumableSlot_3 = KeyCode.F4; _input._consumableSlot_4 = KeyCode.F5;
+        _input._tabMenu = KeyCode.BackQuote; _input._lexiconHotkey = KeyCode.L; _input._itemMenuHotkey = KeyCode.I;
+        _input._statMenuHotkey = KeyCode.U; _input._skillMenuHotkey = KeyCode.K; _input._questMenuHotkey = KeyCode.J;
+        _input._whoMenuHotkey = KeyCode.O; _input._hideUI = KeyCode.F10; _input._hostConsole = KeyCode.F12;
+    }
+
+    // A key-bind button of the settings' input tab; clicking it waits for the next key.
+    private static KeyBindButton New_KeyBindButton(SettingsManager _settingsManager, int _index, string _inputReference, KeyCode _defaultKey, Transform _parent)
+    {
+        Button _button = New_Group(_inputReference, _parent).AddComponent<Button>();
+        _button.onClick.AddListener(() => _settingsManager.OnClick_KeybindButton(_index));
+        return new KeyBindButton
+        {
+            _inputReference = _inputReference,
+            _keyBind = _defaultKey.ToString(),
+            _defaultKeyBind = _defaultKey.ToString(),
+            _button = _button,
+            _buttonLabel = _button.gameObject.AddComponent<Text>(),
+            _isRebindable = true,
+        };
+    }
+
+    // One row of the character select list; the manager instantiates it for each saved character.
+    private static GameObject New_CharacterSelectEntryPrefab()
+    {
+        GameObject _prefab = EngineLoop.NewPrefab("_characterSelectEntry");
+        CharacterSelectListDataEntry _entry = _prefab.AddComponent<CharacterSelectListDataEntry>();
+        _entry._dataNameText = _prefab.AddComponent<Text>();
+        return _prefab;
+    }
+
+    // The race's model shown on the character select and creation screens: blank art, three ear, tail and misc pieces.
+    private static PlayerRaceModel New_RaceDisplayModel(ScriptablePlayerRace _race, Transform _parent)
+    {
+        PlayerRaceModel _model = New_Object<PlayerRaceModel>("_raceDisplayModel_" + _race._raceName, _parent);
+        _model._scriptablePlayerRace = _race;
+        _model._isCharacterCreationDisplay = true;
+        _model._earDisplays = New_Pieces<SkinnedMeshRenderer>("_ear", _model.transform);
+        _model._tailDisplays = New_Pieces<SkinnedMeshRenderer>("_tail", _model.transform);
+        _model._miscDisplays = New_Pieces<MeshRenderer>("_misc", _model.transform);
+        _model._equipDisplay = _model.gameObject.AddComponent<RaceModelEquipDisplay>();
+        _model._equipDisplay._pRM = _model;
+        _model._equipDisplay._pEquip = _model.gameObject.AddComponent<PlayerEquipment>();
+        _model.gameObject.AddComponent<RenderModify>();
+        _model.gameObject.SetActive(true);
+        return _model;
+    }
+
+    private static T[] New_Pieces<T>(string _name, Transform _parent) where T : Component
+    {
+        T[] _pieces = new T[3];
+        for (int i = 0; i < _pieces.Length; i++)
+            _pieces[i] = New_Group(_name + i, _parent).AddComponent<T>();
+        return _pieces;
     }
 }

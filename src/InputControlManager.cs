@@ -99,6 +99,50 @@ public class InputControlManager : MonoBehaviour
     }
 	public void Start()
 	{
+		// The keys the scene gives are the defaults; a saved profile replaces those it names.
+		Cache_InputProfile();
+		LoadInputData();
+		Apply_InputProfile();
+	}
+
+	// Each key field of this manager, with the field of ControlInputProfile that saves it.
+	private static readonly string[,] _profileKeyFields =
+	{
+		{ "_up", "_forwardInput" }, { "_down", "_backwardInput" }, { "_left", "_leftInput" }, { "_right", "_rightInput" },
+		{ "_jump", "_jumpInput" }, { "_dash", "_dashInput" }, { "_lockDirection", "_lockDirection" },
+		{ "_attack", "_attackInput" }, { "_chargeAttack", "_chargeAttackInput" }, { "_block", "_blockInput" },
+		{ "_target", "_targetInput" }, { "_interact", "_interactInput" }, { "_flagPvp", "_flagPvpInput" },
+		{ "_resetCamera", "_resetCameraInput" }, { "gamepad_InitActionbar", "gamepad_actionBarInitializeInput" },
+		{ "actionBar_0", "actionBarInput_0" }, { "actionBar_1", "actionBarInput_1" }, { "actionBar_2", "actionBarInput_2" },
+		{ "actionBar_3", "actionBarInput_3" }, { "actionBar_4", "actionBarInput_4" }, { "actionBar_5", "actionBarInput_5" },
+		{ "_recall", "_recallInput" }, { "_quickSwapWeapon", "_quickSwapWeaponInput" },
+		{ "_sheatheWeapon", "_sheatheWeaponInput" }, { "_sit", "_sitInput" },
+		{ "_consumableSlot_0", "_consumableSlot_0" }, { "_consumableSlot_1", "_consumableSlot_1" }, { "_consumableSlot_2", "_consumableSlot_2" },
+		{ "_consumableSlot_3", "_consumableSlot_3" }, { "_consumableSlot_4", "_consumableSlot_4" },
+		{ "_tabMenu", "_tabMenuInput" }, { "_lexiconHotkey", "_lexiconHotkeyInput" }, { "_itemMenuHotkey", "_itemMenuHotkeyInput" },
+		{ "_statMenuHotkey", "_statMenuHotkeyInput" }, { "_skillMenuHotkey", "_skillMenuHotkeyInput" },
+		{ "_questMenuHotkey", "_questMenuHotkeyInput" }, { "_whoMenuHotkey", "_whoMenuHotkeyInput" },
+		{ "_hideUI", "_hideUIInput" }, { "_hostConsole", "_hostConsoleInput" },
+	};
+
+	/// <summary>
+	/// Writes every key field into the profile, by its KeyCode name.
+	/// </summary>
+	public void Cache_InputProfile()
+	{
+		_inputProfile ??= new ControlInputProfile();
+		for (int i = 0; i < _profileKeyFields.GetLength(0); i++)
+			typeof(ControlInputProfile).GetField(_profileKeyFields[i, 1]).SetValue(_inputProfile, GetType().GetField(_profileKeyFields[i, 0]).GetValue(this).ToString());
+	}
+
+	/// <summary>
+	/// Gives every key field the key its profile entry names; an empty entry keeps the field's key.
+	/// </summary>
+	public void Apply_InputProfile()
+	{
+		for (int i = 0; i < _profileKeyFields.GetLength(0); i++)
+			if (typeof(ControlInputProfile).GetField(_profileKeyFields[i, 1]).GetValue(_inputProfile) is string _keyName && _keyName.Length > 0)
+				GetType().GetField(_profileKeyFields[i, 0]).SetValue(this, System.Enum.Parse<KeyCode>(_keyName));
 	}
 	#region Input Profile
 
@@ -132,12 +176,14 @@ public class InputControlManager : MonoBehaviour
 
     public void SaveInputData()
     {
-        // Pretty-printed JSON passes through Convert_KeyCodeName and then overwrites the save
-        // file. That file differs from the dataPath read by InputProfile_SetDefaults.
+        // Pretty-printed JSON overwrites the save file. JsonUtility quotes every name already, so it
+        // does not pass through Convert_KeyCodeName, which would quote the listed names again inside
+        // the quoted ones and leave JSON that cannot be read back. That file differs from the
+        // dataPath read by InputProfile_SetDefaults.
+        Cache_InputProfile();
         string _convertToJson = JsonUtility.ToJson(_inputProfile, true);
-        string _sanitized = Convert_KeyCodeName(_convertToJson);
 
-        File.WriteAllText(Application.persistentDataPath + "/InputData.json", _sanitized);
+        File.WriteAllText(Application.persistentDataPath + "/InputData.json", _convertToJson);
     }
 
     public void LoadInputData()

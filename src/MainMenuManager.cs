@@ -132,6 +132,7 @@ public class MainMenuManager : MonoBehaviour
                 _characterSelectAsrc.enabled = true;
                 _characterCreateAsrc.enabled = false;
                 _menuFlyByAsrc.enabled = false;
+                _characterSelectManager.Initalize_CharacterFiles(ProfileDataManager._current.Claim_SavedCharacterData());
                 break;
 
             case 2:

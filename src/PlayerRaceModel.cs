@@ -178,6 +178,11 @@ public partial class PlayerRaceModel : MonoBehaviour
         Apply_CharacterDisplay();
         Handle_DynamicBoneWeights();
         Handle_CharacterExpression();
+
+        // A menu display model has no player to follow.
+        if (_isCharacterCreationDisplay)
+            return;
+
         Handle_CharacterBlinkEffect();
         Handle_CharacterAltIdle();
     }
@@ -342,6 +347,44 @@ public partial class PlayerRaceModel : MonoBehaviour
     // Support Class Functions
     public void Apply_CharacterDisplay()
     {
+        SkinTextureGroup _skinTextures = _scriptablePlayerRace._skinTextureGroups[_setTextureIndex];
+        ColorAdjustShader_Profile _hairColor = _hairHueIsBodyHue ? _setSkinColorProfile : _setHairColorProfile;
+
+        foreach (SkinnedMeshRenderer _bodyRender in new[] { _baseBodyMesh, _baseArmMesh, _baseBoobMesh, _baseFeetMesh })
+        {
+            _bodyRender.material.mainTexture = _skinTextures._bodyTexture;
+            _equipDisplay.Set_MaterialColorProfile(_bodyRender.material, _setSkinColorProfile);
+        }
+        _baseBoobMesh.enabled = _displayBoobs;
+        _faceMesh.material.mainTexture = _skinTextures._headTexture;
+        _equipDisplay.Set_MaterialColorProfile(_faceMesh.material, _setSkinColorProfile);
+
+        _hairStyleMeshFilter.mesh = _useHelmHair ? _scriptablePlayerRace._helmHairMesh : _scriptablePlayerRace._hairStyleMeshes[_setHairIndex];
+        _hairStyleMeshRenderer.material.mainTexture = _skinTextures._hairTexture;
+        _equipDisplay.Set_MaterialColorProfile(_hairStyleMeshRenderer.material, _hairColor);
+
+        for (int i = 0; i < _earDisplays.Length; i++)
+        {
+            _earDisplays[i].enabled = i == _setEarIndex && !_hideEars;
+            _equipDisplay.Set_MaterialColorProfile(_earDisplays[i].material, _setSkinColorProfile);
+        }
+        for (int i = 0; i < _tailDisplays.Length; i++)
+        {
+            _tailDisplays[i].enabled = i == _setTailIndex;
+            _equipDisplay.Set_MaterialColorProfile(_tailDisplays[i].material, _tailIsBodyColor ? _setSkinColorProfile : _setMiscColorProfile);
+        }
+        for (int i = 0; i < _miscDisplays.Length; i++)
+        {
+            _miscDisplays[i].enabled = i == _setMiscIndex;
+            _equipDisplay.Set_MaterialColorProfile(_miscDisplays[i].material, _copyBodyColorProfile ? _setSkinColorProfile : _setMiscColorProfile);
+        }
+
+        _headBoneTransform.localScale = new Vector3(1, 1f + _headWidth, 1);
+        _armatureTransform.localScale = new Vector3(1 + _widthWeight, 1 + _heightWeight, 1 + _widthWeight);
+        _raceAnimator.SetFloat("Arm_Index", _armWeight);
+        _raceAnimator.SetFloat("ArmMod_Index", _torsoWeight);
+        _raceAnimator.SetFloat("Jiggles_Index", _boobWeight);
+        _raceAnimator.SetFloat("JiggleBelly_Index", _bellyWeight);
     }
 
     public void LoadModelCharacterData()
@@ -444,6 +487,14 @@ public partial class PlayerRaceModel : MonoBehaviour
         _boobWeight = _appearance._boobWeight;
         _bellyWeight = _appearance._bellyWeight;
         _bottomWeight = _appearance._bottomWeight;
+        _setSkinColorProfile._hue = _appearance._bodyColorHue;
+        _setSkinColorProfile._brightness = _appearance._bodyColorBrightness;
+        _setSkinColorProfile._contrast = _appearance._bodyColorContrast;
+        _setSkinColorProfile._saturation = _appearance._bodyColorSaturation;
+        _setHairColorProfile._hue = _appearance._hairStyleHue;
+        _setHairColorProfile._brightness = _appearance._hairStyleBrightness;
+        _setHairColorProfile._contrast = _appearance._hairStyleContrast;
+        _setHairColorProfile._saturation = _appearance._hairStyleSaturation;
         _setMiscColorProfile._hue = _appearance._miscHue;
         _setMiscColorProfile._brightness = _appearance._miscBrightness;
         _setMiscColorProfile._contrast = _appearance._miscContrast;

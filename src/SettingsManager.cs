@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
@@ -128,11 +129,93 @@ public class SettingsManager : MonoBehaviour {
 
     #region - SAVE / LOAD SETTINGS DATA FUNCTIONS -
     [ContextMenu("Save Settings Profile")]
-    public void Save_SettingsData() { }
+    public void Save_SettingsData() {
+        Bind_SettingsProfile(false);
+        Handle_VideoParameters();
+        Handle_AudioParameters();
+        Handle_InputParameters();
+
+        File.WriteAllText(Path.Combine(_dataPath, "SettingsData.json"), JsonUtility.ToJson(_settingsProfile, true));
+        InputControlManager.current.SaveInputData();
+    }
 
     [ContextMenu("Load Settings Profile")]
     public void Load_SettingsData() {
-        
+        string _path = Path.Combine(_dataPath, "SettingsData.json");
+
+        // A missing or unreadable file leaves the controls at their defaults.
+        if(File.Exists(_path)) {
+            try {
+                _settingsProfile = JsonUtility.FromJson<SettingsProfile>(File.ReadAllText(_path)) ?? _settingsProfile;
+                Bind_SettingsProfile(true);
+            } catch(System.ArgumentException _e) {
+                Debug.LogWarning("Settings Profile unreadable, defaults kept: " + _e.Message);
+            }
+        }
+
+        Init_InputBindingButtons();
+        Handle_VideoParameters();
+        Handle_AudioParameters();
+        Handle_InputParameters();
+    }
+
+    // Copies each control's value into the settings profile, or (on load) the profile's value into the control.
+    private void Bind_SettingsProfile(bool _load) {
+        SettingsProfile _p = _settingsProfile;
+        Bind(_textureFilterDropdown, ref _p._textureFilterSetting, _load);
+        Bind(_antiAliasingDropdown, ref _p._antiAliasingSetting, _load);
+        Bind(_textureQualityDropdown, ref _p._textureQualitySetting, _load);
+        Bind(_anisoTropicTexturingToggle, ref _p._anisotropicTextureSetting, _load);
+        Bind(_vSyncToggle, ref _p._isVsync, _load);
+        Bind(_cameraFieldOfViewSlider, ref _p._cameraFieldOfView, _load);
+        Bind(_cameraSmoothingSlider, ref _p._cameraSmoothing, _load);
+        Bind(_cameraHorizPosSlider, ref _p._cameraHoriz, _load);
+        Bind(_cameraVertPosSlider, ref _p._cameraVert, _load);
+        Bind(_cameraRenderDistanceDropdown, ref _p._cameraRenderDistanceValue, _load);
+        Bind(_cameraBitCrushShaderToggle, ref _p._cameraBitCrushEnabled, _load);
+        Bind(_cameraUnderwaterShaderToggle, ref _p._cameraUnderwaterShaderEnabled, _load);
+        Bind(_cameraShakeToggle, ref _p._cameraShakeEnabled, _load);
+        Bind(_disableWeaponGlowToggle, ref _p._disableWeaponGlow, _load);
+        Bind(_jiggleBonesToggle, ref _p._disableJiggleBones, _load);
+        Bind(_limitProportionsToggle, ref _p._limitProportions, _load);
+        Bind(_clearUnderClothesToggle, ref _p._clearUnderClothes, _load);
+
+        Bind(_masterVolumeSlider, ref _p._masterVolume, _load);
+        Bind(_gameVolumeSlider, ref _p._gameVolume, _load);
+        Bind(_guiVolumeSlider, ref _p._guiVolume, _load);
+        Bind(_ambienceVolumeSlider, ref _p._ambienceVolume, _load);
+        Bind(_musicVolumeSlider, ref _p._musicVolume, _load);
+        Bind(_voiceVolumeSlider, ref _p._voiceVolume, _load);
+        Bind(_muteAllSoundToggle, ref _p._muteApplication, _load);
+        Bind(_muteMusicToggle, ref _p._muteMusic, _load);
+
+        Bind(_inputAxisTypeDropdown, ref _p._setGamepadType, _load);
+        Bind(_cameraSensitivitySlider, ref _p._cameraSensitivity, _load);
+        Bind(_invertXAxisToggle, ref _p._invertXAxis, _load);
+        Bind(_invertYCameraAxisToggle, ref _p._invertYAxis, _load);
+        Bind(_inputStrafeMode, ref _p._inputStrafeMode, _load);
+        Bind(_inputStrafeWhileHoldingWeapon, ref _p._inputStrafeWhileHoldingWeapon, _load);
+        Bind(_inputStrafeWhileCastingOffensiveSkill, ref _p._inputStrafeWhileCastingOffensiveSkill, _load);
+
+        Bind(_displayEnemyNameTags, ref _p._displayEnemyNameTags, _load);
+        Bind(_networkDisplayHostTag, ref _p._networkDisplayHostTag, _load);
+        Bind(_networkDisplayLocalNameTag, ref _p._networkDisplayLocalPlayerNameTag, _load);
+        Bind(_hideDungeonMinimap, ref _p._hideDungeonMinimap, _load);
+        Bind(_networkFlagPvPOnMapEnter, ref _p._flagPvPOnEnterMap, _load);
+        Bind(_hideFPSCounter, ref _p._hideFpsCounter, _load);
+        Bind(_hidePingCounter, ref _p._hidePingCounter, _load);
+    }
+
+    private static void Bind(Toggle _toggle, ref bool _value, bool _load) {
+        if(_load) _toggle.isOn = _value; else _value = _toggle.isOn;
+    }
+
+    private static void Bind(Slider _slider, ref float _value, bool _load) {
+        if(_load) _slider.value = _value; else _value = _slider.value;
+    }
+
+    private static void Bind(Dropdown _dropdown, ref int _value, bool _load) {
+        if(_load) _dropdown.value = _value; else _value = _dropdown.value;
     }
     #endregion
     #region - BEGIN CORE SCRIPT FUNCTIONS -
@@ -148,14 +231,21 @@ public class SettingsManager : MonoBehaviour {
 
         _mainMenuManager = MainMenuManager._current;
         _dataPath = Application.persistentDataPath;
+        Load_SettingsData();
     }
 
     public void Init_InputBindingButtons() {
-
+        for(int i = 0; i < keyBindButtons.Length; i++) {
+            KeyBindButton_SearchReference(keyBindButtons[i]);
+        }
     }
 
     public void Set_SettingMenuSelectionIndex(int _index) {
         _currentSettingsMenuSelection = (SettingsMenuSelection)_index;
+        _videoTabElement.EnableElement(_currentSettingsMenuSelection == SettingsMenuSelection.Video);
+        _audioTabElement.EnableElement(_currentSettingsMenuSelection == SettingsMenuSelection.Audio);
+        _inputTabElement.EnableElement(_currentSettingsMenuSelection == SettingsMenuSelection.Input);
+        _networkTabElement.EnableElement(_currentSettingsMenuSelection == SettingsMenuSelection.Network);
     }
 
     public void Open_SettingsMenu() {
@@ -164,6 +254,9 @@ public class SettingsManager : MonoBehaviour {
     }
     public void Close_SettingsMenu() {
         _isOpen = false;
+        GameManager._current._inMenu = false;
+        _settingsMenuElement.EnableElement(false);
+        Save_SettingsData();
     }
 
     public void Update() {
@@ -221,10 +314,26 @@ public class SettingsManager : MonoBehaviour {
     }
 
     public void Set_TextureFilterToggle() {
-
+        _settingsProfile._textureFilterSetting = _textureFilterDropdown.value;
     }
 
     public void Handle_VideoParameters() {
+        QualitySettings.antiAliasing = _antiAliasingDropdown.value == 0 ? 0 : 1 << _antiAliasingDropdown.value;
+        QualitySettings.globalTextureMipmapLimit = _textureQualityDropdown.value;
+        QualitySettings.anisotropicFiltering = _anisoTropicTexturingToggle.isOn ? AnisotropicFiltering.ForceEnable : AnisotropicFiltering.Disable;
+        QualitySettings.vSyncCount = _vSyncToggle.isOn ? 1 : 0;
+
+        _cameraFieldOfViewText.text = _cameraFieldOfViewSlider.value.ToString("0");
+        _cameraSmoothingText.text = _cameraSmoothingSlider.value.ToString("0.00");
+        _cameraHorizText.text = _cameraHorizPosSlider.value.ToString("0.00");
+        _cameraVertText.text = _cameraVertPosSlider.value.ToString("0.00");
+
+        foreach(Scr_QualityCrush _crush in _camCrushes) {
+            _crush.enabled = _cameraBitCrushShaderToggle.isOn;
+        }
+        foreach(MilkShake.Shaker _shaker in _camShakes) {
+            _shaker.enabled = _cameraShakeToggle.isOn;
+        }
     }
 
     public void Apply_CameraParams() {
@@ -240,6 +349,11 @@ public class SettingsManager : MonoBehaviour {
         _masterMixer.SetFloat("_ambienceVolume", _ambienceVolumeSlider.value);
         _masterMixer.SetFloat("_musicVolume", _musicVolumeSlider.value);
         _masterMixer.SetFloat("_voiceVolume", _voiceVolumeSlider.value);
+
+        AudioListener.volume = _muteAllSoundToggle.isOn ? 0f : 1f;
+        if(_muteMusicToggle.isOn) {
+            _masterMixer.SetFloat("_musicVolume", -80f);
+        }
     }
 
     public void Handle_InputParameters() {
@@ -269,6 +383,7 @@ public class SettingsManager : MonoBehaviour {
         _currentKeyBindButton = _keybindButton;
         _keyBindPressAsrc.Play();
         _keybindButton.waitForKeyPress = true;
+        _waitingForKey = true;
     }
     public void ResetAllInputs() {
         for(int i = 0; i < keyBindButtons.Length; i++) {
@@ -278,6 +393,16 @@ public class SettingsManager : MonoBehaviour {
     }
 
     public void KeyBindButton_SearchReference(KeyBindButton _keybindButton) {
+        //The key that the button's input reference points at in InputControlManager
+        switch (_keybindButton._inputReference) {
+        case "Keyboard_Interact":
+            _keybindButton._keyBind = InputControlManager.current._interact.ToString();
+            break;
+        case "Keyboard_UseHotKey":
+            _keybindButton._keyBind = InputControlManager.current._consumableSlot_0.ToString();
+            break;
+        }
+        _keybindButton._buttonLabel.text = _keybindButton._keyBind;
     }
 
     public void OnGUI() {
@@ -286,6 +411,11 @@ public class SettingsManager : MonoBehaviour {
         if(_waitingForKey && _keyEvent.isKey) {
             _pressedKey = _keyEvent.keyCode;
             _currentKeyBindButton._keyBind = _pressedKey.ToString();
+            _currentKeyBindButton._buttonLabel.text = _currentKeyBindButton._keyBind;
+            _currentKeyBindButton.waitForKeyPress = false;
+            _waitingForKey = false;
+            Handle_InputParameters();
+            Save_SettingsData();
         }
     }
     

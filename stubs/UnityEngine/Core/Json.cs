@@ -27,13 +27,20 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(json)) return null;
             if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
             var obj = Serializer.New(type);
-            using (var doc = JsonDocument.Parse(json)) Read(doc.RootElement, obj, null);
+            using (var doc = Parse(json)) Read(doc.RootElement, obj, null);
             return obj;
         }
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             if (string.IsNullOrEmpty(json) || objectToOverwrite == null) return;
-            using (var doc = JsonDocument.Parse(json)) Read(doc.RootElement, objectToOverwrite, null);
+            using (var doc = Parse(json)) Read(doc.RootElement, objectToOverwrite, null);
+        }
+
+        // Unity reports malformed JSON as an ArgumentException.
+        static JsonDocument Parse(string json)
+        {
+            try { return JsonDocument.Parse(json); }
+            catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
         }
 
         static void WriteObject(Utf8JsonWriter w, object obj)

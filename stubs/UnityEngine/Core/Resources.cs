@@ -107,6 +107,8 @@ namespace UnityEngine
             foreach (var kv in s_assets)
                 if (kv.Value.name == name && Convert(kv.Value, type) is Object byName) return byName;
             if (s_named.TryGetValue(name, out var n) && Convert(n, type) is Object named) return named;
+            // Missing art (a mesh, texture, sprite, clip or material that no asset file holds) is a blank placeholder.
+            if (Serializer.IsEngineObject(type) && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject)) return Serializer.Placeholder(type, name, 0);
             s_pending.Add(new Pending { name = name, type = type, set = later });
             return null;
         }

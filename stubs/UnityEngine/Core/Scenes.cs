@@ -36,6 +36,7 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { m_data = data; }
         public string name => m_data?.name;
         public int buildIndex => m_data?.buildIndex ?? -1;
+        public bool IsValid() => m_data != null;
         public static bool operator ==(Scene a, Scene b) => a.m_data == b.m_data;
         public static bool operator !=(Scene a, Scene b) => a.m_data != b.m_data;
         public override bool Equals(object o) => o is Scene s && s.m_data == m_data;

@@ -53,6 +53,7 @@ namespace UnityEngine.UI
             get => _isOn;
             set { if (_isOn == value) return; _isOn = value; _onValueChanged.Invoke(value); }
         }
+        public void SetIsOnWithoutNotify(bool value) => _isOn = value;
         public void OnPointerClick(PointerEventData eventData)
         {
             if (IsActive() && IsInteractable()) isOn = !isOn;
@@ -69,14 +70,15 @@ namespace UnityEngine.UI
         public float maxValue { get => _maxValue; set { _maxValue = value; Set(_value); } }
         public bool wholeNumbers { get => _wholeNumbers; set { _wholeNumbers = value; Set(_value); } }
         public float value { get => _wholeNumbers ? Mathf.Round(_value) : _value; set => Set(value); }
+        public void SetValueWithoutNotify(float input) => Set(input, false);
 
-        void Set(float input)
+        void Set(float input, bool notify = true)
         {
             float v = Mathf.Clamp(input, _minValue, _maxValue);
             if (_wholeNumbers) v = Mathf.Round(v);
             if (_value == v) return;
             _value = v;
-            _onValueChanged.Invoke(v);
+            if (notify) _onValueChanged.Invoke(v);
         }
     }
 

@@ -233,9 +233,12 @@ namespace UnityEngine
         public static FogMode fogMode = FogMode.ExponentialSquared;
     }
 
+    public enum AnisotropicFiltering { Disable, Enable, ForceEnable }
+
     public static class QualitySettings
     {
-        public static int vSyncCount = 1, antiAliasing;
+        public static int vSyncCount = 1, antiAliasing, globalTextureMipmapLimit;
+        public static AnisotropicFiltering anisotropicFiltering = AnisotropicFiltering.Enable;
     }
 
     public static class Graphics
