@@ -45,6 +45,10 @@ public class AtlyssNetworkManager : NetworkManager
 	public override void Awake()
 	{
 	    base.Awake();
+		// a second manager (a reloaded menu scene) is destroyed by the base; the first one stays current
+		_current = (AtlyssNetworkManager)singleton;
+		_profileDataSender = GetComponent<ProfileDataSender>();
+		_mapInstanceManager = GetComponent<MapInstancingManager>();
 	}
 
     public override void Update()
@@ -81,29 +85,57 @@ public class AtlyssNetworkManager : NetworkManager
 	// ON START AND STOP METHODS ETC...
 	public override void OnStartServer()
 	{
+		// the host's settings, as the main menu's host form left them
+		ServerHostSettings_Profile _hostSettings = ProfileDataManager._current._hostSettingsProfile;
+		_serverName = _hostSettings._serverName;
+		_serverPassword = _hostSettings._serverPassword;
+		_serverMotd = _hostSettings._serverMotd;
+		maxConnections = _hostSettings._maxAllowedConnections;
+		_bannedClientList = new List<BannedClientParameter>(_hostSettings._banList);
+		_mutedClientList = new List<BannedClientParameter>(_hostSettings._mutedList);
+		_soloMode = MainMenuManager._current._networkInitCondition == NetworkInitCondition.Singleplayer;
+		// the host's own client knows the password
+		_sentPassword = _serverPassword;
 
+		_profileDataSender.Init_RegisterProfileMessage();
+
+		GameObject _infoObject = Instantiate(_networkObjectLibrary._serverInfoObject);
+		_cachedInfoObject = _infoObject.GetComponent<ServerInfoObject>();
+		_cachedInfoObject._serverName = _serverName;
+		_cachedInfoObject._serverMOTD = _serverMotd;
+		_cachedInfoObject._maxConnections = maxConnections;
+		NetworkServer.Spawn(_infoObject);
+
+		_mapInstanceManager.Init_LoadSubScene(_mapInstanceManager._hubMap);
 	}
 	public override void OnStopServer()
 	{
-
+		_mapInstanceManager.Init_UnloadAllSubScenes();
+		_cachedInfoObject = null;
 	}
 	public override void OnStartClient()
 	{
-	    
+		NetworkClient.RegisterHandler<ServerMessage>(_message => ChatBehaviour._current.OnServerMessage(_message));
+
+		// connected: pick the character to play
+		MainMenuManager._current.Set_MenuCondition(1);
 	}
 
 	public override void OnStopClient()
 	{
-	    
+		_soloMode = false;
+		MainMenuManager._current.Set_MenuCondition(0);
 	}
 	public override void OnServerConnect(NetworkConnectionToClient _conn)
 	{
-
+		if (_bannedClientList.Exists(_ban => _ban._address == _conn.address))
+			_conn.Disconnect();
 	}
 
 	public override void OnServerDisconnect(NetworkConnectionToClient _conn)
 	{
-
+		// the peer's player goes with its connection
+		base.OnServerDisconnect(_conn);
 	}
     
 }

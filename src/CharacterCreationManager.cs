@@ -1106,20 +1106,19 @@ public partial class CharacterCreationManager : MonoBehaviour
 
         ScriptablePlayerRace _scriptableArmorloadout = _scriptRace;
 
-        _newFile._inventoryProfile = new ItemData[4];
-        _newFile._inventoryProfile[1] = new ItemData { _itemName = _scriptableArmorloadout._startingChestpieces[_setChestpieceIndex]._itemName, _quantity = 1, _isEquipped = true };
-        _newFile._inventoryProfile[2] = new ItemData { _itemName = _scriptableArmorloadout._startingLeggings[_setLeggingsIndex]._itemName, _quantity = 1, _isEquipped = true };
-
-        for(int i = 0; i < _scriptableArmorloadout._startingWeapons.Length; i++)
+        // The picked weapon, chestpiece and leggings are worn; the race's starting items are carried.
+        List<ItemData> _startingInventory = new List<ItemData>
         {
-            _newFile._inventoryProfile[0] = new ItemData { _itemName = _scriptableArmorloadout._startingWeapons[i]._itemName, _quantity = 1, _isEquipped = true };
-        }
+            new ItemData { _itemName = _scriptableArmorloadout._startingWeapons[_setWeaponIndex]._itemName, _quantity = 1, _isEquipped = true },
+            new ItemData { _itemName = _scriptableArmorloadout._startingChestpieces[_setChestpieceIndex]._itemName, _quantity = 1, _isEquipped = true },
+            new ItemData { _itemName = _scriptableArmorloadout._startingLeggings[_setLeggingsIndex]._itemName, _quantity = 1, _isEquipped = true },
+        };
 
-        _newFile._inventoryProfile[3] = new ItemData();
         for (int i = 0; i < _scriptableArmorloadout._startingItems.Length; i++)
         {
-            _newFile._inventoryProfile[3] = new ItemData { _itemName = _scriptableArmorloadout._startingItems[i]._itemName, _quantity = 1 };
+            _startingInventory.Add(new ItemData { _itemName = _scriptableArmorloadout._startingItems[i]._itemName, _quantity = 1 });
         }
+        _newFile._inventoryProfile = _startingInventory.ToArray();
 
         _pdm.Add_CharacterFile(_newFile);
 

@@ -439,7 +439,7 @@ public class CharacterSelectManager : MonoBehaviour
             yield break;
         }
 
-        _mainMenuManager._networkInitCondition = NetworkClient.isHostClient ? NetworkInitCondition.Singleplayer : NetworkInitCondition.Host_Multiplayer;
+        GameManager._current._localGameMode = NetworkClient.isHostClient ? GameModeType.CO_OP : GameModeType.COMPETITIVE;
 
         _isSendingCharacterFile = true;
         yield return new WaitForSeconds(1.80f);

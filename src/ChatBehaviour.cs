@@ -124,6 +124,8 @@ public class ChatBehaviour : NetworkBehaviour
 
     public override void OnStartAuthority()
     {
+        // the local player's chat
+        _current = this;
     }
 
     [ClientCallback]

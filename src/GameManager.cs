@@ -40,6 +40,7 @@ public partial class GameManager : MonoBehaviour
 
     [Header("Menus / Character Customization")]
     public bool _inMenu;
+    public GameModeType _localGameMode;
     public PlayerAppearanceStruct _customizationAppearance;
 
     [Header("Layers")]

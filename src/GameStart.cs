@@ -4,6 +4,7 @@
  */
 using System;
 using System.Reflection;
+using Mirror;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -12,6 +13,7 @@ using UnityEngine.UI;
 public static class GameStart
 {
     public const string _mainMenuScene = "MainMenu";
+    public const string _hubScene = "Hub";
 
     public static void Main(string[] _args)
     {
@@ -22,6 +24,7 @@ public static class GameStart
     public static void Init_Game()
     {
         SceneManager.RegisterScene(_mainMenuScene, 0, Build_MainMenuScene);
+        SceneManager.RegisterScene(_hubScene, 1, Build_HubScene);
         SceneManager.LoadScene(_mainMenuScene);
         MainMenuManager._current.Set_MenuCondition(0);
     }
@@ -61,15 +64,34 @@ public static class GameStart
         _gameManager._statLogics._itemRarityColors = new Color[Enum.GetValues(typeof(ItemRarity)).Length];
         _gameManager.gameObject.SetActive(true);
 
-        MapInstancingManager _mapInstancingManager = New_Object<MapInstancingManager>("_MapInstancingManager");
-        _mapInstancingManager.gameObject.SetActive(true);
+        // Each race's model, worn by the players of that race.
+        foreach (ScriptablePlayerRace _race in Resources.LoadAll<ScriptablePlayerRace>(""))
+            _race._raceModel = New_RaceModel(_race, null, false).gameObject;
 
         AtlyssNetworkManager _networkManager = New_Object<AtlyssNetworkManager>("_NetworkManager");
-        _networkManager._mapInstanceManager = _mapInstancingManager;
+        MapInstancingManager _mapInstancingManager = _networkManager.gameObject.AddComponent<MapInstancingManager>();
+        _mapInstancingManager._hubMap = _hubScene;
+        _mapInstancingManager._hubMainSpawnPointTag = "hubMainSpawn";
+        _mapInstancingManager._hubRespawnPointTag = "hubRespawn";
+        _networkManager.gameObject.AddComponent<ProfileDataSender>();
+        _networkManager.autoCreatePlayer = false;
+        _networkManager.playerPrefab = New_PlayerPrefab();
+        _networkManager._networkObjectLibrary._serverInfoObject = EngineLoop.NewPrefab("_serverInfoObject");
+        _networkManager._networkObjectLibrary._serverInfoObject.AddComponent<NetworkIdentity>();
+        _networkManager._networkObjectLibrary._serverInfoObject.AddComponent<ServerInfoObject>();
         _networkManager.gameObject.SetActive(true);
 
         ProfileDataManager _profileDataManager = New_Object<ProfileDataManager>("_ProfileDataManager");
+        _profileDataManager._hostSettingsProfile._maxAllowedConnections = 4;
         _profileDataManager.gameObject.SetActive(true);
+
+        New_Object<SteamLobby>("_SteamLobby").gameObject.SetActive(true);
+        New_Object<LoadSceneManager>("_LoadSceneManager").gameObject.SetActive(true);
+        ErrorPromptTextManager _errorPrompt = New_Object<ErrorPromptTextManager>("_ErrorPromptTextManager");
+        Place_Controls(_errorPrompt, _errorPrompt.transform);
+        _errorPrompt._errorPromptStayTime = 3f;
+        _errorPrompt.errorPromptFadeTime = 1f;
+        _errorPrompt.gameObject.SetActive(true);
 
         Camera _camera = New_Object<Camera>("_MainMenuCamera");
         _camera.gameObject.tag = "MainCamera";
@@ -98,7 +120,11 @@ public static class GameStart
         _mainMenu._characterMenuParentObject = New_Group("_characterMenuParent", _menuRoot);
         _mainMenu._characterSelectUIObject = New_Group("_characterSelectUI", _mainMenu._characterMenuParentObject.transform);
         _mainMenu._characterCreationUIObject = New_Group("_characterCreationUI", _mainMenu._characterMenuParentObject.transform);
-        _mainMenu._serverMaxConnectionsInput.text = "4";
+        Place_Controls(_mainMenu, _mainMenu._mainMenuCanvasObject.transform);
+
+        InGameUI _inGameUI = New_Object<InGameUI>("_inGameUI", _mainMenu._inGameUIObject.transform);
+        Place_Controls(_inGameUI, _inGameUI.transform);
+        _inGameUI.gameObject.SetActive(true);
 
         // The character screens stay inactive until the menu switches to them.
         Transform _characterMenu = _mainMenu._characterMenuParentObject.transform;
@@ -107,7 +133,8 @@ public static class GameStart
         _mainMenu._characterSelectUIObject.SetActive(false);
         _mainMenu._characterCreationUIObject.SetActive(false);
 
-        CharacterSelectManager _select = New_Object<CharacterSelectManager>("_characterSelectManager", _selectUI);
+        // The select manager outlives its screen: it sends the chosen character after the screen closes.
+        CharacterSelectManager _select = New_Object<CharacterSelectManager>("_characterSelectManager", _menuRoot);
         _mainMenu._characterSelectManager = _select;
         _select._mainMenuManager = _mainMenu;
         _select._characterSelectPrefab = New_CharacterSelectEntryPrefab();
@@ -123,7 +150,7 @@ public static class GameStart
         _mainMenu._characterCreationManager = _create;
         _create._charSelectManager = _select;
         _create._scriptablePlayerRaces = Resources.LoadAll<ScriptablePlayerRace>("");
-        _create._raceDisplayModels = Array.ConvertAll(_create._scriptablePlayerRaces, _race => New_RaceDisplayModel(_race, _characterMenu));
+        _create._raceDisplayModels = Array.ConvertAll(_create._scriptablePlayerRaces, _race => New_RaceModel(_race, _characterMenu, true));
         _create._currentRaceModel = _create._raceDisplayModels[0];
         _create._eD = _create._currentRaceModel._equipDisplay;
         _create._customizationTabs = new MenuElement[8];
@@ -164,12 +191,70 @@ public static class GameStart
         _settingsManager.gameObject.SetActive(true);
     }
 
-    // The UI controls that a component names get their objects in the scene, under the given parent, named as its fields.
+    // The UI controls that a component names get their objects in the scene, under the given parent, named as its fields;
+    // each window it names and nothing links yet is made there too.
     private static void Place_Controls(Component _owner, Transform _parent)
     {
         foreach (FieldInfo _field in _owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        {
             if (_field.GetValue(_owner) is UIBehaviour _control && !_control.gameObject.scene.IsValid())
                 _control.transform.SetParent(_parent, false);
+            else if (_field.FieldType == typeof(MenuElement) && _field.GetValue(_owner) == null)
+                _field.SetValue(_owner, New_MenuElement(_field.Name, _parent));
+        }
+    }
+
+    // The hub map: its instance, a safe zone, with the spawn points that a joining and a respawning player take.
+    private static void Build_HubScene()
+    {
+        MapInstance _hub = New_Object<MapInstance>("_hubInstance");
+        _hub.gameObject.AddComponent<NetworkIdentity>();
+        _hub.gameObject.AddComponent<NetworkMatch>();
+        _hub._mapName = "Hub";
+        _hub._zoneType = ZoneType.Safe;
+        _hub._isHubMap = true;
+        // left unset in the scene: no host colliders, no day and night
+        _hub._environmentGroup = null;
+        _hub._terrainCollider = null;
+        typeof(MapInstance).GetField("_directionalLightObj", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_hub, null);
+        foreach (string _spawnTag in new[] { "hubMainSpawn", "hubRespawn" })
+        {
+            SpawnPoint _spawnPoint = New_Group(_spawnTag, _hub.transform).AddComponent<SpawnPoint>();
+            _spawnPoint._spawnTransformTag = _spawnTag;
+            _spawnPoint._spawnTransform = _spawnPoint.transform;
+            _hub._instanceSpawnPoints.Add(_spawnPoint);
+        }
+        _hub._instanceSpawnPoints[0].transform.position = new Vector3(0f, 1f, 0f);
+        _hub._instanceSpawnPoints[1].transform.position = new Vector3(4f, 1f, 0f);
+        _hub.gameObject.SetActive(true);
+    }
+
+    // The player, as the server spawns it for a character: the game's player components on one networked object.
+    private static GameObject New_PlayerPrefab()
+    {
+        GameObject _prefab = EngineLoop.NewPrefab("_player");
+        _prefab.layer = LayerMask.NameToLayer("Player");
+        _prefab.AddComponent<NetworkIdentity>();
+        NetworkTransformUnreliable _netTransform = _prefab.AddComponent<NetworkTransformUnreliable>();
+        _prefab.AddComponent<CharacterController>();
+        foreach (Type _component in new[] { typeof(StatusEntity), typeof(PlayerStats), typeof(PlayerCasting), typeof(PlayerInventory), typeof(PlayerEquipment),
+            typeof(PlayerCombat), typeof(PlayerVisual), typeof(PlayerSound), typeof(PlayerQuesting), typeof(ChatBehaviour), typeof(PlayerMove),
+            typeof(PlayerClimbing), typeof(PlayerWater), typeof(PlayerTargeting), typeof(PlayerPvp), typeof(Player) })
+            _prefab.AddComponent(_component);
+        _prefab.GetComponent<Player>()._netTransform = _netTransform;
+        _prefab.GetComponent<PlayerCombat>()._currentScriptableWeaponType = Resources.Load<ScriptableWeaponType>("WeaponTypes/Unarmed");
+        _prefab.GetComponent<PlayerVisual>()._raceModelContainer = New_Group("_raceModelContainer", _prefab.transform).transform;
+        Link_Siblings(_prefab);
+        return _prefab;
+    }
+
+    // Each component field that names another component of the same object, and is left empty, points at it.
+    private static void Link_Siblings(GameObject _object)
+    {
+        foreach (MonoBehaviour _component in _object.GetComponents<MonoBehaviour>())
+            foreach (FieldInfo _field in _component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                if (typeof(Component).IsAssignableFrom(_field.FieldType) && _field.GetValue(_component) == null && _object.GetComponent(_field.FieldType) is Component _sibling)
+                    _field.SetValue(_component, _sibling);
     }
 
     private static void Add_Options(Dropdown _dropdown, params string[] _options)
@@ -221,20 +306,23 @@ public static class GameStart
         return _prefab;
     }
 
-    // The race's model shown on the character select and creation screens: blank art, three ear, tail and misc pieces.
-    private static PlayerRaceModel New_RaceDisplayModel(ScriptablePlayerRace _race, Transform _parent)
+    // A race's model: blank art, three ear, tail and misc pieces. A display model stands on the character select and
+    // creation screens; the other is the prefab a player wears, kept inactive until its player links it.
+    private static PlayerRaceModel New_RaceModel(ScriptablePlayerRace _race, Transform _parent, bool _isDisplay)
     {
-        PlayerRaceModel _model = New_Object<PlayerRaceModel>("_raceDisplayModel_" + _race._raceName, _parent);
+        PlayerRaceModel _model = _isDisplay ? New_Object<PlayerRaceModel>("_raceDisplayModel_" + _race._raceName, _parent)
+            : EngineLoop.NewPrefab(_race._raceName + "_raceModel").AddComponent<PlayerRaceModel>();
         _model._scriptablePlayerRace = _race;
-        _model._isCharacterCreationDisplay = true;
+        _model._isCharacterCreationDisplay = _isDisplay;
         _model._earDisplays = New_Pieces<SkinnedMeshRenderer>("_ear", _model.transform);
         _model._tailDisplays = New_Pieces<SkinnedMeshRenderer>("_tail", _model.transform);
         _model._miscDisplays = New_Pieces<MeshRenderer>("_misc", _model.transform);
         _model._equipDisplay = _model.gameObject.AddComponent<RaceModelEquipDisplay>();
         _model._equipDisplay._pRM = _model;
-        _model._equipDisplay._pEquip = _model.gameObject.AddComponent<PlayerEquipment>();
+        if (_isDisplay)
+            _model._equipDisplay._pEquip = _model.gameObject.AddComponent<PlayerEquipment>();
         _model.gameObject.AddComponent<RenderModify>();
-        _model.gameObject.SetActive(true);
+        _model.gameObject.SetActive(_isDisplay);
         return _model;
     }
 

@@ -288,7 +288,15 @@ public class InGameUI : MonoBehaviour
             yield return new WaitForSeconds(0.02f);
         }
 
+        // the character's progress is kept before leaving
+        Player._mainPlayer._isInSaveLoop = false;
+        Player._mainPlayer.Init_SaveData();
+
         NetworkManager.singleton.StopHost();
+
+        _current._isDisconnecting = false;
+        _current._disconnectFadeoutImage.color = new Color(_hexCol.r, _hexCol.g, _hexCol.b, 0f);
+        _current._disconnectFadeoutImage.gameObject.SetActive(false);
     }
 
 

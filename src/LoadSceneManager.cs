@@ -76,7 +76,7 @@ public class LoadSceneManager : MonoBehaviour
 
         float sdTime = Time.fixedDeltaTime * speedScaler;
 
-        if(_isLoadingScreen || _fadeIn)
+        if(_isLoadingScreen)
         {
             _fadeGroup.alpha += sdTime;
         }

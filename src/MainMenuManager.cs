@@ -89,6 +89,7 @@ public class MainMenuManager : MonoBehaviour
     public void Start()
     {
         Application.targetFrameRate = 60;
+        Load_HostSettings();
     }
 
     public void Set_MenuCondition(int _index)
@@ -132,6 +133,7 @@ public class MainMenuManager : MonoBehaviour
                 _characterSelectAsrc.enabled = true;
                 _characterCreateAsrc.enabled = false;
                 _menuFlyByAsrc.enabled = false;
+                ProfileDataManager._current.Set_FileIndex(-1);
                 _characterSelectManager.Initalize_CharacterFiles(ProfileDataManager._current.Claim_SavedCharacterData());
                 break;
 
@@ -187,6 +189,7 @@ public class MainMenuManager : MonoBehaviour
         _hostSettings._maxAllowedConnections = int.Parse(_serverMaxConnectionsInput.text);
 
         NetworkManager.singleton.maxConnections = int.Parse(_serverMaxConnectionsInput.text);
+        _pdm.Save_HostSettingsData();
     }
 
     public void Load_HostSettings()

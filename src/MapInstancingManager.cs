@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -32,18 +34,97 @@ public class MapInstancingManager : MonoBehaviour
     [ServerCallback]
     public void Init_LoadSubScene(string _sceneName)
     {
+        _instanceQueue.Add(_sceneName);
+        StartCoroutine(Load_SubScene(_sceneName));
+    }
+
+    // The map loads beside the others; its root MapInstance is registered under a match of its own and spawned.
+    public IEnumerator Load_SubScene(string _sceneName)
+    {
+        yield return SceneManager.LoadSceneAsync(_sceneName, LoadSceneMode.Additive);
+
+        Scene _scene = SceneManager.GetSceneByName(_sceneName);
+        foreach (GameObject _root in _scene.GetRootGameObjects())
+        {
+            MapInstance _instance = _root.GetComponent<MapInstance>();
+            if (_instance == null)
+                continue;
+
+            _instance._loadedScene = _scene;
+            NetworkMatch _match = _instance.GetComponent<NetworkMatch>();
+            _match.matchId = Guid.NewGuid();
+            GameManager._current._playerInstances[_match.matchId] = new List<KeyValuePair<uint, MapInstance>>();
+            _loadedInstances.Add(_instance);
+        }
+
+        _instanceQueue.Remove(_sceneName);
+        NetworkServer.SpawnObjects();
     }
 
     public void Init_UnloadSubScene(Scene _scene)
     {
+        foreach (MapInstance _instance in _loadedInstances.FindAll(x => x._loadedScene == _scene))
+        {
+            GameManager._current._playerInstances.Remove(_instance.GetComponent<NetworkMatch>().matchId);
+            _loadedInstances.Remove(_instance);
+        }
+
+        SceneManager.UnloadSceneAsync(_scene);
     }
 
     public void Init_UnloadAllSubScenes()
     {
+        foreach (MapInstance _instance in _loadedInstances.ToArray())
+            Init_UnloadSubScene(_instance._loadedScene);
+    }
+
+    // Registers an instance that is not yet known, as a player's instance may be.
+    public void Add_Instance(MapInstance _instance)
+    {
+        if (_instance != null && !_loadedInstances.Contains(_instance))
+            _loadedInstances.Add(_instance);
     }
 
     [ServerCallback]
     public void Init_SendPeer_ToScene(NetworkConnectionToClient _conn, string _oldScene, string _newScene, string _spawnTag, ZoneDifficulty _difficultyValue)
     {
+        MapInstance _newInstance = _loadedInstances.Find(x => x._loadedScene.name == _newScene);
+
+        // a map not loaded yet is loaded first, then the peer is sent
+        if (_newInstance == null)
+        {
+            if (!_instanceQueue.Contains(_newScene))
+                Init_LoadSubScene(_newScene);
+
+            StartCoroutine(Wait_SendPeer_ToScene(_conn, _oldScene, _newScene, _spawnTag, _difficultyValue));
+            return;
+        }
+
+        GameObject _peerObject = _conn.identity.gameObject;
+        Player _player = _peerObject.GetComponent<Player>();
+        MapInstance _oldInstance = _player._playerMapInstance;
+
+        if (_oldInstance != null)
+        {
+            _oldInstance._peersInInstance.Remove(_conn.identity);
+            _oldInstance.Server_BroadcastPeerOnEnter(PeerEnterType.EXIT, _player);
+        }
+
+        SceneManager.MoveGameObjectToScene(_peerObject, _newInstance._loadedScene);
+        _player._playerMapInstance = _newInstance;
+        _player._mapName = _newInstance._mapName;
+        _player._playerZoneType = _newInstance._zoneType;
+
+        _newInstance.Server_BroadcastPeerOnEnter(PeerEnterType.ENTER, _player);
+        if (!_newInstance._peersInInstance.Contains(_conn.identity))
+            _newInstance._peersInInstance.Add(_conn.identity);
+
+        _newInstance.SendPeer_ToSpawnPoint(_peerObject, _spawnTag);
+    }
+
+    public IEnumerator Wait_SendPeer_ToScene(NetworkConnectionToClient _conn, string _oldScene, string _newScene, string _spawnTag, ZoneDifficulty _difficultyValue)
+    {
+        yield return new WaitUntil(() => !_instanceQueue.Contains(_newScene));
+        Init_SendPeer_ToScene(_conn, _oldScene, _newScene, _spawnTag, _difficultyValue);
     }
 }

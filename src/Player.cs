@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -188,6 +189,20 @@ public partial class Player : NetworkBehaviour
 
     public void Awake()
     {
+        _pMove = GetComponent<PlayerMove>();
+        _pStats = GetComponent<PlayerStats>();
+        _pPvp = GetComponent<PlayerPvp>();
+        _pCombat = GetComponent<PlayerCombat>();
+        _pCasting = GetComponent<PlayerCasting>();
+        _pInventory = GetComponent<PlayerInventory>();
+        _pEquipment = GetComponent<PlayerEquipment>();
+        _pVisual = GetComponent<PlayerVisual>();
+        _pTargeting = GetComponent<PlayerTargeting>();
+        _pSound = GetComponent<PlayerSound>();
+        _statusEntity = GetComponent<StatusEntity>();
+        _cB = GetComponent<ChatBehaviour>();
+        _pQuest = GetComponent<PlayerQuesting>();
+
         LoadSceneManager._current.Init_LoadScreen();
     }
 
@@ -212,10 +227,20 @@ public partial class Player : NetworkBehaviour
     {
         if (_isInSaveLoop == true)
         {
-            ProfileDataManager._current.Init_SaveRoutine();
+            StartCoroutine(IE_SaveData());
         }
         else
         {
+            ProfileDataManager._current.Init_SaveRoutine();
+        }
+    }
+
+    // While the save loop runs, the character is saved every half minute.
+    public IEnumerator IE_SaveData()
+    {
+        while (_isInSaveLoop)
+        {
+            yield return new WaitForSeconds(30f);
             ProfileDataManager._current.Init_SaveRoutine();
         }
     }
@@ -231,6 +256,8 @@ public partial class Player : NetworkBehaviour
         if (isLocalPlayer)
         {
             _mainPlayer = this;
+            _isInSaveLoop = true;
+            Init_SaveData();
 
             if (SteamManager.Initialized)
             {
@@ -261,7 +288,7 @@ public partial class Player : NetworkBehaviour
             if (isServer)
             {
                 _currentPlayerAction = PlayerAction.INCOMBAT;
-                MapInstancingManager._current._loadedInstances.Add(_playerMapInstance);
+                MapInstancingManager._current.Add_Instance(_playerMapInstance);
 
                 if (NetworkServer.connections.Count == 1)
                 {
@@ -666,7 +693,7 @@ public partial class Player : NetworkBehaviour
 
                     _currentGameCondition = GameCondition.NORMAL_ANGEL;
 
-                    MapInstancingManager._current._loadedInstances.Add(_playerMapInstance);
+                    MapInstancingManager._current.Add_Instance(_playerMapInstance);
                 }
                 else
                 {

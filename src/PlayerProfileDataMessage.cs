@@ -1,7 +1,8 @@
 /*
  * A Mirror network message carrying a player's nickname, version and password strings, plus
  * appearance, stats and skill profiles, currency, alt-weapon and new-character flags, and vanity
- * equip data. Because it implements NetworkMessage, Mirror can generate its serialization.
+ * equip data, and the inventory the character carries. Because it implements NetworkMessage,
+ * Mirror can generate its serialization.
  */
 using Mirror;
 
@@ -17,4 +18,5 @@ public struct PlayerProfileDataMessage : NetworkMessage
     public bool _isAltWeaponEquipped;
     public bool _isNewCharacter;
     public EquipSyncStruct _vanityStruct;
+    public ItemData[] _inventoryProfile;
 }

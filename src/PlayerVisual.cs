@@ -30,13 +30,34 @@ public partial class PlayerVisual : NetworkBehaviour {
 	public int _facialHair_Int;
 
 	public void OnAppearanceStructChange(PlayerAppearanceStruct _old, PlayerAppearanceStruct _new){
+		// a new race needs its own model; otherwise the model takes the new look
+		if(_playerRaceModel == null || _playerRaceModel._scriptablePlayerRace._raceName != _new._setRaceTag){
+			if(_raceModelObject != null)
+				Destroy(_raceModelObject);
+			_playerRaceModel = null;
+			StartCoroutine(Create_PlayerRaceModel());
+		}
+		else{
+			Apply_NetworkedCharacterDisplay();
+		}
 	}
 
 	public void Awake(){
+		_player = GetComponent<Player>();
+		_pMove = GetComponent<PlayerMove>();
+		_pSound = GetComponent<PlayerSound>();
+		_pEquip = GetComponent<PlayerEquipment>();
+		_pWater = GetComponent<PlayerWater>();
+		_pCombat = GetComponent<PlayerCombat>();
+		_pCasting = GetComponent<PlayerCasting>();
 	}
 
 	public void Start(){
+		Init_CheckRaceTag();
 
+		// the owner's look came with its spawn, so no change reaches the hook: its model is built now
+		if(_player.isLocalPlayer)
+			OnAppearanceStructChange(_playerAppearanceStruct, _playerAppearanceStruct);
 	}
 
 	public void Init_CheckRaceTag(){
@@ -71,6 +92,14 @@ public partial class PlayerVisual : NetworkBehaviour {
     _raceModelRotater = _raceModelObject.GetComponent(typeof(RotateObject)) as RotateObject;
 
 		_playerRaceModel._raceAnimator.enabled = true;
+
+		// the model wears this player's gear and follows this player
+		_playerRaceModel._player = _player;
+		_raceModelED._pEquip = _pEquip;
+		_raceModelED._pCombat = _pCombat;
+		_raceModelObject.SetActive(true);
+		Apply_NetworkedCharacterDisplay();
+		_pEquip.Set_EquipParams_BySyncStructs();
 	}
 #region Player Model
 	[Header("Player Model")]
@@ -114,7 +143,19 @@ public partial class PlayerVisual : NetworkBehaviour {
 
 	[ContextMenu("Apply_Display(Debug)")]
 	public void Apply_NetworkedCharacterDisplay(){
+		ScriptablePlayerRace _race = _playerRaceModel._scriptablePlayerRace;
+		_playerRaceModel.Init_EquipModelDisplay(0, _playerAppearanceStruct, _race);
 
+		_raceModelED._helmDyeIndex = _playerAppearanceStruct._helmDyeIndex;
+		_raceModelED._chestDyeIndex = _playerAppearanceStruct._chestDyeIndex;
+		_raceModelED._legsDyeIndex = _playerAppearanceStruct._legsDyeIndex;
+		_raceModelED._capeDyeIndex = _playerAppearanceStruct._capeDyeIndex;
+		_raceModelED._hideHelmVisual = _playerAppearanceStruct._hideHelm;
+		_raceModelED._hideCapeVisual = _playerAppearanceStruct._hideCape;
+		_raceModelED._hideChestVisual = _playerAppearanceStruct._hideChest;
+		_raceModelED._hideLeggingsVisual = _playerAppearanceStruct._hideLeggings;
+
+		_pSound._voicePitch = _playerAppearanceStruct._voicePitch;
 	}
 
 	[Header("Effects")]

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -56,6 +57,7 @@ public partial class ProfileDataManager : MonoBehaviour
     public void Start() 
     {
         SceneManager.activeSceneChanged += OnActiveSceneChanged;
+        Load_HostSettingsData();
     }
 
     public void Cache_CharacterFiles() 
@@ -122,6 +124,7 @@ public partial class ProfileDataManager : MonoBehaviour
 
     public IEnumerator SaveRoutine(bool QuitGameOnComplete) 
     {
+        CharacterFile _lastFile = _characterFile;
         _characterFile = new CharacterFile();
 
         var _character = NetActions.LocalPlayer();
@@ -129,6 +132,27 @@ public partial class ProfileDataManager : MonoBehaviour
             _characterFile._appearanceProfile = _character.GetComponent<PlayerVisual>()._playerAppearanceStruct;
             _characterFile._nickName = _character.GetComponent<Player>()._nickname;
             _characterFile._skillsProfile = new PlayerCasting_SkillsProfile { _setSkillsProfile = _character.GetComponent<PlayerCasting>()._playerSkillStructs.ToArray() };
+
+            PlayerStats _pStats = _character._pStats;
+            _characterFile._version = GlobalStats._version;
+            _characterFile._statsProfile = new PlayerStats_Profile
+            {
+                _currentLevel = _pStats._currentLevel,
+                _classID = _pStats._syncClass,
+                _classTier = _pStats._classTier,
+                _currentExp = _pStats._currentExp,
+                _skillPoints = _pStats._currentSkillPoints,
+                _attributePoints = _pStats._currentAttributePoints,
+                _attributes = new List<AttributeStruct>(_pStats._syncAttributes).ToArray(),
+            };
+            _characterFile._currency = _character._pInventory._heldCurrency;
+            _characterFile._inventoryProfile = _character._pInventory._inventorySlots.ToArray();
+            _characterFile._questProgressProfile = new QuestProgressProfile { _questProgressStructs = _character._pQuest._questProgressData.ToArray(), _finishedQuests = new List<string>(_character._pQuest._finishedQuests.Keys).ToArray() };
+            _characterFile._vanityStruct = _character._pEquipment._vanitySyncStruct;
+            _characterFile._isAltWeaponEquipped = _character._pCombat._isUsingAltWeapon;
+            _characterFile._waypointAttunementProfile = _character._waypointAttunements.ToArray();
+            _characterFile._quickItemSlotProfile = _lastFile._quickItemSlotProfile;
+            _characterFile._dialogIntroProfile = _lastFile._dialogIntroProfile;
         }
 
         yield return null;

@@ -7,37 +7,11 @@ using Xunit;
 
 // The main menu's jobs, played through the program's start: settings, key rebinding, quit, and making,
 // listing, picking and deleting characters.
-public class MainMenuTests
+public class MainMenuTests : GameDriver
 {
-    readonly string _dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid());
-
-    // The program's start on this test's data folder, then the commands, each followed by a frame.
-    void Start_Game(params string[] _commands)
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", _dataDir);
-        EngineLoop.Reset();
-        GameStart.Init_Game();
-        EngineLoop.RunFrames(1);
-        Play(_commands);
-    }
-
-    static void Play(params string[] _commands)
-    {
-        foreach (string _command in _commands)
-            EngineLoop.Execute(_command);
-    }
-
     static CharacterCreationManager Creation => MainMenuManager._current._characterCreationManager;
     static CharacterSelectManager Select => MainMenuManager._current._characterSelectManager;
     static ref PlayerAppearanceStruct Appearance => ref GameManager._current.Claim_CustomizationElement(3);
-
-    // Opens the select screen, then creation, and creates a character with two points in strength.
-    static void Create_Character(string _name)
-    {
-        Play("call MainMenuManager.Set_MenuCondition 1", "call CharacterSelectManager.Reset_CameraRotation",
-            "call CharacterCreationManager.Add_PointToAttribute 0", "call CharacterCreationManager.Add_PointToAttribute 0",
-            "type _characterNameInputField " + _name, "call CharacterCreationManager.Create_Character");
-    }
 
     string[] Save_Files() => Directory.GetFiles(_dataDir, "Profile_File*.json.bin");
 

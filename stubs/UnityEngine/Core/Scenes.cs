@@ -37,6 +37,8 @@ namespace UnityEngine.SceneManagement
         public string name => m_data?.name;
         public int buildIndex => m_data?.buildIndex ?? -1;
         public bool IsValid() => m_data != null;
+        public bool isLoaded => m_data != null && m_data.loaded;
+        public GameObject[] GetRootGameObjects() => m_data == null ? new GameObject[0] : m_data.roots.ToArray();
         public static bool operator ==(Scene a, Scene b) => a.m_data == b.m_data;
         public static bool operator !=(Scene a, Scene b) => a.m_data != b.m_data;
         public override bool Equals(object o) => o is Scene s && s.m_data == m_data;

@@ -1,0 +1,40 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+// Plays the program as its start builds it: the start on a data folder of the test's own, then commands, each
+// followed by a frame, as the headless input reads them.
+public class GameDriver
+{
+    public readonly string _dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid());
+
+    public void Start_Game(params string[] _commands)
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", _dataDir);
+        EngineLoop.Reset();
+        GameStart.Init_Game();
+        EngineLoop.RunFrames(1);
+        Play(_commands);
+    }
+
+    public static void Play(params string[] _commands)
+    {
+        foreach (string _command in _commands)
+            EngineLoop.Execute(_command);
+    }
+
+    // Opens the select screen, then creation, and creates a character with two points in strength.
+    public static void Create_Character(string _name)
+    {
+        Play("call MainMenuManager.Set_MenuCondition 1", "call CharacterSelectManager.Reset_CameraRotation",
+            "call CharacterCreationManager.Add_PointToAttribute 0", "call CharacterCreationManager.Add_PointToAttribute 0",
+            "type _characterNameInputField " + _name, "call CharacterCreationManager.Create_Character");
+    }
+
+    // From character select: picks the listed character and enters the game with it.
+    public static void Enter_Game(int _row = 0)
+    {
+        UnityEngine.UI.HeadlessUI.Click(MainMenuManager._current._characterSelectManager._characterSelectEntries[_row].gameObject);
+        Play("call CharacterSelectManager.Send_CharacterFile", "frames 120");
+    }
+}
