@@ -123,7 +123,11 @@ public class AtlyssNetworkManager : NetworkManager
 
 	public override void OnStopClient()
 	{
+		// off the network: out of the lobby, back to the main menu
+		SteamMatchmaking.LeaveLobby(new CSteamID(SteamLobby._current._currentLobbyID));
+		SteamLobby._current._currentLobbyID = 0;
 		_soloMode = false;
+		_steamworksMode = false;
 		MainMenuManager._current.Set_MenuCondition(0);
 	}
 	public override void OnServerConnect(NetworkConnectionToClient _conn)

@@ -49,11 +49,20 @@ public static class GameStart
     // A window: hidden at rectValue[0], shown at rectValue[1].
     private static MenuElement New_MenuElement(string _name, Transform _parent)
     {
-        MenuElement _element = New_Object<MenuElement>(_name, _parent);
-        _element.menuRect = _element.gameObject.AddComponent<RectTransform>();
-        _element._canvasGroup = _element.gameObject.AddComponent<CanvasGroup>();
+        return Add_MenuElement(New_Group(_name, _parent), false);
+    }
+
+    // Makes an object a window; one shown from the start is at its shown position when it is enabled.
+    private static MenuElement Add_MenuElement(GameObject _object, bool _shown)
+    {
+        bool _active = _object.activeSelf;
+        _object.SetActive(false);
+        MenuElement _element = _object.AddComponent<MenuElement>();
+        _element.menuRect = _object.AddComponent<RectTransform>();
+        _element._canvasGroup = _object.AddComponent<CanvasGroup>();
         _element.rectValue = new Vector2[] { new Vector2(0f, -1080f), Vector2.zero };
-        _element.gameObject.SetActive(true);
+        _element._startDisabledOnEnable = !_shown;
+        _object.SetActive(_active);
         return _element;
     }
 
@@ -121,6 +130,26 @@ public static class GameStart
         _mainMenu._characterSelectUIObject = New_Group("_characterSelectUI", _mainMenu._characterMenuParentObject.transform);
         _mainMenu._characterCreationUIObject = New_Group("_characterCreationUI", _mainMenu._characterMenuParentObject.transform);
         Place_Controls(_mainMenu, _mainMenu._mainMenuCanvasObject.transform);
+        Add_MenuElement(_mainMenu._mainMenuCanvasObject, true);
+        _mainMenu._uiPanel_SecondaryMenu = New_MenuElement("_uiPanel_SecondaryMenu", _mainMenu._mainMenuParentObject.transform).gameObject;
+
+        // The lobby windows: hosting a lobby, finding one, and a password lobby's prompt.
+        LobbyListManager _lobbyList = New_Object<LobbyListManager>("_lobbyListManager", _mainMenu._uiPanel_SecondaryMenu.transform);
+        Add_MenuElement(_lobbyList.gameObject, false);
+        Place_Controls(_lobbyList, _lobbyList.transform);
+        _lobbyList._lobbyListContent = New_Group("_lobbyListContent", _lobbyList.transform);
+        _lobbyList._lobbyListEntryPrefab = New_LobbyEntryPrefab();
+        _lobbyList._hostLobbyButton.gameObject.AddComponent<Text>();
+        _lobbyList._joinPasswordLobbyButton.gameObject.AddComponent<UI_Tooltip_Info>();
+        _lobbyList._cancelPasswordLobbyButton.gameObject.AddComponent<UI_Tooltip_Info>();
+        Add_Options(_lobbyList._lobbyTypeDropdown, "Private", "Friends Only", "Public", "Invisible");
+        Add_Options(_lobbyList._lobbyFocusDropdown, "Party", "Boss", "Parties/Zones");
+        Add_Options(_lobbyList.dropDown_lobbyListFilter, "All Lobbies", "Boss Only", "Parties Only", "Zones Only");
+        _lobbyList._lobbyMaxConnectionSlider.wholeNumbers = true;
+        _lobbyList._lobbyMaxConnectionSlider.minValue = 1;
+        _lobbyList._lobbyMaxConnectionSlider.maxValue = 16;
+        _lobbyList.gameObject.SetActive(true);
+        New_Object<DisableClientParams>("_DisableClientParams", _menuRoot).gameObject.SetActive(true);
 
         InGameUI _inGameUI = New_Object<InGameUI>("_inGameUI", _mainMenu._inGameUIObject.transform);
         Place_Controls(_inGameUI, _inGameUI.transform);
@@ -295,6 +324,19 @@ public static class GameStart
             _buttonLabel = _button.gameObject.AddComponent<Text>(),
             _isRebindable = true,
         };
+    }
+
+    // One row of the lobby list: the lobby's name, its players, its ping, and the button that joins it.
+    private static GameObject New_LobbyEntryPrefab()
+    {
+        GameObject _prefab = EngineLoop.NewPrefab("_lobbyListEntry");
+        LobbyDataEntry _entry = _prefab.AddComponent<LobbyDataEntry>();
+        _entry._joinLobbyButton = _prefab.AddComponent<Button>();
+        _entry._lobbyNameText = New_Group("_lobbyNameText", _prefab.transform).AddComponent<Text>();
+        _entry._lobbyPlayerCountText = New_Group("_lobbyPlayerCountText", _prefab.transform).AddComponent<Text>();
+        _entry._lobbyPingText = New_Group("_lobbyPingText", _prefab.transform).AddComponent<Text>();
+        _entry._lobbyTagIcon = _prefab.AddComponent<Image>();
+        return _prefab;
     }
 
     // One row of the character select list; the manager instantiates it for each saved character.

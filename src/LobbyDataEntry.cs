@@ -30,13 +30,27 @@ public class LobbyDataEntry : MonoBehaviour
 
     public void Awake()
     {
+        _joinLobbyButton.onClick.AddListener(Init_JoinLobby);
     }
 
     public void SetLobbyData()
     {
+        _lobbyNameText.text = _lobbyName;
+        _lobbyPlayerCountText.text = _lobbyPlayerCount + "/" + _lobbyMaxPlayers;
+        _lobbyPingText.text = _lobbyPing + "ms";
     }
 
+    // A password lobby asks for its password first; any other is joined at once.
     public void Init_JoinLobby()
     {
+        if (passwordLobby)
+        {
+            LobbyListManager._current._heldCSteamID = lobbyID;
+            LobbyListManager._current.passwordWindow_element.EnableElement(true);
+        }
+        else
+        {
+            SteamLobby._current.JoinLobby(lobbyID);
+        }
     }
 }

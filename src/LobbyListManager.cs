@@ -67,6 +67,8 @@ public class LobbyListManager : MonoBehaviour
 
     public void Update()
     {
+        _isPasswordInput = _lobbyPasswordInput.text != "";
+        _lobbyMaxConnectionCounter.text = _lobbyMaxConnectionSlider.value.ToString();
     }
 
     public void Init_RefreshLobbyList()
@@ -116,6 +118,7 @@ public class LobbyListManager : MonoBehaviour
         {
             Destroy(_lobbyListEntries[i]);
         }
+        _lobbyListEntries.Clear();
     }
 
     public void Init_SteamLobbyIteration(List<CSteamID> lobbyIDs, LobbyDataUpdate_t result)
@@ -141,6 +144,8 @@ public class LobbyListManager : MonoBehaviour
             _entryManager.passwordLobby = SteamMatchmaking.GetLobbyData(steamIDLobby, "LobbyPassword") != "";
 
             lobbyListEntry.transform.SetParent(LobbyListManager._current._lobbyListContent.transform, false);
+            _entryManager.SetLobbyData();
+            _lobbyListEntries.Add(lobbyListEntry);
         }
     }
 
@@ -186,6 +191,16 @@ public class LobbyListManager : MonoBehaviour
     public void Init_HostSteamLobby()
     {
         MainMenuManager._current._serverMaxPlayerText = _lobbyMaxConnectionCounter;
+
+        // the lobby form is the server's settings
+        ServerHostSettings_Profile _hostSettings = ProfileDataManager._current._hostSettingsProfile;
+        _hostSettings._serverName = _lobbyNameInput.text;
+        _hostSettings._serverPassword = _lobbyPasswordInput.text;
+        _hostSettings._serverMotd = _lobbyMotdInput.text;
+        _hostSettings._maxAllowedConnections = (int)_lobbyMaxConnectionSlider.value;
+        _hostSettings._streamMode = _streamModeToggle.isOn;
+        NetworkManager.singleton.maxConnections = _hostSettings._maxAllowedConnections;
+        MainMenuManager._current._networkInitCondition = NetworkInitCondition.Host_Multiplayer;
 
         SteamLobby._current.HostLobby((ELobbyType)_lobbyTypeDropdown.value);
     }

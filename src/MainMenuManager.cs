@@ -293,10 +293,22 @@ public class MainMenuManager : MonoBehaviour
             return;
         }
 
+        NetworkManager.singleton.networkAddress = _ipAddressField.text;
+        _inputPassword = _passwordField.text;
+        AtlyssNetworkManager._current._sentPassword = _inputPassword;
+        _networkInitCondition = NetworkInitCondition.Join_Multiplayer;
+
+        NetworkManager.singleton.StartClient();
+        _joinServerElement.EnableElement(false);
+        StartCoroutine(Connect_TelepathyServer());
     }
 
+    // Waits for the connection to be made or to fail; a failure is told through the error prompt.
     public IEnumerator Connect_TelepathyServer()
     {
-        yield break;
+        yield return new WaitUntil(() => NetworkClient.isConnected || !NetworkClient.active);
+
+        if (!NetworkClient.isConnected)
+            ErrorPromptTextManager.current.Init_ErrorPrompt("Could not connect to " + NetworkManager.singleton.networkAddress + ".");
     }
 }

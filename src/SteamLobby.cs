@@ -69,8 +69,11 @@ public class SteamLobby : MonoBehaviour
             return;
         }
 
+        _currentLobbyID = _callback.m_ulSteamIDLobby;
+
         if (NetworkManager.singleton.isNetworkActive == false)
         {
+            AtlyssNetworkManager._current._steamworksMode = true;
             NetworkManager.singleton.StartHost();
             Set_HostLocation(new CSteamID(_callback.m_ulSteamIDLobby));
 
@@ -118,7 +121,9 @@ public class SteamLobby : MonoBehaviour
 
     public void OnJoinRichRequest(GameRichPresenceJoinRequested_t _callback)
     {
-        Init_LobbyJoinQuest(_callback.m_steamIDFriend);
+        // the friend's connect string ends with the lobby to join
+        string[] _connect = _callback.m_rgchConnect.Split(' ');
+        Init_LobbyJoinQuest(new CSteamID(ulong.Parse(_connect[_connect.Length - 1])));
     }
 
     public void Init_LobbyJoinQuest(CSteamID _steamID)
@@ -156,6 +161,8 @@ public class SteamLobby : MonoBehaviour
 
     public void OnLobbyEntered(LobbyEnter_t _callback)
     {
+        _currentLobbyID = _callback.m_ulSteamIDLobby;
+
         if (NetworkServer.active) 
             return;
 
@@ -213,9 +220,9 @@ public class SteamLobby : MonoBehaviour
 
     public void OnGetLobbyList(LobbyMatchList_t _result)
     {
-        if (_result.m_nLobbiesMatching <= 0) return;
-
         LobbyListManager._current.Clear_Lobbylist();
+
+        if (_result.m_nLobbiesMatching <= 0) return;
 
         for (int i = 0; i < _result.m_nLobbiesMatching; i++)
         {

@@ -1,4 +1,5 @@
-// Stand-in for Steamworks.NET's SteamAPI and Callback<T>: the local user from the environment; callbacks queued and delivered by RunCallbacks, which runs at each frame's end.
+// Stand-in for Steamworks.NET's SteamAPI and Callback<T>: the local user from the environment; callbacks queued and delivered by RunCallbacks, which runs at each frame's end,
+// each to the user whose call raised it (a user signed in before it arrives is another machine, whose game is not this one).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -10,7 +11,7 @@ namespace Steamworks
     {
         static bool initialized;
         static ulong nextCall;
-        static readonly List<object> queue = new List<object>();
+        static readonly List<(ulong user, object result)> queue = new List<(ulong, object)>();
         internal static readonly List<(Type type, Action<object> call)> callbacks = new List<(Type, Action<object>)>();
 
         internal static ulong localId;
@@ -46,10 +47,11 @@ namespace Steamworks
         public static void RunCallbacks()
         {
             if (queue.Count == 0) return;
-            object[] due = queue.ToArray();
+            var due = queue.ToArray();
             queue.Clear();
-            foreach (object result in due)
+            foreach (var (user, result) in due)
             {
+                if (user != localId) continue;
                 foreach (var (type, call) in callbacks.ToArray())
                 {
                     if (type != result.GetType()) continue;
@@ -59,9 +61,12 @@ namespace Steamworks
             }
         }
 
-        internal static SteamAPICall_t Post(object result)
+        internal static SteamAPICall_t Post(object result) => Post(result, localId);
+
+        internal static SteamAPICall_t Post(object result, ulong user)
         {
-            queue.Add(result);
+            EnsureUser();
+            queue.Add((user == 0 ? localId : user, result));
             return new SteamAPICall_t(++nextCall);
         }
 

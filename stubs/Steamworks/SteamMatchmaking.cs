@@ -35,6 +35,16 @@ namespace Steamworks
             return call;
         }
 
+        // Stand-in: a lobby that another user's game made on their machine, with the data it set; no callback reaches this machine.
+        public static CSteamID CreateLobbyOf(CSteamID owner, ELobbyType eLobbyType, int cMaxMembers, Dictionary<string, string> data)
+        {
+            Lobby lobby = new Lobby { id = LobbyIdBase + nextLobby++, owner = owner.m_SteamID, type = eLobbyType, maxMembers = cMaxMembers };
+            lobby.members.Add(owner.m_SteamID);
+            foreach (var kv in data) lobby.data[kv.Key] = kv.Value;
+            lobbies[lobby.id] = lobby;
+            return new CSteamID(lobby.id);
+        }
+
         public static SteamAPICall_t JoinLobby(CSteamID steamIDLobby)
         {
             EChatRoomEnterResponse response = EChatRoomEnterResponse.k_EChatRoomEnterResponseSuccess;
@@ -71,6 +81,13 @@ namespace Steamworks
             byte found = lobbies.ContainsKey(steamIDLobby.m_SteamID) ? (byte)1 : (byte)0;
             SteamAPI.Post(new LobbyDataUpdate_t { m_ulSteamIDLobby = steamIDLobby.m_SteamID, m_ulSteamIDMember = steamIDLobby.m_SteamID, m_bSuccess = found });
             return true;
+        }
+
+        // Stand-in: the lobby's owner removes a member; Steam tells that member with LobbyKicked_t.
+        public static void KickLobbyMember(CSteamID steamIDLobby, CSteamID steamIDMember)
+        {
+            if (!lobbies.TryGetValue(steamIDLobby.m_SteamID, out Lobby lobby) || !lobby.members.Remove(steamIDMember.m_SteamID)) return;
+            SteamAPI.Post(new LobbyKicked_t { m_ulSteamIDLobby = lobby.id, m_ulSteamIDAdmin = lobby.owner }, steamIDMember.m_SteamID);
         }
 
         public static int GetNumLobbyMembers(CSteamID steamIDLobby)

@@ -1,6 +1,7 @@
 // Stand-in for Steamworks.NET's value types, enums and callback structs (the members the game reads and the stand-in fills).
 namespace Steamworks
 {
+    [System.Serializable]
     public struct CSteamID : System.IEquatable<CSteamID>
     {
         public static readonly CSteamID Nil = new CSteamID();

@@ -19,8 +19,20 @@ namespace UnityEngine.UI
         }
 
         // Typing into an input field, then leaving it: the text is set (firing onValueChanged), then onEndEdit.
+        // On a dropdown the text picks the option that reads so; on a slider it is the value it is dragged to.
         public static void Type(GameObject go, string text)
         {
+            if (go != null && go.GetComponent<Dropdown>() is Dropdown dropdown && dropdown.IsActive() && dropdown.IsInteractable())
+            {
+                int option = dropdown.options.FindIndex(o => o.text == text);
+                if (option >= 0) dropdown.value = option;
+                return;
+            }
+            if (go != null && go.GetComponent<Slider>() is Slider slider && slider.IsActive() && slider.IsInteractable())
+            {
+                if (float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v)) slider.value = v;
+                return;
+            }
             InputField field = go == null ? null : go.GetComponent<InputField>();
             if (field == null || !field.IsActive() || !field.IsInteractable()) return;
             field.text = text;

@@ -1,0 +1,160 @@
+using System.Collections.Generic;
+using System.Linq;
+using Mirror;
+using Steamworks;
+using UnityEngine;
+using Xunit;
+
+// Lobbies and joining, played through the program's start; other Steam users' lobbies are made on their machines.
+public class LobbyTests : GameDriver
+{
+    static LobbyListManager Lobbies => LobbyListManager._current;
+    static CSteamID Me => SteamUser.GetSteamID();
+
+    // Another user's public lobby, as that user's game publishes it.
+    static CSteamID Lobby_Of(string _owner, string _name, string _focus, string _password = "")
+    {
+        CSteamID _ownerID = new CSteamID(SteamAPI_AccountOf(_owner));
+        return SteamMatchmaking.CreateLobbyOf(_ownerID, ELobbyType.k_ELobbyTypePublic, 4, new Dictionary<string, string>
+        {
+            { "HostAddress", _ownerID.ToString() }, { "LobbyName", _name }, { "LobbyFocus", _focus }, { "LobbyType", "Public" },
+            { "LobbyMaxPlayers", "4" }, { "LobbyActivePlayers", "1" }, { "LobbyPassword", _password },
+        });
+    }
+
+    static ulong SteamAPI_AccountOf(string _name)
+    {
+        CSteamID _me = Me;
+        string _localName = SteamFriends.GetPersonaName();
+        SteamUser.SignIn(0, _name);
+        ulong _id = SteamUser.GetSteamID().m_SteamID;
+        SteamUser.SignIn(_me.m_SteamID, _localName);
+        return _id;
+    }
+
+    static string[] Listed_Rows() => Lobbies._lobbyListEntries.Select(_row => _row.GetComponent<LobbyDataEntry>())
+        .Select(_entry => _entry._lobbyNameText.text + " " + _entry._lobbyPlayerCountText.text).ToArray();
+
+    [Fact]
+    public void HostLobby_RunsTheServer_AndPublishesTheForm()
+    {
+        Start_Game("call LobbyListManager.Enable_LobbyHostWindow", "type _lobbyNameInput Friday Raid", "type _lobbyPasswordInput ember",
+            "type _lobbyTypeDropdown Public", "type _lobbyFocusDropdown Boss", "type _lobbyMaxConnectionSlider 6",
+            "call LobbyListManager.Disable_LobbyHostWindow", "frames 2");
+
+        CSteamID _lobby = new CSteamID(SteamLobby._current._currentLobbyID);
+        Assert.True(NetworkServer.active);
+        Assert.Equal(6, NetworkManager.singleton.maxConnections);
+        Assert.Equal("ember", AtlyssNetworkManager._current._serverPassword);
+        Assert.Equal(new[] { Me.ToString(), "Friday Raid", "Boss", "Public", "6", "ember" },
+            new[] { "HostAddress", "LobbyName", "LobbyFocus", "LobbyType", "LobbyMaxPlayers", "LobbyPassword" }.Select(_key => SteamMatchmaking.GetLobbyData(_lobby, _key)));
+    }
+
+    [Fact]
+    public void BrowseLobbies_OneRowEach_FilteredAndNotDuplicated_OwnNotListed()
+    {
+        Start_Game();
+        Lobby_Of(SteamFriends.GetPersonaName(), "Mine", "Party");
+        Lobby_Of("Ann", "Ann's Raid", "Boss");
+        Lobby_Of("Cy", "Cy's Party", "Party");
+
+        Play("call LobbyListManager.Init_RefreshLobbyList", "frames 2", "call LobbyListManager.Init_RefreshLobbyList", "frames 2");
+        Assert.Equal(new[] { "Ann's Raid 1/4", "Cy's Party 1/4" }, Listed_Rows().OrderBy(_row => _row));
+        Assert.Equal(2, Lobbies._lobbyListContent.transform.childCount);
+
+        Lobbies.dropDown_lobbyListFilter.value = 1;
+        Play("call LobbyListManager.Init_RefreshLobbyList", "frames 2");
+        Assert.Equal(new[] { "Ann's Raid 1/4" }, Listed_Rows());
+    }
+
+    [Fact]
+    public void JoinLobby_ConnectsToTheHost_AndReachesCharacterSelect()
+    {
+        Start_Game();
+        CSteamID _host = new CSteamID(SteamAPI_AccountOf("Ann"));
+        Lobby_Of("Ann", "Ann's Raid", "Party");
+        Play("call LobbyListManager.Init_RefreshLobbyList", "frames 2");
+
+        UnityEngine.UI.HeadlessUI.Click(Lobbies._lobbyListEntries[0]);
+        Play("frames 2");
+        Assert.Equal(_host.ToString(), NetworkManager.singleton.networkAddress);
+        // the host's server comes up on its machine while the client waits to connect
+        NetworkManager.singleton.StartServer();
+        Play("frames 15");
+
+        Assert.True(NetworkClient.isConnected);
+        Assert.Equal(MainMenuCondition.CharacterSelect, MainMenuManager._current._mainMenuCondition);
+    }
+
+    [Fact]
+    public void PasswordLobby_WrongPasswordRefused_CancelReturnsToTheMenu()
+    {
+        Start_Game();
+        Lobby_Of("Ann", "Ann's Vault", "Party", "ember");
+        Play("call LobbyListManager.Init_RefreshLobbyList", "frames 2");
+
+        UnityEngine.UI.HeadlessUI.Click(Lobbies._lobbyListEntries[0]);
+        Assert.True(Lobbies.passwordWindow_element.isEnabled);
+        Play("type _joinLobbyPasswordInput ash", "call LobbyListManager.Join_PasswordLobby", "frames 2");
+        Assert.False(Lobbies.passwordWindow_element.isEnabled);
+        Assert.Equal(0UL, SteamLobby._current._currentLobbyID);
+        Assert.False(NetworkClient.active);
+
+        UnityEngine.UI.HeadlessUI.Click(Lobbies._lobbyListEntries[0]);
+        Play("call LobbyListManager.Cancel_JoinPasswordLobby", "frames 2");
+        Assert.Equal(MainMenuCondition.MainMenu, MainMenuManager._current._mainMenuCondition);
+        Assert.False(Lobbies.passwordWindow_element.isEnabled);
+    }
+
+    [Fact]
+    public void SecondPeer_JoinsTheRunningHost_WithItsCharacter()
+    {
+        Start_Game();
+        Create_Character("Mira");
+        Play("call MainMenuManager.Set_MenuCondition 0", "call MainMenuManager.Set_HostMode 1");
+        Enter_Game();
+
+        CharacterFile _file = ProfileDataManager._current._characterFiles[0];
+        NetworkConnectionToClient _peer = NetworkServer.ConnectPeer();
+        _peer.SendToServer(new PlayerProfileDataMessage
+        {
+            _nickName = "Tomas", _version = GlobalStats._version, _appearanceProfile = _file._appearanceProfile,
+            _statsProfile = _file._statsProfile, _skillsProfile = _file._skillsProfile, _inventoryProfile = _file._inventoryProfile,
+        });
+        Play("frames 5");
+
+        Player _peerPlayer = _peer.identity.GetComponent<Player>();
+        Assert.Equal("Tomas", _peerPlayer._nickname);
+        Assert.False(_peerPlayer.isLocalPlayer);
+        Assert.Equal(GameStart._hubScene, _peerPlayer.gameObject.scene.name);
+        Assert.Equal(2, Object.FindObjectsOfType<Player>().Length);
+    }
+
+    [Fact]
+    public void JoinByAddress_NoServerThere_BackToTheMenuWithTheMessage()
+    {
+        Start_Game("type _ipAddressField 127.0.0.1", "type _passwordField ember", "call MainMenuManager.Connect_ToServer");
+        Assert.Equal("127.0.0.1", NetworkManager.singleton.networkAddress);
+        Assert.Equal("ember", AtlyssNetworkManager._current._sentPassword);
+
+        Play("frames 3");
+        Assert.False(NetworkClient.active);
+        Assert.Equal(MainMenuCondition.MainMenu, MainMenuManager._current._mainMenuCondition);
+        Assert.Equal("Could not connect to 127.0.0.1.", ErrorPromptTextManager.current.errorPromptText.text);
+    }
+
+    [Fact]
+    public void Kicked_ShowsTheKickedMessage_AndTheMainMenu()
+    {
+        Start_Game();
+        CSteamID _lobby = Lobby_Of("Ann", "Ann's Raid", "Party");
+        SteamMatchmaking.JoinLobby(_lobby);
+        Play("frames 1");
+
+        SteamMatchmaking.KickLobbyMember(_lobby, Me);
+        Play("frames 1");
+        Assert.Equal("You were kicked from the lobby. Please respect the rules!", ErrorPromptTextManager.current.errorPromptText.text);
+        Assert.True(MainMenuManager._current._mainMenuCanvasObject.GetComponent<MenuElement>().isEnabled);
+        Assert.False(MainMenuManager._current._uiPanel_SecondaryMenu.GetComponent<MenuElement>().isEnabled);
+    }
+}
