@@ -73,13 +73,23 @@ public class AtlyssNetworkManager : NetworkManager
 		Console.Clear();
 	}
 
+	// The typed line goes to the same command handling as the host console's field.
 	public void ProcessInput()
 	{
-		
+		HostConsole._current.Init_ConsoleLine(_consoleInputBuffer);
+		_consoleInputBuffer = "";
 	}
+	// Takes what was typed on the process's console, key by key, without waiting for more.
 	public void Console_GetInput()
 	{
-
+		while (Console.In.Peek() >= 0)
+		{
+			char _key = (char)Console.In.Read();
+			if (_key == '\n')
+				ProcessInput();
+			else if (_key != '\r')
+				_consoleInputBuffer += _key;
+		}
 	}
 
 	// ON START AND STOP METHODS ETC...
@@ -107,11 +117,17 @@ public class AtlyssNetworkManager : NetworkManager
 		NetworkServer.Spawn(_infoObject);
 
 		_mapInstanceManager.Init_LoadSubScene(_mapInstanceManager._hubMap);
+
+		// the server listens to its own console
+		_allowConsoleInput = true;
+		HostConsole._current.New_InitalizeServerMessage();
 	}
 	public override void OnStopServer()
 	{
 		_mapInstanceManager.Init_UnloadAllSubScenes();
 		_cachedInfoObject = null;
+		HostConsole._current.Clear_DataEntryLists();
+		Clear_ConsoleInit();
 	}
 	public override void OnStartClient()
 	{
@@ -133,11 +149,21 @@ public class AtlyssNetworkManager : NetworkManager
 	public override void OnServerConnect(NetworkConnectionToClient _conn)
 	{
 		if (_bannedClientList.Exists(_ban => _ban._address == _conn.address))
+		{
+			HostConsole._current.New_LogMessage("Refused banned peer " + _conn.address + ".");
 			_conn.Disconnect();
+			return;
+		}
+
+		HostConsole._current.New_LogMessage("Peer " + _conn.connectionId + " connected from " + _conn.address + ".");
+		HostConsole._current.Init_NetworkStatusMessage("A peer connected.");
 	}
 
 	public override void OnServerDisconnect(NetworkConnectionToClient _conn)
 	{
+		HostConsole._current.Destroy_PeerListEntry(_conn.connectionId);
+		HostConsole._current.New_LogMessage("Peer " + _conn.connectionId + " disconnected.");
+
 		// the peer's player goes with its connection
 		base.OnServerDisconnect(_conn);
 	}

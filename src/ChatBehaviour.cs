@@ -164,7 +164,7 @@ public class ChatBehaviour : NetworkBehaviour
     //=== Chat Bubble Message
     public void OnServerMessage(ServerMessage _message)
     {
-
+        New_ChatMessage(_message.servMsg);
     }
     //===
 
@@ -200,6 +200,13 @@ public class ChatBehaviour : NetworkBehaviour
     //=== Incoming Chat Messages
     public void New_ChatMessage(string _message)
     {
+        // the chatbox keeps its last lines
+        _chatMessages.Add(_message);
+        while (_chatMessages.Count > _maxChatboxLines)
+            _chatMessages.RemoveAt(0);
+
+        _chatText.text = string.Join("\n", _chatMessages);
+        OnChatMessage?.Invoke(_message);
     }
     //===
 

@@ -25,6 +25,7 @@ public static class GameStart
     {
         SceneManager.RegisterScene(_mainMenuScene, 0, Build_MainMenuScene);
         SceneManager.RegisterScene(_hubScene, 1, Build_HubScene);
+        EngineLoop.RegisterCommand("peer", _slot => Connect_Peer(int.Parse(_slot)));
         SceneManager.LoadScene(_mainMenuScene);
         MainMenuManager._current.Set_MenuCondition(0);
     }
@@ -150,6 +151,24 @@ public static class GameStart
         _lobbyList._lobbyMaxConnectionSlider.maxValue = 16;
         _lobbyList.gameObject.SetActive(true);
         New_Object<DisableClientParams>("_DisableClientParams", _menuRoot).gameObject.SetActive(true);
+        New_Object<SteamAchievementManager>("_SteamAchievementManager", _menuRoot).gameObject.SetActive(true);
+
+        // The host console: its window, info texts, log and command line, and the peer and instance lists.
+        HostConsole _hostConsole = New_Object<HostConsole>("_HostConsole", _menuRoot);
+        _hostConsole.gameObject.AddComponent<ConsoleCommandManager>();
+        _hostConsole._hostConsoleElement = New_MenuElement("_hostConsoleElement", _hostConsole.transform);
+        Place_Controls(_hostConsole, _hostConsole._hostConsoleElement.transform);
+        _hostConsole._networkStatusTimer = 3f;
+        _hostConsole._peerListContent = New_Group("_peerListContent", _hostConsole._hostConsoleElement.transform).transform;
+        _hostConsole._instanceListContent = New_Group("_instanceListContent", _hostConsole._hostConsoleElement.transform).transform;
+        _hostConsole._peerListDataEntryPrefab = EngineLoop.NewPrefab("_peerListEntry");
+        HC_PeerListEntry _peerRow = _hostConsole._peerListDataEntryPrefab.AddComponent<HC_PeerListEntry>();
+        _peerRow._dataNameText = _peerRow.gameObject.AddComponent<Text>();
+        _peerRow._entryButton = _peerRow.gameObject.AddComponent<Button>();
+        _peerRow._highLightSelect = New_Group("_highLightSelect", _peerRow.transform).AddComponent<Image>();
+        _hostConsole._instanceListDataEntryPrefab = EngineLoop.NewPrefab("_instanceListEntry");
+        _hostConsole._instanceListDataEntryPrefab.AddComponent<HC_InstanceListEntry>()._dataNameText = _hostConsole._instanceListDataEntryPrefab.AddComponent<Text>();
+        _hostConsole.gameObject.SetActive(true);
 
         InGameUI _inGameUI = New_Object<InGameUI>("_inGameUI", _mainMenu._inGameUIObject.transform);
         Place_Controls(_inGameUI, _inGameUI.transform);
@@ -233,6 +252,14 @@ public static class GameStart
         }
     }
 
+    // A client on another machine: it connects and joins with the character of this machine's save slot, as its game would send it.
+    private static void Connect_Peer(int _slot)
+    {
+        CharacterFile _file = ProfileDataManager._current.Claim_SavedCharacterData()[_slot];
+        NetworkConnectionToClient _peer = NetworkServer.ConnectPeer("peer" + _slot);
+        _peer.SendToServer(ProfileDataSender.Create_ProfileMessage(_file, AtlyssNetworkManager._current._serverPassword));
+    }
+
     // The hub map: its instance, a safe zone, with the spawn points that a joining and a respawning player take.
     private static void Build_HubScene()
     {
@@ -273,6 +300,7 @@ public static class GameStart
         _prefab.GetComponent<Player>()._netTransform = _netTransform;
         _prefab.GetComponent<PlayerCombat>()._currentScriptableWeaponType = Resources.Load<ScriptableWeaponType>("WeaponTypes/Unarmed");
         _prefab.GetComponent<PlayerVisual>()._raceModelContainer = New_Group("_raceModelContainer", _prefab.transform).transform;
+        _prefab.GetComponent<ChatBehaviour>()._maxChatboxLines = 10;
         Link_Siblings(_prefab);
         return _prefab;
     }

@@ -13,5 +13,7 @@ public class HC_InstanceListEntry : ListDataEntry
 
     public void Apply_MapInstanceData()
     {
+        _dataNameText.text = _mapInstance._mapName + " (" + _mapInstance._peersInInstance.Count + ")"
+            + (_patternInstance != null ? " " + _patternInstance._setDungeonDifficulty : "");
     }
 }

@@ -15,17 +15,22 @@ public class HC_PeerListEntry : ListDataEntry
 
     public void Awake()
     {
+        _entryButton.onClick.AddListener(Select_Entry);
     }
 
     public void Select_Entry()
     {
+        HostConsole._current._selectedPeerEntry = this;
     }
 
     public void Update()
     {
+        _isHighlighted = HostConsole._current._selectedPeerEntry == this;
+        _highLightSelect.enabled = _isHighlighted;
     }
 
     public void Apply_PeerDataEntry()
     {
+        _dataNameText.text = _dataID + ": " + _peerPlayer._nickname;
     }
 }

@@ -30,17 +30,20 @@ public class ProfileDataSender : MonoBehaviour
         _isSendingData = false;
     }
 
-    // The selected character file, as the server builds the player from it.
     [ClientCallback]
     public void OnSend_CharacterFileData()
     {
-        CharacterFile _file = ProfileDataManager._current._characterFile;
+        NetworkClient.Send(Create_ProfileMessage(ProfileDataManager._current._characterFile, _nM._sentPassword));
+    }
 
-        NetworkClient.Send(new PlayerProfileDataMessage
+    // A character file, as the server builds the player from it.
+    public static PlayerProfileDataMessage Create_ProfileMessage(CharacterFile _file, string _password)
+    {
+        return new PlayerProfileDataMessage
         {
             _nickName = _file._nickName,
             _version = _file._version,
-            _password = _nM._sentPassword,
+            _password = _password,
             _appearanceProfile = _file._appearanceProfile,
             _statsProfile = _file._statsProfile,
             _skillsProfile = _file._skillsProfile,
@@ -49,7 +52,7 @@ public class ProfileDataSender : MonoBehaviour
             _isNewCharacter = _file._isNewCharacter,
             _vanityStruct = _file._vanityStruct,
             _inventoryProfile = _file._inventoryProfile,
-        });
+        };
     }
     #endregion
 
@@ -75,6 +78,7 @@ public class ProfileDataSender : MonoBehaviour
 
         NetworkServer.AddPlayerForConnection(_conn, _playerObject);
         Assign_QuestProgressData(_player._pQuest);
+        HostConsole._current.Create_PeerListEntry(_conn.connectionId, _player);
 
         MapInstancingManager _mapInstancing = MapInstancingManager._current;
         _mapInstancing.Init_SendPeer_ToScene(_conn, "", _mapInstancing._hubMap, _mapInstancing._hubMainSpawnPointTag, ZoneDifficulty.NORMAL);

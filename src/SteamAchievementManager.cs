@@ -9,6 +9,11 @@ public class SteamAchievementManager : MonoBehaviour
 
     public bool _disableManager;
 
+    public void Awake()
+    {
+        current = this;
+    }
+
     public void Start()
     {
         Init_DownloadStats();

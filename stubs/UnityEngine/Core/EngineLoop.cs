@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Text;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -18,6 +19,13 @@ namespace UnityEngine
         public static event Action Resetting;
 
         public static bool QuitRequested => Application.s_quit;
+
+        // The process's console as a headless server's terminal: what `console` types there, read without waiting.
+        static readonly HeadlessConsole s_console = new HeadlessConsole();
+        // Commands the game's start adds, for what other machines do in a run.
+        static readonly Dictionary<string, Action<string>> s_commands = new Dictionary<string, Action<string>>();
+
+        public static void RegisterCommand(string name, Action<string> run) => s_commands[name] = run;
 
         // Clears every object, scene and static state of the engine.
         public static void Reset()
@@ -34,6 +42,9 @@ namespace UnityEngine
             Application.s_quit = false;
             Application.targetFrameRate = -1;
             s_inFrame = false;
+            s_console.Clear();
+            Console.SetIn(s_console);
+            s_commands.Clear();
             WorldReset.Reset();
             Resetting?.Invoke();
         }
@@ -57,6 +68,7 @@ namespace UnityEngine
         // Plays the commands of input, one a line, running a frame after each; ends at the end of input or on quit.
         public static void Run(TextReader input)
         {
+            Console.SetIn(s_console);
             RunFrames(1);
             string line;
             while (!Application.s_quit && (line = input.ReadLine()) != null)
@@ -88,6 +100,7 @@ namespace UnityEngine
                 case "call": Call(rest); break;
                 case "click": { var go = FindActive(rest); if (go == null) Console.Out.WriteLine("error: no active object '" + rest + "'"); else UI.HeadlessUI.Click(go); break; }
                 case "type": Type(rest); break;
+                case "console": s_console.Type(rest); break;
                 case "key": Input.Queue(Input.Parse(rest), true, true); break;
                 case "hold": Input.Queue(Input.Parse(rest), true, false); break;
                 case "release": Input.Queue(Input.Parse(rest), false, false); break;
@@ -97,7 +110,10 @@ namespace UnityEngine
                         Input.mousePosition = new Vector3(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture), 0f);
                         break;
                     }
-                default: Console.Out.WriteLine("error: unknown command '" + cmd + "'"); return true;
+                default:
+                    if (!s_commands.TryGetValue(cmd, out var run)) { Console.Out.WriteLine("error: unknown command '" + cmd + "'"); return true; }
+                    run(rest);
+                    break;
             }
             RunFrames(1);
             return !Application.s_quit;
@@ -247,6 +263,27 @@ namespace UnityEngine
                 if (k < KeyCode.Mouse0 || k > KeyCode.Mouse6) { e.type = EventType.KeyDown; e.keyCode = k; break; }
             Event.current = e;
             Phase("OnGUI", false);
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    // Stand-in for a headless server's terminal: lines typed with the `console` command, read key by key; Peek says -1 when nothing waits.
+    public sealed class HeadlessConsole : System.IO.TextReader
+    {
+        readonly System.Text.StringBuilder _typed = new System.Text.StringBuilder();
+
+        public void Type(string line) => _typed.Append(line).Append('\n');
+        public void Clear() => _typed.Clear();
+        public override int Peek() => _typed.Length > 0 ? _typed[0] : -1;
+
+        public override int Read()
+        {
+            if (_typed.Length == 0) return -1;
+            char c = _typed[0];
+            _typed.Remove(0, 1);
+            return c;
         }
     }
 }

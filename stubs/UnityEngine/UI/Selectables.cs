@@ -138,5 +138,8 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ScrollRect : UIBehaviour { }
+    public class ScrollRect : UIBehaviour
+    {
+        public float verticalNormalizedPosition = 1f;
+    }
 }
