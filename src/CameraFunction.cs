@@ -10,6 +10,8 @@ public class CameraFunction : MonoBehaviour
     public GameObject _cameraTarget;
     public float _cache_playerCamAdjust;
     public float _cam_screenshakeAvg = 1f;
+    public float _followDistance = 6f;
+    public float _followHeight = 3f;
 
     public void Awake()
     {
@@ -17,6 +19,17 @@ public class CameraFunction : MonoBehaviour
 
         if (_cam == null)
             _cam = GetComponentInChildren<Camera>();
+    }
+
+    // Follows the local player from behind and above, looking at it.
+    public void LateUpdate()
+    {
+        if (Player._mainPlayer == null)
+            return;
+
+        Transform _target = Player._mainPlayer.transform;
+        transform.position = _target.position - _target.forward * _followDistance + Vector3.up * (_followHeight + _cache_playerCamAdjust);
+        transform.LookAt(_target.position + Vector3.up);
     }
 
     public void Init_OutOfSafetyZoneEffects()

@@ -72,6 +72,9 @@ public static class GameStart
         GameManager _gameManager = New_Object<GameManager>("_GameManager");
         _gameManager._statLogics = _gameManager.gameObject.AddComponent<StatLogics>();
         _gameManager._statLogics._itemRarityColors = new Color[Enum.GetValues(typeof(ItemRarity)).Length];
+        _gameManager._statLogics._maxHealthCurve = new AnimationCurve(new Keyframe(1, 100), new Keyframe(50, 1000));
+        _gameManager._statLogics._maxManaCurve = new AnimationCurve(new Keyframe(1, 50), new Keyframe(50, 500));
+        _gameManager._statLogics._maxStaminaCurve = new AnimationCurve(new Keyframe(1, 85), new Keyframe(50, 300));
         _gameManager.gameObject.SetActive(true);
 
         // Each race's model, worn by the players of that race.
@@ -172,7 +175,18 @@ public static class GameStart
 
         InGameUI _inGameUI = New_Object<InGameUI>("_inGameUI", _mainMenu._inGameUIObject.transform);
         Place_Controls(_inGameUI, _inGameUI.transform);
+        _inGameUI._inviteToLobbyButton.gameObject.AddComponent<Image>();
+        _inGameUI._hostConsoleButton.gameObject.AddComponent<Image>();
         _inGameUI.gameObject.SetActive(true);
+        DeathPromptManager _deathPrompt = New_Object<DeathPromptManager>("_deathPromptManager", _mainMenu._inGameUIObject.transform);
+        Place_Controls(_deathPrompt, _deathPrompt.transform);
+        _deathPrompt._deathPromptOpenBuffer = 1f;
+        _deathPrompt.gameObject.SetActive(true);
+
+        // The camera that follows the local player in the world.
+        CameraFunction _cameraRig = New_Object<CameraFunction>("_CameraRig", _menuRoot);
+        _cameraRig._cam = New_Group("_camera", _cameraRig.transform).AddComponent<Camera>();
+        _cameraRig.gameObject.SetActive(true);
 
         // The character screens stay inactive until the menu switches to them.
         Transform _characterMenu = _mainMenu._characterMenuParentObject.transform;
@@ -280,9 +294,29 @@ public static class GameStart
             _spawnPoint._spawnTransform = _spawnPoint.transform;
             _hub._instanceSpawnPoints.Add(_spawnPoint);
         }
-        _hub._instanceSpawnPoints[0].transform.position = new Vector3(0f, 1f, 0f);
-        _hub._instanceSpawnPoints[1].transform.position = new Vector3(4f, 1f, 0f);
+        _hub._instanceSpawnPoints[1].transform.position = new Vector3(4f, 0f, 0f);
+
+        // The ground, a rope with its end caps, a pool of water and a jump pad.
+        New_Box("_ground", _hub.transform, new Vector3(0f, -0.5f, 0f), new Vector3(100f, 1f, 100f), false).gameObject.AddComponent<GroundType>();
+        GroundType _rope = New_Group("_rope", _hub.transform).AddComponent<GroundType>();
+        New_Box("_ropeLength", _rope.transform, new Vector3(10f, 5f, 0f), new Vector3(1f, 10f, 1f), true).gameObject.tag = "Rope";
+        New_Box("_ropeBottomCap", _rope.transform, new Vector3(10f, -2f, 0f), Vector3.one, true).gameObject.AddComponent<LadderEndCap>()._bottomEndcap = true;
+        LadderEndCap _topCap = New_Box("_ropeTopCap", _rope.transform, new Vector3(10f, 20f, 0f), Vector3.one, true).gameObject.AddComponent<LadderEndCap>();
+        typeof(LadderEndCap).GetField("_topEndCapJumpForce", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_topCap, 4f);
+        New_Box("_water", _hub.transform, new Vector3(-10f, 1.5f, 0f), new Vector3(6f, 4f, 6f), true).gameObject.layer = LayerMask.NameToLayer("Water");
+        PlayerJumpCollider _jumpPad = New_Box("_jumpPad", _hub.transform, new Vector3(0f, 0.5f, 10f), new Vector3(2f, 1f, 2f), true).gameObject.AddComponent<PlayerJumpCollider>();
+        typeof(PlayerJumpCollider).GetField("_upwardsForce", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_jumpPad, 12f);
+        typeof(PlayerJumpCollider).GetField("_gravityMod", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_jumpPad, 0.5f);
         _hub.gameObject.SetActive(true);
+    }
+
+    private static BoxCollider New_Box(string _name, Transform _parent, Vector3 _position, Vector3 _size, bool _isTrigger)
+    {
+        BoxCollider _box = New_Group(_name, _parent).AddComponent<BoxCollider>();
+        _box.transform.position = _position;
+        _box.size = _size;
+        _box.isTrigger = _isTrigger;
+        return _box;
     }
 
     // The player, as the server spawns it for a character: the game's player components on one networked object.
@@ -292,11 +326,25 @@ public static class GameStart
         _prefab.layer = LayerMask.NameToLayer("Player");
         _prefab.AddComponent<NetworkIdentity>();
         NetworkTransformUnreliable _netTransform = _prefab.AddComponent<NetworkTransformUnreliable>();
-        _prefab.AddComponent<CharacterController>();
+        _prefab.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
         foreach (Type _component in new[] { typeof(StatusEntity), typeof(PlayerStats), typeof(PlayerCasting), typeof(PlayerInventory), typeof(PlayerEquipment),
             typeof(PlayerCombat), typeof(PlayerVisual), typeof(PlayerSound), typeof(PlayerQuesting), typeof(ChatBehaviour), typeof(PlayerMove),
-            typeof(PlayerClimbing), typeof(PlayerWater), typeof(PlayerTargeting), typeof(PlayerPvp), typeof(Player) })
+            typeof(PlayerClimbing), typeof(PlayerWater), typeof(PlayerTargeting), typeof(PlayerPvp), typeof(StatusEntityGUI), typeof(Player) })
             _prefab.AddComponent(_component);
+        // movement tuning: gravity of 20 m/s, a quarter of it while jumping
+        PlayerMove _move = _prefab.GetComponent<PlayerMove>();
+        _move.gravityScale = -20f;
+        _move._baseGravityMultiplier = _move._gravMultiply = 0.25f;
+        _move._underwaterGravityScaleMod = 0.25f;
+        _move.dashTime = 0.25f;
+        _move.dashCoolDown = 1f;
+        _move._slopeDetectRadius = 0.3f;
+        _move._slopeDetectDistance = 1.5f;
+        _prefab.GetComponent<PlayerClimbing>()._climbSpeed = 3f;
+        NameTagElement _nameTag = New_Group("_nameTag", _prefab.transform).AddComponent<NameTagElement>();
+        _nameTag._nicknameText = _nameTag.gameObject.AddComponent<Text>();
+        _nameTag._nameTagObject = _nameTag.gameObject;
+        _prefab.GetComponent<StatusEntityGUI>()._nameTagElement = _nameTag;
         _prefab.GetComponent<Player>()._netTransform = _netTransform;
         _prefab.GetComponent<PlayerCombat>()._currentScriptableWeaponType = Resources.Load<ScriptableWeaponType>("WeaponTypes/Unarmed");
         _prefab.GetComponent<PlayerVisual>()._raceModelContainer = New_Group("_raceModelContainer", _prefab.transform).transform;
@@ -305,12 +353,14 @@ public static class GameStart
         return _prefab;
     }
 
-    // Each component field that names another component of the same object, and is left empty, points at it.
+    // Each component field that names another component of the same object, and is left empty (or holds a blank
+    // placeholder from outside the object), points at it.
     private static void Link_Siblings(GameObject _object)
     {
         foreach (MonoBehaviour _component in _object.GetComponents<MonoBehaviour>())
             foreach (FieldInfo _field in _component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-                if (typeof(Component).IsAssignableFrom(_field.FieldType) && _field.GetValue(_component) == null && _object.GetComponent(_field.FieldType) is Component _sibling)
+                if (typeof(Component).IsAssignableFrom(_field.FieldType) && !(_field.GetValue(_component) is Component _held && _held.transform.IsChildOf(_object.transform))
+                    && _object.GetComponent(_field.FieldType) is Component _sibling)
                     _field.SetValue(_component, _sibling);
     }
 
@@ -329,7 +379,7 @@ public static class GameStart
         _input._target = KeyCode.Tab; _input._interact = KeyCode.E; _input._flagPvp = KeyCode.P; _input._resetCamera = KeyCode.Mouse2;
         _input.actionBar_0 = KeyCode.Alpha1; _input.actionBar_1 = KeyCode.Alpha2; _input.actionBar_2 = KeyCode.Alpha3;
         _input.actionBar_3 = KeyCode.Alpha4; _input.actionBar_4 = KeyCode.Alpha5; _input.actionBar_5 = KeyCode.Alpha6;
-        _input._recall = KeyCode.R; _input._quickSwapWeapon = KeyCode.X; _input._sheatheWeapon = KeyCode.Z; _input._sit = KeyCode.C;
+        _input._recall = KeyCode.R; _input._quickSwapWeapon = KeyCode.V; _input._sheatheWeapon = KeyCode.Z; _input._sit = KeyCode.C;
         _input.gamepad_InitActionbar = KeyCode.JoystickButton4;
         _input._consumableSlot_0 = KeyCode.F1; _input._consumableSlot_1 = KeyCode.F2; _input._consumableSlot_2 = KeyCode.F3;
         _input._consumableSlot_3 = KeyCode.F4; _input._consumableSlot_4 = KeyCode.F5;
@@ -384,6 +434,7 @@ public static class GameStart
             : EngineLoop.NewPrefab(_race._raceName + "_raceModel").AddComponent<PlayerRaceModel>();
         _model._scriptablePlayerRace = _race;
         _model._isCharacterCreationDisplay = _isDisplay;
+        _model._baseMovementMultiplier = 1f;
         _model._earDisplays = New_Pieces<SkinnedMeshRenderer>("_ear", _model.transform);
         _model._tailDisplays = New_Pieces<SkinnedMeshRenderer>("_tail", _model.transform);
         _model._miscDisplays = New_Pieces<MeshRenderer>("_misc", _model.transform);

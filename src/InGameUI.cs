@@ -227,7 +227,7 @@ public class InGameUI : MonoBehaviour
 
     public void RefreshParams_LocatePlayer()
     {
-        if (_mainPlayer)
+        if (!_mainPlayer)
         {
             if (NetworkClient.localPlayer)
             {
@@ -313,6 +313,9 @@ public class InGameUI : MonoBehaviour
 
     public void Handle_InGameUI()
     {
+        RefreshParams_LocatePlayer();
+        Update_FpsCounter();
+
         if (Input.GetKeyDown(InputControlManager.current._hideUI) && _escapeMenuBuffer <= 0.5f)
         {
 

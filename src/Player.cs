@@ -151,7 +151,9 @@ public partial class Player : NetworkBehaviour
 
     public void OnPlayerConditionChange(PlayerCondition _oldCondition, PlayerCondition _newCondition)
     {
-        
+        // a dead player stops where it fell; the death prompt opens for the local one
+        if (_newCondition == PlayerCondition.DEAD && isLocalPlayer)
+            _pMove.Reset_PlayerControllerParams();
     }
 
     public void OnPlayerMapInstanceChange(MapInstance _old, MapInstance _new)
@@ -339,6 +341,7 @@ public partial class Player : NetworkBehaviour
             else
             {
                 _steamIDCheckBuffer = 10;
+                Cache_Latency();
 
                 if(SteamManager.Initialized == true)
                 {
@@ -447,6 +450,9 @@ public partial class Player : NetworkBehaviour
         }
 
         Handle_ClientConditions();
+        Handle_ServerConditions();
+        Handle_PartyInviteStatus();
+        Handle_PartyIndicatorDisplay();
     }
 
     [Command]
@@ -477,7 +483,12 @@ public partial class Player : NetworkBehaviour
 
     public void Player_OnDeath()
     {
+        // no more casting or targeting once dead
+        if (_pCasting._isCasting)
+            _pCasting.Cmd_InitCastInterrupt();
 
+        _pTargeting.Client_EndTarget();
+        _pMove.Apply_MovementLockCondition(MovementLockType.HARD_LOCK, 0.5f);
     }
 
     [ClientCallback]
@@ -613,6 +624,7 @@ public partial class Player : NetworkBehaviour
     [Command]
     public void Cmd_Respawn()
     {
+        _statusEntity.Server_HandleReset();
         Server_SceneTransport(MapInstancingManager._current._hubMap, MapInstancingManager._current._hubRespawnPointTag, _statusEntity._netZoneDifficulty);
 
         RequestPlayerCondition(PlayerCondition.ACTIVE);

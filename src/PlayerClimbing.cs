@@ -66,11 +66,28 @@ public class PlayerClimbing : NetworkBehaviour
 
     public void Awake()
     {
-        
+        _playerController = GetComponent<CharacterController>();
+        _player = GetComponent<Player>();
+        _pMove = GetComponent<PlayerMove>();
+        _pVisual = GetComponent<PlayerVisual>();
+        _pCombat = GetComponent<PlayerCombat>();
+        _statusEntity = GetComponent<StatusEntity>();
     }
 
     public void Update()
     {
+        if (!isLocalPlayer)
+            return;
+
+        // the ground below it, for the ledge checks
+        if (Physics.Raycast(transform.position + transform.up, -Vector3.up, out RaycastHit _groundHit, float.PositiveInfinity, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore))
+            _parentGroundTypeObject = _groundHit.collider.GetComponentInParent<GroundType>();
+
+        // on a rope or ladder it climbs; in the air it looks for a ledge
+        if (_onRope)
+            Handle_RopeClimbControl();
+        else if (!_playerController.isGrounded)
+            Handle_LedgeClimbControl();
     }
 
     // for ledge climbing off of surface planes
@@ -255,7 +272,7 @@ public class PlayerClimbing : NetworkBehaviour
             }
 
             // head to the next pylon point
-            _pMove._playerController.Move(transform.up * Input.GetAxis("Vertical"));
+            _pMove._playerController.Move(transform.up * Input.GetAxis("Vertical") * _climbSpeed * Time.deltaTime);
 
 
             // jump off rope
@@ -321,10 +338,10 @@ public class PlayerClimbing : NetworkBehaviour
     [ClientCallback]
     public void Init_JumpOffRope(float _upwardsJumpForce,float _forwardsForce)
     {
-        // allow physics so player can collide with ground
-        _playerController.enabled = false;
-        // have the player bounce off
-        _pMove.Init_Jump(_upwardsJumpForce, _forwardsForce, _pMove._baseGravityMultiplier);
+        // have the player let go and bounce off, the controller keeps the ground under it
+        _onRope = false;
+        Cmd_ClimbAction();
+        _pMove.Init_Jump(_pMove._standardJumpForce, _pMove._standardJumpForce / 2f, _pMove._baseGravityMultiplier);
     }
 
     [ClientCallback]
@@ -362,6 +379,7 @@ public class PlayerClimbing : NetworkBehaviour
             _isGoingDown = false;
             _pVisual.Emit_RenderDisplay(true);
             _pMove.Reset_PlayerControllerParams();
+            _pMove._gravMultiply = _pMove._baseGravityMultiplier;
         }
     }
     #endregion

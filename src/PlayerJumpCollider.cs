@@ -28,7 +28,7 @@ public class PlayerJumpCollider : MonoBehaviour
                 {
                     var playerController = player._pMove;
                     {
-                        if (_onlyWorkMidAir && !playerController._playerController.isGrounded) 
+                        if (!_onlyWorkMidAir || !playerController._playerController.isGrounded) 
                         {
                             playerController.Init_Jump(_upwardsForce, _forwardForce, _gravityMod);
                         }

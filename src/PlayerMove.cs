@@ -114,6 +114,8 @@ public partial class PlayerMove : NetworkBehaviour
 
     public float _holdJumpBuffer; // Injumpinput delay so you can input your char jump boost
 
+    public float _jumpVelocity; // The rise left from the last jump, spent by gravity
+
 
     [Space] // Jump Forward Currents / Vars
     public float _jumpForwardForce;
@@ -223,6 +225,12 @@ public partial class PlayerMove : NetworkBehaviour
 
     public void Start()
     {
+        // the global base move speed
+        if (isServer)
+        {
+            Reset_MoveSpeed();
+            Add_MoveSpeed(GameManager._current._statLogics._baseMoveSpeed);
+        }
     }
 
     // Update is called once per frame
@@ -291,7 +299,10 @@ public partial class PlayerMove : NetworkBehaviour
         if (Physics.SphereCast(transform.position + Vector3.up, _slopeDetectRadius, Vector3.down, out RaycastHit _slopeHit, _slopeDetectDistance))
         {
             _hitPointNormal = _slopeHit.normal;
-            return Vector3.Angle(_hitPointNormal, Vector3.up) <= _playerController.slopeLimit;
+
+            // an incline that can be walked, not flat ground
+            float _slopeAngle = Vector3.Angle(_hitPointNormal, Vector3.up);
+            return _slopeAngle > 0.1f && _slopeAngle <= _playerController.slopeLimit;
         }
 
         return false;
@@ -421,9 +432,15 @@ public partial class PlayerMove : NetworkBehaviour
     [ClientCallback]
     public void Client_LocalPlayerControl()
     {
+        Handle_MovementBuffers();
+
         // Synclock Controls
         if (_lockControl)
+        {
+            Client_LocalPlayerMoveLockControl();
+            Handle_ControllerMove();
             return;
+        }
 
 
         // Cannot Move, disable cursor cleanup
@@ -438,6 +455,43 @@ public partial class PlayerMove : NetworkBehaviour
         Handle_JumpParams();
         Handle_DashControl();
         Handle_AttackForceControl();
+        Handle_ControllerMove();
+    }
+
+    // Counts down the lock, freeze and jump timers; a lock ends with its timer.
+    [ClientCallback]
+    public void Handle_MovementBuffers()
+    {
+        float _deltaTime = Time.deltaTime;
+
+        _freezeMovementBuffer -= _deltaTime;
+        _lockControlBuffer -= _deltaTime;
+        _disableStrafeBuffer -= _deltaTime;
+        _airTimeLockBuffer -= _deltaTime;
+        _holdJumpBuffer -= _deltaTime;
+
+        if (_movLockBuffer > 0)
+        {
+            _movLockBuffer -= _deltaTime;
+            if (_movLockBuffer <= 0)
+                _lockControl = false;
+        }
+        else if (_lockControlBuffer <= 0)
+        {
+            _lockControl = false;
+        }
+    }
+
+    // The controller moves by the walk input at the move speed, by the rise a jump gave, and by gravity.
+    [ClientCallback]
+    public void Handle_ControllerMove()
+    {
+        Vector3 _move = _pClimb._onRope ? Vector3.zero : _worldSpaceInput * (_movSpeed + _currentRevUpSpeed) * _pVisual._playerRaceModel._baseMovementMultiplier;
+        _move.y = _jumpVelocity;
+        _jumpVelocity = Mathf.Max(0f, _jumpVelocity + Mathf.Min(0f, _gravity.y) * Time.deltaTime);
+
+        _playerController.Move(_move * Time.deltaTime);
+        Handle_Gravity();
     }
 
     // Player Input Control, layer movement here as well
@@ -526,7 +580,7 @@ public partial class PlayerMove : NetworkBehaviour
                         _worldSpaceInput.Normalize();
 
                         // @Stops player from moving backwards while locking strafe state. Use this until animations added for backwards
-                        if(_worldSpaceInput.z < 0)
+                        if(_strafeToggle && _worldSpaceInput.z < 0)
                             _worldSpaceInput.z = 0;
                     }
                     else
@@ -594,6 +648,8 @@ public partial class PlayerMove : NetworkBehaviour
             // Reset Jump
             _currentJumps = 0;
             _isJumpInput = false;
+            _jumpForce = _pWater._inWater ? _underwaterJumpForce : _standardJumpForce;
+            _pVisual._visualAnimator.SetBool("isJumping", false);
         }
         else
         {
@@ -607,6 +663,10 @@ public partial class PlayerMove : NetworkBehaviour
                 _isJumpInput = false;
             }
         }
+
+        // The jump key, on the ground or in the air
+        if (JumpInput())
+            JumpPress();
 
         // Handle Player Jump, always check for sit state
         if (_pVisual._sitMed == false || _pVisual._sitLounge == false || _pCombat._currentSheathCondition == WeaponSheatheCondition.UNSHEATHED)
@@ -814,6 +874,7 @@ public partial class PlayerMove : NetworkBehaviour
 
 
         _airTime = -0.5f;
+        _jumpVelocity = _force;
         _isJumpInput = true;
         _holdJumpBuffer = 0;
         _gravMultiply = _gravityMultiply;
@@ -959,8 +1020,8 @@ public partial class PlayerMove : NetworkBehaviour
             {
                 _dashActionBuffer = false;
 
-                if (On_WalkableSlope())
-                    _dashDir = _hitPointNormal.normalized;
+                // the facing direction, along the slope underfoot
+                _dashDir = On_WalkableSlope() ? Vector3.ProjectOnPlane(transform.forward, _hitPointNormal).normalized : transform.forward;
 
                 // Fix attack force
                 _attackForce = 0;
@@ -972,6 +1033,7 @@ public partial class PlayerMove : NetworkBehaviour
                     _pSound._aSrcFootstep.Stop();
 
                 _pSound.Cmd_PlaySound("DashDodge", SoundType.SPELL);
+                _statusEntity.CmdModifyEntityStates("stamina", GameManager._current._statLogics._dashStaminaCost, false);
 
                 StartCoroutine(DashEvent());
             }

@@ -81,7 +81,7 @@ public class PlayerSound : NetworkBehaviour {
     }
     public void Start()
     {
-
+        ReCache_AudioSources();
     }
 
     public void Update()

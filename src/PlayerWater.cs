@@ -16,6 +16,10 @@ public class PlayerWater : MonoBehaviour {
 	public float _allowSwimUpBuffer;
 
 	public void Awake(){
+		_player = GetComponent<Player>();
+		_pMove = GetComponent<PlayerMove>();
+		_pVisual = GetComponent<PlayerVisual>();
+		_pSound = GetComponent<PlayerSound>();
 	}
 
 	public void Update(){
@@ -54,18 +58,38 @@ public class PlayerWater : MonoBehaviour {
 		}
 	}
 
+	// The water's volume: a trigger on the Water layer.
+	public static bool Is_Water(Collider other){
+		return other.gameObject.layer == LayerMask.NameToLayer("Water");
+	}
+
 	public void OnTriggerEnter(Collider other){
+		if(!Is_Water(other)){
+			return;
+		}
+		_inWater = true;
+		_pSound._aSrcGeneral.PlayOneShot(_pSound._waterEnter);
+		_pVisual._waterEnterEffect.Play();
+		_pMove._jumpForce = _pMove._underwaterJumpForce;
 	}
 
 	public void OnTriggerStay(Collider other){
-		if(!_inWater){
+		if(!_inWater && Is_Water(other)){
 			_inWater = true;
 		}
 	}
 
 	public void OnTriggerExit(Collider other){
+		if(Is_Water(other)){
+			Init_ExitWater();
+		}
 	}
 
 	public void Init_ExitWater(){
+		_inWater = false;
+		_overWaterLevel = false;
+		_pSound._aSrcGeneral.PlayOneShot(_pSound._waterExit);
+		_pVisual._waterExitEffect.Play();
+		_pMove._jumpForce = _pMove._standardJumpForce;
 	}
 }

@@ -102,6 +102,10 @@ public class ProfileDataSender : MonoBehaviour
         // a file saved by another version starts its skill points over
         if (_resetSkillPointsOnNewVersion && _message._version != GlobalStats._version)
             _pStats.Init_ServerResetSkillPoints();
+
+        // the player enters the world with its stats worked out and full health, mana and stamina
+        _pStats.Apply_StatCalculations();
+        _player._statusEntity.Server_HandleReset();
     }
 
     [ServerCallback]

@@ -46,6 +46,11 @@ public class StatusEntityGUI : NetworkBehaviour
     public void Update()
     {
         Client_Iterate_FloatNumberSlots();
+        Client_NameTagDisplay();
+        Client_HealthbarDisplay();
+
+        if (_isPlayer)
+            Client_StaminaWheelDisplay();
     }
 
 

@@ -31,6 +31,16 @@ public class GameDriver
             "type _characterNameInputField " + _name, "call CharacterCreationManager.Create_Character");
     }
 
+    // The start, a character made, a singleplayer host, and that character in the hub.
+    public Player Enter_Hub()
+    {
+        Start_Game();
+        Create_Character("Mira");
+        Play("call MainMenuManager.Set_MenuCondition 0", "call MainMenuManager.Set_HostMode 0");
+        Enter_Game();
+        return Player._mainPlayer;
+    }
+
     // From character select: picks the listed character and enters the game with it.
     public static void Enter_Game(int _row = 0)
     {

@@ -106,7 +106,7 @@ namespace UnityEngine
             if (motion.y <= 0f)
             {
                 Vector3 from = new Vector3(pos.x, pos.y + footOffset + lift, pos.z);
-                float reach = lift + (-motion.y) + skinWidth + 0.01f;
+                float reach = lift + (-motion.y) + 0.01f;
                 if (Physics.RaycastIgnoring(transform, from, Vector3.down, reach, out RaycastHit hit))
                 {
                     pos.y = hit.point.y - footOffset;
