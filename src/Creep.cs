@@ -121,6 +121,7 @@ public class Creep : NetworkBehaviour
     //Awake is called when the script instance is being loaded.
     public void Awake()
     {
+        _statusEntity = GetComponent<StatusEntity>();
         _heightJumpDetection = 8.0f;
 
         if (_pathFindCtrl == null)
@@ -142,6 +143,11 @@ public class Creep : NetworkBehaviour
     public override void OnStartServer()
     {
         base.OnStartServer();
+
+        // Spawned by its spawner: the creep takes its asset's data and starts as a respawned creep does.
+        Apply_BaseCreepData();
+        Reset_Creep();
+        BaseCreep_OnSpawn();
     }
 
     public override void OnStartClient()
@@ -189,6 +195,9 @@ public class Creep : NetworkBehaviour
         if (_scriptCreep != null)
         {
             _creepBehavior = GetComponentInChildren<CreepBehavior>();
+            _creepBehavior._baseCreep = this;
+            _creepBehavior._statusEntity = _statusEntity;
+            _creepBehavior._scriptCreep = _scriptCreep;
             _statStruct = _scriptCreep._creepStatStruct;
             _creepDisplayName = _scriptCreep._creepName;
             _creepNameID = _scriptCreep._creepName;

@@ -366,6 +366,9 @@ public class CreepSpawner : NetworkBehaviour
     {
         int _spawnPosIndex = CurrentSpawnIndex;
         GameObject _creepObj = GameObject.Instantiate(_creepToSpawn._creepObject);
+        _creepObj.transform.position = _spawnPositions[_spawnPosIndex].position;
+        _creepObj.transform.rotation = _spawnPositions[_spawnPosIndex].rotation;
+        UnityEngine.SceneManagement.SceneManager.MoveGameObjectToScene(_creepObj, gameObject.scene);
 
         Set_CreepSpawnPosition(_spawnPositions[_spawnPosIndex]);
 

@@ -81,6 +81,10 @@ public static class GameStart
         foreach (ScriptablePlayerRace _race in Resources.LoadAll<ScriptablePlayerRace>(""))
             _race._raceModel = New_RaceModel(_race, null, false).gameObject;
 
+        // Each creep's prefab, which its spawners instantiate.
+        foreach (ScriptableCreep _creep in Resources.LoadAll<ScriptableCreep>(""))
+            _creep._creepObject = New_CreepPrefab(_creep);
+
         AtlyssNetworkManager _networkManager = New_Object<AtlyssNetworkManager>("_NetworkManager");
         MapInstancingManager _mapInstancingManager = _networkManager.gameObject.AddComponent<MapInstancingManager>();
         _mapInstancingManager._hubMap = _hubScene;
@@ -178,6 +182,11 @@ public static class GameStart
         _inGameUI._inviteToLobbyButton.gameObject.AddComponent<Image>();
         _inGameUI._hostConsoleButton.gameObject.AddComponent<Image>();
         _inGameUI.gameObject.SetActive(true);
+        TargetInfoDisplayManager _targetInfo = New_Object<TargetInfoDisplayManager>("_targetInfoDisplay", _mainMenu._inGameUIObject.transform);
+        Place_Controls(_targetInfo, _targetInfo.transform);
+        _targetInfo._conditionIconPrefab = EngineLoop.NewPrefab("_conditionIcon");
+        _targetInfo._conditionIconPrefab.AddComponent<ConditionListDataEntry>();
+        _targetInfo.gameObject.SetActive(true);
         DeathPromptManager _deathPrompt = New_Object<DeathPromptManager>("_deathPromptManager", _mainMenu._inGameUIObject.transform);
         Place_Controls(_deathPrompt, _deathPrompt.transform);
         _deathPrompt._deathPromptOpenBuffer = 1f;
@@ -307,6 +316,17 @@ public static class GameStart
         PlayerJumpCollider _jumpPad = New_Box("_jumpPad", _hub.transform, new Vector3(0f, 0.5f, 10f), new Vector3(2f, 1f, 2f), true).gameObject.AddComponent<PlayerJumpCollider>();
         typeof(PlayerJumpCollider).GetField("_upwardsForce", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_jumpPad, 12f);
         typeof(PlayerJumpCollider).GetField("_gravityMod", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_jumpPad, 0.5f);
+
+        // A spawner of slimes beside the spawn.
+        CreepSpawner _spawner = New_Object<CreepSpawner>("_slimeSpawner", _hub.transform);
+        _spawner.gameObject.AddComponent<NetworkIdentity>();
+        _spawner.transform.position = new Vector3(6f, 0f, 6f);
+        _spawner._mapInstance = _hub;
+        _spawner._spawnerWorldTime = WorldTime.NULL;
+        _spawner._creepToSpawn = Resources.Load<ScriptableCreep>("Creeps/Slime");
+        _spawner._creepCount = 1;
+        New_Group("_spawnPos", _spawner.transform).AddComponent<CreepSpawnFlag>();
+        _spawner.gameObject.SetActive(true);
         _hub.gameObject.SetActive(true);
     }
 
@@ -349,6 +369,26 @@ public static class GameStart
         _prefab.GetComponent<PlayerCombat>()._currentScriptableWeaponType = Resources.Load<ScriptableWeaponType>("WeaponTypes/Unarmed");
         _prefab.GetComponent<PlayerVisual>()._raceModelContainer = New_Group("_raceModelContainer", _prefab.transform).transform;
         _prefab.GetComponent<ChatBehaviour>()._maxChatboxLines = 10;
+        PlayerCombat _combat = _prefab.GetComponent<PlayerCombat>();
+        _combat._maxAttackRange.radius = 20f;
+        _combat._projectileAim = New_Group("_projectileAim", _prefab.transform).transform;
+        Link_Siblings(_prefab);
+        return _prefab;
+    }
+
+    // A creep, as its spawner instantiates it: the game's creep components on one networked body on the Creep layer.
+    private static GameObject New_CreepPrefab(ScriptableCreep _scriptCreep)
+    {
+        GameObject _prefab = EngineLoop.NewPrefab("_creep_" + _scriptCreep._creepName);
+        _prefab.layer = LayerMask.NameToLayer("Creep");
+        _prefab.AddComponent<NetworkIdentity>();
+        _prefab.AddComponent<NetworkTransformUnreliable>();
+        _prefab.AddComponent<Rigidbody>();
+        CapsuleCollider _body = _prefab.AddComponent<CapsuleCollider>();
+        _body.center = new Vector3(0f, 1f, 0f);
+        foreach (Type _component in new[] { typeof(StatusEntity), typeof(Creep), typeof(RaycastPathFinder), typeof(WanderBehavior), typeof(CreepBehavior_StandardCreep) })
+            _prefab.AddComponent(_component);
+        _prefab.GetComponent<Creep>()._scriptCreep = _scriptCreep;
         Link_Siblings(_prefab);
         return _prefab;
     }

@@ -51,8 +51,8 @@ public partial class PlayerTargeting : NetworkBehaviour {
         StartCoroutine(InputBuffer());
     }
 	public void Update() {
-        // Return if Server
-        if (NetworkServer.active) return;
+        // Return if not the local player
+        if (!isLocalPlayer) return;
 
         Client_EntityTargeting();
         Client_ProjectileAimRotation();
@@ -92,7 +92,7 @@ public partial class PlayerTargeting : NetworkBehaviour {
 
         // Check if TARGETED ENTITY is gone
         if (_syncSelectedEntity != null && _player != null)
-            if ((_syncSelectedEntity.transform.position - camFunc.transform.position).sqrMagnitude
+            if ((_syncSelectedEntity.transform.position - camFunc.transform.position).magnitude
                 > _player._pCombat._maxAttackRange.radius * camFunc._cam_screenshakeAvg
                 || _playerStatus._currentHealth <= 0)
                 Client_EndTarget();
@@ -129,6 +129,9 @@ public partial class PlayerTargeting : NetworkBehaviour {
         {
             _accessCheckBool = true;
         }
+
+        if (Input.GetKeyDown(InputControlManager.current._target))
+            _accessCheckBool = true;
 
         if (_accessCheckBool && _player != null)
         {

@@ -12,6 +12,7 @@ public class GameDriver
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", _dataDir);
         EngineLoop.Reset();
+        StatusEntity.allStatusEntities.Clear(); // the last test's world went without disabling its objects
         GameStart.Init_Game();
         EngineLoop.RunFrames(1);
         Play(_commands);

@@ -133,4 +133,26 @@ public class PlayerWorldTests : GameDriver
         Assert.Equal(_respawn, _player.transform.position);
         Assert.False(_prompt._deathPromptElement.isEnabled);
     }
+
+    [Fact]
+    public void Target_PicksTheCreepInRange_ShowsItOnThePanel_DropsItOutOfRange()
+    {
+        Player _player = Enter_Hub();
+        TargetInfoDisplayManager _panel = TargetInfoDisplayManager._current;
+
+        Play("key Tab", "frames 30");
+        Assert.Equal("Slime", _player._pTargeting._targetedEntity._nicknameEntry);
+        Assert.Equal(1f, _panel._displayGroup.alpha);
+        Assert.Equal("Slime", _panel._targetNameField.text);
+        Assert.Equal("Lvl: 2", _panel._targetLevelCounter.text);
+        Assert.InRange(_panel._targetHealthFill.fillAmount, 0.95f, 1f);
+
+        Place(_player, new Vector3(0f, 0f, -40f));
+        Assert.Null(_player._pTargeting._targetedEntity);
+        Assert.Equal(0f, _panel._displayGroup.alpha);
+
+        // too far to pick
+        Play("key Tab", "frames 2");
+        Assert.Null(_player._pTargeting._targetedEntity);
+    }
 }
