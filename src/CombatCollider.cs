@@ -68,14 +68,18 @@ public partial class CombatCollider : MonoBehaviour
 
     public void Awake()
     {
+        _collider = GetComponent<Collider>();
     }
 
     public void Start()
     {
+        Initalize_ColliderData();
     }
 
     public void OnEnable()
     {
+        Reset_CritChanceParams();
+        _currentHitsApplied = 0;
     }
 
     public bool spawned => _collider.enabled;
@@ -217,6 +221,8 @@ public partial class CombatCollider : MonoBehaviour
     #region <Deal Damage>
     public void Init_DamageCollide(GameObject _hitEntity, Vector3 _hitPoint)
     {
+        _hitPlayer = null;
+        _hitCreep = null;
         ITakeDamage _damageable = _hitEntity.GetComponent<ITakeDamage>();
 
         if (_damageable == null)
@@ -300,9 +306,9 @@ public partial class CombatCollider : MonoBehaviour
 
         if (_hitEntity.GetComponent<StatusEntity>()._currentHealth > 0)
         {
-            if (_isParentCreep != null)
+            if (_hitPlayer != null)
                 Calculate_Damage(_damageable, _hitPlayer._currentLevel, _hitPlayer._statStruct._defense, _hitPlayer._statStruct._magicDefense, _hitPlayer._statStruct._evasion, _hitPoint);
-            else if (_isParentPlayer != null)
+            else if (_hitCreep != null)
                 Calculate_Damage(_damageable, _hitCreep._creepLevel, _hitCreep._statStruct._defense, _hitCreep._statStruct._magicDefense, 0.0f, _hitPoint);
         }
         else

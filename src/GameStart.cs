@@ -75,6 +75,8 @@ public static class GameStart
         _gameManager._statLogics._maxHealthCurve = new AnimationCurve(new Keyframe(1, 100), new Keyframe(50, 1000));
         _gameManager._statLogics._maxManaCurve = new AnimationCurve(new Keyframe(1, 50), new Keyframe(50, 500));
         _gameManager._statLogics._maxStaminaCurve = new AnimationCurve(new Keyframe(1, 85), new Keyframe(50, 300));
+        _gameManager._statLogics._statAttributes = Array.ConvertAll(new[] { "Strength", "Mind", "Dexterity", "Vitality" },
+            _attribute => Resources.Load<ScriptableStatAttribute>("Attributes/" + _attribute));
         _gameManager.gameObject.SetActive(true);
 
         // Each race's model, worn by the players of that race.
@@ -370,10 +372,28 @@ public static class GameStart
         _prefab.GetComponent<PlayerVisual>()._raceModelContainer = New_Group("_raceModelContainer", _prefab.transform).transform;
         _prefab.GetComponent<ChatBehaviour>()._maxChatboxLines = 10;
         PlayerCombat _combat = _prefab.GetComponent<PlayerCombat>();
+        _combat._unarmedScriptableWeaponType = _combat._currentScriptableWeaponType;
+        _move._atkAndSwitchBuffer = 0.3f;
+        // the melee, jump, jump-landing and charge hitboxes in front of the player, closed until an attack opens one
+        _combat._meleeHitBox = New_Hitbox("_meleeHitBox", _prefab, out _combat._meleeDamageCollider);
+        _combat._meleeJumpHitBox = New_Hitbox("_meleeJumpHitBox", _prefab, out _combat._meleeJumpDamageCollider);
+        _combat._meleeJumpLandHitBox = New_Hitbox("_meleeJumpLandHitBox", _prefab, out _combat._meleeJumpLandDamageCollider);
+        _combat._meleeChargeHitBox = New_Hitbox("_meleeChargeHitBox", _prefab, out _combat._meleeChargeCollider);
         _combat._maxAttackRange.radius = 20f;
         _combat._projectileAim = New_Group("_projectileAim", _prefab.transform).transform;
         Link_Siblings(_prefab);
         return _prefab;
+    }
+
+    private static BoxCollider New_Hitbox(string _name, GameObject _owner, out CombatCollider _damageCollider)
+    {
+        BoxCollider _hitBox = New_Box(_name, _owner.transform, new Vector3(0f, 1f, 1.25f), new Vector3(1.5f, 2f, 1.5f), true);
+        _hitBox.enabled = false;
+        _damageCollider = _hitBox.gameObject.AddComponent<CombatCollider>();
+        _damageCollider._parentObject = _owner;
+        _damageCollider._damagePercent = 1f;
+        _damageCollider._threatAmount = 10;
+        return _hitBox;
     }
 
     // A creep, as its spawner instantiates it: the game's creep components on one networked body on the Creep layer.
@@ -386,9 +406,16 @@ public static class GameStart
         _prefab.AddComponent<Rigidbody>();
         CapsuleCollider _body = _prefab.AddComponent<CapsuleCollider>();
         _body.center = new Vector3(0f, 1f, 0f);
-        foreach (Type _component in new[] { typeof(StatusEntity), typeof(Creep), typeof(RaycastPathFinder), typeof(WanderBehavior), typeof(CreepBehavior_StandardCreep) })
+        foreach (Type _component in new[] { typeof(StatusEntity), typeof(Creep), typeof(ItemDropEntity), typeof(RaycastPathFinder), typeof(WanderBehavior), typeof(CreepBehavior_StandardCreep) })
             _prefab.AddComponent(_component);
-        _prefab.GetComponent<Creep>()._scriptCreep = _scriptCreep;
+        Creep _creep = _prefab.GetComponent<Creep>();
+        _creep._scriptCreep = _scriptCreep;
+        // the sphere in which it notices players
+        _creep._creepAwareness = New_Group("_creepAwareness", _prefab.transform).AddComponent<CreepAwareness>();
+        _creep._creepAwareness._baseCreep = _creep;
+        _creep._creepAwareness._awarenessSphere = _creep._creepAwareness.gameObject.AddComponent<SphereCollider>();
+        _creep._creepAwareness._awarenessSphere.isTrigger = true;
+        _creep._creepAwareness._awarenessSphere.radius = 8f;
         Link_Siblings(_prefab);
         return _prefab;
     }

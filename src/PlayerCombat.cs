@@ -276,6 +276,15 @@ public class PlayerCombat : NetworkBehaviour
 
     public void Handle_EquippedWeaponry()
     {
+        // The weapon in hand, the main or the alternate one (none is unarmed), its type's combat params, and the shield.
+        _foundShieldEquip = _pEquipment._equips.TryGetValue("Shield", out EquipData _shieldEquip) ? _shieldEquip : null;
+        _equippedShield = _foundShieldEquip == null ? null : _foundShieldEquip._scriptableEquip as ScriptableShield;
+        EquipData _wieldedEquip = _isUsingAltWeapon ? _foundAltWeaponEquip : _foundWeaponEquip;
+        _equippedWeapon = _wieldedEquip == null ? null : _wieldedEquip._scriptableEquip as ScriptableWeapon;
+        _isUnarmed = _equippedWeapon == null;
+        _currentScriptableWeaponType = _isUnarmed ? _unarmedScriptableWeaponType : _equippedWeapon.weaponType;
+        _setWepTypeCombatParams = _currentScriptableWeaponType._wepTypeCombatParams;
+
         if (isLocalPlayer &&
             (_equippedWeapon != null) && (!_isUsingAltWeapon && _foundWeaponEquip != null ||
                                           _isUsingAltWeapon && _foundAltWeaponEquip != null ||
@@ -382,6 +391,27 @@ public class PlayerCombat : NetworkBehaviour
         _withinAttackQueue = true;
         _attackControlBuffer = _buffer;
         _attackBlockBuffer = _buffer;
+        Cmd_InitAttackAction(_buffer);
+    }
+
+    // The attack on the server, as the attack animation's events made it in the full game: a ranged weapon shoots
+    // its projectile, any other swing opens the melee hitbox for the swing's time.
+    [Command]
+    public void Cmd_InitAttackAction(float _buffer)
+    {
+        if (_equippedWeapon != null && _equippedWeapon._anim_attackType == ScriptableWeapon.AttackAnimationType.RANGED)
+            Init_ShootProjectile(0);
+        else
+            StartCoroutine(Server_OpenHitbox(_meleeHitBox, _buffer));
+    }
+
+    [ServerCallback]
+    public IEnumerator Server_OpenHitbox(BoxCollider _hitBox, float _time)
+    {
+        _hitBox.gameObject.SetActive(true);
+        _hitBox.enabled = true;
+        yield return new WaitForSeconds(_time);
+        _hitBox.enabled = false;
     }
 
 

@@ -266,7 +266,7 @@ public class PlayerStats : NetworkBehaviour {
     {
         _currentExp -= 100;
         _currentLevel += 1;
-        _currentSkillPoints += 1;
+        _currentSkillPoints += GameManager._current._statLogics._skillPointsEachLevel;
         _currentAttributePoints += GameManager._current._statLogics._attributePointsEachLevel;
 
         Rpc_LevelUpEffect();

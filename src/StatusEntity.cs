@@ -299,7 +299,7 @@ public class StatusEntity : NetworkBehaviour, ITakeDamage
 
             PlayerStats _killer = _damage._netObj != null ? _damage._netObj.GetComponent<PlayerStats>() : null;
             if (_killer != null)
-                _killer.GainExp(_creep._statStruct._experience, _creep._creepLevel);
+                _killer.GainExp(_creep._statStruct._experience, GameManager._current._statLogics._maxMainLevel);
         }
     }
 

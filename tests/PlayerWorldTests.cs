@@ -106,7 +106,7 @@ public class PlayerWorldTests : GameDriver
         _player._statusEntity.CmdModifyEntityStates("stamina", 40, false);
         _player._pInventory._heldCurrency = 42;
         Play("frames 60");
-        Assert.Equal(0.5f, _hud._barFill_health.fillAmount, 2);
+        Assert.Equal(1f - 50f / _player._statusEntity._maxHealth, _hud._barFill_health.fillAmount, 2);
         Assert.Equal("42", _hud._text_currencyCounter.text);
         StatusEntityGUI _gui = _player.GetComponent<StatusEntityGUI>();
         Assert.InRange(_gui._stamWheelFill.fillAmount, 0.55f, 0.65f);

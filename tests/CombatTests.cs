@@ -1,0 +1,63 @@
+using UnityEngine;
+using Xunit;
+
+// Stats and combat, played through the program's start: the local player and the hub's slime.
+public class CombatTests : GameDriver
+{
+    // The player stands before the hub's slime, facing it, and swings at it.
+    static Creep Face_Slime(Player _player)
+    {
+        Creep _slime = Object.FindObjectsOfType<Creep>()[0];
+        _player.transform.position = _slime.transform.position - new Vector3(0f, 0f, 1.5f);
+        Play("frames 2");
+        return _slime;
+    }
+
+    static void Swing(int _times)
+    {
+        for (int i = 0; i < _times; i++)
+            Play("key Mouse0", "frames 20");
+    }
+
+    [Fact]
+    public void MeleeHit_LowersTheCreepsHealthByTheStats_TheKillGivesTheAttackerExperience()
+    {
+        Player _player = Enter_Hub();
+        Creep _slime = Face_Slime(_player);
+        int _damage = GameManager._current._statLogics.Calc_DMG(_player._pStats._statStruct._attackPower, _slime._statStruct._defense);
+        Assert.True(_damage > 1);
+
+        Swing(1);
+        Assert.Equal(_slime._statusEntity._maxHealth - _damage, _slime._statusEntity._currentHealth);
+        Assert.Equal(_player.netIdentity, _slime._aggroedNetObj);
+
+        // the hitbox closes after the swing: standing in it hurts no more
+        Play("frames 30");
+        Assert.Equal(_slime._statusEntity._maxHealth - _damage, _slime._statusEntity._currentHealth);
+
+        Swing(2);
+        Assert.True(_slime._statusEntity._isDead);
+        Assert.Equal(120, 100 * (_player._pStats._currentLevel - 1) + _player._pStats._currentExp);
+    }
+
+    [Fact]
+    public void LevelUp_GrantsThePointsOfTheStatLogic_AndRaisesTheStats_NotPastTheMaxLevel()
+    {
+        Player _player = Enter_Hub();
+        PlayerStats _stats = _player._pStats;
+        int _attributePoints = _stats._currentAttributePoints, _skillPoints = _stats._currentSkillPoints;
+        int _maxHealth = _stats._statStruct._maxHealth;
+
+        Face_Slime(_player);
+        Swing(3);
+        Assert.Equal(2, _stats._currentLevel);
+        Assert.Equal(20, _stats._currentExp);
+        Assert.Equal(_attributePoints + 1, _stats._currentAttributePoints);
+        Assert.Equal(_skillPoints + 1, _stats._currentSkillPoints);
+        Assert.True(_stats._statStruct._maxHealth > _maxHealth);
+
+        _stats._currentLevel = GameManager._current._statLogics._maxMainLevel;
+        _stats.GainExp(500, GameManager._current._statLogics._maxMainLevel);
+        Assert.Equal(GameManager._current._statLogics._maxMainLevel, _stats._currentLevel);
+    }
+}
