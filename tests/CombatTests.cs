@@ -60,4 +60,45 @@ public class CombatTests : GameDriver
         _stats.GainExp(500, GameManager._current._statLogics._maxMainLevel);
         Assert.Equal(GameManager._current._statLogics._maxMainLevel, _stats._currentLevel);
     }
+
+    [Fact]
+    public void SpendAttributePoints_RaisesTheAttributeAndItsStats_KeepsTheRest_RefusesMoreThanHeld()
+    {
+        PlayerStats _stats = Enter_Hub()._pStats;
+        int _points = _stats._currentAttributePoints;
+        StatStruct _before = _stats._statStruct;
+        int[] _values = new int[_stats._syncAttributes.Count];
+        for (int i = 0; i < _values.Length; i++)
+            _values[i] = _stats._syncAttributes[i]._attributeValue;
+
+        _values[0] += 2;
+        _stats.Cmd_ApplyAttributePoints(_values, new int[_values.Length]);
+        Assert.Equal(_values[0], _stats._syncAttributes[0]._attributeValue);
+        Assert.Equal(_points - 2, _stats._currentAttributePoints);
+        Assert.Equal(_before._attackPower + 3, _stats._statStruct._attackPower);
+        Assert.Equal(_before._defense + 3, _stats._statStruct._defense);
+
+        _values[1] += _points;
+        _stats.Cmd_ApplyAttributePoints(_values, new int[_values.Length]);
+        Assert.Equal(_points - 2, _stats._currentAttributePoints);
+    }
+
+    [Fact]
+    public void GearStats_TakingOffThePieceRemovesItsStats_PuttingItOnAddsThemBack()
+    {
+        Player _player = Enter_Hub();
+        StatStruct _dressed = _player._pStats._statStruct;
+        EquipSyncStruct _equips = _player._pEquipment._equipSyncStruct;
+
+        _equips._chestTag = "";
+        _player._pEquipment.Cmd_SyncEquipStruct(_equips);
+        Play("frames 2");
+        Assert.Equal(_dressed._defense - 2, _player._pStats._statStruct._defense);
+        Assert.Equal(_dressed._maxHealth - 10, _player._pStats._statStruct._maxHealth);
+
+        _equips._chestTag = "Cloth Shirt";
+        _player._pEquipment.Cmd_SyncEquipStruct(_equips);
+        Play("frames 2");
+        Assert.Equal(_dressed, _player._pStats._statStruct);
+    }
 }
