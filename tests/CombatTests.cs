@@ -101,4 +101,25 @@ public class CombatTests : GameDriver
         Play("frames 2");
         Assert.Equal(_dressed, _player._pStats._statStruct);
     }
+
+    [Fact]
+    public void ClassTome_SetsTheClassAndTier_AndItsSkills_RefusedBelowTheClassLevel()
+    {
+        Player _player = Enter_Hub();
+        PlayerStats _stats = _player._pStats;
+        _player._pInventory._inventorySlots.Add(new ItemData { _itemName = "Guardian Tome", _quantity = 1, _maxQuantity = 1 });
+        int _slot = _player._pInventory._inventorySlots.Count - 1;
+
+        _player._pInventory.Cmd_UseItem(_slot);
+        Assert.Equal("", _stats._syncClass);
+        Assert.Equal(_slot + 1, _player._pInventory._inventorySlots.Count);
+
+        _stats._currentLevel = 2;
+        _player._pInventory.Cmd_UseItem(_slot);
+        Play("frames 2");
+        Assert.Equal("Guardian", _stats._class._className);
+        Assert.Equal(0, _stats._classTier);
+        Assert.Contains(_player._pCasting._skillLibrary, _skill => _skill._skillTag == "Slash");
+        Assert.Equal(_slot, _player._pInventory._inventorySlots.Count);
+    }
 }
