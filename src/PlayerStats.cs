@@ -388,7 +388,7 @@ public class PlayerStats : NetworkBehaviour {
             GainExp(_consumable._expGain, GameManager._current._statLogics._maxMainLevel);
 
         foreach (ScriptableCondition _condition in _consumable._selfConditions)
-            _playerStatus.Apply_Condition(new ConditionSlot { _scriptableCondition = _condition, _chance = 1f }, true, netIdentity, _statStruct);
+            _condition.Apply_ConditionToEntity(_playerStatus);
 
         if (_consumable._resetSkillPoints)
             Init_ServerResetSkillPoints();
@@ -428,6 +428,11 @@ public class PlayerStats : NetworkBehaviour {
 
         // Apply Items Bonuses
         _newStatStruct = StatStruct.Combine(_newStatStruct, _equipStatStruct, 1f);
+
+        // Apply the stats of the conditions on the player
+        foreach (ConditionData _condition in _playerStatus._conditionalData)
+            if (_condition._scriptableCondition is ScriptableStatusCondition _statusCondition)
+                _newStatStruct = StatStruct.Combine(_newStatStruct, _statusCondition._statStruct, 1f);
         _statStruct = StatStruct.Combine(_newStatStruct, _bonusStatStruct, 1f);
     }
 

@@ -77,6 +77,8 @@ public abstract class ScriptableCondition : ScriptableObject
     
 	public void Apply_ConditionToEntity(StatusEntity _targetEntity)
 	{
+        // Applied by the entity to itself (a consumable, a skill's self condition): always, with its own stats.
+        _targetEntity.Apply_Condition(new ConditionSlot { _scriptableCondition = this, _chance = 1f }, true, _targetEntity.netIdentity, _targetEntity._statStruct);
 
     }
 

@@ -83,14 +83,45 @@ public class ScriptableStatusCondition : ScriptableCondition
 
     public override void Init_ConditionEffect(StatusEntity _targetEntity, StatStruct _parentStatStruct)
     {
+        Apply_StatStruct(_targetEntity, 1f);
 
+        if (_applyConditionOnRecieve)
+            Apply_Resources(_targetEntity, _applyHealth, _applyMana, _applyStamina, _applyHealthPercent, _applyManaPercent);
     }
     public override void Update_ConditionEffect(StatusEntity _targetEntity, ConditionData _conDat)
     {
+        // Each tick of the repeat rate applies the condition's resource change again.
+        _conDat._currentRepeatRate -= Time.deltaTime;
 
+        if (_repeatRate <= 0 || _conDat._currentRepeatRate > 0)
+            return;
+
+        _conDat._currentRepeatRate += _repeatRate;
+        Apply_Resources(_targetEntity, _applyHealth, _applyMana, _applyStamina, _applyHealthPercent, _applyManaPercent);
     }
     public override void End_ConditionEffect(StatusEntity _targetEntity)
     {
+        Apply_StatStruct(_targetEntity, -1f);
+        Apply_Resources(_targetEntity, _endApplyHealth, _endApplyMana, _endApplyStamina, 0f, 0f);
+    }
 
+    // The condition's stats join the target's while it lasts: a player's are computed with its conditions, a creep's are added and taken back.
+    public void Apply_StatStruct(StatusEntity _targetEntity, float _sign)
+    {
+        if (_targetEntity.isPlayer)
+            _targetEntity._pStats.Apply_StatCalculations();
+        else
+            _targetEntity._creep._statStruct = StatStruct.Combine(_targetEntity._creep._statStruct, _statStruct, _sign);
+    }
+
+    // Amounts and percents of the maximums, kept within 0 and the maximum; a target left at no health dies.
+    public void Apply_Resources(StatusEntity _targetEntity, int _health, int _mana, int _stamina, float _healthPercent, float _manaPercent)
+    {
+        _targetEntity._currentHealth = Mathf.Clamp(_targetEntity._currentHealth + _health + (int)(_targetEntity._maxHealth * _healthPercent), 0, _targetEntity._maxHealth);
+        _targetEntity._currentMana = Mathf.Clamp(_targetEntity._currentMana + _mana + (int)(_targetEntity._maxMana * _manaPercent), 0, _targetEntity._maxMana);
+        _targetEntity._currentStamina = Mathf.Clamp(_targetEntity._currentStamina + _stamina, 0, _targetEntity._maxStamina);
+
+        if (_targetEntity._currentHealth <= 0 && !_targetEntity._isDead)
+            _targetEntity.Server_OnDeath(new DamageStruct());
     }
 }

@@ -122,4 +122,28 @@ public class CombatTests : GameDriver
         Assert.Contains(_player._pCasting._skillLibrary, _skill => _skill._skillTag == "Slash");
         Assert.Equal(_slot, _player._pInventory._inventorySlots.Count);
     }
+
+    [Fact]
+    public void Condition_MendsEachTickAndAddsItsStatsForItsTime_ThenEnds_TakenAgainItIsRefreshed()
+    {
+        Player _player = Enter_Hub();
+        StatusEntity _status = _player._statusEntity;
+        _status.Take_Damage(new DamageStruct { _damageValue = 50 });
+        int _health = _status._currentHealth, _defense = _status._defenseCount;
+        _player._pInventory._inventorySlots.Add(new ItemData { _itemName = "Fortifying Tonic", _quantity = 2, _maxQuantity = 5 });
+        int _slot = _player._pInventory._inventorySlots.Count - 1;
+
+        _player._pInventory.Cmd_UseItem(_slot);
+        Assert.Equal(_defense + 5, _status._defenseCount);
+        Play("frames 110");
+        Assert.Equal(_health + 10, _status._currentHealth);
+
+        _player._pInventory.Cmd_UseItem(_slot);
+        Assert.Single(_status._conditionalData);
+        Play("frames 125");
+        Assert.Equal(_defense + 5, _status._defenseCount);
+        Play("frames 50");
+        Assert.Empty(_status._conditionalData);
+        Assert.Equal(_defense, _status._defenseCount);
+    }
 }
