@@ -146,4 +146,26 @@ public class CombatTests : GameDriver
         Assert.Empty(_status._conditionalData);
         Assert.Equal(_defense, _status._defenseCount);
     }
+
+    [Fact]
+    public void Regeneration_RefillsStaminaAndMana_OnlyAfterTheirDelays()
+    {
+        StatusEntity _status = Enter_Hub()._statusEntity;
+        _status.CmdModifyEntityStates("stamina", 40, false);
+        _status.CmdModifyEntityStates("mana", 30, false);
+        int _stamina = _status._currentStamina, _mana = _status._currentMana;
+
+        Play("frames 140");
+        Assert.Equal(_stamina, _status._currentStamina);
+        Assert.Equal(_mana, _status._currentMana);
+        Play("frames 30");
+        Assert.True(_status._currentStamina > _stamina);
+        Assert.Equal(_mana, _status._currentMana);
+        Play("frames 50");
+        Assert.True(_status._currentMana > _mana);
+
+        Play("frames 1500");
+        Assert.Equal(_status._maxStamina, _status._currentStamina);
+        Assert.Equal(_status._maxMana, _status._currentMana);
+    }
 }
