@@ -14,6 +14,7 @@ public static class GameStart
 {
     public const string _mainMenuScene = "MainMenu";
     public const string _hubScene = "Hub";
+    public const string _fieldScene = "Field";
 
     public static void Main(string[] _args)
     {
@@ -25,6 +26,7 @@ public static class GameStart
     {
         SceneManager.RegisterScene(_mainMenuScene, 0, Build_MainMenuScene);
         SceneManager.RegisterScene(_hubScene, 1, Build_HubScene);
+        SceneManager.RegisterScene(_fieldScene, 2, Build_FieldScene);
         EngineLoop.RegisterCommand("peer", _slot => Connect_Peer(int.Parse(_slot)));
         SceneManager.LoadScene(_mainMenuScene);
         MainMenuManager._current.Set_MenuCondition(0);
@@ -332,6 +334,25 @@ public static class GameStart
         _hub.gameObject.SetActive(true);
     }
 
+    // A field map: its instance, open to combat between flagged players, with ground and a spawn point.
+    private static void Build_FieldScene()
+    {
+        MapInstance _field = New_Object<MapInstance>("_fieldInstance");
+        _field.gameObject.AddComponent<NetworkIdentity>();
+        _field.gameObject.AddComponent<NetworkMatch>();
+        _field._mapName = "Field";
+        _field._zoneType = ZoneType.Field;
+        _field._environmentGroup = null;
+        _field._terrainCollider = null;
+        typeof(MapInstance).GetField("_directionalLightObj", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_field, null);
+        SpawnPoint _spawnPoint = New_Group("fieldSpawn", _field.transform).AddComponent<SpawnPoint>();
+        _spawnPoint._spawnTransformTag = "fieldSpawn";
+        _spawnPoint._spawnTransform = _spawnPoint.transform;
+        _field._instanceSpawnPoints.Add(_spawnPoint);
+        New_Box("_ground", _field.transform, new Vector3(0f, -0.5f, 0f), new Vector3(100f, 1f, 100f), false).gameObject.AddComponent<GroundType>();
+        _field.gameObject.SetActive(true);
+    }
+
     private static BoxCollider New_Box(string _name, Transform _parent, Vector3 _position, Vector3 _size, bool _isTrigger)
     {
         BoxCollider _box = New_Group(_name, _parent).AddComponent<BoxCollider>();
@@ -421,12 +442,12 @@ public static class GameStart
     }
 
     // Each component field that names another component of the same object, and is left empty (or holds a blank
-    // placeholder from outside the object), points at it.
+    // placeholder from outside the object), points at it; a field of the component's own type names another object.
     private static void Link_Siblings(GameObject _object)
     {
         foreach (MonoBehaviour _component in _object.GetComponents<MonoBehaviour>())
             foreach (FieldInfo _field in _component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-                if (typeof(Component).IsAssignableFrom(_field.FieldType) && !(_field.GetValue(_component) is Component _held && _held.transform.IsChildOf(_object.transform))
+                if (typeof(Component).IsAssignableFrom(_field.FieldType) && _field.FieldType != _component.GetType() && !(_field.GetValue(_component) is Component _held && _held.transform.IsChildOf(_object.transform))
                     && _object.GetComponent(_field.FieldType) is Component _sibling)
                     _field.SetValue(_component, _sibling);
     }

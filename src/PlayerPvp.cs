@@ -49,7 +49,9 @@ public class PlayerPvp : NetworkBehaviour
 
     public void Awake()
     {
-
+        _player = GetComponent<Player>();
+        _pSound = GetComponent<PlayerSound>();
+        _cB = GetComponent<ChatBehaviour>();
     }
 
     // Update is called once per frame
@@ -64,7 +66,7 @@ public class PlayerPvp : NetworkBehaviour
     {
         if (_player._playerZoneType == ZoneType.Safe)
         {
-            Cmd_FlagPvp(false);
+            _currentVersusCondition = VersusCondition.PVE;
         }
     }
 
@@ -86,6 +88,7 @@ public class PlayerPvp : NetworkBehaviour
                 {
                     if (VersusCondition.PVE != _currentVersusCondition)
                     {
+                        _currentVersusCondition = VersusCondition.DECAY;
                         _pvpToggleBuffer = _maxPvpToggleBuffer;
                     }
                 }
@@ -97,6 +100,10 @@ public class PlayerPvp : NetworkBehaviour
     [ClientCallback]
     public void Handle_LocalPvPControl()
     {
+        // The flag key turns the flag on, or lets it decay
+        if (isLocalPlayer && !_player._inChat && Input.GetKeyDown(InputControlManager.current._flagPvp))
+            Cmd_FlagPvp(_currentVersusCondition != VersusCondition.PVP);
+
         // Arena Timer Counter with automatic begin at set buffer
         if (_arena_autoFlagBuffer == 0)
         { // Local Events, ensure Server uses separate times and counter
@@ -116,6 +123,7 @@ public class PlayerPvp : NetworkBehaviour
         {
             if (VersusCondition.PVP == _currentVersusCondition)
             {
+                _currentVersusCondition = VersusCondition.DECAY;
                 _pvpToggleBuffer = _maxPvpToggleBuffer;
             }
         }
@@ -135,7 +143,7 @@ public class PlayerPvp : NetworkBehaviour
         {
             _pvpToggleBuffer -= 1f * Time.deltaTime;
         }
-        else
+        else if (VersusCondition.DECAY == _currentVersusCondition)
         {
             _currentVersusCondition = VersusCondition.PVE;
             _arena_autoFlagBuffer = 0;

@@ -76,6 +76,11 @@ public class ProfileDataSender : MonoBehaviour
         Assign_PlayerInventory(_player._pInventory, _message);
         Assign_PlayerVisual(_player._pVisual, _message);
 
+        // the player enters the world wearing its gear, with its stats worked out and full health, mana and stamina
+        _player._pEquipment.Set_EquipParams_BySyncStructs();
+        _player._pStats.Apply_StatCalculations();
+        _player._statusEntity.Server_HandleReset();
+
         NetworkServer.AddPlayerForConnection(_conn, _playerObject);
         Assign_QuestProgressData(_player._pQuest);
         HostConsole._current.Create_PeerListEntry(_conn.connectionId, _player);
@@ -102,10 +107,6 @@ public class ProfileDataSender : MonoBehaviour
         // a file saved by another version starts its skill points over
         if (_resetSkillPointsOnNewVersion && _message._version != GlobalStats._version)
             _pStats.Init_ServerResetSkillPoints();
-
-        // the player enters the world with its stats worked out and full health, mana and stamina
-        _pStats.Apply_StatCalculations();
-        _player._statusEntity.Server_HandleReset();
     }
 
     [ServerCallback]

@@ -260,6 +260,12 @@ public class StatusEntity : NetworkBehaviour, ITakeDamage
                 Remove_Condition(_conditionalData[i]);
         }
 
+        // A player's hit on a player is scaled down by its kind of damage
+        StatLogics _sl = GameManager._current._statLogics;
+        if (isPlayer && _damage._entityDamageType == EntityDamageType.PLAYER)
+            _damage._damageValue = Mathf.Max(1, (int)(_damage._damageValue * (_damage._damageType == DamageType.Mind ? _sl._magicalDamagePvp
+                : _damage._damageType == DamageType.Dexterity ? _sl._rangeDamagePvp : _sl._physicalDamagePvp)));
+
         _currentHealth = Mathf.Clamp(_currentHealth - _damage._damageValue, 0, _maxHealth);
 
         if (isPlayer)

@@ -3,4 +3,5 @@ public enum VersusCondition : byte
 {
     PVE,
     PVP,
+    DECAY,
 }

@@ -1,3 +1,5 @@
+using System.Linq;
+using Mirror;
 using UnityEngine;
 using Xunit;
 
@@ -167,5 +169,44 @@ public class CombatTests : GameDriver
         Play("frames 1500");
         Assert.Equal(_status._maxStamina, _status._currentStamina);
         Assert.Equal(_status._maxMana, _status._currentMana);
+    }
+
+    [Fact]
+    public void Pvp_FlaggedPlayersHurtEachOther_NotAnUnflaggedOne_NorPastTheLevelLimit_AndNeverInASafeZone()
+    {
+        Start_Game();
+        Create_Character("Mira");
+        Create_Character("Tomas");
+        Play("call MainMenuManager.Set_MenuCondition 0", "call MainMenuManager.Set_HostMode 1");
+        Enter_Game();
+        Play("peer 1", "frames 2");
+        Player _host = Player._mainPlayer;
+        Player _peer = NetworkServer.connections.Values.First(_conn => _conn.address == "peer1").identity.GetComponent<Player>();
+
+        Play("key P", "frames 2");
+        Assert.Equal(VersusCondition.PVE, _host._pPvp._currentVersusCondition);
+
+        foreach (Player _player in new[] { _host, _peer })
+            _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
+        Play("frames 30", "key P", "frames 2");
+        Assert.Equal(VersusCondition.PVP, _host._pPvp._currentVersusCondition);
+        _peer.transform.position = _host.transform.position + new Vector3(0f, 0f, 1.5f);
+        int _health = _peer._statusEntity._currentHealth;
+        Swing(1);
+        Assert.Equal(_health, _peer._statusEntity._currentHealth);
+
+        _peer._pPvp.Cmd_FlagPvp(true);
+        Swing(1);
+        int _damage = GameManager._current._statLogics.Calc_DMG(_host._pStats._statStruct._attackPower, _peer._pStats._statStruct._defense);
+        Assert.Equal(_health - Mathf.Max(1, (int)(_damage * GameManager._current._statLogics._physicalDamagePvp)), _peer._statusEntity._currentHealth);
+
+        _health = _peer._statusEntity._currentHealth;
+        _peer._pStats._currentLevel += Player._playerPVP_LevelDifference;
+        Swing(1);
+        Assert.Equal(_health, _peer._statusEntity._currentHealth);
+
+        _host.Cmd_SceneTransport(GameStart._hubScene, "hubMainSpawn", ZoneDifficulty.NORMAL);
+        Play("frames 30");
+        Assert.Equal(VersusCondition.PVE, _host._pPvp._currentVersusCondition);
     }
 }
