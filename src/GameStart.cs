@@ -85,6 +85,8 @@ public static class GameStart
         foreach (ScriptablePlayerRace _race in Resources.LoadAll<ScriptablePlayerRace>(""))
             _race._raceModel = New_RaceModel(_race, null, false).gameObject;
 
+        New_ProjectilePrefab("_arrowProjectile");
+
         // Each creep's prefab, which its spawners instantiate.
         foreach (ScriptableCreep _creep in Resources.LoadAll<ScriptableCreep>(""))
             _creep._creepObject = New_CreepPrefab(_creep);
@@ -402,6 +404,8 @@ public static class GameStart
         _combat._meleeChargeHitBox = New_Hitbox("_meleeChargeHitBox", _prefab, out _combat._meleeChargeCollider);
         _combat._maxAttackRange.radius = 20f;
         _combat._projectileAim = New_Group("_projectileAim", _prefab.transform).transform;
+        _combat._rangeWeaponBulletPos = New_Group("_rangeWeaponBulletPos", _prefab.transform).transform;
+        _combat._rangeWeaponBulletPos.localPosition = new Vector3(0f, 1f, 0.8f);
         Link_Siblings(_prefab);
         return _prefab;
     }
@@ -415,6 +419,20 @@ public static class GameStart
         _damageCollider._damagePercent = 1f;
         _damageCollider._threatAmount = 10;
         return _hitBox;
+    }
+
+    // A weapon's projectile: a small body that flies forward until it strikes something or its time runs out, with the
+    // hitbox that deals its damage.
+    private static void New_ProjectilePrefab(string _name)
+    {
+        GameObject _prefab = EngineLoop.NewPrefab(_name);
+        _prefab.AddComponent<BoxCollider>().isTrigger = true;
+        _prefab.GetComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.6f);
+        _prefab.AddComponent<CombatCollider>()._damagePercent = 1f;
+        ProjectileObject _projectile = _prefab.AddComponent<ProjectileObject>();
+        _projectile._projectileForwardSpeed = 20f;
+        _projectile._projectileLifetime = 3f;
+        _projectile._stopOnEntityCollide = _projectile._stopOnGroundCollide = true;
     }
 
     // A creep, as its spawner instantiates it: the game's creep components on one networked body on the Creep layer.

@@ -118,18 +118,26 @@ public class ProjectileObject : MonoBehaviour
 
     public virtual void Awake ()
     {
+        _rb = GetComponent<Rigidbody>();
+        _dmgColliders = GetComponentsInChildren<CombatCollider>();
 
+        foreach (CombatCollider _dmgCollider in _dmgColliders)
+            _dmgCollider._projectileObject = this;
     }
 
 
     public virtual void OnEnable ()
     {
-
+        Init_OnEnableFunction();
     }
 
     public void Init_OnEnableFunction ()
     {
-
+        _currentLifetimeValue = _projectileLifetime;
+        _currentProjectileForwardSpeed = _projectileForwardSpeed;
+        _isStopped = false;
+        _initMovement = false;
+        _rb.useGravity = false;
     }
 
     public void Assign_ParentParameters ()
@@ -154,12 +162,16 @@ public class ProjectileObject : MonoBehaviour
 
     public virtual void Update ()
     {
-
+        Handle_ProjectileLifetime();
     }
 
+    // Its lifetime over, the projectile stops and is gone.
     public void Handle_ProjectileLifetime ()
     {
+        _currentLifetimeValue -= Time.deltaTime;
 
+        if (_currentLifetimeValue <= 0)
+            ReturnObjectToPool();
     }
 
     public void Handle_ProjectileHostDisplay ()
@@ -169,22 +181,39 @@ public class ProjectileObject : MonoBehaviour
     
     public virtual void FixedUpdate ()
     {
-
+        if (_timeBeforeMovement > 0)
+            _timeBeforeMovement -= Time.fixedDeltaTime;
+        else if (!_isStopped)
+            Init_Movement();
     }
 
+    // Flies forward at its speed, falling by its gravity after the upward push it started with.
     public void Init_Movement ()
     {
+        if (!_initMovement)
+        {
+            _initMovement = true;
+            _rb.velocity = transform.forward * _currentProjectileForwardSpeed + Vector3.up * _projectileUpwardsForce;
+        }
 
+        _rb.velocity = new Vector3(transform.forward.x * _currentProjectileForwardSpeed, _rb.velocity.y - _gravity * Time.fixedDeltaTime, transform.forward.z * _currentProjectileForwardSpeed);
     }
 
     public virtual void OnTriggerEnter (Collider _other)
     {
+        if (_isStopped || _other.isTrigger || _dmgColliders.Length > 0 && _other.gameObject == _dmgColliders[0]._parentObject)
+            return;
 
+        if (_other.GetComponent<StatusEntity>() != null)
+            Projectile_EntityCollideCallback();
+        else if (_stopOnGroundCollide)
+            Init_StopProjectile();
     }
 
     public void Projectile_EntityCollideCallback ()
     {
-
+        if (_stopOnEntityCollide)
+            Init_StopProjectile();
     }
 
     public void Modify_ProjectileLifeTime ()
@@ -199,12 +228,20 @@ public class ProjectileObject : MonoBehaviour
 
     public void Init_StopProjectile ()
     {
+        _isStopped = true;
+        _rb.velocity = Vector3.zero;
 
+        if (_disableDamageColliderOnStop)
+            foreach (CombatCollider _dmgCollider in _dmgColliders)
+                _dmgCollider._collider.enabled = false;
+
+        if (_destroyOnStop)
+            ReturnObjectToPool();
     }
 
     public void ReturnObjectToPool ()
     {
-
+        Destroy(gameObject);
     }
 
 }

@@ -209,4 +209,27 @@ public class CombatTests : GameDriver
         Play("frames 30");
         Assert.Equal(VersusCondition.PVE, _host._pPvp._currentVersusCondition);
     }
+
+    [Fact]
+    public void RangedShot_FliesAndHitsTheCreepInLine_ByTheSameRules_AndIsGoneAfterItsLifetime()
+    {
+        Player _player = Enter_Hub();
+        Creep _slime = Object.FindObjectsOfType<Creep>()[0];
+        EquipSyncStruct _equips = _player._pEquipment._equipSyncStruct;
+        _equips._weaponTag = "Short Bow";
+        _player._pEquipment.Cmd_SyncEquipStruct(_equips);
+        Play("frames 2");
+        _player.transform.position = _slime.transform.position - new Vector3(0f, 0f, 10f);
+
+        Play("frames 2", "key Mouse0", "frames 2");
+        ProjectileObject _arrow = Object.FindObjectsOfType<ProjectileObject>()[0];
+        Assert.Equal(_slime._statusEntity._maxHealth, _slime._statusEntity._currentHealth);
+        Play("frames 40");
+        int _damage = GameManager._current._statLogics.Calc_DMG(_player._pStats._statStruct._attackPower, _slime._statStruct._defense);
+        Assert.Equal(_slime._statusEntity._maxHealth - _damage, _slime._statusEntity._currentHealth);
+        Assert.True(_arrow._isStopped);
+
+        Play("frames 150");
+        Assert.Empty(Object.FindObjectsOfType<ProjectileObject>());
+    }
 }
