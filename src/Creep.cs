@@ -270,6 +270,9 @@ public class Creep : NetworkBehaviour
 
     public void Update()
     {
+        if (_creepBehavior != null)
+            _creepBehavior.Behavior_OnUpdate();
+
         if (!isServer)
             return;
 
@@ -299,6 +302,9 @@ public class Creep : NetworkBehaviour
     //FixedUpdate is called every fixed framerate frame.
     public void FixedUpdate()
     {
+        if (_creepBehavior != null)
+            _creepBehavior.Behavior_OnFixedUpdate();
+
         if (!isServer)
             return;
 

@@ -235,6 +235,18 @@ public class CreepBehavior_StandardCreep : CreepBehavior
                     _currentAttackRateBuffer = -1f;
                 }
 
+                // In reach of its target it attacks at its attack rate; the attack opens its combat colliders for the
+                // attack's time (the attack animation's events did in the full game).
+                if (_currentAttackRateBuffer <= 0f && !_isPassiveCreep && IsTargetLocated() && GetDistance() <= _scriptCreep._pathfindParams._stoppingDistance)
+                {
+                    _currentAttackRateBuffer = _attackRate;
+                    LookAtTarget();
+                    StandardCreep_OnAttack();
+
+                    foreach (CombatCollider _combatCollider in _creepCombatColliders)
+                        StartCoroutine(Open_CombatCollider(_combatCollider, _baseCreep._attackActionBuffer));
+                }
+
                 if (_freezeRotationTimer > 0)
                 {
                     _freezeRotationTimer -= Time.fixedDeltaTime;

@@ -449,23 +449,33 @@ public static class GameStart
             _prefab.AddComponent(_component);
         Creep _creep = _prefab.GetComponent<Creep>();
         _creep._scriptCreep = _scriptCreep;
+        // its model, blank art with the animator it plays
+        _scriptCreep._model = EngineLoop.NewPrefab("_" + _scriptCreep._creepName + "Model");
+        _scriptCreep._model.AddComponent<Animator>();
         // the sphere in which it notices players
         _creep._creepAwareness = New_Group("_creepAwareness", _prefab.transform).AddComponent<CreepAwareness>();
         _creep._creepAwareness._baseCreep = _creep;
         _creep._creepAwareness._awarenessSphere = _creep._creepAwareness.gameObject.AddComponent<SphereCollider>();
         _creep._creepAwareness._awarenessSphere.isTrigger = true;
         _creep._creepAwareness._awarenessSphere.radius = 8f;
+        // its attack: a hitbox in front of it, opened for the attack's time at its attack rate
+        CreepBehavior_StandardCreep _behavior = _prefab.GetComponent<CreepBehavior_StandardCreep>();
+        _behavior._attackRate = 0.8f;
+        _behavior._attackAnimSmoothReset = true;
+        New_Hitbox("_attackHitbox", _prefab, out CombatCollider _attackCollider);
+        _behavior._creepCombatColliders = new[] { _attackCollider };
         Link_Siblings(_prefab);
         return _prefab;
     }
 
     // Each component field that names another component of the same object, and is left empty (or holds a blank
-    // placeholder from outside the object), points at it; a field of the component's own type names another object.
+    // placeholder from outside the object), points at it; a field of the component's own type, or a network identity,
+    // names another object.
     private static void Link_Siblings(GameObject _object)
     {
         foreach (MonoBehaviour _component in _object.GetComponents<MonoBehaviour>())
             foreach (FieldInfo _field in _component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-                if (typeof(Component).IsAssignableFrom(_field.FieldType) && _field.FieldType != _component.GetType() && !(_field.GetValue(_component) is Component _held && _held.transform.IsChildOf(_object.transform))
+                if (typeof(Component).IsAssignableFrom(_field.FieldType) && _field.FieldType != _component.GetType() && _field.FieldType != typeof(NetworkIdentity) && !(_field.GetValue(_component) is Component _held && _held.transform.IsChildOf(_object.transform))
                     && _object.GetComponent(_field.FieldType) is Component _sibling)
                     _field.SetValue(_component, _sibling);
     }

@@ -266,6 +266,18 @@ public class StatusEntity : NetworkBehaviour, ITakeDamage
             _damage._damageValue = Mathf.Max(1, (int)(_damage._damageValue * (_damage._damageType == DamageType.Mind ? _sl._magicalDamagePvp
                 : _damage._damageType == DamageType.Dexterity ? _sl._rangeDamagePvp : _sl._physicalDamagePvp)));
 
+        // A blocking player takes the hit on its stamina: its shield stops what is under the shield's threshold,
+        // stamina pays for the rest as far as it goes, and what stamina cannot pay goes through.
+        if (isPlayer && _player._pCombat._isBlocking && !_damage._ignorePlayerBlock)
+        {
+            ScriptableShield _shield = _player._pCombat._equippedShield;
+            int _overThreshold = Mathf.Max(0, _damage._damageValue - (_shield != null ? _shield._blockDamageThreshold : 0));
+            int _paid = Mathf.Min(_overThreshold, _currentStamina);
+            _currentStamina -= _paid;
+            _staminaRegenDelay = _sl._timeBeforeStaminaRegen;
+            _damage._damageValue = _overThreshold - _paid;
+        }
+
         _currentHealth = Mathf.Clamp(_currentHealth - _damage._damageValue, 0, _maxHealth);
 
         if (isPlayer)

@@ -232,4 +232,27 @@ public class CombatTests : GameDriver
         Play("frames 150");
         Assert.Empty(Object.FindObjectsOfType<ProjectileObject>());
     }
+
+    [Fact]
+    public void BeHit_TheCreepsHitHurts_IFramesStopTheNext_ABlockTakesItOnStamina()
+    {
+        Player _player = Enter_Hub();
+        StatusEntity _status = _player._statusEntity;
+        int _health = _status._currentHealth, _stamina = _status._currentStamina;
+        Creep _slime = Face_Slime(_player);
+        int _damage = GameManager._current._statLogics.Calc_DMG(_slime._statStruct._attackPower, _player._pStats._statStruct._defense);
+
+        Play("frames 10");
+        Assert.Equal(_health - _damage, _status._currentHealth);
+        Assert.True(_player._inIFrame);
+        Play("frames 40");
+        Assert.Equal(_health - _damage, _status._currentHealth);
+        Play("frames 40");
+        Assert.Equal(_health - 2 * _damage, _status._currentHealth);
+
+        Play("key Q", "frames 80");
+        Assert.True(_player._pCombat._isBlocking);
+        Assert.Equal(_health - 2 * _damage, _status._currentHealth);
+        Assert.Equal(_stamina - _damage, _status._currentStamina);
+    }
 }
