@@ -316,8 +316,15 @@ public class StatusEntity : NetworkBehaviour, ITakeDamage
             _creep.BaseCreep_OnDeath();
 
             PlayerStats _killer = _damage._netObj != null ? _damage._netObj.GetComponent<PlayerStats>() : null;
-            if (_killer != null)
-                _killer.GainExp(_creep._statStruct._experience, GameManager._current._statLogics._maxMainLevel);
+            if (_killer == null)
+                return;
+
+            // the killer's party members within range earn it too
+            StatLogics _sl = GameManager._current._statLogics;
+            IList<Player> _earners = _killer._player._partyObject != null ? _killer._player._partyObject._syncPartyPeers : new List<Player> { _killer._player };
+            foreach (Player _earner in _earners)
+                if (_earner == _killer._player || Vector3.Distance(_earner.transform.position, _killer.transform.position) <= _sl._partyExperienceProximity)
+                    _earner._pStats.GainExp(_creep._statStruct._experience, _sl._maxMainLevel);
         }
     }
 
