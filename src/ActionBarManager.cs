@@ -39,11 +39,25 @@ public class ActionBarManager : MonoBehaviour
 
     public void Awake()
     {
-
+        _current = this;
     }
     public void LateUpdate()
     {
+        // the bar is the local player's
+        if (Player._mainPlayer == null)
+            return;
 
+        if (_player != Player._mainPlayer)
+        {
+            _player = Player._mainPlayer;
+            _pCast = _player._pCasting;
+            _pCombat = _player._pCombat;
+            _pInventory = _player._pInventory;
+            _pMove = _player._pMove;
+            _statusEntity = _player._statusEntity;
+        }
+
+        Handle_Actionkeys();
     }
     public void Glow_ActionBarIcon(int _index)
     {
@@ -51,7 +65,8 @@ public class ActionBarManager : MonoBehaviour
     }
     public void Handle_Actionkeys()
     {
-        
+        if (!_player._inChat && Input.GetKeyDown(InputControlManager.current._recall))
+            _pCast.Client_SelectRecallSkill();
     }
     public void OnActionkeyPress(int index)
     {

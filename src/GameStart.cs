@@ -86,6 +86,7 @@ public static class GameStart
             _race._raceModel = New_RaceModel(_race, null, false).gameObject;
 
         New_ProjectilePrefab("_arrowProjectile");
+        New_SkillObjectPrefabs();
 
         // Each creep's prefab, which its spawners instantiate.
         foreach (ScriptableCreep _creep in Resources.LoadAll<ScriptableCreep>(""))
@@ -193,6 +194,9 @@ public static class GameStart
         _targetInfo._conditionIconPrefab = EngineLoop.NewPrefab("_conditionIcon");
         _targetInfo._conditionIconPrefab.AddComponent<ConditionListDataEntry>();
         _targetInfo.gameObject.SetActive(true);
+        ActionBarManager _actionBar = New_Object<ActionBarManager>("_actionBar", _mainMenu._inGameUIObject.transform);
+        Place_Controls(_actionBar, _actionBar.transform);
+        _actionBar.gameObject.SetActive(true);
         DeathPromptManager _deathPrompt = New_Object<DeathPromptManager>("_deathPromptManager", _mainMenu._inGameUIObject.transform);
         Place_Controls(_deathPrompt, _deathPrompt.transform);
         _deathPrompt._deathPromptOpenBuffer = 1f;
@@ -396,6 +400,8 @@ public static class GameStart
         _prefab.GetComponent<ChatBehaviour>()._maxChatboxLines = 10;
         PlayerCombat _combat = _prefab.GetComponent<PlayerCombat>();
         _combat._unarmedScriptableWeaponType = _combat._currentScriptableWeaponType;
+        _prefab.GetComponent<PlayerCasting>()._recallSkill = Resources.Load<ScriptableSkill>("Skills/Recall");
+        New_Group("_castEffect", _prefab.transform).AddComponent<PlayerCastEffect>();
         _move._atkAndSwitchBuffer = 0.3f;
         // the melee, jump, jump-landing and charge hitboxes in front of the player, closed until an attack opens one
         _combat._meleeHitBox = New_Hitbox("_meleeHitBox", _prefab, out _combat._meleeDamageCollider);
@@ -433,6 +439,31 @@ public static class GameStart
         _projectile._projectileForwardSpeed = 20f;
         _projectile._projectileLifetime = 3f;
         _projectile._stopOnEntityCollide = _projectile._stopOnGroundCollide = true;
+    }
+
+    // The objects the skills' ranks put out: a wave that flies from the caster, a ring of force around it, the recall glyph.
+    private static void New_SkillObjectPrefabs()
+    {
+        GameObject _slashWave = EngineLoop.NewPrefab("_slashWave");
+        _slashWave.AddComponent<SkillObject>();
+        BoxCollider _waveBox = _slashWave.AddComponent<BoxCollider>();
+        _waveBox.isTrigger = true;
+        _waveBox.center = new Vector3(0f, 1f, 0f);
+        _waveBox.size = new Vector3(1.5f, 1f, 0.5f);
+        _slashWave.AddComponent<CombatCollider>()._damagePercent = 1f;
+        ProjectileObject _wave = _slashWave.AddComponent<ProjectileObject>();
+        _wave._projectileForwardSpeed = 15f;
+        _wave._projectileLifetime = 1f;
+        _wave._stopOnEntityCollide = true;
+
+        GameObject _wardAura = EngineLoop.NewPrefab("_wardAura");
+        _wardAura.AddComponent<SkillObject>();
+        SphereCollider _ring = _wardAura.AddComponent<SphereCollider>();
+        _ring.isTrigger = true;
+        _ring.radius = 2.5f;
+        _wardAura.AddComponent<CombatCollider>()._damagePercent = 1f;
+
+        EngineLoop.NewPrefab("_recallGlyph").AddComponent<SkillObject>();
     }
 
     // A creep, as its spawner instantiates it: the game's creep components on one networked body on the Creep layer.

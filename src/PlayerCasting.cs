@@ -94,12 +94,44 @@ public class PlayerCasting : NetworkBehaviour
 
     public void Awake()
     {
-        
+        _player = GetComponent<Player>();
+        _pMove = GetComponent<PlayerMove>();
+        _pCombat = GetComponent<PlayerCombat>();
+        _pTargeting = GetComponent<PlayerTargeting>();
+        _pInventory = GetComponent<PlayerInventory>();
+        _pVisual = GetComponent<PlayerVisual>();
+        _pStats = GetComponent<PlayerStats>();
+        _pStatus = GetComponent<StatusEntity>();
+        _playerCastEffect = GetComponentInChildren<PlayerCastEffect>();
+        _globalCooldown = GameManager._current._statLogics._skillGlobalCooldown;
+
+        // the action bar's slots, the interrupt slot (9) and the recall slot (10), each with its cooldown
+        if (_skillLoadoutSlots.Length < 11)
+        {
+            _skillLoadoutSlots = new SkillLoadOutSlot[11];
+            for (int i = 0; i < _skillLoadoutSlots.Length; i++)
+                (_skillLoadoutSlots[i] = new SkillLoadOutSlot()).EmptySlot(_skillLoadoutSlots[i]);
+            _skillLoadoutSlots[10]._scriptSkill = _recallSkill;
+        }
+        _skillCoolDowns = new float[_skillLoadoutSlots.Length];
     }
 
     public void Update()
     {
+        if (isLocalPlayer)
+        {
+            // the action bar's key pressed this frame (recall's is the action bar's); during a cast only the cast's
+            // own key counts, and interrupts it
+            for (int i = 0; i < 10; i++)
+                if (Get_SlotKey(i) != KeyCode.None && Input.GetKeyDown(Get_SlotKey(i)) && !_player._inChat && (!_isCasting || i == _currentCoolDownIndex))
+                    _cachedInput = Get_SlotKey(i);
 
+            Handle_CastingControl();
+            Client_SkillControl();
+        }
+
+        Handle_ChannelCasting();
+        Handle_GlobalCoolDown();
     }
 
     #region Local Player Init Control
@@ -274,6 +306,11 @@ public class PlayerCasting : NetworkBehaviour
             // find the data skill object
             var _foundSS = GameManager._current.LocateSkill(_skillLoadoutSlots[_index]._scriptSkill._skillName);
 
+            // a skill point buys the next rank, while the skill has one
+            if (_pStats._currentSkillPoints <= 0 || _currentRank + 1 >= _foundSS._skillRanks.Length)
+                return;
+            _pStats._currentSkillPoints--;
+
             // get the next rank
             var _nextRankSpot = _foundSS._skillRanks[_currentRank];
 
@@ -375,6 +412,7 @@ public class PlayerCasting : NetworkBehaviour
 
         if (_skillLoadoutSlots[_index]._scriptSkill)
         {
+            _currentCoolDownIndex = _index;
             // init all the settings from the target skill given the index
             Client_InitCastParams(_skillLoadoutSlots[_index]._scriptSkill._skillName);
         }
@@ -417,10 +455,11 @@ public class PlayerCasting : NetworkBehaviour
             return;
 
         // not ready to use yet
-        if (_recallCurrentCooldown <= _recallCooldown)
+        if (_recallCurrentCooldown > 0)
             return;
 
         // init parameters
+        _currentCoolDownIndex = 10;
         Client_InitCastParams(_recallSkill._skillName);
 
         // cache index into local params
@@ -456,9 +495,16 @@ public class PlayerCasting : NetworkBehaviour
         // current state for initial player color, range damage,penetration.. ect range setting
         _playerCastEffect.Init_CasterEffect(_foundSkill);
 
+        // the rank learned for the slot's skill (the recall skill's is its first)
+        SkillLoadOutSlot _slot = _skillLoadoutSlots[_currentCoolDownIndex];
+        _currentCastRank = _slot._skillStructIndex >= 0 ? _playerSkillStructs[_slot._skillStructIndex]._rank : 1;
+        _currentCastSkill = null;
+
         // if ready to cast skill
         if (Check_ConditionToCast())
         {
+            _currentCastSkill = _foundSkill;
+
             // if this skill is already under global cooldown
             if (_underGlobalCooldown)
                 // force the global cooldown off
@@ -485,12 +531,16 @@ public class PlayerCasting : NetworkBehaviour
             if (_skillLoadoutSlots[i]._scriptSkill ==_foundSkill)
             {
                 // check cooldown advanced reached
-                if(_skillCoolDowns[i] <= _globalCooldown)
+                if(_skillCoolDowns[i] > 0)
                 {
                     return false;
                 }
             }
         }
+
+        // the skill's own checks: its weapon, and the stamina and mana its rank costs
+        if (_foundSkill.Cannot_CastSkill(_foundSkill._skillRanks[_currentCastRank], _pStatus))
+            return false;
 
         // we are able to cast
         return true;
@@ -525,7 +575,7 @@ public class PlayerCasting : NetworkBehaviour
         {
             if (_skillLoadoutSlots[_currentCoolDownIndex]._scriptSkill)
             {
-                if (_foundSkill == _skillLoadoutSlots[_currentCoolDownIndex]._scriptSkill)
+                if (_foundSkill == _skillLoadoutSlots[_currentCoolDownIndex]._scriptSkill && _skillLoadoutSlots[_currentCoolDownIndex]._skillStructIndex >= 0)
                 {
                     _currentCastRank = _playerSkillStructs[_skillLoadoutSlots[_currentCoolDownIndex]._skillStructIndex]._rank;
                 }
@@ -553,8 +603,11 @@ public class PlayerCasting : NetworkBehaviour
                 return;
 
             _underGlobalCooldown = true;
-            _cooldownTimer -= 0.01f * Time.deltaTime;
+            _cooldownTimer -= Time.deltaTime;
         }
+
+        if (_recallCurrentCooldown > 0)
+            _recallCurrentCooldown -= Time.deltaTime;
 
         // not casting anything 
         if (_cooldownTimer <= 0)
@@ -570,6 +623,7 @@ public class PlayerCasting : NetworkBehaviour
 
     public void Set_Cooldown(int _index, float _timeAmount)
     {
+        _skillCoolDowns[_index] = _timeAmount;
         StartCoroutine(Init_SetCooldown(_index, _timeAmount));
     }
 
@@ -584,6 +638,10 @@ public class PlayerCasting : NetworkBehaviour
 
     public void Handle_ChannelCasting()
     {
+        // a skill without a cast time is done casting as soon as it is cast
+        if (_isCasting && _currentCastSkill != null && _currentCastSkill._skillRanks[_currentCastRank]._castTime == 0)
+            _isCasting = false;
+
         // dont fire a new skill unless we have no cast time, or are casting
         if (_currentCastSkill == null || _currentCastSkill._skillRanks[_currentCastRank]._castTime == 0 || !_isCasting)
         {
@@ -592,13 +650,17 @@ public class PlayerCasting : NetworkBehaviour
 
         // track timer
         if (_castTimer >= 0)
-            _castTimer -= 0.01f * Time.deltaTime;
+            _castTimer -= Time.deltaTime;
 
         // on cast end
         if (_castTimer <= 0)
         {
             // handle end
             _cachedProjectileObj.Cancel_Effect();
+
+            // recall's cast ends at the instance the player was recalled from
+            if (_currentCastSkill == _recallSkill && isLocalPlayer)
+                _player.Cmd_ReturnToRecalledInstance();
 
             // out of casting state
             _isCasting = false;
@@ -708,6 +770,10 @@ public class PlayerCasting : NetworkBehaviour
     [ClientRpc]
     public void Rpc_InterruptCast()
     {
+        // the cast's object goes with it
+        if (_isCasting && _cachedProjectileObj != null)
+            _cachedProjectileObj.Cancel_Effect();
+
         // out of casting state
         _isCasting = false;
 
@@ -769,7 +835,7 @@ public class PlayerCasting : NetworkBehaviour
             // if this is a repeating skill and we haven't reached the max
             if (_foundObject._isRepeating && _foundObject._currentRepeatCount <= _foundObject._maxNumOfRepeats)
             {
-                Rpc_CastSkill(_skillLoadoutSlots[_currentCoolDownIndex]._scriptSkill._skillName, 0, _currentCoolDownIndex);
+                Rpc_CastSkill(_skillLoadoutSlots[_currentCoolDownIndex]._scriptSkill._skillName, _currentCastRank, _currentCoolDownIndex);
                 // this is an update during a repeating skill
                 return;
             }
@@ -819,7 +885,7 @@ public class PlayerCasting : NetworkBehaviour
         Set_Cooldown(_currentCoolDownIndex, _currentCastSkill._skillRanks[_currentCastRank]._coolDown);
 
         // sned the server cast request to al clients
-        Rpc_CastSkill(_skillLoadoutSlots[_currentCoolDownIndex]._scriptSkill._skillName, 0, _currentCoolDownIndex);
+        Rpc_CastSkill(_skillLoadoutSlots[_currentCoolDownIndex]._scriptSkill._skillName, _currentCastRank, _currentCoolDownIndex);
     }
 
     [ClientRpc]
@@ -875,7 +941,10 @@ public class PlayerCasting : NetworkBehaviour
 
             // pass skill information into the cached cooldowns for the slot .. the timer on the caster is locked by the frame exacution condition above, but individual slots should be allowed to get these requests
             // for slot lock off of
-            _skillCoolDowns[_cooldownIndex] = 0;
+            _skillCoolDowns[_cooldownIndex] = _foundSkill._skillRanks[_rankValue]._coolDown;
+
+            // the cast lasts the rank's cast time
+            _castTimer = _foundSkill._skillRanks[_rankValue]._castTime;
 
             // set the global cooldown time, this is listened to by the ability slots and the actual skill itself
             _cooldownTimer = _globalCooldown;

@@ -375,6 +375,8 @@ public class PlayerStats : NetworkBehaviour {
     [Command]
     public void Cmd_SkillScrollConsume(ScriptableSkillScroll _skillScroll, PlayerStats _pStats)
     {
+        // the scroll's skill is learned at its first rank
+        _pCasting._playerSkillStructs.Add(new SkillStruct { _skillName = _skillScroll._scriptableSkill._skillName, _rank = 1, _loadoutIndex = -1 });
     }
 
     [Command]

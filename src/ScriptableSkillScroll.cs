@@ -8,7 +8,8 @@ public partial class ScriptableSkillScroll : ScriptableConsumable
 
     public override bool CanUseConsumable(StatusEntity _statusEntity, bool _isButtonPrompt)
     {
-        return _statusEntity._pStats._currentLevel >= _levelRequirement;
+        return _statusEntity._pStats._currentLevel >= _levelRequirement
+            && !_statusEntity._pCasting._playerSkillStructs.Exists(_skill => _skill._skillName == _scriptableSkill._skillName);
     }
 
     // APPLY PROPERTIES...

@@ -35,6 +35,10 @@ public class SkillObject : MonoBehaviour
     {
         transform.position = _position;
         transform.rotation = _rotation;
+
+        // its hitboxes strike for its caster
+        foreach (CombatCollider _combatCollider in GetComponentsInChildren<CombatCollider>())
+            _combatCollider._parentObject = _parentPlayer != null ? _parentPlayer.gameObject : _parentCreep.gameObject;
     }
 
     public void Early_EmitObject(int _castRank)

@@ -1,0 +1,146 @@
+using UnityEngine;
+using Xunit;
+
+// Skills, played through the program's start: the local player learns skills from scrolls, puts them on the action
+// bar and casts them by its keys.
+public class SkillTests : GameDriver
+{
+    Player _player;
+    PlayerCasting _casting;
+    StatusEntity _status;
+
+    // In the hub with the skill of the named scroll learned and put in the action bar's slot.
+    void Enter_WithSkill(string _skill, int _slot)
+    {
+        _player = Enter_Hub();
+        _casting = _player._pCasting;
+        _status = _player._statusEntity;
+        Read_Scroll(_skill);
+        _casting.CmdUpdate_AssignedSkill(true, _skill, _slot);
+    }
+
+    void Read_Scroll(string _skill)
+    {
+        _player._pInventory._inventorySlots.Add(new ItemData { _itemName = "Scroll of " + _skill, _quantity = 1, _maxQuantity = 1 });
+        _player._pInventory.Cmd_UseItem(_player._pInventory._inventorySlots.Count - 1);
+    }
+
+    [Fact]
+    public void Cast_SpendsManaStartsTheCooldowns_AndItsObjectStrikesTheCreepInItsPath()
+    {
+        Enter_WithSkill("Slash", 0);
+        Creep _slime = Object.FindObjectsOfType<Creep>()[0];
+        _player.transform.position = _slime.transform.position - new Vector3(0f, 0f, 6f);
+        Play("frames 2");
+        int _mana = _status._currentMana;
+
+        Play("key Alpha1", "frames 2");
+        Assert.Equal(_mana - 10, _status._currentMana);
+        Assert.Equal(3f, _casting._skillCoolDowns[0]);
+        Assert.True(_casting._cooldownTimer > 0f);
+        Assert.Single(Object.FindObjectsOfType<SkillObject>());
+
+        Play("frames 30");
+        int _damage = GameManager._current._statLogics.Calc_DMG(_player._pStats._statStruct._attackPower, _slime._statStruct._defense);
+        Assert.Equal(_slime._statusEntity._maxHealth - _damage, _slime._statusEntity._currentHealth);
+    }
+
+    [Fact]
+    public void Refusals_DuringTheCooldown_WithTooLittleMana_OrWhileCasting_SpendNothing()
+    {
+        Enter_WithSkill("Slash", 0);
+        Read_Scroll("Ward");
+        _casting.CmdUpdate_AssignedSkill(true, "Ward", 1);
+        _status._applyNaturalRegen = false;
+
+        Play("key Alpha1", "frames 2");
+        int _mana = _status._currentMana;
+        Play("key Alpha1", "frames 2");
+        Assert.Equal(_mana, _status._currentMana);
+
+        Play("frames 160", "key Alpha2", "frames 2");
+        Assert.True(_casting._isCasting);
+        _mana = _status._currentMana;
+        Play("key Alpha1", "frames 2");
+        Assert.Equal(_mana, _status._currentMana);
+
+        Play("frames 100");
+        _status._currentMana = 9;
+        Play("key Alpha1", "frames 2");
+        Assert.Equal(9, _status._currentMana);
+        Assert.Equal(0f, _casting._skillCoolDowns[0]);
+    }
+
+    [Fact]
+    public void CastTime_TheCastEndsAfterIt_PressingItsKeyAgainInterruptsIt()
+    {
+        Enter_WithSkill("Ward", 1);
+
+        Play("key Alpha2", "frames 2");
+        Assert.True(_casting._isCasting);
+        Assert.Single(Object.FindObjectsOfType<SkillObject>());
+        Play("frames 80");
+        Assert.False(_casting._isCasting);
+        Assert.Empty(Object.FindObjectsOfType<SkillObject>());
+
+        Play("frames 200", "key Alpha2", "frames 10");
+        Assert.True(_casting._isCasting);
+        Play("key Alpha2", "frames 2");
+        Assert.False(_casting._isCasting);
+        Assert.Empty(Object.FindObjectsOfType<SkillObject>());
+    }
+
+    [Fact]
+    public void Recall_ReturnsThePlayerToTheInstanceItCameFrom_ThenWaitsOutItsCooldown()
+    {
+        _player = Enter_Hub();
+        _casting = _player._pCasting;
+        _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
+        Play("frames 30");
+        Assert.Equal(GameStart._fieldScene, _player.gameObject.scene.name);
+
+        Play("key R", "frames 60");
+        Assert.True(_casting._isCasting);
+        Play("frames 60");
+        Assert.Equal(GameStart._hubScene, _player.gameObject.scene.name);
+
+        _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
+        Play("frames 30", "key R", "frames 150");
+        Assert.Equal(GameStart._fieldScene, _player.gameObject.scene.name);
+    }
+
+    [Fact]
+    public void Learn_AScrollTeachesItsSkillAtTheFirstRank_AgainItIsRefused()
+    {
+        Enter_WithSkill("Slash", 0);
+        Assert.Equal(1, _casting._playerSkillStructs.Find(_skill => _skill._skillName == "Slash")._rank);
+        Assert.Equal("Slash", _casting._skillLoadoutSlots[0]._scriptSkill._skillName);
+
+        int _items = _player._pInventory._inventorySlots.Count;
+        Read_Scroll("Slash");
+        Assert.Equal(_items + 1, _player._pInventory._inventorySlots.Count);
+        Assert.Single(_casting._playerSkillStructs.FindAll(_skill => _skill._skillName == "Slash"));
+    }
+
+    [Fact]
+    public void RankUp_ASkillPointRaisesTheRank_TheNextCastTakesThatRanksValues_NoneBeyondTheLast()
+    {
+        Enter_WithSkill("Slash", 0);
+        _player._pStats.GainExp(100, GameManager._current._statLogics._maxMainLevel);
+        int _points = _player._pStats._currentSkillPoints;
+
+        _casting.Upgrade_SkillRank(0);
+        Assert.Equal(2, _casting._playerSkillStructs.Find(_skill => _skill._skillName == "Slash")._rank);
+        Assert.Equal(_points - 1, _player._pStats._currentSkillPoints);
+
+        Play("frames 2");
+        int _mana = _status._currentMana;
+        Play("key Alpha1", "frames 2");
+        Assert.Equal(_mana - 14, _status._currentMana);
+        Assert.Equal(2f, _casting._skillCoolDowns[0]);
+
+        _player._pStats._currentSkillPoints = 1;
+        _casting.Upgrade_SkillRank(0);
+        Assert.Equal(2, _casting._playerSkillStructs.Find(_skill => _skill._skillName == "Slash")._rank);
+    }
+}
