@@ -9,7 +9,7 @@ public class SkillTests : GameDriver
     PlayerCasting _casting;
     StatusEntity _status;
 
-    // In the hub with the skill of the named scroll learned and put in the action bar's slot.
+    // In the hub with the named skill (Slash is the race's own) learned from its scroll and put in the action bar's slot.
     void Enter_WithSkill(string _skill, int _slot)
     {
         _player = Enter_Hub();
@@ -112,14 +112,14 @@ public class SkillTests : GameDriver
     [Fact]
     public void Learn_AScrollTeachesItsSkillAtTheFirstRank_AgainItIsRefused()
     {
-        Enter_WithSkill("Slash", 0);
-        Assert.Equal(1, _casting._playerSkillStructs.Find(_skill => _skill._skillName == "Slash")._rank);
-        Assert.Equal("Slash", _casting._skillLoadoutSlots[0]._scriptSkill._skillName);
+        Enter_WithSkill("Ward", 0);
+        Assert.Equal(1, _casting._playerSkillStructs.Find(_skill => _skill._skillName == "Ward")._rank);
+        Assert.Equal("Ward", _casting._skillLoadoutSlots[0]._scriptSkill._skillName);
 
         int _items = _player._pInventory._inventorySlots.Count;
-        Read_Scroll("Slash");
+        Read_Scroll("Ward");
         Assert.Equal(_items + 1, _player._pInventory._inventorySlots.Count);
-        Assert.Single(_casting._playerSkillStructs.FindAll(_skill => _skill._skillName == "Slash"));
+        Assert.Single(_casting._playerSkillStructs.FindAll(_skill => _skill._skillName == "Ward"));
     }
 
     [Fact]
