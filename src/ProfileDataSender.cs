@@ -116,6 +116,11 @@ public class ProfileDataSender : MonoBehaviour
 
         if (_message._isNewCharacter)
             _pCast.Target_New_SkillsProfile();
+
+        // the loadout comes back with the skills that were in it
+        foreach (SkillStruct _skill in _pCast._playerSkillStructs.ToArray())
+            if (_skill._isAppliedToLoadout)
+                _pCast.CmdUpdate_AssignedSkill(true, _skill._skillName, _skill._loadoutIndex);
     }
 
     [ServerCallback]

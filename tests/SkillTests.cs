@@ -143,4 +143,24 @@ public class SkillTests : GameDriver
         _casting.Upgrade_SkillRank(0);
         Assert.Equal(2, _casting._playerSkillStructs.Find(_skill => _skill._skillName == "Slash")._rank);
     }
+
+    [Fact]
+    public void Saved_LearnedSkillsRanksAndLoadout_ComeBackAfterLeavingAndEnteringAgain()
+    {
+        Enter_WithSkill("Ward", 2);
+        _casting.CmdUpdate_AssignedSkill(true, "Slash", 0);
+        _player._pStats.GainExp(100, GameManager._current._statLogics._maxMainLevel);
+        _casting.Upgrade_SkillRank(0);
+        Play("call InGameUI.Disconnect_Game", "frames 60");
+
+        Play("call MainMenuManager.Set_HostMode 0");
+        Enter_Game();
+        PlayerCasting _again = Player._mainPlayer._pCasting;
+        Assert.Equal(2, _again._playerSkillStructs.Find(_skill => _skill._skillName == "Slash")._rank);
+        Assert.Equal("Slash", _again._skillLoadoutSlots[0]._scriptSkill._skillName);
+        Assert.Equal("Ward", _again._skillLoadoutSlots[2]._scriptSkill._skillName);
+
+        Play("key Alpha3", "frames 2");
+        Assert.True(_again._isCasting);
+    }
 }
