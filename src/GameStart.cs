@@ -464,6 +464,10 @@ public static class GameStart
         _wardAura.AddComponent<CombatCollider>()._damagePercent = 1f;
 
         EngineLoop.NewPrefab("_recallGlyph").AddComponent<SkillObject>();
+
+        GameObject _swordMastery = EngineLoop.NewPrefab("_swordMastery");
+        _swordMastery.AddComponent<SkillObject>()._Stats = new SkillObjectStats { _skillParams = { 5f }, _statValues = { new StatValue { _statKey = StatKey.WeaponMastery } } };
+        _swordMastery.AddComponent<SkillBehavior_WeaponMastery>()._setWeaponType = Resources.Load<ScriptableWeaponType>("WeaponTypes/Sword");
     }
 
     // A creep, as its spawner instantiates it: the game's creep components on one networked body on the Creep layer.

@@ -174,6 +174,10 @@ public class PlayerCasting : NetworkBehaviour
 
             _passiveSkillObjects.Clear();
         }
+
+        // and the buffs they gave
+        _pStats._statusBuffs.Clear();
+        _pStats.Apply_StatCalculations();
     }
 
     public void Init_PassiveObjectCache(SkillStruct[] _skillStructs)

@@ -277,12 +277,18 @@ public class PlayerCombat : NetworkBehaviour
     public void Handle_EquippedWeaponry()
     {
         // The weapon in hand, the main or the alternate one (none is unarmed), its type's combat params, and the shield.
+        _foundWeaponEquip = _pEquipment._equips.TryGetValue("RH", out EquipData _mainEquip) ? _mainEquip : null;
+        _foundAltWeaponEquip = _pEquipment._equips.TryGetValue("LH", out EquipData _altEquip) ? _altEquip : null;
         _foundShieldEquip = _pEquipment._equips.TryGetValue("Shield", out EquipData _shieldEquip) ? _shieldEquip : null;
         _equippedShield = _foundShieldEquip == null ? null : _foundShieldEquip._scriptableEquip as ScriptableShield;
         EquipData _wieldedEquip = _isUsingAltWeapon ? _foundAltWeaponEquip : _foundWeaponEquip;
         _equippedWeapon = _wieldedEquip == null ? null : _wieldedEquip._scriptableEquip as ScriptableWeapon;
         _isUnarmed = _equippedWeapon == null;
-        _currentScriptableWeaponType = _isUnarmed ? _unarmedScriptableWeaponType : _equippedWeapon.weaponType;
+        ScriptableWeaponType _heldWeaponType = _isUnarmed ? _unarmedScriptableWeaponType : _equippedWeapon.weaponType;
+        // the passive skills follow the weapon in hand
+        if (_heldWeaponType != _currentScriptableWeaponType && isLocalPlayer)
+            _pCasting.Init_QuerySkillStructs();
+        _currentScriptableWeaponType = _heldWeaponType;
         _setWepTypeCombatParams = _currentScriptableWeaponType._wepTypeCombatParams;
 
         if (isLocalPlayer &&

@@ -60,6 +60,7 @@ public class PlayerStats : NetworkBehaviour {
     {
         _statusBuffs.RemoveAll(x => x._buffID == _statValue._buffID && x._statKey == _statValue._statKey);
         _statusBuffs.Add(_statValue);
+        Apply_StatCalculations();
     }
 
     public ClassSelector Obtain_ClassSelectorObject()
@@ -377,6 +378,7 @@ public class PlayerStats : NetworkBehaviour {
     {
         // the scroll's skill is learned at its first rank
         _pCasting._playerSkillStructs.Add(new SkillStruct { _skillName = _skillScroll._scriptableSkill._skillName, _rank = 1, _loadoutIndex = -1 });
+        _pCasting.Init_QuerySkillStructs();
     }
 
     [Command]
@@ -430,6 +432,11 @@ public class PlayerStats : NetworkBehaviour {
 
         // Apply Items Bonuses
         _newStatStruct = StatStruct.Combine(_newStatStruct, _equipStatStruct, 1f);
+
+        // A weapon mastery's buff adds to the attack power
+        foreach (StatValue _buff in _statusBuffs)
+            if (_buff._statKey == StatKey.WeaponMastery)
+                _newStatStruct._attackPower += _buff._paramValue;
 
         // Apply the stats of the conditions on the player
         foreach (ConditionData _condition in _playerStatus._conditionalData)

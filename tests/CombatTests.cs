@@ -237,6 +237,8 @@ public class CombatTests : GameDriver
     public void BeHit_TheCreepsHitHurts_IFramesStopTheNext_ABlockTakesItOnStamina()
     {
         Player _player = Enter_Hub();
+        GameManager._current._statLogics._baseEvasion = 0f; // a player who never evades
+        _player._pStats.Apply_StatCalculations();
         StatusEntity _status = _player._statusEntity;
         int _health = _status._currentHealth, _stamina = _status._currentStamina;
         Creep _slime = Face_Slime(_player);

@@ -163,4 +163,26 @@ public class SkillTests : GameDriver
         Play("key Alpha3", "frames 2");
         Assert.True(_again._isCasting);
     }
+
+    [Fact]
+    public void Passive_SwordMasteryRaisesTheAttackWhileASwordIsInHand()
+    {
+        _player = Enter_Hub();
+        PlayerStats _stats = _player._pStats;
+        int _attack = _stats._statStruct._attackPower;
+        Read_Scroll("Sword Mastery");
+        Play("frames 30");
+        Assert.Equal(_attack + 5, _stats._statStruct._attackPower);
+
+        EquipSyncStruct _equips = _player._pEquipment._equipSyncStruct;
+        _equips._weaponTag = "";
+        _player._pEquipment.Cmd_SyncEquipStruct(_equips);
+        Play("frames 30");
+        Assert.Equal(_attack - 5, _stats._statStruct._attackPower);
+
+        _equips._weaponTag = "Wooden Sword";
+        _player._pEquipment.Cmd_SyncEquipStruct(_equips);
+        Play("frames 30");
+        Assert.Equal(_attack + 5, _stats._statStruct._attackPower);
+    }
 }
