@@ -42,6 +42,16 @@ public static class GameStart
         return _obj.AddComponent<T>();
     }
 
+    // A tooltip: its window, and its texts and images in it.
+    private static T New_ToolTip<T>(string _name, Transform _parent) where T : TooltipElement
+    {
+        T _toolTip = New_Object<T>(_name, _parent);
+        _toolTip._toolTipMenuElement = New_MenuElement(_name + "Element", _toolTip.transform);
+        Place_Controls(_toolTip, _toolTip._toolTipMenuElement.transform);
+        _toolTip.gameObject.SetActive(true);
+        return _toolTip;
+    }
+
     private static GameObject New_Group(string _name, Transform _parent)
     {
         GameObject _obj = new GameObject(_name);
@@ -122,11 +132,12 @@ public static class GameStart
         _camera.gameObject.SetActive(true);
 
         ToolTipManager _toolTipManager = New_Object<ToolTipManager>("_ToolTipManager");
-        _toolTipManager._genericToolTip = New_Object<TooltipElement>("_genericToolTip", _toolTipManager.transform);
-        _toolTipManager._genericToolTip._toolTipMenuElement = New_MenuElement("_genericToolTipElement", _toolTipManager._genericToolTip.transform);
-        Place_Controls(_toolTipManager._genericToolTip, _toolTipManager._genericToolTip._toolTipMenuElement.transform);
-        _toolTipManager._genericToolTip.gameObject.SetActive(true);
+        _toolTipManager._genericToolTip = New_ToolTip<TooltipElement>("_genericToolTip", _toolTipManager.transform);
+        _toolTipManager._skillToolTip = New_ToolTip<SkillToolTip>("_skillToolTip", _toolTipManager.transform);
+        _toolTipManager._itemToolTip = New_ToolTip<ItemToolTip>("_itemToolTip", _toolTipManager.transform);
+        _toolTipManager._equipToolTip = New_ToolTip<EquipToolTip>("_equipToolTip", _toolTipManager.transform);
         _toolTipManager.gameObject.SetActive(true);
+        New_Object<UIManager>("_UIManager").gameObject.SetActive(true);
 
         InputControlManager _inputManager = New_Object<InputControlManager>("_InputControlManager");
         Set_DefaultKeys(_inputManager);
@@ -196,6 +207,12 @@ public static class GameStart
         _targetInfo.gameObject.SetActive(true);
         ActionBarManager _actionBar = New_Object<ActionBarManager>("_actionBar", _mainMenu._inGameUIObject.transform);
         Place_Controls(_actionBar, _actionBar.transform);
+        _actionBar._actionSlots = new ActionSlot[6];
+        for (int i = 0; i < _actionBar._actionSlots.Length; i++)
+        {
+            _actionBar._actionSlots[i] = New_Group("_actionSlot" + i, _actionBar.transform).AddComponent<ActionSlot>();
+            Place_Controls(_actionBar._actionSlots[i], _actionBar._actionSlots[i].transform);
+        }
         _actionBar.gameObject.SetActive(true);
         DeathPromptManager _deathPrompt = New_Object<DeathPromptManager>("_deathPromptManager", _mainMenu._inGameUIObject.transform);
         Place_Controls(_deathPrompt, _deathPrompt.transform);
@@ -402,6 +419,7 @@ public static class GameStart
         _combat._unarmedScriptableWeaponType = _combat._currentScriptableWeaponType;
         _prefab.GetComponent<PlayerCasting>()._recallSkill = Resources.Load<ScriptableSkill>("Skills/Recall");
         New_Group("_castEffect", _prefab.transform).AddComponent<PlayerCastEffect>();
+        New_SkillsMenu(_prefab);
         _move._atkAndSwitchBuffer = 0.3f;
         // the melee, jump, jump-landing and charge hitboxes in front of the player, closed until an attack opens one
         _combat._meleeHitBox = New_Hitbox("_meleeHitBox", _prefab, out _combat._meleeDamageCollider);
@@ -468,6 +486,27 @@ public static class GameStart
         GameObject _swordMastery = EngineLoop.NewPrefab("_swordMastery");
         _swordMastery.AddComponent<SkillObject>()._Stats = new SkillObjectStats { _skillParams = { 5f }, _statValues = { new StatValue { _statKey = StatKey.WeaponMastery } } };
         _swordMastery.AddComponent<SkillBehavior_WeaponMastery>()._setWeaponType = Resources.Load<ScriptableWeaponType>("WeaponTypes/Sword");
+    }
+
+    // The player's skills menu, a window hidden until its hotkey: the skill point counter, the novice, class and sub-class
+    // tabs with their lists, the prompt of a chosen skill, and the row each listed skill takes.
+    private static void New_SkillsMenu(GameObject _player)
+    {
+        GameObject _menu = New_Group("_skillsMenu", _player.transform);
+        _menu.SetActive(false);
+        Add_MenuElement(_menu, false);
+        SkillsMenuCell _cell = _menu.AddComponent<SkillsMenuCell>();
+        Place_Controls(_cell, _menu.transform);
+        Transform _lists = New_Group("_skillLists", _menu.transform).transform;
+        foreach (string _list in new[] { "_noviceSkillContent", "_classSkillContent", "_tier2SkillContent" })
+            typeof(SkillsMenuCell).GetField(_list, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_cell, New_Group(_list, _lists).transform);
+        _menu.SetActive(true);
+
+        SkillListDataEntry _row = EngineLoop.NewPrefab("_skillListEntry").AddComponent<SkillListDataEntry>();
+        _row._dataNameText = _row.gameObject.AddComponent<Text>();
+        _row._pSkillSlot = _row.gameObject.AddComponent<SkillListSlot>();
+        _row._pSkillSlot._skillIcon = _row.gameObject.AddComponent<Image>();
+        _player.GetComponent<PlayerStats>()._skillListDataEntry = _row;
     }
 
     // A creep, as its spawner instantiates it: the game's creep components on one networked body on the Creep layer.

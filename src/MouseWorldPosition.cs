@@ -42,7 +42,7 @@ public class MouseWorldPosition : MonoBehaviour
 
         ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
-        if (_IP != null && Physics.Raycast(ray, out hitData, _IP._terrLayer | _IP._stairLayer)) 
+        if (_IP != null && Physics.Raycast(ray, out hitData, Mathf.Infinity, _IP._terrLayer | _IP._stairLayer)) 
         {
             int rayLayer = hitData.collider.gameObject.layer;
 

@@ -251,6 +251,8 @@ public class PlayerCasting : NetworkBehaviour
     [ClientCallback]
     public void Init_SkillLibrary(ScriptablePlayerRace _scriptRace, ScriptablePlayerBaseClass _scriptBaseClass, int _classTier)
     {
+        _skillLibrary.Clear();
+
         // iterate through the base slots of the script race
         for (int i = 0; i < _scriptRace._racialSkills.Length; i++)
         {
@@ -258,6 +260,10 @@ public class PlayerCasting : NetworkBehaviour
             _skillLibrary.Add(new SkillLibrarySlot { _skillTag = _scriptRace._racialSkills[i]._skillName, _scriptSkill = _scriptRace._racialSkills[i], _skillTier = SkillTier.NOVICE });
         }
 
+
+        // a player without a class has the race's skills alone
+        if (_scriptBaseClass == null)
+            return;
 
         // iterate through the base slots of the base class
         for (int i = 0; i < _scriptBaseClass._playerClassTiers[_classTier]._classTierSkills.Length; i++)
@@ -499,9 +505,7 @@ public class PlayerCasting : NetworkBehaviour
         // current state for initial player color, range damage,penetration.. ect range setting
         _playerCastEffect.Init_CasterEffect(_foundSkill);
 
-        // the rank learned for the slot's skill (the recall skill's is its first)
-        SkillLoadOutSlot _slot = _skillLoadoutSlots[_currentCoolDownIndex];
-        _currentCastRank = _slot._skillStructIndex >= 0 ? _playerSkillStructs[_slot._skillStructIndex]._rank : 1;
+        _currentCastRank = Get_SlotRank(_currentCoolDownIndex);
         _currentCastSkill = null;
 
         // if ready to cast skill
@@ -969,6 +973,13 @@ public class PlayerCasting : NetworkBehaviour
     public void Reset_CastConditions()
     {
 
+    }
+
+    // the rank learned for the slot's skill (the recall skill's is its first)
+    public int Get_SlotRank(int _index)
+    {
+        SkillLoadOutSlot _slot = _skillLoadoutSlots[_index];
+        return _slot._skillStructIndex >= 0 ? _playerSkillStructs[_slot._skillStructIndex]._rank : 1;
     }
 
     public KeyCode Get_SlotKey(int _index)

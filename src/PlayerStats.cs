@@ -378,6 +378,7 @@ public class PlayerStats : NetworkBehaviour {
     {
         // the scroll's skill is learned at its first rank
         _pCasting._playerSkillStructs.Add(new SkillStruct { _skillName = _skillScroll._scriptableSkill._skillName, _rank = 1, _loadoutIndex = -1 });
+        _pCasting._skillLibrary.Add(new SkillLibrarySlot { _skillTag = _skillScroll._scriptableSkill._skillName, _scriptSkill = _skillScroll._scriptableSkill, _skillTier = SkillTier.NOVICE });
         _pCasting.Init_QuerySkillStructs();
     }
 

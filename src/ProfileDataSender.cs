@@ -117,6 +117,9 @@ public class ProfileDataSender : MonoBehaviour
         if (_message._isNewCharacter)
             _pCast.Target_New_SkillsProfile();
 
+        // the skills its race and class offer
+        _pCast.Target_InitSkillLibrary(_message._appearanceProfile._setRaceTag, _message._statsProfile._classID, _message._statsProfile._classTier);
+
         // the loadout comes back with the skills that were in it
         foreach (SkillStruct _skill in _pCast._playerSkillStructs.ToArray())
             if (_skill._isAppliedToLoadout)

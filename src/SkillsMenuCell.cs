@@ -62,11 +62,28 @@ public class SkillsMenuCell : TabMenuCell
         PromptButton_CloseTooltip();
 
         _pStats = _playerStats;
+        if (_playerStats != null) {
+            _pCasting = _playerStats.GetComponent<PlayerCasting>();
+            _cB = _playerStats.GetComponent<ChatBehaviour>();
+        }
 
         for(int i = 0; i < 3; i++)
             Init_ClassTabTooltip(i);
     }
     #endregion
+
+    // On the local player the skill menu's hotkey opens the menu, its skills listed afresh, and closes it.
+    public void Update() {
+        if (!hasAuthority || _pStats._player._inChat || !Input.GetKeyDown(InputControlManager.current._skillMenuHotkey))
+            return;
+
+        MenuElement _skillsMenu = GetComponent<MenuElement>();
+        if (!_skillsMenu.isEnabled) {
+            Clear_SkillListData();
+            Create_SkillListData();
+        }
+        _skillsMenu.EnableElement(!_skillsMenu.isEnabled);
+    }
 
     #region ~~~ -- NEW -- Skill Prompt Window Functions ~~~
     public void Cancel_SkillPromptWindow() {

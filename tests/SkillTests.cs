@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // Skills, played through the program's start: the local player learns skills from scrolls, puts them on the action
@@ -184,5 +185,32 @@ public class SkillTests : GameDriver
         _player._pEquipment.Cmd_SyncEquipStruct(_equips);
         Play("frames 30");
         Assert.Equal(_attack + 5, _stats._statStruct._attackPower);
+    }
+
+    [Fact]
+    public void SkillsMenuAndBar_TheMenuListsTheSkills_TheBarShowsTheSlots_UnassignedTheKeyCastsNothing()
+    {
+        Enter_WithSkill("Ward", 1);
+        SkillsMenuCell _menu = _player.GetComponentInChildren<SkillsMenuCell>();
+        Play("key K", "frames 2");
+        Assert.True(_menu.GetComponent<MenuElement>().isEnabled);
+        Assert.Equal(new[] { "Slash", "Ward" }, System.Array.ConvertAll(_menu.GetComponentsInChildren<SkillListDataEntry>(), _row => _row._dataNameText.text));
+        Assert.Contains(_menu.GetComponentsInChildren<Text>(), _text => _text.text == "Available Skill Points: " + _player._pStats._currentSkillPoints);
+
+        ActionBarManager _bar = ActionBarManager._current;
+        Assert.Equal("Alpha2", _bar._actionSlots[1]._actionSlotHotkey.text);
+        Assert.Equal("8", _bar._actionSlots[1]._manaCounter.text);
+        Play("key Alpha2", "frames 10");
+        Assert.Equal("Ward", _bar._castBarTag.text);
+        Assert.True(_bar._actionSlots[1]._skillCoolDown.fillAmount > 0.9f);
+
+        Play("frames 300");
+        _status._applyNaturalRegen = false;
+        _bar.Init_ClearSlot(1);
+        int _mana = _status._currentMana;
+        Play("key Alpha2", "frames 2");
+        Assert.False(_casting._isCasting);
+        Assert.Equal(_mana, _status._currentMana);
+        Assert.False(_casting._playerSkillStructs.Find(_skill => _skill._skillName == "Ward")._isAppliedToLoadout);
     }
 }
