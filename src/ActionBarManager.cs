@@ -107,7 +107,7 @@ public class ActionBarManager : MonoBehaviour
         for (int i = 0; i < _actionSlots.Length; i++)
         {
             ScriptableSkill _skill = _actionSlots[i]._scriptSkill;
-            float _coolDown = _skill != null ? _skill._skillRanks[Get_SlotRank(i)]._coolDown : 0f;
+            float _coolDown = _skill != null ? _skill._skillRanks[_pCast.Get_SlotRank(i)]._coolDown : 0f;
             float _slotFill = _coolDown > 0 ? _pCast._skillCoolDowns[i] / _coolDown : 0f;
             float _globalFill = _pCast._globalCooldown > 0 ? _pCast._cooldownTimer / _pCast._globalCooldown : 0f;
             _actionSlots[i]._skillCoolDown.fillAmount = _skill != null ? Mathf.Clamp01(Mathf.Max(_slotFill, _globalFill)) : 0f;
@@ -141,7 +141,7 @@ public class ActionBarManager : MonoBehaviour
         _actionSlot._actionSlotHotkey.text = _pCast.Get_SlotKey(i).ToString();
         _actionSlot._skillIcon.sprite = _actionSlot._scriptSkill != null ? _actionSlot._scriptSkill._skillIcon : _emptySkillIcon;
 
-        SkillRanking _rank = _actionSlot._scriptSkill != null ? _actionSlot._scriptSkill._skillRanks[Get_SlotRank(i)] : null;
+        SkillRanking _rank = _actionSlot._scriptSkill != null ? _actionSlot._scriptSkill._skillRanks[_pCast.Get_SlotRank(i)] : null;
         _actionSlot._manaCounterObject.SetActive(_rank != null && _rank._manaCost > 0);
         _actionSlot._manaCounter.text = _rank != null ? _rank._manaCost.ToString() : "";
         _actionSlot._healthCounterObject.SetActive(_rank != null && _rank._healthCost > 0);
@@ -153,11 +153,7 @@ public class ActionBarManager : MonoBehaviour
     public void Handle_ActionSlotState(int i)
     {
         ScriptableSkill _skill = _actionSlots[i]._scriptSkill;
-        _actionSlots[i]._isInactive = _skill != null && (_pCast._skillCoolDowns[i] > 0 || _skill.Cannot_CastSkill(_skill._skillRanks[Get_SlotRank(i)], _statusEntity));
+        _actionSlots[i]._isInactive = _skill != null && (_pCast._skillCoolDowns[i] > 0 || _skill.Cannot_CastSkill(_skill._skillRanks[_pCast.Get_SlotRank(i)], _statusEntity));
         _actionSlots[i]._skillIcon.color = _actionSlots[i]._isInactive ? _inactiveIconColor : _defaultIconColor;
-    }
-    public int Get_SlotRank(int i)
-    {
-        return _pCast.Get_SlotRank(i);
     }
 }

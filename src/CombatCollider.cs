@@ -91,6 +91,15 @@ public partial class CombatCollider : MonoBehaviour
         _collider.enabled = true;
     }
 
+    // The hitbox open for an attack's time: its object shown, its collider on, then off again.
+    public IEnumerator Open_ForTime(float _time)
+    {
+        gameObject.SetActive(true);
+        _collider.enabled = true;
+        yield return new WaitForSeconds(_time);
+        _collider.enabled = false;
+    }
+
     public void Initalize_ColliderData()
     {
         StartCoroutine(Cache_ColliderData());

@@ -195,13 +195,6 @@ public abstract class CreepBehavior : MonoBehaviour
         }
     }
 
-    public System.Collections.IEnumerator Open_CombatCollider(CombatCollider _combatCollider, float _time)
-    {
-        _combatCollider._collider.enabled = true;
-        yield return new WaitForSeconds(_time);
-        _combatCollider._collider.enabled = false;
-    }
-
     public abstract void Behavior_OnFixedUpdate();
     public abstract void Behavior_OnUpdate();
 

@@ -244,7 +244,7 @@ public class CreepBehavior_StandardCreep : CreepBehavior
                     StandardCreep_OnAttack();
 
                     foreach (CombatCollider _combatCollider in _creepCombatColliders)
-                        StartCoroutine(Open_CombatCollider(_combatCollider, _baseCreep._attackActionBuffer));
+                        StartCoroutine(_combatCollider.Open_ForTime(_baseCreep._attackActionBuffer));
                 }
 
                 if (_freezeRotationTimer > 0)

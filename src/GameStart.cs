@@ -313,27 +313,11 @@ public static class GameStart
     // The hub map: its instance, a safe zone, with the spawn points that a joining and a respawning player take.
     private static void Build_HubScene()
     {
-        MapInstance _hub = New_Object<MapInstance>("_hubInstance");
-        _hub.gameObject.AddComponent<NetworkIdentity>();
-        _hub.gameObject.AddComponent<NetworkMatch>();
-        _hub._mapName = "Hub";
-        _hub._zoneType = ZoneType.Safe;
+        MapInstance _hub = New_MapInstance("_hubInstance", "Hub", ZoneType.Safe, "hubMainSpawn", "hubRespawn");
         _hub._isHubMap = true;
-        // left unset in the scene: no host colliders, no day and night
-        _hub._environmentGroup = null;
-        _hub._terrainCollider = null;
-        typeof(MapInstance).GetField("_directionalLightObj", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_hub, null);
-        foreach (string _spawnTag in new[] { "hubMainSpawn", "hubRespawn" })
-        {
-            SpawnPoint _spawnPoint = New_Group(_spawnTag, _hub.transform).AddComponent<SpawnPoint>();
-            _spawnPoint._spawnTransformTag = _spawnTag;
-            _spawnPoint._spawnTransform = _spawnPoint.transform;
-            _hub._instanceSpawnPoints.Add(_spawnPoint);
-        }
         _hub._instanceSpawnPoints[1].transform.position = new Vector3(4f, 0f, 0f);
 
-        // The ground, a rope with its end caps, a pool of water and a jump pad.
-        New_Box("_ground", _hub.transform, new Vector3(0f, -0.5f, 0f), new Vector3(100f, 1f, 100f), false).gameObject.AddComponent<GroundType>();
+        // A rope with its end caps, a pool of water and a jump pad.
         GroundType _rope = New_Group("_rope", _hub.transform).AddComponent<GroundType>();
         New_Box("_ropeLength", _rope.transform, new Vector3(10f, 5f, 0f), new Vector3(1f, 10f, 1f), true).gameObject.tag = "Rope";
         New_Box("_ropeBottomCap", _rope.transform, new Vector3(10f, -2f, 0f), Vector3.one, true).gameObject.AddComponent<LadderEndCap>()._bottomEndcap = true;
@@ -360,20 +344,30 @@ public static class GameStart
     // A field map: its instance, open to combat between flagged players, with ground and a spawn point.
     private static void Build_FieldScene()
     {
-        MapInstance _field = New_Object<MapInstance>("_fieldInstance");
-        _field.gameObject.AddComponent<NetworkIdentity>();
-        _field.gameObject.AddComponent<NetworkMatch>();
-        _field._mapName = "Field";
-        _field._zoneType = ZoneType.Field;
-        _field._environmentGroup = null;
-        _field._terrainCollider = null;
-        typeof(MapInstance).GetField("_directionalLightObj", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_field, null);
-        SpawnPoint _spawnPoint = New_Group("fieldSpawn", _field.transform).AddComponent<SpawnPoint>();
-        _spawnPoint._spawnTransformTag = "fieldSpawn";
-        _spawnPoint._spawnTransform = _spawnPoint.transform;
-        _field._instanceSpawnPoints.Add(_spawnPoint);
-        New_Box("_ground", _field.transform, new Vector3(0f, -0.5f, 0f), new Vector3(100f, 1f, 100f), false).gameObject.AddComponent<GroundType>();
-        _field.gameObject.SetActive(true);
+        New_MapInstance("_fieldInstance", "Field", ZoneType.Field, "fieldSpawn").gameObject.SetActive(true);
+    }
+
+    // A map's instance (made inactive) with its zone, ground and the spawn points of the given tags.
+    private static MapInstance New_MapInstance(string _name, string _mapName, ZoneType _zoneType, params string[] _spawnTags)
+    {
+        MapInstance _map = New_Object<MapInstance>(_name);
+        _map.gameObject.AddComponent<NetworkIdentity>();
+        _map.gameObject.AddComponent<NetworkMatch>();
+        _map._mapName = _mapName;
+        _map._zoneType = _zoneType;
+        // left unset in the scene: no host colliders, no day and night
+        _map._environmentGroup = null;
+        _map._terrainCollider = null;
+        typeof(MapInstance).GetField("_directionalLightObj", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_map, null);
+        foreach (string _spawnTag in _spawnTags)
+        {
+            SpawnPoint _spawnPoint = New_Group(_spawnTag, _map.transform).AddComponent<SpawnPoint>();
+            _spawnPoint._spawnTransformTag = _spawnTag;
+            _spawnPoint._spawnTransform = _spawnPoint.transform;
+            _map._instanceSpawnPoints.Add(_spawnPoint);
+        }
+        New_Box("_ground", _map.transform, new Vector3(0f, -0.5f, 0f), new Vector3(100f, 1f, 100f), false).gameObject.AddComponent<GroundType>();
+        return _map;
     }
 
     private static BoxCollider New_Box(string _name, Transform _parent, Vector3 _position, Vector3 _size, bool _isTrigger)

@@ -408,16 +408,7 @@ public class PlayerCombat : NetworkBehaviour
         if (_equippedWeapon != null && _equippedWeapon._anim_attackType == ScriptableWeapon.AttackAnimationType.RANGED)
             Init_ShootProjectile(0);
         else
-            StartCoroutine(Server_OpenHitbox(_meleeHitBox, _buffer));
-    }
-
-    [ServerCallback]
-    public IEnumerator Server_OpenHitbox(BoxCollider _hitBox, float _time)
-    {
-        _hitBox.gameObject.SetActive(true);
-        _hitBox.enabled = true;
-        yield return new WaitForSeconds(_time);
-        _hitBox.enabled = false;
+            StartCoroutine(_meleeDamageCollider.Open_ForTime(_buffer));
     }
 
 

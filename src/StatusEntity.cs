@@ -282,7 +282,7 @@ public class StatusEntity : NetworkBehaviour, ITakeDamage
 
         if (isPlayer)
         {
-            _player.Set_IFrame(_damage._entityDamageType == EntityDamageType.PLAYER ? GameManager._current._statLogics._pvpPlayerHitBuffer : GameManager._current._statLogics._pvePlayerHitBuffer);
+            _player.Set_IFrame(_damage._entityDamageType == EntityDamageType.PLAYER ? _sl._pvpPlayerHitBuffer : _sl._pvePlayerHitBuffer);
             _player._isHurt = true;
         }
         else
