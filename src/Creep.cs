@@ -204,6 +204,8 @@ public class Creep : NetworkBehaviour
             _creepLevel = _scriptCreep._creepLevel;
             _combatElement = _scriptCreep._combatElement;
             _creepDamageType = _scriptCreep._creepDamageType;
+            _itemDropEntity._itemDrops = _scriptCreep._itemDrops;
+            _itemDropEntity._currencyDrop = (int)GameManager._current._statLogics._currencyDropCurve.Evaluate(_creepLevel) + _scriptCreep._currencyDropBonus;
         }
 
         if (_scriptStatModifier != null)

@@ -87,6 +87,8 @@ public static class GameStart
         _gameManager._statLogics._maxHealthCurve = new AnimationCurve(new Keyframe(1, 100), new Keyframe(50, 1000));
         _gameManager._statLogics._maxManaCurve = new AnimationCurve(new Keyframe(1, 50), new Keyframe(50, 500));
         _gameManager._statLogics._maxStaminaCurve = new AnimationCurve(new Keyframe(1, 85), new Keyframe(50, 300));
+        _gameManager._statLogics._currencyDropCurve = new AnimationCurve(new Keyframe(1, 5), new Keyframe(50, 250));
+        _gameManager._statLogics._maxInventorySlotStruct = new MaxInventorySlotStruct { _maxEquipmentSlots = 24, _maxConsumableItemSlots = 24, _maxTradeItemSlots = 24 };
         _gameManager._statLogics._statAttributes = Array.ConvertAll(new[] { "Strength", "Mind", "Dexterity", "Vitality" },
             _attribute => Resources.Load<ScriptableStatAttribute>("Attributes/" + _attribute));
         _gameManager.gameObject.SetActive(true);
@@ -113,6 +115,7 @@ public static class GameStart
         _networkManager._networkObjectLibrary._serverInfoObject = EngineLoop.NewPrefab("_serverInfoObject");
         _networkManager._networkObjectLibrary._serverInfoObject.AddComponent<NetworkIdentity>();
         _networkManager._networkObjectLibrary._serverInfoObject.AddComponent<ServerInfoObject>();
+        _networkManager._networkObjectLibrary._networkItemObject = New_ItemObjectPrefab();
         _networkManager.gameObject.SetActive(true);
 
         ProfileDataManager _profileDataManager = New_Object<ProfileDataManager>("_ProfileDataManager");
@@ -338,6 +341,7 @@ public static class GameStart
         _spawner._creepCount = 1;
         New_Group("_spawnPos", _spawner.transform).AddComponent<CreepSpawnFlag>();
         _spawner.gameObject.SetActive(true);
+        New_LootChest(_hub.transform, new Vector3(-4f, 0f, 4f));
         _hub.gameObject.SetActive(true);
     }
 
@@ -532,8 +536,64 @@ public static class GameStart
         _behavior._attackAnimSmoothReset = true;
         New_Hitbox("_attackHitbox", _prefab, out CombatCollider _attackCollider);
         _behavior._creepCombatColliders = new[] { _attackCollider };
+        // what it drops: up to two of each kind of item, and its gold in two coins
+        ItemDropEntity _drops = _prefab.GetComponent<ItemDropEntity>();
+        _drops._gearItemDropLimit = _drops._consumableItemDropLimit = _drops._tradeItemDropLimit = 2;
+        _drops._currencyRate = 2;
+        // its body stays a moment after death, while its coins fall
+        _creep._deathBuffer = 1f;
         Link_Siblings(_prefab);
         return _prefab;
+    }
+
+    // A drop on the ground, as the server spawns it: the item or coins it holds, its falling body, its shown name.
+    private static GameObject New_ItemObjectPrefab()
+    {
+        GameObject _prefab = EngineLoop.NewPrefab("_networkItemObject");
+        _prefab.AddComponent<NetworkIdentity>();
+        _prefab.AddComponent<NetworkTransformUnreliable>();
+        _prefab.AddComponent<BoxCollider>().isTrigger = true;
+        ItemObject _itemObject = _prefab.AddComponent<ItemObject>();
+        _itemObject._tagResetTimer = 0.5f;
+        _itemObject._destroyObjectTimer = 60f;
+        ItemObjectVisual _visual = _prefab.AddComponent<ItemObjectVisual>();
+        _visual._visualRootObject = New_Group("_visualRoot", _prefab.transform);
+        _visual._visualRootObject.AddComponent<MeshRenderer>();
+        _visual._itemNameText = New_Group("_itemNameTag", _prefab.transform).AddComponent<Text>();
+        _prefab.AddComponent<Net_ItemObject>();
+        GameObject _body = New_Group("_body", _prefab.transform);
+        _body.AddComponent<Rigidbody>();
+        _body.AddComponent<CapsuleCollider>().radius = 0.2f;
+        Link_Siblings(_prefab);
+        return _prefab;
+    }
+
+    // A chest that the interact key opens, dropping its loot table for its opener, and closing again after a while.
+    private static void New_LootChest(Transform _parent, Vector3 _position)
+    {
+        ItemDropEntity_Chest _chest = New_Object<ItemDropEntity_Chest>("_lootChest", _parent);
+        _chest.transform.position = _position;
+        _chest.gameObject.AddComponent<NetworkIdentity>();
+        _chest.gameObject.AddComponent<Animator>();
+        _chest.gameObject.AddComponent<AudioSource>();
+        _chest.gameObject.AddComponent<LerpScale>();
+        _chest._chestOpenEffect = _chest._chestAppearEffect = New_Group("_chestEffect", _chest.transform).AddComponent<ParticleSystem>();
+        _chest._closedChestCollider = New_Box("_closedChestCollider", _chest.transform, _position + new Vector3(0f, 0.5f, 0f), Vector3.one, false).gameObject;
+        _chest._openChestCollider = New_Box("_openChestCollider", _chest.transform, _position + new Vector3(0f, 0.25f, 0f), new Vector3(1f, 0.5f, 1f), false).gameObject;
+        _chest._openChestCollider.SetActive(false);
+        _chest._interactableCollider = New_Box("_interactCollider", _chest.transform, _position + new Vector3(0f, 0.5f, 0f), new Vector3(1.5f, 1f, 1.5f), true);
+        _chest._lootTableOverride = Resources.Load<ScriptableLootTable>("LootTables/HubChest");
+        _chest._chestResetTimer = 30f;
+        _chest._currencyRate = 2;
+        _chest._gearItemDropLimit = _chest._consumableItemDropLimit = _chest._tradeItemDropLimit = 2;
+        NetTrigger _trigger = _chest.gameObject.AddComponent<NetTrigger>();
+        _trigger._triggerMessage = new TriggerMessage { _triggerMessageArray = new string[0] };
+        UnityEngine.Events.UnityEvent _onOpen = new UnityEngine.Events.UnityEvent();
+        _onOpen.AddListener(_chest.Server_OpenChest);
+        typeof(NetTrigger).GetField("_OnTriggerEvent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_trigger, _onOpen);
+        typeof(NetTrigger).GetField("_triggerCollider", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_trigger, _chest._interactableCollider);
+        Link_Siblings(_chest.gameObject);
+        _chest.gameObject.SetActive(true);
     }
 
     // Each component field that names another component of the same object, and is left empty (or holds a blank

@@ -59,6 +59,19 @@ public class ItemDropEntity_Chest : ItemDropEntity {
         _isChestHidden = false;
     }
 
+    // The chest's trigger, reached by the interact key: a shown, closed and ready chest opens and drops its loot for the opener.
+    [ServerCallback]
+    public void Server_OpenChest() {
+        if (_isChestHidden || _isChestOpen || _currentResetTimer > 0) return;
+        _isChestOpen = true;
+        _currentResetTimer = _chestResetTimer;
+        _chestOpenToResetTimer = 0f;
+        _interactableCollider.enabled = false;
+        NetworkIdentity _opener = GetComponent<NetTrigger>()._lastNetID;
+        Client_DropItems(_opener);
+        Client_DropCurrency(_currencyRate, 0f);
+    }
+
     public void Update() {
         if(!_disableDropTimers) {
             //Don't allow timer to tick if Chest has not spawned in yet

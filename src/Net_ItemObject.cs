@@ -23,12 +23,17 @@ public class Net_ItemObject : NetworkBehaviour
 
 	public void Awake() 
 	{
-
+		_netTransform = GetComponent<NetworkTransformUnreliable>();
+		_itemObj = GetComponent<ItemObject>();
+		_itemObj._netItemObj = this;
     }
 
 	public void Update()
 	{
-
+		// the object learns its item (or its coins) once the server has given them
+		_itemObj._currencyDropAmount = _currencyDropAmount;
+		if (_itemObj._foundItem == null && !string.IsNullOrEmpty(_syncItemData._itemName))
+			_itemObj.Init_itemObject();
     }
 
 	// ITEM PICKED UP FROM COUNTED CLIENT...

@@ -16,6 +16,7 @@ public class PlayerInventory : NetworkBehaviour
     public List<ItemData> _inventorySlots = new List<ItemData>();
     public List<ItemListDataEntry> _itemUIList = new List<ItemListDataEntry>();
     [SyncVar] public int _heldCurrency;
+    public float _interactRadius = 2.5f;
     public EquipData _query_Equipment;
 
     [Header("Consumable Cooldown")]
@@ -42,6 +43,72 @@ public class PlayerInventory : NetworkBehaviour
     public void Update()
     {
         if (_itemCooling > 0) _itemCooling -= Time.deltaTime;
+        if (isLocalPlayer && !_player._inChat && !_player._inUI && Input.GetKeyDown(InputControlManager.current._interact))
+            Init_Interact();
+    }
+
+    // The interact key reaches the nearest interactable in reach: a drop that can be picked up, a trigger, a chest.
+    public void Init_Interact()
+    {
+        NetworkIdentity _nearest = null;
+        float _nearestDistance = float.MaxValue;
+        foreach (Collider _collider in Physics.OverlapSphere(transform.position, _interactRadius))
+        {
+            IInteractable _interactable = _collider.GetComponentInParent<IInteractable>();
+            NetworkIdentity _interactID = _collider.GetComponentInParent<NetworkIdentity>();
+            float _distance = Vector3.Distance(transform.position, _collider.transform.position);
+            if (_interactable == null || _interactID == null || _interactID == netIdentity || _distance >= _nearestDistance
+                || _interactable is ItemObject _itemObject && !_itemObject._canPickUp)
+                continue;
+            _nearest = _interactID;
+            _nearestDistance = _distance;
+        }
+        if (_nearest != null) Cmd_Interact(_nearest);
+    }
+
+    [Command]
+    public void Cmd_Interact(NetworkIdentity _interactID)
+    {
+        Net_ItemObject _netItem = _interactID.GetComponent<Net_ItemObject>();
+        if (_netItem == null)
+        {
+            _interactID.GetComponent<IInteractable>().Init_PickupItem(netIdentity);
+            return;
+        }
+
+        // a drop tagged to another player, or one that does not fit, stays where it is
+        if (_netItem._isPickedUp || _netItem._taggedID != null && _netItem._taggedID != netIdentity) return;
+        if (_netItem._currencyDropAmount > 0)
+            _heldCurrency = Mathf.Min(_heldCurrency + _netItem._currencyDropAmount, GameManager._current._statLogics._maxCurrency);
+        else if (!Server_AddItem(_netItem._syncItemData)) return;
+        _netItem._isPickedUp = true;
+        _netItem.Rpc_NetItemObjectPickup(netIdentity);
+    }
+
+    // Adds to the stacks held of the item first, then to new slots of its type; refused whole when it does not fit.
+    public bool Server_AddItem(ItemData _itemData)
+    {
+        ScriptableItem _scriptItem = GameManager._current.LocateItem(_itemData._itemName);
+        MaxInventorySlotStruct _maxSlots = GameManager._current._statLogics._maxInventorySlotStruct;
+        int _stackMax = Mathf.Max(_scriptItem._maxStackAmount, 1);
+        List<ItemData> _stacks = _inventorySlots.FindAll(x => x._itemName == _itemData._itemName && x._modifierTag == _itemData._modifierTag && x._quantity < _stackMax);
+        int _freeSlots = (_scriptItem._itemType == ItemType.GEAR ? _maxSlots._maxEquipmentSlots : _scriptItem._itemType == ItemType.CONSUMABLE ? _maxSlots._maxConsumableItemSlots : _maxSlots._maxTradeItemSlots)
+            - Obtain_InventorySlotCollection(_scriptItem._itemType).Length;
+        int _room = _freeSlots * _stackMax;
+        foreach (ItemData _stack in _stacks) _room += _stackMax - _stack._quantity;
+        if (_room < _itemData._quantity) return false;
+
+        int _quantity = _itemData._quantity;
+        foreach (ItemData _stack in _stacks)
+        {
+            int _added = Mathf.Min(_quantity, _stackMax - _stack._quantity);
+            _stack._quantity += _added;
+            _quantity -= _added;
+        }
+        for (; _quantity > 0; _quantity -= _stackMax)
+            _inventorySlots.Add(new ItemData { _itemName = _itemData._itemName, _quantity = Mathf.Min(_quantity, _stackMax), _maxQuantity = _stackMax, _modifierTag = _itemData._modifierTag });
+        _pQuest.Apply_QuestItemProgress(_scriptItem);
+        return true;
     }
 
     public void Clear_TransparentQuestNPCSprite()
@@ -95,8 +162,17 @@ public class PlayerInventory : NetworkBehaviour
         ScriptableItem _scriptItem = GameManager._current.LocateItem(_itemData._itemName);
         _quantity = Mathf.Min(_quantity, _itemData._quantity);
         if (!_scriptItem._destroyOnDrop)
-            GameManager._current.Server_SpawnNetItemObject(gameObject, new ItemData { _itemName = _itemData._itemName, _quantity = _quantity, _maxQuantity = _itemData._maxQuantity, _modifierTag = _itemData._modifierTag }, null, transform.position, 0, gameObject.scene);
+            GameManager._current.Server_SpawnNetItemObject(gameObject, new ItemData { _itemName = _itemData._itemName, _quantity = _quantity, _maxQuantity = _itemData._maxQuantity, _modifierTag = _itemData._modifierTag }, netIdentity, transform.position + transform.forward, 0, gameObject.scene);
         Server_RemoveItem(_itemData, _quantity);
+    }
+
+    [Command]
+    public void Cmd_DropCurrency(int _amount)
+    {
+        _amount = Mathf.Min(_amount, _heldCurrency);
+        if (_amount <= 0) return;
+        _heldCurrency -= _amount;
+        GameManager._current.Server_SpawnNetItemObject(gameObject, new ItemData { _itemName = "" }, netIdentity, transform.position + transform.forward, _amount, gameObject.scene);
     }
 
     [Command]

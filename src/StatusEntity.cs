@@ -319,6 +319,10 @@ public class StatusEntity : NetworkBehaviour, ITakeDamage
             if (_killer == null)
                 return;
 
+            // its loot and gold drop tagged to the killer
+            _creep._itemDropEntity.Client_DropItems(_damage._netObj);
+            _creep._itemDropEntity.Client_DropCurrency(_creep._itemDropEntity._currencyRate, _creep._scriptStatModifier != null ? _creep._scriptStatModifier._currencyDropPercentage : 0f);
+
             // the killer's party members within range earn it too
             StatLogics _sl = GameManager._current._statLogics;
             IList<Player> _earners = _killer._player._partyObject != null ? _killer._player._partyObject._syncPartyPeers : new List<Player> { _killer._player };
