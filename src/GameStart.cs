@@ -684,6 +684,9 @@ public static class GameStart
         _model._miscDisplays = New_Pieces<MeshRenderer>("_misc", _model.transform);
         _model._equipDisplay = _model.gameObject.AddComponent<RaceModelEquipDisplay>();
         _model._equipDisplay._pRM = _model;
+        // the helm worn on the head, shown while one is equipped
+        _model._equipDisplay._helmMesh = New_Group("_helm", _model.transform).AddComponent<MeshFilter>();
+        _model._equipDisplay._helmMesh.gameObject.AddComponent<MeshRenderer>().enabled = false;
         if (_isDisplay)
             _model._equipDisplay._pEquip = _model.gameObject.AddComponent<PlayerEquipment>();
         _model.gameObject.AddComponent<RenderModify>();

@@ -137,6 +137,10 @@ public class PlayerCombat : NetworkBehaviour
 
         _lastClickedTime += Time.deltaTime;
 
+        // the swap key swaps the main and alternate weapons, sheathing the one put away
+        Client_Handle_QuickSwapWeaponControl();
+        Client_Handle_WeaponSheatheControl();
+
         // Block/Parry Curretn Duration ; if stam reduces over time  & on interrupt of hitbox
         if (_jumpAttackBlockBuffer > 0)
         {
@@ -501,7 +505,6 @@ public class PlayerCombat : NetworkBehaviour
         }
         else
         {
-            _isUsingAltWeapon = !_isUsingAltWeapon;
             Cmd_QuickSwapWeapon();
         }
     }
@@ -520,7 +523,6 @@ public class PlayerCombat : NetworkBehaviour
             yield return null;
         }
 
-        _isUsingAltWeapon = !_isUsingAltWeapon;
         Cmd_QuickSwapWeapon();
     }
 

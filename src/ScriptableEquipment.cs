@@ -19,6 +19,12 @@ public abstract class ScriptableEquipment : ScriptableItem
     }
 	public bool CanEquipItem(bool _isClickPrompt)
 	{
-		return true;
+		// the local player's level and class must meet the piece's
+		PlayerStats _pStats = Player._mainPlayer._pStats;
+		string _refusal = _pStats._currentLevel < _equipmentLevel ? "Requires level " + _equipmentLevel + "."
+			: _classRequirement != null && _pStats._class != _classRequirement ? "Requires the " + _classRequirement._className + " class." : null;
+		if (_refusal != null && _isClickPrompt)
+			ErrorPromptTextManager.current.Init_ErrorPrompt(_refusal);
+		return _refusal == null;
 	}
 }

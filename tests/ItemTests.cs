@@ -95,4 +95,91 @@ public class ItemTests : GameDriver
         Assert.False(_gel._isPickedUp);
         Assert.Equal(40, _inventory.QuickSlot_ItemSearch(GameManager._current.LocateItem("Slime Gel")));
     }
+
+    [Fact]
+    public void Equip_FillsTheSlotShowsOnTheModelAndAddsItsStats_RemovingReturnsIt_RefusedBelowItsLevelOrWithoutItsClass()
+    {
+        Enter();
+        PlayerEquipment _equipment = _player._pEquipment;
+        _inventory.Server_AddItem(new ItemData { _itemName = "Guardian Helm", _quantity = 1 });
+        int _slot = _inventory._inventorySlots.FindIndex(x => x._itemName == "Guardian Helm");
+        StatStruct _bare = _player._pStats._statStruct;
+
+        _equipment.CmdUse_EquipItem(_slot, 2);
+        _player._pStats._currentLevel = 2;
+        _equipment.CmdUse_EquipItem(_slot, 2);
+        Play("frames 2");
+        Assert.False(_equipment._equips.ContainsKey("Helm"));
+
+        _inventory.Server_AddItem(new ItemData { _itemName = "Guardian Tome", _quantity = 1 });
+        _inventory.Cmd_UseItem(_inventory._inventorySlots.FindIndex(x => x._itemName == "Guardian Tome"));
+        Play("frames 2");
+        _bare = _player._pStats._statStruct;
+        _equipment.CmdUse_EquipItem(_slot, 2);
+        Play("frames 2");
+        Assert.Equal("Guardian Helm", _equipment._equipLoadout[2]._itemName);
+        Assert.True(_player._pVisual._raceModelED._helmMesh.GetComponent<MeshRenderer>().enabled);
+        Assert.Equal(_bare._defense + 3, _player._pStats._statStruct._defense);
+
+        _equipment.CmdUse_RemoveEquip(2);
+        Play("frames 2");
+        Assert.Null(_equipment._equipLoadout[2]);
+        Assert.False(_player._pVisual._raceModelED._helmMesh.GetComponent<MeshRenderer>().enabled);
+        Assert.Equal(_bare, _player._pStats._statStruct);
+        Assert.False(_inventory._inventorySlots[_slot]._isEquipped);
+    }
+
+    [Fact]
+    public void UsePotion_RestoresHealthShrinksTheStackStartsTheCooldown_RefusedDuringIt()
+    {
+        Enter();
+        _inventory.Server_AddItem(new ItemData { _itemName = "Minor Health Potion", _quantity = 3 });
+        ItemData _potions = _inventory.Find_ItemByName("Minor Health Potion");
+        _player._statusEntity._applyNaturalRegen = false;
+        _player._statusEntity._currentHealth = 10;
+
+        _inventory.Cmd_UseItem(_inventory.Find_ItemSlot(_potions));
+        Assert.Equal(40, _player._statusEntity._currentHealth);
+        Assert.Equal(2, _potions._quantity);
+        Assert.Equal(5f, _inventory._itemCooling);
+
+        _inventory.Cmd_UseItem(_inventory.Find_ItemSlot(_potions));
+        Assert.Equal(40, _player._statusEntity._currentHealth);
+        Assert.Equal(2, _potions._quantity);
+    }
+
+    [Fact]
+    public void Drop_PutsTheQuantityOnTheGround_AndTheGold_TakingThemFromTheInventory()
+    {
+        Enter();
+        _inventory.Server_AddItem(new ItemData { _itemName = "Slime Gel", _quantity = 5 });
+        _inventory._heldCurrency = 30;
+
+        _inventory.Cmd_DropItem(_inventory.Find_ItemSlot(_inventory.Find_ItemByName("Slime Gel")), 2);
+        _inventory.Cmd_DropCurrency(12);
+        Assert.Equal(3, _inventory.Find_ItemByName("Slime Gel")._quantity);
+        Assert.Equal(2, Assert.Single(Drops("Slime Gel"))._syncItemData._quantity);
+        Assert.Equal(18, _inventory._heldCurrency);
+        Assert.Equal(12, Assert.Single(Drops(null))._currencyDropAmount);
+
+        // what is dropped can be picked up again
+        Play("frames 40");
+        Pick_Up(Drops("Slime Gel")[0]);
+        Assert.Equal(5, _inventory.Find_ItemByName("Slime Gel")._quantity);
+    }
+
+    [Fact]
+    public void QuickSwap_TheSwapKeySwapsTheMainAndAlternateWeapons()
+    {
+        Enter();
+        _inventory.Server_AddItem(new ItemData { _itemName = "Short Bow", _quantity = 1 });
+        _player._pEquipment.CmdUse_EquipItem(_inventory.Find_ItemSlot(_inventory.Find_ItemByName("Short Bow")), 7);
+        Play("frames 2");
+        Assert.Equal("Wooden Sword", _player._pCombat._equippedWeapon._itemName);
+
+        Play("key V", "frames 70");
+        Assert.Equal("Short Bow", _player._pCombat._equippedWeapon._itemName);
+        Play("key V", "frames 70");
+        Assert.Equal("Wooden Sword", _player._pCombat._equippedWeapon._itemName);
+    }
 }
