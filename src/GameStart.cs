@@ -217,6 +217,14 @@ public static class GameStart
             Place_Controls(_actionBar._actionSlots[i], _actionBar._actionSlots[i].transform);
         }
         _actionBar.gameObject.SetActive(true);
+        QuickItemActionBarGUI _quickItemBar = New_Object<QuickItemActionBarGUI>("_quickItemBar", _mainMenu._inGameUIObject.transform);
+        _quickItemBar._quickItemSlots = new QuickItemSlot[5];
+        for (int i = 0; i < _quickItemBar._quickItemSlots.Length; i++)
+        {
+            _quickItemBar._quickItemSlots[i] = New_Group("_quickItemSlot" + i, _quickItemBar.transform).AddComponent<QuickItemSlot>();
+            Place_Controls(_quickItemBar._quickItemSlots[i], _quickItemBar._quickItemSlots[i].transform);
+        }
+        _quickItemBar.gameObject.SetActive(true);
         DeathPromptManager _deathPrompt = New_Object<DeathPromptManager>("_deathPromptManager", _mainMenu._inGameUIObject.transform);
         Place_Controls(_deathPrompt, _deathPrompt.transform);
         _deathPrompt._deathPromptOpenBuffer = 1f;

@@ -151,7 +151,7 @@ public partial class ProfileDataManager : MonoBehaviour
             _characterFile._vanityStruct = _character._pEquipment._vanitySyncStruct;
             _characterFile._isAltWeaponEquipped = _character._pCombat._isUsingAltWeapon;
             _characterFile._waypointAttunementProfile = _character._waypointAttunements.ToArray();
-            _characterFile._quickItemSlotProfile = _lastFile._quickItemSlotProfile;
+            _characterFile._quickItemSlotProfile = System.Array.ConvertAll(QuickItemActionBarGUI._current._quickItemSlots, _slot => _slot._setItemName);
             _characterFile._dialogIntroProfile = _lastFile._dialogIntroProfile;
         }
 

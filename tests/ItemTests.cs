@@ -182,4 +182,39 @@ public class ItemTests : GameDriver
         Play("key V", "frames 70");
         Assert.Equal("Wooden Sword", _player._pCombat._equippedWeapon._itemName);
     }
+
+    [Fact]
+    public void QuickSlot_ItsKeyUsesTheItemPlacedInIt()
+    {
+        Enter();
+        _inventory.Server_AddItem(new ItemData { _itemName = "Minor Health Potion", _quantity = 2 });
+        QuickItemActionBarGUI._current._quickItemSlots[1]._setItemName = "Minor Health Potion";
+        Play("key F2", "frames 2");
+        Assert.Equal(1, _inventory.Find_ItemByName("Minor Health Potion")._quantity);
+        Assert.True(_inventory._itemCooling > 0f);
+    }
+
+    [Fact]
+    public void Saved_TheInventoryGoldEquipmentAndQuickSlots_ComeBackAfterLeavingAndEnteringAgain()
+    {
+        Enter();
+        _inventory.Server_AddItem(new ItemData { _itemName = "Slime Gel", _quantity = 7 });
+        _inventory.Server_AddItem(new ItemData { _itemName = "Short Bow", _quantity = 1 });
+        _player._pEquipment.CmdUse_EquipItem(_inventory.Find_ItemSlot(_inventory.Find_ItemByName("Short Bow")), 7);
+        _player._pEquipment.CmdUse_RemoveEquip(4);
+        _inventory._heldCurrency = 42;
+        QuickItemActionBarGUI._current._quickItemSlots[0]._setItemName = "Slime Gel";
+        Play("frames 2", "call InGameUI.Disconnect_Game", "frames 60");
+
+        Play("call MainMenuManager.Set_HostMode 0");
+        Enter_Game();
+        PlayerInventory _again = Player._mainPlayer._pInventory;
+        Assert.Equal(7, _again.Find_ItemByName("Slime Gel")._quantity);
+        Assert.Equal(42, _again._heldCurrency);
+        Assert.Equal("Short Bow", _again._pEquipment._equipSyncStruct._altWeaponTag);
+        Assert.Equal("", _again._pEquipment._equipSyncStruct._chestTag);
+        Assert.False(_again.Find_ItemByName("Cloth Shirt")._isEquipped);
+        Assert.Equal("Slime Gel", QuickItemActionBarGUI._current._quickItemSlots[0]._setItemName);
+        Assert.Equal(_again, QuickItemActionBarGUI._current._quickItemSlots[0]._pInventory);
+    }
 }
