@@ -140,7 +140,9 @@ public static class GameStart
         _toolTipManager._itemToolTip = New_ToolTip<ItemToolTip>("_itemToolTip", _toolTipManager.transform);
         _toolTipManager._equipToolTip = New_ToolTip<EquipToolTip>("_equipToolTip", _toolTipManager.transform);
         _toolTipManager.gameObject.SetActive(true);
-        New_Object<UIManager>("_UIManager").gameObject.SetActive(true);
+        UIManager _uiManager = New_Object<UIManager>("_UIManager");
+        _uiManager._itemCell_equipSlotIcons = new Sprite[14];
+        _uiManager.gameObject.SetActive(true);
 
         InputControlManager _inputManager = New_Object<InputControlManager>("_InputControlManager");
         Set_DefaultKeys(_inputManager);
@@ -218,11 +220,13 @@ public static class GameStart
         }
         _actionBar.gameObject.SetActive(true);
         QuickItemActionBarGUI _quickItemBar = New_Object<QuickItemActionBarGUI>("_quickItemBar", _mainMenu._inGameUIObject.transform);
+        // its five slots, shown once they hold the local player's inventory
         _quickItemBar._quickItemSlots = new QuickItemSlot[5];
         for (int i = 0; i < _quickItemBar._quickItemSlots.Length; i++)
         {
             _quickItemBar._quickItemSlots[i] = New_Group("_quickItemSlot" + i, _quickItemBar.transform).AddComponent<QuickItemSlot>();
             Place_Controls(_quickItemBar._quickItemSlots[i], _quickItemBar._quickItemSlots[i].transform);
+            _quickItemBar._quickItemSlots[i].gameObject.SetActive(false);
         }
         _quickItemBar.gameObject.SetActive(true);
         DeathPromptManager _deathPrompt = New_Object<DeathPromptManager>("_deathPromptManager", _mainMenu._inGameUIObject.transform);
@@ -426,6 +430,7 @@ public static class GameStart
         _prefab.GetComponent<PlayerCasting>()._recallSkill = Resources.Load<ScriptableSkill>("Skills/Recall");
         New_Group("_castEffect", _prefab.transform).AddComponent<PlayerCastEffect>();
         New_SkillsMenu(_prefab);
+        New_ItemMenu(_prefab);
         _move._atkAndSwitchBuffer = 0.3f;
         // the melee, jump, jump-landing and charge hitboxes in front of the player, closed until an attack opens one
         _combat._meleeHitBox = New_Hitbox("_meleeHitBox", _prefab, out _combat._meleeDamageCollider);
@@ -515,6 +520,47 @@ public static class GameStart
         _player.GetComponent<PlayerStats>()._skillListDataEntry = _row;
     }
 
+    // The item menu under the player, closed until its hotkey: the held items in three tabs (gear, consumables, trade
+    // goods; the fourth button shows them all), its equip slots, and the row prefab that lists an item with its count.
+    private static void New_ItemMenu(GameObject _player)
+    {
+        GameObject _menu = New_Group("_itemMenu", _player.transform);
+        _menu.SetActive(false);
+        Add_MenuElement(_menu, false);
+        ItemMenuCell _cell = _menu.AddComponent<ItemMenuCell>();
+        Place_Controls(_cell, _menu.transform);
+        Transform _lists = New_Group("_itemLists", _menu.transform).transform;
+        _cell._itemCell_gearContent = New_Group("_itemCell_gearContent", _lists).transform;
+        _cell._itemCell_consumableContent = New_Group("_itemCell_consumableContent", _lists).transform;
+        _cell._itemCell_tradeContent = New_Group("_itemCell_tradeContent", _lists).transform;
+        Button[] _tabs = new Button[4];
+        for (int i = 0; i < _tabs.Length; i++)
+        {
+            int _tab = i;
+            _tabs[i] = New_Group("_inventoryTabButton" + i, _menu.transform).AddComponent<Button>();
+            _tabs[i].gameObject.AddComponent<Image>();
+            _tabs[i].onClick.AddListener(() => { if (_tab < 3) _cell.Init_InventoryTab(_tab); else _cell.Sort_Items(); });
+        }
+        EquipUISlot[] _equipSlots = new EquipUISlot[11];
+        for (int i = 0; i < _equipSlots.Length; i++)
+        {
+            _equipSlots[i] = New_Group("_equipSlot" + i, _menu.transform).AddComponent<EquipUISlot>();
+            _equipSlots[i]._equipSlot_ID = i;
+            _equipSlots[i]._pEquipment = _player.GetComponent<PlayerEquipment>();
+            Place_Controls(_equipSlots[i], _equipSlots[i].transform);
+        }
+        foreach ((string _field, object _value) in new (string, object)[] { ("_slotContainer", _lists), ("_inventoryTabButtons", _tabs), ("_equipSlots", _equipSlots) })
+            typeof(ItemMenuCell).GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_cell, _value);
+        _menu.SetActive(true);
+
+        ItemListDataEntry _row = EngineLoop.NewPrefab("_itemListEntry").AddComponent<ItemListDataEntry>();
+        _row._dataNameText = _row.gameObject.AddComponent<Text>();
+        _row._itemSlot = _row.gameObject.AddComponent<ItemSlotUI>();
+        _row._itemSlot._itemIcon = New_Group("_icon", _row.transform).AddComponent<Image>();
+        _row._itemSlot._quantityText = New_Group("_quantity", _row.transform).AddComponent<Text>();
+        _player.GetComponent<PlayerInventory>()._itemListDataEntry = _row;
+    }
+
     // A creep, as its spawner instantiates it: the game's creep components on one networked body on the Creep layer.
     private static GameObject New_CreepPrefab(ScriptableCreep _scriptCreep)
     {
@@ -567,6 +613,7 @@ public static class GameStart
         ItemObjectVisual _visual = _prefab.AddComponent<ItemObjectVisual>();
         _visual._visualRootObject = New_Group("_visualRoot", _prefab.transform);
         _visual._visualRootObject.AddComponent<MeshRenderer>();
+        _visual._visualRootObject.SetActive(false); // shown as the drop is enabled
         _visual._itemNameText = New_Group("_itemNameTag", _prefab.transform).AddComponent<Text>();
         _prefab.AddComponent<Net_ItemObject>();
         GameObject _body = New_Group("_body", _prefab.transform);

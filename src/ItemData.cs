@@ -39,5 +39,6 @@ public class ItemData
     public void Apply_DataToItemListDataEntry(ItemListDataEntry _listEntry)
     {
         _listEntry._dataNameText.text = _itemName;
+        _listEntry._itemSlot.Set_QuestItemSlot(this);
     }
 }

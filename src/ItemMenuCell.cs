@@ -95,6 +95,21 @@ public class ItemMenuCell : TabMenuCell {
     }
     #endregion
 
+    // On the local player the item menu's hotkey (or the tab menu's) opens the menu, its items listed afresh, and closes it.
+    public void Update() {
+        if (!hasAuthority || _playerStats._player._inChat || !Input.GetKeyDown(InputControlManager.current._itemMenuHotkey) && !Input.GetKeyDown(InputControlManager.current._tabMenu))
+            return;
+
+        MenuElement _itemMenu = GetComponent<MenuElement>();
+        if (!_itemMenu.isEnabled) {
+            foreach (ItemListDataEntry _listEntry in _inventory._itemUIList)
+                Destroy(_listEntry.gameObject);
+            _inventory._itemUIList.Clear();
+            Create_AllItemListDataEntries();
+        }
+        _itemMenu.EnableElement(!_itemMenu.isEnabled);
+    }
+
     #region ~~~ -- NEW -- Item Prompt Window Functions ~~~
     public void Init_ItemPromptWindow(ItemListDataEntry _listEntry) {
         _itemPromptWindowElement._objectToTrack = _listEntry._itemSlot.gameObject;
@@ -379,7 +394,6 @@ public class ItemMenuCell : TabMenuCell {
         }
 
         Refresh_EquipCells();
-        _inventoryTabButtons[_value].onClick.Invoke();
 
         PromptButton_CloseTooltip();
     }
@@ -483,7 +497,7 @@ public class ItemMenuCell : TabMenuCell {
         Transform _container = _itemData._itemType == ItemType.GEAR || _itemData._itemType == ItemType.CONSUMABLE || _itemData._itemType == ItemType.TRADE ? (_itemData._itemType == ItemType.GEAR ? _itemCell_gearContent : _itemData._itemType == ItemType.CONSUMABLE ? _itemCell_consumableContent : _itemCell_tradeContent) : null;
         if (_container == null) return;
 
-        ItemListDataEntry _listEntry = new ItemListDataEntry();
+        ItemListDataEntry _listEntry = _inventory._itemListDataEntry;
         _listEntry = Instantiate(_listEntry, _container);
         _listEntry._itemData = _itemData;
         _listEntry._inventory = _inventory;

@@ -31,7 +31,10 @@ public class ItemSlotUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
         if (_scriptItem is ScriptableEquipment)
             ToolTipManager._current.Apply_EquipDataToolTip((ScriptableEquipment)_scriptItem, false);
         else
+        {
+            ToolTipManager._current._itemToolTip._setItemQuantity = _itemData._quantity;
             ToolTipManager._current.Apply_ItemDataToolTip(_scriptItem, false);
+        }
     }
 
     public void OnPointerExit(PointerEventData _eventData)

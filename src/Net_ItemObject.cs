@@ -30,6 +30,10 @@ public class Net_ItemObject : NetworkBehaviour
 
 	public void Update()
 	{
+		// once given to its picker the server takes the drop out of the world
+		if (isServer && _isPickedUp)
+			NetworkServer.Destroy(gameObject);
+
 		// the object learns its item (or its coins) once the server has given them
 		_itemObj._currencyDropAmount = _currencyDropAmount;
 		if (_itemObj._foundItem == null && !string.IsNullOrEmpty(_syncItemData._itemName))

@@ -15,6 +15,7 @@ public class PlayerInventory : NetworkBehaviour
     [Header("Inventory")]
     public List<ItemData> _inventorySlots = new List<ItemData>();
     public List<ItemListDataEntry> _itemUIList = new List<ItemListDataEntry>();
+    public ItemListDataEntry _itemListDataEntry;
     [SyncVar] public int _heldCurrency;
     public float _interactRadius = 2.5f;
     public EquipData _query_Equipment;
@@ -47,7 +48,7 @@ public class PlayerInventory : NetworkBehaviour
             Init_Interact();
     }
 
-    // The interact key reaches the nearest interactable in reach: a drop that can be picked up, a trigger, a chest.
+    // The interact key reaches the nearest interactable volume in reach: a drop that can be picked up, a trigger, a chest.
     public void Init_Interact()
     {
         NetworkIdentity _nearest = null;
@@ -57,7 +58,7 @@ public class PlayerInventory : NetworkBehaviour
             IInteractable _interactable = _collider.GetComponentInParent<IInteractable>();
             NetworkIdentity _interactID = _collider.GetComponentInParent<NetworkIdentity>();
             float _distance = Vector3.Distance(transform.position, _collider.transform.position);
-            if (_interactable == null || _interactID == null || _interactID == netIdentity || _distance >= _nearestDistance
+            if (!_collider.isTrigger || _interactable == null || _interactID == null || _interactID == netIdentity || _distance >= _nearestDistance
                 || _interactable is ItemObject _itemObject && !_itemObject._canPickUp)
                 continue;
             _nearest = _interactID;

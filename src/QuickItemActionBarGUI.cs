@@ -52,6 +52,7 @@ public class QuickItemActionBarGUI : MonoBehaviour
         for (int i = 0; i < _quickItemSlots.Length; ++i)
         {
             _quickItemSlots[i]._pInventory = Player._mainPlayer._pInventory;
+            _quickItemSlots[i].gameObject.SetActive(true);
             _quickItemSlots[i]._setItemName = i < _savedItems.Length ? _savedItems[i] : "";
         }
     }

@@ -217,4 +217,31 @@ public class ItemTests : GameDriver
         Assert.Equal("Slime Gel", QuickItemActionBarGUI._current._quickItemSlots[0]._setItemName);
         Assert.Equal(_again, QuickItemActionBarGUI._current._quickItemSlots[0]._pInventory);
     }
+
+    [Fact]
+    public void InventoryMenu_ListsTheHeldItemsByTabWithTheirCounts_TheTooltipShowsStatsAndValue()
+    {
+        Enter();
+        _inventory.Server_AddItem(new ItemData { _itemName = "Minor Health Potion", _quantity = 3 });
+        _inventory.Server_AddItem(new ItemData { _itemName = "Guardian Helm", _quantity = 1 });
+        Play("key I", "frames 2");
+
+        ItemMenuCell _menu = _player.GetComponentInChildren<ItemMenuCell>();
+        Assert.True(_menu.GetComponent<MenuElement>().isEnabled);
+        ItemListDataEntry _potionRow = Assert.Single(_menu._itemCell_consumableContent.GetComponentsInChildren<ItemListDataEntry>());
+        Assert.Equal("Minor Health Potion", _potionRow._dataNameText.text);
+        Assert.Equal("x3", _potionRow._itemSlot._quantityText.text);
+        Assert.Contains(_menu._itemCell_gearContent.GetComponentsInChildren<ItemListDataEntry>(), x => x._dataNameText.text == "Guardian Helm");
+        Assert.Empty(_menu._itemCell_tradeContent.GetComponentsInChildren<ItemListDataEntry>());
+
+        _potionRow._itemSlot.OnPointerEnter(null);
+        Assert.Equal("Minor Health Potion", ToolTipManager._current._itemToolTip._toolTipName.text);
+        Assert.Equal("30", ToolTipManager._current._itemToolTip._vendorValueCounter.text);
+        _menu._itemCell_gearContent.GetComponentsInChildren<ItemListDataEntry>().First(x => x._dataNameText.text == "Guardian Helm")._itemSlot.OnPointerEnter(null);
+        Assert.Equal("Guardian Helm", ToolTipManager._current._equipToolTip._toolTipName.text);
+        Assert.Equal("+3", ToolTipManager._current._equipToolTip._defenseCounter.text);
+
+        Play("key I", "frames 2");
+        Assert.False(_menu.GetComponent<MenuElement>().isEnabled);
+    }
 }
