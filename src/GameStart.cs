@@ -15,6 +15,7 @@ public static class GameStart
     public const string _mainMenuScene = "MainMenu";
     public const string _hubScene = "Hub";
     public const string _fieldScene = "Field";
+    public const string _dungeonScene = "Dungeon";
 
     public static void Main(string[] _args)
     {
@@ -27,6 +28,7 @@ public static class GameStart
         SceneManager.RegisterScene(_mainMenuScene, 0, Build_MainMenuScene);
         SceneManager.RegisterScene(_hubScene, 1, Build_HubScene);
         SceneManager.RegisterScene(_fieldScene, 2, Build_FieldScene);
+        SceneManager.RegisterScene(_dungeonScene, 3, Build_DungeonScene);
         EngineLoop.RegisterCommand("peer", _slot => Connect_Peer(int.Parse(_slot)));
         SceneManager.LoadScene(_mainMenuScene);
         MainMenuManager._current.Set_MenuCondition(0);
@@ -123,6 +125,7 @@ public static class GameStart
         _profileDataManager.gameObject.SetActive(true);
 
         New_Object<SteamLobby>("_SteamLobby").gameObject.SetActive(true);
+        New_Object<ScriptableAudio>("_ScriptableAudio").gameObject.SetActive(true);
         New_Object<LoadSceneManager>("_LoadSceneManager").gameObject.SetActive(true);
         ErrorPromptTextManager _errorPrompt = New_Object<ErrorPromptTextManager>("_ErrorPromptTextManager");
         Place_Controls(_errorPrompt, _errorPrompt.transform);
@@ -361,6 +364,44 @@ public static class GameStart
     private static void Build_FieldScene()
     {
         New_MapInstance("_fieldInstance", "Field", ZoneType.Field, "fieldSpawn").gameObject.SetActive(true);
+    }
+
+    // A dungeon map: its instance with the pattern manager that tallies the keys its players pick up, one key, and the
+    // boss room's teleporter (shut until the arenas are beaten).
+    private static void Build_DungeonScene()
+    {
+        MapInstance _dungeon = New_MapInstance("_dungeonInstance", "Dungeon", ZoneType.Dungeon, "dungeonSpawn");
+        PatternInstanceManager _pattern = _dungeon.gameObject.AddComponent<PatternInstanceManager>();
+        _pattern._mapInstance = _dungeon;
+        _pattern._dungeonKeysRequired = 1;
+        _pattern._setInstancePattern = null; // no pattern is set up yet
+        _pattern._bossRoomTeleporter = New_Object<BossRoomTeleporter>("_bossRoomTeleporter", _dungeon.transform);
+        _pattern._bossRoomTeleporter.gameObject.AddComponent<NetworkIdentity>();
+        _pattern._bossRoomTeleporter._patternInstanceManager = _pattern;
+        _pattern._bossRoomTeleporter._shortcutTeleporter = _pattern._bossRoomTeleporter.gameObject.AddComponent<Teleporter>();
+        _pattern._bossRoomTeleporter.gameObject.SetActive(true);
+
+        DungeonKey _key = New_Object<DungeonKey>("_dungeonKey", _dungeon.transform);
+        _key.transform.position = new Vector3(0f, 0f, 5f);
+        _key.gameObject.AddComponent<NetworkIdentity>();
+        _key._dungeonInstance = _pattern;
+        _key._keyVisualMesh = New_Group("_keyVisualMesh", _key.transform);
+        _key._keyPickupEffect = EngineLoop.NewPrefab("_keyPickupEffect").AddComponent<ParticleSystem>();
+        _key._interactTrigger = New_InteractTrigger(_key.gameObject, New_Box("_keyCollider", _key.transform, _key.transform.position, Vector3.one, true), _key.Init_PickupKey);
+        _key.gameObject.SetActive(true);
+        _dungeon.gameObject.SetActive(true);
+    }
+
+    // The trigger that the interact key reaches in the collider, running the action for the player who used it.
+    private static NetTrigger New_InteractTrigger(GameObject _object, Collider _collider, UnityEngine.Events.UnityAction _action)
+    {
+        NetTrigger _trigger = _object.AddComponent<NetTrigger>();
+        _trigger._triggerMessage = new TriggerMessage { _triggerMessageArray = new string[0] };
+        UnityEngine.Events.UnityEvent _onTrigger = new UnityEngine.Events.UnityEvent();
+        _onTrigger.AddListener(_action);
+        typeof(NetTrigger).GetField("_OnTriggerEvent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_trigger, _onTrigger);
+        typeof(NetTrigger).GetField("_triggerCollider", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_trigger, _collider);
+        return _trigger;
     }
 
     // A map's instance (made inactive) with its zone, ground and the spawn points of the given tags.
@@ -641,12 +682,7 @@ public static class GameStart
         _chest._chestResetTimer = 30f;
         _chest._currencyRate = 2;
         _chest._gearItemDropLimit = _chest._consumableItemDropLimit = _chest._tradeItemDropLimit = 2;
-        NetTrigger _trigger = _chest.gameObject.AddComponent<NetTrigger>();
-        _trigger._triggerMessage = new TriggerMessage { _triggerMessageArray = new string[0] };
-        UnityEngine.Events.UnityEvent _onOpen = new UnityEngine.Events.UnityEvent();
-        _onOpen.AddListener(_chest.Server_OpenChest);
-        typeof(NetTrigger).GetField("_OnTriggerEvent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_trigger, _onOpen);
-        typeof(NetTrigger).GetField("_triggerCollider", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_trigger, _chest._interactableCollider);
+        New_InteractTrigger(_chest.gameObject, _chest._interactableCollider, _chest.Server_OpenChest);
         Link_Siblings(_chest.gameObject);
         _chest.gameObject.SetActive(true);
     }

@@ -244,4 +244,19 @@ public class ItemTests : GameDriver
         Play("key I", "frames 2");
         Assert.False(_menu.GetComponent<MenuElement>().isEnabled);
     }
+
+    [Fact]
+    public void DungeonKey_PickingItUpCountsItForTheInstance_AndTheHudShowsIt()
+    {
+        Enter();
+        Play("call Player.Cmd_SceneTransport Dungeon dungeonSpawn 1", "frames 60");
+        DungeonKey _key = Object.FindObjectsOfType<DungeonKey>()[0];
+        Assert.Equal("x0 / 1", InGameUI._current._dungeonKeyCounter.text);
+
+        _player.transform.position = _key.transform.position;
+        Play("frames 2", "key E", "frames 2");
+        Assert.Equal(1, _key._dungeonInstance._dungeonKeysAquired);
+        Assert.False(_key._keyVisualMesh.activeSelf);
+        Assert.Equal("x1 / 1", InGameUI._current._dungeonKeyCounter.text);
+    }
 }
