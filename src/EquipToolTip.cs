@@ -170,7 +170,7 @@ public class EquipToolTip : TooltipElement {
             _attackPowerCell.SetActive(false);
         }
         
-        if(_statStruct._criticalRate >= 1) {
+        if(_statStruct._criticalRate > 0) {
             _criticalCell.SetActive(true);
             _criticalTag.text = "Critical";
             _criticalCounter.text = _statStruct._criticalRate.ToString();
@@ -187,7 +187,7 @@ public class EquipToolTip : TooltipElement {
             _magicPowerCell.SetActive(false);
         }
 
-        if(_statStruct._magicCriticalRate >= 1) {
+        if(_statStruct._magicCriticalRate > 0) {
            _mgkCritCell.SetActive(true);
             Color mgkCritColor = GameManager._current.Get_CalculatedElementColor(_element);
             _magicCriticalTag.text = "<color=#" + ColorUtility.ToHtmlStringRGB(mgkCritColor) + ">Magic Critical</color>";
@@ -196,7 +196,7 @@ public class EquipToolTip : TooltipElement {
             _mgkCritCell.SetActive(false);
         }
 
-        if(_statStruct._evasion >= 1) {
+        if(_statStruct._evasion > 0) {
             _evasionCell.SetActive(true);
             _evasionTag.text = "Evasion";
             _evasionCounter.text = "+" + _statStruct._evasion.ToString();

@@ -39,7 +39,7 @@ public class ItemDropEntity_Chest : ItemDropEntity {
             _closedChestCollider.SetActive(false);
             _openChestCollider.SetActive(true);
 
-            _chestAppearASrc.enabled = true;
+            _chestOpenASrc.enabled = true;
             _chestAppearEffect.Play();
             _chestOpenEffect.Play();
         } else {

@@ -286,7 +286,7 @@ public class ItemMenuCell : TabMenuCell {
         if(_itemName[_itemName.Length-1] == 'S') {
             _itemName = _itemName.Remove(_itemName.Length-1);
         }
-        string _message = _quantity + " " + _itemName + (_itemData._quantity > 1 ? "s" : "") + " were dropped.";
+        string _message = _quantity + " " + _itemName + (_quantity > 1 ? "s" : "") + " were dropped.";
         _itemData.Drop_Item(_quantity);
         PlayerStats_Messenger(_message);
     }

@@ -65,6 +65,8 @@ public class QuickItemSlot : MonoBehaviour, IPointerDownHandler
             _itemCooldownFill.gameObject.SetActive(true);
             _itemCooldownFill.fillAmount = _getActionCooled > 0.01f ? (_getActionCooled / _pInventory._itemCooldownOuput) : 0f;
         }
+        else
+            _itemCooldownFill.gameObject.SetActive(false);
     }
 
     // Method to use item through slot
