@@ -357,6 +357,11 @@ public static class GameStart
         New_Group("_spawnPos", _spawner.transform).AddComponent<CreepSpawnFlag>();
         _spawner.gameObject.SetActive(true);
         New_LootChest(_hub.transform, new Vector3(-4f, 0f, 4f));
+        // the quest givers south of the spawn, and the old well that the well's quest sends the player to
+        New_QuestTrigger(_hub, "_slimeCullGiver", new Vector3(3f, 0f, -4f), "Quests/SlimeCull", QuestTriggerCondition.ENABLE_BEFORE_QUEST, "");
+        New_QuestTrigger(_hub, "_gelGatheringGiver", new Vector3(-3f, 0f, -4f), "Quests/GelGathering", QuestTriggerCondition.ENABLE_BEFORE_QUEST, "");
+        New_QuestTrigger(_hub, "_wellQuestGiver", new Vector3(0f, 0f, -8f), "Quests/HubWell", QuestTriggerCondition.ENABLE_BEFORE_QUEST, "");
+        New_QuestTrigger(_hub, "_hubWell", new Vector3(-8f, 0f, -8f), "Quests/HubWell", QuestTriggerCondition.ENABLE_DURING_QUEST, "hubWell");
         _hub.gameObject.SetActive(true);
     }
 
@@ -402,6 +407,24 @@ public static class GameStart
         typeof(NetTrigger).GetField("_OnTriggerEvent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_trigger, _onTrigger);
         typeof(NetTrigger).GetField("_triggerCollider", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_trigger, _collider);
         return _trigger;
+    }
+
+    // A quest trigger: a volume that, on for a player by its condition, hands out its quest or counts its tag for it.
+    private static void New_QuestTrigger(MapInstance _map, string _name, Vector3 _position, string _quest, QuestTriggerCondition _condition, string _triggerTag)
+    {
+        QuestTrigger _trigger = New_Object<QuestTrigger>(_name, _map.transform);
+        _trigger.transform.position = _position;
+        _trigger.gameObject.AddComponent<NetworkIdentity>();
+        BoxCollider _volume = _trigger.gameObject.AddComponent<BoxCollider>();
+        _volume.isTrigger = true;
+        _volume.size = new Vector3(2f, 2f, 2f);
+        _trigger._triggerCollider = _volume;
+        _trigger._mapInstance = _map;
+        _trigger._scriptQuest = Resources.Load<ScriptableQuest>(_quest);
+        _trigger._netTriggerType = _condition;
+        _trigger._questTriggerTag = _triggerTag;
+        _trigger._netTriggerToInvoke = null;
+        _trigger.gameObject.SetActive(true);
     }
 
     // A map's instance (made inactive) with its zone, ground and the spawn points of the given tags.

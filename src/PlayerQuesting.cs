@@ -39,6 +39,10 @@ public partial class PlayerQuesting : NetworkBehaviour
     //Is currently processing autocomplete
     public bool _isAutoCompletingQuest;
 
+    //The server's copy of the finished quests, whose rewards it has granted
+    public readonly SyncList<string> _serverFinishedQuests = new SyncList<string>();
+    public bool _questLogLoaded;
+
     public void Awake()
     {
         _questProgressData = new List<QuestProgressStruct>();
@@ -74,11 +78,31 @@ public partial class PlayerQuesting : NetworkBehaviour
     [ClientCallback]
     public void Init_QueryQuestProgressDataToServer()
     {
+        // the character's file holds the quest log when the character enters; the quests finished since are the server's
+        QuestProgressProfile _profile = ProfileDataManager._current._characterFile._questProgressProfile;
+        if (!_questLogLoaded)
+        {
+            _questLogLoaded = true;
+            foreach (QuestProgressStruct _progress in _profile._questProgressStructs ?? new QuestProgressStruct[0])
+            {
+                _progress._scriptableQuest = GameManager._current.LocateQuest(_progress._questTag);
+                if (_progress._scriptableQuest != null)
+                    _questProgressData.Add(_progress);
+            }
+        }
+        List<string> _finishedTags = new List<string>(_profile._finishedQuests ?? new string[0]);
+        _finishedTags.AddRange(_serverFinishedQuests);
+        foreach (string _questTag in _finishedTags)
+            if (GameManager._current.LocateQuest(_questTag) != null)
+                _finishedQuests[_questTag] = GameManager._current.LocateQuest(_questTag);
     }
 
     [Command]
     public void Cmd_QueryServerQuestData(string[] _aquiredQuestTags, string[] _completedQuests)
     {
+        foreach (string _questTag in _completedQuests)
+            if (!_serverFinishedQuests.Contains(_questTag))
+                _serverFinishedQuests.Add(_questTag);
     }
 
 
@@ -161,7 +185,7 @@ public partial class PlayerQuesting : NetworkBehaviour
         // Check active quest lines with current item
         for (int i = 0; i < _questProgressData.Count; i++)
         {
-            if (!NetworkServer.active)
+            if (isLocalPlayer)
             {
                 // Check if active quest has item requirements
                 if (_questProgressData[i]._scriptableQuest._questObjective._questItemRequirements.Length > 0)
@@ -173,6 +197,7 @@ public partial class PlayerQuesting : NetworkBehaviour
 
                         if (q._questItem == _scriptItem)
                         {
+                            _questProgressData[i]._itemProgressValues[x] = _pInventory.QuickSlot_ItemSearch(_scriptItem);
                             Check_QuestCompletion(i);
                         }
                     }
@@ -189,7 +214,7 @@ public partial class PlayerQuesting : NetworkBehaviour
         ScriptableCreep _scriptCreep = GameManager._current.LocateCreep(_creepTag);
 
         // Client only compute
-        if (NetworkServer.active)
+        if (!isLocalPlayer)
             return;
 
         // Check active quest lines with currently killed creep
@@ -225,7 +250,7 @@ public partial class PlayerQuesting : NetworkBehaviour
     public void Target_QueryQuestTriggerProgress(string _triggerTag)
     {
         // Client only compute
-        if (NetworkServer.active)
+        if (!isLocalPlayer)
             return;
 
         Apply_QuestTriggerProgress(_triggerTag);
@@ -263,7 +288,7 @@ public partial class PlayerQuesting : NetworkBehaviour
             return;
 
         // Report to sever to comfirm progress
-        if (!NetworkServer.active)
+        if (isLocalPlayer)
         {
             // initial quest completion
             if (CheckKillLimits(_index))
@@ -320,7 +345,7 @@ public partial class PlayerQuesting : NetworkBehaviour
         if (_index >= _questProgressData.Count)
             return;
 
-        if (NetworkServer.active)
+        if (!isLocalPlayer)
             return;
 
         _questProgressData[_index]._questComplete = true;
@@ -354,8 +379,17 @@ public partial class PlayerQuesting : NetworkBehaviour
         if (_q == null)
             return;
 
+        // a quest's rewards are granted once, a repeatable quest's each time
+        if (_serverFinishedQuests.Contains(_questTag) && _q._questType != QuestType.REPEATABLE)
+            return;
+        if (!_serverFinishedQuests.Contains(_questTag))
+            _serverFinishedQuests.Add(_questTag);
+
         // Handle Questable Rewards
         _pStats.GainExp((int)(_q._questExperiencePercentage * 100), int.MaxValue);
+        _pInventory._heldCurrency = Mathf.Min(_pInventory._heldCurrency + _q._questCurrencyReward, GameManager._current._statLogics._maxCurrency);
+        foreach (QuestItemReward _reward in _q._questItemRewards)
+            _pInventory.Server_AddItem(new ItemData { _itemName = _reward._scriptItem._itemName, _quantity = Mathf.Max(_reward._setItemData._quantity, 1), _modifierTag = _reward._setItemData._modifierTag });
 
         // Pass to quest target template to handle rewards
         Target_LoadQuestProgressProfile();

@@ -80,7 +80,8 @@ public class QuestTrigger : NetworkBehaviour, IInteractable
     [ServerCallback]
     public void Server_NetTriggerRelation ()
     {
-
+        if (_netTriggerToInvoke != null)
+            _netTriggerToInvoke.Init_OnTriggerEvent();
     }
 
 
@@ -88,7 +89,9 @@ public class QuestTrigger : NetworkBehaviour, IInteractable
     [ServerCallback]
     public void OnTriggerEnter (Collider other)
     {
-
+        Player _player = other.GetComponentInParent<Player>();
+        if (!_interactTrigger && _player != null)
+            Init_PickupItem(_player.netIdentity);
     }
 
 
@@ -97,10 +100,40 @@ public class QuestTrigger : NetworkBehaviour, IInteractable
     [ServerCallback]
     public void Init_PickupItem (NetworkIdentity _netID)
     {
-        
+        Player _player = _netID.GetComponent<Player>();
+        if (_player == null || _questTriggerOnlyOnce && _completedRequirements || !Meets_TriggerCondition(_player))
+            return;
+
+        // before its quest the trigger hands the quest out, during it the trigger counts for it
+        _completedRequirements = true;
+        if (_netTriggerType == QuestTriggerCondition.ENABLE_BEFORE_QUEST)
+            _player._pQuest.Accept_Quest(_scriptQuest);
+        if (!string.IsNullOrEmpty(_questTriggerTag))
+            _player._pQuest.Target_QueryQuestTriggerProgress(_questTriggerTag);
+        Server_NetTriggerRelation();
     }
 
 
+
+    // The trigger is on for a player where its condition meets the player's state in its quest; a quest handed out also
+    // needs the quest's level, race, class and earlier quests.
+    public bool Meets_TriggerCondition (Player _player)
+    {
+        PlayerQuesting _pQuest = _player._pQuest;
+        bool _isHeld = _pQuest.Obtain_QuestProgressStruct(_scriptQuest) != null;
+        bool _isFinished = _pQuest._finishedQuests != null && _pQuest._finishedQuests.ContainsKey(_scriptQuest._questName);
+        switch (_netTriggerType)
+        {
+            case QuestTriggerCondition.ENABLE_DURING_QUEST: return _isHeld;
+            case QuestTriggerCondition.ENABLE_AFTER_COMPLETED_QUEST: return _isFinished;
+            case QuestTriggerCondition.ENABLE_DURING_AND_AFTER_QUEST: return _isHeld || _isFinished;
+        }
+        return !_isHeld && (!_isFinished || _scriptQuest._questType == QuestType.REPEATABLE)
+            && _player._pStats._currentLevel >= _scriptQuest._questLevel
+            && (_scriptQuest._raceRequirement == null || _scriptQuest._raceRequirement._raceName == _player._pVisual._playerAppearanceStruct._setRaceTag)
+            && (_scriptQuest._baseClassRequirement == null || _scriptQuest._baseClassRequirement == _player._pStats._class)
+            && System.Array.TrueForAll(_scriptQuest._preQuestRequirements, _q => _pQuest._finishedQuests != null && _pQuest._finishedQuests.ContainsKey(_q._questName));
+    }
 
     // --- Server initialize for the type of trigger ---
     [ClientRpc]

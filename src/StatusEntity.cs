@@ -329,6 +329,10 @@ public class StatusEntity : NetworkBehaviour, ITakeDamage
             foreach (Player _earner in _earners)
                 if (_earner == _killer._player || Vector3.Distance(_earner.transform.position, _killer.transform.position) <= _sl._partyExperienceProximity)
                     _earner._pStats.GainExp(_creep._statStruct._experience, _sl._maxMainLevel);
+            // and it counts for their quests, for the members within the quest range
+            foreach (Player _earner in _earners)
+                if (_earner == _killer._player || Vector3.Distance(_earner.transform.position, _killer.transform.position) <= _sl._partyQuestPointProximity)
+                    _earner._pQuest.Target_Query_CreepKillProgress(_creep._scriptCreep._creepName);
         }
     }
 

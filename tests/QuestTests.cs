@@ -1,0 +1,111 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Quests, played through the program's start: the hub's quest givers hand out quests, the slime, its gel and the old
+// well count for them, and a finished quest pays its rewards.
+public class QuestTests : GameDriver
+{
+    Player _player;
+    PlayerQuesting _quests;
+
+    void Enter()
+    {
+        _player = Enter_Hub();
+        _quests = _player._pQuest;
+    }
+
+    // The player walks into the named trigger of the hub, then out of it again.
+    void Visit(string _trigger)
+    {
+        _player.transform.position = Object.FindObjectsOfType<QuestTrigger>().First(x => x.name == _trigger).transform.position;
+        Play("frames 2");
+        _player.transform.position = Vector3.zero;
+        Play("frames 2");
+    }
+
+    bool Holds(string _quest) => _quests._questProgressData.Exists(x => x._questTag == _quest);
+
+    void Kill_Slime()
+    {
+        Creep _slime = Object.FindObjectsOfType<Creep>()[0];
+        _player.transform.position = _slime.transform.position - new Vector3(0f, 0f, 1.5f);
+        Play("frames 2");
+        for (int i = 0; i < 3 && !_slime._statusEntity._isDead; i++)
+            Play("key Mouse0", "frames 20");
+        Play("frames 60");
+    }
+
+    [Fact]
+    public void Accept_AGiverHandsOutItsQuest_NotToAPlayerWithoutItsEarlierQuest_NorTwice()
+    {
+        Enter();
+        Visit("_wellQuestGiver");
+        Assert.False(Holds("The Old Well"));
+
+        Visit("_slimeCullGiver");
+        Visit("_slimeCullGiver");
+        Assert.Single(_quests._questProgressData, x => x._questTag == "Slime Cull");
+    }
+
+    [Fact]
+    public void KillQuest_TheKillCompletesIt_ItsRewardsArePaidOnce_AndItCountsAsFinished()
+    {
+        Enter();
+        Visit("_slimeCullGiver");
+        int _exp = 100 * (_player._pStats._currentLevel - 1) + _player._pStats._currentExp;
+        Kill_Slime();
+
+        Assert.False(Holds("Slime Cull"));
+        Assert.True(_quests._finishedQuests.ContainsKey("Slime Cull"));
+        Assert.Equal(_exp + 120 + 50, 100 * (_player._pStats._currentLevel - 1) + _player._pStats._currentExp);
+        Assert.Equal(25, _player._pInventory._heldCurrency);
+        Assert.Equal(2, _player._pInventory.Find_ItemByName("Minor Health Potion")._quantity);
+
+        _quests.Cmd_InitServersideQuestRewards("Slime Cull");
+        Assert.Equal(25, _player._pInventory._heldCurrency);
+        Visit("_slimeCullGiver");
+        Assert.False(Holds("Slime Cull"));
+    }
+
+    [Fact]
+    public void ItemAndTriggerQuests_PickingUpTheItemsAndReachingTheTrigger_CompleteThem_ARepeatableOneIsTakenAgain()
+    {
+        Enter();
+        Visit("_gelGatheringGiver");
+        Kill_Slime();
+        Net_ItemObject _gel = Object.FindObjectsOfType<Net_ItemObject>().First(x => x._syncItemData._itemName == "Slime Gel");
+        _player.transform.position = _gel.transform.position;
+        Play("frames 2", "key E", "frames 30");
+        Assert.False(Holds("Gel Gathering"));
+        Assert.True(_quests._finishedQuests.ContainsKey("Gel Gathering"));
+        Visit("_gelGatheringGiver");
+        Assert.True(Holds("Gel Gathering"));
+
+        _quests._finishedQuests["Slime Cull"] = GameManager._current.LocateQuest("Slime Cull");
+        Visit("_hubWell");
+        Visit("_wellQuestGiver");
+        Assert.Equal(0, _quests._questProgressData.Find(x => x._questTag == "The Old Well")._triggerProgressValues[0]);
+        Visit("_hubWell");
+        Assert.True(_quests._finishedQuests.ContainsKey("The Old Well"));
+    }
+
+    [Fact]
+    public void AbandonAndSaved_AbandoningDropsTheQuest_TheLogAndFinishedQuestsComeBackAfterEnteringAgain()
+    {
+        Enter();
+        Visit("_gelGatheringGiver");
+        Visit("_slimeCullGiver");
+        _quests.Abandon_Quest(0);
+        Assert.False(Holds("Gel Gathering"));
+
+        Kill_Slime();
+        Visit("_wellQuestGiver");
+        Play("call InGameUI.Disconnect_Game", "frames 60", "call MainMenuManager.Set_HostMode 0");
+        Enter_Game();
+        PlayerQuesting _again = Player._mainPlayer._pQuest;
+        Assert.Equal(new[] { "The Old Well" }, _again._questProgressData.Select(x => x._questTag));
+        Assert.NotNull(_again._questProgressData[0]._scriptableQuest);
+        Assert.True(_again._finishedQuests.ContainsKey("Slime Cull"));
+    }
+}
