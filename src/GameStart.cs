@@ -232,6 +232,14 @@ public static class GameStart
             _quickItemBar._quickItemSlots[i].gameObject.SetActive(false);
         }
         _quickItemBar.gameObject.SetActive(true);
+        QuestTrackerManager _questTracker = New_Object<QuestTrackerManager>("_questTracker", _mainMenu._inGameUIObject.transform);
+        Place_Controls(_questTracker, _questTracker.transform);
+        _questTracker._questTrackContainer = New_Group("_questTrackContainer", _questTracker.transform).transform;
+        _questTracker._questTrackPrefab = EngineLoop.NewPrefab("_questTrackElement");
+        QuestTrackElement _trackElement = _questTracker._questTrackPrefab.AddComponent<QuestTrackElement>();
+        _trackElement._trackQuestNameText = New_Group("_trackQuestName", _trackElement.transform).AddComponent<Text>();
+        _trackElement._trackElementText = New_Group("_trackProgress", _trackElement.transform).AddComponent<Text>();
+        _questTracker.gameObject.SetActive(true);
         DeathPromptManager _deathPrompt = New_Object<DeathPromptManager>("_deathPromptManager", _mainMenu._inGameUIObject.transform);
         Place_Controls(_deathPrompt, _deathPrompt.transform);
         _deathPrompt._deathPromptOpenBuffer = 1f;
@@ -495,6 +503,7 @@ public static class GameStart
         New_Group("_castEffect", _prefab.transform).AddComponent<PlayerCastEffect>();
         New_SkillsMenu(_prefab);
         New_ItemMenu(_prefab);
+        New_QuestMenu(_prefab);
         _move._atkAndSwitchBuffer = 0.3f;
         // the melee, jump, jump-landing and charge hitboxes in front of the player, closed until an attack opens one
         _combat._meleeHitBox = New_Hitbox("_meleeHitBox", _prefab, out _combat._meleeDamageCollider);
@@ -585,7 +594,7 @@ public static class GameStart
     }
 
     // The item menu under the player, closed until its hotkey: the held items in three tabs (gear, consumables, trade
-    // goods; the fourth button shows them all), its equip slots, and the row prefab that lists an item with its count.
+    // goods) with their four tab buttons, its equip slots, and the row prefab that lists an item with its count.
     private static void New_ItemMenu(GameObject _player)
     {
         GameObject _menu = New_Group("_itemMenu", _player.transform);
@@ -599,12 +608,7 @@ public static class GameStart
         _cell._itemCell_tradeContent = New_Group("_itemCell_tradeContent", _lists).transform;
         Button[] _tabs = new Button[4];
         for (int i = 0; i < _tabs.Length; i++)
-        {
-            int _tab = i;
             _tabs[i] = New_Group("_inventoryTabButton" + i, _menu.transform).AddComponent<Button>();
-            _tabs[i].gameObject.AddComponent<Image>();
-            _tabs[i].onClick.AddListener(() => { if (_tab < 3) _cell.Init_InventoryTab(_tab); else _cell.Sort_Items(); });
-        }
         EquipUISlot[] _equipSlots = new EquipUISlot[11];
         for (int i = 0; i < _equipSlots.Length; i++)
         {
@@ -623,6 +627,49 @@ public static class GameStart
         _row._itemSlot._itemIcon = New_Group("_icon", _row.transform).AddComponent<Image>();
         _row._itemSlot._quantityText = New_Group("_quantity", _row.transform).AddComponent<Text>();
         _player.GetComponent<PlayerInventory>()._itemListDataEntry = _row;
+    }
+
+    // The quest menu under the player, closed until its hotkey: a slot for each quest of the log, the selected quest's
+    // view, its objective item and up to five item rewards.
+    private static void New_QuestMenu(GameObject _player)
+    {
+        GameObject _menu = New_Group("_questMenu", _player.transform);
+        _menu.SetActive(false);
+        Add_MenuElement(_menu, false);
+        QuestMenuCell _cell = _menu.AddComponent<QuestMenuCell>();
+        Place_Controls(_cell, _menu.transform);
+        QuestMenuCellSlot[] _slots = new QuestMenuCellSlot[5];
+        for (int i = 0; i < _slots.Length; i++)
+        {
+            _slots[i] = New_Group("_questMenuCellSlot" + i, _menu.transform).AddComponent<QuestMenuCellSlot>();
+            Place_Controls(_slots[i], _slots[i].transform);
+            GameObject _statusIcon = New_Group("_questStatusIcon", _slots[i].transform);
+            New_Group("_inProgress", _statusIcon.transform).AddComponent<Image>();
+            New_Group("_completed", _statusIcon.transform).AddComponent<Image>();
+            typeof(QuestMenuCellSlot).GetField("_questStatusIconObject", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_slots[i], _statusIcon);
+        }
+        ItemListDataEntry[] _rewards = new ItemListDataEntry[5];
+        for (int i = 0; i < _rewards.Length; i++)
+            _rewards[i] = New_QuestItemEntry("_itemReward" + i, _menu.transform);
+        foreach ((string _field, object _value) in new (string, object)[] { ("_questMenuCellSlots", _slots), ("_itemRewardDataEntries", _rewards),
+            ("_objectiveItemEntry", New_QuestItemEntry("_objectiveItem", _menu.transform)) })
+            typeof(QuestMenuCell).GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_cell, _value);
+        Button _abandonButton = (Button)typeof(QuestMenuCell).GetField("_abandonQuestButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_cell);
+        _abandonButton.gameObject.AddComponent<Image>();
+        _abandonButton.onClick.AddPersistentListener(_cell.Button_onClick_AbandonQuest);
+        _menu.SetActive(true);
+    }
+
+    // An item row of the quest menu: its item slot, then its count texts.
+    private static ItemListDataEntry New_QuestItemEntry(string _name, Transform _parent)
+    {
+        ItemListDataEntry _entry = New_Group(_name, _parent).AddComponent<ItemListDataEntry>();
+        ItemSlotUI _slot = New_Group("_itemSlot", _entry.transform).AddComponent<ItemSlotUI>();
+        _slot._itemIcon = _slot.gameObject.AddComponent<Image>();
+        _slot._quantityText = New_Group("_quantity", _slot.transform).AddComponent<Text>();
+        New_Group("_count", _entry.transform).AddComponent<Text>();
+        New_Group("_progress", _entry.transform).AddComponent<Text>();
+        return _entry;
     }
 
     // A creep, as its spawner instantiates it: the game's creep components on one networked body on the Creep layer.

@@ -394,6 +394,7 @@ public class ItemMenuCell : TabMenuCell {
         }
 
         Refresh_EquipCells();
+        _inventoryTabButtons[_value].onClick.Invoke();
 
         PromptButton_CloseTooltip();
     }

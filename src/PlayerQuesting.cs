@@ -125,6 +125,8 @@ public partial class PlayerQuesting : NetworkBehaviour
     public void Apply_QuestProgressNote(string _string)
     {
         _cB.Init_GameLogicMessage(_string);
+        if (isLocalPlayer && QuestTrackerManager._current != null)
+            QuestTrackerManager._current.Init_QuestNote(_string);
     }
 
     public QuestProgressStruct GenerateQuestProgress(ScriptableQuest _quest)

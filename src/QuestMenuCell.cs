@@ -37,6 +37,8 @@ public class QuestMenuCell : TabMenuCell
         base.Cell_OnAwake();
 
         _current = this;
+        if (_playerStats != null)
+            _pQuest = _playerStats.GetComponent<PlayerQuesting>();
         Clear_DisplayQuestData();
     }
 
@@ -44,10 +46,28 @@ public class QuestMenuCell : TabMenuCell
         if (_commandBuffer > 0) {
             _commandBuffer -= Time.deltaTime;
         }
+
+        // on the local player the quest menu's hotkey opens and closes the menu
+        if (hasAuthority && !_playerStats._player._inChat && Input.GetKeyDown(InputControlManager.current._questMenuHotkey)) {
+            MenuElement _questMenu = GetComponent<MenuElement>();
+            _questMenu.EnableElement(!_questMenu.isEnabled);
+        }
     }
 
     public override void Handle_CellUpdate() {
         base.Handle_CellUpdate();
+        if (_pQuest == null)
+            return;
+
+        // a slot for each quest in the log, then empty slots, and the log's counts
+        for (int i = 0; i < _questMenuCellSlots.Length; i++) {
+            _questMenuCellSlots[i]._index = i;
+            _questMenuCellSlots[i]._scriptQuest = i < _pQuest._questProgressData.Count ? _pQuest._questProgressData[i]._scriptableQuest : null;
+        }
+        _questLogCounterText.text = _pQuest._questProgressData.Count + " / " + _questMenuCellSlots.Length;
+        _finishedQuestCounterText.text = (_pQuest._finishedQuests == null ? 0 : _pQuest._finishedQuests.Count).ToString();
+        if (_selectedQuest != null)
+            Select_QuestSlot(_pQuest.Obtain_QuestProgressStruct(_selectedQuest) == null ? null : _selectedQuest);
     }
 
     public void Select_QuestSlot(ScriptableQuest _scriptQuest) {

@@ -39,6 +39,15 @@ public class QuestTrackerManager : MonoBehaviour
     // Update is called once per frame
     public void Update()
     {
+        // the tracker follows the local player's quest log, a row for each quest
+        if (_mainPlayer != Player._mainPlayer)
+        {
+            _mainPlayer = Player._mainPlayer;
+            _pQuest = _mainPlayer == null ? null : _mainPlayer._pQuest;
+        }
+        if (_pQuest != null && _questTrackElements.Count != _pQuest._questProgressData.Count)
+            Create_QuestTrackElements();
+
         Handle_QuestNoteMessageBuffer();
         Handle_TrackerVisibility();
     }
@@ -46,7 +55,7 @@ public class QuestTrackerManager : MonoBehaviour
 
     public void Handle_QuestNoteMessageBuffer()
     {
-        _questNoteBuffer += Time.fixedDeltaTime;
+        _questNoteBuffer += Time.deltaTime;
 
         if (_questNoteBuffer < 0f && _questNoteText)
             _questNote.alpha = 0.5f;

@@ -96,8 +96,9 @@ public class QuestTests : GameDriver
         Enter();
         Visit("_gelGatheringGiver");
         Visit("_slimeCullGiver");
-        _quests.Abandon_Quest(0);
+        Play("key J", "frames 2", "call QuestMenuCellSlot.OnPointerClick", "frames 2", "click _abandonQuestButton", "frames 2", "key J");
         Assert.False(Holds("Gel Gathering"));
+        Assert.True(Holds("Slime Cull"));
 
         Kill_Slime();
         Visit("_wellQuestGiver");
@@ -107,5 +108,36 @@ public class QuestTests : GameDriver
         Assert.Equal(new[] { "The Old Well" }, _again._questProgressData.Select(x => x._questTag));
         Assert.NotNull(_again._questProgressData[0]._scriptableQuest);
         Assert.True(_again._finishedQuests.ContainsKey("Slime Cull"));
+    }
+
+    [Fact]
+    public void QuestLogAndTracker_ShowTheQuestsErrandsWithTheirCountsAndRewards_AndFollowTheProgress()
+    {
+        Enter();
+        Visit("_slimeCullGiver");
+        Visit("_gelGatheringGiver");
+        Play("key J", "frames 2");
+        QuestMenuCell _menu = _player.GetComponentInChildren<QuestMenuCell>();
+        string Shown(string _text) => _menu.GetComponentsInChildren<UnityEngine.UI.Text>(true).First(x => x.name == _text).text;
+        Assert.True(_menu.GetComponent<MenuElement>().isEnabled);
+        Assert.Equal("2 / 5", Shown("_questLogCounterText"));
+
+        QuestMenuCellSlot _slot = _menu.GetComponentsInChildren<QuestMenuCellSlot>()[0];
+        Assert.Equal("Slime Cull", _slot._scriptQuest._questName);
+        _slot.OnPointerClick();
+        Play("frames 2");
+        Assert.Equal("Quest Log: Slime Cull", Shown("_questHeaderText"));
+        Assert.Contains("Slime 0 / 1", Shown("_questErrandsText"));
+        Assert.Equal("50", Shown("_rewardsPanelText_experience"));
+        Assert.Equal("25", Shown("_rewardsPanelText_currency"));
+        Assert.Equal("X 2", _menu.GetComponentsInChildren<ItemListDataEntry>().First(x => x.name == "_itemReward0").transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text);
+
+        QuestTrackElement[] _rows = QuestTrackerManager._current._questTrackElements.ToArray();
+        Assert.Equal(new[] { "Slime Cull", "Gel Gathering" }, _rows.Select(x => x._trackQuestNameText.text));
+        Assert.Equal(new[] { "0 / 1", "0 / 2" }, _rows.Select(x => x._trackElementText.text));
+
+        Kill_Slime();
+        Assert.Equal("Gel Gathering", Assert.Single(QuestTrackerManager._current._questTrackElements)._trackQuestNameText.text);
+        Assert.Equal("1 / 5", Shown("_questLogCounterText"));
     }
 }
