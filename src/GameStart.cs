@@ -240,6 +240,10 @@ public static class GameStart
         _trackElement._trackQuestNameText = New_Group("_trackQuestName", _trackElement.transform).AddComponent<Text>();
         _trackElement._trackElementText = New_Group("_trackProgress", _trackElement.transform).AddComponent<Text>();
         _questTracker.gameObject.SetActive(true);
+        New_Object<ChatMessageHandler>("_chatMessageHandler", _mainMenu._inGameUIObject.transform).gameObject.SetActive(true);
+        TutorialManager _tutorial = New_Object<TutorialManager>("_tutorialManager", _mainMenu._inGameUIObject.transform);
+        Place_Controls(_tutorial, _tutorial.transform);
+        _tutorial.gameObject.SetActive(true);
         DeathPromptManager _deathPrompt = New_Object<DeathPromptManager>("_deathPromptManager", _mainMenu._inGameUIObject.transform);
         Place_Controls(_deathPrompt, _deathPrompt.transform);
         _deathPrompt._deathPromptOpenBuffer = 1f;
@@ -370,6 +374,22 @@ public static class GameStart
         New_QuestTrigger(_hub, "_gelGatheringGiver", new Vector3(-3f, 0f, -4f), "Quests/GelGathering", QuestTriggerCondition.ENABLE_BEFORE_QUEST, "");
         New_QuestTrigger(_hub, "_wellQuestGiver", new Vector3(0f, 0f, -8f), "Quests/HubWell", QuestTriggerCondition.ENABLE_BEFORE_QUEST, "");
         New_QuestTrigger(_hub, "_hubWell", new Vector3(-8f, 0f, -8f), "Quests/HubWell", QuestTriggerCondition.ENABLE_DURING_QUEST, "hubWell");
+        // the well's bucket, there while a player of the hub holds or has finished the well's quest
+        QuestPrefabGroup _wellGroup = New_Object<QuestPrefabGroup>("_wellQuestGroup", _hub.transform);
+        _wellGroup.gameObject.AddComponent<NetworkIdentity>();
+        _wellGroup._mapInstance = _hub;
+        _wellGroup._scriptableQuest = Resources.Load<ScriptableQuest>("Quests/HubWell");
+        _wellGroup._questGroupType = QuestTriggerCondition.ENABLE_DURING_AND_AFTER_QUEST;
+        GameObject _bucket = New_Group("_wellBucket", _hub.transform);
+        _bucket.AddComponent<NetworkIdentity>();
+        _wellGroup._netTriggers = new[] { New_InteractTrigger(_bucket, New_Box("_bucketCollider", _bucket.transform, new Vector3(-8f, 0.5f, -7f), Vector3.one, true), () => { }) };
+        _wellGroup._netTriggers[0]._triggerMessage._singleMessage = "The bucket is full of cold water.";
+        _wellGroup._creepSpawners = new CreepSpawner[0];
+        _wellGroup.gameObject.SetActive(true);
+        // a hint about the quest givers, shown once to a player walking past them
+        LexiconTrigger _lexicon = New_Box("_questHint", _hub.transform, new Vector3(0f, 0f, -3f), new Vector3(8f, 2f, 1f), true).gameObject.AddComponent<LexiconTrigger>();
+        typeof(LexiconTrigger).GetField("_lexiconInfo", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_lexicon, "Walk into a quest giver to take its quest; J opens the quest log.");
+        typeof(LexiconTrigger).GetField("_onlyTriggerOnce", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_lexicon, true);
         _hub.gameObject.SetActive(true);
     }
 

@@ -157,6 +157,21 @@ public partial class PlayerQuesting : NetworkBehaviour
         return true;
     }
 
+    // Whether the player's state in the quest meets the condition: before it (a repeatable one again after it), during it,
+    // after it, or either of the last two.
+    public bool Meets_QuestCondition(ScriptableQuest _quest, QuestTriggerCondition _condition)
+    {
+        bool _isHeld = Obtain_QuestProgressStruct(_quest) != null;
+        bool _isFinished = _finishedQuests != null && _finishedQuests.ContainsKey(_quest._questName);
+        switch (_condition)
+        {
+            case QuestTriggerCondition.ENABLE_DURING_QUEST: return _isHeld;
+            case QuestTriggerCondition.ENABLE_AFTER_COMPLETED_QUEST: return _isFinished;
+            case QuestTriggerCondition.ENABLE_DURING_AND_AFTER_QUEST: return _isHeld || _isFinished;
+        }
+        return !_isHeld && (!_isFinished || _quest._questType == QuestType.REPEATABLE);
+    }
+
     public QuestProgressStruct Obtain_QuestProgressStruct(ScriptableQuest _quest)
     {
         return _quest == null ? null : _questProgressData.Find(_q => _q._questTag == _quest._questName);

@@ -27,27 +27,44 @@ public class QuestPrefabGroup : NetworkBehaviour
 
     public void Update ()
     {
-
+        if (isServer)
+            Iterate_PeerlistInMapInstance();
     }
 
 
     // --- Looks at the peerlist associated with instance ---
     public void Iterate_PeerlistInMapInstance ()
     {
-
+        // the group is on while a player of its map meets its condition in its quest
+        foreach (NetworkIdentity _peer in _mapInstance._peersInInstance)
+        {
+            Player _player = _peer != null ? _peer.GetComponent<Player>() : null;
+            if (_player != null && _player._pQuest.Meets_QuestCondition(_scriptableQuest, _questGroupType))
+            {
+                Enable_QuestGroup();
+                return;
+            }
+        }
+        Disable_QuestGroup();
     }
 
 
     // --- Disables group ---
     public void Disable_QuestGroup ()
     {
-
+        foreach (NetTrigger _netTrigger in _netTriggers)
+            _netTrigger.gameObject.SetActive(false);
+        foreach (CreepSpawner _creepSpawner in _creepSpawners)
+            _creepSpawner.gameObject.SetActive(false);
     }
 
 
     // --- Enables group ---
     public void Enable_QuestGroup ()
     {
-
+        foreach (NetTrigger _netTrigger in _netTriggers)
+            _netTrigger.gameObject.SetActive(true);
+        foreach (CreepSpawner _creepSpawner in _creepSpawners)
+            _creepSpawner.gameObject.SetActive(true);
     }
 }

@@ -120,19 +120,11 @@ public class QuestTrigger : NetworkBehaviour, IInteractable
     public bool Meets_TriggerCondition (Player _player)
     {
         PlayerQuesting _pQuest = _player._pQuest;
-        bool _isHeld = _pQuest.Obtain_QuestProgressStruct(_scriptQuest) != null;
-        bool _isFinished = _pQuest._finishedQuests != null && _pQuest._finishedQuests.ContainsKey(_scriptQuest._questName);
-        switch (_netTriggerType)
-        {
-            case QuestTriggerCondition.ENABLE_DURING_QUEST: return _isHeld;
-            case QuestTriggerCondition.ENABLE_AFTER_COMPLETED_QUEST: return _isFinished;
-            case QuestTriggerCondition.ENABLE_DURING_AND_AFTER_QUEST: return _isHeld || _isFinished;
-        }
-        return !_isHeld && (!_isFinished || _scriptQuest._questType == QuestType.REPEATABLE)
-            && _player._pStats._currentLevel >= _scriptQuest._questLevel
+        return _pQuest.Meets_QuestCondition(_scriptQuest, _netTriggerType) && (_netTriggerType != QuestTriggerCondition.ENABLE_BEFORE_QUEST
+            || _player._pStats._currentLevel >= _scriptQuest._questLevel
             && (_scriptQuest._raceRequirement == null || _scriptQuest._raceRequirement._raceName == _player._pVisual._playerAppearanceStruct._setRaceTag)
             && (_scriptQuest._baseClassRequirement == null || _scriptQuest._baseClassRequirement == _player._pStats._class)
-            && System.Array.TrueForAll(_scriptQuest._preQuestRequirements, _q => _pQuest._finishedQuests != null && _pQuest._finishedQuests.ContainsKey(_q._questName));
+            && System.Array.TrueForAll(_scriptQuest._preQuestRequirements, _q => _pQuest.Meets_QuestCondition(_q, QuestTriggerCondition.ENABLE_AFTER_COMPLETED_QUEST)));
     }
 
     // --- Server initialize for the type of trigger ---

@@ -140,4 +140,31 @@ public class QuestTests : GameDriver
         Assert.Equal("Gel Gathering", Assert.Single(QuestTrackerManager._current._questTrackElements)._trackQuestNameText.text);
         Assert.Equal("1 / 5", Shown("_questLogCounterText"));
     }
+
+    [Fact]
+    public void LexiconHint_WalkingPastTheQuestGiversShowsTheHintOnce()
+    {
+        Enter();
+        Play("hold S", "frames 90", "release S", "frames 2");
+        Assert.StartsWith("Walk into a quest giver", TutorialManager._current._tutorialText.text);
+
+        TutorialManager._current._tutorialText.text = "";
+        Play("hold W", "frames 90", "release W", "hold S", "frames 90", "release S", "frames 2");
+        Assert.Equal("", TutorialManager._current._tutorialText.text);
+    }
+
+    [Fact]
+    public void QuestGroup_TheWellsBucketIsThereOnlyWhileAPlayerHoldsOrHasFinishedTheWellsQuest()
+    {
+        Enter();
+        GameObject _bucket = Object.FindObjectsOfType<NetTrigger>(true).First(x => x.name == "_wellBucket").gameObject;
+        Assert.False(_bucket.activeSelf);
+
+        _quests._finishedQuests["Slime Cull"] = GameManager._current.LocateQuest("Slime Cull");
+        Visit("_wellQuestGiver");
+        Assert.True(_bucket.activeSelf);
+        _quests.Abandon_Quest(0);
+        Play("frames 2");
+        Assert.False(_bucket.activeSelf);
+    }
 }
