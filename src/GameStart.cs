@@ -386,6 +386,27 @@ public static class GameStart
         _wellGroup._netTriggers[0]._triggerMessage._singleMessage = "The bucket is full of cold water.";
         _wellGroup._creepSpawners = new CreepSpawner[0];
         _wellGroup.gameObject.SetActive(true);
+        // a trader who walks from the spawn's east to two stalls, waiting at each, stocking its shop afresh every 10 seconds
+        NetNPC _trader = New_Object<NetNPC>("_hubTrader", _hub.transform);
+        _trader.transform.position = new Vector3(8f, 0f, -6f);
+        _trader.gameObject.AddComponent<NetworkIdentity>();
+        _trader.gameObject.AddComponent<Animator>();
+        _trader._npcName = "Trader";
+        _trader._hasNavigation = true;
+        _trader._scriptShopkeep = Resources.Load<ScriptableShopkeep>("Shopkeeps/HubTrader");
+        NameTagElement _traderTag = New_Group("_nameTag", _trader.transform).AddComponent<NameTagElement>();
+        _traderTag._nicknameText = _traderTag.gameObject.AddComponent<Text>();
+        FriendlyNPCNavigationPoint[] _stalls = new FriendlyNPCNavigationPoint[2];
+        for (int i = 0; i < _stalls.Length; i++)
+        {
+            _stalls[i] = new FriendlyNPCNavigationPoint { _waypoint = New_Group("_traderStall" + i, _hub.transform).transform, _distanceToStop = 0.05f, _bufferTime = 3f };
+            _stalls[i]._waypoint.position = new Vector3(8f + 4f * i, 0f, -10f);
+        }
+        foreach ((string _field, object _value) in new (string, object)[] { ("_nameTagElement", _traderTag), ("_navigationWaypoints", _stalls), ("_moveSpeed", 2f),
+            ("_setShopKeepResetTimer", 10), ("_setShopKeepResetBuffer", 1f) })
+            typeof(NetNPC).GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_trader, _value);
+        _trader.gameObject.SetActive(true);
+
         // a hint about the quest givers, shown once to a player walking past them
         LexiconTrigger _lexicon = New_Box("_questHint", _hub.transform, new Vector3(0f, 0f, -3f), new Vector3(8f, 2f, 1f), true).gameObject.AddComponent<LexiconTrigger>();
         typeof(LexiconTrigger).GetField("_lexiconInfo", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_lexicon, "Walk into a quest giver to take its quest; J opens the quest log.");

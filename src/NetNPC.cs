@@ -31,6 +31,7 @@ public class NetNPC : NetworkBehaviour
     [SyncVar] private int _shopkeepResetTimer;
     [SerializeField] private int _setShopKeepResetTimer;
     [SerializeField] private float _setShopKeepResetBuffer;
+    [SerializeField] public ScriptableShopkeep _scriptShopkeep;
     [Space(10f)]
     private int _gearItems;
     private int _consumableItems;
@@ -139,6 +140,13 @@ public class NetNPC : NetworkBehaviour
             if (_shopkeepResetTimer > 0)
                 _shopkeepResetTimer--;
 
+            // the shop is stocked afresh each time its timer runs out, and the timer starts again
+            if (_shopkeepResetTimer == 0 && isServer && _scriptShopkeep != null)
+            {
+                Init_ShopkeepListing(_scriptShopkeep);
+                Init_ShopResetTimer();
+            }
+
             _shopkeepResetTimerBuffer = _setShopKeepResetBuffer;
         }
     }
@@ -158,6 +166,22 @@ public class NetNPC : NetworkBehaviour
             _consumableItems = 0;
             _tradeItems = 0;
             _buybackItems = 0;
+
+            foreach (ShopkeepItemTable _table in _scriptShopkeep._shopkeepItemTables)
+            {
+                foreach (ShopkeepItem _shopItem in _table._shopkeepItems)
+                {
+                    ScriptableItem _item = _shopItem._scriptItem;
+                    _vendorItems[_item._itemName] = new ShopkeepItemStruct { _itemName = _item._itemName, _stockQuantity = _shopItem._initialStock,
+                        _isInfiniteStock = _shopItem._isInfiniteStock, _removeAtEmptyStock = _shopItem._removeAtEmptyStock,
+                        _equipModifierTag = _shopItem._setStatModifier != null ? _shopItem._setStatModifier._modifierTag : "",
+                        _itemData = new ItemData { _itemName = _item._itemName, _quantity = 1, _maxQuantity = _item._maxStackAmount },
+                        _isGambleItem = _shopItem._isGambleSlot, _gambleValue = _shopItem._gambleValue };
+                    if (_item._itemType == ItemType.GEAR) _gearItems++;
+                    else if (_item._itemType == ItemType.CONSUMABLE) _consumableItems++;
+                    else _tradeItems++;
+                }
+            }
 
             if (isServer)
                 _initShopkeepListing = !_initShopkeepListing;
@@ -202,9 +226,6 @@ public class NetNPC : NetworkBehaviour
                 {
                     if (_bufferBetweenPoints <= 0f)
                     {
-                        var sphereOffset = waypointRequested._waypoint.position;
-
-                        transform.position = sphereOffset;
                         Local_CrossFade_Anim(_lastAnimName, 0.5f, 0);
 
                         _isMoving = true;

@@ -200,7 +200,7 @@ public partial class PlayerQuesting : NetworkBehaviour
     public void Apply_QuestItemProgress(ScriptableItem _scriptItem)
     {
         // Check active quest lines with current item
-        for (int i = 0; i < _questProgressData.Count; i++)
+        for (int i = _questProgressData.Count - 1; i >= 0; i--)
         {
             if (isLocalPlayer)
             {
@@ -216,6 +216,7 @@ public partial class PlayerQuesting : NetworkBehaviour
                         {
                             _questProgressData[i]._itemProgressValues[x] = _pInventory.QuickSlot_ItemSearch(_scriptItem);
                             Check_QuestCompletion(i);
+                            break; // one count a quest for each event, and a completed quest has left the log
                         }
                     }
                 }
@@ -235,7 +236,7 @@ public partial class PlayerQuesting : NetworkBehaviour
             return;
 
         // Check active quest lines with currently killed creep
-        for (int i = 0; i < _questProgressData.Count; i++)
+        for (int i = _questProgressData.Count - 1; i >= 0; i--)
         {
             // Check if active quest has kill requirements
             if (_questProgressData[i]._scriptableQuest._questObjective._questCreepRequirements.Length > 0)
@@ -256,6 +257,7 @@ public partial class PlayerQuesting : NetworkBehaviour
 
                         // Check if quest finished
                         Check_QuestCompletion(i);
+                        break; // one count a quest for each event, and a completed quest has left the log
                     }
                 }
             }
@@ -278,7 +280,7 @@ public partial class PlayerQuesting : NetworkBehaviour
     public void Apply_QuestTriggerProgress(string _triggerTag)
     {
         // Check active quest lines with the fired trigger
-        for (int i = 0; i < _questProgressData.Count; i++)
+        for (int i = _questProgressData.Count - 1; i >= 0; i--)
         {
             // Check if active quest has volume requirements
             if (_questProgressData[i]._scriptableQuest._questObjective._questTriggerRequirements.Length > 0)
@@ -291,6 +293,7 @@ public partial class PlayerQuesting : NetworkBehaviour
 
                     // Check if quest finished
                     Check_QuestCompletion(i);
+                    break; // one count a quest for each event, and a completed quest has left the log
                 }
             }
         }

@@ -167,4 +167,24 @@ public class QuestTests : GameDriver
         Play("frames 2");
         Assert.False(_bucket.activeSelf);
     }
+
+    [Fact]
+    public void Npc_TheTraderWalksItsStallsWaitingAtEach_ItsShopIsStockedFromItsTables_AndRestocksOnItsTimer()
+    {
+        Enter();
+        NetNPC _trader = Object.FindObjectsOfType<NetNPC>()[0];
+        Vector3 _stallA = new Vector3(8f, 0f, -10f), _stallB = new Vector3(12f, 0f, -10f);
+        for (int i = 0; i < 100 && Vector3.Distance(_trader.transform.position, _stallA) > 0.3f; i++)
+            Play("frames 10");
+        Play("frames 60");
+        Assert.True(Vector3.Distance(_trader.transform.position, _stallA) <= 0.3f);
+        Play("frames 900");
+        Assert.True(Vector3.Distance(_trader.transform.position, _stallB) <= 0.3f);
+
+        Assert.Equal(5, _trader._vendorItems["Minor Health Potion"]._stockQuantity);
+        Assert.Equal(3, _trader._vendorItems.Count);
+        _trader._vendorItems.Remove("Wooden Sword");
+        Play("frames 660");
+        Assert.Equal(3, _trader._vendorItems.Count);
+    }
 }
