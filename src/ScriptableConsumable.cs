@@ -22,6 +22,12 @@ public abstract class ScriptableConsumable : ScriptableItem
     // CHECK QUEST REFERENCES
     public void QuestTrigger_OnUse()
     {
+        // a quest item hands out its quest to the local player, and counts for its quest trigger
+        PlayerQuesting _pQuest = Player._mainPlayer._pQuest;
+        if (_scriptableQuest != null && _pQuest.Meets_QuestCondition(_scriptableQuest, QuestTriggerCondition.ENABLE_BEFORE_QUEST))
+            _pQuest.Accept_Quest(_scriptableQuest);
+        if (!string.IsNullOrEmpty(_questTriggerTag))
+            _pQuest.Apply_QuestTriggerProgress(_questTriggerTag);
     }
 
     public void OnValidate()

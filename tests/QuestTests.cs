@@ -37,7 +37,7 @@ public class QuestTests : GameDriver
     }
 
     [Fact]
-    public void Accept_AGiverHandsOutItsQuest_NotToAPlayerWithoutItsEarlierQuest_NorTwice()
+    public void Accept_AGiverOrAQuestItemHandsOutItsQuest_NotToAPlayerWithoutItsEarlierQuest_NorTwice()
     {
         Enter();
         Visit("_wellQuestGiver");
@@ -46,6 +46,11 @@ public class QuestTests : GameDriver
         Visit("_slimeCullGiver");
         Visit("_slimeCullGiver");
         Assert.Single(_quests._questProgressData, x => x._questTag == "Slime Cull");
+
+        // a quest item hands out its quest when used
+        _player._pInventory.Server_AddItem(new ItemData { _itemName = "Tattered Notice", _quantity = 1 });
+        _player._pInventory.Cmd_UseItem(_player._pInventory.Find_ItemSlot(_player._pInventory.Find_ItemByName("Tattered Notice")));
+        Assert.True(Holds("Gel Gathering"));
     }
 
     [Fact]
