@@ -54,6 +54,11 @@ public class ChatBehaviour : NetworkBehaviour
 
     public void On_ChannelSwitch(ChatChannel _old, ChatChannel _new)
     {
+        // the chosen channel's button is lit
+        _setChatChannel = _new;
+        Button[] _channelButtons = { _channelButton_global, _channelButton_map, _channelButton_num01, _channelButton_num02 };
+        for (int i = 0; i < _channelButtons.Length && _chatChannelColors.Length > 1; i++)
+            _channelButtons[i].GetComponent<Image>().color = _chatChannelColors[(int)_new == i ? 1 : 0];
     }
 
     [Header("UI Elements")]
@@ -96,28 +101,38 @@ public class ChatBehaviour : NetworkBehaviour
 
     public void Awake()
     {
+        _player = GetComponent<Player>();
+        _pVisual = GetComponent<PlayerVisual>();
+        _pSound = GetComponent<PlayerSound>();
+        _chatMessages = new List<string>();
+        _gameLogicMessages = new List<string>();
     }
 
     //=== Chat Channel Dock
     public void OnClick_GlobalChannel()
     {
+        Cmd_SetChatChannel(ChatChannel.GLOBAL);
     }
 
     public void OnClick_ZoneChannel()
     {
+        Cmd_SetChatChannel(ChatChannel.ZONE);
     }
 
     public void OnClick_ChannelOne()
     {
+        Cmd_SetChatChannel(ChatChannel.CHANNEL_ONE);
     }
 
     public void OnClick_ChannelTwo()
     {
+        Cmd_SetChatChannel(ChatChannel.CHANNEL_TWO);
     }
 
     [Command]
     public void Cmd_SetChatChannel(ChatChannel _chatChannel)
     {
+        _syncChatChannel = _chatChannel;
     }
     //===
 
@@ -131,33 +146,65 @@ public class ChatBehaviour : NetworkBehaviour
     [ClientCallback]
     public void Display_Chat(bool _isTrue)
     {
+        _chatCanvasObject.SetActive(_isTrue);
     }
 
     //=== Chat Bubble
     [Command]
     public void Cmd_DisplayChatBubble(bool _isTrue)
     {
+        Rpc_DisplayChatBubble(_isTrue);
     }
 
     [ClientRpc]
     public void Rpc_DisplayChatBubble(bool _isTrue)
     {
+        _chatBubble.SetActive(_isTrue);
+        _chatBubbleBuffer = _isTrue ? 5f : 0f;
     }
     //===
 
     public void Update()
     {
+        if (_emoteBuffer > 0f)
+            _emoteBuffer -= Time.deltaTime;
+        if (_chatBubbleBuffer > 0f && (_chatBubbleBuffer -= Time.deltaTime) <= 0f)
+            Clear_Textmesh();
+        if (_triggerMessageBuffer > 0f && (_triggerMessageBuffer -= Time.deltaTime) <= 0f)
+            _triggerMessageText.text = "";
+        if (!isLocalPlayer)
+            return;
+
+        // Return focuses the chat input; Return again sends what was typed
+        if (Input.GetKeyDown(KeyCode.Return))
+        {
+            if (_focusedInChat)
+            {
+                Send_ChatMessage(_chatInput.text);
+                _chatInput.text = "";
+            }
+            _focusedInChat = !_focusedInChat;
+            _player._inChat = _focusedInChat;
+            _textFadeTimer = 5f;
+        }
+        Client_HandleChannelDockDisplay();
+        Client_HandleChatboxUpdate();
     }
 
     //=== Handle UI Channel Buttons
     [ClientCallback]
     public void Client_HandleChannelDockDisplay()
     {
+        _chatChannelDockObject.SetActive(_focusedInChat);
     }
 
     [ClientCallback]
     public void Client_HandleChatboxUpdate()
     {
+        // the chat box shows while in use and a while after its last line, then fades
+        if (_textFadeTimer > 0f)
+            _textFadeTimer -= Time.deltaTime;
+        _chatboxTextGroup.alpha = _focusedInChat || _textFadeTimer > 0f ? 1f : 0f;
     }
     //===
 
@@ -173,6 +220,7 @@ public class ChatBehaviour : NetworkBehaviour
     [TargetRpc]
     public void Target_RecieveMessage(string _message)
     {
+        New_ChatMessage(_message);
     }
     //===
 
@@ -180,6 +228,7 @@ public class ChatBehaviour : NetworkBehaviour
     [TargetRpc]
     public void Target_GameLogicMessage(string _message)
     {
+        Init_GameLogicMessage(_message);
     }
     //===
 
@@ -187,6 +236,7 @@ public class ChatBehaviour : NetworkBehaviour
     [TargetRpc]
     public void Target_RecieveTriggerMessage(string _msg)
     {
+        Local_RecieveTriggerMessage(_msg);
     }
     //===
     #endregion
@@ -194,6 +244,10 @@ public class ChatBehaviour : NetworkBehaviour
     //=== Trigger Messages
     public void Local_RecieveTriggerMessage(string _msg)
     {
+        _triggerMessageText.text = _msg;
+        _triggerMessageBuffer = 4f;
+        if (aSrc != null)
+            aSrc.PlayOneShot(_triggerMessageSfx);
     }
     //===
 
@@ -213,28 +267,66 @@ public class ChatBehaviour : NetworkBehaviour
     //=== Incoming Game Logic Messages
     public void Init_GameLogicMessage(string _message)
     {
+        // the game log keeps its last lines
+        _gameLogicMessages.Add(_message);
+        while (_gameLogicMessages.Count > _maxGameLogicLines)
+            _gameLogicMessages.RemoveAt(0);
+
+        _gameMessageText.text = string.Join("\n", _gameLogicMessages);
     }
 
     #region Outgoing Chat Messages
     [ClientCallback]
     public void Send_ChatMessage(string _message)
     {
+        if (string.IsNullOrWhiteSpace(_message))
+            return;
+
+        // an emote command plays its animation, once the last emote's buffer has run out
+        EmoteCommand _emote = Array.Find(_scriptableEmoteList._emoteCommandList, _e => _e._emoteChatCommand == _message);
+        if (_emote != null)
+        {
+            if (_emoteBuffer > 0f)
+                return;
+            _emoteBuffer = 3f;
+            _pVisual.Local_CrossFadeAnim(_emote._emoteAnimationTag, 0.1f, 0);
+            _pVisual.Cmd_CrossFadeAnim(_emote._emoteAnimationTag, 0.1f, 0);
+        }
+        Cmd_SendChatMessage(_message, _setChatChannel);
     }
 
     [Command]
     public void Cmd_SendChatMessage(string _message, ChatChannel _chatChannel)
     {
+        EmoteCommand _emote = Array.Find(_scriptableEmoteList._emoteCommandList, _e => _e._emoteChatCommand == _message);
+        _lastMessage = _message;
+        Rpc_RecieveChatMessage(_emote != null ? _player._nickname + " " + _emote._emoteChatMessage : _player._nickname + ": " + _message, _emote != null, _chatChannel);
     }
 
     [ClientRpc]
     public void Rpc_RecieveChatMessage(string message, bool _isEmoteMessage, ChatChannel _chatChannel)
     {
+        // the local player's chat box takes the line when it shares the channel: a zone line from the same map instance
+        ChatBehaviour _local = _current;
+        if (_local == null || _chatChannel == ChatChannel.ZONE && _local._player._playerMapInstance != _player._playerMapInstance
+            || _chatChannel > ChatChannel.ZONE && _local._syncChatChannel != _chatChannel)
+            return;
+
+        _local.New_ChatMessage(message);
+        _local._textFadeTimer = 5f;
+        if (!_isEmoteMessage)
+        {
+            _chatTm.text = message;
+            Rpc_DisplayChatBubble(true);
+        }
     }
     #endregion
 
     #region UI Text Management
     public void Clear_Textmesh()
     {
+        _chatTm.text = "";
+        _chatBubble.SetActive(false);
     }
     #endregion
 
@@ -242,6 +334,7 @@ public class ChatBehaviour : NetworkBehaviour
     [ClientCallback]
     public void Play_TypeSound()
     {
+        aSrc.PlayOneShot(_typeSfx);
     }
     #endregion
 
@@ -249,6 +342,8 @@ public class ChatBehaviour : NetworkBehaviour
     [ClientCallback]
     public void OnDestroy()
     {
+        if (_current == this)
+            _current = null;
     }
     #endregion
 }

@@ -118,6 +118,9 @@ public static class GameStart
         _networkManager._networkObjectLibrary._serverInfoObject.AddComponent<NetworkIdentity>();
         _networkManager._networkObjectLibrary._serverInfoObject.AddComponent<ServerInfoObject>();
         _networkManager._networkObjectLibrary._networkItemObject = New_ItemObjectPrefab();
+        _networkManager._networkObjectLibrary._partyObject = EngineLoop.NewPrefab("_partyObject");
+        _networkManager._networkObjectLibrary._partyObject.AddComponent<NetworkIdentity>();
+        _networkManager._networkObjectLibrary._partyObject.AddComponent<PartyObjectBehavior>();
         _networkManager.gameObject.SetActive(true);
 
         ProfileDataManager _profileDataManager = New_Object<ProfileDataManager>("_ProfileDataManager");
@@ -232,6 +235,22 @@ public static class GameStart
             _quickItemBar._quickItemSlots[i].gameObject.SetActive(false);
         }
         _quickItemBar.gameObject.SetActive(true);
+        // the party panel with a row for each other member, and the invite prompt with its answers
+        PartyUIManager _partyUI = New_Object<PartyUIManager>("_partyUI", _mainMenu._inGameUIObject.transform);
+        Place_Controls(_partyUI, _partyUI.transform);
+        _partyUI._partyDataEntryContainer = New_Group("_partyDataEntries", _partyUI.transform).transform;
+        _partyUI._emptyEntryContainer = New_Group("_emptyEntries", _partyUI.transform).transform;
+        _partyUI._partyDataEntries = new PartyUIDataEntry[3];
+        for (int i = 0; i < _partyUI._partyDataEntries.Length; i++)
+        {
+            _partyUI._partyDataEntries[i] = New_Group("_partyDataEntry" + i, _partyUI._emptyEntryContainer).AddComponent<PartyUIDataEntry>();
+            Place_Controls(_partyUI._partyDataEntries[i], _partyUI._partyDataEntries[i].transform);
+        }
+        foreach (Button _answer in new[] { _partyUI._acceptInviteButton, _partyUI._declineInviteButton })
+            _answer.gameObject.AddComponent<Image>();
+        _partyUI._acceptInviteButton.onClick.AddListener(_partyUI.AcceptPartyInvite);
+        _partyUI._declineInviteButton.onClick.AddListener(_partyUI.DeclinePartyInvite);
+        _partyUI.gameObject.SetActive(true);
         QuestTrackerManager _questTracker = New_Object<QuestTrackerManager>("_questTracker", _mainMenu._inGameUIObject.transform);
         Place_Controls(_questTracker, _questTracker.transform);
         _questTracker._questTrackContainer = New_Group("_questTrackContainer", _questTracker.transform).transform;
@@ -537,7 +556,18 @@ public static class GameStart
         _prefab.GetComponent<Player>()._netTransform = _netTransform;
         _prefab.GetComponent<PlayerCombat>()._currentScriptableWeaponType = Resources.Load<ScriptableWeaponType>("WeaponTypes/Unarmed");
         _prefab.GetComponent<PlayerVisual>()._raceModelContainer = New_Group("_raceModelContainer", _prefab.transform).transform;
-        _prefab.GetComponent<ChatBehaviour>()._maxChatboxLines = 10;
+        // the chat box, game log and channel buttons, shown on the local player's screen, and its bubble over the head
+        ChatBehaviour _chat = _prefab.GetComponent<ChatBehaviour>();
+        _chat._maxChatboxLines = _chat._maxGameLogicLines = 10;
+        _chat._scriptableEmoteList = Resources.Load<ScriptableEmoteList>("Emotes/EmoteList");
+        _chat._chatChannelColors = new[] { Color.gray, Color.white };
+        Place_Controls(_chat, New_Group("_chat", _prefab.transform).transform);
+        foreach (Button _channelButton in new[] { _chat._channelButton_global, _chat._channelButton_map, _chat._channelButton_num01, _chat._channelButton_num02 })
+            _channelButton.gameObject.AddComponent<Image>();
+        _chat._channelButton_global.onClick.AddPersistentListener(_chat.OnClick_GlobalChannel);
+        _chat._channelButton_map.onClick.AddPersistentListener(_chat.OnClick_ZoneChannel);
+        _chat._channelButton_num01.onClick.AddPersistentListener(_chat.OnClick_ChannelOne);
+        _chat._channelButton_num02.onClick.AddPersistentListener(_chat.OnClick_ChannelTwo);
         PlayerCombat _combat = _prefab.GetComponent<PlayerCombat>();
         _combat._unarmedScriptableWeaponType = _combat._currentScriptableWeaponType;
         _prefab.GetComponent<PlayerCasting>()._recallSkill = Resources.Load<ScriptableSkill>("Skills/Recall");

@@ -35,9 +35,9 @@ public class PartyObjectBehavior : NetworkBehaviour
                 {
                     for (int i = 0; i < _syncPartyPeers.Count; ++i)
                     {
-                        if (_syncPartyPeers[i] != null && _syncPartyPeers[i]._partyObject != this)
+                        if (_syncPartyPeers[i] == null || _syncPartyPeers[i]._partyObject != this)
                         {
-                            Debug.Log("PeerReferencePurge: " + _syncPartyPeers[i].gameObject.name);
+                            Debug.Log("PeerReferencePurge: " + (_syncPartyPeers[i] == null ? "a lost peer" : _syncPartyPeers[i].gameObject.name));
                             _syncPartyPeers.RemoveAt(i--);
                         }
                     }

@@ -42,7 +42,7 @@ public class PartyUIDataEntry : MonoBehaviour
 
                 if (_player.TryGetComponent<PlayerStats>(out PlayerStats pS))
                 {
-                    _classIcon.sprite = pS._class._classIcon;
+                    _classIcon.sprite = pS._class != null ? pS._class._classIcon : null;
                 }
             }
 

@@ -52,7 +52,7 @@ public class PartyUIManager : MonoBehaviour
     public void Init_PartyInviteWindow()
     {
         _partyInviteElement.EnableElement(true);
-        _invitedByPrompt.text = "Invitation from: " + _partyObject._partyLeaderPlayer._nickname;
+        _invitedByPrompt.text = "Invitation from: " + Player._mainPlayer._invitedByPlayer._nickname;
 
         if (GameManager._current)
         {

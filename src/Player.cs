@@ -163,6 +163,8 @@ public partial class Player : NetworkBehaviour
 
     public void OnPartyObjectChange(PartyObjectBehavior _old, PartyObjectBehavior _new)
     {
+        if (isLocalPlayer && PartyUIManager._current != null)
+            PartyUIManager._current._partyObject = _new;
         if (_new != null)
         {
             Debug.Log("Joined Party");
@@ -453,6 +455,10 @@ public partial class Player : NetworkBehaviour
         Handle_ServerConditions();
         Handle_PartyInviteStatus();
         Handle_PartyIndicatorDisplay();
+
+        // an invite left unanswered for its time is declined
+        if (isServer && _partyInviteStatus == PartyInviteStatus.INVITED && (_partyDeclineBuffer -= Time.deltaTime) <= 0f)
+            Server_AnswerPartyInvite(PartyInviteStatus.DECLINED);
     }
 
     [Command]
@@ -743,7 +749,13 @@ public partial class Player : NetworkBehaviour
         {
             _partyObject._syncPartyPeers.Remove(this);
 
+            // a party left with one member is gone
+            if (_partyObject._syncPartyPeers.Count <= 1)
+            {
+                foreach (Player _peer in _partyObject._syncPartyPeers)
+                    _peer._partyObject = null;
             NetworkServer.Destroy(_partyObject.gameObject);
+            }
         }
 
         if (_invitedByPlayer != null)
@@ -760,6 +772,31 @@ public partial class Player : NetworkBehaviour
     public void Cmd_SetPartyInviteCondition(PartyInviteStatus _status)
     {
         _partyInviteStatus = _status;
+        Server_AnswerPartyInvite(_status);
+    }
+
+    // An accepted invite joins the inviter's party, made with the inviter as its leader when it has none; a declined one is
+    // dropped.
+    [ServerCallback]
+    public void Server_AnswerPartyInvite(PartyInviteStatus _status)
+    {
+        _partyInviteStatus = _status;
+        if (_status == PartyInviteStatus.ACCEPTED && _invitedByPlayer != null && _partyObject == null)
+        {
+            PartyObjectBehavior _party = _invitedByPlayer._partyObject;
+            if (_party == null)
+            {
+                _party = Instantiate(AtlyssNetworkManager._current._networkObjectLibrary._partyObject).GetComponent<PartyObjectBehavior>();
+                _party._partyLeaderPlayer = _invitedByPlayer;
+                NetworkServer.Spawn(_party.gameObject);
+                _party._syncPartyPeers.Add(_invitedByPlayer);
+                _invitedByPlayer._partyObject = _party;
+            }
+            _party._syncPartyPeers.Add(this);
+            _partyObject = _party;
+        }
+        else if (_status == PartyInviteStatus.DECLINED)
+            _invitedByPlayer = null;
     }
 
     [ClientCallback]

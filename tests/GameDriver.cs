@@ -42,6 +42,19 @@ public class GameDriver
         return Player._mainPlayer;
     }
 
+    // Mira hosts for others and enters the hub; Tomas, of the second save slot, joins from another machine.
+    public Player Enter_WithPeer(out Player _peer)
+    {
+        Start_Game();
+        Create_Character("Mira");
+        Create_Character("Tomas");
+        Play("call MainMenuManager.Set_MenuCondition 0", "call MainMenuManager.Set_HostMode 1");
+        Enter_Game();
+        Play("peer 1", "frames 2");
+        _peer = System.Linq.Enumerable.First(Mirror.NetworkServer.connections.Values, _conn => _conn.address == "peer1").identity.GetComponent<Player>();
+        return Player._mainPlayer;
+    }
+
     // From character select: picks the listed character and enters the game with it.
     public static void Enter_Game(int _row = 0)
     {
