@@ -626,6 +626,19 @@ public class Creep : NetworkBehaviour
     [ServerCallback]
     public void OnUnspawn(bool _isForced = false)
     {
+        // a spawner's creep that died waits out the respawn time at its spawn point, then its spawner brings it back
+        if (!_isForced && _parentCreepSpawner != null && !_parentCreepSpawner._preventRespawning)
+        {
+            if (_currentCreepCondition == CreepCondition.DEAD)
+            {
+                _currentCreepCondition = CreepCondition.SPAWNING;
+                _respawnBuffer = GameManager._current._statLogics._generalRespawnTime;
+                Transform[] _spawnPositions = _parentCreepSpawner._spawnPositions;
+                transform.position = _spawnPositions[Mathf.Max(_parentCreepSpawner._spawnedCreeps.IndexOf(this), 0) % _spawnPositions.Length].position;
+            }
+            return;
+        }
+
         if (_parentCreepSpawner != null)
             _parentCreepSpawner._spawnedCreeps.Remove(this);
 
@@ -659,6 +672,13 @@ public class Creep : NetworkBehaviour
     {
         if (!isServer) return;
 
+        // the spawner's chance to respawn is rolled each time the respawn time runs out
+        if (_parentCreepSpawner != null && UnityEngine.Random.value > _parentCreepSpawner._chanceToRespawn)
+        {
+            _respawnBuffer = GameManager._current._statLogics._generalRespawnTime;
+            return;
+        }
+
         Reset_Creep();
 
         _creepRB.velocity = Vector3.zero;
@@ -667,6 +687,8 @@ public class Creep : NetworkBehaviour
         _isTargetable = true;
 
         BaseCreep_OnSpawn();
+        if (_parentCreepSpawner != null)
+            _parentCreepSpawner.Callback_RespawnCreep(this);
     }
 
     [ClientRpc]

@@ -385,6 +385,7 @@ public static class GameStart
         _spawner._spawnerWorldTime = WorldTime.NULL;
         _spawner._creepToSpawn = Resources.Load<ScriptableCreep>("Creeps/Slime");
         _spawner._creepCount = 1;
+        _spawner._chanceToRespawn = 1f;
         New_Group("_spawnPos", _spawner.transform).AddComponent<CreepSpawnFlag>();
         _spawner.gameObject.SetActive(true);
         New_LootChest(_hub.transform, new Vector3(-4f, 0f, 4f));

@@ -314,6 +314,8 @@ public class StatusEntity : NetworkBehaviour, ITakeDamage
         {
             _creep._currentCreepCondition = CreepCondition.DEAD;
             _creep.BaseCreep_OnDeath();
+            if (_creep._parentCreepSpawner != null)
+                _creep._parentCreepSpawner._currentKillCount++;
 
             PlayerStats _killer = _damage._netObj != null ? _damage._netObj.GetComponent<PlayerStats>() : null;
             if (_killer == null)
