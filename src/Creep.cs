@@ -234,6 +234,7 @@ public class Creep : NetworkBehaviour
 
             _pathFindCtrl._rb = _creepRB;
             _pathFindCtrl._creep = this;
+            _pathFindCtrl._targetStoppingDistance = _scriptCreep._pathfindParams._stoppingDistance;
         }
 
     }
@@ -474,6 +475,7 @@ public class Creep : NetworkBehaviour
         }
 
         _creepThreatSlots.Add(_getNewSlot);
+        Server_HandleAggroParams();
     }
 
     [ServerCallback]
@@ -487,6 +489,7 @@ public class Creep : NetworkBehaviour
         if (_topTargetSlot != null && _topTargetSlot._netObj != null)
         {
             _aggroedNetObj = _topTargetSlot._netObj;
+            _pathFindCtrl._target = _aggroedNetObj.transform;
         }
     }
 

@@ -380,7 +380,7 @@ public static class GameStart
         // A spawner of slimes beside the spawn.
         CreepSpawner _spawner = New_Object<CreepSpawner>("_slimeSpawner", _hub.transform);
         _spawner.gameObject.AddComponent<NetworkIdentity>();
-        _spawner.transform.position = new Vector3(6f, 0f, 6f);
+        _spawner.transform.position = new Vector3(10f, 0f, 10f);
         _spawner._mapInstance = _hub;
         _spawner._spawnerWorldTime = WorldTime.NULL;
         _spawner._creepToSpawn = Resources.Load<ScriptableCreep>("Creeps/Slime");

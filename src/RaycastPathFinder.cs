@@ -80,7 +80,8 @@ public class RaycastPathFinder : NetworkBehaviour
 
     public void Awake ()
     {
-
+        _rb = GetComponent<Rigidbody>();
+        _creep = GetComponent<Creep>();
     }
 
 
@@ -92,7 +93,16 @@ public class RaycastPathFinder : NetworkBehaviour
     [ServerCallback]
     public void FixedUpdate ()
     {
+        // a creep moves while it lives
+        if (!_disablePathing && _target != null && (_creep == null || _creep._currentCreepCondition == CreepCondition.ACTIVE))
+            Handle_FollowTarget();
+        else if (_creep != null)
+        {
+            _creep._isMoving = false;
+            _rb.velocity = new Vector3(0f, _rb.velocity.y, 0f);
+        }
 
+        Handle_Gravity();
     }
 
 
@@ -100,7 +110,17 @@ public class RaycastPathFinder : NetworkBehaviour
     [ServerCallback]
     public void Handle_FollowTarget ()
     {
+        // straight toward the target on the ground plane, facing it, until within the stopping distance
+        Vector3 _toTarget = Vector3.Scale(_target.position - transform.position, XZ);
+        _distanceToTarget = _toTarget.magnitude;
+        _isStoppedAndNearTarget = _distanceToTarget <= _targetStoppingDistance;
 
+        if (!_dontLookAtTarget && _toTarget != Vector3.zero)
+            transform.rotation = Quaternion.LookRotation(_toTarget);
+
+        Vector3 _move = _isStoppedAndNearTarget ? Vector3.zero : _toTarget.normalized * _currentMovSpeed;
+        _rb.velocity = new Vector3(_move.x, _rb.velocity.y, _move.z);
+        _creep._isMoving = !_isStoppedAndNearTarget;
     }
 
 
@@ -124,7 +144,7 @@ public class RaycastPathFinder : NetworkBehaviour
     [ServerCallback]
     public void VelocityDash_Forward (float _velocityAmount)
     {
-
+        _rb.velocity += transform.forward * _velocityAmount;
     }
 
 
@@ -132,14 +152,14 @@ public class RaycastPathFinder : NetworkBehaviour
     [ServerCallback]
     public void ReEnable_Pathfinding ()
     {
-       
+        _disablePathing = false;
     }
 
     // --- Enables rotation towards target after this mover refuses to aim at target ---
     [ServerCallback]
     public void ReEnable_LookRotation ()
     {
-
+        _dontLookAtTarget = false;
     }
 
 
@@ -147,14 +167,19 @@ public class RaycastPathFinder : NetworkBehaviour
     [ServerCallback]
     public void Disable_Pathfinding (float _timer)
     {
-        
+        _disablePathing = true;
+        _rb.velocity = new Vector3(0f, _rb.velocity.y, 0f);
+        CancelInvoke(nameof(ReEnable_Pathfinding));
+        Invoke(nameof(ReEnable_Pathfinding), _timer);
     }
 
     // --- Disables rotation towards target after this mover refuses to aim at target ---
     [ServerCallback]
     public void Disable_LookRotation (float _timer)
     {
-
+        _dontLookAtTarget = true;
+        CancelInvoke(nameof(ReEnable_LookRotation));
+        Invoke(nameof(ReEnable_LookRotation), _timer);
     }
 
 
@@ -163,7 +188,9 @@ public class RaycastPathFinder : NetworkBehaviour
     [ServerCallback]
     public void Handle_Gravity ()
     {
-
+        _isGrounded = Physics.Raycast(transform.position + Vector3.up * 0.1f, Vector3.down, 0.2f + _groundDetection, _layer);
+        if (!_disableGravity && !_isGrounded)
+            _rb.velocity += Vector3.down * gravityScale * Time.fixedDeltaTime;
     }
 
 

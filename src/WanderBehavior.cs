@@ -19,10 +19,13 @@ public class WanderBehavior : NetworkBehaviour
 
     public void Awake()
     {
+        _wanderPositionTarget = new GameObject(name + "_wanderTarget").transform;
+        InitWander2D(GetComponent<Creep>());
     }
 
     public void Update()
     {
+        Handle_WanderingBehavior();
     }
 
     public override void OnStartClient()
@@ -33,13 +36,26 @@ public class WanderBehavior : NetworkBehaviour
     [ServerCallback]
     public void Handle_WanderingBehavior()
     {
+        // an idle creep walks to a new point about its spawn each time its wander timer runs out
+        Creep _creep = _pathFindCtrl._creep;
+        if (_disableWanderBehavior || _creep == null || _creep._aggroedNetObj != null || _creep._currentCreepCondition != CreepCondition.ACTIVE)
+            return;
 
+        _currentWanderResetTimer -= Time.deltaTime;
+        if (_currentWanderResetTimer > 0f)
+            return;
+
+        _currentWanderResetTimer = Random.Range(_wanderResetFloor, _wanderResetCeiling);
+        New_WanderPosition();
     }
 
     [ServerCallback]
     public void New_WanderPosition()
     {
-
+        Creep _creep = _pathFindCtrl._creep;
+        Vector3 _origin = _creep._parentCreepSpawner != null ? _creep._parentCreepSpawner.transform.position : transform.position;
+        Vector2 _offset = Random.insideUnitCircle * _wanderingRadius;
+        InitMoveTo(_origin + new Vector3(_offset.x, 0f, _offset.y));
     }
 
     public void InitWander2D(Creep _creep)
@@ -52,6 +68,7 @@ public class WanderBehavior : NetworkBehaviour
         _wanderingRadius = _creep._scriptCreep._pathfindParams._wanderingRadius;
         _wanderResetFloor = _creep._scriptCreep._pathfindParams._wanderResetFloor;
         _wanderResetCeiling = _creep._scriptCreep._pathfindParams._wanderResetCeiling;
+        _wanderResetTimer = _wanderResetFloor;
         _disableWanderBehavior = !_creep._scriptCreep._pathfindParams._wanderingPathfinder;
     }
 
@@ -72,6 +89,7 @@ public class WanderBehavior : NetworkBehaviour
 
     public void OnDestroy()
     {
-
+        if (_wanderPositionTarget != null)
+            Destroy(_wanderPositionTarget.gameObject);
     }
 }

@@ -32,4 +32,44 @@ public class CreepTests : GameDriver
         Assert.Empty(_slime._creepThreatSlots);
         Assert.True(Vector3.Distance(_spawner._spawnPositions[0].position, _slime.transform.position) < 1.5f);
     }
+
+    [Fact]
+    public void Wander_AnIdleSlimeWalksToPointsWithinItsRadius_AndStopsThere()
+    {
+        Enter_Hub();
+        Creep _slime = Object.FindObjectsOfType<Creep>()[0];
+        Vector3 _spawner = _slime._parentCreepSpawner.transform.position, _start = _slime.transform.position;
+        bool _moved = false, _stopped = false;
+        for (int i = 0; i < 120; i++)
+        {
+            Play("frames 10");
+            Assert.True(Vector3.Distance(_spawner, _slime.transform.position) <= 3.5f);
+            _moved |= Vector3.Distance(_start, _slime.transform.position) > 0.5f;
+            _stopped |= _moved && !_slime._isMoving;
+        }
+        Assert.True(_moved);
+        Assert.True(_stopped);
+        Assert.Null(_slime._aggroedNetObj);
+    }
+
+    [Fact]
+    public void AggroAndChase_APlayerInsideTheAwarenessIsChasedToReach_ASlimeHitFromAfarTurnsOnItsAttacker()
+    {
+        Player _player = Enter_Hub();
+        Creep _slime = Object.FindObjectsOfType<Creep>()[0];
+        _player.transform.position = _slime.transform.position + new Vector3(6f, 0f, 0f);
+        for (int i = 0; i < 60 && Vector3.Distance(_player.transform.position, _slime.transform.position) > 2.5f; i++)
+            Play("frames 10");
+        Assert.Equal(_player.netIdentity, _slime._aggroedNetObj);
+        Assert.InRange(Vector3.Distance(_player.transform.position, _slime.transform.position), 1.5f, 2.5f);
+
+        _slime.Reset_AggroParameters();
+        _slime._creepThreatSlots.Clear();
+        _player.transform.position = _slime.transform.position + new Vector3(15f, 0f, 0f);
+        Play("frames 2");
+        _slime._statusEntity.Take_Damage(new DamageStruct { _netObj = _player.netIdentity, _damageValue = 1, _threatAmount = 10 });
+        Play("frames 30");
+        Assert.Equal(_player.netIdentity, _slime._aggroedNetObj);
+        Assert.True(Vector3.Distance(_player.transform.position, _slime.transform.position) < 14f);
+    }
 }
