@@ -167,6 +167,11 @@ public class Creep : NetworkBehaviour
     {
         Destroy(_scriptStatModifier);
         _scriptStatModifier = Resources.Load(_statModifierTag, typeof(ScriptableStatModifier)) as ScriptableStatModifier;
+
+        // its stats follow the modifier, its health filled to the new most
+        Apply_BaseCreepData();
+        if (isServer)
+            _statusEntity.Server_HandleHPInitialize(_statStruct.Server_AssignMaxHealth());
     }
 
     public void OnChangeAggroTarget(NetworkIdentity _old, NetworkIdentity _new)

@@ -414,6 +414,10 @@ public class CreepSpawner : NetworkBehaviour
 
         _baseCreepObj.SetNetworkComponents(true);
 
+        // the spawner's modifier slots roll for an elite, the first slot that hits
+        StatModifierSlot _eliteSlot = System.Array.Find(_creepModifierSlots, _slot => Random.value < _slot._modifierChance);
+        _baseCreepObj._statModifierTag = _eliteSlot != null ? _eliteSlot._equipModifierTag : "";
+
         _baseCreepObj._statusEntity._currentHealth = _baseCreepObj._statusEntity._maxHealth;
         _baseCreepObj._statusEntity.Restore_CreatureStamina(-1);
 

@@ -378,16 +378,7 @@ public static class GameStart
         typeof(PlayerJumpCollider).GetField("_gravityMod", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_jumpPad, 0.5f);
 
         // A spawner of slimes beside the spawn.
-        CreepSpawner _spawner = New_Object<CreepSpawner>("_slimeSpawner", _hub.transform);
-        _spawner.gameObject.AddComponent<NetworkIdentity>();
-        _spawner.transform.position = new Vector3(10f, 0f, 10f);
-        _spawner._mapInstance = _hub;
-        _spawner._spawnerWorldTime = WorldTime.NULL;
-        _spawner._creepToSpawn = Resources.Load<ScriptableCreep>("Creeps/Slime");
-        _spawner._creepCount = 1;
-        _spawner._chanceToRespawn = 1f;
-        New_Group("_spawnPos", _spawner.transform).AddComponent<CreepSpawnFlag>();
-        _spawner.gameObject.SetActive(true);
+        New_SlimeSpawner(_hub, "_slimeSpawner", new Vector3(10f, 0f, 10f));
         New_LootChest(_hub.transform, new Vector3(-4f, 0f, 4f));
         // the quest givers south of the spawn, and the old well that the well's quest sends the player to
         New_QuestTrigger(_hub, "_slimeCullGiver", new Vector3(3f, 0f, -4f), "Quests/SlimeCull", QuestTriggerCondition.ENABLE_BEFORE_QUEST, "");
@@ -437,7 +428,11 @@ public static class GameStart
     // A field map: its instance, open to combat between flagged players, with ground and a spawn point.
     private static void Build_FieldScene()
     {
-        New_MapInstance("_fieldInstance", "Field", ZoneType.Field, "fieldSpawn").gameObject.SetActive(true);
+        MapInstance _field = New_MapInstance("_fieldInstance", "Field", ZoneType.Field, "fieldSpawn");
+        // slimes of the field, one in five an elite
+        New_SlimeSpawner(_field, "_fieldSlimeSpawner", new Vector3(0f, 0f, 15f))._creepModifierSlots = new[] { new StatModifierSlot {
+            _equipModifierTag = "StatModifiers/Elite", _modifierChance = 0.2f, _equipModifier = Resources.Load<ScriptableStatModifier>("StatModifiers/Elite") } };
+        _field.gameObject.SetActive(true);
     }
 
     // A dungeon map: its instance with the pattern manager that tallies the keys its players pick up, one key, and the
@@ -494,6 +489,22 @@ public static class GameStart
         _trigger._questTriggerTag = _triggerTag;
         _trigger._netTriggerToInvoke = null;
         _trigger.gameObject.SetActive(true);
+    }
+
+    // A spawner of one slime on the map, always respawning it.
+    private static CreepSpawner New_SlimeSpawner(MapInstance _map, string _name, Vector3 _position)
+    {
+        CreepSpawner _spawner = New_Object<CreepSpawner>(_name, _map.transform);
+        _spawner.gameObject.AddComponent<NetworkIdentity>();
+        _spawner.transform.position = _position;
+        _spawner._mapInstance = _map;
+        _spawner._spawnerWorldTime = WorldTime.NULL;
+        _spawner._creepToSpawn = Resources.Load<ScriptableCreep>("Creeps/Slime");
+        _spawner._creepCount = 1;
+        _spawner._chanceToRespawn = 1f;
+        New_Group("_spawnPos", _spawner.transform).AddComponent<CreepSpawnFlag>();
+        _spawner.gameObject.SetActive(true);
+        return _spawner;
     }
 
     // A map's instance (made inactive) with its zone, ground and the spawn points of the given tags.

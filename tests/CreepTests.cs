@@ -72,4 +72,24 @@ public class CreepTests : GameDriver
         Assert.Equal(_player.netIdentity, _slime._aggroedNetObj);
         Assert.True(Vector3.Distance(_player.transform.position, _slime.transform.position) < 14f);
     }
+
+    [Fact]
+    public void Elite_TheFieldSpawnersModifierRollMakesAnEliteWithItsHigherStatsAndExperience()
+    {
+        Player _player = Enter_Hub();
+        _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
+        Play("frames 120");
+        Creep _slime = System.Array.Find(Object.FindObjectsOfType<Creep>(), x => x._parentCreepSpawner.name == "_fieldSlimeSpawner");
+        _slime._parentCreepSpawner._creepModifierSlots[0]._modifierChance = 1f;
+        _slime._statusEntity.Server_OnDeath(new DamageStruct { _netObj = _player.netIdentity });
+        for (int i = 0; i < 100 && _slime._currentCreepCondition != CreepCondition.ACTIVE; i++)
+            Play("frames 10");
+        Play("frames 2");
+
+        Assert.Equal("Elite", _slime._scriptStatModifier._modifierTag);
+        Assert.Equal(90, _slime._statStruct._maxHealth);
+        Assert.Equal(90, _slime._statusEntity._currentHealth);
+        Assert.Equal(25, _slime._statStruct._attackPower);
+        Assert.Equal(180, _slime._statStruct._experience);
+    }
 }

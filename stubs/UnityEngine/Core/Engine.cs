@@ -154,6 +154,7 @@ namespace UnityEngine
             }
             else
             {
+                if (Resources.IsAsset(obj)) { Debug.LogError("Destroying assets is not permitted to avoid data loss."); return; }
                 if (obj is ScriptableObject) Call(obj, "OnDestroy");
                 obj.m_destroyed = true;
             }

@@ -11,6 +11,7 @@ namespace UnityEngine
         sealed class Pending { public string name; public Type type; public Action<object> set; }
 
         static SortedDictionary<string, Object> s_assets;
+        internal static bool IsAsset(Object obj) => s_assets != null && s_assets.ContainsValue(obj);
         static readonly Dictionary<string, Object> s_named = new Dictionary<string, Object>();
         static readonly List<Pending> s_pending = new List<Pending>();
         static Dictionary<string, Type> s_types;
