@@ -634,8 +634,10 @@ public class Creep : NetworkBehaviour
     [ServerCallback]
     public void OnUnspawn(bool _isForced = false)
     {
-        // a spawner's creep that died waits out the respawn time at its spawn point, then its spawner brings it back
-        if (!_isForced && _parentCreepSpawner != null && !_parentCreepSpawner._preventRespawning)
+        // a creep that died, still held by its spawner, waits out the respawn time at its spawn point, then its spawner
+        // brings it back; one the spawner let go of is gone
+        if (!_isForced && _parentCreepSpawner != null && !_parentCreepSpawner._preventRespawning && _parentCreepSpawner._spawnedCreeps.Contains(this)
+            && _currentCreepCondition != CreepCondition.ACTIVE)
         {
             if (_currentCreepCondition == CreepCondition.DEAD)
             {
