@@ -283,7 +283,7 @@ public class ChatBehaviour : NetworkBehaviour
             return;
 
         // an emote command plays its animation, once the last emote's buffer has run out
-        EmoteCommand _emote = Array.Find(_scriptableEmoteList._emoteCommandList, _e => _e._emoteChatCommand == _message);
+        EmoteCommand _emote = Find_EmoteCommand(_message);
         if (_emote != null)
         {
             if (_emoteBuffer > 0f)
@@ -295,10 +295,16 @@ public class ChatBehaviour : NetworkBehaviour
         Cmd_SendChatMessage(_message, _setChatChannel);
     }
 
+    // The emote of the emote list whose command the message is, if any.
+    public EmoteCommand Find_EmoteCommand(string _message)
+    {
+        return Array.Find(_scriptableEmoteList._emoteCommandList, _e => _e._emoteChatCommand == _message);
+    }
+
     [Command]
     public void Cmd_SendChatMessage(string _message, ChatChannel _chatChannel)
     {
-        EmoteCommand _emote = Array.Find(_scriptableEmoteList._emoteCommandList, _e => _e._emoteChatCommand == _message);
+        EmoteCommand _emote = Find_EmoteCommand(_message);
         _lastMessage = _message;
         Rpc_RecieveChatMessage(_emote != null ? _player._nickname + " " + _emote._emoteChatMessage : _player._nickname + ": " + _message, _emote != null, _chatChannel);
     }

@@ -291,7 +291,7 @@ public static class GameStart
         _select.gameObject.SetActive(true);
 
         // A private serialized field, linked as the scene links it.
-        typeof(ProfileDataManager).GetField("_charSelectManager", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_profileDataManager, _select);
+        Set_Hidden(_profileDataManager, "_charSelectManager", _select);
 
         CharacterCreationManager _create = New_Object<CharacterCreationManager>("_characterCreationManager", _createUI);
         _mainMenu._characterCreationManager = _create;
@@ -371,11 +371,11 @@ public static class GameStart
         New_Box("_ropeLength", _rope.transform, new Vector3(10f, 5f, 0f), new Vector3(1f, 10f, 1f), true).gameObject.tag = "Rope";
         New_Box("_ropeBottomCap", _rope.transform, new Vector3(10f, -2f, 0f), Vector3.one, true).gameObject.AddComponent<LadderEndCap>()._bottomEndcap = true;
         LadderEndCap _topCap = New_Box("_ropeTopCap", _rope.transform, new Vector3(10f, 20f, 0f), Vector3.one, true).gameObject.AddComponent<LadderEndCap>();
-        typeof(LadderEndCap).GetField("_topEndCapJumpForce", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_topCap, 4f);
+        Set_Hidden(_topCap, "_topEndCapJumpForce", 4f);
         New_Box("_water", _hub.transform, new Vector3(-10f, 1.5f, 0f), new Vector3(6f, 4f, 6f), true).gameObject.layer = LayerMask.NameToLayer("Water");
         PlayerJumpCollider _jumpPad = New_Box("_jumpPad", _hub.transform, new Vector3(0f, 0.5f, 10f), new Vector3(2f, 1f, 2f), true).gameObject.AddComponent<PlayerJumpCollider>();
-        typeof(PlayerJumpCollider).GetField("_upwardsForce", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_jumpPad, 12f);
-        typeof(PlayerJumpCollider).GetField("_gravityMod", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_jumpPad, 0.5f);
+        Set_Hidden(_jumpPad, "_upwardsForce", 12f);
+        Set_Hidden(_jumpPad, "_gravityMod", 0.5f);
 
         // A spawner of slimes beside the spawn.
         New_SlimeSpawner(_hub, "_slimeSpawner", new Vector3(10f, 0f, 10f));
@@ -415,13 +415,13 @@ public static class GameStart
         }
         foreach ((string _field, object _value) in new (string, object)[] { ("_nameTagElement", _traderTag), ("_navigationWaypoints", _stalls), ("_moveSpeed", 2f),
             ("_setShopKeepResetTimer", 10), ("_setShopKeepResetBuffer", 1f) })
-            typeof(NetNPC).GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_trader, _value);
+            Set_Hidden(_trader, _field, _value);
         _trader.gameObject.SetActive(true);
 
         // a hint about the quest givers, shown once to a player walking past them
         LexiconTrigger _lexicon = New_Box("_questHint", _hub.transform, new Vector3(0f, 0f, -3f), new Vector3(8f, 2f, 1f), true).gameObject.AddComponent<LexiconTrigger>();
-        typeof(LexiconTrigger).GetField("_lexiconInfo", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_lexicon, "Walk into a quest giver to take its quest; J opens the quest log.");
-        typeof(LexiconTrigger).GetField("_onlyTriggerOnce", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_lexicon, true);
+        Set_Hidden(_lexicon, "_lexiconInfo", "Walk into a quest giver to take its quest; J opens the quest log.");
+        Set_Hidden(_lexicon, "_onlyTriggerOnce", true);
         _hub.gameObject.SetActive(true);
     }
 
@@ -468,8 +468,8 @@ public static class GameStart
         _trigger._triggerMessage = new TriggerMessage { _triggerMessageArray = new string[0] };
         UnityEngine.Events.UnityEvent _onTrigger = new UnityEngine.Events.UnityEvent();
         _onTrigger.AddListener(_action);
-        typeof(NetTrigger).GetField("_OnTriggerEvent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_trigger, _onTrigger);
-        typeof(NetTrigger).GetField("_triggerCollider", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_trigger, _collider);
+        Set_Hidden(_trigger, "_OnTriggerEvent", _onTrigger);
+        Set_Hidden(_trigger, "_triggerCollider", _collider);
         return _trigger;
     }
 
@@ -518,7 +518,7 @@ public static class GameStart
         // left unset in the scene: no host colliders, no day and night
         _map._environmentGroup = null;
         _map._terrainCollider = null;
-        typeof(MapInstance).GetField("_directionalLightObj", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_map, null);
+        Set_Hidden(_map, "_directionalLightObj", null);
         foreach (string _spawnTag in _spawnTags)
         {
             SpawnPoint _spawnPoint = New_Group(_spawnTag, _map.transform).AddComponent<SpawnPoint>();
@@ -657,17 +657,25 @@ public static class GameStart
 
     // The player's skills menu, a window hidden until its hotkey: the skill point counter, the novice, class and sub-class
     // tabs with their lists, the prompt of a chosen skill, and the row each listed skill takes.
-    private static void New_SkillsMenu(GameObject _player)
+    // A menu under the player, closed until its hotkey, holding its cell with the cell's controls; made active by the caller.
+    private static T New_PlayerMenu<T>(GameObject _player, string _name) where T : Component
     {
-        GameObject _menu = New_Group("_skillsMenu", _player.transform);
+        GameObject _menu = New_Group(_name, _player.transform);
         _menu.SetActive(false);
         Add_MenuElement(_menu, false);
-        SkillsMenuCell _cell = _menu.AddComponent<SkillsMenuCell>();
+        T _cell = _menu.AddComponent<T>();
         Place_Controls(_cell, _menu.transform);
+        return _cell;
+    }
+
+    private static void New_SkillsMenu(GameObject _player)
+    {
+        SkillsMenuCell _cell = New_PlayerMenu<SkillsMenuCell>(_player, "_skillsMenu");
+        Transform _menu = _cell.transform;
         Transform _lists = New_Group("_skillLists", _menu.transform).transform;
         foreach (string _list in new[] { "_noviceSkillContent", "_classSkillContent", "_tier2SkillContent" })
-            typeof(SkillsMenuCell).GetField(_list, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_cell, New_Group(_list, _lists).transform);
-        _menu.SetActive(true);
+            Set_Hidden(_cell, _list, New_Group(_list, _lists).transform);
+        _menu.gameObject.SetActive(true);
 
         SkillListDataEntry _row = EngineLoop.NewPrefab("_skillListEntry").AddComponent<SkillListDataEntry>();
         _row._dataNameText = _row.gameObject.AddComponent<Text>();
@@ -680,11 +688,8 @@ public static class GameStart
     // goods) with their four tab buttons, its equip slots, and the row prefab that lists an item with its count.
     private static void New_ItemMenu(GameObject _player)
     {
-        GameObject _menu = New_Group("_itemMenu", _player.transform);
-        _menu.SetActive(false);
-        Add_MenuElement(_menu, false);
-        ItemMenuCell _cell = _menu.AddComponent<ItemMenuCell>();
-        Place_Controls(_cell, _menu.transform);
+        ItemMenuCell _cell = New_PlayerMenu<ItemMenuCell>(_player, "_itemMenu");
+        Transform _menu = _cell.transform;
         Transform _lists = New_Group("_itemLists", _menu.transform).transform;
         _cell._itemCell_gearContent = New_Group("_itemCell_gearContent", _lists).transform;
         _cell._itemCell_consumableContent = New_Group("_itemCell_consumableContent", _lists).transform;
@@ -701,8 +706,8 @@ public static class GameStart
             Place_Controls(_equipSlots[i], _equipSlots[i].transform);
         }
         foreach ((string _field, object _value) in new (string, object)[] { ("_slotContainer", _lists), ("_inventoryTabButtons", _tabs), ("_equipSlots", _equipSlots) })
-            typeof(ItemMenuCell).GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_cell, _value);
-        _menu.SetActive(true);
+            Set_Hidden(_cell, _field, _value);
+        _menu.gameObject.SetActive(true);
 
         ItemListDataEntry _row = EngineLoop.NewPrefab("_itemListEntry").AddComponent<ItemListDataEntry>();
         _row._dataNameText = _row.gameObject.AddComponent<Text>();
@@ -716,11 +721,8 @@ public static class GameStart
     // view, its objective item and up to five item rewards.
     private static void New_QuestMenu(GameObject _player)
     {
-        GameObject _menu = New_Group("_questMenu", _player.transform);
-        _menu.SetActive(false);
-        Add_MenuElement(_menu, false);
-        QuestMenuCell _cell = _menu.AddComponent<QuestMenuCell>();
-        Place_Controls(_cell, _menu.transform);
+        QuestMenuCell _cell = New_PlayerMenu<QuestMenuCell>(_player, "_questMenu");
+        Transform _menu = _cell.transform;
         QuestMenuCellSlot[] _slots = new QuestMenuCellSlot[5];
         for (int i = 0; i < _slots.Length; i++)
         {
@@ -729,18 +731,18 @@ public static class GameStart
             GameObject _statusIcon = New_Group("_questStatusIcon", _slots[i].transform);
             New_Group("_inProgress", _statusIcon.transform).AddComponent<Image>();
             New_Group("_completed", _statusIcon.transform).AddComponent<Image>();
-            typeof(QuestMenuCellSlot).GetField("_questStatusIconObject", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_slots[i], _statusIcon);
+            Set_Hidden(_slots[i], "_questStatusIconObject", _statusIcon);
         }
         ItemListDataEntry[] _rewards = new ItemListDataEntry[5];
         for (int i = 0; i < _rewards.Length; i++)
             _rewards[i] = New_QuestItemEntry("_itemReward" + i, _menu.transform);
         foreach ((string _field, object _value) in new (string, object)[] { ("_questMenuCellSlots", _slots), ("_itemRewardDataEntries", _rewards),
             ("_objectiveItemEntry", New_QuestItemEntry("_objectiveItem", _menu.transform)) })
-            typeof(QuestMenuCell).GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_cell, _value);
+            Set_Hidden(_cell, _field, _value);
         Button _abandonButton = (Button)typeof(QuestMenuCell).GetField("_abandonQuestButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_cell);
         _abandonButton.gameObject.AddComponent<Image>();
         _abandonButton.onClick.AddPersistentListener(_cell.Button_onClick_AbandonQuest);
-        _menu.SetActive(true);
+        _menu.gameObject.SetActive(true);
     }
 
     // An item row of the quest menu: its item slot, then its count texts.
@@ -850,6 +852,12 @@ public static class GameStart
                 if (typeof(Component).IsAssignableFrom(_field.FieldType) && _field.FieldType != _component.GetType() && _field.FieldType != typeof(NetworkIdentity) && !(_field.GetValue(_component) is Component _held && _held.transform.IsChildOf(_object.transform))
                     && _object.GetComponent(_field.FieldType) is Component _sibling)
                     _field.SetValue(_component, _sibling);
+    }
+
+    // A serialized private field of a component, set as the scene would set it.
+    private static void Set_Hidden(object _owner, string _field, object _value)
+    {
+        _owner.GetType().GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_owner, _value);
     }
 
     private static void Add_Options(Dropdown _dropdown, params string[] _options)

@@ -37,6 +37,11 @@ public class ItemDropEntity : NetworkBehaviour {
     }
 
     #region - DROP LOOT FUNCTIONS -
+    // A drop falls from a little above the entity, scattered about it.
+    public Vector3 Get_DropPosition() {
+        return transform.position + new Vector3(Random.Range(-0.5f, 0.5f), 0.5f, Random.Range(-0.5f, 0.5f));
+    }
+
     //Client call to handle the ItemDropEntity while in MidCombat or not
     [ClientCallback]
     public void Interactable_DropItems() {
@@ -55,7 +60,7 @@ public class ItemDropEntity : NetworkBehaviour {
         _rate = Mathf.Clamp(_rate, 1, Mathf.Max(_amount, 1));
         for (_currentCoinRate = 0; _currentCoinRate < _rate && _amount > 0; _currentCoinRate++) {
             int _coinAmount = _amount / _rate + (_currentCoinRate == 0 ? _amount % _rate : 0);
-            GameManager._current.Server_SpawnNetItemObject(gameObject, new ItemData { _itemName = "" }, _dropTaggedID, transform.position + new Vector3(Random.Range(-0.5f, 0.5f), 0.5f, Random.Range(-0.5f, 0.5f)), _coinAmount, gameObject.scene);
+            GameManager._current.Server_SpawnNetItemObject(gameObject, new ItemData { _itemName = "" }, _dropTaggedID, Get_DropPosition(), _coinAmount, gameObject.scene);
             yield return new WaitForSeconds(0.1f);
         }
     }
@@ -75,7 +80,7 @@ public class ItemDropEntity : NetworkBehaviour {
             }
             _queriedItemDrops.Add(_itemDrop);
             ItemData _itemData = new ItemData { _itemName = _itemDrop._item._itemName, _quantity = _itemDrop._dropQuantity, _maxQuantity = _itemDrop._item._maxStackAmount };
-            GameManager._current.Server_SpawnNetItemObject(gameObject, _itemData, _netIDTag, transform.position + new Vector3(Random.Range(-0.5f, 0.5f), 0.5f, Random.Range(-0.5f, 0.5f)), 0, gameObject.scene);
+            GameManager._current.Server_SpawnNetItemObject(gameObject, _itemData, _netIDTag, Get_DropPosition(), 0, gameObject.scene);
         }
     }
     #endregion

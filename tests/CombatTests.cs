@@ -1,26 +1,9 @@
-using System.Linq;
-using Mirror;
 using UnityEngine;
 using Xunit;
 
 // Stats and combat, played through the program's start: the local player and the hub's slime.
 public class CombatTests : GameDriver
 {
-    // The player stands before the hub's slime, facing it, and swings at it.
-    static Creep Face_Slime(Player _player)
-    {
-        Creep _slime = Object.FindObjectsOfType<Creep>()[0];
-        _player.transform.position = _slime.transform.position - new Vector3(0f, 0f, 1.5f);
-        Play("frames 2");
-        return _slime;
-    }
-
-    static void Swing(int _times)
-    {
-        for (int i = 0; i < _times; i++)
-            Play("key Mouse0", "frames 20");
-    }
-
     [Fact]
     public void MeleeHit_LowersTheCreepsHealthByTheStats_TheKillGivesTheAttackerExperience()
     {
@@ -174,14 +157,7 @@ public class CombatTests : GameDriver
     [Fact]
     public void Pvp_FlaggedPlayersHurtEachOther_NotAnUnflaggedOne_NorPastTheLevelLimit_AndNeverInASafeZone()
     {
-        Start_Game();
-        Create_Character("Mira");
-        Create_Character("Tomas");
-        Play("call MainMenuManager.Set_MenuCondition 0", "call MainMenuManager.Set_HostMode 1");
-        Enter_Game();
-        Play("peer 1", "frames 2");
-        Player _host = Player._mainPlayer;
-        Player _peer = NetworkServer.connections.Values.First(_conn => _conn.address == "peer1").identity.GetComponent<Player>();
+        Player _host = Enter_WithPeer(out Player _peer);
 
         Play("key P", "frames 2");
         Assert.Equal(VersusCondition.PVE, _host._pPvp._currentVersusCondition);

@@ -11,10 +11,7 @@ public class CreepTests : GameDriver
         Creep _slime = Object.FindObjectsOfType<Creep>()[0];
         CreepSpawner _spawner = _slime._parentCreepSpawner;
         _slime.transform.position += new Vector3(4f, 0f, 0f);
-        _player.transform.position = _slime.transform.position - new Vector3(0f, 0f, 1.5f);
-        Play("frames 2");
-        for (int i = 0; i < 3 && !_slime._statusEntity._isDead; i++)
-            Play("key Mouse0", "frames 20");
+        Kill_Slime(_player);
         Assert.True(_slime._statusEntity._isDead);
         Assert.Equal(1, _spawner._currentKillCount);
 

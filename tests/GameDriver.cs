@@ -42,6 +42,31 @@ public class GameDriver
         return Player._mainPlayer;
     }
 
+    // The player stands before the hub's slime, facing it.
+    public static Creep Face_Slime(Player _player)
+    {
+        Creep _slime = UnityEngine.Object.FindObjectsOfType<Creep>()[0];
+        _player.transform.position = _slime.transform.position - new Vector3(0f, 0f, 1.5f);
+        Play("frames 2");
+        return _slime;
+    }
+
+    public static void Swing(int _times)
+    {
+        for (int i = 0; i < _times; i++)
+            Play("key Mouse0", "frames 20");
+    }
+
+    // The player kills the hub's slime with its sword, then waits for the drops to settle.
+    public static Creep Kill_Slime(Player _player)
+    {
+        Creep _slime = Face_Slime(_player);
+        for (int i = 0; i < 3 && !_slime._statusEntity._isDead; i++)
+            Swing(1);
+        Play("frames 60");
+        return _slime;
+    }
+
     // Mira hosts for others and enters the hub; Tomas, of the second save slot, joins from another machine.
     public Player Enter_WithPeer(out Player _peer)
     {

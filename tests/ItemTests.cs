@@ -15,18 +15,6 @@ public class ItemTests : GameDriver
         _inventory = _player._pInventory;
     }
 
-    // The player kills the hub's slime with its sword, then waits for the drops to settle.
-    Creep Kill_Slime()
-    {
-        Creep _slime = Object.FindObjectsOfType<Creep>()[0];
-        _player.transform.position = _slime.transform.position - new Vector3(0f, 0f, 1.5f);
-        Play("frames 2");
-        for (int i = 0; i < 3 && !_slime._statusEntity._isDead; i++)
-            Play("key Mouse0", "frames 20");
-        Play("frames 60");
-        return _slime;
-    }
-
     static Net_ItemObject[] Drops(string _itemName) =>
         Object.FindObjectsOfType<Net_ItemObject>().Where(x => _itemName == null ? x._currencyDropAmount > 0 : x._syncItemData._itemName == _itemName).ToArray();
 
@@ -41,7 +29,7 @@ public class ItemTests : GameDriver
     public void Loot_TheSlimesDeathDropsItsItemsAndGold_TaggedToItsKiller()
     {
         Enter();
-        Kill_Slime();
+        Kill_Slime(_player);
 
         Net_ItemObject _gel = Assert.Single(Drops("Slime Gel"));
         Assert.Equal(2, _gel._syncItemData._quantity);
@@ -67,7 +55,7 @@ public class ItemTests : GameDriver
     public void PickUp_StacksTheItemAndPursesTheGold_RefusesAnotherPlayersDropAndAFullInventory()
     {
         Enter();
-        Kill_Slime();
+        Kill_Slime(_player);
         _inventory._inventorySlots.Add(new ItemData { _itemName = "Slime Gel", _quantity = 19, _maxQuantity = 20 });
 
         Pick_Up(Drops("Slime Gel")[0]);

@@ -26,16 +26,6 @@ public class QuestTests : GameDriver
 
     bool Holds(string _quest) => _quests._questProgressData.Exists(x => x._questTag == _quest);
 
-    void Kill_Slime()
-    {
-        Creep _slime = Object.FindObjectsOfType<Creep>()[0];
-        _player.transform.position = _slime.transform.position - new Vector3(0f, 0f, 1.5f);
-        Play("frames 2");
-        for (int i = 0; i < 3 && !_slime._statusEntity._isDead; i++)
-            Play("key Mouse0", "frames 20");
-        Play("frames 60");
-    }
-
     [Fact]
     public void Accept_AGiverOrAQuestItemHandsOutItsQuest_NotToAPlayerWithoutItsEarlierQuest_NorTwice()
     {
@@ -59,7 +49,7 @@ public class QuestTests : GameDriver
         Enter();
         Visit("_slimeCullGiver");
         int _exp = 100 * (_player._pStats._currentLevel - 1) + _player._pStats._currentExp;
-        Kill_Slime();
+        Kill_Slime(_player);
 
         Assert.False(Holds("Slime Cull"));
         Assert.True(_quests._finishedQuests.ContainsKey("Slime Cull"));
@@ -78,7 +68,7 @@ public class QuestTests : GameDriver
     {
         Enter();
         Visit("_gelGatheringGiver");
-        Kill_Slime();
+        Kill_Slime(_player);
         Net_ItemObject _gel = Object.FindObjectsOfType<Net_ItemObject>().First(x => x._syncItemData._itemName == "Slime Gel");
         _player.transform.position = _gel.transform.position;
         Play("frames 2", "key E", "frames 30");
@@ -105,7 +95,7 @@ public class QuestTests : GameDriver
         Assert.False(Holds("Gel Gathering"));
         Assert.True(Holds("Slime Cull"));
 
-        Kill_Slime();
+        Kill_Slime(_player);
         Visit("_wellQuestGiver");
         Play("call InGameUI.Disconnect_Game", "frames 60", "call MainMenuManager.Set_HostMode 0");
         Enter_Game();
@@ -141,7 +131,7 @@ public class QuestTests : GameDriver
         Assert.Equal(new[] { "Slime Cull", "Gel Gathering" }, _rows.Select(x => x._trackQuestNameText.text));
         Assert.Equal(new[] { "0 / 1", "0 / 2" }, _rows.Select(x => x._trackElementText.text));
 
-        Kill_Slime();
+        Kill_Slime(_player);
         Assert.Equal("Gel Gathering", Assert.Single(QuestTrackerManager._current._questTrackElements)._trackQuestNameText.text);
         Assert.Equal("1 / 5", Shown("_questLogCounterText"));
     }
