@@ -106,6 +106,8 @@ public class CreepArena : NetworkBehaviour
             }
         }
 
+        Server_InitArenaSession();
+
         if(_patternInstanceManager == null)
         {
             if(transform.parent.GetComponent<PatternInstanceManager>() != null)
@@ -178,6 +180,10 @@ public class CreepArena : NetworkBehaviour
                 if (_currentResetBuffer <= 0)
                 {
                     _currentResetBuffer = 0;
+
+                    // no living player stayed in the running arena: it resets
+                    if (_arenaEnabled)
+                        Server_EndCreepArenaSession();
                 }
             }
 
@@ -280,6 +286,51 @@ public class CreepArena : NetworkBehaviour
         {
             _currentResetBuffer = 10;
         }
+
+        // the slot of the arena's difficulty, from its first wave
+        _setArenaSlot = System.Array.Find(_creepArenaSlots, _slot => _slot != null && _slot._zoneDifficulty == _setDifficulty) ?? _creepArenaSlots[0];
+        _currentWave = 0;
+    }
+
+    // The spawner's creeps of the current wave, in the spawner's order.
+    [ServerCallback]
+    public void Server_SpawnWave()
+    {
+        _creepSpawnerObject.Init_CreepArenaSpawnPool();
+        _creepSpawnerObject.StartCoroutine(_creepSpawnerObject.Init_SpawnedCreeps(_creepSpawnerObject._spawnInitializeTime));
+    }
+
+    // A creep of the running arena died: a cleared wave brings the next, and the last one's end completes the arena and
+    // shows its chests (one of them when they are randomized).
+    [ServerCallback]
+    public void Server_CountWaveKill()
+    {
+        if (!_arenaEnabled)
+            return;
+
+        _killedCreepsInWave++;
+
+        if (_killedCreepsInWave < Creep_OrderCollection.Length)
+            return;
+
+        _killedCreepsInWave = 0;
+
+        if (_currentWave + 1 < _setArenaSlot._creepArenaWaves.Length)
+        {
+            _currentWave++;
+            Server_SpawnWave();
+            return;
+        }
+
+        _arenaCompleted = true;
+        _arenaEnabled = false;
+
+        int _randomChest = _randomize_activateChests ? Random.Range(0, _creepArenaChests.Length) : -1;
+        for (int i = 0; i < _creepArenaChests.Length; i++)
+        {
+            if (_randomChest < 0 || i == _randomChest)
+                _creepArenaChests[i].Appear_Chest();
+        }
     }
 
     [ServerCallback]
@@ -312,6 +363,9 @@ public class CreepArena : NetworkBehaviour
                     _creepSpawnerObject._spawnedCreeps[i]._respawnBuffer = 0.1f;
                 }
             }
+
+            // the creeps of the run that ended go, for the next run to start from its first wave
+            _creepSpawnerObject.Init_DestroyAllSpawnedCreeps();
         }
     }
 
@@ -330,6 +384,16 @@ public class CreepArena : NetworkBehaviour
                     if (teleportableObject._isDead)
                     {
                         return;
+                    }
+
+                    // a living player keeps the running arena from resetting, and starts a ready one
+                    _currentResetBuffer = Mathf.Max(_currentResetBuffer, _arenaResetTime);
+
+                    if (_arenaReady && !_arenaEnabled && !_arenaCompleted && _colliderBuffer <= 0)
+                    {
+                        Server_InitArenaSession();
+                        _arenaEnabled = true;
+                        Server_SpawnWave();
                     }
 
                     if (teleportableObject._joinedCreepArenas.Contains(_patternInstanceManager))

@@ -346,10 +346,9 @@ public class CreepSpawner : NetworkBehaviour
             {
                 int _creepIndex = _creepSpawnIndexes[i];
 
-                Creep _creepObject = _spawnedCreeps[_creepIndex];
-
-                Set_CreepSpawnPosition(this.transform.GetChild(_creepIndex));
-                Init_CreepSpawn(_creepObject);
+                // a new creep of the wave's pool, at the wave's spawn position
+                Transform[] _wavePositions = _creepArena._setArenaSlot._creepArenaWaves[_creepArena._currentWave]._waveSpawnPositions;
+                Server_NewCreepObject(_creepArena.Creep_OrderCollection[_creepIndex], _wavePositions[_creepIndex % _wavePositions.Length]);
             }
         }
 
@@ -362,15 +361,16 @@ public class CreepSpawner : NetworkBehaviour
     }
     
     [ServerCallback]
-    public void Server_NewCreepObject()
+    public void Server_NewCreepObject(ScriptableCreep _creepAsset = null, Transform _spawnPosition = null)
     {
         int _spawnPosIndex = CurrentSpawnIndex;
-        GameObject _creepObj = GameObject.Instantiate(_creepToSpawn._creepObject);
-        _creepObj.transform.position = _spawnPositions[_spawnPosIndex].position;
-        _creepObj.transform.rotation = _spawnPositions[_spawnPosIndex].rotation;
+        _spawnPosition = _spawnPosition ?? _spawnPositions[_spawnPosIndex];
+        GameObject _creepObj = GameObject.Instantiate((_creepAsset ?? _creepToSpawn)._creepObject);
+        _creepObj.transform.position = _spawnPosition.position;
+        _creepObj.transform.rotation = _spawnPosition.rotation;
         UnityEngine.SceneManagement.SceneManager.MoveGameObjectToScene(_creepObj, gameObject.scene);
 
-        Set_CreepSpawnPosition(_spawnPositions[_spawnPosIndex]);
+        Set_CreepSpawnPosition(_spawnPosition);
 
         Creep _creep = _creepObj.GetComponent<Creep>();
         _creep._parentCreepSpawner = this;

@@ -379,7 +379,7 @@ public static class GameStart
 
         // A spawner of slimes beside the spawn.
         New_SlimeSpawner(_hub, "_slimeSpawner", new Vector3(10f, 0f, 10f));
-        New_LootChest(_hub.transform, new Vector3(-4f, 0f, 4f));
+        New_LootChest(_hub.transform, new Vector3(-4f, 0f, 4f)).gameObject.AddComponent<NetworkIdentity>();
         // the quest givers south of the spawn, and the old well that the well's quest sends the player to
         New_QuestTrigger(_hub, "_slimeCullGiver", new Vector3(3f, 0f, -4f), "Quests/SlimeCull", QuestTriggerCondition.ENABLE_BEFORE_QUEST, "");
         New_QuestTrigger(_hub, "_gelGatheringGiver", new Vector3(-3f, 0f, -4f), "Quests/GelGathering", QuestTriggerCondition.ENABLE_BEFORE_QUEST, "");
@@ -443,7 +443,11 @@ public static class GameStart
         PatternInstanceManager _pattern = _dungeon.gameObject.AddComponent<PatternInstanceManager>();
         _pattern._mapInstance = _dungeon;
         _pattern._dungeonKeysRequired = 1;
-        _pattern._setInstancePattern = null; // no pattern is set up yet
+        // its one pattern, whose arena the manager spawns; its chests' loot by difficulty
+        _pattern._instancePatterns = new[] { new InstancePattern { _patternContainerObject = New_Group("_patternA", _dungeon.transform),
+            _setArenas = new[] { New_ArenaPrefab() }, _row_FIRST_JUMPIN_ARENAS = new GameObject[0] } };
+        ScriptableLootTable _dungeonLoot = Resources.Load<ScriptableLootTable>("LootTables/HubChest");
+        _pattern._difficultyChestLootTables = _pattern._difficultyBreakableLootTables = new[] { _dungeonLoot, _dungeonLoot, _dungeonLoot };
         _pattern._bossRoomTeleporter = New_Object<BossRoomTeleporter>("_bossRoomTeleporter", _dungeon.transform);
         _pattern._bossRoomTeleporter.gameObject.AddComponent<NetworkIdentity>();
         _pattern._bossRoomTeleporter._patternInstanceManager = _pattern;
@@ -820,11 +824,10 @@ public static class GameStart
     }
 
     // A chest that the interact key opens, dropping its loot table for its opener, and closing again after a while.
-    private static void New_LootChest(Transform _parent, Vector3 _position)
+    private static ItemDropEntity_Chest New_LootChest(Transform _parent, Vector3 _position)
     {
         ItemDropEntity_Chest _chest = New_Object<ItemDropEntity_Chest>("_lootChest", _parent);
         _chest.transform.position = _position;
-        _chest.gameObject.AddComponent<NetworkIdentity>();
         _chest.gameObject.AddComponent<Animator>();
         _chest.gameObject.AddComponent<AudioSource>();
         _chest.gameObject.AddComponent<LerpScale>();
@@ -840,6 +843,41 @@ public static class GameStart
         New_InteractTrigger(_chest.gameObject, _chest._interactableCollider, _chest.Server_OpenChest);
         Link_Siblings(_chest.gameObject);
         _chest.gameObject.SetActive(true);
+        return _chest;
+    }
+
+    // An arena, as a dungeon's pattern spawns it: its ground north of the spawn, two waves of slimes from its spawner
+    // and the chest that the last wave's end shows.
+    private static GameObject New_ArenaPrefab()
+    {
+        GameObject _prefab = EngineLoop.NewPrefab("_slimeArena");
+        _prefab.AddComponent<NetworkIdentity>();
+        CreepArena _arena = _prefab.AddComponent<CreepArena>();
+        BoxCollider _ground = _prefab.AddComponent<BoxCollider>();
+        _ground.center = new Vector3(0f, 1f, 20f);
+        _ground.size = new Vector3(12f, 4f, 12f);
+        _ground.isTrigger = true;
+        _arena._arenaResetTime = 5f;
+        _arena._creepArenaActiveEffect = New_Group("_arenaActiveEffect", _prefab.transform).AddComponent<ParticleSystem>();
+        Transform _west = New_Group("_westSpawn", _prefab.transform).transform, _east = New_Group("_eastSpawn", _prefab.transform).transform;
+        _west.position = new Vector3(-3f, 0f, 20f);
+        _east.position = new Vector3(3f, 0f, 20f);
+        ScriptableCreep _slime = Resources.Load<ScriptableCreep>("Creeps/Slime");
+        _arena._creepArenaSlots = new[] { new CreepArenaSlot { _zoneDifficulty = ZoneDifficulty.EASY, _creepArenaWaves = new[] {
+            new CreepArenaWave { _creepPool = new[] { _slime }, _waveSpawnPositions = new[] { _west } },
+            new CreepArenaWave { _creepPool = new[] { _slime, _slime }, _waveSpawnPositions = new[] { _west, _east } } } } };
+        CreepSpawner _spawner = New_Group("_arenaSpawner", _prefab.transform).AddComponent<CreepSpawner>();
+        _spawner._creepArena = _arena;
+        _spawner._spawnerWorldTime = WorldTime.NULL;
+        _spawner._creepToSpawn = _slime;
+        _spawner._creepCount = 1;
+        _spawner._preventRespawning = true;
+        New_Group("_spawnPos", _spawner.transform).AddComponent<CreepSpawnFlag>();
+        ItemDropEntity_Chest _chest = New_LootChest(_prefab.transform, new Vector3(0f, 0f, 24f));
+        _chest.name = "ItemDropChest";
+        _chest._isChestHidden = true;
+        _arena._creepArenaChests = new[] { _chest };
+        return _prefab;
     }
 
     // Each component field that names another component of the same object, and is left empty (or holds a blank

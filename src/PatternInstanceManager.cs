@@ -114,6 +114,8 @@ public partial class PatternInstanceManager : NetworkBehaviour
     {
         // Init Boss Room Teleporter (Only on Server)
         _bossRoomTeleporter.Invoke_PortalRuntime();
+
+        StartCoroutine(Server_InitPatterns());
     }
 
     public override void OnStartClient()
@@ -131,7 +133,7 @@ public partial class PatternInstanceManager : NetworkBehaviour
         {
             if (_setInstancePattern != null)
             {
-                if (!_isSettingPattern)
+                if (!_isSettingPattern && !_generatingPattern)
                     StartCoroutine(Init_SetPattern());
             }
 
@@ -161,6 +163,15 @@ public partial class PatternInstanceManager : NetworkBehaviour
         yield return null;
 
         _isSettingPattern = true;
+
+        // one of the patterns becomes the instance's: its container shows, the others go, and its arenas are spawned
+        _instancePatternID = Random.Range(0, _instancePatterns.Length);
+        for (int i = 0; i < _instancePatterns.Length; ++i)
+            _instancePatterns[i]._patternContainerObject.SetActive(i == _instancePatternID);
+        Iterate_InstancePattern(_instancePatterns[_instancePatternID]);
+        _setInstancePattern = _instancePatterns[_instancePatternID];
+
+        _isSettingPattern = false;
     }
 
     [ServerCallback]
@@ -177,6 +188,7 @@ public partial class PatternInstanceManager : NetworkBehaviour
                 GameObject instancedArena = Instantiate(_setPattern._setArenas[i], transform.position, Quaternion.identity, gameObject.transform);
 
                 NetworkServer.Spawn(instancedArena);
+                instancedArena.SetActive(true); // spawned, the arena that its Awake turned off comes on
 
                 // Magically add some things to the instancedArena
                 CreepArena arena = instancedArena.GetComponent<CreepArena>();
@@ -227,6 +239,7 @@ public partial class PatternInstanceManager : NetworkBehaviour
 
     IEnumerator Init_SetPattern() 
     {
+        _isSettingPattern = true;
         yield return null;
 
         // Loop over each 

@@ -315,7 +315,12 @@ public class StatusEntity : NetworkBehaviour, ITakeDamage
             _creep._currentCreepCondition = CreepCondition.DEAD;
             _creep.BaseCreep_OnDeath();
             if (_creep._parentCreepSpawner != null)
+            {
                 _creep._parentCreepSpawner._currentKillCount++;
+                // an arena's creep counts for its wave
+                if (_creep._parentCreepSpawner._creepArena != null)
+                    _creep._parentCreepSpawner._creepArena.Server_CountWaveKill();
+            }
 
             PlayerStats _killer = _damage._netObj != null ? _damage._netObj.GetComponent<PlayerStats>() : null;
             if (_killer == null)

@@ -89,4 +89,43 @@ public class CreepTests : GameDriver
         Assert.Equal(25, _slime._statStruct._attackPower);
         Assert.Equal(180, _slime._statStruct._experience);
     }
+
+    [Fact]
+    public void Arena_APlayerEnteringStartsItsWavesInOrder_TheLastClearedShowsItsChest_LeavingRearmsIt()
+    {
+        Player _player = Enter_Hub();
+        _player.Cmd_SceneTransport(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
+        Play("frames 120");
+        CreepArena _arena = Object.FindObjectsOfType<CreepArena>()[0];
+        System.Func<Creep[]> _arenaCreeps = () => System.Array.FindAll(Object.FindObjectsOfType<Creep>(), _c => _c._parentCreepSpawner._creepArena == _arena);
+        Assert.Empty(_arenaCreeps());
+
+        // entering starts the first wave; leaving for the reset time re-arms the arena and takes its creeps away
+        _player.transform.position = new Vector3(0f, 0f, 17f);
+        Play("frames 120");
+        Assert.True(_arena._arenaEnabled);
+        Assert.Single(_arenaCreeps());
+        _player.transform.position = Vector3.zero;
+        Play("frames 600");
+        Assert.False(_arena._arenaEnabled);
+        Assert.Empty(_arenaCreeps());
+
+        // each cleared wave brings the next, and the last one's end shows the chest
+        _player.transform.position = new Vector3(0f, 0f, 17f);
+        Play("frames 120");
+        foreach (int _waveSize in new[] { 1, 2 })
+        {
+            Creep[] _wave = _arenaCreeps();
+            Assert.Equal(_waveSize, _wave.Length);
+            Assert.True(_arena._creepArenaChests[0]._isChestHidden);
+            foreach (Creep _creep in _wave)
+                _creep._statusEntity.Take_Damage(new DamageStruct { _netObj = _player.netIdentity, _damageValue = 1000 });
+            Play("frames 180");
+        }
+        Assert.True(_arena._arenaCompleted);
+        Assert.False(_arena._arenaEnabled);
+        Assert.False(_arena._creepArenaChests[0]._isChestHidden);
+        Assert.True(Object.FindObjectsOfType<PatternInstanceManager>()[0]._allArenasBeaten);
+        Assert.Empty(_arenaCreeps());
+    }
 }
