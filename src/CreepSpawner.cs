@@ -326,6 +326,7 @@ public class CreepSpawner : NetworkBehaviour
             yield break;
         }
 
+        _isSpawningCreeps = true;
         yield return new WaitForSeconds(_timeBeforeSpawnInit);
 
         int _creepCount_buffer = _creepCount;
@@ -351,6 +352,7 @@ public class CreepSpawner : NetworkBehaviour
                 Server_NewCreepObject(_creepArena.Creep_OrderCollection[_creepIndex], _wavePositions[_creepIndex % _wavePositions.Length]);
             }
         }
+        _isSpawningCreeps = false;
 
         while (_disableSpawner)
         {

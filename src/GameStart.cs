@@ -432,6 +432,15 @@ public static class GameStart
         // slimes of the field, one in five an elite
         New_SlimeSpawner(_field, "_fieldSlimeSpawner", new Vector3(0f, 0f, 15f))._creepModifierSlots = new[] { new StatModifierSlot {
             _equipModifierTag = "StatModifiers/Elite", _modifierChance = 0.2f, _equipModifier = Resources.Load<ScriptableStatModifier>("StatModifiers/Elite") } };
+        // and slimes that are out at night alone
+        New_SlimeSpawner(_field, "_nightSlimeSpawner", new Vector3(-10f, 0f, 15f))._spawnerWorldTime = WorldTime.NIGHT;
+        // its day and night: the clock turns a degree a second, day from dawn (60) to dusk (300); its sun, sky and music
+        _field._dayNightCycleSmooth = 1f;
+        _field._instanceClockSetting = new ClockSetting { _currentTime = 90f, _calculatedTime = new[] { 20f, 60f, 90f, 120f, 150f, 210f, 240f, 270f, 300f, 330f } };
+        Set_Hidden(_field, "_directionalLightObj", New_Group("_sun", _field.transform).AddComponent<Light>());
+        Set_Hidden(_field, "_skyboxCamera", New_Group("_skyboxCamera", _field.transform).AddComponent<Camera>());
+        foreach (string _music in new[] { "_nullMusic", "_daytimeMusic", "_nightMusic" })
+            Set_Hidden(_field, _music, New_Group(_music, _field.transform).AddComponent<AudioSource>());
         _field.gameObject.SetActive(true);
     }
 

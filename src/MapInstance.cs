@@ -212,6 +212,15 @@ public partial class MapInstance : NetworkBehaviour
         {
             _sp.Server_ManageActiveSpawnPoint(_instanceSpawnPoints);
         }
+
+        // a map with a day and night cycle: its clock turns a degree every _dayNightCycleSmooth seconds, and its world
+        // time is day from the clock's dawn to its dusk, night otherwise
+        if (_dayNightCycleSmooth > 0)
+        {
+            _instanceClockSetting._currentTime = Mathf.Repeat(_instanceClockSetting._currentTime + Time.deltaTime / _dayNightCycleSmooth, 360f);
+            _instanceTime = (int)_instanceClockSetting._currentTime;
+            _instanceWorldTime = _instanceTime >= _instanceClockSetting._calculatedTime[1] && _instanceTime < _instanceClockSetting._calculatedTime[8] ? WorldTime.DAY : WorldTime.NIGHT;
+        }
     }
 
     [ServerCallback]

@@ -128,4 +128,27 @@ public class CreepTests : GameDriver
         Assert.True(Object.FindObjectsOfType<PatternInstanceManager>()[0]._allArenasBeaten);
         Assert.Empty(_arenaCreeps());
     }
+
+    [Fact]
+    public void DayNight_TheFieldsNightSpawnerSpawnsItsSlimeAtNightfall_AndRemovesItAtDawn()
+    {
+        Player _player = Enter_Hub();
+        _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
+        Play("frames 120");
+        CreepSpawner _spawner = System.Array.Find(Object.FindObjectsOfType<CreepSpawner>(), x => x.name == "_nightSlimeSpawner");
+        Assert.Equal(WorldTime.DAY, _spawner._mapInstance._instanceWorldTime);
+        Assert.Empty(_spawner._spawnedCreeps);
+
+        _spawner._mapInstance._instanceClockSetting._currentTime = 299f;
+        Play("frames 180");
+        Assert.Equal(WorldTime.NIGHT, _spawner._mapInstance._instanceWorldTime);
+        Creep _slime = Assert.Single(_spawner._spawnedCreeps);
+        Assert.Equal(CreepCondition.ACTIVE, _slime._currentCreepCondition);
+
+        _spawner._mapInstance._instanceClockSetting._currentTime = 59f;
+        Play("frames 180");
+        Assert.Equal(WorldTime.DAY, _spawner._mapInstance._instanceWorldTime);
+        Assert.Empty(_spawner._spawnedCreeps);
+        Assert.True(_slime == null);
+    }
 }
