@@ -519,6 +519,7 @@ public class Creep : NetworkBehaviour
 
         _wanderBehavior.Reset();
         Server_SetPathFinderParameters();
+        _creepBehavior.Reset_Behavior();
 
         if (_creepAwareness != null)
         {
@@ -588,6 +589,8 @@ public class Creep : NetworkBehaviour
         Rpc_TintRender(Color.red);
 
         Rpc_PlayCreepHurtEffect();
+
+        _creepBehavior.Behavior_OnHurt();
     }
 
     [ClientRpc]

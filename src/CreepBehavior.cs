@@ -195,6 +195,16 @@ public abstract class CreepBehavior : MonoBehaviour
         }
     }
 
+    // An attack's object, spawned for the creep: its hitboxes strike as the creep's.
+    public GameObject Spawn_CreepObject(GameObject _prefab, Vector3 _position, Quaternion _rotation)
+    {
+        GameObject _object = Instantiate(_prefab, _position, _rotation);
+        foreach (CombatCollider _combatCollider in _object.GetComponentsInChildren<CombatCollider>())
+            _combatCollider._parentObject = _baseCreep.gameObject;
+        NetworkServer.Spawn(_object);
+        return _object;
+    }
+
     public abstract void Behavior_OnFixedUpdate();
     public abstract void Behavior_OnUpdate();
 

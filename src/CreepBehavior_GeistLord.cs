@@ -213,6 +213,10 @@ public class CreepBehavior_GeistLord : CreepBehavior
         if (!_baseCreep.isServer)
             return;
 
+        // a target found, the lord stands at the first of its teleport points, and its actions begin
+        if (_lastTeleportTransform == null && IsTargetLocated())
+            _lastTeleportTransform = _baseCreep._parentCreepSpawner._spawnPositions[0];
+
         // During a laser beam the boss keeps turning to the target and movement stays held every
         // frame, alongside the coroutine doing the same.
         if (_currentAction == GeistLordAction.LASERBEAM)
@@ -223,7 +227,11 @@ public class CreepBehavior_GeistLord : CreepBehavior
     }
     public override void Reset_Behavior()
     {
-        
+        // back to waiting for a target, its actions stopped and its beam off
+        StopAllCoroutines();
+        _currentAction = GeistLordAction.IDLE;
+        _lastTeleportTransform = null;
+        ShootLaser(false);
     }
     public void Init_GeistLordAction()
     {
@@ -243,6 +251,31 @@ public class CreepBehavior_GeistLord : CreepBehavior
 
         _lastAction = _currentAction;
         _currentAction = (GeistLordAction)setAction;
+
+        // the action drawn is carried out; a swipe still cooling down leaves the lord idle
+        switch (_currentAction)
+        {
+            case GeistLordAction.TELEPORT:
+                Transform[] _teleportPoints = _baseCreep._parentCreepSpawner._spawnPositions;
+                _lastTeleportTransform = _teleportPoints[Random.Range(0, _teleportPoints.Length)];
+                StartCoroutine(GeistLord_Teleport());
+                break;
+
+            case GeistLordAction.MELEE_SWIPE:
+                if (_onMeleeSwipeCooldown)
+                    _currentAction = GeistLordAction.IDLE;
+                else
+                    StartCoroutine(GeistLord_MeleeSwipe());
+                break;
+
+            case GeistLordAction.SHOOT_DARKORBS:
+                Init_DarkOrbExecution();
+                break;
+
+            case GeistLordAction.LASERBEAM:
+                Init_LaserBeamExecution();
+                break;
+        }
     }
     public IEnumerator GeistLord_Teleport()
     {
@@ -326,11 +359,11 @@ public class CreepBehavior_GeistLord : CreepBehavior
 
         // Three orbs 0.4 s apart, then 1 s of recovery: the action lasts _timeBeforeDarkOrbs + 1.8
         // s.
-        NetworkServer.Spawn(Instantiate(_darkOrbProjectile, _darkOrbSpawnPosition.transform.position, _darkOrbSpawnPosition.transform.rotation));
+        Spawn_CreepObject(_darkOrbProjectile, _darkOrbSpawnPosition.transform.position, _darkOrbSpawnPosition.transform.rotation);
         yield return new WaitForSeconds(0.4f);
-        NetworkServer.Spawn(Instantiate(_darkOrbProjectile, _darkOrbSpawnPosition.transform.position, _darkOrbSpawnPosition.transform.rotation));
+        Spawn_CreepObject(_darkOrbProjectile, _darkOrbSpawnPosition.transform.position, _darkOrbSpawnPosition.transform.rotation);
         yield return new WaitForSeconds(0.4f);
-        NetworkServer.Spawn(Instantiate(_darkOrbProjectile, _darkOrbSpawnPosition.transform.position, _darkOrbSpawnPosition.transform.rotation));
+        Spawn_CreepObject(_darkOrbProjectile, _darkOrbSpawnPosition.transform.position, _darkOrbSpawnPosition.transform.rotation);
         yield return new WaitForSeconds(1.0f);
 
         _currentActionBuffer = 0;
@@ -365,7 +398,7 @@ public class CreepBehavior_GeistLord : CreepBehavior
             }
         }
         // One scythe per action, followed by 1 s of recovery before returning to IDLE.
-        NetworkServer.Spawn(Instantiate(_magicScytheProjectile, _magicScytheSpawnPosition.transform.position, _magicScytheSpawnPosition.transform.rotation));
+        Spawn_CreepObject(_magicScytheProjectile, _magicScytheSpawnPosition.transform.position, _magicScytheSpawnPosition.transform.rotation);
 
 
         yield return new WaitForSeconds(1f);

@@ -42,7 +42,10 @@ public class CreepBehavior_Mekboar : CreepBehavior
 
     public override void Reset_Behavior()
     {
-        
+        StopAllCoroutines();
+        _isChargeAttacking = _chargeFocus = false;
+        _baseCreep._pathFindCtrl._currentMovSpeed = _baseCreep._pathFindCtrl._baseMovSpeed;
+        _baseCreep._pathFindCtrl._disablePathing = false;
     }
 
     public override void Behavior_OnUpdate()
@@ -65,6 +68,10 @@ public class CreepBehavior_Mekboar : CreepBehavior
     {
         if (IsBehaviorServer())
         {
+            // the charge runs on at its speed the way it set out
+            if (_chargeFocus)
+                _baseCreep._creepRB.velocity = _baseCreep.GetDirection() * _baseCreep._pathFindCtrl._currentMovSpeed + Vector3.up * _baseCreep._creepRB.velocity.y;
+
             var chance = Random.Range(0, 100);
 
             if (IsTargetLocated())
@@ -98,6 +105,8 @@ public class CreepBehavior_Mekboar : CreepBehavior
         // Speed is raised only after the rev-up and reset with ResetCurrentSpeed at the end, so
         // the boost lasts _chargeColliderDisableBuffer plus _chargeRestBufferTime.
         _baseCreep._pathFindCtrl._currentMovSpeed = _baseCreep._pathFindCtrl._baseMovSpeed + 5f;
+        foreach (CombatCollider _combatCollider in _creepCombatColliders)
+            StartCoroutine(_combatCollider.Open_ForTime(_chargeColliderDisableBuffer));
         yield return new WaitForSeconds(_chargeColliderDisableBuffer);
 
         LookAtTarget();

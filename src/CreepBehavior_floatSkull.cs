@@ -69,7 +69,15 @@ public class CreepBehavior_floatSkull : CreepBehavior
             }
         }
     }
-    public override void Behavior_OnHurt() { }
+    public override void Behavior_OnHurt()
+    {
+        // a hit may burst its bubble, and it drifts until the bubble comes back
+        if (!_bubbleDisabled && Random.value < _chanceToLooseBubble)
+        {
+            _bubbleDisabled = true;
+            Deactivate_Bubble();
+        }
+    }
     public override void Server_Behavior_OnSpawn()
     {
         

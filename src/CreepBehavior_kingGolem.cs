@@ -287,7 +287,7 @@ public class CreepBehavior_kingGolem : CreepBehavior
     }
     public void Spawn_Shockwave()
     {
-        NetworkServer.Spawn(Instantiate(_shockwavePrefab, _shockwaveAimerPos.position, _shockwaveAimerPos.rotation));
+        Spawn_CreepObject(_shockwavePrefab, _shockwaveAimerPos.position, _shockwaveAimerPos.rotation);
     }
     public void Handle_KingGolemServerParams()
     {

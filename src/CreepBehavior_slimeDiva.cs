@@ -51,7 +51,13 @@ public class CreepBehavior_slimeDiva : CreepBehavior
     }
     public override void Behavior_OnUpdate()
     {
-
+        // while it has a target: the spike for a player close by, then its volley or orb, one round at a time
+        if (IsBehaviorServer() && IsTargetLocated() && !_initBehavior)
+        {
+            _initBehavior = true;
+            SlimeDiva_AoeAttack();
+            StartCoroutine(SlimeDiva_InitBehavior());
+        }
     }
     public override void Reset_Behavior()
     {
@@ -107,6 +113,9 @@ public class CreepBehavior_slimeDiva : CreepBehavior
             _baseCreep._wanderBehavior.Reset();
 
         }
+
+        yield return new WaitForSeconds(_bufferBeforeNextPosition);
+        _initBehavior = false;
     }
     /// <summary>
     /// Fires only when the first idle player is within 5 units and the creature touches ground; a
@@ -166,12 +175,10 @@ public class CreepBehavior_slimeDiva : CreepBehavior
     }
     public void SpawnStartVfx(GameObject _prefab, Vector3 _position, Vector3 _eulerAngles, float _lifetime, bool _parentToCreep)
     {
-        GameObject _vfx = Instantiate(_prefab, _position, Quaternion.Euler(_eulerAngles));
+        GameObject _vfx = Spawn_CreepObject(_prefab, _position, Quaternion.Euler(_eulerAngles));
 
         if (_parentToCreep)
             _vfx.transform.SetParent(transform, true);
-
-        NetworkServer.Spawn(_vfx);
 
         if (!float.IsNaN(_lifetime))
             Destroy(_vfx, _lifetime);

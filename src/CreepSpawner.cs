@@ -472,11 +472,16 @@ public class CreepSpawner : NetworkBehaviour
                 StartCoroutine(Init_SpawnedCreeps(_spawnInitializeTime));
             }
         }
+
+        // a player within the spawner's radius is listed while it stays
+        if (_playerObj != null && !_playersWithinSpawnerRadius.Contains(_playerObj))
+            _playersWithinSpawnerRadius.Add(_playerObj);
     }
 
     public void OnTriggerExit(Collider other)
     {
         Player _playerObj = other.GetComponentInParent<Player>();
+        _playersWithinSpawnerRadius.Remove(_playerObj);
 
         if (_playersWithinSpawnerRadius.Count <= 0 && _playerObj != null)
         {

@@ -378,7 +378,7 @@ public static class GameStart
         Set_Hidden(_jumpPad, "_gravityMod", 0.5f);
 
         // A spawner of slimes beside the spawn.
-        New_SlimeSpawner(_hub, "_slimeSpawner", new Vector3(10f, 0f, 10f));
+        New_CreepSpawner(_hub, "_slimeSpawner", new Vector3(10f, 0f, 10f));
         New_LootChest(_hub.transform, new Vector3(-4f, 0f, 4f)).gameObject.AddComponent<NetworkIdentity>();
         // the quest givers south of the spawn, and the old well that the well's quest sends the player to
         New_QuestTrigger(_hub, "_slimeCullGiver", new Vector3(3f, 0f, -4f), "Quests/SlimeCull", QuestTriggerCondition.ENABLE_BEFORE_QUEST, "");
@@ -430,10 +430,24 @@ public static class GameStart
     {
         MapInstance _field = New_MapInstance("_fieldInstance", "Field", ZoneType.Field, "fieldSpawn");
         // slimes of the field, one in five an elite
-        New_SlimeSpawner(_field, "_fieldSlimeSpawner", new Vector3(0f, 0f, 15f))._creepModifierSlots = new[] { new StatModifierSlot {
+        New_CreepSpawner(_field, "_fieldSlimeSpawner", new Vector3(0f, 0f, 15f))._creepModifierSlots = new[] { new StatModifierSlot {
             _equipModifierTag = "StatModifiers/Elite", _modifierChance = 0.2f, _equipModifier = Resources.Load<ScriptableStatModifier>("StatModifiers/Elite") } };
         // and slimes that are out at night alone
-        New_SlimeSpawner(_field, "_nightSlimeSpawner", new Vector3(-10f, 0f, 15f))._spawnerWorldTime = WorldTime.NIGHT;
+        New_CreepSpawner(_field, "_nightSlimeSpawner", new Vector3(-10f, 0f, 15f))._spawnerWorldTime = WorldTime.NIGHT;
+        // the creeps of the special behaviours, one a spawner, along its south; the diva's and the lord's spawners list
+        // the players within 10 m, and the lord teleports among its spawner's three points
+        string[] _specialCreeps = { "Carbuncle", "Mekboar", "FloatSkull", "SlimeDiva", "KingGolem", "GeistLord" };
+        for (int i = 0; i < _specialCreeps.Length; i++)
+        {
+            CreepSpawner _spawner = New_CreepSpawner(_field, "_" + _specialCreeps[i] + "Spawner", new Vector3(-40f + 16f * i, 0f, -35f), "Creeps/" + _specialCreeps[i]);
+            if (i < 3)
+                continue;
+            SphereCollider _radius = _spawner.gameObject.AddComponent<SphereCollider>();
+            _radius.isTrigger = true;
+            _radius.radius = 10f;
+        }
+        foreach (Vector3 _point in new[] { new Vector3(-4f, 0f, 3f), new Vector3(4f, 0f, 3f) })
+            New_Group("_teleportPoint", _field.transform.Find("_GeistLordSpawner")).AddComponent<CreepSpawnFlag>().transform.localPosition = _point;
         // its day and night: the clock turns a degree a second, day from dawn (60) to dusk (300); its sun, sky and music
         _field._dayNightCycleSmooth = 1f;
         _field._instanceClockSetting = new ClockSetting { _currentTime = 90f, _calculatedTime = new[] { 20f, 60f, 90f, 120f, 150f, 210f, 240f, 270f, 300f, 330f } };
@@ -505,14 +519,14 @@ public static class GameStart
     }
 
     // A spawner of one slime on the map, always respawning it.
-    private static CreepSpawner New_SlimeSpawner(MapInstance _map, string _name, Vector3 _position)
+    private static CreepSpawner New_CreepSpawner(MapInstance _map, string _name, Vector3 _position, string _creep = "Creeps/Slime")
     {
         CreepSpawner _spawner = New_Object<CreepSpawner>(_name, _map.transform);
         _spawner.gameObject.AddComponent<NetworkIdentity>();
         _spawner.transform.position = _position;
         _spawner._mapInstance = _map;
         _spawner._spawnerWorldTime = WorldTime.NULL;
-        _spawner._creepToSpawn = Resources.Load<ScriptableCreep>("Creeps/Slime");
+        _spawner._creepToSpawn = Resources.Load<ScriptableCreep>(_creep);
         _spawner._creepCount = 1;
         _spawner._chanceToRespawn = 1f;
         New_Group("_spawnPos", _spawner.transform).AddComponent<CreepSpawnFlag>();
@@ -627,9 +641,11 @@ public static class GameStart
 
     // A weapon's projectile: a small body that flies forward until it strikes something or its time runs out, with the
     // hitbox that deals its damage.
-    private static void New_ProjectilePrefab(string _name)
+    private static GameObject New_ProjectilePrefab(string _name, bool _networked = false)
     {
         GameObject _prefab = EngineLoop.NewPrefab(_name);
+        if (_networked)
+            _prefab.AddComponent<NetworkIdentity>();
         _prefab.AddComponent<BoxCollider>().isTrigger = true;
         _prefab.GetComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.6f);
         _prefab.AddComponent<CombatCollider>()._damagePercent = 1f;
@@ -637,6 +653,7 @@ public static class GameStart
         _projectile._projectileForwardSpeed = 20f;
         _projectile._projectileLifetime = 3f;
         _projectile._stopOnEntityCollide = _projectile._stopOnGroundCollide = true;
+        return _prefab;
     }
 
     // The objects the skills' ranks put out: a wave that flies from the caster, a ring of force around it, the recall glyph.
@@ -780,7 +797,8 @@ public static class GameStart
         _prefab.AddComponent<Rigidbody>();
         CapsuleCollider _body = _prefab.AddComponent<CapsuleCollider>();
         _body.center = new Vector3(0f, 1f, 0f);
-        foreach (Type _component in new[] { typeof(StatusEntity), typeof(Creep), typeof(ItemDropEntity), typeof(RaycastPathFinder), typeof(WanderBehavior), typeof(CreepBehavior_StandardCreep) })
+        Type _behaviorType = _specialCreepBehaviors.TryGetValue(_scriptCreep._creepName, out Type _special) ? _special : typeof(CreepBehavior_StandardCreep);
+        foreach (Type _component in new[] { typeof(StatusEntity), typeof(Creep), typeof(ItemDropEntity), typeof(RaycastPathFinder), typeof(WanderBehavior), _behaviorType })
             _prefab.AddComponent(_component);
         Creep _creep = _prefab.GetComponent<Creep>();
         _creep._scriptCreep = _scriptCreep;
@@ -793,12 +811,17 @@ public static class GameStart
         _creep._creepAwareness._awarenessSphere = _creep._creepAwareness.gameObject.AddComponent<SphereCollider>();
         _creep._creepAwareness._awarenessSphere.isTrigger = true;
         _creep._creepAwareness._awarenessSphere.radius = 8f;
-        // its attack: a hitbox in front of it, opened for the attack's time at its attack rate
-        CreepBehavior_StandardCreep _behavior = _prefab.GetComponent<CreepBehavior_StandardCreep>();
-        _behavior._attackRate = 0.8f;
-        _behavior._attackAnimSmoothReset = true;
+        // its attack: a hitbox in front of it, a standard creep's opened for the attack's time at its attack rate
+        CreepBehavior _behavior = _prefab.GetComponent<CreepBehavior>();
         New_Hitbox("_attackHitbox", _prefab, out CombatCollider _attackCollider);
         _behavior._creepCombatColliders = new[] { _attackCollider };
+        if (_behavior is CreepBehavior_StandardCreep _standard)
+        {
+            _standard._attackRate = 0.8f;
+            _standard._attackAnimSmoothReset = true;
+        }
+        else
+            Set_SpecialBehavior(_behavior, _attackCollider);
         // what it drops: up to two of each kind of item, and its gold in two coins
         ItemDropEntity _drops = _prefab.GetComponent<ItemDropEntity>();
         _drops._gearItemDropLimit = _drops._consumableItemDropLimit = _drops._tradeItemDropLimit = 2;
@@ -807,6 +830,110 @@ public static class GameStart
         _creep._deathBuffer = 1f;
         Link_Siblings(_prefab);
         return _prefab;
+    }
+
+    // The creeps of the special behaviours, by name; every other creep is a standard one.
+    private static readonly System.Collections.Generic.Dictionary<string, Type> _specialCreepBehaviors = new System.Collections.Generic.Dictionary<string, Type> {
+        { "Carbuncle", typeof(CreepBehavior_carbuncle) }, { "Mekboar", typeof(CreepBehavior_Mekboar) }, { "Float Skull", typeof(CreepBehavior_floatSkull) },
+        { "Slime Diva", typeof(CreepBehavior_slimeDiva) }, { "King Golem", typeof(CreepBehavior_kingGolem) }, { "Geist Lord", typeof(CreepBehavior_GeistLord) } };
+
+    // A special behaviour's timings and the objects its actions use: its points, effects and the attacks' objects.
+    private static void Set_SpecialBehavior(CreepBehavior _behavior, CombatCollider _attackCollider)
+    {
+        Transform _creep = _behavior.transform;
+        switch (_behavior)
+        {
+            case CreepBehavior_Mekboar _boar:
+                // a charge that opens its hitbox
+                Set_Hidden(_boar, "_chargeRevUpTime", 0.5f);
+                Set_Hidden(_boar, "_chargeColliderDisableBuffer", 0.6f);
+                Set_Hidden(_boar, "_chargeRestBufferTime", 0.4f);
+                Set_Hidden(_boar, "_chargeCooldown", 2f);
+                Set_Hidden(_boar, "_chargeDustEffect", New_Group("_chargeDust", _creep).AddComponent<ParticleSystem>());
+                break;
+            case CreepBehavior_floatSkull _skull:
+                // its body strikes what it flies into
+                _attackCollider.GetComponent<Collider>().enabled = true;
+                Set_Hidden(_skull, "_timeBeforeChargeAttack", 3f);
+                Set_Hidden(_skull, "_chargeAttackCooldown", 2f);
+                Set_Hidden(_skull, "_chargeBubbleBufferSet", 1.5f);
+                Set_Hidden(_skull, "_chanceToLooseBubble", 0.5f);
+                Set_Hidden(_skull, "_regainBubbleBuffer", 3f);
+                Set_Hidden(_skull, "_bubbleParticleEffect", New_Group("_bubble", _creep).AddComponent<ParticleSystem>());
+                break;
+            case CreepBehavior_slimeDiva _diva:
+                // bullets from both sides, an orb, and a spike about her
+                _diva._bufferBeforeNextPosition = 2f;
+                _diva._titBulletRate = 0.2f;
+                _diva._titBulletAmount = 3;
+                _diva._titBulletPrefab = New_ProjectilePrefab("_slimeBullet", true);
+                _diva._slimeOrbPrefab = New_ProjectilePrefab("_slimeOrb", true);
+                _diva._titBulletShooter_L = New_Group("_shooterL", _creep).transform;
+                _diva._titBulletShooter_L.localPosition = new Vector3(-0.5f, 1f, 0.5f);
+                _diva._titBulletShooter_R = New_Group("_shooterR", _creep).transform;
+                _diva._titBulletShooter_R.localPosition = new Vector3(0.5f, 1f, 0.5f);
+                _diva._slimeOrbSpawnpoint = New_Group("_orbPoint", _creep).transform;
+                _diva._slimeOrbSpawnpoint.localPosition = new Vector3(0f, 2f, 0f);
+                _diva._aoeAttackObject = EngineLoop.NewPrefab("_slimeSpike");
+                _diva._aoeAttackObject.AddComponent<NetworkIdentity>();
+                New_Box("_spike", _diva._aoeAttackObject.transform, Vector3.zero, new Vector3(6f, 2f, 6f), true).gameObject.AddComponent<CombatCollider>()._damagePercent = 1f;
+                _diva._tittyBulletAsrc = _creep.gameObject.AddComponent<AudioSource>();
+                break;
+            case CreepBehavior_kingGolem _golem:
+                // asleep until a player reaches the volume about it; its shockwave flies from its feet
+                Set_Hidden(_golem, "_eyeGlowEffect", New_Group("_eyeGlow", _creep).AddComponent<ParticleSystem>());
+                BoxCollider _wakeVolume = New_Box("_wakeupVolume", _creep, new Vector3(0f, 1f, 0f), new Vector3(16f, 4f, 16f), true);
+                Set_Hidden(_golem, "_wakeupCollider", _wakeVolume);
+                Set_Hidden(_golem, "_triggerPlayerTransform", _wakeVolume.transform);
+                NetTrigger _wakeTrigger = _wakeVolume.gameObject.AddComponent<NetTrigger>();
+                _wakeTrigger._triggerMessage = new TriggerMessage { _triggerMessageArray = new string[0] };
+                UnityEngine.Events.UnityEvent _onWake = new UnityEngine.Events.UnityEvent();
+                _onWake.AddPersistentListener<Collider>(_golem.OnTriggerEnter, _wakeVolume);
+                Set_Hidden(_wakeTrigger, "_OnTriggerEvent", _onWake);
+                Set_Hidden(_wakeTrigger, "_triggerCollider", _wakeVolume);
+                Set_Hidden(_wakeTrigger, "_triggerEnabled", true);
+                Set_Hidden(_wakeTrigger, "_playerOnlyTrigger", true);
+                Set_Hidden(_wakeTrigger, "_timeBeforeEventInvoke", 0.1f);
+                Transform _aimer = New_Group("_shockwaveAimer", _creep).transform;
+                _aimer.localPosition = new Vector3(0f, 0.5f, 1f);
+                Set_Hidden(_golem, "_shockwaveAimerPos", _aimer);
+                Set_Hidden(_golem, "_shockwavePrefab", New_ProjectilePrefab("_shockwave", true));
+                Set_Hidden(_golem, "_distanceToClapAttack", 4f);
+                Set_Hidden(_golem, "_dashForce", 8f);
+                Set_Hidden(_golem, "_timeBeforeDash_highHealth", 0.6f);
+                Set_Hidden(_golem, "_timeBeforeDash_lowHealth", 0.3f);
+                Set_Hidden(_golem, "_backForceBeforeRail", 2f);
+                Set_Hidden(_golem, "_timeBeforeRail", 0.3f);
+                Set_Hidden(_golem, "_timeBeforeRotationFreeze", 0.3f);
+                Set_Hidden(_golem, "_timeBEforeRotationUnlock", 0.5f);
+                break;
+            case CreepBehavior_GeistLord _lord:
+                // teleports among its spawner's points, swipes, dark orbs and a beam before it
+                Set_Hidden(_lord, "_timeBeforeNextAction", 2f);
+                Set_Hidden(_lord, "_timeBeforeTeleport", 0.5f);
+                Set_Hidden(_lord, "_teleportTimeFloor", 0.5f);
+                Set_Hidden(_lord, "_teleportTimeCeiling", 1f);
+                Set_Hidden(_lord, "_teleportBufferTime", 0.3f);
+                Set_Hidden(_lord, "_backAwayForceBeforeTeleport", 2f);
+                Set_Hidden(_lord, "_meleeSwipeCollider", _attackCollider);
+                Set_Hidden(_lord, "_distanceToMeleeSwipe", 2f);
+                Set_Hidden(_lord, "_timeBeforeMeleeSwipe", 0.5f);
+                Set_Hidden(_lord, "_meleeSwipeForwardForce", 6f);
+                Set_Hidden(_lord, "_meleeSwipeCooldown", 3f);
+                Transform _orbPoint = New_Group("_darkOrbPoint", _creep).transform;
+                _orbPoint.localPosition = new Vector3(0f, 1.5f, 1f);
+                Set_Hidden(_lord, "_darkOrbSpawnPosition", _orbPoint);
+                Set_Hidden(_lord, "_darkOrbProjectile", New_ProjectilePrefab("_darkOrb", true));
+                Set_Hidden(_lord, "_timeBeforeDarkOrbs", 0.5f);
+                BoxCollider _beam = New_Box("_laserBeam", _creep, new Vector3(0f, 1f, 6f), new Vector3(1f, 1f, 12f), true);
+                CombatCollider _beamHitbox = _beam.gameObject.AddComponent<CombatCollider>();
+                _beamHitbox._parentObject = _creep.gameObject;
+                _beamHitbox._damagePercent = 1f;
+                _beam.gameObject.SetActive(false);
+                Set_Hidden(_lord, "_laserBeamProjectile", _beam.gameObject);
+                Set_Hidden(_lord, "_timeBeforeLaserBeam", 0.5f);
+                break;
+        }
     }
 
     // A drop on the ground, as the server spawns it: the item or coins it holds, its falling body, its shown name.

@@ -217,7 +217,7 @@ public class NetTrigger : NetworkBehaviour, IInteractable
     [ServerCallback]
     public void OnTriggerExit(Collider other) 
     {
-        if (_playerOnlyTrigger && other.transform.parent.GetComponent<Player>() == null)
+        if (_playerOnlyTrigger && other.GetComponentInParent<Player>() == null)
             return;
 
         if (_resetInvokeOnExit) 

@@ -98,8 +98,10 @@ public class RaycastPathFinder : NetworkBehaviour
             Handle_FollowTarget();
         else if (_creep != null)
         {
+            // the path finder stops the motion it gave, and a dead creep stands; a behaviour's own motion is its own
+            if (_creep._isMoving || _creep._currentCreepCondition != CreepCondition.ACTIVE)
+                _rb.velocity = new Vector3(0f, _rb.velocity.y, 0f);
             _creep._isMoving = false;
-            _rb.velocity = new Vector3(0f, _rb.velocity.y, 0f);
         }
 
         Handle_Gravity();

@@ -151,4 +151,50 @@ public class CreepTests : GameDriver
         Assert.Empty(_spawner._spawnedCreeps);
         Assert.True(_slime == null);
     }
+
+    // Whether a special creep has run its own action, read from its behaviour.
+    static bool Acted(CreepBehavior _behavior)
+    {
+        switch (_behavior)
+        {
+            case CreepBehavior_Mekboar _boar: return _boar._isChargeAttacking;
+            case CreepBehavior_floatSkull _skull: return _skull._isChargingAtTarget;
+            case CreepBehavior_slimeDiva _diva: return _diva._initBehavior;
+            case CreepBehavior_kingGolem _golem: return _golem._wakeUpColliderTriggered;
+            case CreepBehavior_GeistLord _lord: return typeof(CreepBehavior_GeistLord).GetField("_currentAction", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(_lord).ToString() != "IDLE";
+            default: return true;
+        }
+    }
+
+    [Theory]
+    [InlineData("Carbuncle")]
+    [InlineData("Mekboar")]
+    [InlineData("Float Skull")]
+    [InlineData("Slime Diva")]
+    [InlineData("King Golem")]
+    [InlineData("Geist Lord")]
+    public void SpecialCreeps_EachRunsItsOwnActionsOnAPlayerNearIt_ItsAttacksHurt_AndItDiesLikeAnyCreep(string _name)
+    {
+        Player _player = Enter_Hub();
+        _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
+        Play("frames 60");
+        Creep _creep = System.Array.Find(Object.FindObjectsOfType<Creep>(), x => x._scriptCreep._creepName == _name);
+        StatusEntity _health = _player._statusEntity;
+        _player.transform.position = _creep.transform.position + new Vector3(0f, 0f, 5f);
+        bool _acted = false;
+        for (int i = 0; i < 300 && !(_acted && (_health._currentHealth < _health._maxHealth || _name == "Carbuncle" && i > 60)); i++)
+        {
+            Play("frames 10");
+            _acted |= Acted(_creep._creepBehavior);
+            _health._currentHealth = Mathf.Max(_health._currentHealth, _health._maxHealth / 2);
+        }
+        Assert.True(_acted);
+        Assert.Equal(_name == "Carbuncle", _health._currentHealth == _health._maxHealth);
+
+        int _exp = _player._pStats._currentExp + 100 * _player._pStats._currentLevel;
+        _creep._statusEntity.Take_Damage(new DamageStruct { _netObj = _player.netIdentity, _damageValue = 10000 });
+        Play("frames 2");
+        Assert.True(_creep._statusEntity._isDead);
+        Assert.True(_player._pStats._currentExp + 100 * _player._pStats._currentLevel > _exp);
+    }
 }

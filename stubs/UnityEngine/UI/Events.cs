@@ -13,6 +13,7 @@ namespace UnityEngine.Events
     {
         [SerializeField] internal Object m_Target;
         [SerializeField] internal string m_MethodName;
+        [SerializeField] internal Object m_ObjectArgument; // the object a call wired with one is given
     }
 
     [Serializable]
@@ -33,9 +34,9 @@ namespace UnityEngine.Events
         }
 
         // What a listener wired in the editor does: it targets an object and survives Instantiate (remapped to the copy).
-        internal void AddPersistent(Delegate d)
+        internal void AddPersistent(Delegate d, Object argument = null)
         {
-            if (d.Target is Object o) m_PersistentCalls.Add(new PersistentCall { m_Target = o, m_MethodName = d.Method.Name });
+            if (d.Target is Object o) m_PersistentCalls.Add(new PersistentCall { m_Target = o, m_MethodName = d.Method.Name, m_ObjectArgument = argument });
             else Add(d);
         }
 
@@ -43,9 +44,11 @@ namespace UnityEngine.Events
 
         protected void InvokeAll(object[] args)
         {
+            object[] eventArgs = args;
             foreach (var p in m_PersistentCalls.ToArray())
             {
                 if (p.m_Target == null) continue;
+                args = p.m_ObjectArgument != null ? new object[] { p.m_ObjectArgument } : eventArgs;
                 MethodInfo m = null;
                 for (var t = p.m_Target.GetType(); t != null && m == null; t = t.BaseType)
                     foreach (var c in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -70,6 +73,8 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => Add(call);
         public void RemoveListener(UnityAction call) => Remove(call);
         public void AddPersistentListener(UnityAction call) => AddPersistent(call);
+        // A listener wired in the editor with an object argument, the object given to the call.
+        public void AddPersistentListener<T>(UnityAction<T> call, T argument) where T : Object => AddPersistent(call, argument);
         public void Invoke() => InvokeAll(Array.Empty<object>());
     }
 
