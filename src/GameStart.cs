@@ -380,6 +380,18 @@ public static class GameStart
         // A spawner of slimes beside the spawn.
         New_CreepSpawner(_hub, "_slimeSpawner", new Vector3(10f, 0f, 10f));
         New_LootChest(_hub.transform, new Vector3(-4f, 0f, 4f)).gameObject.AddComponent<NetworkIdentity>();
+        // the world portal, whose zone list holds the maps a player has attuned
+        New_WorldPortal(_hub, new Vector3(-14f, 0f, -14f));
+        // the portals to the field and to the dungeon, for levels 1 to 5 on easy, 3 to 10 on normal, 6 to 15 on hard
+        New_Portal(_hub, "_fieldPortal", new Vector3(-12f, 0f, 12f), _fieldScene, "fieldSpawn", "Field");
+        ScenePortalData _dungeonPortal = New_Portal(_hub, "_dungeonPortal", new Vector3(-16f, 0f, 12f), _dungeonScene, "dungeonSpawn", "Dungeon")._scenePortal;
+        _dungeonPortal._portalType = PortalType.DUNGEON;
+        _dungeonPortal._easyLevelRequirement = 1;
+        _dungeonPortal._maxEasyLevel = 5;
+        _dungeonPortal._normalLevelRequirement = 3;
+        _dungeonPortal._maxNormalLevel = 10;
+        _dungeonPortal._hardLevelRequirement = 6;
+        _dungeonPortal._maxHardLevel = 15;
         // the quest givers south of the spawn, and the old well that the well's quest sends the player to
         New_QuestTrigger(_hub, "_slimeCullGiver", new Vector3(3f, 0f, -4f), "Quests/SlimeCull", QuestTriggerCondition.ENABLE_BEFORE_QUEST, "");
         New_QuestTrigger(_hub, "_gelGatheringGiver", new Vector3(-3f, 0f, -4f), "Quests/GelGathering", QuestTriggerCondition.ENABLE_BEFORE_QUEST, "");
@@ -432,6 +444,17 @@ public static class GameStart
         // slimes of the field, one in five an elite
         New_CreepSpawner(_field, "_fieldSlimeSpawner", new Vector3(0f, 0f, 15f))._creepModifierSlots = new[] { new StatModifierSlot {
             _equipModifierTag = "StatModifiers/Elite", _modifierChance = 0.2f, _equipModifier = Resources.Load<ScriptableStatModifier>("StatModifiers/Elite") } };
+        // its portal back to the hub, and its waypoint, which attunes the field for the world portal
+        WorldPortalWaypoint _waypoint = New_Object<WorldPortalWaypoint>("_fieldWaypoint", _field.transform);
+        _waypoint.transform.position = new Vector3(6f, 0f, 0f);
+        _waypoint._scriptMapData = Resources.Load<ScriptableMapData>("Maps/Field");
+        _waypoint._unattunedVisualObject = New_Group("_unattunedVisual", _waypoint.transform);
+        _waypoint._initAttuneEffect = _waypoint._attunedEffect = _waypoint._unattunedVisualObject.AddComponent<ParticleSystem>();
+        _waypoint._attunedAsrc = _waypoint._unattunedAsrc = _waypoint._initAttunementAsrc = _waypoint.gameObject.AddComponent<AudioSource>();
+        _waypoint.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        _waypoint.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+        _waypoint.gameObject.SetActive(true);
+        New_Portal(_field, "_hubPortal", new Vector3(0f, 0f, -6f), _hubScene, "hubMainSpawn", "Hub");
         // and slimes that are out at night alone
         New_CreepSpawner(_field, "_nightSlimeSpawner", new Vector3(-10f, 0f, 15f))._spawnerWorldTime = WorldTime.NIGHT;
         // the creeps of the special behaviours, one a spawner, along its south; the diva's and the lord's spawners list
@@ -980,6 +1003,45 @@ public static class GameStart
         Link_Siblings(_chest.gameObject);
         _chest.gameObject.SetActive(true);
         return _chest;
+    }
+
+    // The hub's world portal, a volume where the interact key opens the zone list, and the list: a window of entries,
+    // one a map, and the page buttons.
+    private static void New_WorldPortal(MapInstance _hub, Vector3 _position)
+    {
+        WorldPortal _worldPortal = New_Object<WorldPortal>("_worldPortal", _hub.transform);
+        _worldPortal.gameObject.AddComponent<NetworkIdentity>();
+        _worldPortal._worldPortalSlots = new[] { Resources.Load<ScriptableMapData>("Maps/Field"), Resources.Load<ScriptableMapData>("Maps/Dungeon") };
+        _worldPortal._worldPortalCollider = New_Box("_worldPortalCollider", _worldPortal.transform, _position + Vector3.up, new Vector3(4f, 4f, 4f), true);
+        _worldPortal.gameObject.SetActive(true);
+
+        ZoneSelectionManager _zoneSelection = New_Object<ZoneSelectionManager>("_zoneSelection", _hub.transform);
+        Place_Controls(_zoneSelection, _zoneSelection.transform);
+        _zoneSelection._worldPortal = _worldPortal;
+        for (int i = 0; i < 4; i++)
+        {
+            ZoneSelectionEntry _entry = New_Object<ZoneSelectionEntry>("_zoneEntry" + i, _zoneSelection._zoneSelectElement.transform);
+            Place_Controls(_entry, _entry.transform);
+            _entry._zoneSelector = New_Group("_zoneSelector", _entry.transform);
+            _entry.gameObject.AddComponent<Button>().onClick.AddPersistentListener(_entry.Select_Entry);
+            _entry.gameObject.SetActive(true);
+            _zoneSelection._zoneSelectPrefabs.Add(_entry.gameObject);
+        }
+        _zoneSelection.gameObject.SetActive(true);
+    }
+
+    // A portal: its volume, which the interact key reaches, sends a player to the spawn point of the given tag in a map.
+    private static Portal New_Portal(MapInstance _map, string _name, Vector3 _position, string _scene, string _spawnTag, string _caption)
+    {
+        Portal _portal = New_Object<Portal>(_name, _map.transform);
+        _portal.transform.position = _position;
+        _portal.gameObject.AddComponent<NetworkIdentity>();
+        _portal._scenePortal = new ScenePortalData { _subScene = _scene, _spawnPointTag = _spawnTag, _portalCaptionTitle = _caption };
+        _portal._portalVisualContainer = New_Group("_portalVisual", _portal.transform);
+        _portal._portalEffect = _portal._portalVisualContainer.AddComponent<ParticleSystem>();
+        New_Box("_portalCollider", _portal.transform, _position + Vector3.up, new Vector3(2f, 2f, 2f), true);
+        _portal.gameObject.SetActive(true);
+        return _portal;
     }
 
     // An arena, as a dungeon's pattern spawns it: its ground north of the spawn, two waves of slimes from its spawner

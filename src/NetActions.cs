@@ -7,6 +7,6 @@ public static class NetActions
 {
     public static Player LocalPlayer()
     {
-        return NetworkClient.localPlayer.GetComponent<Player>();
+        return NetworkClient.localPlayer != null ? NetworkClient.localPlayer.GetComponent<Player>() : null;
     }
 }

@@ -260,6 +260,8 @@ public partial class Player : NetworkBehaviour
         if (isLocalPlayer)
         {
             _mainPlayer = this;
+            // the character's attuned waypoints, from its file
+            _waypointAttunements = new List<string>(ProfileDataManager._current._characterFile._waypointAttunementProfile ?? new string[0]);
             _isInSaveLoop = true;
             Init_SaveData();
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Mirror;
 
-public class Portal : NetworkBehaviour
+public class Portal : NetworkBehaviour, IInteractable
 {
     [Header("Portal Parameters")]
     public ScenePortalData _scenePortal;
@@ -139,12 +139,28 @@ public class Portal : NetworkBehaviour
         }
     }
 
+    // The interact key at the portal: the player goes at the difficulty it plays at.
+    public void Init_PickupItem(NetworkIdentity _netID)
+    {
+        Server_InteractPortal(_netID, _netID.GetComponent<StatusEntity>()._netZoneDifficulty);
+    }
+
     [ServerCallback]
     public void Server_InteractPortal(NetworkIdentity _netID, ZoneDifficulty _setDifficulty) 
     {
         // !=  Party Portal
         {
             var getPlayer = _netID.GetComponent<Player>();
+
+            // a dungeon portal takes a player within the level window of the difficulty alone
+            int _level = getPlayer._pStats._currentLevel;
+            int _minLevel = _setDifficulty == ZoneDifficulty.EASY ? _scenePortal._easyLevelRequirement : _setDifficulty == ZoneDifficulty.NORMAL ? _scenePortal._normalLevelRequirement : _scenePortal._hardLevelRequirement;
+            int _maxLevel = _setDifficulty == ZoneDifficulty.EASY ? _scenePortal._maxEasyLevel : _setDifficulty == ZoneDifficulty.NORMAL ? _scenePortal._maxNormalLevel : _scenePortal._maxHardLevel;
+            if (_scenePortal._portalType == PortalType.DUNGEON && (_level < _minLevel || _level > _maxLevel))
+            {
+                getPlayer._cB.Target_RecieveMessage("You must be level " + _minLevel + " to " + _maxLevel + " to enter " + _scenePortal._portalCaptionTitle + " on " + _setDifficulty + ".");
+                return;
+            }
 
             _netID.GetComponent<Player>()._pMove.Reset_PlayerControllerParams();
             _netID.GetComponent<Player>()._pCasting.Reset_CastConditions();

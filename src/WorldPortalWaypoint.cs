@@ -28,14 +28,28 @@ public class WorldPortalWaypoint : MonoBehaviour
     }
     public void Update()
     {
-        
+        // attuned once the local player holds the waypoint's map; its visuals and sounds follow
+        _isAttuned = Player._mainPlayer != null && Player._mainPlayer._waypointAttunements.Contains(_scriptMapData._mapLockID);
+        _unattunedVisualObject.SetActive(!_isAttuned);
+        _unattunedAsrc.enabled = !_isAttuned;
+        _attunedAsrc.enabled = _isAttuned;
+        if (_isAttuned && !_attunedEffect.isPlaying)
+            _attunedEffect.Play();
+        else if (!_isAttuned && _attunedEffect.isPlaying)
+            _attunedEffect.Stop();
     }
     public void OnTriggerEnter(Collider other)
     {
-        
+        // the local player reaching the waypoint attunes its map
+        if (Player._mainPlayer == null || other.GetComponent<Player>() != Player._mainPlayer || _isAttuned)
+            return;
+
+        Player._mainPlayer._waypointAttunements.Add(_scriptMapData._mapLockID);
+        Init_AttuneEffect();
     }
     public void Init_AttuneEffect()
     {
-
+        _initAttuneEffect.Play();
+        _initAttunementAsrc.Play();
     }
 }

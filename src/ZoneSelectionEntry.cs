@@ -50,6 +50,9 @@ public class ZoneSelectionEntry : MonoBehaviour
         if (ZoneSelectionManager._current)
         {
             ZoneSelectionManager._current._worldPortal._selectedPortalEntry = _dataID;
+
+            foreach (GameObject _entry in ZoneSelectionManager._current._zoneSelectPrefabs)
+                _entry.GetComponent<ZoneSelectionEntry>()._isSelected = _entry == gameObject;
         }
     }
 }

@@ -39,7 +39,12 @@ public class ZoneSelectionManager : MonoBehaviour
 
     public void Update()
     {
-        
+        // the list shows while it is open, and closes when its player leaves the portal
+        if (_isOpen && (Player._mainPlayer == null || !_worldPortal._worldPortalCollider.bounds.Contains(Player._mainPlayer.transform.position)))
+            _isOpen = false;
+
+        if (_zoneSelectElement.isEnabled != _isOpen)
+            _zoneSelectElement.EnableElement(_isOpen);
     }
     
 

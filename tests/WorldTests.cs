@@ -28,4 +28,61 @@ public class WorldTests : GameDriver
         Play("frames 60");
         Assert.InRange(_field._instanceTime, 0, 2);
     }
+
+    static Portal Portal(string _name) => System.Array.Find(Object.FindObjectsOfType<Portal>(), x => x.name == _name);
+
+    [Fact]
+    public void Portal_TheInteractKeyTakesPlayersToOneSharedMapAtItsSpawnPoint_ADungeonPortalKeepsToItsLevelWindow()
+    {
+        Player _player = Enter_WithPeer(out Player _peer);
+        _player.transform.position = Portal("_fieldPortal").transform.position;
+        Play("frames 2", "key E", "frames 60");
+        MapInstance _field = _player._playerMapInstance;
+        Assert.Equal("Field", _field._mapName);
+        Assert.Equal(_field._instanceSpawnPoints[0]._spawnTransform.position, _player.transform.position);
+        Portal("_fieldPortal").Init_PickupItem(_peer.netIdentity);
+        Play("frames 60");
+        Assert.Same(_field, _peer._playerMapInstance);
+        Assert.Single(System.Array.FindAll(Object.FindObjectsOfType<MapInstance>(), x => x._mapName == "Field"));
+
+        _player.transform.position = Portal("_hubPortal").transform.position;
+        Play("frames 2", "key E", "frames 60");
+        Assert.Equal("Hub", _player._playerMapInstance._mapName);
+        _player._statusEntity._netZoneDifficulty = ZoneDifficulty.NORMAL;
+        _player.transform.position = Portal("_dungeonPortal").transform.position;
+        Play("frames 2", "key E", "frames 60");
+        Assert.Equal("Hub", _player._playerMapInstance._mapName);
+        Assert.Contains("You must be level 3 to 10", _player._cB._chatText.text);
+        _player._statusEntity._netZoneDifficulty = ZoneDifficulty.EASY;
+        Play("key E", "frames 60");
+        Assert.Equal("Dungeon", _player._playerMapInstance._mapName);
+    }
+
+    [Fact]
+    public void ZoneSelectionAndWaypoint_TheWorldPortalListsTheMaps_OnlyAnAttunedOneIsChosen_TouchingAWaypointAttunesItsMapAndIsSaved()
+    {
+        Player _player = Enter_Hub();
+        ZoneSelectionManager _zones = ZoneSelectionManager._current;
+        _player.transform.position = _zones._worldPortal._worldPortalCollider.transform.position;
+        Play("frames 2", "key E", "frames 30");
+        Assert.True(_zones._zoneSelectElement.isEnabled);
+        Assert.Equal(new[] { "Field", "Dungeon", "", "" }, _zones._zoneSelectPrefabs.ConvertAll(x => x.GetComponent<ZoneSelectionEntry>()._zoneTitleText.text));
+        Play("click _zoneEntry0", "frames 30");
+        Assert.Equal("Hub", _player._playerMapInstance._mapName);
+        Assert.Contains("Field is not attuned", _player._cB._gameMessageText.text);
+
+        _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
+        Play("frames 60");
+        _player.transform.position = new Vector3(6f, 0f, 0f);
+        Play("frames 30");
+        Assert.Equal(new[] { "field" }, _player._waypointAttunements);
+        Play("call InGameUI.Disconnect_Game", "frames 60", "call MainMenuManager.Set_HostMode 0");
+        Enter_Game();
+        _player = Player._mainPlayer;
+        Assert.Equal(new[] { "field" }, _player._waypointAttunements);
+        _player.transform.position = ZoneSelectionManager._current._worldPortal._worldPortalCollider.transform.position;
+        Play("frames 2", "key E", "frames 30", "click _zoneEntry0", "frames 60");
+        Assert.Equal("Field", _player._playerMapInstance._mapName);
+        Assert.False(ZoneSelectionManager._current._zoneSelectElement.isEnabled);
+    }
 }
