@@ -380,6 +380,14 @@ public static class GameStart
         // A spawner of slimes beside the spawn.
         New_CreepSpawner(_hub, "_slimeSpawner", new Vector3(10f, 0f, 10f));
         New_LootChest(_hub.transform, new Vector3(-4f, 0f, 4f)).gameObject.AddComponent<NetworkIdentity>();
+        // the recall portal, open for a player who recalled to town, back to where it recalled from
+        RecallPortal _recallPortal = New_Object<RecallPortal>("_recallPortal", _hub.transform);
+        _recallPortal.transform.position = new Vector3(4f, 0f, 6f);
+        _recallPortal.gameObject.AddComponent<NetworkIdentity>();
+        _recallPortal._triggerCollider = New_Box("_recallPortalCollider", _recallPortal.transform, _recallPortal.transform.position + Vector3.up, new Vector3(2f, 2f, 2f), true);
+        _recallPortal._portalParticleEffects = new[] { _recallPortal.gameObject.AddComponent<ParticleSystem>() };
+        _recallPortal._portalSounds = new[] { _recallPortal.gameObject.AddComponent<AudioSource>() };
+        _recallPortal.gameObject.SetActive(true);
         // the world portal, whose zone list holds the maps a player has attuned
         New_WorldPortal(_hub, new Vector3(-14f, 0f, -14f));
         // the portals to the field and to the dungeon, for levels 1 to 5 on easy, 3 to 10 on normal, 6 to 15 on hard

@@ -673,6 +673,7 @@ public partial class Player : NetworkBehaviour
                 // Cleanup Player Stats and Zones
 
                 _statusEntity._netZoneDifficulty = _difficultyValue;
+                _cachedSpawnPointTag = _spawnTag;
 
                 if (_playerZoneType != ZoneType.Safe)
                 {

@@ -554,6 +554,13 @@ public class PlayerCasting : NetworkBehaviour
         return true;
     }
 
+    // A finished cast's self condition, applied by the server to the caster.
+    [Command]
+    public void Cmd_ApplySelfCondition(string _skillName, int _rank)
+    {
+        GameManager._current.LocateSkill(_skillName)._skillRanks[_rank]._selfConditionOutput.Apply_ConditionToEntity(_pStatus);
+    }
+
     // cache references on the cast skill, so that it can be instasiated /casted by all other instances
     [Command]
     public void Cmd_InitSkill(string _skillName, int _rank, int _cooldownIndex)
@@ -666,9 +673,9 @@ public class PlayerCasting : NetworkBehaviour
             // handle end
             _cachedProjectileObj.Cancel_Effect();
 
-            // recall's cast ends at the instance the player was recalled from
-            if (_currentCastSkill == _recallSkill && isLocalPlayer)
-                _player.Cmd_ReturnToRecalledInstance();
+            // the cast's self condition (recall's carries the player to town) takes hold as it ends
+            if (isLocalPlayer && _currentCastSkill._skillRanks[_currentCastRank]._selfConditionOutput != null)
+                Cmd_ApplySelfCondition(_currentCastSkill._skillName, _currentCastRank);
 
             // out of casting state
             _isCasting = false;

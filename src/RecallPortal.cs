@@ -25,12 +25,24 @@ public class RecallPortal : MonoBehaviour, IInteractable
 
     public void Update ()
     {
+        if (_commandBuffer > 0)
+            _commandBuffer -= Time.deltaTime;
 
+        Handle_RecallPortal();
     }
 
+    // Open while the local player has a place to return to: its effects play and its sounds run.
     public void Handle_RecallPortal ()
     {
+        _isPortalOpen = Player._mainPlayer != null && !string.IsNullOrEmpty(Player._mainPlayer._recalledSpawnPointTag);
 
+        foreach (ParticleSystem _effect in _portalParticleEffects)
+        {
+            if (_isPortalOpen && !_effect.isPlaying)
+                _effect.Play();
+            else if (!_isPortalOpen && _effect.isPlaying)
+                _effect.Stop();
+        }
     }
 
 
@@ -41,8 +53,18 @@ public class RecallPortal : MonoBehaviour, IInteractable
 
 
 
+    // The interact key at the portal: a player with a place to return to goes back there, and the portal closes for it.
     public void Init_PickupItem (NetworkIdentity _netID)
     {
-       
+        Player _player = _netID.GetComponent<Player>();
+        if (_commandBuffer > 0 || string.IsNullOrEmpty(_player._recalledSpawnPointTag))
+            return;
+
+        _commandBuffer = 1f;
+        _player.Cmd_ReturnToRecalledInstance();
+        _player._recalledSpawnPointTag = "";
+
+        foreach (AudioSource _sound in _portalSounds)
+            _sound.Play();
     }
 }

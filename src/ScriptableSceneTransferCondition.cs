@@ -11,7 +11,11 @@ public class ScriptableSceneTransferCondition : ScriptableCondition
 
     public override void Init_ConditionEffect(StatusEntity _targetEntity, StatStruct _parentStatStruct)
     {
+        // the recall portal opens for the map the player leaves, at the spawn point it entered that map by
+        if (_spawnRecallPortal)
+            _targetEntity._player._recalledSpawnPointTag = _targetEntity._player._cachedSpawnPointTag;
 
+        _targetEntity._player.Server_SceneTransport(_sceneToTransfer, _spawnTag, _targetEntity._netZoneDifficulty);
     }
     public override void Update_ConditionEffect(StatusEntity _targetEntity, ConditionData _conDat)
     {

@@ -92,7 +92,7 @@ public class SkillTests : GameDriver
     }
 
     [Fact]
-    public void Recall_ReturnsThePlayerToTheInstanceItCameFrom_ThenWaitsOutItsCooldown()
+    public void Recall_TakesThePlayerToTown_ThenWaitsOutItsCooldown()
     {
         _player = Enter_Hub();
         _casting = _player._pCasting;

@@ -85,4 +85,35 @@ public class WorldTests : GameDriver
         Assert.Equal("Field", _player._playerMapInstance._mapName);
         Assert.False(ZoneSelectionManager._current._zoneSelectElement.isEnabled);
     }
+
+    [Fact]
+    public void Recall_TakesThePlayerToTownAndOpensTheRecallPortal_WhichReturnsItToWhereItRecalledFrom()
+    {
+        Player _player = Enter_Hub();
+        RecallPortal _portal = Object.FindObjectsOfType<RecallPortal>()[0];
+        Assert.False(_portal._isPortalOpen);
+        _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
+        Play("frames 30", "key R", "frames 150");
+        Assert.Equal("Hub", _player._playerMapInstance._mapName);
+        Assert.True(_portal._isPortalOpen);
+
+        _player.transform.position = _portal.transform.position;
+        Play("frames 2", "key E", "frames 60");
+        Assert.Equal("Field", _player._playerMapInstance._mapName);
+        Assert.Equal(_player._playerMapInstance._instanceSpawnPoints[0]._spawnTransform.position, _player.transform.position);
+        Assert.False(_portal._isPortalOpen);
+    }
+
+    [Fact]
+    public void Respawn_ReleasingTheSoulInTheFieldPutsThePlayerAtTheHubsRespawnPoint()
+    {
+        Player _player = Enter_Hub();
+        _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
+        Play("frames 30");
+        _player._statusEntity.Take_Damage(new DamageStruct { _damageValue = 500 });
+        Play("frames 30", "call DeathPromptManager.Init_ReleaseSoul", "frames 60");
+        Assert.Equal("Hub", _player._playerMapInstance._mapName);
+        Assert.Equal(_player._playerMapInstance._instanceSpawnPoints.Find(x => x._spawnTransformTag == "hubRespawn")._spawnTransform.position, _player.transform.position);
+        Assert.Equal(PlayerCondition.ACTIVE, _player._currentPlayerCondition);
+    }
 }
