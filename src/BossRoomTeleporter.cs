@@ -123,13 +123,17 @@ public class BossRoomTeleporter : NetworkBehaviour
                 break;
         }
 
-        if (partySumLevel >= _minRequirement && partySumLevel <= _maxRequirement)
-        {
-            float partyAverageLevel = Mathf.Clamp(partySumLevel / partySize, 1f, 100f);
+        float partyAverageLevel = Mathf.Clamp(partySumLevel / partySize, 1f, 100f);
 
+        if (partyAverageLevel >= _minRequirement && partyAverageLevel <= _maxRequirement)
+        {
             if (partyAverageLevel >= 1f && partyAverageLevel <= 100f)
             {
                 _allPlayersInTeleporter = true;
+
+                // the players in the teleporter go, each party with its leader
+                _shortcutTeleporter._shortcutTeleporters = _playersWithinRadius.ConvertAll(_p => new PartyShortcutEntry { _playerObject = _p.gameObject,
+                    _isPartyLeader = _p._partyObject == null || _p._partyObject._partyLeaderPlayer == _p }).ToArray();
             }
         }
     }
@@ -207,6 +211,13 @@ public class BossRoomTeleporter : NetworkBehaviour
                     Player _leaderPlayerObj = _leaderObject.GetComponent<Player>();
 
                     _leaderPlayerObj.Move_Player(_teleportPoints[0].position);
+
+                    foreach (PartyShortcutEntry _memberEntry in _shortcutTeleporter._shortcutTeleporters)
+                    {
+                        Player _member = _memberEntry._playerObject.GetComponent<Player>();
+                        if (!_memberEntry._isPartyLeader && _member._partyObject == _leaderPlayerObj._partyObject)
+                            _member.Move_Player(_teleportPoints[0].position);
+                    }
 
                     _teleportBuffer = true;
                 }

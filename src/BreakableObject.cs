@@ -40,15 +40,17 @@ public class BreakableObject : NetworkBehaviour
     {
         if (!_isBroken)
         {
-            if (other.isTrigger == false)
+            if (other.isTrigger)
             {
                 if (other.CompareTag("entity_combat_hitbox"))
                 {
-                    StatusEntity _entityHit = other.gameObject.GetComponentInParent<StatusEntity>();
+                    // the hitbox's entity: a projectile is its own, any other hitbox its owner's
+                    ProjectileObject _projectileHit = other.gameObject.GetComponentInParent<ProjectileObject>();
+                    StatusEntity _entityHit = _projectileHit != null ? null : other.gameObject.GetComponentInParent<StatusEntity>();
 
-                    if (_entityHit != null)
+                    if (_projectileHit != null || _entityHit != null)
                     {
-                        if (_entityHit.isPlayer || _entityHit.GetComponent<BreakableObject>() != null || _entityHit._isDead == true)
+                        if (_projectileHit == null && (_entityHit.isPlayer || _entityHit.GetComponent<BreakableObject>() != null || _entityHit._isDead == true))
                         {
                             // Player Object, Breakable Object || Immortal.
                         }
@@ -59,7 +61,10 @@ public class BreakableObject : NetworkBehaviour
                             int _lootIndex = UnityEngine.Random.Range(0, _scriptLootTable._itemDrops.Length);
 
                             ItemDrop _itemDropEntry = _scriptLootTable._itemDrops[_lootIndex];
-                            GameManager._current.Server_SpawnNetItemObject(gameObject, new ItemData { _itemName = _itemDropEntry._item._itemName, _quantity = _itemDropEntry._dropQuantity }, netIdentity, gameObject.transform.position, _scriptLootTable._currencyAmount, gameObject.scene);
+                            // the loot is the projectile's shooter's when a player shot it
+                            GameObject _shooter = _projectileHit != null ? other.GetComponent<CombatCollider>()._parentObject : null;
+                            NetworkIdentity _lootTag = _shooter != null && _shooter.GetComponent<Player>() != null ? _shooter.GetComponent<NetworkIdentity>() : netIdentity;
+                            GameManager._current.Server_SpawnNetItemObject(gameObject, new ItemData { _itemName = _itemDropEntry._item._itemName, _quantity = _itemDropEntry._dropQuantity }, _lootTag, gameObject.transform.position, _scriptLootTable._currencyAmount, gameObject.scene);
 
                             _isBroken = true;
                             Rpc_Break(gameObject.transform.position);

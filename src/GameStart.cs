@@ -506,6 +506,17 @@ public static class GameStart
         _pattern._bossRoomTeleporter.gameObject.AddComponent<NetworkIdentity>();
         _pattern._bossRoomTeleporter._patternInstanceManager = _pattern;
         _pattern._bossRoomTeleporter._shortcutTeleporter = _pattern._bossRoomTeleporter.gameObject.AddComponent<Teleporter>();
+        // its pad at (8, 0, 5), for a party of level 2 (5 on hard) on average, to the boss room 45 m ahead
+        _pattern._bossRoomTeleporter.transform.position = new Vector3(8f, 0f, 5f);
+        BoxCollider _pad = _pattern._bossRoomTeleporter.gameObject.AddComponent<BoxCollider>();
+        _pad.center = Vector3.up;
+        _pad.size = new Vector3(3f, 2f, 3f);
+        _pad.isTrigger = true;
+        _pattern._bossRoomTeleporter._visualContainer = New_Group("_teleporterVisual", _pattern._bossRoomTeleporter.transform);
+        _pattern._bossRoomTeleporter._teleportPoints = new[] { New_Group("_bossRoomPoint", _dungeon.transform).transform };
+        _pattern._bossRoomTeleporter._teleportPoints[0].position = new Vector3(0f, 0f, 45f);
+        _pattern._bossRoomTeleporter._levelReq_normal = 2;
+        _pattern._bossRoomTeleporter._levelReq_hard = 5;
         _pattern._bossRoomTeleporter.gameObject.SetActive(true);
 
         DungeonKey _key = New_Object<DungeonKey>("_dungeonKey", _dungeon.transform);
@@ -516,6 +527,70 @@ public static class GameStart
         _key._keyPickupEffect = EngineLoop.NewPrefab("_keyPickupEffect").AddComponent<ParticleSystem>();
         _key._interactTrigger = New_InteractTrigger(_key.gameObject, New_Box("_keyCollider", _key.transform, _key.transform.position, Vector3.one, true), _key.Init_PickupKey);
         _key.gameObject.SetActive(true);
+
+        // a floor switch at (-14, 0, 0), pressed by a player or a block, whose trigger opens and shuts the door 6 m
+        // behind it; a block on a ledge west of it, which a push drops to the ground and more pushes bring onto the
+        // switch; and a crate, broken by an attack's hitbox for its loot
+        DoorTrigger _door = New_Object<DoorTrigger>("_door", _dungeon.transform);
+        _door.transform.position = new Vector3(-14f, 1.5f, 6f);
+        _door.gameObject.AddComponent<BoxCollider>().size = new Vector3(4f, 3f, 0.5f);
+        _door.gameObject.AddComponent<NetworkIdentity>();
+        _door.gameObject.AddComponent<NetworkTransformUnreliable>();
+        LerpPosition _doorLerp = _door.gameObject.AddComponent<LerpPosition>();
+        Transform _doorShut = New_Group("_doorShut", _dungeon.transform).transform, _doorOpen = New_Group("_doorOpen", _dungeon.transform).transform;
+        _doorShut.position = _door.transform.position;
+        _doorOpen.position = _door.transform.position + new Vector3(0f, 3f, 0f);
+        Set_Hidden(_doorLerp, "_positionIndex", new System.Collections.Generic.List<Transform> { _doorShut, _doorOpen });
+        Set_Hidden(_doorLerp, "_lerpSpeed", 5f);
+        Set_Hidden(_door, "_doorLerpPosition", _doorLerp);
+        _door.gameObject.SetActive(true);
+
+        FloorSwitch _switch = New_Object<FloorSwitch>("_floorSwitch", _dungeon.transform);
+        _switch.transform.position = new Vector3(-14f, 0f, 0f);
+        BoxCollider _switchPlate = _switch.gameObject.AddComponent<BoxCollider>();
+        _switchPlate.center = new Vector3(0f, 0.5f, 0f);
+        _switchPlate.size = new Vector3(2f, 1f, 2f);
+        _switchPlate.isTrigger = true;
+        NetTrigger _switchTrigger = _switch.gameObject.AddComponent<NetTrigger>();
+        _switchTrigger._triggerMessage = new TriggerMessage { _triggerMessageArray = new string[0] };
+        Set_Hidden(_switchTrigger, "_triggerCollider", _switchPlate);
+        UnityEngine.Events.UnityEvent _onSwitch = new UnityEngine.Events.UnityEvent(), _offSwitch = new UnityEngine.Events.UnityEvent();
+        _onSwitch.AddPersistentListener(_door.Server_OpenDoor);
+        _offSwitch.AddPersistentListener(_door.Server_CloseDoor);
+        Set_Hidden(_switchTrigger, "_OnTriggerEvent", _onSwitch);
+        Set_Hidden(_switchTrigger, "_OffTriggerEvent", _offSwitch);
+        Set_Hidden(_switch, "_netTrigger", _switchTrigger);
+        Set_Hidden(_switch, "_floorSwitchType", Enum.Parse(typeof(FloorSwitch).GetNestedType("FloorSwitchType", BindingFlags.NonPublic), "ANY_STEP"));
+        Set_Hidden(_switch, "_floorSwitchAnim", _switch.gameObject.AddComponent<Animator>());
+        Set_Hidden(_switch, "_switchParticle", New_Group("_switchParticle", _switch.transform).AddComponent<ParticleSystem>());
+        Set_Hidden(_switch, "_setPlayerStepBuffer", 0.5f);
+        _switch.gameObject.AddComponent<NetworkIdentity>();
+        _switch.gameObject.SetActive(true);
+
+        New_Box("_ledge", _dungeon.transform, new Vector3(-20f, 1f, 0f), new Vector3(2f, 2f, 2f), false);
+        PushBlock _block = New_Object<PushBlock>("_pushBlock", _dungeon.transform);
+        _block.gameObject.layer = LayerMask.NameToLayer("Interactable");
+        _block.transform.position = new Vector3(-20f, 3f, 0f);
+        _block.gameObject.AddComponent<BoxCollider>().size = _block._pushblockScale;
+        _block.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+        _block.gameObject.AddComponent<NetworkIdentity>();
+        _block._pushBlockRange = 2f;
+        _block._pushblockSpeed = 4f;
+        _block._pushEffect = _block.gameObject.AddComponent<ParticleSystem>();
+        _block._aSrc_pushblockMove = _block.gameObject.AddComponent<AudioSource>();
+        _block._aSrc_pushblockStop = _block.gameObject.AddComponent<AudioSource>();
+        _block.gameObject.SetActive(true);
+
+        BreakableObject _crate = New_Object<BreakableObject>("_crate", _dungeon.transform);
+        _crate.transform.position = new Vector3(8f, 0.5f, -6f);
+        _crate.gameObject.AddComponent<NetworkIdentity>();
+        _crate.gameObject.AddComponent<ItemDropEntity>();
+        _crate._breakableCollider = _crate.gameObject.AddComponent<BoxCollider>();
+        _crate._scriptLootTable = Resources.Load<ScriptableLootTable>("LootTables/Crate");
+        _crate._objectVisualObject = New_Group("_crateVisual", _crate.transform);
+        _crate._breakEffect = EngineLoop.NewPrefab("_crateBreakEffect").AddComponent<ParticleSystem>();
+        _crate._aSrc = _crate.gameObject.AddComponent<AudioSource>();
+        _crate.gameObject.SetActive(true);
         _dungeon.gameObject.SetActive(true);
     }
 
@@ -662,6 +737,7 @@ public static class GameStart
     private static BoxCollider New_Hitbox(string _name, GameObject _owner, out CombatCollider _damageCollider)
     {
         BoxCollider _hitBox = New_Box(_name, _owner.transform, new Vector3(0f, 1f, 1.25f), new Vector3(1.5f, 2f, 1.5f), true);
+        _hitBox.gameObject.tag = "entity_combat_hitbox";
         _hitBox.enabled = false;
         _damageCollider = _hitBox.gameObject.AddComponent<CombatCollider>();
         _damageCollider._parentObject = _owner;
@@ -677,6 +753,7 @@ public static class GameStart
         GameObject _prefab = EngineLoop.NewPrefab(_name);
         if (_networked)
             _prefab.AddComponent<NetworkIdentity>();
+        _prefab.tag = "entity_combat_hitbox";
         _prefab.AddComponent<BoxCollider>().isTrigger = true;
         _prefab.GetComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.6f);
         _prefab.AddComponent<CombatCollider>()._damagePercent = 1f;

@@ -108,6 +108,7 @@ public partial class PatternInstanceManager : NetworkBehaviour
     {
         _activeCreepArenas.Remove(_arena);
         _allArenasBeaten = _setInstanceCreepArenas.TrueForAll(_a => _a._arenaCompleted);
+        _bossRoomTeleporter.Invoke_PortalRuntime();
     }
 
     public override void OnStartServer()
@@ -161,6 +162,10 @@ public partial class PatternInstanceManager : NetworkBehaviour
     {
         // Wait for local controller to initialize
         yield return null;
+
+        // the instance takes the difficulty of the first player in it
+        yield return new WaitUntil(() => _mapInstance._peersInInstance.Count > 0);
+        _setDungeonDifficulty = _mapInstance._peersInInstance[0].GetComponent<StatusEntity>()._netZoneDifficulty;
 
         _isSettingPattern = true;
 

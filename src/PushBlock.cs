@@ -54,17 +54,21 @@ public class PushBlock : NetworkBehaviour
 
     public override void OnStartServer ()
     {
-        
+        _pushDestinationPosition = transform.position;
     }
 
     public void Awake ()
     {
-
+        _rb = GetComponent<Rigidbody>();
     }
 
     public void Update ()
     {
- 
+        if (isClient)
+            Handle_PushblockControl();
+
+        if (isServer)
+            Handle_PushblockPositioning();
     }
 
 
@@ -73,7 +77,25 @@ public class PushBlock : NetworkBehaviour
     [ClientCallback]
     public void Handle_PushblockControl ()
     {
+        if (pushCommandBuffer > 0)
+        {
+            pushCommandBuffer -= Time.deltaTime;
+            return;
+        }
 
+        // the local player at a side of the block, walking into it, pushes it away from that side
+        Player _player = Player._mainPlayer;
+        if (_player == null || _isMoving)
+            return;
+
+        Vector3 _toBlock = Vector3.Scale(transform.position - _player.transform.position, new Vector3(1f, 0f, 1f));
+        Vector3 _input = _player._pMove._worldSpaceInput;
+        if (_toBlock.magnitude > _pushblockScale.x * 0.5f + 1f || _input.sqrMagnitude < 0.01f || Vector3.Dot(_input.normalized, _toBlock.normalized) < 0.7f)
+            return;
+
+        Vector3 _dir = Mathf.Abs(_toBlock.x) > Mathf.Abs(_toBlock.z) ? new Vector3(Mathf.Sign(_toBlock.x), 0f, 0f) : new Vector3(0f, 0f, Mathf.Sign(_toBlock.z));
+        pushCommandBuffer = _timeBetweenPushes;
+        Request_PushBlockAction(_dir, 0, false);
     }
 
 
@@ -98,7 +120,36 @@ public class PushBlock : NetworkBehaviour
     // Pushblocks -> Update
     public void Handle_PushblockPositioning ()
     {
-    
+        if (_pushBuffer > 0)
+            _pushBuffer -= Time.deltaTime;
+
+        // on ground under its base (set on it when it lands), or falling faster the longer it falls
+        float _height = _pushblockScale.y * 0.5f - _groundPositionAdjust;
+        _isGrounded = Physics.Raycast(transform.position, Vector3.down, out RaycastHit _ground, _height + _groundDetection, ~(1 << gameObject.layer), QueryTriggerInteraction.Ignore);
+        if (_isGrounded)
+        {
+            _gravityAdd = 0f;
+            transform.position = _ground.point + Vector3.up * _height;
+        }
+        else
+        {
+            _gravityAdd += Physics.gravity.magnitude * Time.deltaTime;
+            transform.position += Vector3.down * _gravityAdd * Time.deltaTime;
+        }
+
+        // a push carries it along the ground to its destination
+        if (_isMoving)
+        {
+            Vector3 _target = new Vector3(_pushDestinationPosition.x, transform.position.y, _pushDestinationPosition.z);
+            transform.position = Vector3.MoveTowards(transform.position, _target, _pushblockSpeed * Time.deltaTime);
+            if (transform.position == _target)
+            {
+                _isMoving = false;
+                _pushEffect.Stop();
+                _aSrc_pushblockMove.Stop();
+                _aSrc_pushblockStop.Play();
+            }
+        }
     }
 
 
@@ -107,7 +158,10 @@ public class PushBlock : NetworkBehaviour
     [Command(requiresAuthority = false)]
     public void Request_PushBlockAction (Vector3 _dir, int _animIndex, bool _isPull)
     {
+        if (_pushBuffer > 0 || _isMoving || !_isGrounded)
+            return;
 
+        Locate_PushblockPosition(_isPull ? -_dir : _dir, _animIndex);
     }
 
 
@@ -116,6 +170,15 @@ public class PushBlock : NetworkBehaviour
     [ServerCallback]
     public void Locate_PushblockPosition (Vector3 _dir, int _animIndex)
     {
+        // one step of its size in the push direction, within its range, unless something stands in the way
+        float _step = Mathf.Min(_pushblockScale.x, _pushBlockRange);
+        if (Physics.Raycast(transform.position, _dir, _pushblockScale.x * 0.5f + _step, ~(1 << gameObject.layer), QueryTriggerInteraction.Ignore))
+            return;
 
+        _pushDestinationPosition = transform.position + _dir * _step;
+        _pushBuffer = _timeBetweenPushes;
+        _isMoving = true;
+        _pushEffect.Play();
+        _aSrc_pushblockMove.Play();
     }
 }

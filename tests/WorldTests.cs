@@ -116,4 +116,93 @@ public class WorldTests : GameDriver
         Assert.Equal(_player._playerMapInstance._instanceSpawnPoints.Find(x => x._spawnTransformTag == "hubRespawn")._spawnTransform.position, _player.transform.position);
         Assert.Equal(PlayerCondition.ACTIVE, _player._currentPlayerCondition);
     }
+
+    [Fact]
+    public void Dungeon_AnInstanceTakesItsFirstPlayersDifficultyForItsPattern_ItsBossRoomTeleporterSendsAPlayerOfItsLevelOnly()
+    {
+        Player _player = Enter_Hub();
+        _player.Cmd_SceneTransport(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.HARD);
+        Play("frames 120");
+        PatternInstanceManager _dungeon = _player._playerMapInstance.GetComponent<PatternInstanceManager>();
+        Assert.Equal(ZoneDifficulty.HARD, _dungeon._setDungeonDifficulty);
+        Assert.True(_dungeon._setInstancePattern._patternContainerObject.activeSelf);
+        Assert.Equal(ZoneDifficulty.HARD, Assert.Single(_dungeon._setInstanceCreepArenas)._setDifficulty);
+
+        // shut until the arenas are beaten; then a player below the hard requirement is refused, one at it is sent
+        BossRoomTeleporter _teleporter = _dungeon._bossRoomTeleporter;
+        _player.transform.position = _teleporter.transform.position;
+        Play("frames 30");
+        Assert.False(_teleporter._isEnabled);
+        _dungeon._setInstanceCreepArenas[0]._arenaCompleted = true;
+        _dungeon.Server_RemoveCreepArenaSession(_dungeon._setInstanceCreepArenas[0]);
+        Play("frames 30");
+        Assert.Equal(_teleporter.transform.position, _player.transform.position);
+        _player._pStats._currentLevel = 5;
+        Play("frames 30");
+        Assert.Equal(_teleporter._teleportPoints[0].position, _player.transform.position);
+    }
+
+    static T Named<T>(string _name) where T : Component => System.Array.Find(Object.FindObjectsOfType<T>(), x => x.name == _name);
+
+    [Fact]
+    public void SwitchAndDoor_StandingOnTheFloorSwitchOpensTheDoor_PressingItAgainTurnsTheTriggerOffAndShutsIt()
+    {
+        Player _player = Enter_Hub();
+        _player.Cmd_SceneTransport(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
+        Play("frames 60");
+        DoorTrigger _door = Named<DoorTrigger>("_door");
+        Vector3 _shut = _door.transform.position;
+        _player.transform.position = new Vector3(-14f, 0f, 0f);
+        Play("frames 40");
+        _player.transform.position = Vector3.zero;
+        Play("frames 60");
+        Assert.True(_door._isOpen);
+        Assert.Equal(_shut + new Vector3(0f, 3f, 0f), _door.transform.position);
+
+        _player.transform.position = new Vector3(-14f, 0f, 0f);
+        Play("frames 40");
+        _player.transform.position = Vector3.zero;
+        Play("frames 60");
+        Assert.False(_door._isOpen);
+        Assert.Equal(_shut, _door.transform.position);
+    }
+
+    [Fact]
+    public void PushBlock_APushMovesItOneStepAway_OffTheLedgeItFalls_PushedOntoTheSwitchItOpensTheDoor()
+    {
+        Player _player = Enter_Hub();
+        _player.Cmd_SceneTransport(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
+        Play("frames 60");
+        PushBlock _block = Named<PushBlock>("_pushBlock");
+        Assert.Equal(new Vector3(-20f, 3f, 0f), _block.transform.position);
+        foreach (Vector3 _expected in new[] { new Vector3(-18f, 1f, 0f), new Vector3(-16f, 1f, 0f), new Vector3(-14f, 1f, 0f) })
+        {
+            _player.transform.position = new Vector3(_block.transform.position.x - 1.8f, 0f, 0f);
+            Play("frames 2", "hold D", "frames 5", "release D");
+            _player.transform.position = new Vector3(-30f, 0f, -10f);
+            Play("frames 90");
+            Assert.True(Vector3.Distance(_expected, _block.transform.position) < 0.01f);
+        }
+        Assert.True(Named<DoorTrigger>("_door")._isOpen);
+    }
+
+    [Fact]
+    public void Crate_AnArrowBreaksItOnce_ItsLootForTheShooter()
+    {
+        Player _player = Enter_Hub();
+        _player.Cmd_SceneTransport(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
+        Play("frames 60");
+        BreakableObject _crate = Named<BreakableObject>("_crate");
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject _arrow = Object.Instantiate(Resources.Load<GameObject>("_arrowProjectile"), _crate.transform.position + new Vector3(0f, 0f, -3f), Quaternion.identity);
+            _arrow.GetComponent<CombatCollider>()._parentObject = _player.gameObject;
+            UnityEngine.SceneManagement.SceneManager.MoveGameObjectToScene(_arrow, _crate.gameObject.scene);
+            Play("frames 30");
+        }
+        Assert.True(_crate._isBroken);
+        Net_ItemObject _drop = Assert.Single(System.Array.FindAll(Object.FindObjectsOfType<Net_ItemObject>(), x => x._taggedID == _player.netIdentity && x._syncItemData._itemName == "Slime Gel"));
+        Assert.Equal("Slime Gel", _drop._syncItemData._itemName);
+        Assert.Equal(5, _drop._currencyDropAmount);
+    }
 }
