@@ -86,6 +86,7 @@ public static class GameStart
         GameManager _gameManager = New_Object<GameManager>("_GameManager");
         _gameManager._statLogics = _gameManager.gameObject.AddComponent<StatLogics>();
         _gameManager._statLogics._itemRarityColors = new Color[Enum.GetValues(typeof(ItemRarity)).Length];
+        _gameManager._statLogics._armorDyes = new[] { Resources.Load<ScriptableArmorDye>("Items/BlueDye") };
         _gameManager._statLogics._maxHealthCurve = new AnimationCurve(new Keyframe(1, 100), new Keyframe(50, 1000));
         _gameManager._statLogics._maxManaCurve = new AnimationCurve(new Keyframe(1, 50), new Keyframe(50, 500));
         _gameManager._statLogics._maxStaminaCurve = new AnimationCurve(new Keyframe(1, 85), new Keyframe(50, 300));
@@ -267,6 +268,12 @@ public static class GameStart
         Place_Controls(_deathPrompt, _deathPrompt.transform);
         _deathPrompt._deathPromptOpenBuffer = 1f;
         _deathPrompt.gameObject.SetActive(true);
+        // the appearance editor that a vanity mirror opens
+        VanityMirrorManager _vanityEditor = New_Object<VanityMirrorManager>("_vanityMirrorManager", _mainMenu._inGameUIObject.transform);
+        Place_Controls(_vanityEditor, _vanityEditor.transform);
+        Set_Hidden(_vanityEditor, "_earSelectorObj", New_Group("_earSelector", _vanityEditor.transform));
+        Set_Hidden(_vanityEditor, "_mouthSelectorObj", New_Group("_mouthSelector", _vanityEditor.transform));
+        _vanityEditor.gameObject.SetActive(true);
 
         // The camera that follows the local player in the world.
         CameraFunction _cameraRig = New_Object<CameraFunction>("_CameraRig", _menuRoot);
@@ -388,6 +395,10 @@ public static class GameStart
         _recallPortal._portalParticleEffects = new[] { _recallPortal.gameObject.AddComponent<ParticleSystem>() };
         _recallPortal._portalSounds = new[] { _recallPortal.gameObject.AddComponent<AudioSource>() };
         _recallPortal.gameObject.SetActive(true);
+        // a vanity mirror, where the interact key opens the appearance editor
+        VanityMirror _mirror = New_Object<VanityMirror>("_vanityMirror", _hub.transform);
+        _mirror._mirrorCollider = New_Box("_mirrorCollider", _mirror.transform, new Vector3(-8f, 1f, 12f), new Vector3(2f, 4f, 2f), true);
+        _mirror.gameObject.SetActive(true);
         // the world portal, whose zone list holds the maps a player has attuned
         New_WorldPortal(_hub, new Vector3(-14f, 0f, -14f));
         // the portals to the field and to the dungeon, for levels 1 to 5 on easy, 3 to 10 on normal, 6 to 15 on hard
@@ -648,6 +659,7 @@ public static class GameStart
         _map.gameObject.AddComponent<NetworkMatch>();
         _map._mapName = _mapName;
         _map._zoneType = _zoneType;
+        _map._unloadMapIfEmpty = true; // (the hub, a hub map, stays)
         // left unset in the scene: no host colliders, no day and night
         _map._environmentGroup = null;
         _map._terrainCollider = null;

@@ -24,11 +24,20 @@ public class MapInstancingManager : MonoBehaviour
 
     public void Update()
     {
+        if (NetworkServer.active)
+            Iterate_LoadedInstances();
     }
 
+    // An instance that its last player left, and that may unload when empty, is unloaded while no one is in it.
     [ServerCallback]
     public void Iterate_LoadedInstances()
     {
+        foreach (MapInstance _instance in _loadedInstances.ToArray())
+        {
+            _instance._peersInInstance.RemoveAll(_peer => _peer == null);
+            if (_instance._availableToUnload && !_instance._isHubMap && _instance._peersInInstance.Count == 0)
+                Init_UnloadSubScene(_instance._loadedScene);
+        }
     }
 
     [ServerCallback]
@@ -106,8 +115,10 @@ public class MapInstancingManager : MonoBehaviour
 
         if (_oldInstance != null)
         {
-            _oldInstance._peersInInstance.Remove(_conn.identity);
+            _oldInstance._peersInInstance.RemoveAll(_peer => _peer == _conn.identity);
             _oldInstance.Server_BroadcastPeerOnEnter(PeerEnterType.EXIT, _player);
+            if (_oldInstance._peersInInstance.Count == 0)
+                _oldInstance.Enable_UnloadAvailability();
         }
 
         SceneManager.MoveGameObjectToScene(_peerObject, _newInstance._loadedScene);
@@ -115,6 +126,7 @@ public class MapInstancingManager : MonoBehaviour
         _player._mapName = _newInstance._mapName;
         _player._playerZoneType = _newInstance._zoneType;
 
+        _newInstance._availableToUnload = false;
         _newInstance.Server_BroadcastPeerOnEnter(PeerEnterType.ENTER, _player);
         if (!_newInstance._peersInInstance.Contains(_conn.identity))
             _newInstance._peersInInstance.Add(_conn.identity);

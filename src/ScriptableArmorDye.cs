@@ -14,6 +14,11 @@ public partial class ScriptableArmorDye : ScriptableConsumable
     // APPLY PROPERTIES...
     public override void Use_Consumable(StatusEntity _statusEntity)
     {
-        
+        // the armour worn takes this dye, by its place among the game's dyes, on every client
+        int _dyeIndex = System.Array.IndexOf(GameManager._current._statLogics._armorDyes, this);
+        PlayerVisual _visual = _statusEntity._player._pVisual;
+        _visual._playerAppearanceStruct._helmDyeIndex = _visual._playerAppearanceStruct._chestDyeIndex = _dyeIndex;
+        _visual._playerAppearanceStruct._legsDyeIndex = _visual._playerAppearanceStruct._capeDyeIndex = _dyeIndex;
+        _visual.Apply_NetworkedCharacterDisplay();
 	}
 }

@@ -97,11 +97,35 @@ public class VanityMirrorManager : MonoBehaviour {
 
     public IEnumerator Init_MenuElement() {
         Apply_RaceModelDisplayParams();
+        // its sliders and toggles start at the player's look
+        PlayerAppearanceStruct _look = _pVisual._playerAppearanceStruct;
+        _headSlider_headWidth.value = _look._headWidth;
+        _headSlider_muzzle.value = _look._muzzleWeight;
+        _voicePitchSlider.value = _look._voicePitch;
+        _hairIsBodyColorToggle.isOn = _look._hairIsBodyColor;
+        _hueSlider.value = _look._bodyColorHue;
+        _brightnessSlider.value = _look._bodyColorBrightness;
+        _contrastSlider.value = _look._bodyColorContrast;
+        _saturationSlider.value = _look._bodyColorSaturation;
+        _hairHueSlider.value = _look._hairStyleHue;
+        _hairBrightnessSlider.value = _look._hairStyleBrightness;
+        _hairContrastSlider.value = _look._hairStyleContrast;
+        _hairSaturationSlider.value = _look._hairStyleSaturation;
+        _miscHueSlider.value = _look._miscHue;
+        _miscBrightnessSlider.value = _look._miscBrightness;
+        _miscContrastSlider.value = _look._miscContrast;
+        _miscSaturationSlider.value = _look._miscSaturation;
+        _bodySlider_height.value = _look._heightWeight;
+        _bodySlider_width.value = _look._widthWeight;
+        _bodySlider_armWidth.value = _look._armWeight;
+        _bodySlider_chestSize.value = _look._boobWeight;
+        _bodySlider_bellySize.value = _look._bellyWeight;
+        _bodySlider_bottomWidth.value = _look._bottomWeight;
+        _leftHandedToggle.isOn = _look._isLeftHanded;
+        _displayBoobs = _look._displayBoobs;
         _menuElement.EnableElement(true);
         _isOpen = true;
         yield return new WaitForSeconds(.1f);
-        _pVisual = Player._mainPlayer._pVisual;
-        _setRaceModel = _pVisual._playerRaceModel;
     }
 
     #region ~~~ Character Viewport Management ~~~
@@ -330,14 +354,11 @@ public class VanityMirrorManager : MonoBehaviour {
 
     #region ~~~ Application ~~~
     public void Apply_RaceModelDisplayParams() {
+        // the editor works on the local player's own model
+        _pVisual = Player._mainPlayer._pVisual;
+        _setRaceModel = _pVisual._playerRaceModel;
         _scriptRace = _setRaceModel._scriptablePlayerRace;
-        _pVisual._playerRaceModel = _setRaceModel;
-        _pVisual._raceModelED = GetComponent<RaceModelEquipDisplay>();
-        _pVisual._raceModelED._pRM = _setRaceModel;
-        _pVisual._raceModelED._pRM._scriptablePlayerRace = _scriptRace;
-        _pVisual.StartCoroutine(_pVisual.Create_PlayerRaceModel());
         _pVisual.Apply_NetworkedCharacterDisplay();
-        Player._mainPlayer._pVisual.StartCoroutine(Player._mainPlayer._pVisual.Create_PlayerRaceModel());
     }
 
     public void Send_NewCharacterAppearance() {

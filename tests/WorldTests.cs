@@ -205,4 +205,47 @@ public class WorldTests : GameDriver
         Assert.Equal("Slime Gel", _drop._syncItemData._itemName);
         Assert.Equal(5, _drop._currencyDropAmount);
     }
+
+    [Fact]
+    public void EmptyInstance_AMapItsLastPlayerLeftUnloads_AndLoadsAnewForTheNext()
+    {
+        Player _player = Enter_Hub();
+        _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
+        Play("frames 60");
+        MapInstance _field = _player._playerMapInstance;
+        _player.Cmd_SceneTransport(GameStart._hubScene, "hubMainSpawn", ZoneDifficulty.NORMAL);
+        Play("frames 60");
+        Assert.True(_field == null);
+        Assert.DoesNotContain(MapInstancingManager._current._loadedInstances, x => x._mapName == "Field");
+
+        _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
+        Play("frames 60");
+        Assert.Equal("Field", _player._playerMapInstance._mapName);
+        Assert.Equal("Hub", Assert.Single(MapInstancingManager._current._loadedInstances, x => x._peersInInstance.Count == 0)._mapName);
+    }
+
+    [Fact]
+    public void VanityMirrorAndDye_TheMirrorOpensTheEditorOnThePlayer_ItsSavedLookIsThePlayersAndItsFiles_ADyeColoursTheArmour()
+    {
+        Player _player = Enter_Hub();
+        VanityMirrorManager _editor = VanityMirrorManager._current;
+        float _height = _player._pVisual._playerAppearanceStruct._heightWeight;
+        _player.transform.position = new Vector3(-8f, 0f, 12f);
+        Play("frames 2", "key E", "frames 30");
+        Assert.True(_editor._isOpen);
+        Assert.Same(_player._pVisual, _editor._pVisual);
+
+        Play("call VanityMirrorManager.Apply_HairValue 1", "call VanityMirrorManager.Send_NewCharacterAppearance", "frames 2");
+        Assert.Equal(1, _player._pVisual._playerAppearanceStruct._hairStyleID);
+        Assert.Equal(_height, _player._pVisual._playerAppearanceStruct._heightWeight);
+        Assert.Equal(1, ProfileDataManager._current._characterFile._appearanceProfile._hairStyleID);
+
+        _player._pVisual._playerAppearanceStruct._chestDyeIndex = _player._pVisual._playerAppearanceStruct._legsDyeIndex = -1;
+        _player._pInventory.Server_AddItem(new ItemData { _itemName = "Blue Dye", _quantity = 1 });
+        _player._pInventory.Cmd_UseItem(_player._pInventory._inventorySlots.FindIndex(x => x._itemName == "Blue Dye"));
+        Play("frames 2");
+        Assert.Equal(0, _player._pVisual._playerAppearanceStruct._chestDyeIndex);
+        Assert.Equal(0, _player._pVisual._raceModelED._legsDyeIndex);
+        Assert.Null(_player._pInventory.Find_ItemByName("Blue Dye"));
+    }
 }
