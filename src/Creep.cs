@@ -278,7 +278,8 @@ public class Creep : NetworkBehaviour
 
     public void Update()
     {
-        if (_creepBehavior != null)
+        // a creep its spawner has not yet put on the network runs no behaviour
+        if (_creepBehavior != null && (isServer || isClient))
             _creepBehavior.Behavior_OnUpdate();
 
         if (!isServer)
@@ -310,7 +311,7 @@ public class Creep : NetworkBehaviour
     //FixedUpdate is called every fixed framerate frame.
     public void FixedUpdate()
     {
-        if (_creepBehavior != null)
+        if (_creepBehavior != null && (isServer || isClient))
             _creepBehavior.Behavior_OnFixedUpdate();
 
         if (!isServer)

@@ -92,7 +92,8 @@ public class CreepBehavior_kingGolem : CreepBehavior
 
     public void Start()
     {
-        
+        // its wake-up volume watches for a player
+        _wakeupCollider.GetComponent<NetTrigger>().Init_EnableTrigger();
     }
 
     public override void Update()

@@ -180,6 +180,8 @@ public class CreepTests : GameDriver
         Play("frames 60");
         Creep _creep = System.Array.Find(Object.FindObjectsOfType<Creep>(), x => x._scriptCreep._creepName == _name);
         StatusEntity _health = _player._statusEntity;
+        if (_creep._creepBehavior is CreepBehavior_kingGolem)
+            Assert.False(Acted(_creep._creepBehavior)); // asleep until a player comes
         _player.transform.position = _creep.transform.position + new Vector3(0f, 0f, 5f);
         bool _acted = false;
         for (int i = 0; i < 300 && !(_acted && (_health._currentHealth < _health._maxHealth || _name == "Carbuncle" && i > 60)); i++)
