@@ -118,7 +118,10 @@ public static class GameStart
         _networkManager._networkObjectLibrary._serverInfoObject = EngineLoop.NewPrefab("_serverInfoObject");
         _networkManager._networkObjectLibrary._serverInfoObject.AddComponent<NetworkIdentity>();
         _networkManager._networkObjectLibrary._serverInfoObject.AddComponent<ServerInfoObject>();
-        _networkManager._networkObjectLibrary._networkItemObject = New_ItemObjectPrefab();
+        _networkManager._networkObjectLibrary._networkItemObject = New_ItemObjectPrefab("_networkItemObject");
+        // an unclaimed drop's pickup that each client keeps beside it
+        _networkManager._networkObjectLibrary._localItemObject = New_ItemObjectPrefab("_localItemObject");
+        _networkManager.gameObject.AddComponent<ItemPickup>();
         _networkManager._networkObjectLibrary._partyObject = EngineLoop.NewPrefab("_partyObject");
         _networkManager._networkObjectLibrary._partyObject.AddComponent<NetworkIdentity>();
         _networkManager._networkObjectLibrary._partyObject.AddComponent<PartyObjectBehavior>();
@@ -1057,9 +1060,9 @@ public static class GameStart
     }
 
     // A drop on the ground, as the server spawns it: the item or coins it holds, its falling body, its shown name.
-    private static GameObject New_ItemObjectPrefab()
+    private static GameObject New_ItemObjectPrefab(string _name)
     {
-        GameObject _prefab = EngineLoop.NewPrefab("_networkItemObject");
+        GameObject _prefab = EngineLoop.NewPrefab(_name);
         _prefab.AddComponent<NetworkIdentity>();
         _prefab.AddComponent<NetworkTransformUnreliable>();
         _prefab.AddComponent<BoxCollider>().isTrigger = true;

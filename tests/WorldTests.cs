@@ -187,22 +187,24 @@ public class WorldTests : GameDriver
     }
 
     [Fact]
-    public void Crate_AnArrowBreaksItOnce_ItsLootForTheShooter()
+    public void Crate_ACreepsHitBreaksItForItsLoot_OnceOnly()
     {
         Player _player = Enter_Hub();
         _player.Cmd_SceneTransport(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
         Play("frames 60");
         BreakableObject _crate = Named<BreakableObject>("_crate");
+        GameObject _slime = Object.Instantiate(Resources.Load<GameObject>("_creep_Slime"), _crate.transform.position + new Vector3(0f, -0.5f, -1.25f), Quaternion.identity);
+        UnityEngine.SceneManagement.SceneManager.MoveGameObjectToScene(_slime, _crate.gameObject.scene);
+        Collider _hitbox = _slime.GetComponent<CreepBehavior>()._creepCombatColliders[0].GetComponent<Collider>();
         for (int i = 0; i < 2; i++)
         {
-            GameObject _arrow = Object.Instantiate(Resources.Load<GameObject>("_arrowProjectile"), _crate.transform.position + new Vector3(0f, 0f, -3f), Quaternion.identity);
-            _arrow.GetComponent<CombatCollider>()._parentObject = _player.gameObject;
-            UnityEngine.SceneManagement.SceneManager.MoveGameObjectToScene(_arrow, _crate.gameObject.scene);
-            Play("frames 30");
+            _hitbox.enabled = true;
+            Play("frames 10");
+            _hitbox.enabled = false;
+            Play("frames 10");
         }
         Assert.True(_crate._isBroken);
-        Net_ItemObject _drop = Assert.Single(System.Array.FindAll(Object.FindObjectsOfType<Net_ItemObject>(), x => x._taggedID == _player.netIdentity && x._syncItemData._itemName == "Slime Gel"));
-        Assert.Equal("Slime Gel", _drop._syncItemData._itemName);
+        Net_ItemObject _drop = Assert.Single(System.Array.FindAll(Object.FindObjectsOfType<Net_ItemObject>(), x => x._taggedID == _crate.netIdentity && x._syncItemData._itemName == "Slime Gel"));
         Assert.Equal(5, _drop._currencyDropAmount);
     }
 
