@@ -565,13 +565,10 @@ public static class GameStart
         _switchPlate.center = new Vector3(0f, 0.5f, 0f);
         _switchPlate.size = new Vector3(2f, 1f, 2f);
         _switchPlate.isTrigger = true;
-        NetTrigger _switchTrigger = _switch.gameObject.AddComponent<NetTrigger>();
-        _switchTrigger._triggerMessage = new TriggerMessage { _triggerMessageArray = new string[0] };
-        Set_Hidden(_switchTrigger, "_triggerCollider", _switchPlate);
         UnityEngine.Events.UnityEvent _onSwitch = new UnityEngine.Events.UnityEvent(), _offSwitch = new UnityEngine.Events.UnityEvent();
         _onSwitch.AddPersistentListener(_door.Server_OpenDoor);
         _offSwitch.AddPersistentListener(_door.Server_CloseDoor);
-        Set_Hidden(_switchTrigger, "_OnTriggerEvent", _onSwitch);
+        NetTrigger _switchTrigger = New_NetTrigger(_switch.gameObject, _switchPlate, _onSwitch);
         Set_Hidden(_switchTrigger, "_OffTriggerEvent", _offSwitch);
         Set_Hidden(_switch, "_netTrigger", _switchTrigger);
         Set_Hidden(_switch, "_floorSwitchType", Enum.Parse(typeof(FloorSwitch).GetNestedType("FloorSwitchType", BindingFlags.NonPublic), "ANY_STEP"));
@@ -611,10 +608,16 @@ public static class GameStart
     // The trigger that the interact key reaches in the collider, running the action for the player who used it.
     private static NetTrigger New_InteractTrigger(GameObject _object, Collider _collider, UnityEngine.Events.UnityAction _action)
     {
-        NetTrigger _trigger = _object.AddComponent<NetTrigger>();
-        _trigger._triggerMessage = new TriggerMessage { _triggerMessageArray = new string[0] };
         UnityEngine.Events.UnityEvent _onTrigger = new UnityEngine.Events.UnityEvent();
         _onTrigger.AddListener(_action);
+        return New_NetTrigger(_object, _collider, _onTrigger);
+    }
+
+    // A trigger on the object, watching the collider, with no message and the event that it runs when it goes on.
+    private static NetTrigger New_NetTrigger(GameObject _object, Collider _collider, UnityEngine.Events.UnityEvent _onTrigger)
+    {
+        NetTrigger _trigger = _object.AddComponent<NetTrigger>();
+        _trigger._triggerMessage = new TriggerMessage { _triggerMessageArray = new string[0] };
         Set_Hidden(_trigger, "_OnTriggerEvent", _onTrigger);
         Set_Hidden(_trigger, "_triggerCollider", _collider);
         return _trigger;
@@ -1008,13 +1011,9 @@ public static class GameStart
                 BoxCollider _wakeVolume = New_Box("_wakeupVolume", _creep, new Vector3(0f, 1f, 0f), new Vector3(16f, 4f, 16f), true);
                 Set_Hidden(_golem, "_wakeupCollider", _wakeVolume);
                 Set_Hidden(_golem, "_triggerPlayerTransform", _wakeVolume.transform);
-                NetTrigger _wakeTrigger = _wakeVolume.gameObject.AddComponent<NetTrigger>();
-                _wakeTrigger._triggerMessage = new TriggerMessage { _triggerMessageArray = new string[0] };
                 UnityEngine.Events.UnityEvent _onWake = new UnityEngine.Events.UnityEvent();
                 _onWake.AddPersistentListener<Collider>(_golem.OnTriggerEnter, _wakeVolume);
-                Set_Hidden(_wakeTrigger, "_OnTriggerEvent", _onWake);
-                Set_Hidden(_wakeTrigger, "_triggerCollider", _wakeVolume);
-                Set_Hidden(_wakeTrigger, "_triggerEnabled", true);
+                NetTrigger _wakeTrigger = New_NetTrigger(_wakeVolume.gameObject, _wakeVolume, _onWake);
                 Set_Hidden(_wakeTrigger, "_playerOnlyTrigger", true);
                 Set_Hidden(_wakeTrigger, "_timeBeforeEventInvoke", 0.1f);
                 Transform _aimer = New_Group("_shockwaveAimer", _creep).transform;

@@ -73,9 +73,7 @@ public class CreepTests : GameDriver
     [Fact]
     public void Elite_TheFieldSpawnersModifierRollMakesAnEliteWithItsHigherStatsAndExperience()
     {
-        Player _player = Enter_Hub();
-        _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
-        Play("frames 120");
+        Player _player = Enter_Map(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
         Creep _slime = System.Array.Find(Object.FindObjectsOfType<Creep>(), x => x._parentCreepSpawner.name == "_fieldSlimeSpawner");
         _slime._parentCreepSpawner._creepModifierSlots[0]._modifierChance = 1f;
         _slime._statusEntity.Server_OnDeath(new DamageStruct { _netObj = _player.netIdentity });
@@ -93,9 +91,7 @@ public class CreepTests : GameDriver
     [Fact]
     public void Arena_APlayerEnteringStartsItsWavesInOrder_TheLastClearedShowsItsChest_LeavingRearmsIt()
     {
-        Player _player = Enter_Hub();
-        _player.Cmd_SceneTransport(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
-        Play("frames 120");
+        Player _player = Enter_Map(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
         CreepArena _arena = Object.FindObjectsOfType<CreepArena>()[0];
         System.Func<Creep[]> _arenaCreeps = () => System.Array.FindAll(Object.FindObjectsOfType<Creep>(), _c => _c._parentCreepSpawner._creepArena == _arena);
         Assert.Empty(_arenaCreeps());
@@ -132,9 +128,7 @@ public class CreepTests : GameDriver
     [Fact]
     public void DayNight_TheFieldsNightSpawnerSpawnsItsSlimeAtNightfall_AndRemovesItAtDawn()
     {
-        Player _player = Enter_Hub();
-        _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
-        Play("frames 120");
+        Player _player = Enter_Map(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
         CreepSpawner _spawner = System.Array.Find(Object.FindObjectsOfType<CreepSpawner>(), x => x.name == "_nightSlimeSpawner");
         Assert.Equal(WorldTime.DAY, _spawner._mapInstance._instanceWorldTime);
         Assert.Empty(_spawner._spawnedCreeps);
@@ -175,9 +169,7 @@ public class CreepTests : GameDriver
     [InlineData("Geist Lord")]
     public void SpecialCreeps_EachRunsItsOwnActionsOnAPlayerNearIt_ItsAttacksHurt_AndItDiesLikeAnyCreep(string _name)
     {
-        Player _player = Enter_Hub();
-        _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
-        Play("frames 60");
+        Player _player = Enter_Map(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
         Creep _creep = System.Array.Find(Object.FindObjectsOfType<Creep>(), x => x._scriptCreep._creepName == _name);
         StatusEntity _health = _player._statusEntity;
         if (_creep._creepBehavior is CreepBehavior_kingGolem)

@@ -67,6 +67,15 @@ public class GameDriver
         return _slime;
     }
 
+    // The character in the hub, then sent to the spawn point of a map, which has loaded and settled.
+    public Player Enter_Map(string _scene, string _spawnTag, ZoneDifficulty _difficulty)
+    {
+        Player _player = Enter_Hub();
+        _player.Cmd_SceneTransport(_scene, _spawnTag, _difficulty);
+        Play("frames 120");
+        return _player;
+    }
+
     // Mira hosts for others and enters the hub; Tomas, of the second save slot, joins from another machine.
     public Player Enter_WithPeer(out Player _peer)
     {

@@ -10,9 +10,7 @@ public class WorldTests : GameDriver
     [Fact]
     public void WorldTime_TheFieldsClockTurnsADegreeASecond_AndItsDayAndNightMusicFollow()
     {
-        Player _player = Enter_Hub();
-        _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
-        Play("frames 60");
+        Player _player = Enter_Map(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
         MapInstance _field = _player._playerMapInstance;
         int _time = _field._instanceTime;
         Play("frames 300");
@@ -107,9 +105,7 @@ public class WorldTests : GameDriver
     [Fact]
     public void Respawn_ReleasingTheSoulInTheFieldPutsThePlayerAtTheHubsRespawnPoint()
     {
-        Player _player = Enter_Hub();
-        _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
-        Play("frames 30");
+        Player _player = Enter_Map(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
         _player._statusEntity.Take_Damage(new DamageStruct { _damageValue = 500 });
         Play("frames 30", "call DeathPromptManager.Init_ReleaseSoul", "frames 60");
         Assert.Equal("Hub", _player._playerMapInstance._mapName);
@@ -120,9 +116,7 @@ public class WorldTests : GameDriver
     [Fact]
     public void Dungeon_AnInstanceTakesItsFirstPlayersDifficultyForItsPattern_ItsBossRoomTeleporterSendsAPlayerOfItsLevelOnly()
     {
-        Player _player = Enter_Hub();
-        _player.Cmd_SceneTransport(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.HARD);
-        Play("frames 120");
+        Player _player = Enter_Map(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.HARD);
         PatternInstanceManager _dungeon = _player._playerMapInstance.GetComponent<PatternInstanceManager>();
         Assert.Equal(ZoneDifficulty.HARD, _dungeon._setDungeonDifficulty);
         Assert.True(_dungeon._setInstancePattern._patternContainerObject.activeSelf);
@@ -147,9 +141,7 @@ public class WorldTests : GameDriver
     [Fact]
     public void SwitchAndDoor_StandingOnTheFloorSwitchOpensTheDoor_PressingItAgainTurnsTheTriggerOffAndShutsIt()
     {
-        Player _player = Enter_Hub();
-        _player.Cmd_SceneTransport(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
-        Play("frames 60");
+        Player _player = Enter_Map(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
         DoorTrigger _door = Named<DoorTrigger>("_door");
         Vector3 _shut = _door.transform.position;
         _player.transform.position = new Vector3(-14f, 0f, 0f);
@@ -170,9 +162,7 @@ public class WorldTests : GameDriver
     [Fact]
     public void PushBlock_APushMovesItOneStepAway_OffTheLedgeItFalls_PushedOntoTheSwitchItOpensTheDoor()
     {
-        Player _player = Enter_Hub();
-        _player.Cmd_SceneTransport(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
-        Play("frames 60");
+        Player _player = Enter_Map(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
         PushBlock _block = Named<PushBlock>("_pushBlock");
         Assert.Equal(new Vector3(-20f, 3f, 0f), _block.transform.position);
         foreach (Vector3 _expected in new[] { new Vector3(-18f, 1f, 0f), new Vector3(-16f, 1f, 0f), new Vector3(-14f, 1f, 0f) })
@@ -189,9 +179,7 @@ public class WorldTests : GameDriver
     [Fact]
     public void Crate_ACreepsHitBreaksItForItsLoot_OnceOnly()
     {
-        Player _player = Enter_Hub();
-        _player.Cmd_SceneTransport(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
-        Play("frames 60");
+        Player _player = Enter_Map(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
         BreakableObject _crate = Named<BreakableObject>("_crate");
         GameObject _slime = Object.Instantiate(Resources.Load<GameObject>("_creep_Slime"), _crate.transform.position + new Vector3(0f, -0.5f, -1.25f), Quaternion.identity);
         UnityEngine.SceneManagement.SceneManager.MoveGameObjectToScene(_slime, _crate.gameObject.scene);
@@ -211,9 +199,7 @@ public class WorldTests : GameDriver
     [Fact]
     public void EmptyInstance_AMapItsLastPlayerLeftUnloads_AndLoadsAnewForTheNext()
     {
-        Player _player = Enter_Hub();
-        _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
-        Play("frames 60");
+        Player _player = Enter_Map(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
         MapInstance _field = _player._playerMapInstance;
         _player.Cmd_SceneTransport(GameStart._hubScene, "hubMainSpawn", ZoneDifficulty.NORMAL);
         Play("frames 60");
