@@ -3,8 +3,10 @@
  * links them), shows the main menu and hands control to the engine's frame loop.
  */
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using Mirror;
+using Steamworks;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -29,7 +31,9 @@ public static class GameStart
         SceneManager.RegisterScene(_hubScene, 1, Build_HubScene);
         SceneManager.RegisterScene(_fieldScene, 2, Build_FieldScene);
         SceneManager.RegisterScene(_dungeonScene, 3, Build_DungeonScene);
-        EngineLoop.RegisterCommand("peer", _slot => Connect_Peer(int.Parse(_slot)));
+        EngineLoop.RegisterCommand("peer", Peer_Command);
+        EngineLoop.RegisterCommand("lobby", Publish_LobbyOf);
+        EngineLoop.RegisterCommand("kick", _ => SteamMatchmaking.KickLobbyMember(new CSteamID(SteamLobby._current._currentLobbyID), SteamUser.GetSteamID()));
         SceneManager.LoadScene(_mainMenuScene);
         MainMenuManager._current.Set_MenuCondition(0);
     }
@@ -144,6 +148,7 @@ public static class GameStart
         _camera.gameObject.tag = "MainCamera";
         _camera.gameObject.SetActive(true);
 
+        New_Object<EventSystem>("_EventSystem").gameObject.SetActive(true);
         ToolTipManager _toolTipManager = New_Object<ToolTipManager>("_ToolTipManager");
         _toolTipManager._genericToolTip = New_ToolTip<TooltipElement>("_genericToolTip", _toolTipManager.transform);
         _toolTipManager._skillToolTip = New_ToolTip<SkillToolTip>("_skillToolTip", _toolTipManager.transform);
@@ -270,6 +275,7 @@ public static class GameStart
         DeathPromptManager _deathPrompt = New_Object<DeathPromptManager>("_deathPromptManager", _mainMenu._inGameUIObject.transform);
         Place_Controls(_deathPrompt, _deathPrompt.transform);
         _deathPrompt._deathPromptOpenBuffer = 1f;
+        _deathPrompt._releaseSoulButton.onClick.AddPersistentListener(_deathPrompt.Init_ReleaseSoul);
         _deathPrompt.gameObject.SetActive(true);
         // the appearance editor that a vanity mirror opens
         VanityMirrorManager _vanityEditor = New_Object<VanityMirrorManager>("_vanityMirrorManager", _mainMenu._inGameUIObject.transform);
@@ -340,6 +346,9 @@ public static class GameStart
         Add_Options(_settingsManager._antiAliasingDropdown, "Off", "2x", "4x", "8x");
         Add_Options(_settingsManager._textureQualityDropdown, "Full", "Half", "Quarter");
         Add_Options(_settingsManager._textureFilterDropdown, "Point", "Bilinear", "Trilinear");
+        // the camera turns a degree for each pixel the mouse moves across (its axis gives a tenth of them)
+        _settingsManager._cameraSensitivitySlider.maxValue = 20f;
+        _settingsManager._cameraSensitivitySlider.value = 10f;
         _settingsManager.keyBindButtons = new[]
         {
             New_KeyBindButton(_settingsManager, 0, "Keyboard_Interact", _inputManager._interact, _settingsMenu),
@@ -359,6 +368,39 @@ public static class GameStart
             else if (_field.FieldType == typeof(MenuElement) && _field.GetValue(_owner) == null)
                 _field.SetValue(_owner, New_MenuElement(_field.Name, _parent));
         }
+    }
+
+    // `peer <slot>` connects a client on another machine; `peer <slot> call <Component>.<Method> [args]` is a call that
+    // its game sends from its own player.
+    private static void Peer_Command(string _line)
+    {
+        string[] _words = _line.Split(' ', 3);
+        int _slot = int.Parse(_words[0]);
+        if (_words.Length < 3 || _words[1] != "call")
+        {
+            Connect_Peer(_slot);
+            return;
+        }
+        foreach (NetworkConnectionToClient _conn in NetworkServer.connections.Values)
+            if (_conn.address == "peer" + _slot && _conn.identity != null)
+            {
+                EngineLoop.Call(_words[2], _conn.identity.gameObject);
+                return;
+            }
+        Console.Out.WriteLine("error: no player of peer " + _slot);
+    }
+
+    // Another Steam user's machine publishes its public lobby with the data that its game sets (SteamLobby.OnLobbyCreated):
+    // `lobby <owner> <focus> <password or -> <lobby name>`.
+    private static void Publish_LobbyOf(string _line)
+    {
+        string[] _words = _line.Split(' ', 4);
+        CSteamID _owner = SteamUser.IdOf(_words[0]);
+        SteamMatchmaking.CreateLobbyOf(_owner, ELobbyType.k_ELobbyTypePublic, 4, new Dictionary<string, string>
+        {
+            { SteamLobby._hostAddressKey, _owner.ToString() }, { "LobbyName", _words[3] }, { "LobbyFocus", _words[1] }, { "LobbyType", "Public" },
+            { "LobbyMaxPlayers", "4" }, { "LobbyActivePlayers", "1" }, { "LobbyPassword", _words[2] == "-" ? "" : _words[2] },
+        });
     }
 
     // A client on another machine: it connects and joins with the character of this machine's save slot, as its game would send it.
@@ -888,6 +930,7 @@ public static class GameStart
             New_Group("_inProgress", _statusIcon.transform).AddComponent<Image>();
             New_Group("_completed", _statusIcon.transform).AddComponent<Image>();
             Set_Hidden(_slots[i], "_questStatusIconObject", _statusIcon);
+            _slots[i].gameObject.AddComponent<Button>().onClick.AddPersistentListener(_slots[i].OnPointerClick);
         }
         ItemListDataEntry[] _rewards = new ItemListDataEntry[5];
         for (int i = 0; i < _rewards.Length; i++)

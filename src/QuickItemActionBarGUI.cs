@@ -33,9 +33,12 @@ public class QuickItemActionBarGUI : MonoBehaviour
             Load_SavedQuickSlotItems();
         KeyCode[] _slotKeys = { InputControlManager.current._consumableSlot_0, InputControlManager.current._consumableSlot_1,
             InputControlManager.current._consumableSlot_2, InputControlManager.current._consumableSlot_3, InputControlManager.current._consumableSlot_4 };
-        for (int i = 0; i < _quickItemSlots.Length && !Player._mainPlayer._inChat; ++i)
-            if (Input.GetKeyDown(_slotKeys[i]))
+        for (int i = 0; i < _quickItemSlots.Length; ++i)
+        {
+            _quickItemSlots[i]._hotkeyTag.text = _slotKeys[i].ToString();
+            if (!Player._mainPlayer._inChat && Input.GetKeyDown(_slotKeys[i]))
                 _quickItemSlots[i].Use_QuickSlotItem();
+        }
 
         // iterate quick item actionbar slots
         for (int i = 0; i < _quickItemSlots.Length; ++i)

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 public abstract class TabMenuCell : MonoBehaviour
 {
@@ -16,6 +18,9 @@ public abstract class TabMenuCell : MonoBehaviour
     public bool _isDroppingItem;
     public bool _showErrorTooltip;
     public string _questionLabel;
+
+    [Header("Drag")]
+    public ItemSlotUI _dragItemSlot;
 
     public bool hasAuthority => _playerStats != null && _playerStats.isLocalPlayer;
 
@@ -84,8 +89,28 @@ public abstract class TabMenuCell : MonoBehaviour
         _selectedTooltipObject = _listEntry._itemSlot.gameObject;
     }
 
+    // A consumable's item slot let go over a quick item slot puts its item in that slot (kept with the character).
     public void Actions_WithOtherMenus(GameObject _slotObject, bool _isConsumable)
     {
+        QuickItemSlot _quickSlot = Pointed_Component<QuickItemSlot>();
+        ItemSlotUI _itemSlot = _slotObject.GetComponent<ItemSlotUI>();
+        if (!_isConsumable || _quickSlot == null || _itemSlot == null || _itemSlot._itemData == null)
+            return;
+
+        _quickSlot._setItemName = _itemSlot._itemData._itemName;
+    }
+
+    // The component of the kind under the pointer, on the object the event system's raycast finds or above it.
+    public T Pointed_Component<T>() where T : Component
+    {
+        if (EventSystem.current == null)
+            return null;
+        List<RaycastResult> _results = new List<RaycastResult>();
+        EventSystem.current.RaycastAll(new PointerEventData(EventSystem.current) { position = Input.mousePosition }, _results);
+        foreach (RaycastResult _result in _results)
+            if (_result.gameObject.GetComponentInParent<T>() is T _found)
+                return _found;
+        return null;
     }
 
     public void PlayerStats_Messenger(string _message)
@@ -93,11 +118,25 @@ public abstract class TabMenuCell : MonoBehaviour
         _playerStats._cB.Init_GameLogicMessage(_message);
     }
 
+    // The held item slot is let go with the mouse button: over another menu's slot it goes there.
     public void Handle_DragControl()
     {
+        if (_dragItemSlot == null || Input.GetMouseButton(0))
+            return;
+
+        if (_dragItemSlot._itemData != null)
+            Actions_WithOtherMenus(_dragItemSlot.gameObject, _dragItemSlot._itemData._isConsumable);
+        _dragItemSlot = null;
     }
 
+    // The mouse button pressed over one of this menu's item slots that holds an item picks it up.
     public void Handle_DragSlotControl()
     {
+        if (!hasAuthority || !Input.GetMouseButtonDown(0))
+            return;
+
+        ItemSlotUI _itemSlot = Pointed_Component<ItemSlotUI>();
+        if (_itemSlot != null && _itemSlot._itemData != null && _itemSlot.transform.IsChildOf(transform))
+            _dragItemSlot = _itemSlot;
     }
 }

@@ -75,22 +75,23 @@ public class ChatTests : GameDriver
     {
         Player _host = Enter_WithPeer(out Player _peer);
         PartyUIManager _partyUI = PartyUIManager._current;
-        _peer.Cmd_InviteToParty(_host);
-        Play("frames 2");
+        Play("peer 1 call Player.Cmd_InviteToParty _player(Clone)#1", "frames 2");
         Assert.True(_partyUI._partyInviteElement.isEnabled);
         Assert.Equal("Invitation from: Tomas", _partyUI._invitedByPrompt.text);
         Play("click _declineInviteButton", "frames 2");
         Assert.False(_partyUI._partyInviteElement.isEnabled);
         Assert.Null(_host._partyObject);
 
-        _host.Cmd_InviteToParty(_peer);
-        Play("frames 1900");
-        Assert.Equal(PartyInviteStatus.DECLINED, _peer._partyInviteStatus);
-        Assert.Null(_peer._partyObject);
+        foreach (string _answer in new[] { "frames 1900", "peer 1 call Player.Cmd_SetPartyInviteCondition declined" })
+        {
+            Play("call Player.Cmd_InviteToParty _player(Clone)#2", "frames 2");
+            Assert.Equal(PartyInviteStatus.INVITED, _peer._partyInviteStatus);
+            Play(_answer, "frames 2");
+            Assert.Equal(PartyInviteStatus.DECLINED, _peer._partyInviteStatus);
+            Assert.Null(_peer._partyObject);
+        }
 
-        _host.Cmd_InviteToParty(_peer);
-        _peer.Cmd_SetPartyInviteCondition(PartyInviteStatus.ACCEPTED);
-        Play("frames 2");
+        Play("call Player.Cmd_InviteToParty _player(Clone)#2", "peer 1 call Player.Cmd_SetPartyInviteCondition accepted", "frames 2");
         Assert.NotNull(_host._partyObject);
         Assert.Same(_host._partyObject, _peer._partyObject);
         Assert.Equal(_host, _host._partyObject._partyLeaderPlayer);
@@ -105,8 +106,7 @@ public class ChatTests : GameDriver
     public void PartyKillCredit_AndLeave_AMembersKillCountsForTheOthersQuest_LeavingWithTwoEndsTheParty()
     {
         Player _host = Enter_WithPeer(out Player _peer);
-        _host.Cmd_InviteToParty(_peer);
-        _peer.Cmd_SetPartyInviteCondition(PartyInviteStatus.ACCEPTED);
+        Play("call Player.Cmd_InviteToParty _player(Clone)#2", "peer 1 call Player.Cmd_SetPartyInviteCondition accepted");
         _host._pQuest.Accept_Quest(GameManager._current.LocateQuest("Slime Cull"));
         Creep _slime = Object.FindObjectsOfType<Creep>()[0];
         _slime._statusEntity.Server_OnDeath(new DamageStruct { _netObj = _peer.netIdentity });
@@ -114,8 +114,7 @@ public class ChatTests : GameDriver
         Assert.True(_host._pQuest._finishedQuests.ContainsKey("Slime Cull"));
 
         PartyObjectBehavior _party = _host._partyObject;
-        _peer.Cmd_LeaveParty();
-        Play("frames 2");
+        Play("peer 1 call Player.Cmd_LeaveParty", "frames 2");
         Assert.Null(_peer._partyObject);
         Assert.Null(_host._partyObject);
         Assert.True(_party == null);

@@ -26,6 +26,28 @@ public class CombatTests : GameDriver
     }
 
     [Fact]
+    public void Turning_TheMouseTurnsThePlayer_ItsSwingHitsACreepItNowFaces_AndItWalksThatWay()
+    {
+        Player _player = Enter_Hub();
+        Creep _slime = Object.FindObjectsOfType<Creep>()[0];
+        _player.transform.position = _slime.transform.position + new Vector3(0f, 0f, 1.5f);
+        Play("frames 2");
+        Swing(1);
+        Assert.Equal(_slime._statusEntity._maxHealth, _slime._statusEntity._currentHealth);
+
+        Play("mouse 180 0", "frames 2");
+        Assert.Equal(-1f, _player.transform.forward.z, 3);
+        Swing(1);
+        Assert.True(_slime._statusEntity._currentHealth < _slime._statusEntity._maxHealth);
+
+        Vector3 _start = _player.transform.position = _slime.transform.position + new Vector3(4f, 0f, 0f);
+        Play("mouse 90 0", "frames 2", "hold W", "frames 30", "release W", "frames 2");
+        Assert.Equal(1f, _player.transform.forward.x, 3);
+        Assert.True(_player.transform.position.x - _start.x > 1f);
+        Assert.Equal(_start.z, _player.transform.position.z, 1);
+    }
+
+    [Fact]
     public void LevelUp_GrantsThePointsOfTheStatLogic_AndRaisesTheStats_NotPastTheMaxLevel()
     {
         Player _player = Enter_Hub();
@@ -56,16 +78,21 @@ public class CombatTests : GameDriver
         for (int i = 0; i < _values.Length; i++)
             _values[i] = _stats._syncAttributes[i]._attributeValue;
 
+        string Spend(int[] _attributes) => "call PlayerStats.Cmd_ApplyAttributePoints " + string.Join(",", _attributes) + " 0,0,0,0";
+
         _values[0] += 2;
-        _stats.Cmd_ApplyAttributePoints(_values, new int[_values.Length]);
-        Assert.Equal(_values[0], _stats._syncAttributes[0]._attributeValue);
-        Assert.Equal(_points - 2, _stats._currentAttributePoints);
+        _values[3] += 1;
+        Play(Spend(_values));
+        Assert.Equal(_values, System.Linq.Enumerable.Select(_stats._syncAttributes, _a => _a._attributeValue));
+        Assert.Equal(_points - 3, _stats._currentAttributePoints);
         Assert.Equal(_before._attackPower + 3, _stats._statStruct._attackPower);
         Assert.Equal(_before._defense + 3, _stats._statStruct._defense);
+        Assert.True(_stats._statStruct._maxHealth > _before._maxHealth);
 
         _values[1] += _points;
-        _stats.Cmd_ApplyAttributePoints(_values, new int[_values.Length]);
-        Assert.Equal(_points - 2, _stats._currentAttributePoints);
+        Play(Spend(_values));
+        Assert.Equal(_points - 3, _stats._currentAttributePoints);
+        Assert.Equal(_values[1] - _points, _stats._syncAttributes[1]._attributeValue);
     }
 
     [Fact]
@@ -166,15 +193,19 @@ public class CombatTests : GameDriver
             _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
         Play("frames 30", "key P", "frames 2");
         Assert.Equal(VersusCondition.PVP, _host._pPvp._currentVersusCondition);
-        _peer.transform.position = _host.transform.position + new Vector3(0f, 0f, 1.5f);
+        // the peer steps south of the host, which turns about to face it
+        Play("peer 1 call PlayerMove.CmdProvideVelocity 0,0,-90", "mouse 180 0", "frames 2");
         int _health = _peer._statusEntity._currentHealth;
         Swing(1);
         Assert.Equal(_health, _peer._statusEntity._currentHealth);
 
-        _peer._pPvp.Cmd_FlagPvp(true);
+        Play("peer 1 call PlayerPvp.Cmd_FlagPvp true");
         Swing(1);
         int _damage = GameManager._current._statLogics.Calc_DMG(_host._pStats._statStruct._attackPower, _peer._pStats._statStruct._defense);
         Assert.Equal(_health - Mathf.Max(1, (int)(_damage * GameManager._current._statLogics._physicalDamagePvp)), _peer._statusEntity._currentHealth);
+        _health = _host._statusEntity._currentHealth;
+        Play("peer 1 call PlayerCombat.Cmd_InitAttackAction 0.3", "frames 20");
+        Assert.True(_host._statusEntity._currentHealth < _health);
 
         _health = _peer._statusEntity._currentHealth;
         _peer._pStats._currentLevel += Player._playerPVP_LevelDifference;

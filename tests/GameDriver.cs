@@ -92,7 +92,6 @@ public class GameDriver
     // From character select: picks the listed character and enters the game with it.
     public static void Enter_Game(int _row = 0)
     {
-        UnityEngine.UI.HeadlessUI.Click(MainMenuManager._current._characterSelectManager._characterSelectEntries[_row].gameObject);
-        Play("call CharacterSelectManager.Send_CharacterFile", "frames 120");
+        Play("click _characterSelectEntry(Clone)#" + (_row + 1), "call CharacterSelectManager.Send_CharacterFile", "frames 120");
     }
 }

@@ -16,6 +16,7 @@ public class HostConsoleTests : GameDriver
         Start_Game();
         Create_Character("Mira");
         Create_Character("Tomas");
+        Create_Character("Ash");
         Play("call MainMenuManager.Set_MenuCondition 0", "type _serverNameInput Fireside", "call MainMenuManager.Set_HostMode 1");
         Enter_Game();
         Play("peer 1", "frames 2");
@@ -41,28 +42,25 @@ public class HostConsoleTests : GameDriver
     }
 
     [Fact]
-    public void Kick_SelectedPeer_IsGone()
+    public void Kick_SelectedPeersRow_ThatPeerAloneIsGone()
     {
         Host_WithPeer();
-        Play("call InGameUI.Init_HostConsole");
-        NetworkConnectionToClient _peer = Peer;
+        Play("peer 2", "frames 2", "call InGameUI.Init_HostConsole");
+        NetworkConnectionToClient _peer = NetworkServer.connections.Values.First(_conn => _conn.address == "peer2");
         GameObject _peerPlayer = _peer.identity.gameObject;
 
-        UnityEngine.UI.HeadlessUI.Click(Console_._peerListEntries[1].gameObject);
-        Play("call HostConsole.Kick_Peer", "frames 1");
+        Play("click _peerListEntry(Clone)#3", "call HostConsole.Kick_Peer", "frames 1");
         Assert.False(NetworkServer.connections.ContainsKey(_peer.connectionId));
         Assert.True(_peerPlayer == null);
-        Assert.Equal(new[] { "0: Mira" }, Peer_Rows());
-        Assert.Contains("Kicked Tomas.", Console_._consoleTextField.text);
+        Assert.Equal(new[] { "0: Mira", Peer.connectionId + ": Tomas" }, Peer_Rows());
+        Assert.Contains("Kicked Ash.", Console_._consoleTextField.text);
     }
 
     [Fact]
     public void Ban_KeptInTheHostSettings_RefusedUntilCleared()
     {
         Host_WithPeer();
-        Play("call InGameUI.Init_HostConsole");
-        UnityEngine.UI.HeadlessUI.Click(Console_._peerListEntries[1].gameObject);
-        Play("call HostConsole.Ban_Peer", "frames 1");
+        Play("call InGameUI.Init_HostConsole", "click _peerListEntry(Clone)#2", "call HostConsole.Ban_Peer", "frames 1");
 
         Assert.Single(NetworkServer.connections);
         BannedClientParameter _ban = Assert.Single(ProfileDataManager._current._hostSettingsProfile._banList);

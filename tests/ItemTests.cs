@@ -172,18 +172,31 @@ public class ItemTests : GameDriver
     }
 
     [Fact]
-    public void QuickSlot_ItsKeyUsesTheItemPlacedInIt()
+    public void QuickSlot_APotionDraggedFromTheItemMenu_ItsKeyUsesIt_AndItIsKeptAfterEnteringAgain()
     {
         Enter();
-        _inventory.Server_AddItem(new ItemData { _itemName = "Minor Health Potion", _quantity = 2 });
-        QuickItemActionBarGUI._current._quickItemSlots[1]._setItemName = "Minor Health Potion";
+        ItemDropEntity_Chest _chest = Object.FindObjectsOfType<ItemDropEntity_Chest>()[0];
+        _player.transform.position = _chest.transform.position + new Vector3(0f, 0f, -1.5f);
+        Play("frames 2", "key E", "frames 60");
+        Pick_Up(Drops("Minor Health Potion")[0]);
+        Play("key I", "frames 2", "call ItemMenuCell.Init_InventoryTab 1", "point _itemListEntry(Clone)", "hold Mouse0",
+            "point _quickItemSlot1", "release Mouse0", "frames 2", "key I");
+        QuickItemSlot _slot = QuickItemActionBarGUI._current._quickItemSlots[1];
+        Assert.Equal("Minor Health Potion", _slot._setItemName);
+        Assert.Equal("F2", _slot._hotkeyTag.text);
+
         Play("key F2", "frames 2");
-        Assert.Equal(1, _inventory.Find_ItemByName("Minor Health Potion")._quantity);
+        Assert.Equal(2, _inventory.Find_ItemByName("Minor Health Potion")._quantity);
         Assert.True(_inventory._itemCooling > 0f);
+
+        Play("call InGameUI.Disconnect_Game", "frames 60", "call MainMenuManager.Set_HostMode 0");
+        Enter_Game();
+        Assert.Equal("Minor Health Potion", QuickItemActionBarGUI._current._quickItemSlots[1]._setItemName);
+        Assert.Equal("x2", QuickItemActionBarGUI._current._quickItemSlots[1]._quantityCounter.text);
     }
 
     [Fact]
-    public void Saved_TheInventoryGoldEquipmentAndQuickSlots_ComeBackAfterLeavingAndEnteringAgain()
+    public void Saved_TheInventoryGoldAndEquipment_ComeBackAfterLeavingAndEnteringAgain()
     {
         Enter();
         _inventory.Server_AddItem(new ItemData { _itemName = "Slime Gel", _quantity = 7 });
@@ -191,7 +204,6 @@ public class ItemTests : GameDriver
         _player._pEquipment.CmdUse_EquipItem(_inventory.Find_ItemSlot(_inventory.Find_ItemByName("Short Bow")), 7);
         _player._pEquipment.CmdUse_RemoveEquip(4);
         _inventory._heldCurrency = 42;
-        QuickItemActionBarGUI._current._quickItemSlots[0]._setItemName = "Slime Gel";
         Play("frames 2", "call InGameUI.Disconnect_Game", "frames 60");
 
         Play("call MainMenuManager.Set_HostMode 0");
@@ -202,7 +214,6 @@ public class ItemTests : GameDriver
         Assert.Equal("Short Bow", _again._pEquipment._equipSyncStruct._altWeaponTag);
         Assert.Equal("", _again._pEquipment._equipSyncStruct._chestTag);
         Assert.False(_again.Find_ItemByName("Cloth Shirt")._isEquipped);
-        Assert.Equal("Slime Gel", QuickItemActionBarGUI._current._quickItemSlots[0]._setItemName);
         Assert.Equal(_again, QuickItemActionBarGUI._current._quickItemSlots[0]._pInventory);
     }
 
@@ -222,12 +233,15 @@ public class ItemTests : GameDriver
         Assert.Contains(_menu._itemCell_gearContent.GetComponentsInChildren<ItemListDataEntry>(), x => x._dataNameText.text == "Guardian Helm");
         Assert.Empty(_menu._itemCell_tradeContent.GetComponentsInChildren<ItemListDataEntry>());
 
-        _potionRow._itemSlot.OnPointerEnter(null);
+        // pointing at a row shows its item's tooltip
+        Play("call ItemMenuCell.Init_InventoryTab 1", "point _itemListEntry(Clone)");
         Assert.Equal("Minor Health Potion", ToolTipManager._current._itemToolTip._toolTipName.text);
         Assert.Equal("30", ToolTipManager._current._itemToolTip._vendorValueCounter.text);
-        _menu._itemCell_gearContent.GetComponentsInChildren<ItemListDataEntry>().First(x => x._dataNameText.text == "Guardian Helm")._itemSlot.OnPointerEnter(null);
-        Assert.Equal("Guardian Helm", ToolTipManager._current._equipToolTip._toolTipName.text);
-        Assert.Equal("+3", ToolTipManager._current._equipToolTip._defenseCounter.text);
+        Play("call ItemMenuCell.Init_InventoryTab 0");
+        int _swordRow = System.Array.FindIndex(_menu._itemCell_gearContent.GetComponentsInChildren<ItemListDataEntry>(), x => x._dataNameText.text == "Wooden Sword");
+        Play("point _itemListEntry(Clone)#" + (_swordRow + 1));
+        Assert.Equal("Wooden Sword", ToolTipManager._current._equipToolTip._toolTipName.text);
+        Assert.False(ToolTipManager._current._itemToolTip._toolTipMenuElement.isEnabled);
 
         Play("key I", "frames 2");
         Assert.False(_menu.GetComponent<MenuElement>().isEnabled);

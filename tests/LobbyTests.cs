@@ -11,27 +11,6 @@ public class LobbyTests : GameDriver
     static LobbyListManager Lobbies => LobbyListManager._current;
     static CSteamID Me => SteamUser.GetSteamID();
 
-    // Another user's public lobby, as that user's game publishes it.
-    static CSteamID Lobby_Of(string _owner, string _name, string _focus, string _password = "")
-    {
-        CSteamID _ownerID = new CSteamID(SteamAPI_AccountOf(_owner));
-        return SteamMatchmaking.CreateLobbyOf(_ownerID, ELobbyType.k_ELobbyTypePublic, 4, new Dictionary<string, string>
-        {
-            { "HostAddress", _ownerID.ToString() }, { "LobbyName", _name }, { "LobbyFocus", _focus }, { "LobbyType", "Public" },
-            { "LobbyMaxPlayers", "4" }, { "LobbyActivePlayers", "1" }, { "LobbyPassword", _password },
-        });
-    }
-
-    static ulong SteamAPI_AccountOf(string _name)
-    {
-        CSteamID _me = Me;
-        string _localName = SteamFriends.GetPersonaName();
-        SteamUser.SignIn(0, _name);
-        ulong _id = SteamUser.GetSteamID().m_SteamID;
-        SteamUser.SignIn(_me.m_SteamID, _localName);
-        return _id;
-    }
-
     static string[] Listed_Rows() => Lobbies._lobbyListEntries.Select(_row => _row.GetComponent<LobbyDataEntry>())
         .Select(_entry => _entry._lobbyNameText.text + " " + _entry._lobbyPlayerCountText.text).ToArray();
 
@@ -53,10 +32,7 @@ public class LobbyTests : GameDriver
     [Fact]
     public void BrowseLobbies_OneRowEach_FilteredAndNotDuplicated_OwnNotListed()
     {
-        Start_Game();
-        Lobby_Of(SteamFriends.GetPersonaName(), "Mine", "Party");
-        Lobby_Of("Ann", "Ann's Raid", "Boss");
-        Lobby_Of("Cy", "Cy's Party", "Party");
+        Start_Game("lobby " + SteamFriends.GetPersonaName() + " Party - Mine", "lobby Ann Boss - Ann's Raid", "lobby Cy Party - Cy's Party");
 
         Play("call LobbyListManager.Init_RefreshLobbyList", "frames 2", "call LobbyListManager.Init_RefreshLobbyList", "frames 2");
         Assert.Equal(new[] { "Ann's Raid 1/4", "Cy's Party 1/4" }, Listed_Rows().OrderBy(_row => _row));
@@ -68,40 +44,38 @@ public class LobbyTests : GameDriver
     }
 
     [Fact]
-    public void JoinLobby_ConnectsToTheHost_AndReachesCharacterSelect()
+    public void JoinLobby_ByItsRow_WithItsPassword_ReachesCharacterSelect_ThenKickedByItsOwner()
     {
-        Start_Game();
-        CSteamID _host = new CSteamID(SteamAPI_AccountOf("Ann"));
-        Lobby_Of("Ann", "Ann's Raid", "Party");
-        Play("call LobbyListManager.Init_RefreshLobbyList", "frames 2");
+        Start_Game("lobby Ann Party - Ann's Raid", "lobby Cy Party ember Cy's Vault", "call LobbyListManager.Init_RefreshLobbyList", "frames 2");
+        Assert.Equal(new[] { "Ann's Raid 1/4", "Cy's Vault 1/4" }, Listed_Rows());
 
-        UnityEngine.UI.HeadlessUI.Click(Lobbies._lobbyListEntries[0]);
-        Play("frames 2");
-        Assert.Equal(_host.ToString(), NetworkManager.singleton.networkAddress);
+        Play("click _lobbyListEntry(Clone)#2");
+        Assert.True(Lobbies.passwordWindow_element.isEnabled);
+        Play("type _joinLobbyPasswordInput ember", "call LobbyListManager.Join_PasswordLobby", "frames 2");
+        Assert.Equal(SteamUser.IdOf("Cy").ToString(), NetworkManager.singleton.networkAddress);
         // the host's server comes up on its machine while the client waits to connect
         NetworkManager.singleton.StartServer();
         Play("frames 15");
-
         Assert.True(NetworkClient.isConnected);
         Assert.Equal(MainMenuCondition.CharacterSelect, MainMenuManager._current._mainMenuCondition);
+
+        Play("kick", "frames 1");
+        Assert.Equal("You were kicked from the lobby. Please respect the rules!", ErrorPromptTextManager.current.errorPromptText.text);
+        Assert.True(MainMenuManager._current._mainMenuCanvasObject.GetComponent<MenuElement>().isEnabled);
+        Assert.False(MainMenuManager._current._uiPanel_SecondaryMenu.GetComponent<MenuElement>().isEnabled);
     }
 
     [Fact]
     public void PasswordLobby_WrongPasswordRefused_CancelReturnsToTheMenu()
     {
-        Start_Game();
-        Lobby_Of("Ann", "Ann's Vault", "Party", "ember");
-        Play("call LobbyListManager.Init_RefreshLobbyList", "frames 2");
-
-        UnityEngine.UI.HeadlessUI.Click(Lobbies._lobbyListEntries[0]);
+        Start_Game("lobby Ann Party ember Ann's Vault", "call LobbyListManager.Init_RefreshLobbyList", "frames 2", "click _lobbyListEntry(Clone)");
         Assert.True(Lobbies.passwordWindow_element.isEnabled);
         Play("type _joinLobbyPasswordInput ash", "call LobbyListManager.Join_PasswordLobby", "frames 2");
         Assert.False(Lobbies.passwordWindow_element.isEnabled);
         Assert.Equal(0UL, SteamLobby._current._currentLobbyID);
         Assert.False(NetworkClient.active);
 
-        UnityEngine.UI.HeadlessUI.Click(Lobbies._lobbyListEntries[0]);
-        Play("call LobbyListManager.Cancel_JoinPasswordLobby", "frames 2");
+        Play("click _lobbyListEntry(Clone)", "call LobbyListManager.Cancel_JoinPasswordLobby", "frames 2");
         Assert.Equal(MainMenuCondition.MainMenu, MainMenuManager._current._mainMenuCondition);
         Assert.False(Lobbies.passwordWindow_element.isEnabled);
     }
@@ -141,20 +115,5 @@ public class LobbyTests : GameDriver
         Assert.False(NetworkClient.active);
         Assert.Equal(MainMenuCondition.MainMenu, MainMenuManager._current._mainMenuCondition);
         Assert.Equal("Could not connect to 127.0.0.1.", ErrorPromptTextManager.current.errorPromptText.text);
-    }
-
-    [Fact]
-    public void Kicked_ShowsTheKickedMessage_AndTheMainMenu()
-    {
-        Start_Game();
-        CSteamID _lobby = Lobby_Of("Ann", "Ann's Raid", "Party");
-        SteamMatchmaking.JoinLobby(_lobby);
-        Play("frames 1");
-
-        SteamMatchmaking.KickLobbyMember(_lobby, Me);
-        Play("frames 1");
-        Assert.Equal("You were kicked from the lobby. Please respect the rules!", ErrorPromptTextManager.current.errorPromptText.text);
-        Assert.True(MainMenuManager._current._mainMenuCanvasObject.GetComponent<MenuElement>().isEnabled);
-        Assert.False(MainMenuManager._current._uiPanel_SecondaryMenu.GetComponent<MenuElement>().isEnabled);
     }
 }

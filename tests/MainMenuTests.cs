@@ -98,27 +98,35 @@ public class MainMenuTests : GameDriver
     }
 
     [Fact]
-    public void SelectCharacter_ShowsItsNameAttributesAndLook()
+    public void SelectCharacter_ByItsRow_ShowsItsNameAttributesAndLook_AndEntersWithIt()
     {
         Start_Game();
         Create_Character("Mira");
         Play("call CharacterCreationManager.Apply_HairValue 1", "call CharacterCreationManager.Add_PointToAttribute 3");
         Create_Character("Tomas");
+        Play("call MainMenuManager.Set_MenuCondition 1", "call CharacterSelectManager.Reset_CameraRotation", "call CharacterCreationManager.Apply_HairValue 2",
+            "call CharacterCreationManager.Add_PointToAttribute 1", "type _characterNameInputField Ash", "call CharacterCreationManager.Create_Character");
 
         Start_Game("call MainMenuManager.Set_MenuCondition 1");
-        Assert.Equal(new[] { "Mira", "Tomas" }, Listed_Names());
-        CharacterFile _tomas = ProfileDataManager._current._characterFiles[1];
-
-        UnityEngine.UI.HeadlessUI.Click(Select._characterSelectEntries[1].gameObject);
-        Play("frames 1");
-        Assert.Equal("Tomas", ProfileDataManager._current._characterFile._nickName);
-        Assert.True(Select._characterSelectEntries[1]._isHighlighted);
-        Assert.Equal("7", Creation._strengthCounter.text);
+        Assert.Equal(new[] { "Mira", "Tomas", "Ash" }, Listed_Names());
         PlayerRaceModel _model = Creation._raceDisplayModels[0];
-        Assert.True(_model.gameObject.activeInHierarchy);
-        Assert.Equal("Human", _model._scriptablePlayerRace._raceName);
-        Assert.Equal(_tomas._appearanceProfile._hairStyleID, _model._setHairIndex);
-        Assert.Equal(_tomas._appearanceProfile._bodyColorHue, _model._setSkinColorProfile._hue);
+        foreach ((int _row, string _name, string _strength, string _mind) in new[] { (1, "Tomas", "7", "5"), (2, "Ash", "5", "6") })
+        {
+            Play("click _characterSelectEntry(Clone)#" + (_row + 1), "frames 1");
+            CharacterFile _file = ProfileDataManager._current._characterFiles[_row];
+            Assert.Equal(_name, ProfileDataManager._current._characterFile._nickName);
+            Assert.True(Select._characterSelectEntries[_row]._isHighlighted);
+            Assert.Equal((_strength, _mind), (Creation._strengthCounter.text, Creation._mindCounter.text));
+            Assert.True(_model.gameObject.activeInHierarchy);
+            Assert.Equal("Human", _model._scriptablePlayerRace._raceName);
+            Assert.Equal(_file._appearanceProfile._hairStyleID, _model._setHairIndex);
+            Assert.Equal(_file._appearanceProfile._bodyColorHue, _model._setSkinColorProfile._hue);
+        }
+        Assert.Equal(2, _model._setHairIndex);
+
+        Play("call MainMenuManager.Set_MenuCondition 0", "call MainMenuManager.Set_HostMode 0", "click _characterSelectEntry(Clone)#3",
+            "call CharacterSelectManager.Send_CharacterFile", "frames 120");
+        Assert.Equal("Ash", Player._mainPlayer._nickname);
     }
 
     [Fact]

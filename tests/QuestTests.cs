@@ -86,12 +86,16 @@ public class QuestTests : GameDriver
     }
 
     [Fact]
-    public void AbandonAndSaved_AbandoningDropsTheQuest_TheLogAndFinishedQuestsComeBackAfterEnteringAgain()
+    public void AbandonAndSaved_TheSelectedSlotsQuestIsShownAndAbandoned_TheLogAndFinishedQuestsComeBackAfterEnteringAgain()
     {
         Enter();
-        Visit("_gelGatheringGiver");
         Visit("_slimeCullGiver");
-        Play("key J", "frames 2", "call QuestMenuCellSlot.OnPointerClick", "frames 2", "click _abandonQuestButton", "frames 2", "key J");
+        Visit("_gelGatheringGiver");
+        Play("key J", "frames 2", "click _questMenuCellSlot1", "frames 2");
+        UnityEngine.UI.Text[] _texts = _player.GetComponentInChildren<QuestMenuCell>().GetComponentsInChildren<UnityEngine.UI.Text>();
+        Assert.Equal("Quest Log: Gel Gathering", _texts.First(x => x.name == "_questHeaderText").text);
+        Assert.Contains("0 / 2", _texts.First(x => x.name == "_questErrandsText").text);
+        Play("click _abandonQuestButton", "frames 2", "key J");
         Assert.False(Holds("Gel Gathering"));
         Assert.True(Holds("Slime Cull"));
 

@@ -103,11 +103,11 @@ public class WorldTests : GameDriver
     }
 
     [Fact]
-    public void Respawn_ReleasingTheSoulInTheFieldPutsThePlayerAtTheHubsRespawnPoint()
+    public void Respawn_TheReleaseSoulButtonInTheFieldPutsThePlayerAtTheHubsRespawnPoint()
     {
         Player _player = Enter_Map(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
         _player._statusEntity.Take_Damage(new DamageStruct { _damageValue = 500 });
-        Play("frames 30", "call DeathPromptManager.Init_ReleaseSoul", "frames 60");
+        Play("frames 30", "click _releaseSoulButton", "frames 60");
         Assert.Equal("Hub", _player._playerMapInstance._mapName);
         Assert.Equal(_player._playerMapInstance._instanceSpawnPoints.Find(x => x._spawnTransformTag == "hubRespawn")._spawnTransform.position, _player.transform.position);
         Assert.Equal(PlayerCondition.ACTIVE, _player._currentPlayerCondition);

@@ -117,6 +117,9 @@ namespace Steamworks
             return new CSteamID(SteamAPI.localId);
         }
 
+        // Stand-in: the id of another Steam user, as SignIn makes it from the name.
+        public static CSteamID IdOf(string personaName) => new CSteamID(SteamAPI.AccountIdOf(personaName));
+
         // Stand-in: act as another Steam user of this machine (0 makes the id from the name).
         public static void SignIn(ulong steamId, string personaName)
         {

@@ -38,6 +38,7 @@ namespace UnityEngine
             Input.Reset();
             Screen.Reset();
             Cursor.Reset();
+            UI.HeadlessUI.Reset();
             Event.current = null;
             Application.s_quit = false;
             Application.targetFrameRate = -1;
@@ -99,6 +100,7 @@ namespace UnityEngine
                 case "texts": foreach (var l in UI.HeadlessUI.Texts()) Console.Out.WriteLine(l); return true;
                 case "call": Call(rest); break;
                 case "click": { var go = FindActive(rest); if (go == null) Console.Out.WriteLine("error: no active object '" + rest + "'"); else UI.HeadlessUI.Click(go); break; }
+                case "point": { var go = FindActive(rest); if (go == null) Console.Out.WriteLine("error: no active object '" + rest + "'"); else UI.HeadlessUI.Point(go); break; }
                 case "type": Type(rest); break;
                 case "console": s_console.Type(rest); break;
                 case "key": Input.Queue(Input.Parse(rest), true, true); break;
@@ -119,10 +121,13 @@ namespace UnityEngine
             return !Application.s_quit;
         }
 
-        static GameObject FindActive(string name)
+        // An active object by its name or the end of its path; "name#n" is the n-th of that name (from 1, in hierarchy order).
+        public static GameObject FindActive(string name)
         {
+            int n = 1, hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int nth)) { n = nth; name = name.Substring(0, hash); }
             foreach (var g in Engine.AllGameObjects(false))
-                if (g.activeInHierarchy && (g.name == name || name.Contains("/") && ("/" + Engine.PathOf(g)).EndsWith("/" + name.TrimStart('/')))) return g;
+                if (g.activeInHierarchy && (g.name == name || name.Contains("/") && ("/" + Engine.PathOf(g)).EndsWith("/" + name.TrimStart('/'))) && --n == 0) return g;
             return null;
         }
 
@@ -139,7 +144,10 @@ namespace UnityEngine
             Console.Out.WriteLine("error: no active object in '" + rest + "'");
         }
 
-        static void Call(string rest)
+        static void Call(string rest) => Call(rest, null);
+
+        // A call on the components of one object and its children alone (another machine's own player, say) when within is set.
+        public static void Call(string rest, GameObject within)
         {
             var words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             int dot = words.Length > 0 ? words[0].LastIndexOf('.') : -1;
@@ -147,6 +155,7 @@ namespace UnityEngine
             string typeName = words[0].Substring(0, dot), methodName = words[0].Substring(dot + 1);
             MonoBehaviour target = null;
             foreach (var g in Engine.AllGameObjects(true))
+                if (within == null || g.transform.IsChildOf(within.transform))
                 foreach (var c in g.m_components)
                     if (c is MonoBehaviour mb && mb.GetType().Name == typeName && (target == null || !target.m_gameObject.activeInHierarchy && g.activeInHierarchy)) target = mb;
             if (target == null) { Console.Out.WriteLine("error: no live " + typeName); return; }
@@ -170,17 +179,43 @@ namespace UnityEngine
                     for (int i = 0; i < ps.Length; i++)
                     {
                         var pt = ps[i].ParameterType;
-                        values[i] = pt.IsEnum ? Enum.Parse(pt, a[i], true)
-                            : pt == typeof(bool) ? (object)(a[i] == "1" || bool.Parse(a[i] == "0" ? "false" : a[i]))
-                            : Convert.ChangeType(a[i], pt, CultureInfo.InvariantCulture);
+                        if (pt.IsArray)
+                        {
+                            // an array as a comma-separated list
+                            var items = a[i].Split(',');
+                            var array = Array.CreateInstance(pt.GetElementType(), items.Length);
+                            for (int j = 0; j < items.Length; j++) array.SetValue(Argument(pt.GetElementType(), items[j]), j);
+                            values[i] = array;
+                        }
+                        else values[i] = Argument(pt, a[i]);
                     }
                 }
-                catch (Exception e) when (e is FormatException || e is InvalidCastException || e is ArgumentException || e is OverflowException) { continue; }
+                catch (Exception e) when (e is FormatException || e is InvalidCastException || e is ArgumentException || e is OverflowException || e is MissingMemberException || e is IndexOutOfRangeException) { continue; }
                 var r = Engine.Invoke(m, target, values);
                 if (r is System.Collections.IEnumerator routine) target.StartCoroutine(routine);
                 return;
             }
             Console.Out.WriteLine("error: no public " + typeName + "." + methodName + " taking " + args.Length + " argument(s)");
+        }
+
+        // One argument: an enum's name, a bool as true/false or 1/0, a vector as x,y,z, a component as the object that holds it.
+        static object Argument(Type pt, string a)
+        {
+            if (pt.IsEnum) return Enum.Parse(pt, a, true);
+            if (pt == typeof(bool)) return a == "1" || bool.Parse(a == "0" ? "false" : a);
+            if (pt == typeof(Vector3))
+            {
+                var xyz = Array.ConvertAll(a.Split(','), v => float.Parse(v, CultureInfo.InvariantCulture));
+                return new Vector3(xyz[0], xyz[1], xyz[2]);
+            }
+            if (typeof(Component).IsAssignableFrom(pt))
+            {
+                var go = FindActive(a);
+                var c = go == null ? null : go.GetComponent(pt);
+                if (c == null) throw new MissingMemberException("no " + pt.Name + " on '" + a + "'");
+                return c;
+            }
+            return Convert.ChangeType(a, pt, CultureInfo.InvariantCulture);
         }
 
         static void Phase(string message, bool needStarted)

@@ -35,6 +35,8 @@ namespace UnityEngine
         internal static readonly List<KeyCode> s_downOrder = new List<KeyCode>();
 
         public static Vector3 mousePosition { get; internal set; }
+        // how far the mouse moved since the last frame, which the mouse axes report
+        static Vector3 s_mouseLast, s_mouseDelta;
         public static bool anyKey => s_held.Count > 0;
 
         internal static void Queue(KeyCode key, bool press, bool tap) => s_queued.Add((key, press, tap));
@@ -43,6 +45,8 @@ namespace UnityEngine
         internal static void NewFrame()
         {
             s_down.Clear(); s_up.Clear(); s_downOrder.Clear();
+            s_mouseDelta = mousePosition - s_mouseLast;
+            s_mouseLast = mousePosition;
             foreach (var k in s_tapped) { s_held.Remove(k); s_up.Add(k); }
             s_tapped.Clear();
             foreach (var (k, press, tap) in s_queued)
@@ -60,7 +64,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_held.Clear(); s_down.Clear(); s_up.Clear(); s_queued.Clear(); s_tapped.Clear(); s_downOrder.Clear();
-            mousePosition = Vector3.zero;
+            mousePosition = s_mouseLast = s_mouseDelta = Vector3.zero;
         }
 
         internal static KeyCode Parse(string name)
@@ -76,6 +80,7 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => s_held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => s_up.Contains(key);
+        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
 
         static KeyCode[] Button(string name)
@@ -101,6 +106,9 @@ namespace UnityEngine
             {
                 case "Horizontal": return (GetKey(KeyCode.D) || GetKey(KeyCode.RightArrow) ? 1f : 0f) - (GetKey(KeyCode.A) || GetKey(KeyCode.LeftArrow) ? 1f : 0f);
                 case "Vertical": return (GetKey(KeyCode.W) || GetKey(KeyCode.UpArrow) ? 1f : 0f) - (GetKey(KeyCode.S) || GetKey(KeyCode.DownArrow) ? 1f : 0f);
+                // the input manager's default mouse axes: a tenth of the pixels moved
+                case "Mouse X": return s_mouseDelta.x * 0.1f;
+                case "Mouse Y": return s_mouseDelta.y * 0.1f;
                 default: return 0f;
             }
         }

@@ -7,6 +7,22 @@ namespace UnityEngine.UI
 {
     public static class HeadlessUI
     {
+        static GameObject s_pointed;
+
+        // The object the pointer is over, while it is active and receives raycasts.
+        public static GameObject Pointed => s_pointed != null && s_pointed.activeInHierarchy && ReceivesRaycasts(s_pointed.transform) ? s_pointed : null;
+
+        internal static void Reset() { s_pointed = null; EventSystem.current = null; }
+
+        // The pointer moves onto an object: the one it leaves hears pointer exit, the new one pointer enter.
+        public static void Point(GameObject go)
+        {
+            GameObject left = Pointed;
+            s_pointed = go;
+            if (left != null) foreach (var h in Handlers<IPointerExitHandler>(left)) h.OnPointerExit(new PointerEventData());
+            if (Pointed != null) foreach (var h in Handlers<IPointerEnterHandler>(go)) h.OnPointerEnter(new PointerEventData());
+        }
+
         // A click as the event system delivers it: pointer down, then pointer click, each to the first object
         // up from the clicked one that handles it. Nothing reaches an inactive object or one under a CanvasGroup
         // that blocks no raycasts. Button and Toggle answer the click themselves.
