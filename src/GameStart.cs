@@ -194,6 +194,8 @@ public static class GameStart
         _lobbyList._lobbyMaxConnectionSlider.wholeNumbers = true;
         _lobbyList._lobbyMaxConnectionSlider.minValue = 1;
         _lobbyList._lobbyMaxConnectionSlider.maxValue = 16;
+        Wire(_lobbyList, ("_refreshButton", _lobbyList.Init_RefreshLobbyList), ("_joinPasswordLobbyButton", _lobbyList.Join_PasswordLobby),
+            ("_cancelPasswordLobbyButton", _lobbyList.Cancel_JoinPasswordLobby), ("_hostLobbyButton", _lobbyList.Disable_LobbyHostWindow));
         _lobbyList.gameObject.SetActive(true);
         New_Object<DisableClientParams>("_DisableClientParams", _menuRoot).gameObject.SetActive(true);
         New_Object<SteamAchievementManager>("_SteamAchievementManager", _menuRoot).gameObject.SetActive(true);
@@ -213,12 +215,15 @@ public static class GameStart
         _peerRow._highLightSelect = New_Group("_highLightSelect", _peerRow.transform).AddComponent<Image>();
         _hostConsole._instanceListDataEntryPrefab = EngineLoop.NewPrefab("_instanceListEntry");
         _hostConsole._instanceListDataEntryPrefab.AddComponent<HC_InstanceListEntry>()._dataNameText = _hostConsole._instanceListDataEntryPrefab.AddComponent<Text>();
+        Wire(_hostConsole, ("_shutdownHostButton", _hostConsole.Init_Shutdown), ("_consoleClearFieldButton", _hostConsole.Clear_Log),
+            ("_closeConsoleButton", _hostConsole.Close_HostConsole), ("_banPeerButton", _hostConsole.Ban_Peer), ("_kickPeerButton", _hostConsole.Kick_Peer));
         _hostConsole.gameObject.SetActive(true);
 
         InGameUI _inGameUI = New_Object<InGameUI>("_inGameUI", _mainMenu._inGameUIObject.transform);
         Place_Controls(_inGameUI, _inGameUI.transform);
         _inGameUI._inviteToLobbyButton.gameObject.AddComponent<Image>();
         _inGameUI._hostConsoleButton.gameObject.AddComponent<Image>();
+        Wire(_inGameUI, ("_inviteToLobbyButton", _inGameUI.Init_SteamLobby_InviteFriends), ("_hostConsoleButton", _inGameUI.Init_HostConsole));
         _inGameUI.gameObject.SetActive(true);
         TargetInfoDisplayManager _targetInfo = New_Object<TargetInfoDisplayManager>("_targetInfoDisplay", _mainMenu._inGameUIObject.transform);
         Place_Controls(_targetInfo, _targetInfo.transform);
@@ -275,13 +280,14 @@ public static class GameStart
         DeathPromptManager _deathPrompt = New_Object<DeathPromptManager>("_deathPromptManager", _mainMenu._inGameUIObject.transform);
         Place_Controls(_deathPrompt, _deathPrompt.transform);
         _deathPrompt._deathPromptOpenBuffer = 1f;
-        _deathPrompt._releaseSoulButton.onClick.AddPersistentListener(_deathPrompt.Init_ReleaseSoul);
+        Wire(_deathPrompt, ("_releaseSoulButton", _deathPrompt.Init_ReleaseSoul), ("_useTearButton", _deathPrompt.Init_UseTear));
         _deathPrompt.gameObject.SetActive(true);
         // the appearance editor that a vanity mirror opens
         VanityMirrorManager _vanityEditor = New_Object<VanityMirrorManager>("_vanityMirrorManager", _mainMenu._inGameUIObject.transform);
         Place_Controls(_vanityEditor, _vanityEditor.transform);
         Set_Hidden(_vanityEditor, "_earSelectorObj", New_Group("_earSelector", _vanityEditor.transform));
         Set_Hidden(_vanityEditor, "_mouthSelectorObj", New_Group("_mouthSelector", _vanityEditor.transform));
+        Wire(_vanityEditor, ("_applyAppearanceButton", _vanityEditor.Send_NewCharacterAppearance));
         _vanityEditor.gameObject.SetActive(true);
 
         // The camera that follows the local player in the world.
@@ -304,6 +310,8 @@ public static class GameStart
         _select._characterSelectListContent = New_Group("_characterSelectListContent", _selectUI).transform;
         Place_Controls(_select, _selectUI);
         _select._returnButton.gameObject.AddComponent<Image>();
+        Wire(_select, ("_characterDeleteConfirmButton", _select.Init_DeleteCharacter), ("_enterGameButton", _select.Send_CharacterFile),
+            ("_characterDeleteButton", () => _select.Init_DeleteCharacterPrompt(true)));
         _select.gameObject.SetActive(true);
 
         // A private serialized field, linked as the scene links it.
@@ -332,6 +340,8 @@ public static class GameStart
             else if (_field.GetValue(_create) is Toggle _toggle)
                 _toggle.onValueChanged.AddListener(_isOn => _create.Handle_CustomizationControls(_toggle));
         }
+        Wire(_create, ("_createCharacterButton", _create.Create_Character), ("_statResetPointButton", _create.Reset_AttributePoints),
+            ("_statRollButton", _create.Roll_AttributePoints));
         _create.gameObject.SetActive(true);
         _mainMenu.gameObject.SetActive(true);
 
@@ -355,6 +365,13 @@ public static class GameStart
             New_KeyBindButton(_settingsManager, 1, "Keyboard_UseHotKey", _inputManager._consumableSlot_0, _settingsMenu),
         };
         _settingsManager.gameObject.SetActive(true);
+    }
+
+    // Buttons' listeners, as the scene wires them: a click on the button (a field of the owner) makes the call.
+    private static void Wire(Component _owner, params (string _button, UnityEngine.Events.UnityAction _call)[] _wiring)
+    {
+        foreach ((string _button, UnityEngine.Events.UnityAction _call) in _wiring)
+            ((Button)_owner.GetType().GetField(_button, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(_owner)).onClick.AddPersistentListener(_call);
     }
 
     // The UI controls that a component names get their objects in the scene, under the given parent, named as its fields;
@@ -869,6 +886,8 @@ public static class GameStart
     private static void New_SkillsMenu(GameObject _player)
     {
         SkillsMenuCell _cell = New_PlayerMenu<SkillsMenuCell>(_player, "_skillsMenu");
+        Wire(_cell, ("_unassignSkillButton", _cell.PromptButton_UnassignSkill), ("_unlearnSkillButton", _cell.PromptButton_RemoveSkill),
+            ("_cancelButton", _cell.Cancel_SkillPromptWindow));
         Transform _menu = _cell.transform;
         Transform _lists = New_Group("_skillLists", _menu.transform).transform;
         foreach (string _list in new[] { "_noviceSkillContent", "_classSkillContent", "_tier2SkillContent" })
@@ -887,6 +906,10 @@ public static class GameStart
     private static void New_ItemMenu(GameObject _player)
     {
         ItemMenuCell _cell = New_PlayerMenu<ItemMenuCell>(_player, "_itemMenu");
+        Wire(_cell, ("_equipButton", _cell.PromptButton_EquipItem), ("_transmogButton", _cell.PromptButton_TransmogEquip),
+            ("_removeButton", _cell.PromptButton_RemoveEquip), ("_useButton", _cell.PromptButton_UseItem), ("_cancelButton", _cell.Cancel_ItemPromptWindow),
+            ("_applyQuantityButton", _cell.Apply_QuantityInput), ("_cancelQuantityButton", _cell.Cancel_QuantityPrompt),
+            ("_subQuantityButton", _cell.OnClick_SubQuantity), ("_addQuantityButton", _cell.OnClick_AddQuantity));
         Transform _menu = _cell.transform;
         Transform _lists = New_Group("_itemLists", _menu.transform).transform;
         _cell._itemCell_gearContent = New_Group("_itemCell_gearContent", _lists).transform;
@@ -1160,6 +1183,7 @@ public static class GameStart
         ZoneSelectionManager _zoneSelection = New_Object<ZoneSelectionManager>("_zoneSelection", _hub.transform);
         Place_Controls(_zoneSelection, _zoneSelection.transform);
         _zoneSelection._worldPortal = _worldPortal;
+        Wire(_zoneSelection, ("_previousPageButton", () => _zoneSelection.Change_ZoneSelectionPage(-1)), ("_nextPageButton", () => _zoneSelection.Change_ZoneSelectionPage(1)));
         for (int i = 0; i < 4; i++)
         {
             ZoneSelectionEntry _entry = New_Object<ZoneSelectionEntry>("_zoneEntry" + i, _zoneSelection._zoneSelectElement.transform);

@@ -49,7 +49,7 @@ public class HostConsoleTests : GameDriver
         NetworkConnectionToClient _peer = NetworkServer.connections.Values.First(_conn => _conn.address == "peer2");
         GameObject _peerPlayer = _peer.identity.gameObject;
 
-        Play("click _peerListEntry(Clone)#3", "call HostConsole.Kick_Peer", "frames 1");
+        Play("click _peerListEntry(Clone)#3", "click _kickPeerButton", "frames 1");
         Assert.False(NetworkServer.connections.ContainsKey(_peer.connectionId));
         Assert.True(_peerPlayer == null);
         Assert.Equal(new[] { "0: Mira", Peer.connectionId + ": Tomas" }, Peer_Rows());
@@ -60,7 +60,7 @@ public class HostConsoleTests : GameDriver
     public void Ban_KeptInTheHostSettings_RefusedUntilCleared()
     {
         Host_WithPeer();
-        Play("call InGameUI.Init_HostConsole", "click _peerListEntry(Clone)#2", "call HostConsole.Ban_Peer", "frames 1");
+        Play("call InGameUI.Init_HostConsole", "click _peerListEntry(Clone)#2", "click _banPeerButton", "frames 1");
 
         Assert.Single(NetworkServer.connections);
         BannedClientParameter _ban = Assert.Single(ProfileDataManager._current._hostSettingsProfile._banList);

@@ -51,7 +51,7 @@ public class LobbyTests : GameDriver
 
         Play("click _lobbyListEntry(Clone)#2");
         Assert.True(Lobbies.passwordWindow_element.isEnabled);
-        Play("type _joinLobbyPasswordInput ember", "call LobbyListManager.Join_PasswordLobby", "frames 2");
+        Play("type _joinLobbyPasswordInput ember", "click _joinPasswordLobbyButton", "frames 2");
         Assert.Equal(SteamUser.IdOf("Cy").ToString(), NetworkManager.singleton.networkAddress);
         // the host's server comes up on its machine while the client waits to connect
         NetworkManager.singleton.StartServer();
