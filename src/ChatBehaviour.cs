@@ -137,6 +137,12 @@ public class ChatBehaviour : NetworkBehaviour
     //===
 
 
+    // The chat box shows on its own player's screen alone.
+    public override void OnStartClient()
+    {
+        Display_Chat(isOwned);
+    }
+
     public override void OnStartAuthority()
     {
         // the local player's chat

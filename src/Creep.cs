@@ -293,6 +293,15 @@ public class Creep : NetworkBehaviour
     {
         float _deltaTime = Time.deltaTime;
 
+        // a target that has left the creep's map is dropped, and the next in its threat table taken
+        if (_aggroedNetObj != null && _aggroedNetObj.gameObject.scene != gameObject.scene)
+        {
+            _creepThreatSlots.RemoveAll(x => x._netObj == _aggroedNetObj);
+            Reset_AggroParameters();
+            _pathFindCtrl._target = null;
+            Server_HandleAggroParams();
+        }
+
         if (_creepBehavior != null)
         {
             if (_creepBehavior._hasAggroParticle && _aggroedNetObj != null)

@@ -32,6 +32,8 @@ public static class GameStart
         SceneManager.RegisterScene(_fieldScene, 2, Build_FieldScene);
         SceneManager.RegisterScene(_dungeonScene, 3, Build_DungeonScene);
         EngineLoop.RegisterCommand("peer", Peer_Command);
+        EngineLoop.OfOtherMachine = _object => _object.GetComponentInParent<NetworkIdentity>() is NetworkIdentity _identity
+            && _identity.connectionToClient != null && !(_identity.connectionToClient is LocalConnectionToClient);
         EngineLoop.RegisterCommand("lobby", Publish_LobbyOf);
         EngineLoop.RegisterCommand("kick", _ => SteamMatchmaking.KickLobbyMember(new CSteamID(SteamLobby._current._currentLobbyID), SteamUser.GetSteamID()));
         SceneManager.LoadScene(_mainMenuScene);
@@ -559,6 +561,8 @@ public static class GameStart
         Set_Hidden(_field, "_skyboxCamera", New_Group("_skyboxCamera", _field.transform).AddComponent<Camera>());
         foreach (string _music in new[] { "_nullMusic", "_daytimeMusic", "_nightMusic" })
             Set_Hidden(_field, _music, New_Group(_music, _field.transform).AddComponent<AudioSource>());
+        // each map a world of its own: its content, built about the origin, stands at its own place, far from the others'
+        _field.transform.position = new Vector3(1000f, 0f, 0f);
         _field.gameObject.SetActive(true);
     }
 
@@ -661,6 +665,8 @@ public static class GameStart
         _crate._breakEffect = EngineLoop.NewPrefab("_crateBreakEffect").AddComponent<ParticleSystem>();
         _crate._aSrc = _crate.gameObject.AddComponent<AudioSource>();
         _crate.gameObject.SetActive(true);
+        // each map a world of its own: its content, built about the origin, stands at its own place, far from the others'
+        _dungeon.transform.position = new Vector3(2000f, 0f, 0f);
         _dungeon.gameObject.SetActive(true);
     }
 
@@ -783,7 +789,8 @@ public static class GameStart
         _chat._maxChatboxLines = _chat._maxGameLogicLines = 10;
         _chat._scriptableEmoteList = Resources.Load<ScriptableEmoteList>("Emotes/EmoteList");
         _chat._chatChannelColors = new[] { Color.gray, Color.white };
-        Place_Controls(_chat, New_Group("_chat", _prefab.transform).transform);
+        _chat._chatCanvasObject = New_Group("_chat", _prefab.transform);
+        Place_Controls(_chat, _chat._chatCanvasObject.transform);
         foreach (Button _channelButton in new[] { _chat._channelButton_global, _chat._channelButton_map, _chat._channelButton_num01, _chat._channelButton_num02 })
             _channelButton.gameObject.AddComponent<Image>();
         _chat._channelButton_global.onClick.AddPersistentListener(_chat.OnClick_GlobalChannel);

@@ -128,8 +128,9 @@ public class MapInstancingManager : MonoBehaviour
 
         _newInstance._availableToUnload = false;
         _newInstance.Server_BroadcastPeerOnEnter(PeerEnterType.ENTER, _player);
-        if (!_newInstance._peersInInstance.Contains(_conn.identity))
-            _newInstance._peersInInstance.Add(_conn.identity);
+        // a peer sent to another zone is listed there by its transport (Player.Server_SceneTransport)
+        if (_newInstance._zoneType == ZoneType.Safe)
+            Add_PeerToInstance(_newInstance, _conn.identity);
 
         _newInstance.SendPeer_ToSpawnPoint(_peerObject, _spawnTag);
     }
@@ -138,5 +139,13 @@ public class MapInstancingManager : MonoBehaviour
     {
         yield return new WaitUntil(() => !_instanceQueue.Contains(_newScene));
         Init_SendPeer_ToScene(_conn, _oldScene, _newScene, _spawnTag, _difficultyValue);
+        // its transport listed the peer in the map it was leaving, before this one had loaded
+        Add_PeerToInstance(_conn.identity.GetComponent<Player>()._playerMapInstance, _conn.identity);
+    }
+
+    private void Add_PeerToInstance(MapInstance _instance, NetworkIdentity _peer)
+    {
+        if (!_instance._peersInInstance.Contains(_peer))
+            _instance._peersInInstance.Add(_peer);
     }
 }

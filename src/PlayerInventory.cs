@@ -152,7 +152,7 @@ public class PlayerInventory : NetworkBehaviour
         if (_consumable == null || _itemCooling > 0 || !_consumable.CanUseConsumable(_statusEntity, false)) return;
 
         _consumable.Use_Consumable(_statusEntity);
-        _consumable.QuestTrigger_OnUse();
+        _consumable.QuestTrigger_OnUse(_player._pQuest);
         _itemCooling = _itemCooldownOuput = _consumable._consumableCooldown;
         Server_RemoveItem(_itemData, 1);
     }

@@ -20,10 +20,9 @@ public abstract class ScriptableConsumable : ScriptableItem
     public abstract void Use_Consumable(StatusEntity _statusEntity);
 
     // CHECK QUEST REFERENCES
-    public void QuestTrigger_OnUse()
+    public void QuestTrigger_OnUse(PlayerQuesting _pQuest)
     {
-        // a quest item hands out its quest to the local player, and counts for its quest trigger
-        PlayerQuesting _pQuest = Player._mainPlayer._pQuest;
+        // a quest item hands out its quest to the player that used it, and counts for its quest trigger
         if (_scriptableQuest != null && _pQuest.Meets_QuestCondition(_scriptableQuest, QuestTriggerCondition.ENABLE_BEFORE_QUEST))
             _pQuest.Accept_Quest(_scriptableQuest);
         if (!string.IsNullOrEmpty(_questTriggerTag))

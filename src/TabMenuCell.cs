@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Mirror;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -24,8 +25,15 @@ public abstract class TabMenuCell : MonoBehaviour
 
     public bool hasAuthority => _playerStats != null && _playerStats.isLocalPlayer;
 
+    // On this machine its local player's menus alone are set up (and take the menus' statics): another player's, which
+    // spawns while the local player is here, is put away.
     public void Awake()
     {
+        if (NetworkClient.localPlayer != null && GetComponentInParent<NetworkIdentity>() != NetworkClient.localPlayer)
+        {
+            gameObject.SetActive(false);
+            return;
+        }
         Cell_OnAwake();
     }
 

@@ -9,12 +9,15 @@ public class ChatTests : GameDriver
     static string Chat(Player _player) => _player._cB._chatText.text;
 
     [Fact]
-    public void Chat_ASentMessageShowsWithItsSendersName_AnEmptyOneSendsNothing()
+    public void Chat_ASentMessageShowsWithItsSendersName_InTheLocalPlayersChatBoxAlone_AnEmptyOneSendsNothing()
     {
         Player _host = Enter_WithPeer(out Player _peer);
+        Assert.True(_host._cB._chatCanvasObject.activeInHierarchy);
+        Assert.False(_peer._cB._chatCanvasObject.activeInHierarchy);
         Play("key Return", "type _chatInput hello there", "key Return", "frames 2");
         Assert.EndsWith("Mira: hello there", Chat(_host));
         Assert.False(_host._inChat);
+        Assert.Equal("", _peer._cB._chatInput.text);
 
         _peer._cB.Cmd_SendChatMessage("hi Mira", ChatBehaviour.ChatChannel.GLOBAL);
         Assert.EndsWith("Tomas: hi Mira", Chat(_host));

@@ -97,17 +97,17 @@ public class CreepTests : GameDriver
         Assert.Empty(_arenaCreeps());
 
         // entering starts the first wave; leaving for the reset time re-arms the arena and takes its creeps away
-        _player.transform.position = new Vector3(0f, 0f, 17f);
+        _player.transform.position = Map_Point(_player, 0f, 0f, 17f);
         Play("frames 120");
         Assert.True(_arena._arenaEnabled);
         Assert.Single(_arenaCreeps());
-        _player.transform.position = Vector3.zero;
+        _player.transform.position = Map_Point(_player, 0f, 0f, 0f);
         Play("frames 600");
         Assert.False(_arena._arenaEnabled);
         Assert.Empty(_arenaCreeps());
 
         // each cleared wave brings the next, and the last one's end shows the chest
-        _player.transform.position = new Vector3(0f, 0f, 17f);
+        _player.transform.position = Map_Point(_player, 0f, 0f, 17f);
         Play("frames 120");
         foreach (int _waveSize in new[] { 1, 2 })
         {

@@ -51,6 +51,9 @@ public class GameDriver
         return _slime;
     }
 
+    // A point of the player's map, as the README gives it: each map stands at its own place in the world.
+    public static Vector3 Map_Point(Player _player, float _x, float _y, float _z) => _player._playerMapInstance.transform.position + new Vector3(_x, _y, _z);
+
     public static void Swing(int _times)
     {
         for (int i = 0; i < _times; i++)

@@ -186,4 +186,23 @@ public class QuestTests : GameDriver
         Play("frames 660");
         Assert.Equal(3, _trader._vendorItems.Count);
     }
+
+    [Fact]
+    public void HostWithPeer_TheHostAbandonsItsOwnSelectedQuest_AQuestItemThePeerUsesHandsItsQuestToThePeer()
+    {
+        _player = Enter_WithPeer(out Player _peer);
+        _quests = _player._pQuest;
+        Visit("_slimeCullGiver");
+        Visit("_gelGatheringGiver");
+        // the peer's own client holds Slime Cull, and the notice it uses hands it Gel Gathering
+        _peer._pQuest.Accept_Quest(GameManager._current.LocateQuest("Slime Cull"));
+        _peer._pInventory.Server_AddItem(new ItemData { _itemName = "Tattered Notice", _quantity = 1 });
+        Play("peer 1 call PlayerInventory.Cmd_UseItem " + _peer._pInventory.Find_ItemSlot(_peer._pInventory.Find_ItemByName("Tattered Notice")), "frames 2");
+        Assert.Equal(new[] { "Slime Cull", "Gel Gathering" }, _peer._pQuest._questProgressData.Select(x => x._questTag));
+        Assert.Equal(new[] { "Slime Cull", "Gel Gathering" }, _quests._questProgressData.Select(x => x._questTag));
+
+        Play("key J", "frames 2", "click _questMenuCellSlot1", "frames 2", "click _abandonQuestButton", "frames 2");
+        Assert.Equal(new[] { "Slime Cull" }, _quests._questProgressData.Select(x => x._questTag));
+        Assert.Equal(new[] { "Slime Cull", "Gel Gathering" }, _peer._pQuest._questProgressData.Select(x => x._questTag));
+    }
 }

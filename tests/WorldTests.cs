@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -71,7 +72,7 @@ public class WorldTests : GameDriver
 
         _player.Cmd_SceneTransport(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
         Play("frames 60");
-        _player.transform.position = new Vector3(6f, 0f, 0f);
+        _player.transform.position = Map_Point(_player, 6f, 0f, 0f);
         Play("frames 30");
         Assert.Equal(new[] { "field" }, _player._waypointAttunements);
         Play("call InGameUI.Disconnect_Game", "frames 60", "call MainMenuManager.Set_HostMode 0");
@@ -144,16 +145,16 @@ public class WorldTests : GameDriver
         Player _player = Enter_Map(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
         DoorTrigger _door = Named<DoorTrigger>("_door");
         Vector3 _shut = _door.transform.position;
-        _player.transform.position = new Vector3(-14f, 0f, 0f);
+        _player.transform.position = Map_Point(_player, -14f, 0f, 0f);
         Play("frames 40");
-        _player.transform.position = Vector3.zero;
+        _player.transform.position = Map_Point(_player, 0f, 0f, 0f);
         Play("frames 60");
         Assert.True(_door._isOpen);
         Assert.Equal(_shut + new Vector3(0f, 3f, 0f), _door.transform.position);
 
-        _player.transform.position = new Vector3(-14f, 0f, 0f);
+        _player.transform.position = Map_Point(_player, -14f, 0f, 0f);
         Play("frames 40");
-        _player.transform.position = Vector3.zero;
+        _player.transform.position = Map_Point(_player, 0f, 0f, 0f);
         Play("frames 60");
         Assert.False(_door._isOpen);
         Assert.Equal(_shut, _door.transform.position);
@@ -164,12 +165,12 @@ public class WorldTests : GameDriver
     {
         Player _player = Enter_Map(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
         PushBlock _block = Named<PushBlock>("_pushBlock");
-        Assert.Equal(new Vector3(-20f, 3f, 0f), _block.transform.position);
-        foreach (Vector3 _expected in new[] { new Vector3(-18f, 1f, 0f), new Vector3(-16f, 1f, 0f), new Vector3(-14f, 1f, 0f) })
+        Assert.Equal(Map_Point(_player, -20f, 3f, 0f), _block.transform.position);
+        foreach (Vector3 _expected in new[] { Map_Point(_player, -18f, 1f, 0f), Map_Point(_player, -16f, 1f, 0f), Map_Point(_player, -14f, 1f, 0f) })
         {
             _player.transform.position = new Vector3(_block.transform.position.x - 1.8f, 0f, 0f);
             Play("frames 2", "hold D", "frames 5", "release D");
-            _player.transform.position = new Vector3(-30f, 0f, -10f);
+            _player.transform.position = Map_Point(_player, -30f, 0f, -10f);
             Play("frames 90");
             Assert.True(Vector3.Distance(_expected, _block.transform.position) < 0.01f);
         }
@@ -235,5 +236,43 @@ public class WorldTests : GameDriver
         Assert.Equal(0, _player._pVisual._playerAppearanceStruct._chestDyeIndex);
         Assert.Equal(0, _player._pVisual._raceModelED._legsDyeIndex);
         Assert.Null(_player._pInventory.Find_ItemByName("Blue Dye"));
+    }
+
+    [Fact]
+    public void PeersInInstance_HostAndPeerEnterTheFieldInTurn_ItListsBoth_TheHostLeavingSendsOneLeaveNotice()
+    {
+        Player _host = Enter_WithPeer(out Player _peer);
+        Play("call Player.Cmd_SceneTransport Field fieldSpawn 1", "frames 60", "peer 1 call Player.Cmd_SceneTransport Field fieldSpawn 1", "frames 60");
+        MapInstance _field = _host._playerMapInstance;
+        Assert.Equal(new[] { _host.netIdentity, _peer.netIdentity }, _field._peersInInstance);
+
+        int _notices = _peer._cB._gameLogicMessages.Count(x => x == "Mira has left the area.");
+        Play("call Player.Cmd_SceneTransport Hub hubMainSpawn 1", "frames 60");
+        Assert.Equal(new[] { _peer.netIdentity }, _field._peersInInstance);
+        Assert.Equal(_notices + 1, _peer._cB._gameLogicMessages.Count(x => x == "Mira has left the area."));
+    }
+
+    [Fact]
+    public void MapsApart_TheHubsSlimeStaysInTheHubAndDropsATargetThatLeft_NeverStrikingItInTheField_AFieldSlimeStillAttacks()
+    {
+        Player _player = Enter_Hub();
+        Creep _hubSlime = Face_Slime(_player);
+        Swing(1);
+        Assert.Equal(_player.netIdentity, _hubSlime._aggroedNetObj);
+        Vector3 _slimeAt = _hubSlime.transform.position;
+
+        Play("call Player.Cmd_SceneTransport Field fieldSpawn 1", "frames 60");
+        _player.transform.position = Map_Point(_player, _slimeAt.x, _slimeAt.y, _slimeAt.z);
+        int _health = _player._statusEntity._currentHealth;
+        Play("frames 900");
+        Assert.Null(_hubSlime._aggroedNetObj);
+        Assert.True(Vector3.Distance(_slimeAt, _hubSlime.transform.position) < 8f);
+        Assert.Equal(_health, _player._statusEntity._currentHealth);
+
+        Creep _fieldSlime = System.Array.Find(Object.FindObjectsOfType<Creep>(), x => x.gameObject.scene == _player.gameObject.scene && x._scriptCreep.name == "Slime");
+        _player.transform.position = _fieldSlime.transform.position + new Vector3(0f, 0f, -1.5f);
+        Play("frames 240");
+        Assert.Equal(_player.netIdentity, _fieldSlime._aggroedNetObj);
+        Assert.True(_player._statusEntity._currentHealth < _health);
     }
 }

@@ -27,6 +27,10 @@ namespace UnityEngine
 
         public static void RegisterCommand(string name, Action<string> run) => s_commands[name] = run;
 
+        // What another machine holds (a peer's own player on this host): a plain call, as this machine's listeners, does not
+        // reach it. The game's start says which objects those are.
+        public static Func<GameObject, bool> OfOtherMachine = _ => false;
+
         // Clears every object, scene and static state of the engine.
         public static void Reset()
         {
@@ -46,6 +50,7 @@ namespace UnityEngine
             s_console.Clear();
             Console.SetIn(s_console);
             s_commands.Clear();
+            OfOtherMachine = _ => false;
             WorldReset.Reset();
             Resetting?.Invoke();
         }
@@ -155,7 +160,7 @@ namespace UnityEngine
             string typeName = words[0].Substring(0, dot), methodName = words[0].Substring(dot + 1);
             MonoBehaviour target = null;
             foreach (var g in Engine.AllGameObjects(true))
-                if (within == null || g.transform.IsChildOf(within.transform))
+                if (within == null ? !OfOtherMachine(g) : g.transform.IsChildOf(within.transform))
                 foreach (var c in g.m_components)
                     if (c is MonoBehaviour mb && mb.GetType().Name == typeName && (target == null || !target.m_gameObject.activeInHierarchy && g.activeInHierarchy)) target = mb;
             if (target == null) { Console.Out.WriteLine("error: no live " + typeName); return; }
