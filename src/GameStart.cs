@@ -142,6 +142,7 @@ public static class GameStart
         New_Object<LoadSceneManager>("_LoadSceneManager").gameObject.SetActive(true);
         ErrorPromptTextManager _errorPrompt = New_Object<ErrorPromptTextManager>("_ErrorPromptTextManager");
         Place_Controls(_errorPrompt, _errorPrompt.transform);
+        _errorPrompt.errorPromptGroup = _errorPrompt.gameObject.AddComponent<CanvasGroup>();
         _errorPrompt._errorPromptStayTime = 3f;
         _errorPrompt.errorPromptFadeTime = 1f;
         _errorPrompt.gameObject.SetActive(true);
@@ -222,6 +223,7 @@ public static class GameStart
         _hostConsole.gameObject.SetActive(true);
 
         InGameUI _inGameUI = New_Object<InGameUI>("_inGameUI", _mainMenu._inGameUIObject.transform);
+        _inGameUI._baseCanvasGroup = _inGameUI.gameObject.AddComponent<CanvasGroup>();
         Place_Controls(_inGameUI, _inGameUI.transform);
         _inGameUI._inviteToLobbyButton.gameObject.AddComponent<Image>();
         _inGameUI._hostConsoleButton.gameObject.AddComponent<Image>();

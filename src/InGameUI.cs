@@ -320,6 +320,7 @@ public class InGameUI : MonoBehaviour
         {
 
             _displayUI = !_displayUI;
+            _hideUIHotkeyToggle = !_displayUI;
         }
 
 

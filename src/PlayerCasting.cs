@@ -261,16 +261,17 @@ public class PlayerCasting : NetworkBehaviour
         }
 
 
-        // a player without a class has the race's skills alone
-        if (_scriptBaseClass == null)
-            return;
-
-        // iterate through the base slots of the base class
-        for (int i = 0; i < _scriptBaseClass._playerClassTiers[_classTier]._classTierSkills.Length; i++)
+        // iterate through the base slots of the base class (a player without a class has none)
+        for (int i = 0; _scriptBaseClass != null && i < _scriptBaseClass._playerClassTiers[_classTier]._classTierSkills.Length; i++)
         {
             // the scriptable skills here already have the default rank
             _skillLibrary.Add(new SkillLibrarySlot { _skillTag = _scriptBaseClass._playerClassTiers[_classTier]._classTierSkills[i]._skillName, _scriptSkill = _scriptBaseClass._playerClassTiers[_classTier]._classTierSkills[i], _skillTier = (SkillTier)_classTier });
         }
+
+        // then the skills the player learned (from scrolls) that neither gives
+        foreach (SkillStruct _learned in _playerSkillStructs)
+            if (!_skillLibrary.Exists(x => x._skillTag == _learned._skillName) && GameManager._current.LocateSkill(_learned._skillName) is ScriptableSkill _learnedSkill)
+                _skillLibrary.Add(new SkillLibrarySlot { _skillTag = _learned._skillName, _scriptSkill = _learnedSkill, _skillTier = SkillTier.NOVICE });
     }
 
     [TargetRpc]
@@ -1018,6 +1019,13 @@ public class PlayerCasting : NetworkBehaviour
         }
         else
             _slot.EmptySlot(_slot);
+
+        // a skill that the slot held before is out of the loadout
+        foreach (SkillStruct _held in _playerSkillStructs.FindAll(x => x._isAppliedToLoadout && x._loadoutIndex == _slotIndex))
+        {
+            _held._isAppliedToLoadout = false;
+            _held._loadoutIndex = -1;
+        }
 
         if (_structIndex < 0) return;
         _playerSkillStructs[_structIndex]._isAppliedToLoadout = _assign;

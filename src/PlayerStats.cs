@@ -284,6 +284,9 @@ public class PlayerStats : NetworkBehaviour {
         _pSound._aSrcPlayerUI.pitch = Random.Range(0.95f, 1.05f);
         _pSound._aSrcPlayerUI.Play();
 
+		// Display Stat Increment Notif
+		if (isLocalPlayer)
+            InGameUI._current._text_mainPlayerLevel.text = _currentLevel.ToString();
     }
 
     [TargetRpc]

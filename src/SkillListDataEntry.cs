@@ -9,7 +9,9 @@ public class SkillListDataEntry : ListDataEntry
 
     public void Init_ListData()
     {
-        _dataNameText.text = _mentionedScriptSkill._skillName;
+        // the skill's name with the rank the player has of it
+        SkillStruct _skillStruct = _pSkillSlot._pCasting._playerSkillStructs.Find(x => x._skillName == _mentionedScriptSkill._skillName);
+        _dataNameText.text = _mentionedScriptSkill._skillName + (_skillStruct != null ? " (Rank " + _skillStruct._rank + ")" : "");
         _pSkillSlot._skillIcon.sprite = _mentionedScriptSkill._skillIcon;
     }
 }

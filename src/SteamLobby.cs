@@ -180,7 +180,7 @@ public class SteamLobby : MonoBehaviour
         MenuElement.Init_UpdateAllElements();
 
         ErrorPromptTextManager.current.errorPromptGroup.gameObject.SetActive(true);
-        ErrorPromptTextManager.current.errorPromptText.text = "You were kicked from the lobby. Please respect the rules!";
+        ErrorPromptTextManager.current.Init_ErrorPrompt("You were kicked from the lobby. Please respect the rules!");
     }
 
     public void GetLobbiesList()

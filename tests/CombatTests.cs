@@ -58,6 +58,7 @@ public class CombatTests : GameDriver
         Face_Slime(_player);
         Swing(3);
         Assert.Equal(2, _stats._currentLevel);
+        Assert.Equal("2", InGameUI._current._text_mainPlayerLevel.text);
         Assert.Equal(20, _stats._currentExp);
         Assert.Equal(_attributePoints + 1, _stats._currentAttributePoints);
         Assert.Equal(_skillPoints + 1, _stats._currentSkillPoints);

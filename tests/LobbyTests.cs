@@ -60,7 +60,7 @@ public class LobbyTests : GameDriver
         Assert.Equal(MainMenuCondition.CharacterSelect, MainMenuManager._current._mainMenuCondition);
 
         Play("kick", "frames 1");
-        Assert.Equal("You were kicked from the lobby. Please respect the rules!", ErrorPromptTextManager.current.errorPromptText.text);
+        Assert.Contains("_ErrorPromptTextManager/errorPromptText: You were kicked from the lobby. Please respect the rules!", UnityEngine.UI.HeadlessUI.Texts());
         Assert.True(MainMenuManager._current._mainMenuCanvasObject.GetComponent<MenuElement>().isEnabled);
         Assert.False(MainMenuManager._current._uiPanel_SecondaryMenu.GetComponent<MenuElement>().isEnabled);
     }

@@ -96,7 +96,7 @@ public class PlayerWorldTests : GameDriver
     }
 
     [Fact]
-    public void Hud_BarsAndCurrency_FollowThePlayer()
+    public void Hud_BarsAndCurrency_FollowThePlayer_TheHideKeyHidesAndShowsIt()
     {
         Player _player = Enter_Hub();
         InGameUI _hud = InGameUI._current;
@@ -110,6 +110,15 @@ public class PlayerWorldTests : GameDriver
         Assert.Equal("42", _hud._text_currencyCounter.text);
         StatusEntityGUI _gui = _player.GetComponent<StatusEntityGUI>();
         Assert.InRange(_gui._stamWheelFill.fillAmount, 0.55f, 0.65f);
+
+        // the hide key hides the HUD, and shows it again
+        Assert.Equal(1f, _hud._baseCanvasGroup.alpha);
+        Play("key F10", "frames 2");
+        Assert.Equal(0f, _hud._baseCanvasGroup.alpha);
+        Assert.DoesNotContain(UnityEngine.UI.HeadlessUI.Texts(), x => x.EndsWith("_text_currencyCounter: 42"));
+        Play("key F10", "frames 2");
+        Assert.Equal(1f, _hud._baseCanvasGroup.alpha);
+        Assert.Contains(UnityEngine.UI.HeadlessUI.Texts(), x => x.EndsWith("_text_currencyCounter: 42"));
     }
 
     [Fact]

@@ -146,23 +146,28 @@ public class SkillTests : GameDriver
     }
 
     [Fact]
-    public void Saved_LearnedSkillsRanksAndLoadout_ComeBackAfterLeavingAndEnteringAgain()
+    public void Saved_LearnedSkillsRanksAndLoadout_ASkillPutOverAnotherTakesItsSlot_TheMenuListsTheLearnedSkillsAfterAClassAndReentering()
     {
-        Enter_WithSkill("Ward", 2);
-        _casting.CmdUpdate_AssignedSkill(true, "Slash", 0);
+        Enter_WithSkill("Ward", 4);
+        Play("call PlayerCasting.CmdUpdate_AssignedSkill true Slash 4");
         _player._pStats.GainExp(100, GameManager._current._statLogics._maxMainLevel);
-        _casting.Upgrade_SkillRank(0);
+        _casting.Upgrade_SkillRank(4);
+        _player._pInventory._inventorySlots.Add(new ItemData { _itemName = "Guardian Tome", _quantity = 1, _maxQuantity = 1 });
+        Play("call PlayerInventory.Cmd_UseItem " + (_player._pInventory._inventorySlots.Count - 1), "frames 2");
+        Assert.Equal("Guardian", _player._pStats._class._className);
         Play("call InGameUI.Disconnect_Game", "frames 60");
 
         Play("call MainMenuManager.Set_HostMode 0");
         Enter_Game();
         PlayerCasting _again = Player._mainPlayer._pCasting;
         Assert.Equal(2, _again._playerSkillStructs.Find(_skill => _skill._skillName == "Slash")._rank);
-        Assert.Equal("Slash", _again._skillLoadoutSlots[0]._scriptSkill._skillName);
-        Assert.Equal("Ward", _again._skillLoadoutSlots[2]._scriptSkill._skillName);
+        Assert.Equal("Slash", _again._skillLoadoutSlots[4]._scriptSkill._skillName);
+        Assert.False(_again._playerSkillStructs.Find(_skill => _skill._skillName == "Ward")._isAppliedToLoadout);
 
-        Play("key Alpha3", "frames 2");
-        Assert.True(_again._isCasting);
+        // the race's Slash, the class's Slash and the learned Ward, each with its rank
+        Play("key K", "frames 2");
+        Assert.Equal(new[] { "Slash (Rank 2)", "Slash (Rank 2)", "Ward (Rank 1)" },
+            System.Array.ConvertAll(_again.GetComponentInChildren<SkillsMenuCell>().GetComponentsInChildren<SkillListDataEntry>(), _row => _row._dataNameText.text));
     }
 
     [Fact]
@@ -194,7 +199,7 @@ public class SkillTests : GameDriver
         SkillsMenuCell _menu = _player.GetComponentInChildren<SkillsMenuCell>();
         Play("key K", "frames 2");
         Assert.True(_menu.GetComponent<MenuElement>().isEnabled);
-        Assert.Equal(new[] { "Slash", "Ward" }, System.Array.ConvertAll(_menu.GetComponentsInChildren<SkillListDataEntry>(), _row => _row._dataNameText.text));
+        Assert.Equal(new[] { "Slash (Rank 1)", "Ward (Rank 1)" }, System.Array.ConvertAll(_menu.GetComponentsInChildren<SkillListDataEntry>(), _row => _row._dataNameText.text));
         Assert.Contains(_menu.GetComponentsInChildren<Text>(), _text => _text.text == "Available Skill Points: " + _player._pStats._currentSkillPoints);
 
         ActionBarManager _bar = ActionBarManager._current;
