@@ -60,7 +60,8 @@ public class LobbyTests : GameDriver
         Assert.Equal(MainMenuCondition.CharacterSelect, MainMenuManager._current._mainMenuCondition);
 
         Play("kick", "frames 1");
-        Assert.Contains("_ErrorPromptTextManager/errorPromptText: You were kicked from the lobby. Please respect the rules!", UnityEngine.UI.HeadlessUI.Texts());
+        Assert.Equal("You were kicked from the lobby. Please respect the rules!", ErrorPromptTextManager.current.errorPromptText.text);
+        Assert.Equal(1f, ErrorPromptTextManager.current.errorPromptGroup.alpha);
         Assert.True(MainMenuManager._current._mainMenuCanvasObject.GetComponent<MenuElement>().isEnabled);
         Assert.False(MainMenuManager._current._uiPanel_SecondaryMenu.GetComponent<MenuElement>().isEnabled);
     }

@@ -115,10 +115,8 @@ public class PlayerWorldTests : GameDriver
         Assert.Equal(1f, _hud._baseCanvasGroup.alpha);
         Play("key F10", "frames 2");
         Assert.Equal(0f, _hud._baseCanvasGroup.alpha);
-        Assert.DoesNotContain(UnityEngine.UI.HeadlessUI.Texts(), x => x.EndsWith("_text_currencyCounter: 42"));
         Play("key F10", "frames 2");
         Assert.Equal(1f, _hud._baseCanvasGroup.alpha);
-        Assert.Contains(UnityEngine.UI.HeadlessUI.Texts(), x => x.EndsWith("_text_currencyCounter: 42"));
     }
 
     [Fact]

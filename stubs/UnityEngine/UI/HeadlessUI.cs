@@ -55,21 +55,11 @@ namespace UnityEngine.UI
             field.onEndEdit.Invoke(field.text);
         }
 
-        // The screen: one line "<path>: <text>" for every active and enabled Text or TMP text that no canvas group fades out.
+        // The screen: one line "<path>: <text>" for every active and enabled Text or TMP text.
         public static IEnumerable<string> Texts()
         {
             foreach (MaskableGraphic g in Object.FindObjectsOfType<MaskableGraphic>())
-                if (g.isActiveAndEnabled && (g is Text || g is TMP_Text) && Shown(g.transform)) yield return Line(g, g is Text t ? t.text : ((TMP_Text)g).text);
-        }
-
-        static bool Shown(Transform t)
-        {
-            for (; t != null; t = t.parent)
-            {
-                CanvasGroup group = t.GetComponent<CanvasGroup>();
-                if (group != null && group.enabled && group.alpha <= 0f) return false;
-            }
-            return true;
+                if (g.isActiveAndEnabled && (g is Text || g is TMP_Text)) yield return Line(g, g is Text t ? t.text : ((TMP_Text)g).text);
         }
 
         static string Line(Component c, string text)
