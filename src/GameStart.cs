@@ -1149,7 +1149,10 @@ public static class GameStart
         _prefab.AddComponent<Net_ItemObject>();
         GameObject _body = New_Group("_body", _prefab.transform);
         _body.AddComponent<Rigidbody>();
-        _body.AddComponent<CapsuleCollider>().radius = 0.2f;
+        // a trigger, which no creep or player runs into
+        CapsuleCollider _bodyCollider = _body.AddComponent<CapsuleCollider>();
+        _bodyCollider.radius = 0.2f;
+        _bodyCollider.isTrigger = true;
         Link_Siblings(_prefab);
         return _prefab;
     }

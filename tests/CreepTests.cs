@@ -71,6 +71,18 @@ public class CreepTests : GameDriver
     }
 
     [Fact]
+    public void ChaseOverADrop_ADropOnTheGroundDoesNotBlockTheSlime()
+    {
+        Player _player = Enter_Hub();
+        Creep _slime = Object.FindObjectsOfType<Creep>()[0];
+        GameManager._current.Server_SpawnNetItemObject(_player.gameObject, new ItemData { _itemName = "" }, _player.netIdentity, _slime.transform.position + new Vector3(3f, 0f, 0f), 1, _player.gameObject.scene);
+        _player.transform.position = _slime.transform.position + new Vector3(6f, 0f, 0f);
+        for (int i = 0; i < 60 && Vector3.Distance(_player.transform.position, _slime.transform.position) > 2.5f; i++)
+            Play("frames 10");
+        Assert.InRange(Vector3.Distance(_player.transform.position, _slime.transform.position), 1.5f, 2.5f);
+    }
+
+    [Fact]
     public void Elite_TheFieldSpawnersModifierRollMakesAnEliteWithItsHigherStatsAndExperience()
     {
         Player _player = Enter_Map(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
