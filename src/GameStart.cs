@@ -92,7 +92,8 @@ public static class GameStart
         GameManager _gameManager = New_Object<GameManager>("_GameManager");
         _gameManager._statLogics = _gameManager.gameObject.AddComponent<StatLogics>();
         _gameManager._statLogics._itemRarityColors = new Color[Enum.GetValues(typeof(ItemRarity)).Length];
-        _gameManager._statLogics._armorDyes = new[] { Resources.Load<ScriptableArmorDye>("Items/BlueDye") };
+        // a dye goes by its place in the list; the first, the index a new character's armour has, is none
+        _gameManager._statLogics._armorDyes = new[] { null, Resources.Load<ScriptableArmorDye>("Items/BlueDye") };
         _gameManager._statLogics._maxHealthCurve = new AnimationCurve(new Keyframe(1, 100), new Keyframe(50, 1000));
         _gameManager._statLogics._maxManaCurve = new AnimationCurve(new Keyframe(1, 50), new Keyframe(50, 500));
         _gameManager._statLogics._maxStaminaCurve = new AnimationCurve(new Keyframe(1, 85), new Keyframe(50, 300));

@@ -229,13 +229,16 @@ public class WorldTests : GameDriver
         Assert.Equal(_height, _player._pVisual._playerAppearanceStruct._heightWeight);
         Assert.Equal(1, ProfileDataManager._current._characterFile._appearanceProfile._hairStyleID);
 
-        _player._pVisual._playerAppearanceStruct._chestDyeIndex = _player._pVisual._playerAppearanceStruct._legsDyeIndex = -1;
+        Assert.Equal(0, _player._pVisual._raceModelED._chestDyeIndex);
         _player._pInventory.Server_AddItem(new ItemData { _itemName = "Blue Dye", _quantity = 1 });
         _player._pInventory.Cmd_UseItem(_player._pInventory._inventorySlots.FindIndex(x => x._itemName == "Blue Dye"));
         Play("frames 2");
-        Assert.Equal(0, _player._pVisual._playerAppearanceStruct._chestDyeIndex);
-        Assert.Equal(0, _player._pVisual._raceModelED._legsDyeIndex);
+        Assert.Equal(1, _player._pVisual._raceModelED._chestDyeIndex);
+        Assert.Equal(1, _player._pVisual._raceModelED._legsDyeIndex);
         Assert.Null(_player._pInventory.Find_ItemByName("Blue Dye"));
+        Play("call InGameUI.Disconnect_Game", "frames 60", "call MainMenuManager.Set_HostMode 0");
+        Enter_Game();
+        Assert.Equal(1, Player._mainPlayer._pVisual._raceModelED._chestDyeIndex);
     }
 
     [Fact]
