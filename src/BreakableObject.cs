@@ -64,7 +64,9 @@ public class BreakableObject : NetworkBehaviour
                             // the loot is the projectile's shooter's when a player shot it
                             GameObject _shooter = _projectileHit != null ? other.GetComponent<CombatCollider>()._parentObject : null;
                             NetworkIdentity _lootTag = _shooter != null && _shooter.GetComponent<Player>() != null ? _shooter.GetComponent<NetworkIdentity>() : netIdentity;
-                            GameManager._current.Server_SpawnNetItemObject(gameObject, new ItemData { _itemName = _itemDropEntry._item._itemName, _quantity = _itemDropEntry._dropQuantity }, _lootTag, gameObject.transform.position, _scriptLootTable._currencyAmount, gameObject.scene);
+                            // the item and the gold apart, as a creep drops them
+                            GameManager._current.Server_SpawnNetItemObject(gameObject, new ItemData { _itemName = _itemDropEntry._item._itemName, _quantity = _itemDropEntry._dropQuantity }, _lootTag, _itemDropEntity.Get_DropPosition(), 0, gameObject.scene);
+                            GameManager._current.Server_SpawnNetItemObject(gameObject, new ItemData { _itemName = "" }, _lootTag, _itemDropEntity.Get_DropPosition(), _scriptLootTable._currencyAmount, gameObject.scene);
 
                             _isBroken = true;
                             Rpc_Break(gameObject.transform.position);

@@ -178,23 +178,28 @@ public class WorldTests : GameDriver
     }
 
     [Fact]
-    public void Crate_ACreepsHitBreaksItForItsLoot_OnceOnly()
+    public void Crate_APlayersShotBreaksItOnce_ItsItemAndGoldLieApartForTheShooter_AndBothArePickedUp()
     {
         Player _player = Enter_Map(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
+        PlayerInventory _inventory = _player._pInventory;
         BreakableObject _crate = Named<BreakableObject>("_crate");
-        GameObject _slime = Object.Instantiate(Resources.Load<GameObject>("_creep_Slime"), _crate.transform.position + new Vector3(0f, -0.5f, -1.25f), Quaternion.identity);
-        UnityEngine.SceneManagement.SceneManager.MoveGameObjectToScene(_slime, _crate.gameObject.scene);
-        Collider _hitbox = _slime.GetComponent<CreepBehavior>()._creepCombatColliders[0].GetComponent<Collider>();
-        for (int i = 0; i < 2; i++)
-        {
-            _hitbox.enabled = true;
-            Play("frames 10");
-            _hitbox.enabled = false;
-            Play("frames 10");
-        }
+        _inventory.Server_AddItem(new ItemData { _itemName = "Short Bow", _quantity = 1 });
+        _player._pEquipment.CmdUse_EquipItem(_inventory.Find_ItemSlot(_inventory.Find_ItemByName("Short Bow")), 8);
+        _player.transform.position = _crate.transform.position + new Vector3(0f, -0.5f, -5f);
+        Play("frames 2", "key Mouse0", "frames 60", "key Mouse0", "frames 60");
         Assert.True(_crate._isBroken);
-        Net_ItemObject _drop = Assert.Single(System.Array.FindAll(Object.FindObjectsOfType<Net_ItemObject>(), x => x._taggedID == _crate.netIdentity && x._syncItemData._itemName == "Slime Gel"));
-        Assert.Equal(5, _drop._currencyDropAmount);
+
+        string _item = _crate._scriptLootTable._itemDrops[0]._item._itemName;
+        Net_ItemObject[] _drops = System.Array.FindAll(Object.FindObjectsOfType<Net_ItemObject>(), x => x._taggedID == _player.netIdentity);
+        Assert.Equal(new[] { "", _item }, _drops.Select(x => x._syncItemData._itemName).OrderBy(x => x));
+        Assert.Equal(new[] { 0, 5 }, _drops.Select(x => x._currencyDropAmount).OrderBy(x => x));
+        foreach (Net_ItemObject _drop in _drops)
+        {
+            _player.transform.position = _drop.transform.position;
+            Play("frames 2", "key E", "frames 30");
+        }
+        Assert.NotNull(_inventory.Find_ItemByName(_item));
+        Assert.Equal(5, _inventory._heldCurrency);
     }
 
     [Fact]
