@@ -675,7 +675,7 @@ public static class GameStart
     private static NetTrigger New_InteractTrigger(GameObject _object, Collider _collider, UnityEngine.Events.UnityAction _action)
     {
         UnityEngine.Events.UnityEvent _onTrigger = new UnityEngine.Events.UnityEvent();
-        _onTrigger.AddListener(_action);
+        _onTrigger.AddPersistentListener(_action); // wired as in the editor, so a copy of a prefab calls its own copy
         return New_NetTrigger(_object, _collider, _onTrigger);
     }
 

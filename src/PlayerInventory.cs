@@ -73,7 +73,8 @@ public class PlayerInventory : NetworkBehaviour
         Net_ItemObject _netItem = _interactID.GetComponent<Net_ItemObject>();
         if (_netItem == null)
         {
-            _interactID.GetComponent<IInteractable>().Init_PickupItem(netIdentity);
+            // a child's behaviour, as an arena's chest, goes by its networked parent's identity
+            _interactID.GetComponentInChildren<IInteractable>().Init_PickupItem(netIdentity);
             return;
         }
 

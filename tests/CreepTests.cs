@@ -135,6 +135,12 @@ public class CreepTests : GameDriver
         Assert.False(_arena._creepArenaChests[0]._isChestHidden);
         Assert.True(Object.FindObjectsOfType<PatternInstanceManager>()[0]._allArenasBeaten);
         Assert.Empty(_arenaCreeps());
+
+        // the chest opens for the interact key and drops its loot for its opener
+        _player.transform.position = Map_Point(_player, 0f, 0f, 22.5f);
+        Play("frames 2", "key E", "frames 30");
+        Assert.True(_arena._creepArenaChests[0]._isChestOpen);
+        Assert.Contains(Object.FindObjectsOfType<Net_ItemObject>(), x => x._taggedID == _player.netIdentity && x._syncItemData._itemName == "Guardian Helm");
     }
 
     [Fact]
