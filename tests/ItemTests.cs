@@ -51,6 +51,61 @@ public class ItemTests : GameDriver
         Assert.Equal(20, Drops(null).Sum(x => x._currencyDropAmount) - _coins.Sum(x => x._currencyDropAmount));
     }
 
+    void Use(string _itemName)
+    {
+        _inventory.Cmd_UseItem(_inventory.Find_ItemSlot(_inventory.Find_ItemByName(_itemName)));
+        Play("frames 2");
+    }
+
+    // Walks into the hub's spot (a quest giver, the well), then out of it again.
+    void Visit(float _x, float _z)
+    {
+        _player.transform.position = new Vector3(_x, 0f, _z);
+        Play("frames 2");
+        _player.transform.position = Vector3.zero;
+        Play("frames 2");
+    }
+
+    [Fact]
+    public void InPlay_ANewCharacterGetsTheBowTomeScrollsTonicNoticeAndDye_FromTheChestTheCrateAndTheQuests_AndUsesEach()
+    {
+        Enter();
+        // the hub's chest drops the short bow and the Guardian tome
+        _player.transform.position = Object.FindObjectsOfType<ItemDropEntity_Chest>()[0].transform.position + new Vector3(0f, 0f, -1.5f);
+        Play("frames 2", "key E", "frames 60");
+        Pick_Up(Drops("Short Bow")[0]);
+        Pick_Up(Drops("Guardian Tome")[0]);
+
+        // the bow's shot breaks the dungeon's crate for its tattered notice, which hands out Gel Gathering
+        _player._pEquipment.CmdUse_EquipItem(_inventory.Find_ItemSlot(_inventory.Find_ItemByName("Short Bow")), 7);
+        _player.Cmd_SceneTransport(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
+        Play("frames 60", "key V", "frames 70");
+        _player.transform.position = Object.FindObjectsOfType<BreakableObject>()[0].transform.position + new Vector3(0f, -0.5f, -5f);
+        Play("frames 2", "key Mouse0", "frames 60");
+        Pick_Up(Drops("Tattered Notice")[0]);
+        Use("Tattered Notice");
+        Assert.Contains(_player._pQuest._questProgressData, x => x._questTag == "Gel Gathering");
+
+        // in the hub, Slime Cull pays the Ward scroll, the slime's gel Gathering's tonic and dye, the well two scrolls
+        Play("key V", "frames 70", "call Player.Cmd_SceneTransport Hub hubMainSpawn 1", "frames 60");
+        Visit(3f, -4f);
+        Kill_Slime(_player);
+        Pick_Up(Drops("Slime Gel")[0]);
+        Visit(0f, -8f);
+        Visit(-8f, -8f);
+        Assert.NotNull(_inventory.Find_ItemByName("Scroll of Slash")); // a Human knows Slash already
+
+        Use("Guardian Tome");
+        Assert.Equal("Guardian", _player._pStats._syncClass);
+        Use("Scroll of Ward");
+        Use("Scroll of Sword Mastery");
+        Assert.Equal(new[] { "Slash", "Ward", "Sword Mastery" }, _player._pCasting._playerSkillStructs.Select(x => x._skillName));
+        Use("Blue Dye");
+        Assert.Equal(1, _player._pVisual._raceModelED._chestDyeIndex);
+        Use("Fortifying Tonic");
+        Assert.Single(_player._statusEntity._conditionalData);
+    }
+
     [Fact]
     public void PickUp_StacksTheItemAndPursesTheGold_RefusesAnotherPlayersDropAndAFullInventory()
     {
