@@ -92,7 +92,8 @@ public static class GameStart
         GameManager _gameManager = New_Object<GameManager>("_GameManager");
         _gameManager._statLogics = _gameManager.gameObject.AddComponent<StatLogics>();
         _gameManager._statLogics._itemRarityColors = new Color[Enum.GetValues(typeof(ItemRarity)).Length];
-        _gameManager._statLogics._armorDyes = new[] { Resources.Load<ScriptableArmorDye>("Items/BlueDye") };
+        // a dye goes by its place in the list; the first, the index a new character's armour has, is none
+        _gameManager._statLogics._armorDyes = new[] { null, Resources.Load<ScriptableArmorDye>("Items/BlueDye") };
         _gameManager._statLogics._maxHealthCurve = new AnimationCurve(new Keyframe(1, 100), new Keyframe(50, 1000));
         _gameManager._statLogics._maxManaCurve = new AnimationCurve(new Keyframe(1, 50), new Keyframe(50, 500));
         _gameManager._statLogics._maxStaminaCurve = new AnimationCurve(new Keyframe(1, 85), new Keyframe(50, 300));
@@ -676,7 +677,7 @@ public static class GameStart
     private static NetTrigger New_InteractTrigger(GameObject _object, Collider _collider, UnityEngine.Events.UnityAction _action)
     {
         UnityEngine.Events.UnityEvent _onTrigger = new UnityEngine.Events.UnityEvent();
-        _onTrigger.AddListener(_action);
+        _onTrigger.AddPersistentListener(_action); // wired as in the editor, so a copy of a prefab calls its own copy
         return New_NetTrigger(_object, _collider, _onTrigger);
     }
 
@@ -1151,7 +1152,10 @@ public static class GameStart
         _prefab.AddComponent<Net_ItemObject>();
         GameObject _body = New_Group("_body", _prefab.transform);
         _body.AddComponent<Rigidbody>();
-        _body.AddComponent<CapsuleCollider>().radius = 0.2f;
+        // a trigger, which no creep or player runs into
+        CapsuleCollider _bodyCollider = _body.AddComponent<CapsuleCollider>();
+        _bodyCollider.radius = 0.2f;
+        _bodyCollider.isTrigger = true;
         Link_Siblings(_prefab);
         return _prefab;
     }

@@ -71,6 +71,18 @@ public class CreepTests : GameDriver
     }
 
     [Fact]
+    public void ChaseOverADrop_ADropOnTheGroundDoesNotBlockTheSlime()
+    {
+        Player _player = Enter_Hub();
+        Creep _slime = Object.FindObjectsOfType<Creep>()[0];
+        GameManager._current.Server_SpawnNetItemObject(_player.gameObject, new ItemData { _itemName = "" }, _player.netIdentity, _slime.transform.position + new Vector3(3f, 0f, 0f), 1, _player.gameObject.scene);
+        _player.transform.position = _slime.transform.position + new Vector3(6f, 0f, 0f);
+        for (int i = 0; i < 60 && Vector3.Distance(_player.transform.position, _slime.transform.position) > 2.5f; i++)
+            Play("frames 10");
+        Assert.InRange(Vector3.Distance(_player.transform.position, _slime.transform.position), 1.5f, 2.5f);
+    }
+
+    [Fact]
     public void Elite_TheFieldSpawnersModifierRollMakesAnEliteWithItsHigherStatsAndExperience()
     {
         Player _player = Enter_Map(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
@@ -123,6 +135,12 @@ public class CreepTests : GameDriver
         Assert.False(_arena._creepArenaChests[0]._isChestHidden);
         Assert.True(Object.FindObjectsOfType<PatternInstanceManager>()[0]._allArenasBeaten);
         Assert.Empty(_arenaCreeps());
+
+        // the chest opens for the interact key and drops its loot for its opener
+        _player.transform.position = Map_Point(_player, 0f, 0f, 22.5f);
+        Play("frames 2", "key E", "frames 30");
+        Assert.True(_arena._creepArenaChests[0]._isChestOpen);
+        Assert.Contains(Object.FindObjectsOfType<Net_ItemObject>(), x => x._taggedID == _player.netIdentity && x._syncItemData._itemName == "Guardian Helm");
     }
 
     [Fact]
