@@ -306,16 +306,20 @@ namespace UnityEngine
 
         static bool IsDynamic(Rigidbody r) => r != null && !r.isKinematic;
 
+        // Colliders overlap where they share volume; ones that only touch do not.
         static bool Overlap(Collider a, Collider b)
         {
             if (a is SphereCollider sa && b is SphereCollider sb)
             {
                 float r = sa.WorldRadius + sb.WorldRadius;
-                return (sa.WorldCenter - sb.WorldCenter).sqrMagnitude <= r * r;
+                return (sa.WorldCenter - sb.WorldCenter).sqrMagnitude < r * r;
             }
-            if (a is SphereCollider s1) return (b.bounds.ClosestPoint(s1.WorldCenter) - s1.WorldCenter).sqrMagnitude <= s1.WorldRadius * s1.WorldRadius;
-            if (b is SphereCollider s2) return (a.bounds.ClosestPoint(s2.WorldCenter) - s2.WorldCenter).sqrMagnitude <= s2.WorldRadius * s2.WorldRadius;
-            return a.bounds.Intersects(b.bounds);
+            if (a is SphereCollider s1) return (b.bounds.ClosestPoint(s1.WorldCenter) - s1.WorldCenter).sqrMagnitude < s1.WorldRadius * s1.WorldRadius;
+            if (b is SphereCollider s2) return (a.bounds.ClosestPoint(s2.WorldCenter) - s2.WorldCenter).sqrMagnitude < s2.WorldRadius * s2.WorldRadius;
+            Bounds ba = a.bounds, bb = b.bounds;
+            for (int i = 0; i < 3; i++)
+                if (ba.min[i] >= bb.max[i] || ba.max[i] <= bb.min[i]) return false;
+            return true;
         }
 
         // Pushes a dynamic body's solid colliders out of other solid colliders along the shallowest axis.
