@@ -528,15 +528,7 @@ public static class GameStart
         New_CreepSpawner(_field, "_fieldSlimeSpawner", new Vector3(0f, 0f, 15f))._creepModifierSlots = new[] { new StatModifierSlot {
             _equipModifierTag = "StatModifiers/Elite", _modifierChance = 0.2f, _equipModifier = Resources.Load<ScriptableStatModifier>("StatModifiers/Elite") } };
         // its portal back to the hub, and its waypoint, which attunes the field for the world portal
-        WorldPortalWaypoint _waypoint = New_Object<WorldPortalWaypoint>("_fieldWaypoint", _field.transform);
-        _waypoint.transform.position = new Vector3(6f, 0f, 0f);
-        _waypoint._scriptMapData = Resources.Load<ScriptableMapData>("Maps/Field");
-        _waypoint._unattunedVisualObject = New_Group("_unattunedVisual", _waypoint.transform);
-        _waypoint._initAttuneEffect = _waypoint._attunedEffect = _waypoint._unattunedVisualObject.AddComponent<ParticleSystem>();
-        _waypoint._attunedAsrc = _waypoint._unattunedAsrc = _waypoint._initAttunementAsrc = _waypoint.gameObject.AddComponent<AudioSource>();
-        _waypoint.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-        _waypoint.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
-        _waypoint.gameObject.SetActive(true);
+        New_Waypoint(_field, "_fieldWaypoint", new Vector3(6f, 0f, 0f), "Maps/Field");
         New_Portal(_field, "_hubPortal", new Vector3(0f, 0f, -6f), _hubScene, "hubMainSpawn", "Hub");
         // and slimes that are out at night alone
         New_CreepSpawner(_field, "_nightSlimeSpawner", new Vector3(-10f, 0f, 15f))._spawnerWorldTime = WorldTime.NIGHT;
@@ -665,6 +657,8 @@ public static class GameStart
         _crate._breakEffect = EngineLoop.NewPrefab("_crateBreakEffect").AddComponent<ParticleSystem>();
         _crate._aSrc = _crate.gameObject.AddComponent<AudioSource>();
         _crate.gameObject.SetActive(true);
+        // its waypoint, which attunes the dungeon for the world portal
+        New_Waypoint(_dungeon, "_dungeonWaypoint", new Vector3(-6f, 0f, -6f), "Maps/Dungeon");
         // each map a world of its own: its content, built about the origin, stands at its own place, far from the others'
         _dungeon.transform.position = new Vector3(2000f, 0f, 0f);
         _dungeon.gameObject.SetActive(true);
@@ -1201,6 +1195,20 @@ public static class GameStart
             _zoneSelection._zoneSelectPrefabs.Add(_entry.gameObject);
         }
         _zoneSelection.gameObject.SetActive(true);
+    }
+
+    // A map's waypoint: walking onto it attunes its map for the world portal's zone list.
+    private static void New_Waypoint(MapInstance _map, string _name, Vector3 _position, string _mapData)
+    {
+        WorldPortalWaypoint _waypoint = New_Object<WorldPortalWaypoint>(_name, _map.transform);
+        _waypoint.transform.position = _position;
+        _waypoint._scriptMapData = Resources.Load<ScriptableMapData>(_mapData);
+        _waypoint._unattunedVisualObject = New_Group("_unattunedVisual", _waypoint.transform);
+        _waypoint._initAttuneEffect = _waypoint._attunedEffect = _waypoint._unattunedVisualObject.AddComponent<ParticleSystem>();
+        _waypoint._attunedAsrc = _waypoint._unattunedAsrc = _waypoint._initAttunementAsrc = _waypoint.gameObject.AddComponent<AudioSource>();
+        _waypoint.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        _waypoint.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+        _waypoint.gameObject.SetActive(true);
     }
 
     // A portal: its volume, which the interact key reaches, sends a player to the spawn point of the given tag in a map.

@@ -83,6 +83,16 @@ public class WorldTests : GameDriver
         Play("frames 2", "key E", "frames 30", "click _zoneEntry0", "frames 60");
         Assert.Equal("Field", _player._playerMapInstance._mapName);
         Assert.False(ZoneSelectionManager._current._zoneSelectElement.isEnabled);
+
+        // the dungeon's waypoint attunes the dungeon, which the zone list then sends the player to
+        _player.Cmd_SceneTransport(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
+        Play("frames 60");
+        _player.transform.position = Map_Point(_player, -6f, 0f, -6f);
+        Play("frames 30", "call Player.Cmd_SceneTransport Hub hubMainSpawn 0", "frames 60");
+        Assert.Equal(new[] { "field", "dungeon" }, _player._waypointAttunements);
+        _player.transform.position = ZoneSelectionManager._current._worldPortal._worldPortalCollider.transform.position;
+        Play("frames 2", "key E", "frames 30", "click _zoneEntry1", "frames 60");
+        Assert.Equal("Dungeon", _player._playerMapInstance._mapName);
     }
 
     [Fact]
