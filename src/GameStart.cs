@@ -846,6 +846,7 @@ public static class GameStart
     private static void New_SkillObjectPrefabs()
     {
         GameObject _slashWave = EngineLoop.NewPrefab("_slashWave");
+        _slashWave.tag = "entity_combat_hitbox";
         _slashWave.AddComponent<SkillObject>();
         BoxCollider _waveBox = _slashWave.AddComponent<BoxCollider>();
         _waveBox.isTrigger = true;

@@ -193,7 +193,7 @@ public class WorldTests : GameDriver
     }
 
     [Fact]
-    public void Crate_ACreepsHitBreaksItForItsLoot_OnceOnly()
+    public void Crate_ACreepsHit_ASlashCast_AndAnArrowEachBreakItForItsLoot_OnceOnly_APlayersForThatPlayer()
     {
         Player _player = Enter_Map(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
         BreakableObject _crate = Named<BreakableObject>("_crate");
@@ -210,6 +210,25 @@ public class WorldTests : GameDriver
         Assert.True(_crate._isBroken);
         Net_ItemObject _drop = Assert.Single(System.Array.FindAll(Object.FindObjectsOfType<Net_ItemObject>(), x => x._taggedID == _crate.netIdentity && x._syncItemData._itemName == "Slime Gel"));
         Assert.Equal(5, _drop._currencyDropAmount);
+
+        // in a new load of the dungeon, Slash cast at it twice; in another, an arrow of the bow
+        Break_CrateAnew(_player, "call PlayerCasting.CmdUpdate_AssignedSkill true Slash 0", "key Alpha1", "frames 200", "key Alpha1");
+        _player._pInventory.Server_AddItem(new ItemData { _itemName = "Short Bow", _quantity = 1 });
+        _player._pEquipment.CmdUse_EquipItem(_player._pInventory.Find_ItemSlot(_player._pInventory.Find_ItemByName("Short Bow")), 8);
+        Break_CrateAnew(_player, "key Mouse0");
+    }
+
+    // The player enters a new load of the dungeon and attacks its crate from 6 m south: it breaks for the player's loot.
+    static void Break_CrateAnew(Player _player, params string[] _attack)
+    {
+        Play("call Player.Cmd_SceneTransport Hub hubMainSpawn EASY", "frames 60", "call Player.Cmd_SceneTransport Dungeon dungeonSpawn EASY", "frames 120");
+        BreakableObject _crate = Named<BreakableObject>("_crate");
+        Assert.False(_crate._isBroken);
+        _player.transform.position = Map_Point(_player, 8f, 0f, -12f);
+        Play(_attack);
+        Play("frames 60");
+        Assert.True(_crate._isBroken);
+        Assert.Single(System.Array.FindAll(Object.FindObjectsOfType<Net_ItemObject>(), x => x._taggedID == _player.netIdentity && x._syncItemData._itemName == "Slime Gel"));
     }
 
     [Fact]
