@@ -493,22 +493,16 @@ public static class GameStart
         _wellGroup._creepSpawners = new CreepSpawner[0];
         _wellGroup.gameObject.SetActive(true);
         // a trader who walks from the spawn's east to two stalls, waiting at each, stocking its shop afresh every 10 seconds
-        NetNPC _trader = New_Object<NetNPC>("_hubTrader", _hub.transform);
-        _trader.transform.position = new Vector3(8f, 0f, -6f);
-        _trader.gameObject.AddComponent<NetworkIdentity>();
-        _trader.gameObject.AddComponent<Animator>();
-        _trader._npcName = "Trader";
+        NetNPC _trader = New_NPC(_hub, "_hubTrader", "Trader", new Vector3(8f, 0f, -6f));
         _trader._hasNavigation = true;
         _trader._scriptShopkeep = Resources.Load<ScriptableShopkeep>("Shopkeeps/HubTrader");
-        NameTagElement _traderTag = New_Group("_nameTag", _trader.transform).AddComponent<NameTagElement>();
-        _traderTag._nicknameText = _traderTag.gameObject.AddComponent<Text>();
         FriendlyNPCNavigationPoint[] _stalls = new FriendlyNPCNavigationPoint[2];
         for (int i = 0; i < _stalls.Length; i++)
         {
             _stalls[i] = new FriendlyNPCNavigationPoint { _waypoint = New_Group("_traderStall" + i, _hub.transform).transform, _distanceToStop = 0.05f, _bufferTime = 3f };
             _stalls[i]._waypoint.position = new Vector3(8f + 4f * i, 0f, -10f);
         }
-        foreach ((string _field, object _value) in new (string, object)[] { ("_nameTagElement", _traderTag), ("_navigationWaypoints", _stalls), ("_moveSpeed", 2f),
+        foreach ((string _field, object _value) in new (string, object)[] { ("_navigationWaypoints", _stalls), ("_moveSpeed", 2f),
             ("_setShopKeepResetTimer", 10), ("_setShopKeepResetBuffer", 1f) })
             Set_Hidden(_trader, _field, _value);
         _trader.gameObject.SetActive(true);
@@ -544,6 +538,12 @@ public static class GameStart
             _radius.isTrigger = true;
             _radius.radius = 10f;
         }
+        // a scout 4 m north of the diva, whose hitbox a creep's projectile may strike
+        NetNPC _scout = New_NPC(_field, "_fieldScout", "Scout", new Vector3(8f, 0f, -31f));
+        FriendlyNPC_Hitbox _scoutHitbox = New_Box("_hitbox", _scout.transform, _scout.transform.position + Vector3.up, new Vector3(1f, 2.5f, 1f), true).gameObject.AddComponent<FriendlyNPC_Hitbox>();
+        Set_Hidden(_scoutHitbox, "_animToEvoke", "_flinch");
+        Set_Hidden(_scoutHitbox, "_achievementTag", "Scout_Caught_In_Crossfire");
+        _scout.gameObject.SetActive(true);
         foreach (Vector3 _point in new[] { new Vector3(-4f, 0f, 3f), new Vector3(4f, 0f, 3f) })
             New_Group("_teleportPoint", _field.transform.Find("_GeistLordSpawner")).AddComponent<CreepSpawnFlag>().transform.localPosition = _point;
         // its day and night: the clock turns a degree a second, day from dawn (60) to dusk (300); its sun, sky and music
@@ -587,6 +587,15 @@ public static class GameStart
         _pattern._bossRoomTeleporter._levelReq_normal = 2;
         _pattern._bossRoomTeleporter._levelReq_hard = 5;
         _pattern._bossRoomTeleporter.gameObject.SetActive(true);
+        // the boss room's achievement, earned by a player reaching it on hard
+        SteamAchievementTrigger _bossRoomAchievement = New_Object<SteamAchievementTrigger>("_bossRoomAchievement", _dungeon.transform);
+        _bossRoomAchievement.transform.position = _pattern._bossRoomTeleporter._teleportPoints[0].position;
+        _bossRoomAchievement.GetComponent<SphereCollider>().isTrigger = true;
+        _bossRoomAchievement.GetComponent<SphereCollider>().radius = 4f;
+        _bossRoomAchievement._triggerTag = "Battle_FoggyForge_Level3";
+        _bossRoomAchievement._patternInstance = _pattern;
+        _bossRoomAchievement._setDifficulty = ZoneDifficulty.HARD;
+        _bossRoomAchievement.gameObject.SetActive(true);
 
         DungeonKey _key = New_Object<DungeonKey>("_dungeonKey", _dungeon.transform);
         _key.transform.position = new Vector3(0f, 0f, 5f);
@@ -824,14 +833,15 @@ public static class GameStart
         return _hitBox;
     }
 
-    // A weapon's projectile: a small body that flies forward until it strikes something or its time runs out, with the
-    // hitbox that deals its damage.
+    // A weapon's projectile, on the projectile layer: a small body that flies forward until it strikes something or its
+    // time runs out, with the hitbox that deals its damage.
     private static GameObject New_ProjectilePrefab(string _name, bool _networked = false)
     {
         GameObject _prefab = EngineLoop.NewPrefab(_name);
         if (_networked)
             _prefab.AddComponent<NetworkIdentity>();
         _prefab.tag = "entity_combat_hitbox";
+        _prefab.layer = LayerMask.NameToLayer("Projectile");
         _prefab.AddComponent<BoxCollider>().isTrigger = true;
         _prefab.GetComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.6f);
         _prefab.AddComponent<CombatCollider>()._damagePercent = 1f;
@@ -1196,6 +1206,20 @@ public static class GameStart
             _zoneSelection._zoneSelectPrefabs.Add(_entry.gameObject);
         }
         _zoneSelection.gameObject.SetActive(true);
+    }
+
+    // A friendly NPC standing on the map with its name tag; made active by the caller.
+    private static NetNPC New_NPC(MapInstance _map, string _name, string _npcName, Vector3 _position)
+    {
+        NetNPC _npc = New_Object<NetNPC>(_name, _map.transform);
+        _npc.transform.position = _position;
+        _npc.gameObject.AddComponent<NetworkIdentity>();
+        _npc.gameObject.AddComponent<Animator>();
+        _npc._npcName = _npcName;
+        NameTagElement _nameTag = New_Group("_nameTag", _npc.transform).AddComponent<NameTagElement>();
+        _nameTag._nicknameText = _nameTag.gameObject.AddComponent<Text>();
+        Set_Hidden(_npc, "_nameTagElement", _nameTag);
+        return _npc;
     }
 
     // A map's waypoint: walking onto it attunes its map for the world portal's zone list.

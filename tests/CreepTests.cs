@@ -146,6 +146,23 @@ public class CreepTests : GameDriver
         Assert.True(_slime == null);
     }
 
+    [Fact]
+    public void FriendlyNPC_ACreepsProjectileStrikingTheScoutsHitboxPlaysItsEvent_AndEarnsItsAchievement()
+    {
+        Player _player = Enter_Map(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
+        NetNPC _scout = System.Array.Find(Object.FindObjectsOfType<NetNPC>(), x => x._npcName == "Scout");
+        _player.transform.position = Map_Point(_player, 8f, 0f, -28f);
+        bool _earned = false;
+        for (int i = 0; i < 100 && !_earned; i++)
+        {
+            Play("frames 10");
+            _player._statusEntity._currentHealth = _player._statusEntity._maxHealth;
+            Steamworks.SteamUserStats.GetAchievement("Scout_Caught_In_Crossfire", out _earned);
+        }
+        Assert.True(_earned);
+        Assert.True(_scout._animator.GetCurrentAnimatorStateInfo(0).IsName("_flinch"));
+    }
+
     // Whether a special creep has run its own action, read from its behaviour.
     static bool Acted(CreepBehavior _behavior)
     {

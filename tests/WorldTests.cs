@@ -125,7 +125,7 @@ public class WorldTests : GameDriver
     }
 
     [Fact]
-    public void Dungeon_AnInstanceTakesItsFirstPlayersDifficultyForItsPattern_ItsBossRoomTeleporterSendsAPlayerOfItsLevelOnly()
+    public void Dungeon_AnInstanceTakesItsFirstPlayersDifficultyForItsPattern_ItsBossRoomTeleporterSendsAPlayerOfItsLevelOnly_ReachingTheBossRoomOnHardEarnsItsAchievement()
     {
         Player _player = Enter_Map(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.HARD);
         PatternInstanceManager _dungeon = _player._playerMapInstance.GetComponent<PatternInstanceManager>();
@@ -145,6 +145,13 @@ public class WorldTests : GameDriver
         _player._pStats._currentLevel = 5;
         Play("frames 30");
         Assert.Equal(_teleporter._teleportPoints[0].position, _player.transform.position);
+
+        // reaching the boss room on hard earns its achievement and counts its stat, once
+        Play("frames 60");
+        Steamworks.SteamUserStats.GetAchievement("Battle_FoggyForge_Level3", out bool _earned);
+        Steamworks.SteamUserStats.GetStat("STAT_GloomFrost_Deeps_Compelted", out int _runs);
+        Assert.True(_earned);
+        Assert.Equal(1, _runs);
     }
 
     static T Named<T>(string _name) where T : Component => System.Array.Find(Object.FindObjectsOfType<T>(), x => x.name == _name);
