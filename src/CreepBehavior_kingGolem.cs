@@ -244,6 +244,8 @@ public class CreepBehavior_kingGolem : CreepBehavior
 
         yield return new WaitForSeconds(_timeBeforeRotationFreeze);
         _baseCreep._pathFindCtrl.Disable_LookRotation(_timeBEforeRotationUnlock);
+        // the rail's beam strikes while the aim is locked
+        StartCoroutine(_creepCombatColliders[1].Open_ForTime(_timeBEforeRotationUnlock));
 
         yield return new WaitForSeconds(_timeBEforeRotationUnlock);
 
@@ -274,6 +276,8 @@ public class CreepBehavior_kingGolem : CreepBehavior
         // The dash follows the wind-up delay; 0.2 s later the walk animation is stopped and the
         // state returns to IDLE.
         VelocityDash_Forward(_dashForce);
+        // the clap's hitbox is open for the dash
+        StartCoroutine(_creepCombatColliders[0].Open_ForTime(0.2f));
 
         yield return new WaitForSeconds(0.2f);
 

@@ -1006,6 +1006,8 @@ public static class GameStart
             _prefab.AddComponent(_component);
         Creep _creep = _prefab.GetComponent<Creep>();
         _creep._scriptCreep = _scriptCreep;
+        // its path finder's ground: the layer the maps' ground stands on
+        _prefab.GetComponent<RaycastPathFinder>()._layer = LayerMask.GetMask("Default");
         // its model, blank art with the animator it plays
         _scriptCreep._model = EngineLoop.NewPrefab("_" + _scriptCreep._creepName + "Model");
         _scriptCreep._model.AddComponent<Animator>();
@@ -1106,6 +1108,12 @@ public static class GameStart
                 Set_Hidden(_golem, "_timeBeforeRail", 0.3f);
                 Set_Hidden(_golem, "_timeBeforeRotationFreeze", 0.3f);
                 Set_Hidden(_golem, "_timeBEforeRotationUnlock", 0.5f);
+                // its clap's hitbox reaches over its 4 m clap range; its eye rail's, a beam 12 m before it, closed until the rail
+                _attackCollider.transform.localPosition = new Vector3(0f, 1f, 2.5f);
+                _attackCollider.GetComponent<BoxCollider>().size = new Vector3(3f, 2f, 3f);
+                New_Hitbox("_eyeRail", _creep.gameObject, out CombatCollider _railHitbox).size = new Vector3(1f, 1f, 12f);
+                _railHitbox.transform.localPosition = new Vector3(0f, 1.5f, 6f);
+                _golem._creepCombatColliders = new[] { _attackCollider, _railHitbox };
                 break;
             case CreepBehavior_GeistLord _lord:
                 // teleports among its spawner's points, swipes, dark orbs and a beam before it

@@ -208,4 +208,29 @@ public class CreepTests : GameDriver
         Assert.True(_creep._statusEntity._isDead);
         Assert.True(_player._pStats._currentExp + 100 * _player._pStats._currentLevel > _exp);
     }
+
+    // The diva's spike (her bullets held back; her orb flies north, away from a player south of her), the golem's dash
+    // clap (a player within its 4 m clap range) and eye rail (one 8 m away, whom it rails or shockwaves): each hurts.
+    [Theory]
+    [InlineData("Slime Diva", 2.5f, "")]
+    [InlineData("King Golem", 3f, "DASHCLAP")]
+    [InlineData("King Golem", 8f, "RAIL")]
+    public void SpecialAttacks_TheDivasSpike_TheGolemsDashClapAndEyeRail_EachHurtAPlayerInReach(string _name, float _reach, string _golemState)
+    {
+        Player _player = Enter_Map(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
+        Creep _creep = System.Array.Find(Object.FindObjectsOfType<Creep>(), x => x._scriptCreep._creepName == _name);
+        if (_creep._creepBehavior is CreepBehavior_slimeDiva _diva)
+            _diva._titBulletAmount = 0;
+        StatusEntity _health = _player._statusEntity;
+        bool _hurt = false;
+        for (int i = 0; i < 300 && !_hurt; i++)
+        {
+            _player.transform.position = _creep.transform.position + new Vector3(0f, 0f, -_reach);
+            _health._currentHealth = _health._maxHealth;
+            Play("frames 10");
+            _hurt = _health._currentHealth < _health._maxHealth && (_golemState == ""
+                || typeof(CreepBehavior_kingGolem).GetField("_currentState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(_creep._creepBehavior).ToString() == _golemState);
+        }
+        Assert.True(_hurt);
+    }
 }
