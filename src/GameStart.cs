@@ -496,22 +496,16 @@ public static class GameStart
         _wellGroup._creepSpawners = new CreepSpawner[0];
         _wellGroup.gameObject.SetActive(true);
         // a trader who walks from the spawn's east to two stalls, waiting at each, stocking its shop afresh every 10 seconds
-        NetNPC _trader = New_Object<NetNPC>("_hubTrader", _hub.transform);
-        _trader.transform.position = new Vector3(8f, 0f, -6f);
-        _trader.gameObject.AddComponent<NetworkIdentity>();
-        _trader.gameObject.AddComponent<Animator>();
-        _trader._npcName = "Trader";
+        NetNPC _trader = New_NPC(_hub, "_hubTrader", "Trader", new Vector3(8f, 0f, -6f));
         _trader._hasNavigation = true;
         _trader._scriptShopkeep = Resources.Load<ScriptableShopkeep>("Shopkeeps/HubTrader");
-        NameTagElement _traderTag = New_Group("_nameTag", _trader.transform).AddComponent<NameTagElement>();
-        _traderTag._nicknameText = _traderTag.gameObject.AddComponent<Text>();
         FriendlyNPCNavigationPoint[] _stalls = new FriendlyNPCNavigationPoint[2];
         for (int i = 0; i < _stalls.Length; i++)
         {
             _stalls[i] = new FriendlyNPCNavigationPoint { _waypoint = New_Group("_traderStall" + i, _hub.transform).transform, _distanceToStop = 0.05f, _bufferTime = 3f };
             _stalls[i]._waypoint.position = new Vector3(8f + 4f * i, 0f, -10f);
         }
-        foreach ((string _field, object _value) in new (string, object)[] { ("_nameTagElement", _traderTag), ("_navigationWaypoints", _stalls), ("_moveSpeed", 2f),
+        foreach ((string _field, object _value) in new (string, object)[] { ("_navigationWaypoints", _stalls), ("_moveSpeed", 2f),
             ("_setShopKeepResetTimer", 10), ("_setShopKeepResetBuffer", 1f) })
             Set_Hidden(_trader, _field, _value);
         _trader.gameObject.SetActive(true);
@@ -531,15 +525,7 @@ public static class GameStart
         New_CreepSpawner(_field, "_fieldSlimeSpawner", new Vector3(0f, 0f, 15f))._creepModifierSlots = new[] { new StatModifierSlot {
             _equipModifierTag = "StatModifiers/Elite", _modifierChance = 0.2f, _equipModifier = Resources.Load<ScriptableStatModifier>("StatModifiers/Elite") } };
         // its portal back to the hub, and its waypoint, which attunes the field for the world portal
-        WorldPortalWaypoint _waypoint = New_Object<WorldPortalWaypoint>("_fieldWaypoint", _field.transform);
-        _waypoint.transform.position = new Vector3(6f, 0f, 0f);
-        _waypoint._scriptMapData = Resources.Load<ScriptableMapData>("Maps/Field");
-        _waypoint._unattunedVisualObject = New_Group("_unattunedVisual", _waypoint.transform);
-        _waypoint._initAttuneEffect = _waypoint._attunedEffect = _waypoint._unattunedVisualObject.AddComponent<ParticleSystem>();
-        _waypoint._attunedAsrc = _waypoint._unattunedAsrc = _waypoint._initAttunementAsrc = _waypoint.gameObject.AddComponent<AudioSource>();
-        _waypoint.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-        _waypoint.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
-        _waypoint.gameObject.SetActive(true);
+        New_Waypoint(_field, "_fieldWaypoint", new Vector3(6f, 0f, 0f), "Maps/Field");
         New_Portal(_field, "_hubPortal", new Vector3(0f, 0f, -6f), _hubScene, "hubMainSpawn", "Hub");
         // and slimes that are out at night alone
         New_CreepSpawner(_field, "_nightSlimeSpawner", new Vector3(-10f, 0f, 15f))._spawnerWorldTime = WorldTime.NIGHT;
@@ -555,6 +541,12 @@ public static class GameStart
             _radius.isTrigger = true;
             _radius.radius = 10f;
         }
+        // a scout 4 m north of the diva, whose hitbox a creep's projectile may strike
+        NetNPC _scout = New_NPC(_field, "_fieldScout", "Scout", new Vector3(8f, 0f, -31f));
+        FriendlyNPC_Hitbox _scoutHitbox = New_Box("_hitbox", _scout.transform, _scout.transform.position + Vector3.up, new Vector3(1f, 2.5f, 1f), true).gameObject.AddComponent<FriendlyNPC_Hitbox>();
+        Set_Hidden(_scoutHitbox, "_animToEvoke", "_flinch");
+        Set_Hidden(_scoutHitbox, "_achievementTag", "Scout_Caught_In_Crossfire");
+        _scout.gameObject.SetActive(true);
         foreach (Vector3 _point in new[] { new Vector3(-4f, 0f, 3f), new Vector3(4f, 0f, 3f) })
             New_Group("_teleportPoint", _field.transform.Find("_GeistLordSpawner")).AddComponent<CreepSpawnFlag>().transform.localPosition = _point;
         // its day and night: the clock turns a degree a second, day from dawn (60) to dusk (300); its sun, sky and music
@@ -598,6 +590,15 @@ public static class GameStart
         _pattern._bossRoomTeleporter._levelReq_normal = 2;
         _pattern._bossRoomTeleporter._levelReq_hard = 5;
         _pattern._bossRoomTeleporter.gameObject.SetActive(true);
+        // the boss room's achievement, earned by a player reaching it on hard
+        SteamAchievementTrigger _bossRoomAchievement = New_Object<SteamAchievementTrigger>("_bossRoomAchievement", _dungeon.transform);
+        _bossRoomAchievement.transform.position = _pattern._bossRoomTeleporter._teleportPoints[0].position;
+        _bossRoomAchievement.GetComponent<SphereCollider>().isTrigger = true;
+        _bossRoomAchievement.GetComponent<SphereCollider>().radius = 4f;
+        _bossRoomAchievement._triggerTag = "Battle_FoggyForge_Level3";
+        _bossRoomAchievement._patternInstance = _pattern;
+        _bossRoomAchievement._setDifficulty = ZoneDifficulty.HARD;
+        _bossRoomAchievement.gameObject.SetActive(true);
 
         DungeonKey _key = New_Object<DungeonKey>("_dungeonKey", _dungeon.transform);
         _key.transform.position = new Vector3(0f, 0f, 5f);
@@ -668,6 +669,8 @@ public static class GameStart
         _crate._breakEffect = EngineLoop.NewPrefab("_crateBreakEffect").AddComponent<ParticleSystem>();
         _crate._aSrc = _crate.gameObject.AddComponent<AudioSource>();
         _crate.gameObject.SetActive(true);
+        // its waypoint, which attunes the dungeon for the world portal
+        New_Waypoint(_dungeon, "_dungeonWaypoint", new Vector3(-6f, 0f, -6f), "Maps/Dungeon");
         // each map a world of its own: its content, built about the origin, stands at its own place, far from the others'
         _dungeon.transform.position = new Vector3(2000f, 0f, 0f);
         _dungeon.gameObject.SetActive(true);
@@ -833,14 +836,15 @@ public static class GameStart
         return _hitBox;
     }
 
-    // A weapon's projectile: a small body that flies forward until it strikes something or its time runs out, with the
-    // hitbox that deals its damage.
+    // A weapon's projectile, on the projectile layer: a small body that flies forward until it strikes something or its
+    // time runs out, with the hitbox that deals its damage.
     private static GameObject New_ProjectilePrefab(string _name, bool _networked = false)
     {
         GameObject _prefab = EngineLoop.NewPrefab(_name);
         if (_networked)
             _prefab.AddComponent<NetworkIdentity>();
         _prefab.tag = "entity_combat_hitbox";
+        _prefab.layer = LayerMask.NameToLayer("Projectile");
         _prefab.AddComponent<BoxCollider>().isTrigger = true;
         _prefab.GetComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.6f);
         _prefab.AddComponent<CombatCollider>()._damagePercent = 1f;
@@ -855,6 +859,7 @@ public static class GameStart
     private static void New_SkillObjectPrefabs()
     {
         GameObject _slashWave = EngineLoop.NewPrefab("_slashWave");
+        _slashWave.tag = "entity_combat_hitbox";
         _slashWave.AddComponent<SkillObject>();
         BoxCollider _waveBox = _slashWave.AddComponent<BoxCollider>();
         _waveBox.isTrigger = true;
@@ -1004,6 +1009,8 @@ public static class GameStart
             _prefab.AddComponent(_component);
         Creep _creep = _prefab.GetComponent<Creep>();
         _creep._scriptCreep = _scriptCreep;
+        // its path finder's ground: the layer the maps' ground stands on
+        _prefab.GetComponent<RaycastPathFinder>()._layer = LayerMask.GetMask("Default");
         // its model, blank art with the animator it plays
         _scriptCreep._model = EngineLoop.NewPrefab("_" + _scriptCreep._creepName + "Model");
         _scriptCreep._model.AddComponent<Animator>();
@@ -1104,6 +1111,12 @@ public static class GameStart
                 Set_Hidden(_golem, "_timeBeforeRail", 0.3f);
                 Set_Hidden(_golem, "_timeBeforeRotationFreeze", 0.3f);
                 Set_Hidden(_golem, "_timeBEforeRotationUnlock", 0.5f);
+                // its clap's hitbox reaches over its 4 m clap range; its eye rail's, a beam 12 m before it, closed until the rail
+                _attackCollider.transform.localPosition = new Vector3(0f, 1f, 2.5f);
+                _attackCollider.GetComponent<BoxCollider>().size = new Vector3(3f, 2f, 3f);
+                New_Hitbox("_eyeRail", _creep.gameObject, out CombatCollider _railHitbox).size = new Vector3(1f, 1f, 12f);
+                _railHitbox.transform.localPosition = new Vector3(0f, 1.5f, 6f);
+                _golem._creepCombatColliders = new[] { _attackCollider, _railHitbox };
                 break;
             case CreepBehavior_GeistLord _lord:
                 // teleports among its spawner's points, swipes, dark orbs and a beam before it
@@ -1207,6 +1220,34 @@ public static class GameStart
             _zoneSelection._zoneSelectPrefabs.Add(_entry.gameObject);
         }
         _zoneSelection.gameObject.SetActive(true);
+    }
+
+    // A friendly NPC standing on the map with its name tag; made active by the caller.
+    private static NetNPC New_NPC(MapInstance _map, string _name, string _npcName, Vector3 _position)
+    {
+        NetNPC _npc = New_Object<NetNPC>(_name, _map.transform);
+        _npc.transform.position = _position;
+        _npc.gameObject.AddComponent<NetworkIdentity>();
+        _npc.gameObject.AddComponent<Animator>();
+        _npc._npcName = _npcName;
+        NameTagElement _nameTag = New_Group("_nameTag", _npc.transform).AddComponent<NameTagElement>();
+        _nameTag._nicknameText = _nameTag.gameObject.AddComponent<Text>();
+        Set_Hidden(_npc, "_nameTagElement", _nameTag);
+        return _npc;
+    }
+
+    // A map's waypoint: walking onto it attunes its map for the world portal's zone list.
+    private static void New_Waypoint(MapInstance _map, string _name, Vector3 _position, string _mapData)
+    {
+        WorldPortalWaypoint _waypoint = New_Object<WorldPortalWaypoint>(_name, _map.transform);
+        _waypoint.transform.position = _position;
+        _waypoint._scriptMapData = Resources.Load<ScriptableMapData>(_mapData);
+        _waypoint._unattunedVisualObject = New_Group("_unattunedVisual", _waypoint.transform);
+        _waypoint._initAttuneEffect = _waypoint._attunedEffect = _waypoint._unattunedVisualObject.AddComponent<ParticleSystem>();
+        _waypoint._attunedAsrc = _waypoint._unattunedAsrc = _waypoint._initAttunementAsrc = _waypoint.gameObject.AddComponent<AudioSource>();
+        _waypoint.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        _waypoint.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+        _waypoint.gameObject.SetActive(true);
     }
 
     // A portal: its volume, which the interact key reaches, sends a player to the spawn point of the given tag in a map.

@@ -83,6 +83,16 @@ public class WorldTests : GameDriver
         Play("frames 2", "key E", "frames 30", "click _zoneEntry0", "frames 60");
         Assert.Equal("Field", _player._playerMapInstance._mapName);
         Assert.False(ZoneSelectionManager._current._zoneSelectElement.isEnabled);
+
+        // the dungeon's waypoint attunes the dungeon, which the zone list then sends the player to
+        _player.Cmd_SceneTransport(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
+        Play("frames 60");
+        _player.transform.position = Map_Point(_player, -6f, 0f, -6f);
+        Play("frames 30", "call Player.Cmd_SceneTransport Hub hubMainSpawn 0", "frames 60");
+        Assert.Equal(new[] { "field", "dungeon" }, _player._waypointAttunements);
+        _player.transform.position = ZoneSelectionManager._current._worldPortal._worldPortalCollider.transform.position;
+        Play("frames 2", "key E", "frames 30", "click _zoneEntry1", "frames 60");
+        Assert.Equal("Dungeon", _player._playerMapInstance._mapName);
     }
 
     [Fact]
@@ -115,7 +125,7 @@ public class WorldTests : GameDriver
     }
 
     [Fact]
-    public void Dungeon_AnInstanceTakesItsFirstPlayersDifficultyForItsPattern_ItsBossRoomTeleporterSendsAPlayerOfItsLevelOnly()
+    public void Dungeon_AnInstanceTakesItsFirstPlayersDifficultyForItsPattern_ItsBossRoomTeleporterSendsAPlayerOfItsLevelOnly_ReachingTheBossRoomOnHardEarnsItsAchievement()
     {
         Player _player = Enter_Map(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.HARD);
         PatternInstanceManager _dungeon = _player._playerMapInstance.GetComponent<PatternInstanceManager>();
@@ -135,6 +145,13 @@ public class WorldTests : GameDriver
         _player._pStats._currentLevel = 5;
         Play("frames 30");
         Assert.Equal(_teleporter._teleportPoints[0].position, _player.transform.position);
+
+        // reaching the boss room on hard earns its achievement and counts its stat, once
+        Play("frames 60");
+        Steamworks.SteamUserStats.GetAchievement("Battle_FoggyForge_Level3", out bool _earned);
+        Steamworks.SteamUserStats.GetStat("STAT_GloomFrost_Deeps_Compelted", out int _runs);
+        Assert.True(_earned);
+        Assert.Equal(1, _runs);
     }
 
     static T Named<T>(string _name) where T : Component => System.Array.Find(Object.FindObjectsOfType<T>(), x => x.name == _name);
@@ -161,36 +178,48 @@ public class WorldTests : GameDriver
     }
 
     [Fact]
-    public void PushBlock_APushMovesItOneStepAway_OffTheLedgeItFalls_PushedOntoTheSwitchItOpensTheDoor()
+    public void PushBlock_APushMovesItOneStepAway_OffTheLedgeItFalls_BesideTheSwitchItIsOff_PushedOntoItItOpensTheDoor()
     {
         Player _player = Enter_Map(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
         PushBlock _block = Named<PushBlock>("_pushBlock");
+        DoorTrigger _door = Named<DoorTrigger>("_door");
         Assert.Equal(Map_Point(_player, -20f, 3f, 0f), _block.transform.position);
-        foreach (Vector3 _expected in new[] { Map_Point(_player, -18f, 1f, 0f), Map_Point(_player, -16f, 1f, 0f), Map_Point(_player, -14f, 1f, 0f) })
+        // east off the ledge and on, south, east to stop beside the switch (touching its side), then north onto it
+        foreach ((string _key, Vector3 _dir, Vector3 _expected) in new[] { ("D", Vector3.right, Map_Point(_player, -18f, 1f, 0f)),
+            ("D", Vector3.right, Map_Point(_player, -16f, 1f, 0f)), ("S", Vector3.back, Map_Point(_player, -16f, 1f, -2f)),
+            ("D", Vector3.right, Map_Point(_player, -14f, 1f, -2f)), ("W", Vector3.forward, Map_Point(_player, -14f, 1f, 0f)) })
         {
-            _player.transform.position = new Vector3(_block.transform.position.x - 1.8f, 0f, 0f);
-            Play("frames 2", "hold D", "frames 5", "release D");
+            Assert.False(_door._isOpen);
+            _player.transform.position = new Vector3(_block.transform.position.x, 0f, _block.transform.position.z) - _dir * 1.8f;
+            Play("frames 2", "hold " + _key, "frames 5", "release " + _key);
             _player.transform.position = Map_Point(_player, -30f, 0f, -10f);
             Play("frames 90");
             Assert.True(Vector3.Distance(_expected, _block.transform.position) < 0.01f);
         }
-        Assert.True(Named<DoorTrigger>("_door")._isOpen);
+        Assert.True(_door._isOpen);
     }
 
     [Fact]
-    public void Crate_APlayersShotBreaksItOnce_ItsItemAndGoldLieApartForTheShooter_AndBothArePickedUp()
+    public void Crate_ACreepsHit_ASlashCast_AndAnArrowEachBreakItForItsLoot_OnceOnly_ItsItemAndGoldApart_APlayersForThatPlayer()
     {
         Player _player = Enter_Map(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
-        PlayerInventory _inventory = _player._pInventory;
         BreakableObject _crate = Named<BreakableObject>("_crate");
-        _inventory.Server_AddItem(new ItemData { _itemName = "Short Bow", _quantity = 1 });
-        _player._pEquipment.CmdUse_EquipItem(_inventory.Find_ItemSlot(_inventory.Find_ItemByName("Short Bow")), 8);
-        _player.transform.position = _crate.transform.position + new Vector3(0f, -0.5f, -5f);
-        Play("frames 2", "key Mouse0", "frames 60", "key Mouse0", "frames 60");
-        Assert.True(_crate._isBroken);
-
         string _item = _crate._scriptLootTable._itemDrops[0]._item._itemName;
-        Net_ItemObject[] _drops = System.Array.FindAll(Object.FindObjectsOfType<Net_ItemObject>(), x => x._taggedID == _player.netIdentity);
+        GameObject _slime = Object.Instantiate(Resources.Load<GameObject>("_creep_Slime"), _crate.transform.position + new Vector3(0f, -0.5f, -1.25f), Quaternion.identity);
+        UnityEngine.SceneManagement.SceneManager.MoveGameObjectToScene(_slime, _crate.gameObject.scene);
+        Collider _hitbox = _slime.GetComponent<CreepBehavior>()._creepCombatColliders[0].GetComponent<Collider>();
+        for (int i = 0; i < 2; i++)
+        {
+            _hitbox.enabled = true;
+            Play("frames 10");
+            _hitbox.enabled = false;
+            Play("frames 10");
+        }
+        Assert.True(_crate._isBroken);
+        Assert.Equal(2, System.Array.FindAll(Object.FindObjectsOfType<Net_ItemObject>(), x => x._taggedID == _crate.netIdentity).Length);
+
+        // in a new load of the dungeon, Slash cast at it twice: its item and its gold lie apart, and both are picked up
+        Net_ItemObject[] _drops = Break_CrateAnew(_player, "call PlayerCasting.CmdUpdate_AssignedSkill true Slash 0", "key Alpha1", "frames 200", "key Alpha1");
         Assert.Equal(new[] { "", _item }, _drops.Select(x => x._syncItemData._itemName).OrderBy(x => x));
         Assert.Equal(new[] { 0, 5 }, _drops.Select(x => x._currencyDropAmount).OrderBy(x => x));
         foreach (Net_ItemObject _drop in _drops)
@@ -198,8 +227,26 @@ public class WorldTests : GameDriver
             _player.transform.position = _drop.transform.position;
             Play("frames 2", "key E", "frames 30");
         }
-        Assert.NotNull(_inventory.Find_ItemByName(_item));
-        Assert.Equal(5, _inventory._heldCurrency);
+        Assert.NotNull(_player._pInventory.Find_ItemByName(_item));
+        Assert.Equal(5, _player._pInventory._heldCurrency);
+
+        // in another, an arrow of the bow
+        _player._pInventory.Server_AddItem(new ItemData { _itemName = "Short Bow", _quantity = 1 });
+        _player._pEquipment.CmdUse_EquipItem(_player._pInventory.Find_ItemSlot(_player._pInventory.Find_ItemByName("Short Bow")), 8);
+        Assert.Equal(2, Break_CrateAnew(_player, "key Mouse0").Length);
+    }
+
+    // The player enters a new load of the dungeon and attacks its crate from 6 m south: it breaks for the player's loot.
+    static Net_ItemObject[] Break_CrateAnew(Player _player, params string[] _attack)
+    {
+        Play("call Player.Cmd_SceneTransport Hub hubMainSpawn EASY", "frames 60", "call Player.Cmd_SceneTransport Dungeon dungeonSpawn EASY", "frames 120");
+        BreakableObject _crate = Named<BreakableObject>("_crate");
+        Assert.False(_crate._isBroken);
+        _player.transform.position = Map_Point(_player, 8f, 0f, -12f);
+        Play(_attack);
+        Play("frames 60");
+        Assert.True(_crate._isBroken);
+        return System.Array.FindAll(Object.FindObjectsOfType<Net_ItemObject>(), x => x._taggedID == _player.netIdentity);
     }
 
     [Fact]
