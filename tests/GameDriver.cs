@@ -54,6 +54,15 @@ public class GameDriver
     // A point of the player's map, as the README gives it: each map stands at its own place in the world.
     public static Vector3 Map_Point(Player _player, float _x, float _y, float _z) => _player._playerMapInstance.transform.position + new Vector3(_x, _y, _z);
 
+    // The player walks into the named quest trigger of the hub, then out of it again.
+    public static void Visit(Player _player, string _trigger)
+    {
+        _player.transform.position = System.Linq.Enumerable.First(UnityEngine.Object.FindObjectsOfType<QuestTrigger>(), x => x.name == _trigger).transform.position;
+        Play("frames 2");
+        _player.transform.position = Vector3.zero;
+        Play("frames 2");
+    }
+
     public static void Swing(int _times)
     {
         for (int i = 0; i < _times; i++)

@@ -40,9 +40,7 @@ public class ItemTests : GameDriver
         Assert.All(_coins, x => Assert.Equal(_player.netIdentity, x._taggedID));
 
         // the hub's chest opens for the interact key and drops its table for its opener, once until it resets
-        ItemDropEntity_Chest _chest = Object.FindObjectsOfType<ItemDropEntity_Chest>()[0];
-        _player.transform.position = _chest.transform.position + new Vector3(0f, 0f, -1.5f);
-        Play("frames 2", "key E", "frames 30");
+        ItemDropEntity_Chest _chest = Open_HubChest();
         Assert.True(_chest._isChestOpen);
         _chest.GetComponent<NetTrigger>().Init_PickupItem(_player.netIdentity);
         Play("frames 30");
@@ -57,13 +55,13 @@ public class ItemTests : GameDriver
         Play("frames 2");
     }
 
-    // Walks into the hub's spot (a quest giver, the well), then out of it again.
-    void Visit(float _x, float _z)
+    // Stands before the hub's chest and presses the interact key.
+    ItemDropEntity_Chest Open_HubChest()
     {
-        _player.transform.position = new Vector3(_x, 0f, _z);
-        Play("frames 2");
-        _player.transform.position = Vector3.zero;
-        Play("frames 2");
+        ItemDropEntity_Chest _chest = Object.FindObjectsOfType<ItemDropEntity_Chest>()[0];
+        _player.transform.position = _chest.transform.position + new Vector3(0f, 0f, -1.5f);
+        Play("frames 2", "key E", "frames 30");
+        return _chest;
     }
 
     [Fact]
@@ -71,8 +69,8 @@ public class ItemTests : GameDriver
     {
         Enter();
         // the hub's chest drops the short bow and the Guardian tome
-        _player.transform.position = Object.FindObjectsOfType<ItemDropEntity_Chest>()[0].transform.position + new Vector3(0f, 0f, -1.5f);
-        Play("frames 2", "key E", "frames 60");
+        Open_HubChest();
+        Play("frames 30");
         Pick_Up(Drops("Short Bow")[0]);
         Pick_Up(Drops("Guardian Tome")[0]);
 
@@ -88,11 +86,11 @@ public class ItemTests : GameDriver
 
         // in the hub, Slime Cull pays the Ward scroll, the slime's gel Gathering's tonic and dye, the well two scrolls
         Play("key V", "frames 70", "call Player.Cmd_SceneTransport Hub hubMainSpawn 1", "frames 60");
-        Visit(3f, -4f);
+        Visit(_player, "_slimeCullGiver");
         Kill_Slime(_player);
         Pick_Up(Drops("Slime Gel")[0]);
-        Visit(0f, -8f);
-        Visit(-8f, -8f);
+        Visit(_player, "_wellQuestGiver");
+        Visit(_player, "_hubWell");
         Assert.NotNull(_inventory.Find_ItemByName("Scroll of Slash")); // a Human knows Slash already
 
         Use("Guardian Tome");
@@ -230,9 +228,8 @@ public class ItemTests : GameDriver
     public void QuickSlot_APotionDraggedFromTheItemMenu_ItsKeyUsesIt_AndItIsKeptAfterEnteringAgain()
     {
         Enter();
-        ItemDropEntity_Chest _chest = Object.FindObjectsOfType<ItemDropEntity_Chest>()[0];
-        _player.transform.position = _chest.transform.position + new Vector3(0f, 0f, -1.5f);
-        Play("frames 2", "key E", "frames 60");
+        Open_HubChest();
+        Play("frames 30");
         Pick_Up(Drops("Minor Health Potion")[0]);
         Play("key I", "frames 2", "call ItemMenuCell.Init_InventoryTab 1", "point _itemListEntry(Clone)", "hold Mouse0",
             "point _quickItemSlot1", "release Mouse0", "frames 2", "key I");

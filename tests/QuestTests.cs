@@ -15,14 +15,7 @@ public class QuestTests : GameDriver
         _quests = _player._pQuest;
     }
 
-    // The player walks into the named trigger of the hub, then out of it again.
-    void Visit(string _trigger)
-    {
-        _player.transform.position = Object.FindObjectsOfType<QuestTrigger>().First(x => x.name == _trigger).transform.position;
-        Play("frames 2");
-        _player.transform.position = Vector3.zero;
-        Play("frames 2");
-    }
+    void Visit(string _trigger) => Visit(_player, _trigger);
 
     bool Holds(string _quest) => _quests._questProgressData.Exists(x => x._questTag == _quest);
 
