@@ -229,6 +229,11 @@ public static class GameStart
         _inGameUI._inviteToLobbyButton.gameObject.AddComponent<Image>();
         _inGameUI._hostConsoleButton.gameObject.AddComponent<Image>();
         Wire(_inGameUI, ("_inviteToLobbyButton", _inGameUI.Init_SteamLobby_InviteFriends), ("_hostConsoleButton", _inGameUI.Init_HostConsole));
+        // the map title shown on entering a map, its name over its zone type
+        _inGameUI._mapInstanceTitleGroup = New_Group("_mapInstanceTitle", _inGameUI.transform).AddComponent<CanvasGroup>();
+        _inGameUI._mapNameText.transform.SetParent(_inGameUI._mapInstanceTitleGroup.transform, false);
+        _inGameUI._mapZoneTypeText.transform.SetParent(_inGameUI._mapInstanceTitleGroup.transform, false);
+        _inGameUI._mapInstanceTitleGroup.gameObject.SetActive(false);
         _inGameUI.gameObject.SetActive(true);
         TargetInfoDisplayManager _targetInfo = New_Object<TargetInfoDisplayManager>("_targetInfoDisplay", _mainMenu._inGameUIObject.transform);
         Place_Controls(_targetInfo, _targetInfo.transform);
@@ -364,6 +369,11 @@ public static class GameStart
         // the camera turns a degree for each pixel the mouse moves across (its axis gives a tenth of them)
         _settingsManager._cameraSensitivitySlider.maxValue = 20f;
         _settingsManager._cameraSensitivitySlider.value = 10f;
+        // the field of view in degrees, the camera's offset in metres to either side
+        _settingsManager._cameraFieldOfViewSlider.minValue = 60f;
+        _settingsManager._cameraFieldOfViewSlider.maxValue = 110f;
+        foreach (Slider _offset in new[] { _settingsManager._cameraHorizPosSlider, _settingsManager._cameraVertPosSlider })
+            _offset.minValue = -1f;
         _settingsManager.keyBindButtons = new[]
         {
             New_KeyBindButton(_settingsManager, 0, "Keyboard_Interact", _inputManager._interact, _settingsMenu),

@@ -316,6 +316,9 @@ public class InGameUI : MonoBehaviour
         RefreshParams_LocatePlayer();
         Update_FpsCounter();
 
+        if (_escapeMenuBuffer > 0f)
+            _escapeMenuBuffer -= Time.deltaTime;
+
         if (Input.GetKeyDown(InputControlManager.current._hideUI) && _escapeMenuBuffer <= 0.5f)
         {
 
@@ -521,7 +524,7 @@ public class InGameUI : MonoBehaviour
             string _tag = _setInstance._zoneType.ToString();
 
             if (_getZoneCompat > 0)
-                _mapZoneTypeText.text = _tag.Substring(0, _tag.Length - 4);
+                _mapZoneTypeText.text = _tag;
             else
                 _mapZoneTypeText.text = _tag;
         }

@@ -158,7 +158,11 @@ public partial class Player : NetworkBehaviour
 
     public void OnPlayerMapInstanceChange(MapInstance _old, MapInstance _new)
     {
+        if (!isLocalPlayer || !_new)
+            return;
 
+        InGameUI._current._setInstance = _new;
+        InGameUI._current.Init_MapTitleDisplay();
     }
 
     public void OnPartyObjectChange(PartyObjectBehavior _old, PartyObjectBehavior _new)

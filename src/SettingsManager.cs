@@ -132,6 +132,7 @@ public class SettingsManager : MonoBehaviour {
     public void Save_SettingsData() {
         Bind_SettingsProfile(false);
         Handle_VideoParameters();
+        Apply_CameraParams();
         Handle_AudioParameters();
         Handle_InputParameters();
 
@@ -155,6 +156,7 @@ public class SettingsManager : MonoBehaviour {
 
         Init_InputBindingButtons();
         Handle_VideoParameters();
+        Apply_CameraParams();
         Handle_AudioParameters();
         Handle_InputParameters();
     }
@@ -337,6 +339,12 @@ public class SettingsManager : MonoBehaviour {
     }
 
     public void Apply_CameraParams() {
+        CameraFunction _camera = CameraFunction._current;
+        if(_camera == null) { return; }
+
+        _camera._cam.fieldOfView = _cameraFieldOfViewSlider.value;
+        _camera._cameraSmoothing = _cameraSmoothingSlider.value;
+        _camera._cameraOffset = new Vector2(_cameraHorizPosSlider.value, _cameraVertPosSlider.value);
     }
 
     public void Recache_PlayerDisplayRaceModels() {

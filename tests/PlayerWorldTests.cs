@@ -117,6 +117,23 @@ public class PlayerWorldTests : GameDriver
         Assert.Equal(0f, _hud._baseCanvasGroup.alpha);
         Play("key F10", "frames 2");
         Assert.Equal(1f, _hud._baseCanvasGroup.alpha);
+
+        // the escape menu closes again a moment after its last close, and the hide key works again then
+        Play("key Escape", "frames 2", "call InGameUI.Close_EscapeMenu", "frames 60", "key Escape", "frames 2", "call InGameUI.Close_EscapeMenu", "frames 60");
+        Assert.False(_hud._escapeMenuElement.isEnabled);
+        Play("key F10", "frames 2");
+        Assert.Equal(0f, _hud._baseCanvasGroup.alpha);
+    }
+
+    [Fact]
+    public void CameraSettings_TheFieldOfViewAndOffsetSlidersMoveTheCamera()
+    {
+        Player _player = Enter_Hub();
+        Play("call MainMenuManager.Open_SettingsMenu", "type _cameraFieldOfViewSlider 75", "type _cameraHorizPosSlider -0.5",
+            "call SettingsManager.Close_SettingsMenu", "frames 2");
+        Transform _camera = CameraFunction._current.transform;
+        Assert.Equal(75f, CameraFunction._current._cam.fieldOfView);
+        Assert.Equal(-0.5f, Vector3.Dot(_camera.position - _player.transform.position, _player.transform.right), 3);
     }
 
     [Fact]

@@ -39,6 +39,9 @@ public class WorldTests : GameDriver
         MapInstance _field = _player._playerMapInstance;
         Assert.Equal("Field", _field._mapName);
         Assert.Equal(_field._instanceSpawnPoints[0]._spawnTransform.position, _player.transform.position);
+        InGameUI _hud = InGameUI._current;
+        Assert.True(_hud._mapInstanceTitleGroup.gameObject.activeSelf);
+        Assert.Equal("Field Field", _hud._mapNameText.text + " " + _hud._mapZoneTypeText.text);
         Portal("_fieldPortal").Init_PickupItem(_peer.netIdentity);
         Play("frames 60");
         Assert.Same(_field, _peer._playerMapInstance);
@@ -55,6 +58,7 @@ public class WorldTests : GameDriver
         _player._statusEntity._netZoneDifficulty = ZoneDifficulty.EASY;
         Play("key E", "frames 60");
         Assert.Equal("Dungeon", _player._playerMapInstance._mapName);
+        Assert.Equal("Dungeon", _hud._mapZoneTypeText.text);
     }
 
     [Fact]
