@@ -925,6 +925,10 @@ public static class GameStart
             ("_removeButton", _cell.PromptButton_RemoveEquip), ("_useButton", _cell.PromptButton_UseItem), ("_cancelButton", _cell.Cancel_ItemPromptWindow),
             ("_applyQuantityButton", _cell.Apply_QuantityInput), ("_cancelQuantityButton", _cell.Cancel_QuantityPrompt),
             ("_subQuantityButton", _cell.OnClick_SubQuantity), ("_addQuantityButton", _cell.OnClick_AddQuantity));
+        // its hide helm, cape, chest and leggings toggles
+        foreach ((string _toggle, UnityEngine.Events.UnityAction _prompt) in new (string, UnityEngine.Events.UnityAction)[] { ("_hideHelmToggle", _cell.PromptCmd_HideHelm),
+            ("_hideCapeToggle", _cell.PromptCmd_HideCape), ("_hideChestToggle", _cell.PromptCmd_HideChest), ("_hideLeggingsToggle", _cell.PromptCmd_HideLeggings) })
+            ((Toggle)typeof(ItemMenuCell).GetField(_toggle, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_cell)).onValueChanged.AddPersistentListener(_prompt);
         Transform _menu = _cell.transform;
         Transform _lists = New_Group("_itemLists", _menu.transform).transform;
         _cell._itemCell_gearContent = New_Group("_itemCell_gearContent", _lists).transform;

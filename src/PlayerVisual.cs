@@ -154,6 +154,7 @@ public partial class PlayerVisual : NetworkBehaviour {
 		_raceModelED._hideCapeVisual = _playerAppearanceStruct._hideCape;
 		_raceModelED._hideChestVisual = _playerAppearanceStruct._hideChest;
 		_raceModelED._hideLeggingsVisual = _playerAppearanceStruct._hideLeggings;
+		_raceModelED.Apply_EquipmentVisualDisplay();
 
 		_pSound._voicePitch = _playerAppearanceStruct._voicePitch;
 	}
@@ -432,6 +433,7 @@ public partial class PlayerVisual : NetworkBehaviour {
 			case HideRenderType.CHEST: _raceModelED._hideChestVisual = _isTrue; break;
 			case HideRenderType.LEGGINGS: _raceModelED._hideLeggingsVisual = _isTrue; break;
 		}
+		_raceModelED.Apply_EquipmentVisualDisplay();
 	}
 
 	public void RenderPlayerModel(bool _isTrue){

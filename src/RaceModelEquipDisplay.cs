@@ -189,8 +189,25 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
     #endregion
 
     #region Load / Remove Player Display
+    /// <summary>
+    /// Shows the worn pieces again by their hide flags and dyes, when a flag or dye index changes.
+    /// </summary>
     public void Apply_EquipmentVisualDisplay()
     {
+        Apply_HelmDisplay();
+        Apply_ChestpieceDisplay();
+        Apply_LeggingsDisplay();
+        Apply_CapeDisplay();
+    }
+
+    /// <summary>
+    /// A dye index is the dye's place among the game's dyes; no dye (none at its place) leaves the material as it is.
+    /// </summary>
+    public ScriptableArmorDye Apply_ArmorDye(Renderer _renderer, int _dyeIndex)
+    {
+        ScriptableArmorDye _dye = GameManager._current._statLogics._armorDyes[_dyeIndex];
+        if (_dye != null) Set_MaterialColorProfile(_renderer.material, _dye._dyeParams);
+        return _dye;
     }
 
     /// <summary>
@@ -221,6 +238,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
         if (_helmMesh == null || !_pEquip._equips.TryGetValue("Helm", out EquipData _equip)) return;
         _helmMesh.mesh = ((ScriptableHelm)_equip._scriptableEquip)._helmOverrideMesh;
         _helmMesh.GetComponent<MeshRenderer>().enabled = !_hideHelmVisual;
+        _helmDye = Apply_ArmorDye(_helmMesh.GetComponent<MeshRenderer>(), _helmDyeIndex);
     }
 
     public void Apply_ChestpieceDisplay()
@@ -228,6 +246,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
         if (!_pEquip._equips.TryGetValue("Chest", out EquipData _equip)) return;
         _cachedChestpiece = (ScriptableChestpiece)_equip._scriptableEquip;
         if (_chestPieceMeshRender != null) _chestPieceMeshRender.enabled = !_hideChestVisual;
+        if (_chestPieceMeshRender != null) _chestDye = Apply_ArmorDye(_chestPieceMeshRender, _chestDyeIndex);
     }
 
     public void Apply_LeggingsDisplay()
@@ -235,6 +254,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
         if (!_pEquip._equips.TryGetValue("Leggings", out EquipData _equip)) return;
         _cachedLegs = (ScriptableArmor)_equip._scriptableEquip;
         if (_legPieceMeshRender_01 != null) _legPieceMeshRender_01.enabled = !_hideLeggingsVisual;
+        if (_legPieceMeshRender_01 != null) _legsDye = Apply_ArmorDye(_legPieceMeshRender_01, _legsDyeIndex);
     }
 
     public void Apply_CapeDisplay()
@@ -242,6 +262,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
         if (_capeMeshRender == null || !_pEquip._equips.TryGetValue("Cape", out EquipData _equip)) return;
         _capeMeshRender.sharedMesh = ((ScriptableCape)_equip._scriptableEquip)._capeMesh;
         _capeMeshRender.enabled = !_hideCapeVisual;
+        Apply_ArmorDye(_capeMeshRender, _capeDyeIndex);
     }
 
     /// <summary>

@@ -100,6 +100,7 @@ public class ItemTests : GameDriver
         Assert.Equal(new[] { "Slash", "Ward", "Sword Mastery" }, _player._pCasting._playerSkillStructs.Select(x => x._skillName));
         Use("Blue Dye");
         Assert.Equal(1, _player._pVisual._raceModelED._chestDyeIndex);
+        Assert.Equal(200f, _player._pVisual._raceModelED._chestPieceMeshRender.material.GetFloat("_Hue")); // the shirt worn takes its hue
         Use("Fortifying Tonic");
         Assert.Single(_player._statusEntity._conditionalData);
     }
@@ -138,7 +139,7 @@ public class ItemTests : GameDriver
     }
 
     [Fact]
-    public void Equip_FillsTheSlotShowsOnTheModelAndAddsItsStats_RemovingReturnsIt_RefusedBelowItsLevelOrWithoutItsClass()
+    public void Equip_FillsTheSlotShowsOnTheModelAndAddsItsStats_TheHideToggleHidesIt_RemovingReturnsIt_RefusedBelowItsLevelOrWithoutItsClass()
     {
         Enter();
         PlayerEquipment _equipment = _player._pEquipment;
@@ -161,6 +162,11 @@ public class ItemTests : GameDriver
         Assert.Equal("Guardian Helm", _equipment._equipLoadout[2]._itemName);
         Assert.True(_player._pVisual._raceModelED._helmMesh.GetComponent<MeshRenderer>().enabled);
         Assert.Equal(_bare._defense + 3, _player._pStats._statStruct._defense);
+        // the item menu's hide helm toggle hides it on the model, and clicked again shows it
+        Play("key I", "frames 2", "click _hideHelmToggle", "frames 2");
+        Assert.False(_player._pVisual._raceModelED._helmMesh.GetComponent<MeshRenderer>().enabled);
+        Play("click _hideHelmToggle", "frames 2");
+        Assert.True(_player._pVisual._raceModelED._helmMesh.GetComponent<MeshRenderer>().enabled);
 
         _equipment.CmdUse_RemoveEquip(2);
         Play("frames 2");

@@ -178,25 +178,28 @@ public class WorldTests : GameDriver
     }
 
     [Fact]
-    public void PushBlock_APushMovesItOneStepAway_OffTheLedgeItFalls_BesideTheSwitchItIsOff_PushedOntoItItOpensTheDoor()
+    public void PushBlock_APushMovesItOneStepAway_OffTheLedgeItFalls_BesideTheSwitchItIsOff_PushedOntoItItOpensTheDoorForGood_OffItShutsIt()
     {
         Player _player = Enter_Map(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
         PushBlock _block = Named<PushBlock>("_pushBlock");
         DoorTrigger _door = Named<DoorTrigger>("_door");
         Assert.Equal(Map_Point(_player, -20f, 3f, 0f), _block.transform.position);
-        // east off the ledge and on, south, east to stop beside the switch (touching its side), then north onto it
+        Vector3 _shut = _door.transform.position, _onSwitch = Map_Point(_player, -14f, 1f, 0f);
+        // east off the ledge and on, south, east to stop beside the switch (touching its side), then north onto it: the
+        // door opens and stays open; south off it, a press again, shuts it, and north onto it opens it
         foreach ((string _key, Vector3 _dir, Vector3 _expected) in new[] { ("D", Vector3.right, Map_Point(_player, -18f, 1f, 0f)),
             ("D", Vector3.right, Map_Point(_player, -16f, 1f, 0f)), ("S", Vector3.back, Map_Point(_player, -16f, 1f, -2f)),
-            ("D", Vector3.right, Map_Point(_player, -14f, 1f, -2f)), ("W", Vector3.forward, Map_Point(_player, -14f, 1f, 0f)) })
+            ("D", Vector3.right, Map_Point(_player, -14f, 1f, -2f)), ("W", Vector3.forward, _onSwitch),
+            ("S", Vector3.back, Map_Point(_player, -14f, 1f, -2f)), ("W", Vector3.forward, _onSwitch) })
         {
-            Assert.False(_door._isOpen);
             _player.transform.position = new Vector3(_block.transform.position.x, 0f, _block.transform.position.z) - _dir * 1.8f;
             Play("frames 2", "hold " + _key, "frames 5", "release " + _key);
             _player.transform.position = Map_Point(_player, -30f, 0f, -10f);
             Play("frames 90");
             Assert.True(Vector3.Distance(_expected, _block.transform.position) < 0.01f);
+            Assert.Equal(_expected == _onSwitch, _door._isOpen);
+            Assert.Equal(_door._isOpen ? _shut + new Vector3(0f, 3f, 0f) : _shut, _door.transform.position);
         }
-        Assert.True(_door._isOpen);
     }
 
     [Fact]

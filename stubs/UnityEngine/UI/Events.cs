@@ -84,6 +84,8 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) => Add(call);
         public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void AddPersistentListener(UnityAction<T0> call) => AddPersistent(call);
+        // A listener wired in the editor to a method that takes no argument.
+        public void AddPersistentListener(UnityAction call) => AddPersistent(call);
         public void Invoke(T0 arg0) => InvokeAll(new object[] { arg0 });
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine physics kept plain: Physics queries against collider bounds, Rigidbody integration, CharacterController, trigger/collision messages per fixed step.
+// Stand-in for UnityEngine physics kept plain: Physics queries against collider bounds, Rigidbody integration, CharacterController, trigger/collision messages per fixed step (no trigger stay while its bodies sleep at rest).
 using System;
 using System.Collections.Generic;
 
@@ -66,6 +66,10 @@ namespace UnityEngine
         }
         public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
         public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
+        // A body not moved over its last two steps sleeps, as the engine's do, until it moves again.
+        internal Vector3 _restPosition;
+        internal int _stepsAtRest;
+        internal bool IsSleeping => _stepsAtRest >= 2;
 
         internal void Step(float dt)
         {
@@ -275,7 +279,12 @@ namespace UnityEngine
         {
             float dt = Time.fixedDeltaTime;
             foreach (var rb in Object.FindObjectsOfType<Rigidbody>())
-                if (rb != null && rb.gameObject.activeInHierarchy) { rb.Step(dt); Resolve(rb); }
+                if (rb != null && rb.gameObject.activeInHierarchy)
+                {
+                    rb.Step(dt); Resolve(rb);
+                    rb._stepsAtRest = rb.transform.position == rb._restPosition ? rb._stepsAtRest + 1 : 0;
+                    rb._restPosition = rb.transform.position;
+                }
 
             var live = new List<Collider>();
             foreach (var c in Live()) if (c.IsLive) live.Add(c);
@@ -297,6 +306,7 @@ namespace UnityEngine
             foreach (var kv in now)
             {
                 bool stay = previous.ContainsKey(kv.Key) || previous.ContainsKey((kv.Key.Item2, kv.Key.Item1));
+                if (stay && kv.Value && Sleeps(kv.Key.Item1) && Sleeps(kv.Key.Item2)) continue; // a sleeping pair reports no stay
                 Notify(kv.Key.Item1, kv.Key.Item2, kv.Value, stay ? "Stay" : "Enter");
             }
             foreach (var kv in previous)
@@ -305,6 +315,9 @@ namespace UnityEngine
         }
 
         static bool IsDynamic(Rigidbody r) => r != null && !r.isKinematic;
+
+        // A character controller never sleeps; a collider with no body of its own sleeps with its partner.
+        static bool Sleeps(Collider c) => !(c is CharacterController) && (c.attachedRigidbody == null || c.attachedRigidbody.IsSleeping);
 
         // Colliders overlap where they share volume; ones that only touch do not.
         static bool Overlap(Collider a, Collider b)
