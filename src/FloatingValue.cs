@@ -47,15 +47,20 @@ public class FloatingValue : MonoBehaviour
 
     public void Awake()
     {
-
+        _lerpScaler = _setNumberContainer.GetComponent<LerpScale>();
+        _textMesh = _setNumberContainer.GetComponentInChildren<TextMeshPro>(true);
     }
     public void OnEnable()
     {
-        
+        Reset_FloatValueParams();
     }
     public void Reset_FloatValueParams()
     {
-
+        _returnToPoolTime = _returnToPoolTimeSet;
+        _displayTimer = _displayTimerSet;
+        _currentSineRotationSpeed = _sineRotationSpeed;
+        transform.localPosition = Vector3.zero;
+        _textMesh.gameObject.SetActive(true);
     }
     public void InstancePositionCooldown()
     {
@@ -64,22 +69,32 @@ public class FloatingValue : MonoBehaviour
 
     public void Update()
     {
-
+        Handle_FloatMovement();
+        Handle_SineRotation();
+        Handle_DisplayTimer();
     }
     public void Handle_FloatMovement()
     {
-
+        transform.localPosition += Vector3.up * (_upwardsSpeed * _floatTextSpeed * Time.deltaTime);
     }
     public void Handle_SineRotation()
     {
-
+        _setNumberContainer.localRotation = Quaternion.Euler(0f, 0f, _sineOriginRadius + Mathf.Sin(Time.time * _currentSineRotationSpeed) * _sineRotationRadius);
     }
     public void Handle_DisplayTimer()
     {
-
+        // shown for its display time, then gone after its return time
+        if (_displayTimer > 0)
+        {
+            _displayTimer -= Time.deltaTime;
+            return;
+        }
+        _returnToPoolTime -= Time.deltaTime;
+        if (_returnToPoolTime <= 0)
+            Handle_ReturnToPool();
     }
     public void Handle_ReturnToPool()
     {
-
+        gameObject.SetActive(false);
     }
 }

@@ -110,6 +110,20 @@ public static class GameStart
         New_ProjectilePrefab("_arrowProjectile");
         New_SkillObjectPrefabs();
 
+        // The number that a hit or a heal shows over its entity: its text in a container, a gradient for each FloatTextColor.
+        FloatingValue _floatValue = EngineLoop.NewPrefab("_floatingValue").AddComponent<FloatingValue>();
+        _floatValue._setNumberContainer = New_Group("_numberContainer", _floatValue.transform).transform;
+        _floatValue._setNumberContainer.gameObject.AddComponent<LerpScale>().setScale = Vector3.one;
+        New_Group("_floatText", _floatValue._setNumberContainer).AddComponent<TMPro.TextMeshPro>();
+        _floatValue._floatGradients = Array.ConvertAll(Enum.GetNames(typeof(FloatTextColor)), _color =>
+        { TMPro.TMP_ColorGradient _gradient = ScriptableObject.CreateInstance<TMPro.TMP_ColorGradient>(); _gradient.name = _color; return _gradient; });
+        _floatValue._displayTimerSet = 1.5f;
+        _floatValue._returnToPoolTimeSet = 0.5f;
+        _floatValue._sineRotationRadius = 5f;
+        _floatValue._sineRotationSpeed = 4f;
+        _floatValue._upwardsSpeed = 50f;
+        FloatingText._floatValuePrefab = _floatValue;
+
         // Each creep's prefab, which its spawners instantiate.
         foreach (ScriptableCreep _creep in Resources.LoadAll<ScriptableCreep>(""))
             _creep._creepObject = New_CreepPrefab(_creep);
@@ -140,6 +154,11 @@ public static class GameStart
 
         New_Object<SteamLobby>("_SteamLobby").gameObject.SetActive(true);
         New_Object<ScriptableAudio>("_ScriptableAudio").gameObject.SetActive(true);
+        // the global audio manager, with a sound for each condition's notice
+        AudioManager _audioManager = New_Object<AudioManager>("_AudioManager");
+        _audioManager.isGlobalAudioManager = true;
+        _audioManager.sounds = Array.ConvertAll(Resources.LoadAll<ScriptableCondition>(""), _condition => new Sound { name = _condition._conditionName });
+        _audioManager.gameObject.SetActive(true);
         New_Object<LoadSceneManager>("_LoadSceneManager").gameObject.SetActive(true);
         ErrorPromptTextManager _errorPrompt = New_Object<ErrorPromptTextManager>("_ErrorPromptTextManager");
         Place_Controls(_errorPrompt, _errorPrompt.transform);
@@ -233,8 +252,13 @@ public static class GameStart
         TargetInfoDisplayManager _targetInfo = New_Object<TargetInfoDisplayManager>("_targetInfoDisplay", _mainMenu._inGameUIObject.transform);
         Place_Controls(_targetInfo, _targetInfo.transform);
         _targetInfo._conditionIconPrefab = EngineLoop.NewPrefab("_conditionIcon");
-        _targetInfo._conditionIconPrefab.AddComponent<ConditionListDataEntry>();
+        ConditionListDataEntry _conditionIcon = _targetInfo._conditionIconPrefab.AddComponent<ConditionListDataEntry>();
+        _conditionIcon._conditionIcon = New_Group("_icon", _conditionIcon.transform).AddComponent<Image>();
+        _conditionIcon._dataNameText = New_Group("_duration", _conditionIcon.transform).AddComponent<Text>();
         _targetInfo.gameObject.SetActive(true);
+        // the HUD's list of the local player's conditions
+        _inGameUI._conditionIconPrefab = _targetInfo._conditionIconPrefab;
+        _inGameUI._conditionIconContent = New_Group("_conditionIconContent", _inGameUI.transform).transform;
         ActionBarManager _actionBar = New_Object<ActionBarManager>("_actionBar", _mainMenu._inGameUIObject.transform);
         Place_Controls(_actionBar, _actionBar.transform);
         _actionBar._actionSlots = new ActionSlot[6];

@@ -361,6 +361,7 @@ public class InGameUI : MonoBehaviour
         Handle_CurrencyDisplay();
         Handle_DungeonKeyDisplay();
         Handle_ArenaElementDisplay();
+        Handle_ConditionListEntries();
     }
 
 
@@ -410,6 +411,24 @@ public class InGameUI : MonoBehaviour
         _newEntry.GetComponent<ConditionListDataEntry>()._conditionData = _conditionData;
         _newEntry.GetComponent<ConditionListDataEntry>()._attachedPlayer = _mainPlayer;
         _conditionDataEntries.Add(_newEntry.GetComponent<ConditionListDataEntry>());
+    }
+
+
+    // An entry for each condition on the local player that shows on the UI, gone when the condition ends
+    public void Handle_ConditionListEntries()
+    {
+        foreach (ConditionData _condition in _mainPlayer._statusEntity._conditionalData)
+            if (_condition._scriptableCondition._displayConditionOnUI && !_conditionDataEntries.Exists(_entry => _entry._conditionData == _condition))
+                Add_ConditionListEntry(_condition);
+
+        for (int i = _conditionDataEntries.Count - 1; i >= 0; i--)
+        {
+            if (!_mainPlayer._statusEntity._conditionalData.Contains(_conditionDataEntries[i]._conditionData))
+            {
+                Destroy(_conditionDataEntries[i].gameObject);
+                _conditionDataEntries.RemoveAt(i);
+            }
+        }
     }
 
 

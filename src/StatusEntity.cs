@@ -280,6 +280,12 @@ public class StatusEntity : NetworkBehaviour, ITakeDamage
 
         _currentHealth = Mathf.Clamp(_currentHealth - _damage._damageValue, 0, _maxHealth);
 
+        // the attacking player's client shows the number over this entity, in the colour of its kind
+        if (_damage._entityDamageType == EntityDamageType.PLAYER)
+            _damage._netObj.GetComponent<StatusEntityGUI>().Target_Display_FloatingNumber(netIdentity, _damage._isCriticalHit ? FloatTextColor.CRITICAL
+                : _damage._damageType == DamageType.Mind ? FloatTextColor.MAGICAL_DAMAGE : _damage._damageType == DamageType.Dexterity ? FloatTextColor.DEX_DAMAGE : FloatTextColor.PHYSICAL_DAMAGE,
+                _damage._damageValue);
+
         if (isPlayer)
         {
             _player.Set_IFrame(_damage._entityDamageType == EntityDamageType.PLAYER ? _sl._pvpPlayerHitBuffer : _sl._pvePlayerHitBuffer);

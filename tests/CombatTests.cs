@@ -15,10 +15,17 @@ public class CombatTests : GameDriver
         Swing(1);
         Assert.Equal(_slime._statusEntity._maxHealth - _damage, _slime._statusEntity._currentHealth);
         Assert.Equal(_player.netIdentity, _slime._aggroedNetObj);
+        // the attacker sees the damage over the slime in the physical colour, rising, and gone after its time
+        FloatingValue _number = _slime.GetComponentInChildren<FloatingValue>();
+        Assert.Equal(("" + _damage, _number._floatGradients[(int)FloatTextColor.PHYSICAL_DAMAGE]), (_number._textMesh.text, _number._textMesh.colorGradientPreset));
+        float _height = _number.transform.position.y;
 
         // the hitbox closes after the swing: standing in it hurts no more
         Play("frames 30");
         Assert.Equal(_slime._statusEntity._maxHealth - _damage, _slime._statusEntity._currentHealth);
+        Assert.True(_number.transform.position.y > _height);
+        Play("frames 130");
+        Assert.False(_number.gameObject.activeSelf);
 
         Swing(2);
         Assert.True(_slime._statusEntity._isDead);

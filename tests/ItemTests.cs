@@ -102,6 +102,11 @@ public class ItemTests : GameDriver
         Assert.Equal(1, _player._pVisual._raceModelED._chestDyeIndex);
         Use("Fortifying Tonic");
         Assert.Single(_player._statusEntity._conditionalData);
+        // the HUD's condition list shows its entry with its duration, gone when it ends
+        Play("frames 2");
+        Assert.Equal("3", Assert.Single(InGameUI._current._conditionDataEntries)._dataNameText.text);
+        Play("frames 150");
+        Assert.Empty(InGameUI._current._conditionDataEntries);
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for TextMeshPro (TMPro): the text components keep their text and color (nothing is drawn).
+// Stand-in for TextMeshPro (TMPro): the text components keep their text, color and color gradient preset (nothing is drawn).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,6 +8,7 @@ namespace TMPro
     {
         string _text = "";
         public string text { get => _text; set => _text = value ?? ""; }
+        public TMP_ColorGradient colorGradientPreset { get; set; }
     }
 
     public class TextMeshProUGUI : TMP_Text { }
