@@ -61,9 +61,9 @@ public class BreakableObject : NetworkBehaviour
                             int _lootIndex = UnityEngine.Random.Range(0, _scriptLootTable._itemDrops.Length);
 
                             ItemDrop _itemDropEntry = _scriptLootTable._itemDrops[_lootIndex];
-                            // the loot is the projectile's shooter's when a player shot it
+                            // the loot is the projectile's shooter's when a player shot it, else no one's
                             GameObject _shooter = _projectileHit != null ? other.GetComponent<CombatCollider>()._parentObject : null;
-                            NetworkIdentity _lootTag = _shooter != null && _shooter.GetComponent<Player>() != null ? _shooter.GetComponent<NetworkIdentity>() : netIdentity;
+                            NetworkIdentity _lootTag = _shooter != null && _shooter.GetComponent<Player>() != null ? _shooter.GetComponent<NetworkIdentity>() : null;
                             // the item and the gold apart, as a creep drops them
                             GameManager._current.Server_SpawnNetItemObject(gameObject, new ItemData { _itemName = _itemDropEntry._item._itemName, _quantity = _itemDropEntry._dropQuantity }, _lootTag, _itemDropEntity.Get_DropPosition(), 0, gameObject.scene);
                             GameManager._current.Server_SpawnNetItemObject(gameObject, new ItemData { _itemName = "" }, _lootTag, _itemDropEntity.Get_DropPosition(), _scriptLootTable._currencyAmount, gameObject.scene);

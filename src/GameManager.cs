@@ -264,7 +264,7 @@ public partial class GameManager : MonoBehaviour
         Scene _worldItemScene = SceneManager.GetSceneByName(_scene.name);
         SceneManager.MoveGameObjectToScene(__itemObj.gameObject, _worldItemScene);
 
-        if (_taggedID.connectionToClient != null)
+        if (_taggedID != null && _taggedID.connectionToClient != null)
             NetworkServer.Spawn(__itemObj, _taggedID.connectionToClient);
         else
         {

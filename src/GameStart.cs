@@ -970,11 +970,15 @@ public static class GameStart
             Set_Hidden(_slots[i], "_questStatusIconObject", _statusIcon);
             _slots[i].gameObject.AddComponent<Button>().onClick.AddPersistentListener(_slots[i].OnPointerClick);
         }
+        // the objective's entry in its panel, the reward texts and entries in the rewards panel: each panel shown only for a quest
+        GameObject _objectivePanel = New_Group("_objectiveItemPanel", _menu.transform), _rewardsPanel = New_Group("_rewardsPanelObject", _menu.transform);
         ItemListDataEntry[] _rewards = new ItemListDataEntry[5];
         for (int i = 0; i < _rewards.Length; i++)
-            _rewards[i] = New_QuestItemEntry("_itemReward" + i, _menu.transform);
+            _rewards[i] = New_QuestItemEntry("_itemReward" + i, _rewardsPanel.transform);
+        foreach (string _text in new[] { "_rewardsPanelText_experience", "_rewardsPanelText_currency" })
+            ((Text)typeof(QuestMenuCell).GetField(_text, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_cell)).transform.SetParent(_rewardsPanel.transform, false);
         foreach ((string _field, object _value) in new (string, object)[] { ("_questMenuCellSlots", _slots), ("_itemRewardDataEntries", _rewards),
-            ("_objectiveItemEntry", New_QuestItemEntry("_objectiveItem", _menu.transform)) })
+            ("_objectiveItemEntry", New_QuestItemEntry("_objectiveItem", _objectivePanel.transform)), ("_objectiveItemPanel", _objectivePanel), ("_rewardsPanelObject", _rewardsPanel) })
             Set_Hidden(_cell, _field, _value);
         Button _abandonButton = (Button)typeof(QuestMenuCell).GetField("_abandonQuestButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_cell);
         _abandonButton.gameObject.AddComponent<Image>();

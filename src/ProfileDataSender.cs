@@ -96,6 +96,7 @@ public class ProfileDataSender : MonoBehaviour
         _pStats._currentLevel = _message._statsProfile._currentLevel;
         _pStats._currentExp = _message._statsProfile._currentExp;
         _pStats._syncClass = _message._statsProfile._classID;
+        _pStats._class = GameManager._current.LocateClass(_pStats._syncClass);
         _pStats._classTier = _message._statsProfile._classTier;
         _pStats._currentSkillPoints = _message._statsProfile._skillPoints;
         _pStats._currentAttributePoints = _message._statsProfile._attributePoints;

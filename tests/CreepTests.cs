@@ -213,6 +213,9 @@ public class CreepTests : GameDriver
         bool _acted = false;
         for (int i = 0; i < 300 && !(_acted && (_health._currentHealth < _health._maxHealth || _name == "Carbuncle" && i > 60)); i++)
         {
+            // the skull's body strikes what it meets, wherever its random charges took it: the player steps into it anew
+            if (_creep._creepBehavior is CreepBehavior_floatSkull)
+                _player.transform.position = _creep.transform.position + _creep.transform.forward * (i % 2 == 0 ? 1.25f : 5f);
             Play("frames 10");
             _acted |= Acted(_creep._creepBehavior);
             _health._currentHealth = Mathf.Max(_health._currentHealth, _health._maxHealth / 2);

@@ -114,15 +114,19 @@ public class QuestTests : GameDriver
         Assert.True(_menu.GetComponent<MenuElement>().isEnabled);
         Assert.Equal("2 / 5", Shown("_questLogCounterText"));
 
+        string[] Showing() => _menu.GetComponentsInChildren<UnityEngine.UI.Text>().Where(x => x.text != "").Select(x => x.name + " " + x.text).ToArray();
+        // Gel Gathering's view (its gel, its tonic and dye), then Slime Cull's, which has no item to gather
+        Play("click _questMenuCellSlot1", "frames 2");
+        Assert.Contains("_count / 2", Showing());
+        Assert.Equal(2, Showing().Count(x => x == "_count X 1"));
         QuestMenuCellSlot _slot = _menu.GetComponentsInChildren<QuestMenuCellSlot>()[0];
         Assert.Equal("Slime Cull", _slot._scriptQuest._questName);
         _slot.OnPointerClick();
         Play("frames 2");
         Assert.Equal("Quest Log: Slime Cull", Shown("_questHeaderText"));
         Assert.Contains("Slime 0 / 1", Shown("_questErrandsText"));
-        Assert.Equal("50", Shown("_rewardsPanelText_experience"));
-        Assert.Equal("25", Shown("_rewardsPanelText_currency"));
-        Assert.Equal("X 2", _menu.GetComponentsInChildren<ItemListDataEntry>().First(x => x.name == "_itemReward0").transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal(new[] { "_count X 2", "_count X 1", "_rewardsPanelText_experience 50", "_rewardsPanelText_currency 25" },
+            Showing().Where(x => x.StartsWith("_rewards") || x.StartsWith("_count")));
 
         QuestTrackElement[] _rows = QuestTrackerManager._current._questTrackElements.ToArray();
         Assert.Equal(new[] { "Slime Cull", "Gel Gathering" }, _rows.Select(x => x._trackQuestNameText.text));
@@ -131,6 +135,7 @@ public class QuestTests : GameDriver
         Kill_Slime(_player);
         Assert.Equal("Gel Gathering", Assert.Single(QuestTrackerManager._current._questTrackElements)._trackQuestNameText.text);
         Assert.Equal("1 / 5", Shown("_questLogCounterText"));
+        Assert.DoesNotContain(Showing(), x => x.StartsWith("_rewards"));
     }
 
     [Fact]

@@ -160,6 +160,11 @@ public class SkillTests : GameDriver
         Play("call MainMenuManager.Set_HostMode 0");
         Enter_Game();
         PlayerCasting _again = Player._mainPlayer._pCasting;
+        // a Guardian again: the Guardian Helm goes on
+        _again._pInventory.Server_AddItem(new ItemData { _itemName = "Guardian Helm", _quantity = 1 });
+        _again._pInventory._pEquipment.CmdUse_EquipItem(_again._pInventory.Find_ItemSlot(_again._pInventory.Find_ItemByName("Guardian Helm")), 2);
+        Play("frames 2");
+        Assert.Equal("Guardian Helm", _again._pInventory._pEquipment._equipLoadout[2]?._itemName);
         Assert.Equal(2, _again._playerSkillStructs.Find(_skill => _skill._skillName == "Slash")._rank);
         Assert.Equal("Slash", _again._skillLoadoutSlots[4]._scriptSkill._skillName);
         Assert.False(_again._playerSkillStructs.Find(_skill => _skill._skillName == "Ward")._isAppliedToLoadout);

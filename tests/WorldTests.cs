@@ -200,7 +200,7 @@ public class WorldTests : GameDriver
     }
 
     [Fact]
-    public void Crate_ACreepsHit_ASlashCast_AndAnArrowEachBreakItForItsLoot_OnceOnly_ItsItemAndGoldApart_APlayersForThatPlayer()
+    public void Crate_ACreepsHit_ASlashCast_AndAnArrowEachBreakItForItsLoot_OnceOnly_ItsItemAndGoldApart_APlayersForThatPlayer_ACreepsForAnyPlayer()
     {
         Player _player = Enter_Map(GameStart._dungeonScene, "dungeonSpawn", ZoneDifficulty.EASY);
         BreakableObject _crate = Named<BreakableObject>("_crate");
@@ -216,24 +216,33 @@ public class WorldTests : GameDriver
             Play("frames 10");
         }
         Assert.True(_crate._isBroken);
-        Assert.Equal(2, System.Array.FindAll(Object.FindObjectsOfType<Net_ItemObject>(), x => x._taggedID == _crate.netIdentity).Length);
+        // a creep's break drops loot that is no one's, which the player picks up
+        Pick_Up(_player, System.Array.FindAll(Object.FindObjectsOfType<Net_ItemObject>(), x => x.isServer && x._taggedID == null));
+        Assert.Equal(5, _player._pInventory._heldCurrency);
+        Assert.NotNull(_player._pInventory.Find_ItemByName(_item));
 
         // in a new load of the dungeon, Slash cast at it twice: its item and its gold lie apart, and both are picked up
         Net_ItemObject[] _drops = Break_CrateAnew(_player, "call PlayerCasting.CmdUpdate_AssignedSkill true Slash 0", "key Alpha1", "frames 200", "key Alpha1");
         Assert.Equal(new[] { "", _item }, _drops.Select(x => x._syncItemData._itemName).OrderBy(x => x));
         Assert.Equal(new[] { 0, 5 }, _drops.Select(x => x._currencyDropAmount).OrderBy(x => x));
-        foreach (Net_ItemObject _drop in _drops)
-        {
-            _player.transform.position = _drop.transform.position;
-            Play("frames 2", "key E", "frames 30");
-        }
-        Assert.NotNull(_player._pInventory.Find_ItemByName(_item));
-        Assert.Equal(5, _player._pInventory._heldCurrency);
+        Pick_Up(_player, _drops);
+        Assert.Equal(2, _player._pInventory._inventorySlots.Count(x => x._itemName == _item));
+        Assert.Equal(10, _player._pInventory._heldCurrency);
 
         // in another, an arrow of the bow
         _player._pInventory.Server_AddItem(new ItemData { _itemName = "Short Bow", _quantity = 1 });
         _player._pEquipment.CmdUse_EquipItem(_player._pInventory.Find_ItemSlot(_player._pInventory.Find_ItemByName("Short Bow")), 8);
         Assert.Equal(2, Break_CrateAnew(_player, "key Mouse0").Length);
+    }
+
+    static void Pick_Up(Player _player, Net_ItemObject[] _drops)
+    {
+        Assert.Equal(2, _drops.Length);
+        foreach (Net_ItemObject _drop in _drops)
+        {
+            _player.transform.position = _drop.transform.position;
+            Play("frames 2", "key E", "frames 30");
+        }
     }
 
     // The player enters a new load of the dungeon and attacks its crate from 6 m south: it breaks for the player's loot.
