@@ -132,7 +132,6 @@ public class SettingsManager : MonoBehaviour {
     public void Save_SettingsData() {
         Bind_SettingsProfile(false);
         Handle_VideoParameters();
-        Apply_CameraParams();
         Handle_AudioParameters();
         Handle_InputParameters();
 
@@ -156,7 +155,6 @@ public class SettingsManager : MonoBehaviour {
 
         Init_InputBindingButtons();
         Handle_VideoParameters();
-        Apply_CameraParams();
         Handle_AudioParameters();
         Handle_InputParameters();
     }
@@ -329,6 +327,7 @@ public class SettingsManager : MonoBehaviour {
         _cameraSmoothingText.text = _cameraSmoothingSlider.value.ToString("0.00");
         _cameraHorizText.text = _cameraHorizPosSlider.value.ToString("0.00");
         _cameraVertText.text = _cameraVertPosSlider.value.ToString("0.00");
+        Apply_CameraParams();
 
         foreach(Scr_QualityCrush _crush in _camCrushes) {
             _crush.enabled = _cameraBitCrushShaderToggle.isOn;
