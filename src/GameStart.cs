@@ -1231,7 +1231,8 @@ public static class GameStart
         _chest._lootTableOverride = Resources.Load<ScriptableLootTable>("LootTables/HubChest");
         _chest._chestResetTimer = 30f;
         _chest._currencyRate = 2;
-        _chest._gearItemDropLimit = _chest._consumableItemDropLimit = _chest._tradeItemDropLimit = 2;
+        _chest._gearItemDropLimit = 3;
+        _chest._consumableItemDropLimit = _chest._tradeItemDropLimit = 2;
         New_InteractTrigger(_chest.gameObject, _chest._interactableCollider, _chest.Server_OpenChest);
         Link_Siblings(_chest.gameObject);
         _chest.gameObject.SetActive(true);

@@ -22,7 +22,7 @@ public class PlayerEquipment : NetworkBehaviour
 
     [Header("Player Equipment")][SyncVar(hook="OnEquipSyncChanged")]
     public EquipSyncStruct _equipSyncStruct;
-    [SyncVar]
+    [SyncVar(hook="OnEquipSyncChanged")]
     public EquipSyncStruct _vanitySyncStruct;
     public Dictionary<string, EquipData> _equips = new Dictionary<string, EquipData>();
     
@@ -94,6 +94,19 @@ public class PlayerEquipment : NetworkBehaviour
 
                 ItemData _foundEquippedTarget = _pInventory.Find_ItemByName(_equipSyncStruct._equippedEquipNames[i]) ?? new ItemData { _itemName = _equipSyncStruct._equippedEquipNames[i], _modifierTag = _equippedModifiers[i], _isAltWeapon = _syncSlotKeys[i] == "LH" };
                 Init_EquipItem(_foundEquippedTarget);
+            }
+        }
+
+        // each slot's vanity piece shows over the worn one; a slot with none shows the worn piece, or nothing
+        for (int i = 0; i < _syncSlotKeys.Length; i++)
+        {
+            string _vanityName = _vanitySyncStruct._equippedEquipNames[i];
+            if (_vanityName != "")
+                Init_TransmogItem(new ItemData { _itemName = _vanityName, _isAltWeapon = _syncSlotKeys[i] == "LH" });
+            else if (_equips.TryGetValue(_syncSlotKeys[i], out EquipData _vanityOnly) && _vanityOnly._heldItem == null)
+            {
+                _equips.Remove(_syncSlotKeys[i]);
+                _pVisual.Clear_EquipsBasedOnItemSlot(new ItemData { _itemName = _vanityOnly._vanityEquip._itemName });
             }
         }
     }
@@ -186,8 +199,9 @@ public class PlayerEquipment : NetworkBehaviour
         }
 
         string _key = Get_EquipSlotKey(_vanityEquip, _itemData);
-        if (_equips.ContainsKey(_key))
-            _equips[_key]._vanityEquip = _vanityEquip;
+        if (!_equips.ContainsKey(_key))
+            _equips[_key] = new EquipData();
+        _equips[_key]._vanityEquip = _vanityEquip;
 
         StartCoroutine(Init_Equip(_key, _itemData, _vanityEquip));
 

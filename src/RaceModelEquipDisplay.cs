@@ -236,7 +236,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
     public void Apply_HelmDisplay()
     {
         if (_helmMesh == null || !_pEquip._equips.TryGetValue("Helm", out EquipData _equip)) return;
-        _helmMesh.mesh = ((ScriptableHelm)_equip._scriptableEquip)._helmOverrideMesh;
+        _helmMesh.mesh = ((ScriptableHelm)(_equip._vanityEquip ?? _equip._scriptableEquip))._helmOverrideMesh;
         _helmMesh.GetComponent<MeshRenderer>().enabled = !_hideHelmVisual;
         _helmDye = Apply_ArmorDye(_helmMesh.GetComponent<MeshRenderer>(), _helmDyeIndex);
     }
@@ -244,7 +244,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
     public void Apply_ChestpieceDisplay()
     {
         if (!_pEquip._equips.TryGetValue("Chest", out EquipData _equip)) return;
-        _cachedChestpiece = (ScriptableChestpiece)_equip._scriptableEquip;
+        _cachedChestpiece = (ScriptableChestpiece)(_equip._vanityEquip ?? _equip._scriptableEquip);
         if (_chestPieceMeshRender != null) _chestPieceMeshRender.enabled = !_hideChestVisual;
         if (_chestPieceMeshRender != null) _chestDye = Apply_ArmorDye(_chestPieceMeshRender, _chestDyeIndex);
     }
@@ -252,7 +252,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
     public void Apply_LeggingsDisplay()
     {
         if (!_pEquip._equips.TryGetValue("Leggings", out EquipData _equip)) return;
-        _cachedLegs = (ScriptableArmor)_equip._scriptableEquip;
+        _cachedLegs = (ScriptableArmor)(_equip._vanityEquip ?? _equip._scriptableEquip);
         if (_legPieceMeshRender_01 != null) _legPieceMeshRender_01.enabled = !_hideLeggingsVisual;
         if (_legPieceMeshRender_01 != null) _legsDye = Apply_ArmorDye(_legPieceMeshRender_01, _legsDyeIndex);
     }
@@ -260,7 +260,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
     public void Apply_CapeDisplay()
     {
         if (_capeMeshRender == null || !_pEquip._equips.TryGetValue("Cape", out EquipData _equip)) return;
-        _capeMeshRender.sharedMesh = ((ScriptableCape)_equip._scriptableEquip)._capeMesh;
+        _capeMeshRender.sharedMesh = ((ScriptableCape)(_equip._vanityEquip ?? _equip._scriptableEquip))._capeMesh;
         _capeMeshRender.enabled = !_hideCapeVisual;
         Apply_ArmorDye(_capeMeshRender, _capeDyeIndex);
     }

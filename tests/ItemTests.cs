@@ -182,6 +182,36 @@ public class ItemTests : GameDriver
     }
 
     [Fact]
+    public void VanityAndTransmog_APieceShowsOverTheWornOne_KeptInTheFile_TheTransmogUsesItsPieceUp()
+    {
+        Enter();
+        Open_HubChest();
+        Play("frames 30");
+        Pick_Up(Drops("Guardian Helm")[0]);
+        Pick_Up(Drops("Leather Cap")[0]);
+        int Slot(string _itemName) => _inventory.Find_ItemSlot(_inventory.Find_ItemByName(_itemName));
+        Mesh Mesh_Of(string _itemName) => ((ScriptableHelm)GameManager._current.LocateItem(_itemName))._helmOverrideMesh;
+        Play("call PlayerEquipment.CmdUse_EquipItem " + Slot("Leather Cap") + " 2", "frames 2");
+
+        // the Guardian Helm transmogged over the worn cap: used up, shown, the cap still worn
+        Play("call PlayerEquipment.CmdUse_TransmogItem " + Slot("Guardian Helm") + " 2", "frames 2");
+        Assert.Null(_inventory.Find_ItemByName("Guardian Helm"));
+        Assert.Equal("Leather Cap", _player._pEquipment._equipLoadout[2]._itemName);
+        Assert.Equal("Guardian Helm", _player._pEquipment._vanityLoadout[2]._itemName);
+        Assert.Same(Mesh_Of("Guardian Helm"), _player._pVisual._raceModelED._helmMesh.mesh);
+
+        // entered again from the file, it shows again; the cap equipped as vanity takes its place
+        Play("call InGameUI.Disconnect_Game", "frames 60", "call MainMenuManager.Set_HostMode 0");
+        Enter_Game();
+        _player = Player._mainPlayer;
+        _inventory = _player._pInventory;
+        Assert.Same(Mesh_Of("Guardian Helm"), _player._pVisual._raceModelED._helmMesh.mesh);
+        Play("call PlayerEquipment.CmdUse_EquipVanityItem " + Slot("Leather Cap") + " true", "frames 2");
+        Assert.Equal("Leather Cap", _player._pEquipment._vanityLoadout[2]._itemName);
+        Assert.Same(Mesh_Of("Leather Cap"), _player._pVisual._raceModelED._helmMesh.mesh);
+    }
+
+    [Fact]
     public void UsePotion_RestoresHealthShrinksTheStackStartsTheCooldown_RefusedDuringIt()
     {
         Enter();
