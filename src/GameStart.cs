@@ -154,10 +154,14 @@ public static class GameStart
 
         New_Object<SteamLobby>("_SteamLobby").gameObject.SetActive(true);
         New_Object<ScriptableAudio>("_ScriptableAudio").gameObject.SetActive(true);
-        // the global audio manager, with a sound for each condition's notice
+        // the global audio manager: the blank sounds that the code plays by their place (19 the tab click), then a sound for each condition's notice
         AudioManager _audioManager = New_Object<AudioManager>("_AudioManager");
         _audioManager.isGlobalAudioManager = true;
-        _audioManager.sounds = Array.ConvertAll(Resources.LoadAll<ScriptableCondition>(""), _condition => new Sound { name = _condition._conditionName });
+        List<Sound> _sounds = new List<Sound>();
+        for (int i = 0; i < 20; i++)
+            _sounds.Add(new Sound { name = i == 19 ? "Tab Click" : "" });
+        _sounds.AddRange(Array.ConvertAll(Resources.LoadAll<ScriptableCondition>(""), _condition => new Sound { name = _condition._conditionName }));
+        _audioManager.sounds = _sounds.ToArray();
         _audioManager.gameObject.SetActive(true);
         New_Object<LoadSceneManager>("_LoadSceneManager").gameObject.SetActive(true);
         ErrorPromptTextManager _errorPrompt = New_Object<ErrorPromptTextManager>("_ErrorPromptTextManager");
@@ -321,6 +325,9 @@ public static class GameStart
         Place_Controls(_vanityEditor, _vanityEditor.transform);
         Set_Hidden(_vanityEditor, "_earSelectorObj", New_Group("_earSelector", _vanityEditor.transform));
         Set_Hidden(_vanityEditor, "_mouthSelectorObj", New_Group("_mouthSelector", _vanityEditor.transform));
+        // its tab panels: colour, body, head
+        Set_Hidden(_vanityEditor, "_customizationTabs", new[] { New_MenuElement("_colorTab", _vanityEditor.transform),
+            New_MenuElement("_bodyTab", _vanityEditor.transform), New_MenuElement("_headTab", _vanityEditor.transform) });
         Wire(_vanityEditor, ("_applyAppearanceButton", _vanityEditor.Send_NewCharacterAppearance));
         _vanityEditor.gameObject.SetActive(true);
 

@@ -291,6 +291,9 @@ public class WorldTests : GameDriver
         Play("frames 2", "key E", "frames 30");
         Assert.True(_editor._isOpen);
         Assert.Same(_player._pVisual, _editor._pVisual);
+        Play("call VanityMirrorManager.Set_CustomizationTab 1", "call VanityMirrorManager.SelectBodyPreset_Female");
+        Assert.Equal(new[] { 0f, 1f, 0f }, new[] { "_colorTab", "_bodyTab", "_headTab" }.Select(x => _editor.transform.Find(x).GetComponent<CanvasGroup>().alpha));
+        Assert.True(_player._pVisual._playerAppearanceStruct._displayBoobs);
 
         Play("call VanityMirrorManager.Apply_HairValue 1", "call VanityMirrorManager.Send_NewCharacterAppearance", "frames 2");
         Assert.Equal(1, _player._pVisual._playerAppearanceStruct._hairStyleID);
