@@ -213,6 +213,10 @@ public class SkillTests : GameDriver
         Play("key Alpha2", "frames 10");
         Assert.Equal("Ward", _bar._castBarTag.text);
         Assert.True(_bar._actionSlots[1]._skillCoolDown.fillAmount > 0.9f);
+        Play("call ActionBarManager.Init_SkillToolTip 1");
+        SkillToolTip _toolTip = ToolTipManager._current._skillToolTip;
+        Assert.Equal(new[] { "Ward", "Rank 1", "Channels a ring of force around the caster that strikes foes within it.\nRank 1.", "8 Mana" },
+            new[] { _toolTip._toolTipName.text, _toolTip._toolTipSubName.text, _toolTip._toolTipDescription.text, _toolTip._manaCost.text });
 
         Play("frames 300");
         _status._applyNaturalRegen = false;
