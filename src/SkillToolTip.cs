@@ -150,9 +150,10 @@ public class SkillToolTip : TooltipElement {
 
     public void Apply_SkillDecriptorInfo(int _rank) {
         //Apply Skill Name, Rank and Description, with the description of the rank shown (_rank ranks past the skill's own)
-        SkillRanking _rankParams = _scriptSkill._skillRanks[_skillStruct._rank + _rank];
+        int _shownRank = _skillStruct._rank + _rank;
+        SkillRanking _rankParams = _scriptSkill._skillRanks[_shownRank];
         _toolTipName.text = _scriptSkill._skillName;
-        _toolTipSubName.text = "Rank " + (_skillStruct._rank + _rank).ToString();
+        _toolTipSubName.text = "Rank " + _shownRank.ToString();
         _toolTipIcon.sprite = _scriptSkill._skillIcon;
 
         _toolTipDescription.text = _scriptSkill._skillDescription + "\n" + _rankParams._rankDescriptor;
