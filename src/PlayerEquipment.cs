@@ -293,7 +293,7 @@ public class PlayerEquipment : NetworkBehaviour
 
         _itemData._isAltWeapon = _scriptEquip is ScriptableWeapon && _slotID == 7;
         string _key = Get_EquipSlotKey(_scriptEquip, _itemData);
-        if (_equips.ContainsKey(_key)) _equips[_key]._heldItem._isEquipped = false;
+        if (_equips.ContainsKey(_key) && _equips[_key]._heldItem != null) _equips[_key]._heldItem._isEquipped = false;
         _itemData._isEquipped = true;
         Server_SetSyncSlot(_key, _itemData._itemName, _itemData._modifierTag, false);
     }

@@ -206,6 +206,11 @@ public class ItemTests : GameDriver
         _player = Player._mainPlayer;
         _inventory = _player._pInventory;
         Assert.Same(Mesh_Of("Guardian Helm"), _player._pVisual._raceModelED._helmMesh.mesh);
+        // the cap taken off, the helm still shows; worn again under it, it is worn
+        Play("call PlayerEquipment.CmdUse_RemoveEquip 2", "frames 2", "call PlayerEquipment.CmdUse_EquipItem " + Slot("Leather Cap") + " 2", "frames 2");
+        Assert.Equal("Leather Cap", _player._pEquipment._equipSyncStruct._helmTag);
+        Assert.Equal("Leather Cap", _player._pEquipment._equipLoadout[2]._itemName);
+        Assert.Same(Mesh_Of("Guardian Helm"), _player._pVisual._raceModelED._helmMesh.mesh);
         Play("call PlayerEquipment.CmdUse_EquipVanityItem " + Slot("Leather Cap") + " true", "frames 2");
         Assert.Equal("Leather Cap", _player._pEquipment._vanityLoadout[2]._itemName);
         Assert.Same(Mesh_Of("Leather Cap"), _player._pVisual._raceModelED._helmMesh.mesh);
