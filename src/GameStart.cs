@@ -153,7 +153,11 @@ public static class GameStart
         _profileDataManager.gameObject.SetActive(true);
 
         New_Object<SteamLobby>("_SteamLobby").gameObject.SetActive(true);
-        New_Object<ScriptableAudio>("_ScriptableAudio").gameObject.SetActive(true);
+        ScriptableAudio _scriptableAudio = New_Object<ScriptableAudio>("_ScriptableAudio");
+        // its global source, and the (blank) sound that a drop plays as it expires
+        _scriptableAudio._globalAudioSource = _scriptableAudio.gameObject.AddComponent<AudioSource>();
+        _scriptableAudio._uiCursor_Grab["NPCTalk"] = null;
+        _scriptableAudio.gameObject.SetActive(true);
         // the global audio manager: the blank sounds that the code plays by their place (19 the tab click), then a sound for each condition's notice
         AudioManager _audioManager = New_Object<AudioManager>("_AudioManager");
         _audioManager.isGlobalAudioManager = true;

@@ -181,7 +181,9 @@ public class PlayerInventory : NetworkBehaviour
     [Command]
     public void Handle_RemoveClaimItemTag(NetworkIdentity _itemIdentity)
     {
-        _itemIdentity.GetComponent<Net_ItemObject>()._taggedID = null;
+        // given an item's own identity, its claim is cleared; a drop's tag (a player, or no one) holds none
+        Net_ItemObject _netItem = _itemIdentity == null ? null : _itemIdentity.GetComponent<Net_ItemObject>();
+        if (_netItem != null) _netItem._taggedID = null;
     }
 
     public void Server_RemoveItem(ItemData _itemData, int _quantity)
