@@ -24,6 +24,17 @@ public class GameDriver
             EngineLoop.Execute(_command);
     }
 
+    // Runs the given work and returns what it printed.
+    public static string Output_Of(Action _work)
+    {
+        TextWriter _console = Console.Out;
+        StringWriter _output = new StringWriter();
+        Console.SetOut(_output);
+        try { _work(); }
+        finally { Console.SetOut(_console); }
+        return _output.ToString();
+    }
+
     // Opens the select screen, then creation, and creates a character with two points in strength.
     public static void Create_Character(string _name)
     {

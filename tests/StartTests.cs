@@ -12,19 +12,11 @@ public class StartTests
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid()));
         EngineLoop.Reset();
-        TextWriter _console = Console.Out;
-        StringWriter _output = new StringWriter();
-        Console.SetOut(_output);
-        try
+        return GameDriver.Output_Of(() =>
         {
             GameStart.Init_Game();
             EngineLoop.Run(new StringReader(_commands));
-        }
-        finally
-        {
-            Console.SetOut(_console);
-        }
-        return _output.ToString();
+        });
     }
 
     [Fact]

@@ -226,13 +226,9 @@ public class WorldTests : GameDriver
         // a creep's break drops loot that is no one's: left lying past its timer, its local pickups go back to the pool
         Assert.Equal(2, ItemPickup.singleton._localItemObjects.Count);
         ItemPickup.singleton._localItemObjects.ForEach(x => x._currentDestroyObjectTimer = 0.5f);
-        System.IO.TextWriter _console = System.Console.Out;
-        System.IO.StringWriter _output = new System.IO.StringWriter();
-        System.Console.SetOut(_output);
-        try { Play("frames 60"); }
-        finally { System.Console.SetOut(_console); }
+        string _output = Output_Of(() => Play("frames 60"));
         Assert.Empty(ItemPickup.singleton._localItemObjects);
-        Assert.DoesNotContain("Exception", _output.ToString());
+        Assert.DoesNotContain("Exception", _output);
         // and the player picks it up
         Pick_Up(_player, System.Array.FindAll(Object.FindObjectsOfType<Net_ItemObject>(), x => x.isServer && x._taggedID == null));
         Assert.Equal(5, _player._pInventory._heldCurrency);
