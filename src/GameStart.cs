@@ -458,7 +458,7 @@ public static class GameStart
     }
 
     // Another Steam user's machine publishes its public lobby with the data that its game sets (SteamLobby.OnLobbyCreated):
-    // `lobby <owner> <focus> <password or -> <lobby name>`.
+    // `lobby <owner> <focus> <password or -> <lobby name>`; the lobby tells only that it asks a password, which its host's server checks.
     private static void Publish_LobbyOf(string _line)
     {
         string[] _words = _line.Split(' ', 4);
@@ -466,7 +466,7 @@ public static class GameStart
         SteamMatchmaking.CreateLobbyOf(_owner, ELobbyType.k_ELobbyTypePublic, 4, new Dictionary<string, string>
         {
             { SteamLobby._hostAddressKey, _owner.ToString() }, { "LobbyName", _words[3] }, { "LobbyFocus", _words[1] }, { "LobbyType", "Public" },
-            { "LobbyMaxPlayers", "4" }, { "LobbyActivePlayers", "1" }, { "LobbyPassword", _words[2] == "-" ? "" : _words[2] },
+            { "LobbyMaxPlayers", "4" }, { "LobbyActivePlayers", "1" }, { "LobbyPassword", _words[2] == "-" ? "" : "1" },
         });
     }
 

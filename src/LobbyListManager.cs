@@ -212,7 +212,8 @@ public class LobbyListManager : MonoBehaviour
             _joinPasswordLobbyButton.interactable = false;
             _cancelPasswordLobbyButton.interactable = false;
 
-            if (_joinLobbyPasswordInput.text == SteamMatchmaking.GetLobbyData(_heldCSteamID, "LobbyPassword"))
+            // the typed password goes to the host's server, which refuses a wrong one; none typed cancels
+            if (_joinLobbyPasswordInput.text != "")
             {
                 LobbyListManager._current.Join_LobbyListHost(_heldCSteamID, SteamMatchmaking.GetLobbyData(_heldCSteamID, SteamLobby._hostAddressKey));
 

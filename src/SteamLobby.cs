@@ -93,9 +93,10 @@ public class SteamLobby : MonoBehaviour
             SteamMatchmaking.SetLobbyData(_setSteamID, "LobbyMaxPlayers", LobbyListManager._current._lobbyMaxConnectionSlider.value.ToString());
             SteamMatchmaking.SetLobbyData(_setSteamID, "LobbyActivePlayers", "1");
 
+            // the lobby tells only that it asks a password; the host's server checks the one a joining player sends
             if (LobbyListManager._current._isPasswordInput == true)
             {
-                SteamMatchmaking.SetLobbyData(_setSteamID, "LobbyPassword", LobbyListManager._current._lobbyPasswordInput.text);
+                SteamMatchmaking.SetLobbyData(_setSteamID, "LobbyPassword", "1");
             }
             else
             {

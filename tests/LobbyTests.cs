@@ -25,7 +25,8 @@ public class LobbyTests : GameDriver
         Assert.True(NetworkServer.active);
         Assert.Equal(6, NetworkManager.singleton.maxConnections);
         Assert.Equal("ember", AtlyssNetworkManager._current._serverPassword);
-        Assert.Equal(new[] { Me.ToString(), "Friday Raid", "Boss", "Public", "6", "ember" },
+        // the lobby's data tells only that it asks a password, never the password
+        Assert.Equal(new[] { Me.ToString(), "Friday Raid", "Boss", "Public", "6", "1" },
             new[] { "HostAddress", "LobbyName", "LobbyFocus", "LobbyType", "LobbyMaxPlayers", "LobbyPassword" }.Select(_key => SteamMatchmaking.GetLobbyData(_lobby, _key)));
     }
 
@@ -53,6 +54,7 @@ public class LobbyTests : GameDriver
         Assert.True(Lobbies.passwordWindow_element.isEnabled);
         Play("type _joinLobbyPasswordInput ember", "click _joinPasswordLobbyButton", "frames 2");
         Assert.Equal(SteamUser.IdOf("Cy").ToString(), NetworkManager.singleton.networkAddress);
+        Assert.Equal("ember", AtlyssNetworkManager._current._sentPassword);
         // the host's server comes up on its machine while the client waits to connect
         NetworkManager.singleton.StartServer();
         Play("frames 15");
@@ -67,11 +69,11 @@ public class LobbyTests : GameDriver
     }
 
     [Fact]
-    public void PasswordLobby_WrongPasswordRefused_CancelReturnsToTheMenu()
+    public void PasswordLobby_NoneTypedOrCancelReturnsToTheMenu_ATypedOneGoesToItsHost()
     {
         Start_Game("lobby Ann Party ember Ann's Vault", "call LobbyListManager.Init_RefreshLobbyList", "frames 2", "click _lobbyListEntry(Clone)");
         Assert.True(Lobbies.passwordWindow_element.isEnabled);
-        Play("type _joinLobbyPasswordInput ash", "call LobbyListManager.Join_PasswordLobby", "frames 2");
+        Play("call LobbyListManager.Join_PasswordLobby", "frames 2");
         Assert.False(Lobbies.passwordWindow_element.isEnabled);
         Assert.Equal(0UL, SteamLobby._current._currentLobbyID);
         Assert.False(NetworkClient.active);
@@ -79,6 +81,11 @@ public class LobbyTests : GameDriver
         Play("click _lobbyListEntry(Clone)", "call LobbyListManager.Cancel_JoinPasswordLobby", "frames 2");
         Assert.Equal(MainMenuCondition.MainMenu, MainMenuManager._current._mainMenuCondition);
         Assert.False(Lobbies.passwordWindow_element.isEnabled);
+
+        // the host's server checks it (a wrong one is refused there)
+        Play("click _lobbyListEntry(Clone)", "type _joinLobbyPasswordInput ash", "call LobbyListManager.Join_PasswordLobby", "frames 2");
+        Assert.Equal(SteamUser.IdOf("Ann").ToString(), NetworkManager.singleton.networkAddress);
+        Assert.Equal("ash", AtlyssNetworkManager._current._sentPassword);
     }
 
     [Fact]
