@@ -186,6 +186,9 @@ public class MainMenuManager : MonoBehaviour
         _hostSettings._gameHostModeIndex = 0;
         _hostSettings._serverName = _serverNameInput.text;
         _hostSettings._serverPassword = _serverPasswordInput.text;
+        // an entry that is no number keeps the count saved before
+        if (!int.TryParse(_serverMaxConnectionsInput.text, out _))
+            _serverMaxConnectionsInput.text = _hostSettings._maxAllowedConnections.ToString();
         _hostSettings._maxAllowedConnections = int.Parse(_serverMaxConnectionsInput.text);
 
         NetworkManager.singleton.maxConnections = int.Parse(_serverMaxConnectionsInput.text);

@@ -56,6 +56,12 @@ public class HostGameTests : GameDriver
 
         Start_Game();
         Assert.Equal(new[] { "Fireside", "ember", "6" }, new[] { Menu._serverNameInput.text, Menu._serverPasswordInput.text, Menu._serverMaxConnectionsInput.text });
+
+        // a max connections entry that is no number keeps the count saved before
+        Play("type _serverMaxConnectionsInput abc", "call MainMenuManager.Set_HostMode 1");
+        Assert.True(NetworkServer.active);
+        Assert.Equal(6, NetworkManager.singleton.maxConnections);
+        Assert.Equal("6", Menu._serverMaxConnectionsInput.text);
     }
 
     [Fact]
