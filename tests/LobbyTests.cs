@@ -42,6 +42,12 @@ public class LobbyTests : GameDriver
         Lobbies.dropDown_lobbyListFilter.value = 1;
         Play("call LobbyListManager.Init_RefreshLobbyList", "frames 2");
         Assert.Equal(new[] { "Ann's Raid 1/4" }, Listed_Rows());
+
+        // a search that finds none leaves no row of the one before
+        Lobbies.dropDown_lobbyListFilter.value = 3;
+        Play("call LobbyListManager.Init_RefreshLobbyList", "frames 2");
+        Assert.Empty(Listed_Rows());
+        Assert.Equal(0, Lobbies._lobbyListContent.transform.childCount);
     }
 
     [Fact]

@@ -178,6 +178,12 @@ public class MainMenuTests : GameDriver
         Play("call CharacterCreationManager.Reset_AttributePoints");
         Assert_Attributes(20, 5, 5, 5, 5);
 
+        // A dye picked is the one kept, each time.
+        Play("call CharacterCreationManager.Apply_ArmorDyeValue 1");
+        Assert.Equal(new[] { 1, 1, 1, 1, 1 }, new[] { Creation._setArmorDyeIndex, Appearance._helmDyeIndex, Appearance._chestDyeIndex, Appearance._legsDyeIndex, Appearance._capeDyeIndex });
+        Play("call CharacterCreationManager.Apply_ArmorDyeValue 0");
+        Assert.Equal(new[] { 0, 0 }, new[] { Creation._setArmorDyeIndex, Appearance._chestDyeIndex });
+
         // Randomised looks pick pieces the race has; the default body puts each value on its own control.
         for (int i = 0; i < 20; i++)
         {
