@@ -101,6 +101,10 @@ public class CreepSpawner : NetworkBehaviour
     {
         Vector3 _spawnerPos = this.transform.position;
 
+        // room for each position to generate; any held beyond them are kept
+        if (_spawnPositions.Length < _spawnPositionsToGenerate)
+            System.Array.Resize(ref _spawnPositions, _spawnPositionsToGenerate);
+
         for (int i = 0; i < _spawnPositionsToGenerate; i++)
         {
             Vector3 _locRandom = _spawnerPos;
@@ -467,7 +471,7 @@ public class CreepSpawner : NetworkBehaviour
 
         if (_playersWithinSpawnerRadius.Count <= 0 && _playerObj != null)
         {
-            if (_spawnerWorldTime != WorldTime.NULL || _spawnedCreeps.Count <= 0 && !_isSpawningCreeps && !_disableSpawner && _creepArena == null)
+            if (_spawnerWorldTime == WorldTime.NULL && _spawnedCreeps.Count <= 0 && !_isSpawningCreeps && !_disableSpawner && _creepArena == null)
             {
                 StartCoroutine(Init_SpawnedCreeps(_spawnInitializeTime));
             }

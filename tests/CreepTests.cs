@@ -144,7 +144,7 @@ public class CreepTests : GameDriver
     }
 
     [Fact]
-    public void DayNight_TheFieldsNightSpawnerSpawnsItsSlimeAtNightfall_AndRemovesItAtDawn()
+    public void DayNight_TheFieldsNightSpawnerSpawnsItsSlimeAtNightfall_AndRemovesItAtDawn_APlayerInATimedSpawnersRadiusBringsNoMore()
     {
         Player _player = Enter_Map(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
         CreepSpawner _spawner = System.Array.Find(Object.FindObjectsOfType<CreepSpawner>(), x => x.name == "_nightSlimeSpawner");
@@ -162,6 +162,13 @@ public class CreepTests : GameDriver
         Assert.Equal(WorldTime.DAY, _spawner._mapInstance._instanceWorldTime);
         Assert.Empty(_spawner._spawnedCreeps);
         Assert.True(_slime == null);
+
+        // a timed spawner's creeps come by its clock alone: a player walking into its radius brings no more
+        CreepSpawner _daySpawner = System.Array.Find(Object.FindObjectsOfType<CreepSpawner>(), x => x.name == "_SlimeDivaSpawner");
+        _daySpawner._spawnerWorldTime = WorldTime.DAY;
+        _player.transform.position = _daySpawner.transform.position + new Vector3(0f, 0f, 5f);
+        Play("frames 30");
+        Assert.Single(_daySpawner._spawnedCreeps);
     }
 
     [Fact]
