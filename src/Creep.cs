@@ -252,6 +252,10 @@ public class Creep : NetworkBehaviour
         if (_rendModify == null)
             _rendModify = gameObject.AddComponent<RenderModify>();
 
+        // a respawn keeps the model its creep already wears
+        if (_creepObject != null && _creepObject.name == _scriptCreep._model.name + "_Model")
+            return;
+
         _creepObject = Instantiate(_scriptCreep._model, gameObject.transform);
         _creepObject.name = _scriptCreep._model.name + "_Model";
 
@@ -401,7 +405,7 @@ public class Creep : NetworkBehaviour
         }
 
         RaycastHit _frontHeightJumpHit;
-        if (Physics.Raycast(_heightJumpCheckerPos.position, _heightJumpCheckerPos.position - _heightJumpCheckerPos.forward, out _frontHeightJumpHit, _heightJumpDetection, _pathFindCtrl._layer))
+        if (Physics.Raycast(_heightJumpCheckerPos.position, _heightJumpCheckerPos.forward, out _frontHeightJumpHit, _heightJumpDetection, _pathFindCtrl._layer))
         {
             Rpc_PlayCreepJumpEffect();
         }
@@ -582,6 +586,10 @@ public class Creep : NetworkBehaviour
     public IEnumerator Init_SpawnInEffect()
     {
         yield return null;
+
+        // a creep that has died shows no spawning in, and stays as its death left it
+        if (_statusEntity._isDead)
+            yield break;
 
         _gibEffect.transform.position = _itemDropEntity.transform.position;
 

@@ -10,10 +10,13 @@ public class CreepTests : GameDriver
         Player _player = Enter_Hub();
         Creep _slime = Object.FindObjectsOfType<Creep>()[0];
         CreepSpawner _spawner = _slime._parentCreepSpawner;
+        int Parts(string _name) => System.Array.FindAll(_slime.GetComponentsInChildren<Transform>(true), x => x.name == _name).Length;
+        int _spawnIns = Parts("_spawnInEffect(Clone)");
         _slime.transform.position += new Vector3(4f, 0f, 0f);
         Kill_Slime(_player);
         Assert.True(_slime._statusEntity._isDead);
         Assert.Equal(1, _spawner._currentKillCount);
+        Assert.Equal(_spawnIns, Parts("_spawnInEffect(Clone)")); // its death plays no spawning in
 
         _player.transform.position = new Vector3(-20f, 0f, -20f);
         Play("frames 60");
@@ -28,6 +31,7 @@ public class CreepTests : GameDriver
         Assert.Null(_slime._aggroedNetObj);
         Assert.Empty(_slime._creepThreatSlots);
         Assert.True(Vector3.Distance(_spawner._spawnPositions[0].position, _slime.transform.position) < 1.5f);
+        Assert.Equal(1, Parts(_slime._scriptCreep._model.name + "_Model")); // it wears the one model it came with
     }
 
     [Fact]
