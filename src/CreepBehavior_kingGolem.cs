@@ -296,13 +296,13 @@ public class CreepBehavior_kingGolem : CreepBehavior
     }
     public void Handle_KingGolemServerParams()
     {
-        if (_baseCreep.isClient)
+        if (!_baseCreep.isServer && !_baseCreep.isClient)
             return;
 
         if (_baseCreep == null)
             return;
 
-        if (!NetworkServer.spawned.ContainsValue(_baseCreep.netIdentity))
+        if (_baseCreep.isServer && !NetworkServer.spawned.ContainsValue(_baseCreep.netIdentity))
             return;
 
         // Calls Ai_SpawnMinions whenever summons are enabled, health is below half and

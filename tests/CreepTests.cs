@@ -219,7 +219,7 @@ public class CreepTests : GameDriver
         Creep _creep = System.Array.Find(Object.FindObjectsOfType<Creep>(), x => x._scriptCreep._creepName == _name);
         StatusEntity _health = _player._statusEntity;
         if (_creep._creepBehavior is CreepBehavior_kingGolem)
-            Assert.False(Acted(_creep._creepBehavior)); // asleep until a player comes
+            Assert.False(Acted(_creep._creepBehavior) || _creep.transform.Find("_eyeGlow").gameObject.activeSelf); // asleep, its eyes dark, until a player comes
         _player.transform.position = _creep.transform.position + new Vector3(0f, 0f, 5f);
         bool _acted = false;
         for (int i = 0; i < 300 && !(_acted && (_health._currentHealth < _health._maxHealth || _name == "Carbuncle" && i > 60)); i++)
@@ -233,6 +233,8 @@ public class CreepTests : GameDriver
         }
         Assert.True(_acted);
         Assert.Equal(_name == "Carbuncle", _health._currentHealth == _health._maxHealth);
+        if (_creep._creepBehavior is CreepBehavior_kingGolem)
+            Assert.True(_creep.transform.Find("_eyeGlow").gameObject.activeSelf); // woken, its eyes glow
 
         int _exp = _player._pStats._currentExp + 100 * _player._pStats._currentLevel;
         _creep._statusEntity.Take_Damage(new DamageStruct { _netObj = _player.netIdentity, _damageValue = 10000 });
