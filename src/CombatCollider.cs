@@ -206,8 +206,7 @@ public partial class CombatCollider : MonoBehaviour
             other.transform.position
             );
 
-        _currentHitsApplied++;
-
+        // Apply_Damage counts each hit dealt; enough of them disable the collider
         if (_hitsToDisable > 0)
         {
             if (_currentHitsApplied >= _hitsToDisable)
@@ -470,6 +469,7 @@ public partial class CombatCollider : MonoBehaviour
         _tDMG._colliderType = _colliderType;
         _tDMG._isProjectileCollider = _projectileObject != null;
 
+        _currentHitsApplied++;
         _damageable.Take_Damage(_tDMG);
     }
     #endregion
