@@ -42,9 +42,18 @@ public class CreepAwareness : MonoBehaviour
 
         float _deltaTime = Time.deltaTime;
 
+        if (_generalInterestBuffer > 0)
+            _generalInterestBuffer -= _deltaTime;
+
+        if (_assistAggroBuffer > 0)
+            _assistAggroBuffer -= _deltaTime;
+
         if (_interestToAggroBuffer > 0)
         {
             _interestToAggroBuffer -= _deltaTime;
+
+            if (_interestToAggroBuffer < 0)
+                _interestToAggroBuffer = 0;
         }
         else
             return;
