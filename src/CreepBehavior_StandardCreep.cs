@@ -176,7 +176,7 @@ public class CreepBehavior_StandardCreep : CreepBehavior
 
             if (_distanceAttackChanceBuffer > 0f)
             {
-                _distanceAttackChanceBuffer -= Time.fixedDeltaTime;
+                _distanceAttackChanceBuffer -= Time.deltaTime;
             }
             else
             {
@@ -227,7 +227,7 @@ public class CreepBehavior_StandardCreep : CreepBehavior
 
                 if (_currentAttackRateBuffer > 0f)
                 {
-                    _currentAttackRateBuffer -= Time.fixedDeltaTime;
+                    _currentAttackRateBuffer -= Time.deltaTime;
                 }
                 else
                 {
@@ -249,7 +249,7 @@ public class CreepBehavior_StandardCreep : CreepBehavior
 
                 if (_freezeRotationTimer > 0)
                 {
-                    _freezeRotationTimer -= Time.fixedDeltaTime;
+                    _freezeRotationTimer -= Time.deltaTime;
                 }
                 else
                 {
@@ -258,7 +258,7 @@ public class CreepBehavior_StandardCreep : CreepBehavior
 
                 if (_freezeMovementTimer > 0)
                 {
-                    _freezeMovementTimer -= Time.fixedDeltaTime;
+                    _freezeMovementTimer -= Time.deltaTime;
                 }
                 else
                 {
