@@ -10,10 +10,13 @@ public class CreepTests : GameDriver
         Player _player = Enter_Hub();
         Creep _slime = Object.FindObjectsOfType<Creep>()[0];
         CreepSpawner _spawner = _slime._parentCreepSpawner;
+        int Parts(string _name) => System.Array.FindAll(_slime.GetComponentsInChildren<Transform>(true), x => x.name == _name).Length;
+        int _spawnIns = Parts("_spawnInEffect(Clone)");
         _slime.transform.position += new Vector3(4f, 0f, 0f);
         Kill_Slime(_player);
         Assert.True(_slime._statusEntity._isDead);
         Assert.Equal(1, _spawner._currentKillCount);
+        Assert.Equal(_spawnIns, Parts("_spawnInEffect(Clone)")); // its death plays no spawning in
 
         _player.transform.position = new Vector3(-20f, 0f, -20f);
         Play("frames 60");
@@ -28,6 +31,7 @@ public class CreepTests : GameDriver
         Assert.Null(_slime._aggroedNetObj);
         Assert.Empty(_slime._creepThreatSlots);
         Assert.True(Vector3.Distance(_spawner._spawnPositions[0].position, _slime.transform.position) < 1.5f);
+        Assert.Equal(1, Parts(_slime._scriptCreep._model.name + "_Model")); // it wears the one model it came with
     }
 
     [Fact]
@@ -144,7 +148,7 @@ public class CreepTests : GameDriver
     }
 
     [Fact]
-    public void DayNight_TheFieldsNightSpawnerSpawnsItsSlimeAtNightfall_AndRemovesItAtDawn()
+    public void DayNight_TheFieldsNightSpawnerSpawnsItsSlimeAtNightfall_AndRemovesItAtDawn_APlayerInATimedSpawnersRadiusBringsNoMore()
     {
         Player _player = Enter_Map(GameStart._fieldScene, "fieldSpawn", ZoneDifficulty.NORMAL);
         CreepSpawner _spawner = System.Array.Find(Object.FindObjectsOfType<CreepSpawner>(), x => x.name == "_nightSlimeSpawner");
@@ -162,6 +166,13 @@ public class CreepTests : GameDriver
         Assert.Equal(WorldTime.DAY, _spawner._mapInstance._instanceWorldTime);
         Assert.Empty(_spawner._spawnedCreeps);
         Assert.True(_slime == null);
+
+        // a timed spawner's creeps come by its clock alone: a player walking into its radius brings no more
+        CreepSpawner _daySpawner = System.Array.Find(Object.FindObjectsOfType<CreepSpawner>(), x => x.name == "_SlimeDivaSpawner");
+        _daySpawner._spawnerWorldTime = WorldTime.DAY;
+        _player.transform.position = _daySpawner.transform.position + new Vector3(0f, 0f, 5f);
+        Play("frames 30");
+        Assert.Single(_daySpawner._spawnedCreeps);
     }
 
     [Fact]
@@ -208,7 +219,7 @@ public class CreepTests : GameDriver
         Creep _creep = System.Array.Find(Object.FindObjectsOfType<Creep>(), x => x._scriptCreep._creepName == _name);
         StatusEntity _health = _player._statusEntity;
         if (_creep._creepBehavior is CreepBehavior_kingGolem)
-            Assert.False(Acted(_creep._creepBehavior)); // asleep until a player comes
+            Assert.False(Acted(_creep._creepBehavior) || _creep.transform.Find("_eyeGlow").gameObject.activeSelf); // asleep, its eyes dark, until a player comes
         _player.transform.position = _creep.transform.position + new Vector3(0f, 0f, 5f);
         bool _acted = false;
         for (int i = 0; i < 300 && !(_acted && (_health._currentHealth < _health._maxHealth || _name == "Carbuncle" && i > 60)); i++)
@@ -222,6 +233,8 @@ public class CreepTests : GameDriver
         }
         Assert.True(_acted);
         Assert.Equal(_name == "Carbuncle", _health._currentHealth == _health._maxHealth);
+        if (_creep._creepBehavior is CreepBehavior_kingGolem)
+            Assert.True(_creep.transform.Find("_eyeGlow").gameObject.activeSelf); // woken, its eyes glow
 
         int _exp = _player._pStats._currentExp + 100 * _player._pStats._currentLevel;
         _creep._statusEntity.Take_Damage(new DamageStruct { _netObj = _player.netIdentity, _damageValue = 10000 });
