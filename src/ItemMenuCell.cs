@@ -273,12 +273,15 @@ public class ItemMenuCell : TabMenuCell {
         _isDroppingItem = true;
         int _quantity = int.Parse(_itemCell_quantityDropInputField.text);
         ItemData _dropItem = _selectedItemListDataEntry._itemData;
+        bool _dropsWholeStack = _quantity >= _dropItem._quantity;
 
         PromptCmd_DropItem(_quantity, _dropItem);
 
         Cancel_QuantityPrompt();
         Cancel_ItemPromptWindow();
-        Destroy_ItemCells_SingleListData(_dropItem);
+        // part of a stack dropped keeps its row, the rest still held
+        if (_dropsWholeStack)
+            Destroy_ItemCells_SingleListData(_dropItem);
         Close_ItemTooltip();
     }
     public void PromptCmd_DropItem(int _quantity, ItemData _itemData) {

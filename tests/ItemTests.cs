@@ -253,6 +253,16 @@ public class ItemTests : GameDriver
         Play("frames 40");
         Pick_Up(Drops("Slime Gel")[0]);
         Assert.Equal(5, _inventory.Find_ItemByName("Slime Gel")._quantity);
+
+        // dropped from the item menu: part of the stack keeps its row, the whole of it takes the row away
+        ItemMenuCell _menu = _player.GetComponentInChildren<ItemMenuCell>();
+        Play("key I", "frames 2", "call ItemMenuCell.Init_InventoryTab 2", "call ItemMenuCell.Init_ItemPromptWindow _itemListEntry(Clone)",
+            "call ItemMenuCell.Enable_QuantityPrompt", "type _itemCell_quantityDropInputField 1", "call ItemMenuCell.PromptButton_DropItem", "frames 2");
+        Assert.Equal(4, _inventory.Find_ItemByName("Slime Gel")._quantity);
+        Assert.Equal("Slime Gel", Assert.Single(_menu._itemCell_tradeContent.GetComponentsInChildren<ItemListDataEntry>())._dataNameText.text);
+        Play("call ItemMenuCell.Init_ItemPromptWindow _itemListEntry(Clone)", "call ItemMenuCell.Enable_QuantityPrompt", "call ItemMenuCell.PromptButton_DropItem", "frames 2");
+        Assert.Null(_inventory.Find_ItemByName("Slime Gel"));
+        Assert.Empty(_menu._itemCell_tradeContent.GetComponentsInChildren<ItemListDataEntry>());
     }
 
     [Fact]
