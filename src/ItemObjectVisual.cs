@@ -263,7 +263,7 @@ public partial class ItemObjectVisual : MonoBehaviour
 			}
 
 			// TEXTURE SCRIPTABLE EQUIPMENT
-			Material _vismat = _itemObjectParticle.GetComponent<MeshRenderer>().material;
+			Material _vismat = _itemObjectParticle.GetComponent<Renderer>().material;
 			
 			// APPLY ARMOR COLOR
 			if(_itemObject._foundItem is ScriptableArmor _armor && _armor._armorTexture != null)
