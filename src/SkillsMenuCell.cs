@@ -183,7 +183,7 @@ public class SkillsMenuCell : TabMenuCell
 
         if (_value >= 10) {
             _skillsCell_classHeader.text = "Sub-Class Skills";
-            _value -= 1;
+            _value -= 10;
         } else {
             _skillsCell_classHeader.text = "Class Skills";
         }

@@ -206,6 +206,10 @@ public class SkillTests : GameDriver
         Assert.True(_menu.GetComponent<MenuElement>().isEnabled);
         Assert.Equal(new[] { "Slash (Rank 1)", "Ward (Rank 1)" }, System.Array.ConvertAll(_menu.GetComponentsInChildren<SkillListDataEntry>(), _row => _row._dataNameText.text));
         Assert.Contains(_menu.GetComponentsInChildren<Text>(), _text => _text.text == "Available Skill Points: " + _player._pStats._currentSkillPoints);
+        // the sub-class tab's button shows the tier-two skills under its own header
+        Play("call SkillsMenuCell.Select_SkillTab 12");
+        Assert.Equal(SkillTier.TIER2, _menu._currentSkillTab);
+        Assert.Contains(_menu.GetComponentsInChildren<Text>(), _text => _text.text == "Sub-Class Skills");
 
         ActionBarManager _bar = ActionBarManager._current;
         Assert.Equal("Alpha2", _bar._actionSlots[1]._actionSlotHotkey.text);
