@@ -55,6 +55,8 @@ public class TargetInfoDisplayManager : MonoBehaviour
             return;
         }
 
+        // a target neither player nor creep leaves no status entity to show
+        _setStatusEntityTarget = null;
         if (Player._mainPlayer._pTargeting._targetedEntity.GetComponent<Player>() != null)
             Player._mainPlayer._pTargeting._targetedEntity.GetComponent<Player>().TryGetComponent(out _setStatusEntityTarget);
         else if (Player._mainPlayer._pTargeting._targetedEntity.GetComponent<Creep>() != null)
