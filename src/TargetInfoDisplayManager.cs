@@ -121,6 +121,10 @@ public class TargetInfoDisplayManager : MonoBehaviour
             _reloadConditionList.Add(_condition);
         }
 
+        // another target's conditions, or one condition swapped for another at the same count, are listed afresh
+        if (!_cachedConditionData.TrueForAll(_reloadConditionList.Contains))
+            _cachedConditionData.Clear();
+
         if (_cachedConditionData.Count != _reloadConditionList.Count)
         {
             Clear_ConditionGrid();

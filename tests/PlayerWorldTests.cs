@@ -171,6 +171,17 @@ public class PlayerWorldTests : GameDriver
         Assert.Equal("Lvl: 2", _panel._targetLevelCounter.text);
         Assert.InRange(_panel._targetHealthFill.fillAmount, 0.95f, 1f);
 
+        // its conditions show as icons, each following its condition: one ended and another begun at the same count too
+        StatusEntity _slime = _player._pTargeting._targetedEntity;
+        ConditionSlot _fortify = new ConditionSlot { _scriptableCondition = Resources.Load<ScriptableCondition>("Conditions/Fortify"), _chance = 1f };
+        _slime.Apply_Condition(_fortify, true, null, default);
+        Play("frames 2");
+        Assert.Same(_slime._conditionalData[0], Assert.Single(_panel._conditionDataEntries)._conditionData);
+        _slime.Remove_Condition(_slime._conditionalData[0]);
+        _slime.Apply_Condition(_fortify, true, null, default);
+        Play("frames 2");
+        Assert.Same(_slime._conditionalData[0], Assert.Single(_panel._conditionDataEntries)._conditionData);
+
         Place(_player, new Vector3(0f, 0f, -40f));
         Assert.Null(_player._pTargeting._targetedEntity);
         Assert.Equal(0f, _panel._displayGroup.alpha);
