@@ -55,6 +55,8 @@ public class TargetInfoDisplayManager : MonoBehaviour
             return;
         }
 
+        // a target neither player nor creep leaves no status entity to show
+        _setStatusEntityTarget = null;
         if (Player._mainPlayer._pTargeting._targetedEntity.GetComponent<Player>() != null)
             Player._mainPlayer._pTargeting._targetedEntity.GetComponent<Player>().TryGetComponent(out _setStatusEntityTarget);
         else if (Player._mainPlayer._pTargeting._targetedEntity.GetComponent<Creep>() != null)
@@ -118,6 +120,10 @@ public class TargetInfoDisplayManager : MonoBehaviour
         {
             _reloadConditionList.Add(_condition);
         }
+
+        // another target's conditions, or one condition swapped for another at the same count, are listed afresh
+        if (!_cachedConditionData.TrueForAll(_reloadConditionList.Contains))
+            _cachedConditionData.Clear();
 
         if (_cachedConditionData.Count != _reloadConditionList.Count)
         {
