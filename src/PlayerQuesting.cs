@@ -51,7 +51,8 @@ public partial class PlayerQuesting : NetworkBehaviour
     [TargetRpc]
     public void Target_LoadQuestProgressProfile()
     {
-        _finishedQuests = new Dictionary<string, ScriptableQuest>();
+        if (_finishedQuests == null)
+            _finishedQuests = new Dictionary<string, ScriptableQuest>();
 
         Init_QueryQuestProgressDataToServer();
 
@@ -335,13 +336,14 @@ public partial class PlayerQuesting : NetworkBehaviour
             yield break;
 
         _isAutoCompletingQuest = true;
+        QuestProgressStruct _progress = _questProgressData[_index];
 
         // Send kill info
-        for (int i = 0; i < _questProgressData[_index]._scriptableQuest._questObjective._questCreepRequirements.Length; i++)
+        for (int i = 0; i < _progress._scriptableQuest._questObjective._questCreepRequirements.Length; i++)
         {
-            string _name = _questProgressData[_index]._scriptableQuest._questObjective._questCreepRequirements[i]._questCreep._creepName;
-            int _kills = _questProgressData[_index]._creepKillProgressValues[i];
-            int _killLimit = _questProgressData[_index]._scriptableQuest._questObjective._questCreepRequirements[i]._creepsKilled;
+            string _name = _progress._scriptableQuest._questObjective._questCreepRequirements[i]._questCreep._creepName;
+            int _kills = _progress._creepKillProgressValues[i];
+            int _killLimit = _progress._scriptableQuest._questObjective._questCreepRequirements[i]._creepsKilled;
 
             string note = "<color=#910231>[x]</color> <i>" + _name + "</i> - " + _kills + "/" + _killLimit;
 
@@ -353,6 +355,11 @@ public partial class PlayerQuesting : NetworkBehaviour
 
 
         _isAutoCompletingQuest = false;
+
+        // the quest's place in the log, which an abandon or another completion may have moved meanwhile
+        _index = _questProgressData.IndexOf(_progress);
+        if (_index < 0)
+            yield break;
 
         // Cleanup Quest
         Client_CompleteQuest(_index);
@@ -397,6 +404,11 @@ public partial class PlayerQuesting : NetworkBehaviour
         ScriptableQuest _q = GameManager._current.LocateQuest(_questTag);
 
         if (_q == null)
+            return;
+
+        // only a quest held in the player's log and at its goal pays
+        int _index = _questProgressData.FindIndex(_p => _p._questTag == _questTag);
+        if (_index < 0 || !CheckKillLimits(_index))
             return;
 
         // a quest's rewards are granted once, a repeatable quest's each time

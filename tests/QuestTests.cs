@@ -40,7 +40,11 @@ public class QuestTests : GameDriver
     public void KillQuest_TheKillCompletesIt_ItsRewardsArePaidOnce_AndItCountsAsFinished()
     {
         Enter();
+        // the reward command pays nothing for a quest not held, nor for one held short of its goal
+        Play("call PlayerQuesting.Cmd_InitServersideQuestRewards Slime Cull", "frames 2");
         Visit("_slimeCullGiver");
+        Play("call PlayerQuesting.Cmd_InitServersideQuestRewards Slime Cull", "frames 2");
+        Assert.Equal(0, _player._pInventory._heldCurrency);
         int _exp = 100 * (_player._pStats._currentLevel - 1) + _player._pStats._currentExp;
         Kill_Slime(_player);
 
