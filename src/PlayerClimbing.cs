@@ -117,11 +117,11 @@ public class PlayerClimbing : NetworkBehaviour
         }
 
         // check valid surface contact
-        if (Physics.Raycast((transform.position + transform.up) + -transform.up, -Vector3.up * 0.5f))
+        if (Physics.Raycast((transform.position + transform.up) + -transform.up, -Vector3.up, 0.5f))
         {
             // player is grounded
             // make sure the grounded is something we can stand on
-            if (_parentGroundTypeObject._canLedgeClimb)
+            if (_parentGroundTypeObject != null && _parentGroundTypeObject._canLedgeClimb)
             {
                 return;
             }

@@ -42,11 +42,15 @@ public class PlayerWorldTests : GameDriver
         Play("key Space", "frames 3");
         Assert.Equal(1, _player._pVisual._visualAnimator.GetInteger("doubleJumps"));
         Assert.True(_player._pMove._jumpVelocity > 7f);
+        Assert.Null(_player._pMove._pClimb._parentGroundTypeObject); // high above the ground, none under foot
 
         Play("frames 300");
         Assert.True(_player._pMove._playerController.isGrounded);
         Assert.Equal(0f, _player.transform.position.y, 3);
         Assert.Equal(0, _player._pMove._currentJumps);
+
+        // a jump from the hub's chest, which is no ground of the map, goes without a fault
+        Assert.DoesNotContain("Exception", Output_Of(() => { Place(_player, new Vector3(-4f, 1.2f, 4f)); Play("key Space", "frames 30"); }));
     }
 
     [Fact]
