@@ -139,12 +139,14 @@ public partial class PlayerTargeting : NetworkBehaviour {
             _targetDistance = Vector3.Distance(_singledEntity.transform.position, camFunc._cam.transform.position);
 
             // Finds creep from distance
+            // in view when the first solid thing the ray meets is an entity, no wall
             RaycastHit _hit;
 
             if (Physics.Raycast(
                 camFunc._cam.transform.position,
                 _direction,
-                out _hit))
+                out _hit, Mathf.Infinity, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore)
+                && _hit.collider.GetComponentInParent<StatusEntity>() != null)
             {
                 if (_targetDistance <= _player._pCombat._maxAttackRange.radius 
                     * camFunc._cam_screenshakeAvg)

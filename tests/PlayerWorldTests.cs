@@ -182,5 +182,11 @@ public class PlayerWorldTests : GameDriver
         // too far to pick
         Play("key Tab", "frames 2");
         Assert.Null(_player._pTargeting._targetedEntity);
+
+        // in range, but behind the hub's chest
+        Object.FindObjectsOfType<Creep>()[0].transform.position = new Vector3(-4f, 0f, 5.5f);
+        Place(_player, new Vector3(-6f, 0f, -7f));
+        Play("key Tab", "frames 2");
+        Assert.Null(_player._pTargeting._targetedEntity);
     }
 }
