@@ -580,8 +580,8 @@ public partial class PlayerMove : NetworkBehaviour
                         _worldSpaceInput.Normalize();
 
                         // @Stops player from moving backwards while locking strafe state. Use this until animations added for backwards
-                        if(_strafeToggle && _worldSpaceInput.z < 0)
-                            _worldSpaceInput.z = 0;
+                        if(_strafeToggle && InputControlManager.current.vert_input < 0)
+                            _worldSpaceInput = transform.right * Vector3.Dot(_worldSpaceInput, transform.right);
                     }
                     else
                     {
@@ -932,6 +932,7 @@ public partial class PlayerMove : NetworkBehaviour
     {
         // Setup
         _attackForce = _applyForce;
+        _attackForceDampen = 0; // the last force's dampen, which would hold this one still
 
         // Ensure Expiry time between attack forces
         yield return new WaitForEndOfFrame();
@@ -972,7 +973,7 @@ public partial class PlayerMove : NetworkBehaviour
             Vector3 dashMove = new Vector3(_attackForceInput.x, 0, _attackForceInput.z).normalized;
             float speed = dashMove.magnitude / Time.deltaTime * _attackForce * (_movSpeed > 0 ? (_movSpeed / 3f) : (0.75f / 3f)) + (_movSpeed * 0.05f);
 
-            Vector3 moveDirection = dashMove * speed * Time.fixedDeltaTime;
+            Vector3 moveDirection = dashMove * speed * Time.deltaTime;
 
             // When Damp active, apply no force
             if (_attackForceDampen > 0)
@@ -982,7 +983,7 @@ public partial class PlayerMove : NetworkBehaviour
 
             _playerController.Move(moveDirection);
 
-            _attackForce -= _attackForceDampen * Time.fixedDeltaTime;
+            _attackForce -= _attackForceDampen * Time.deltaTime;
 
             // -- End Attack Force Controller--
         }
