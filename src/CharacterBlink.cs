@@ -14,6 +14,7 @@ public class CharacterBlink : MonoBehaviour
         } else
             {
                 _blinkBuffer -= Time.deltaTime;
+                _eyeRender.SetBlendShapeWeight(0, 0f); // the eyes open again after the blink's frame
             }
     }
 

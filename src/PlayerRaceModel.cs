@@ -194,7 +194,7 @@ public partial class PlayerRaceModel : MonoBehaviour
         {
             _currentEyeConditionBuffer -= 1 * Time.deltaTime;
         }
-        else
+        else if (!_eyeConditionIsInfinite)
         {
             if (_currentEyeCondition != EyeCondition.Center)
             {
@@ -207,7 +207,7 @@ public partial class PlayerRaceModel : MonoBehaviour
         {
             _currentMouthConditionBuffer -= 1 * Time.deltaTime;
         }
-        else
+        else if (!_mouthConditionIsInfinite)
         {
             if (_currentMouthCondition != MouthCondition.Closed)
             {
@@ -270,6 +270,7 @@ public partial class PlayerRaceModel : MonoBehaviour
         _currentMouthCondition = MouthCondition.Closed;
         _currentEyeCondition = EyeCondition.Center;
         _restBlink = false;
+        _eyeConditionIsInfinite = _mouthConditionIsInfinite = false;
         SetEyeIndex = _setEyeIndex;
     }
 
@@ -279,7 +280,8 @@ public partial class PlayerRaceModel : MonoBehaviour
         // Check combat state Handle
         if (_player._pCombat._currentSheathCondition == WeaponSheatheCondition.UNSHEATHED)
         {
-            ResetRestBlink();
+            if (_restBlink)
+                ResetRestBlink();
             return;
         }
 
@@ -291,11 +293,14 @@ public partial class PlayerRaceModel : MonoBehaviour
                 _currentMouthCondition = MouthCondition.Open;
                 _currentEyeCondition = EyeCondition.Closed;
                 _restBlink = true;
+                // held while the rest lasts, not cleared by their zero buffers
+                _eyeConditionIsInfinite = _mouthConditionIsInfinite = true;
             }
         }
         else
         {
-            ResetRestBlink();
+            if (_restBlink)
+                ResetRestBlink();
         }
     }
 
