@@ -35,6 +35,10 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
     public PlayerCombat _pCombat;
     public RenderModify _rendModify;
     /// <summary>
+    /// The equipment the model shows, as Awake and Start choose it.
+    /// </summary>
+    public System.Collections.Generic.Dictionary<string, EquipData> _displayEquips;
+    /// <summary>
     /// When set, and when RenderModify has no inventory override, the inventory comes from the
     /// local player's PlayerEquipment instead of _pEquip.
     /// </summary>
@@ -162,6 +166,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
 
         else if (_rendModify._scriptInventoryOverride != null)
             _inv = _rendModify._scriptInventoryOverride;
+        _displayEquips = _inv;
     }
 
     /// <summary>
@@ -181,6 +186,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
             _inv = NetworkClient.localPlayer.GetComponent<PlayerEquipment>()._equips;
         else if (_rendModify._scriptInventoryOverride != null)
             _inv = _rendModify._scriptInventoryOverride;
+        _displayEquips = _inv;
     }
 
     public void Update()
@@ -235,7 +241,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
 
     public void Apply_HelmDisplay()
     {
-        if (_helmMesh == null || !_pEquip._equips.TryGetValue("Helm", out EquipData _equip)) return;
+        if (_helmMesh == null || !_displayEquips.TryGetValue("Helm", out EquipData _equip)) return;
         _helmMesh.mesh = ((ScriptableHelm)(_equip._vanityEquip ?? _equip._scriptableEquip))._helmOverrideMesh;
         _helmMesh.GetComponent<MeshRenderer>().enabled = !_hideHelmVisual;
         _helmDye = Apply_ArmorDye(_helmMesh.GetComponent<MeshRenderer>(), _helmDyeIndex);
@@ -243,7 +249,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
 
     public void Apply_ChestpieceDisplay()
     {
-        if (!_pEquip._equips.TryGetValue("Chest", out EquipData _equip)) return;
+        if (!_displayEquips.TryGetValue("Chest", out EquipData _equip)) return;
         _cachedChestpiece = (ScriptableChestpiece)(_equip._vanityEquip ?? _equip._scriptableEquip);
         if (_chestPieceMeshRender != null) _chestPieceMeshRender.enabled = !_hideChestVisual;
         if (_chestPieceMeshRender != null) _chestDye = Apply_ArmorDye(_chestPieceMeshRender, _chestDyeIndex);
@@ -251,7 +257,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
 
     public void Apply_LeggingsDisplay()
     {
-        if (!_pEquip._equips.TryGetValue("Leggings", out EquipData _equip)) return;
+        if (!_displayEquips.TryGetValue("Leggings", out EquipData _equip)) return;
         _cachedLegs = (ScriptableArmor)(_equip._vanityEquip ?? _equip._scriptableEquip);
         if (_legPieceMeshRender_01 != null) _legPieceMeshRender_01.enabled = !_hideLeggingsVisual;
         if (_legPieceMeshRender_01 != null) _legsDye = Apply_ArmorDye(_legPieceMeshRender_01, _legsDyeIndex);
@@ -259,7 +265,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
 
     public void Apply_CapeDisplay()
     {
-        if (_capeMeshRender == null || !_pEquip._equips.TryGetValue("Cape", out EquipData _equip)) return;
+        if (_capeMeshRender == null || !_displayEquips.TryGetValue("Cape", out EquipData _equip)) return;
         _capeMeshRender.sharedMesh = ((ScriptableCape)(_equip._vanityEquip ?? _equip._scriptableEquip))._capeMesh;
         _capeMeshRender.enabled = !_hideCapeVisual;
         Apply_ArmorDye(_capeMeshRender, _capeDyeIndex);
@@ -286,7 +292,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
     public void Remove_HelmDisplay()
     {
         if (_helmMesh != null)
-            _helmMesh.mesh = _pEquip._equips.ContainsKey("Helm") ? ((ScriptableHelm)_pEquip._equips["Helm"]._scriptableEquip)._helmOverrideMesh : null;
+            _helmMesh.mesh = _displayEquips.ContainsKey("Helm") ? ((ScriptableHelm)_displayEquips["Helm"]._scriptableEquip)._helmOverrideMesh : null;
 
         if (_helmMesh != null && _helmMesh.GetComponent<MeshRenderer>())
             _helmMesh.GetComponent<MeshRenderer>().enabled = false;
