@@ -301,6 +301,9 @@ public class PlayerStats : NetworkBehaviour {
     {
         if (_classTier < 0)
             return false;
+        // a class that does not exist, or a tier past its last, is never given
+        if (!(GameManager._current.LocateClass(_classTag) is ScriptablePlayerBaseClass _baseClass) || _classTier >= _baseClass._playerClassTiers.Length)
+            return false;
 
         List<string> _errors = new List<string>();
 
@@ -353,6 +356,10 @@ public class PlayerStats : NetworkBehaviour {
     }
     [Command] public void Cmd_RequestClass(string _classTag, int _classTier)
     {
+        // the server asks the same of a request as the client's prompt does
+        if (!Check_RequestForClass(_classTag, _classTier, false))
+            return;
+
         // Applies Class Changes to Player
         Apply_RequestClass(_classTag, _classTier);
 

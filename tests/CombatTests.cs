@@ -133,8 +133,13 @@ public class CombatTests : GameDriver
         _player._pInventory.Cmd_UseItem(_slot);
         Assert.Equal("", _stats._syncClass);
         Assert.Equal(_slot + 1, _player._pInventory._inventorySlots.Count);
+        // a client's own class request is held to the same rules, and to the class's tiers
+        Play("call PlayerStats.Cmd_RequestClass Guardian 0", "frames 2");
+        Assert.Equal("", _stats._syncClass);
 
         _stats._currentLevel = 2;
+        Play("call PlayerStats.Cmd_RequestClass Guardian 1", "frames 2");
+        Assert.Equal("", _stats._syncClass);
         _player._pInventory.Cmd_UseItem(_slot);
         Play("frames 2");
         Assert.Equal("Guardian", _stats._class._className);
