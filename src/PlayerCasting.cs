@@ -310,6 +310,9 @@ public class PlayerCasting : NetworkBehaviour
     {
         // iterate in parent skill
         {
+            // an empty slot, or one whose skill is not learned, has no rank to raise
+            if (_skillLoadoutSlots[_index]._skillStructIndex < 0)
+                return;
 
             // get the current rank
             int _currentRank = _playerSkillStructs[_skillLoadoutSlots[_index]._skillStructIndex]._rank;
@@ -375,7 +378,7 @@ public class PlayerCasting : NetworkBehaviour
     [ClientCallback]
     public void Client_SkillControl()
     {   
-        if(_cachedInput == KeyCode.P)
+        if(_cachedInput == KeyCode.P && _skillLoadoutSlots[9]._scriptSkill)
         {
             var go = GameObject.Find(_skillLoadoutSlots[9]._scriptSkill._skillName + " " + GetComponent<NetworkIdentity>().netId);
             if(go)
@@ -450,6 +453,9 @@ public class PlayerCasting : NetworkBehaviour
         {
             ATTEMPT_TO_CAST--;
             Client_SelectSkill(_index);
+            // selected: its cast is on its way, the queue is done
+            if (_castInput)
+                yield break;
             yield return new WaitForSeconds(.1f);
         }
     }
@@ -566,14 +572,23 @@ public class PlayerCasting : NetworkBehaviour
     [Command]
     public void Cmd_InitSkill(string _skillName, int _rank, int _cooldownIndex)
     {
+        // the server's copy casts the skill and slot that the client chose, at the rank learned for the slot
+        _currentCastSkill = GameManager._current.LocateSkill(_skillName);
+        _currentCoolDownIndex = _cooldownIndex;
+        _currentCastRank = Get_SlotRank(_cooldownIndex);
+
         // send to all other connections
-        Rpc_InitSkill(_skillName);
+        Rpc_InitSkill(_skillName, _currentCastRank, _cooldownIndex);
     }
 
     [ClientRpc]
     // all NIDs, caching the skill name, so that you can query the database of all possible skill options
-    public void Rpc_InitSkill(string _skillName)
+    public void Rpc_InitSkill(string _skillName, int _rank, int _cooldownIndex)
     {
+        // each client's copy takes the caster's slot and rank
+        _currentCoolDownIndex = _cooldownIndex;
+        _currentCastRank = _rank;
+
         // search a valid skill from target name
         ScriptableSkill _foundSkill = GameManager._current.LocateSkill(_skillName);
 
@@ -599,7 +614,7 @@ public class PlayerCasting : NetworkBehaviour
         }
 
         // if we cast the health spell make the recall unable to cast again
-        if (_skillLoadoutSlots[_currentCoolDownIndex]._scriptSkill._skillName == "Heal_0")
+        if (_foundSkill._skillName == "Heal_0")
         {
             _recallCurrentCooldown = _recallCooldown;
         }
@@ -691,7 +706,7 @@ public class PlayerCasting : NetworkBehaviour
     //  this is a command, because we need it to go out to all other ownerships since we modify the skill slots on other players
     public void Cmd_SpawnEarlySkillObj()
     {
-        Rpc_SpawnEarlySkillObj(_currentCoolDownIndex);
+        Rpc_SpawnEarlySkillObj(_currentCastRank);
     }
 
     [ClientRpc]

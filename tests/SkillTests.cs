@@ -44,6 +44,14 @@ public class SkillTests : GameDriver
         Play("frames 30");
         int _damage = GameManager._current._statLogics.Calc_DMG(_player._pStats._statStruct._attackPower, _slime._statStruct._defense);
         Assert.Equal(_slime._statusEntity._maxHealth - _damage, _slime._statusEntity._currentHealth);
+
+        // its key bound to P, with no skill in the interrupt slot, the slot casts by P
+        InputControlManager.current.actionBar_0 = KeyCode.P;
+        _status._applyNaturalRegen = false;
+        Play("frames 150");
+        _mana = _status._currentMana;
+        Play("key P", "frames 2");
+        Assert.Equal(_mana - 10, _status._currentMana);
     }
 
     [Fact]
@@ -143,6 +151,9 @@ public class SkillTests : GameDriver
         _player._pStats._currentSkillPoints = 1;
         _casting.Upgrade_SkillRank(0);
         Assert.Equal(2, _casting._playerSkillStructs.Find(_skill => _skill._skillName == "Slash")._rank);
+        // an empty slot has no rank to raise
+        Assert.DoesNotContain("Exception", Output_Of(() => Play("call PlayerCasting.Upgrade_SkillRank 3")));
+        Assert.Equal(1, _player._pStats._currentSkillPoints);
     }
 
     [Fact]
