@@ -234,9 +234,11 @@ public class PlayerCombat : NetworkBehaviour
 
                 _blockControlBuffer = 0.25f;
                 _pVisual._visualAnimator.SetBool("isBlocking", !_isBlocking);
+                // read before the command: a client's synced value changes only later, the host's at once
+                bool _isEnteringBlock = !_isBlocking;
                 Cmd_ApplyBlockCondition(!_isBlocking);
 
-                if (_isBlocking)
+                if (_isEnteringBlock)
                 {
 
                     _pVisual._visualAnimator.SetInteger("_blockingParryEntry", 0);
@@ -269,7 +271,7 @@ public class PlayerCombat : NetworkBehaviour
 
     public bool CanUnsheathWeapon()
     {
-        if (_currentSheathCondition == WeaponSheatheCondition.SHEATHED && !_isBlocking &&
+        if (_currentSheathCondition == WeaponSheatheCondition.SHEATHED && _isBlocking &&
             !_weaponSwapQueued || _equippedWeapon == null)
         {
             return false;
@@ -448,7 +450,8 @@ public class PlayerCombat : NetworkBehaviour
     [ClientCallback]
     public void Client_Handle_QuickSwapWeaponControl()
     {
-        if (_equippedWeapon == null || _equippedWeapon._useAltWeaponType == false ||
+        // an empty alternate hand swaps back to the main weapon
+        if (_equippedWeapon == null && !_isUsingAltWeapon || _equippedWeapon != null && _equippedWeapon._useAltWeaponType == false ||
             _switchWeaponBuffer > 0 || _isChargingWeapon || _isBlocking)
         {
             return;
@@ -626,7 +629,7 @@ public class PlayerCombat : NetworkBehaviour
     {
         _withinAttackQueue = false;
 
-        if (_equippedWeapon._useAltWeaponType == false)
+        if (_equippedWeapon == null || _equippedWeapon._useAltWeaponType == false)
         {
             _isUsingAltWeapon = false;
         }
@@ -656,7 +659,7 @@ public class PlayerCombat : NetworkBehaviour
             CombatInterrupt();
         }
 
-        if (_equippedWeapon._useAltWeaponType == false)
+        if (_equippedWeapon == null || _equippedWeapon._useAltWeaponType == false)
         {
             _isUsingAltWeapon = false;
             _pVisual.Set_WeaponEquipSide(_isUsingAltWeapon);

@@ -254,6 +254,22 @@ public class CombatTests : GameDriver
     }
 
     [Fact]
+    public void SwapKey_SwapsToTheEmptyAlternateHandAndBack_AnInterruptOfTheUnarmedHandDrawsTheMainWeapon()
+    {
+        PlayerCombat _combat = Enter_Hub()._pCombat;
+        Play("key V", "frames 2");
+        Assert.Null(_combat._equippedWeapon);
+
+        Play("call PlayerCombat.Cmd_InterruptCombat true", "frames 2");
+        Assert.Equal(("Wooden Sword", WeaponSheatheCondition.UNSHEATHED), (_combat._equippedWeapon?._itemName, _combat._currentSheathCondition));
+
+        Play("call PlayerCombat.Cmd_SheatheWeapon SHEATHED", "frames 60", "key V", "frames 60");
+        Assert.Null(_combat._equippedWeapon);
+        Play("key V", "frames 2");
+        Assert.Equal("Wooden Sword", _combat._equippedWeapon?._itemName);
+    }
+
+    [Fact]
     public void BeHit_TheCreepsHitHurts_IFramesStopTheNext_ABlockTakesItOnStamina()
     {
         Player _player = Enter_Hub();
