@@ -26,6 +26,7 @@ public class SkillBehavior_bombtrap : SkillObjectBehavior
     public float _gravityAdd;
     public bool _isBombDiscovered;
     public bool _isBombSet;
+    public bool _isBombSetting;
     public bool _isGrounded;
 
     [Space]
@@ -43,6 +44,8 @@ public class SkillBehavior_bombtrap : SkillObjectBehavior
     }
     public IEnumerator Init_BombSet()
     {
+        // started once: the bomb is being set
+        _isBombSetting = true;
         SpawnStartVfx(_bombVisual, transform.position, transform.localRotation.eulerAngles, Mathf.NegativeInfinity, false);
 
         yield return new WaitForSeconds(_timeForBombSet);
@@ -51,7 +54,7 @@ public class SkillBehavior_bombtrap : SkillObjectBehavior
     }
     public override void Update_SkillBehavior()
     {
-        if (!_isBombSet && !_isBombDiscovered)
+        if (!_isBombSet && !_isBombDiscovered && !_isBombSetting)
             StartCoroutine(Init_BombSet());
 
         // _gravityAdd is zero on the ground and _setGravityAdd in the air.
@@ -87,6 +90,9 @@ public class SkillBehavior_bombtrap : SkillObjectBehavior
     }
     public IEnumerator Init_BombExplosion()
     {
+        // started once for the flag
+        _setToExplode = false;
+
         // The delay is _timeBeforeExplosion divided by baseCastingStat, plus one second: 4 and 2
         // give 3 seconds.
         var _AddTimeBeforeExplosion = _timeBeforeExplosion / _AbilityEssentialsStats.baseCastingStat + 1;
@@ -95,7 +101,7 @@ public class SkillBehavior_bombtrap : SkillObjectBehavior
 
         yield return new WaitForSeconds(_AddTimeBeforeExplosion);
 
-        _pVisual.Cmd_CrossFadeAnim("idle", 0.1f, 0);
+        _p?._pVisual.Cmd_CrossFadeAnim("idle", 0.1f, 0);
         SpawnStartVfx(_bombExplosionObject, transform.position, Vector3.zero, Mathf.NegativeInfinity, true);
 
         _p?._pSound.Cmd_PlaySound("Explosion", SoundType.VARYING);

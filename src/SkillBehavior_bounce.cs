@@ -40,6 +40,10 @@ public class SkillBehavior_bounce : SkillObjectBehavior
     }
     public override void Update_SkillBehavior()
     {
+        // a wall hit's cooldown runs out
+        if (_hitwallCooldownBuffer > 0)
+            _hitwallCooldownBuffer -= Time.deltaTime;
+
         if (_skillInput_d != 0 || _skillInput_s)
         {
             // While the player is sprinting, held input does nothing.

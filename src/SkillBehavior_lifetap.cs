@@ -42,7 +42,7 @@ public class SkillBehavior_lifetap : SkillObjectBehavior
                 SetEntityCastingState("LifeTap");
             }
         }
-        else if (_skillInput_s || _skillInput_d == 0)
+        else if (_skillInput_s || _skillInput_d != 0)
         {
             // The search radius grows with intelligence: intel 40 gives 10 + 40 × 0.25 = 20 units.
             float _range = 10 + (_p._pStats._statStruct._magicPower * 0.25f);
