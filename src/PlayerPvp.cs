@@ -96,8 +96,7 @@ public class PlayerPvp : NetworkBehaviour
         }
     }
 
-    // Only Local Clients Handlers
-    [ClientCallback]
+    // The local player's flag key and each copy's icon; the server alone keeps the flag's timers and changes its condition
     public void Handle_LocalPvPControl()
     {
         // The flag key turns the flag on, or lets it decay
@@ -105,8 +104,9 @@ public class PlayerPvp : NetworkBehaviour
             Cmd_FlagPvp(_currentVersusCondition != VersusCondition.PVP);
 
         // Arena Timer Counter with automatic begin at set buffer
+        if (isServer)
         if (_arena_autoFlagBuffer == 0)
-        { // Local Events, ensure Server uses separate times and counter
+        { // the server keeps its own times and counter
             if (VersusCondition.PVP == _currentVersusCondition)
             {
                 _arena_autoFlagTimer -= 1;
@@ -119,6 +119,7 @@ public class PlayerPvp : NetworkBehaviour
         }
 
         // If autoFlagTimer0 runs out, set DecayTimer and Apply
+        if (isServer)
         if (_arena_autoFlagTimer <= 0)
         {
             if (VersusCondition.PVP == _currentVersusCondition)
@@ -139,6 +140,7 @@ public class PlayerPvp : NetworkBehaviour
         }
 
         // Reset pvp Decay Params when not in use
+        if (isServer)
         if (_pvpToggleBuffer >= 0)
         {
             _pvpToggleBuffer -= 1f * Time.deltaTime;
