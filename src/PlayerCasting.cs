@@ -839,6 +839,9 @@ public class PlayerCasting : NetworkBehaviour
         {
             foreach (var go in _activeSkillObjects)
             {
+                // a skill object that is gone is passed over
+                if (!go.Value)
+                    continue;
                 if (go.Value.GetComponent<SkillObject>())
                 {
 
@@ -928,6 +931,9 @@ public class PlayerCasting : NetworkBehaviour
         {
             foreach (var go in _activeSkillObjects)
             {
+                // a skill object that is gone is passed over
+                if (!go.Value)
+                    continue;
                 if (go.Value.GetComponent<SkillObject>())
                 {
                     if(go.Value.GetComponent<SkillObject>()._scriptSkill._skillName == _skillName)
