@@ -105,27 +105,31 @@ public class PlayerPvp : NetworkBehaviour
 
         // Arena Timer Counter with automatic begin at set buffer
         if (isServer)
-        if (_arena_autoFlagBuffer == 0)
-        { // the server keeps its own times and counter
-            if (VersusCondition.PVP == _currentVersusCondition)
-            {
-                _arena_autoFlagTimer -= 1;
-                _arena_autoFlagBuffer = -3;
-            }
-        }
-        else if (_arena_autoFlagBuffer > 0)
         {
-            _arena_autoFlagBuffer -= 1 * Time.deltaTime;
+            if (_arena_autoFlagBuffer == 0)
+            { // the server keeps its own times and counter
+                if (VersusCondition.PVP == _currentVersusCondition)
+                {
+                    _arena_autoFlagTimer -= 1;
+                    _arena_autoFlagBuffer = -3;
+                }
+            }
+            else if (_arena_autoFlagBuffer > 0)
+            {
+                _arena_autoFlagBuffer -= 1 * Time.deltaTime;
+            }
         }
 
         // If autoFlagTimer0 runs out, set DecayTimer and Apply
         if (isServer)
-        if (_arena_autoFlagTimer <= 0)
         {
-            if (VersusCondition.PVP == _currentVersusCondition)
+            if (_arena_autoFlagTimer <= 0)
             {
-                _currentVersusCondition = VersusCondition.DECAY;
-                _pvpToggleBuffer = _maxPvpToggleBuffer;
+                if (VersusCondition.PVP == _currentVersusCondition)
+                {
+                    _currentVersusCondition = VersusCondition.DECAY;
+                    _pvpToggleBuffer = _maxPvpToggleBuffer;
+                }
             }
         }
 
@@ -141,15 +145,17 @@ public class PlayerPvp : NetworkBehaviour
 
         // Reset pvp Decay Params when not in use
         if (isServer)
-        if (_pvpToggleBuffer >= 0)
         {
-            _pvpToggleBuffer -= 1f * Time.deltaTime;
-        }
-        else if (VersusCondition.DECAY == _currentVersusCondition)
-        {
-            _currentVersusCondition = VersusCondition.PVE;
-            _arena_autoFlagBuffer = 0;
-            _arena_autoFlagTimer = 0;
+            if (_pvpToggleBuffer >= 0)
+            {
+                _pvpToggleBuffer -= 1f * Time.deltaTime;
+            }
+            else if (VersusCondition.DECAY == _currentVersusCondition)
+            {
+                _currentVersusCondition = VersusCondition.PVE;
+                _arena_autoFlagBuffer = 0;
+                _arena_autoFlagTimer = 0;
+            }
         }
     }
 }
