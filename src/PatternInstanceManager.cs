@@ -203,7 +203,7 @@ public partial class PatternInstanceManager : NetworkBehaviour
                 _setInstanceCreepArenas.Add(arena);
 
                 // Magically add some things to the LootChest at the end of the Arena
-                if (_instanceIndex == _setPattern._setArenas.Length) 
+                if (i == _setPattern._setArenas.Length - 1) 
                 {
                     Transform itemDropChest = arena.gameObject.transform.Find("ItemDropChest");
                     _bossLootChest = itemDropChest.gameObject.GetComponent<ItemDropEntity_Chest>();
@@ -220,7 +220,7 @@ public partial class PatternInstanceManager : NetworkBehaviour
                         var getLength = _setPattern._row_FIRST_JUMPIN_ARENAS.Length - 1;
                         var randomNum = Random.Range(0, getLength + 1);
 
-                        while (arena._setArenaID == randomNum) 
+                        while (getLength > 0 && arena._setArenaID == randomNum) 
                         {
                             randomNum = Random.Range(0, getLength + 1);
                         }
@@ -229,6 +229,7 @@ public partial class PatternInstanceManager : NetworkBehaviour
                         arena._jumpInArenaID = randomNum;
 
                         NetworkServer.Spawn(extraArena);
+                        extraArena.SetActive(true); // spawned, the jump-in arena that its Awake turned off comes on too
 
                         // Magically add some things to the instancedArena
                         CreepArena _arena = extraArena.GetComponent<CreepArena>();
