@@ -183,7 +183,7 @@ public class NetTrigger : NetworkBehaviour, IInteractable
                 if (_triggerBuffer >= 0f)
                     _triggerBuffer += Time.deltaTime;
 
-                if (_triggerBuffer > 0.15f && _triggerEnabled && _timeBeforeEventInvoke > 0f && _timerBuffer == false)
+                if (_triggerBuffer > Mathf.Max(0.15f, _timeBeforeEventInvoke) && _triggerEnabled && _timerBuffer == false)
                 {
                     _triggerBuffer = 0f;
                     _OnTriggerEvent?.Invoke();
@@ -197,7 +197,7 @@ public class NetTrigger : NetworkBehaviour, IInteractable
             if (_playerOnlyTrigger)
             {
                 var getPlayer = other.GetComponent<Player>();
-                if (_timerBuffer == false && getPlayer != null)
+                if (_timerBuffer == false && getPlayer == null)
                     return;
             }
             
@@ -217,7 +217,7 @@ public class NetTrigger : NetworkBehaviour, IInteractable
     [ServerCallback]
     public void OnTriggerExit(Collider other) 
     {
-        if (_playerOnlyTrigger && other.GetComponentInParent<Player>() == null)
+        if (_playerOnlyTrigger && other.GetComponent<Player>() == null)
             return;
 
         if (_resetInvokeOnExit) 
@@ -264,6 +264,7 @@ public class NetTrigger : NetworkBehaviour, IInteractable
             {
                 foreach (var id in getPeers)
                 {
+                    if (id.Value.identity == null) continue; // a peer whose player has not spawned yet has no one to tell
                     getPlayers.Add(id.Value.identity.GetComponent<Player>());
                 }
             }

@@ -158,6 +158,35 @@ public class WorldTests : GameDriver
         Assert.Equal(1, _runs);
     }
 
+    // The field's golem sleeps until its player-only wake trigger goes off for a player standing in it.
+    static CreepBehavior_kingGolem Golem_WokenBy(Player _player, string _setting, object _value)
+    {
+        Play("call Player.Cmd_SceneTransport Field fieldSpawn 1", "frames 120");
+        CreepBehavior_kingGolem _golem = System.Array.Find(Object.FindObjectsOfType<CreepBehavior_kingGolem>(), x => x.gameObject.scene == _player.gameObject.scene);
+        NetTrigger _wake = _golem.GetComponentInChildren<NetTrigger>();
+        typeof(NetTrigger).GetField(_setting, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(_wake, _value);
+        _wake._triggerMessage._triggerMessageArray = new[] { "The ground trembles." };
+        _player.transform.position = _golem.transform.position + new Vector3(0f, 0f, 5f);
+        Play("frames 30");
+        return _golem;
+    }
+
+    [Fact]
+    public void NetTrigger_APlayerOnlyTriggerGoesOffWithNoDelay_OrOnItsResetTimer_ItsMessageReachesThePlayersWhileAPeerHasNoneYet()
+    {
+        Player _player = Enter_WithPeer(out Player _peer);
+        Mirror.NetworkServer.ConnectPeer("peer2"); // a client that has not sent its character yet: no player
+        Assert.True(Golem_WokenBy(_player, "_timeBeforeEventInvoke", 0f)._wakeUpColliderTriggered);
+        Assert.Equal("The ground trembles.", _player._cB._triggerMessageText.text);
+
+        // in a new load of the field, a trigger with a reset timer of a second goes off after it
+        Play("call Player.Cmd_SceneTransport Hub hubMainSpawn 1", "frames 60");
+        CreepBehavior_kingGolem _golem = Golem_WokenBy(_player, "_resetTimer", 1);
+        Assert.False(_golem._wakeUpColliderTriggered);
+        Play("frames 60");
+        Assert.True(_golem._wakeUpColliderTriggered);
+    }
+
     static T Named<T>(string _name) where T : Component => System.Array.Find(Object.FindObjectsOfType<T>(), x => x.name == _name);
 
     [Fact]
