@@ -81,11 +81,15 @@ public class BossRoomTeleporter : NetworkBehaviour
 
             if (_player.isDead || _player.isDisconnecting)
             {
-                _playersWithinRadius.Remove(_player);
+                _playersWithinRadius.RemoveAt(i--);
+                continue;
             }
 
             if (_player._partyObject != null)
             {
+                if (_playersWithinRadius.FindIndex(_p => _p._partyObject == _player._partyObject) < i)
+                    continue; // its party is counted once, with its first member here
+
                 for (int j = 0; j < _player._partyObject._syncPartyPeers.Count; j++)
                 {
                     partySumLevel += _player._partyObject._syncPartyPeers[j]._pStats._currentLevel;
@@ -93,13 +97,15 @@ public class BossRoomTeleporter : NetworkBehaviour
                 }
             } else
                 {
-                    // Default to using the level of the first player in the teleporter.
-                    partySumLevel += _playersWithinRadius[0]._pStats._currentLevel;
-                    partySize = 1;
+                    // A player in no party counts its own level.
+                    partySumLevel += _player._pStats._currentLevel;
+                    partySize += 1;
                 }
         }
 
         // Check party average level requirement for teleport based of difficulty.
+        if (partySize == 0)
+            return; // no living player is left in it
 
         // Average is floored and capped at 100.
         int _minRequirement = 0;

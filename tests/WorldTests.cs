@@ -187,6 +187,42 @@ public class WorldTests : GameDriver
         Assert.True(_golem._wakeUpColliderTriggered);
     }
 
+    [Fact]
+    public void BossRoomTeleporter_APartyCountsOnce_APlayerInNoPartyItsOwnLevel_ADeadOneNone()
+    {
+        Start_Game();
+        foreach (string _name in new[] { "Mira", "Tomas", "Ada" })
+            Create_Character(_name);
+        Play("call MainMenuManager.Set_MenuCondition 0", "call MainMenuManager.Set_HostMode 1");
+        Enter_Game();
+        Play("peer 1", "peer 2", "frames 2", "call Player.Cmd_InviteToParty _player(Clone)#2", "peer 1 call Player.Cmd_SetPartyInviteCondition accepted", "frames 2");
+        Player _host = Player._mainPlayer;
+        Player[] _peers = Object.FindObjectsOfType<Player>().Where(x => x != _host).OrderBy(x => x.connectionToClient.address).ToArray();
+        Play("call Player.Cmd_SceneTransport Dungeon dungeonSpawn HARD", "frames 60", "peer 1 call Player.Cmd_SceneTransport Dungeon dungeonSpawn HARD",
+            "peer 2 call Player.Cmd_SceneTransport Dungeon dungeonSpawn HARD", "frames 60");
+        PatternInstanceManager _dungeon = _host._playerMapInstance.GetComponent<PatternInstanceManager>();
+        BossRoomTeleporter _teleporter = _dungeon._bossRoomTeleporter;
+
+        // Ada, of level 13 and in no party, dies on the pad; Mira and Tomas, a party of level 1, stand on it after her: they stay
+        _peers[1]._pStats._currentLevel = 13;
+        _peers[1]._statusEntity.Take_Damage(new DamageStruct { _damageValue = 5000 });
+        foreach (Player _p in new[] { _peers[1], _host, _peers[0] })
+        {
+            _p.transform.position = _teleporter.transform.position;
+            Play("frames 2");
+        }
+        _dungeon._setInstanceCreepArenas[0]._arenaCompleted = true;
+        _dungeon.Server_RemoveCreepArenaSession(_dungeon._setInstanceCreepArenas[0]);
+        Play("frames 30");
+        Assert.Equal(_teleporter.transform.position, _host.transform.position);
+
+        // alive again and back on the pad, she brings the three to level 5 on average (the party's two once, hers once): all go
+        Play("peer 2 call Player.Cmd_Respawn", "frames 60", "peer 2 call Player.Cmd_SceneTransport Dungeon dungeonSpawn HARD", "frames 60");
+        _peers[1].transform.position = _teleporter.transform.position;
+        Play("frames 30");
+        Assert.All(new[] { _host, _peers[0], _peers[1] }, x => Assert.Equal(_teleporter._teleportPoints[0].position, x.transform.position));
+    }
+
     static T Named<T>(string _name) where T : Component => System.Array.Find(Object.FindObjectsOfType<T>(), x => x.name == _name);
 
     [Fact]
