@@ -44,10 +44,12 @@ public class LexiconTrigger : MonoBehaviour
             return;
 
         Player _p = other.GetComponentInParent<Player>();
+        if (_p == null || !_p.isLocalPlayer)
+            return; // another player's entry is its own machine's to show
 
         if(_p != null)
         {         
-            if(_p.isLocalPlayer && !_wasTriggered)
+            if(_p.isLocalPlayer)
             {
                 _p.Cmd_UpdateLexicon(_lexiconInfo);
             }

@@ -139,10 +139,13 @@ public class QuestTests : GameDriver
     }
 
     [Fact]
-    public void LexiconHint_WalkingPastTheQuestGiversShowsTheHintOnce()
+    public void LexiconHint_WalkingPastTheQuestGiversShowsTheHintOnce_AnotherPlayerWalkingPastFirstUsesNoneOfIt()
     {
-        Enter();
-        Play("hold S", "frames 90", "release S", "frames 2");
+        Enter_WithPeer(out Player _peer);
+        _peer.transform.position = new Vector3(0f, 0f, -3f);
+        Play("frames 2");
+        _peer.transform.position = new Vector3(6f, 0f, 6f);
+        Play("frames 2", "hold S", "frames 90", "release S", "frames 2");
         Assert.StartsWith("Walk into a quest giver", TutorialManager._current._tutorialText.text);
 
         TutorialManager._current._tutorialText.text = "";
