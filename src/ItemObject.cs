@@ -139,6 +139,7 @@ public class ItemObject : MonoBehaviour, IInteractable {
         }
 
         if(_initUnspawn) {
+            _initUnspawn = false;
             UnspawnObject();
         }
     }
