@@ -69,6 +69,7 @@ public class Portal : NetworkBehaviour, IInteractable
                     Handle_QuestOverrideConditions(playerController);
                 else 
                     _portalRuntimeStatusIndex = PortalRuntimeStatus.CanOpen;    
+                _portalRuntimeStatusIndex = _scenePortal._isAllowed ? PortalRuntimeStatus.CanOpen : PortalRuntimeStatus.Closed; // as the quest's conditions allow
             }
 
             // DisableArrs Up
@@ -120,6 +121,7 @@ public class Portal : NetworkBehaviour, IInteractable
             {
                 if (_openPortalIfOnQuest)
                 { 
+                    _scenePortal._isAllowed = true;
                 }
                 else 
                 {
@@ -135,6 +137,8 @@ public class Portal : NetworkBehaviour, IInteractable
             {
                 // By default, this portal isn't setup to be in the active quest portal sending..
                 _scenePortal._isAllowed = false;
+                if (_openPortalIfQuestComplete)
+                    _scenePortal._isAllowed = true;
             }
         }
     }
