@@ -16,11 +16,9 @@ public class DungeonKey : NetworkBehaviour {
 
     //Execute Boss-Key PickUp Hookup, Called by syncvar upon initialization (or removal)
     public void OnPickupKey(bool _oldBool, bool _newBool) {
-        if(!_dungeonInstance.isServer) {
-            return;
+        if(_dungeonInstance.isServer) {
+            _dungeonInstance._dungeonKeysAquired++;
         }
-
-        _dungeonInstance._dungeonKeysAquired++;
 
         //Turn visuals / particle systems off
         _keyVisualMesh.SetActive(false);
