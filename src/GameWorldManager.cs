@@ -47,7 +47,7 @@ public class GameWorldManager : MonoBehaviour
 
             _timeDisplay = (_convertTime);
 
-            if (_timeDisplay >= 600)
+            if (_timeDisplay >= 600 && _timeDisplay < 1800)
             {
                 // Each frame moves a fraction of deltaTime × _dayNightCycleInterval toward the
                 // target colour, so the light eases across rather than snapping.
