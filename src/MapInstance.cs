@@ -494,7 +494,7 @@ public partial class MapInstance : NetworkBehaviour
                     _src.volume = Mathf.Clamp(_src.volume - 0.25f * Time.deltaTime, 0, 1);
 
                     if (_src.volume <= 0)
-                        _src.Stop();
+                        _src.Pause();
 
                 }
 
@@ -538,6 +538,7 @@ public partial class MapInstance : NetworkBehaviour
                         continue;
 
                     _src.volume = Mathf.Clamp(_src.volume + 0.25f * Time.deltaTime, 0, 1);
+                    _src.UnPause(); // a source paused while the action music played goes on
 
                     if (_src.volume <= 0)
                         _src.Stop();

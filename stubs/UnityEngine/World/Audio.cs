@@ -28,12 +28,14 @@ namespace UnityEngine
         public int priority = 128;
         public AudioRolloffMode rolloffMode;
         public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; time = 0f; }
+        bool _paused;
+        public void Play() { isPlaying = true; _paused = false; time = 0f; }
         public void PlayDelayed(float delay) => Play();
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
-        public void Stop() { isPlaying = false; time = 0f; }
-        public void Pause() { isPlaying = false; }
+        public void Stop() { isPlaying = false; _paused = false; time = 0f; }
+        public void Pause() { _paused |= isPlaying; isPlaying = false; }
+        public void UnPause() { isPlaying |= _paused; _paused = false; }
     }
 
     public class AudioListener : Behaviour
