@@ -115,7 +115,7 @@ public class LerpPosition : MonoBehaviour
         }
 
         //SmoothSpeed
-        float _sSpeed = _lerpSpeed * Time.fixedDeltaTime;
+        float _sSpeed = _lerpSpeed * Time.deltaTime;
 
         //Init New Position
         Vector3 _newPos;
@@ -138,7 +138,7 @@ public class LerpPosition : MonoBehaviour
                 _aSrc.loop = true;
                 _aSrc.Play();
             }
-            else if (!_isMoving && _aSrc.isPlaying)
+            else if (!_isMoving && _aSrc.isPlaying && _aSrc.clip != _endMove)
             {
                 _aSrc.loop = false;
                 _aSrc.clip = _endMove;
@@ -162,7 +162,7 @@ public class LerpPosition : MonoBehaviour
         transform.position = _newPos;
     }
 
-    public void OnCollisionStay(Collision collision)
+    public void OnCollisionEnter(Collision collision)
     {
         if(_switchIndexOnWallCollide)
         {
@@ -194,6 +194,7 @@ public class LerpPosition : MonoBehaviour
                             _aSrc.loop = false;
                         }
                             
+                        break; // a wall met moves it on one point, however many contacts it has
                     }
                     
                 }
