@@ -11,6 +11,12 @@ public class LightSpriteDistance : MonoBehaviour
 	[SerializeField]private float _maxScale = 1;
 	[SerializeField]private float _solidDistance = 25f;
 	[SerializeField]private float _solidDistModifier = 100.0f;
+	private Color _flareColor; // the sprite's own colour, which the opacity scales
+
+	public void Awake()
+	{
+		_flareColor = _flareSpriteRenderer.color;
+	}
 
 	public void LateUpdate()
     {
@@ -30,7 +36,7 @@ public class LightSpriteDistance : MonoBehaviour
 
 		opacity = Mathf.Clamp(opacity, 0f, 1f);
 	
-		_flareSpriteRenderer.color = _flareSpriteRenderer.color * opacity;
+		_flareSpriteRenderer.color = _flareColor * opacity;
 
 		float flareScale = _minScale - Mathf.Clamp(distance / (_solidDistance / (_minScale / _maxScale)), _minScale - _maxScale, 0f);
         _flareSpriteTransform.localScale = new Vector3(flareScale, flareScale, flareScale);
