@@ -79,7 +79,7 @@ public class BossRoomTeleporter : NetworkBehaviour
         {
             Player _player = _playersWithinRadius[i];
 
-            if (_player.isDead || _player.isDisconnecting)
+            if (_player.isDead || _player.isDisconnecting || !_patternInstanceManager._mapInstance._peersInInstance.Contains(_player.netIdentity))
             {
                 _playersWithinRadius.RemoveAt(i--);
                 continue;

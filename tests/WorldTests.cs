@@ -203,16 +203,24 @@ public class WorldTests : GameDriver
         PatternInstanceManager _dungeon = _host._playerMapInstance.GetComponent<PatternInstanceManager>();
         BossRoomTeleporter _teleporter = _dungeon._bossRoomTeleporter;
 
-        // Ada, of level 13 and in no party, dies on the pad; Mira and Tomas, a party of level 1, stand on it after her: they stay
+        // Ada, of level 13 and in no party, steps on the pad and leaves for the hub; Mira and Tomas, a party of level 1, stand
+        // on it after her: they stay
         _peers[1]._pStats._currentLevel = 13;
-        _peers[1]._statusEntity.Take_Damage(new DamageStruct { _damageValue = 5000 });
-        foreach (Player _p in new[] { _peers[1], _host, _peers[0] })
+        _peers[1].transform.position = _teleporter.transform.position;
+        Play("frames 2", "peer 2 call Player.Cmd_SceneTransport Hub hubMainSpawn HARD", "frames 2");
+        foreach (Player _p in new[] { _host, _peers[0] })
         {
             _p.transform.position = _teleporter.transform.position;
             Play("frames 2");
         }
         _dungeon._setInstanceCreepArenas[0]._arenaCompleted = true;
         _dungeon.Server_RemoveCreepArenaSession(_dungeon._setInstanceCreepArenas[0]);
+        Play("frames 30");
+        Assert.Equal(_teleporter.transform.position, _host.transform.position);
+        // back, she dies and lies on the pad: they stay
+        Play("peer 2 call Player.Cmd_SceneTransport Dungeon dungeonSpawn HARD", "frames 60");
+        _peers[1]._statusEntity.Take_Damage(new DamageStruct { _damageValue = 5000 });
+        _peers[1].transform.position = _teleporter.transform.position;
         Play("frames 30");
         Assert.Equal(_teleporter.transform.position, _host.transform.position);
 
