@@ -44,19 +44,18 @@ public class LexiconTrigger : MonoBehaviour
             return;
 
         Player _p = other.GetComponentInParent<Player>();
-        if (_p == null || !_p.isLocalPlayer)
-            return; // another player's entry is its own machine's to show
 
         if(_p != null)
         {         
+            // another player's entry is its own machine's to show, and uses none of this one's
             if(_p.isLocalPlayer)
             {
                 _p.Cmd_UpdateLexicon(_lexiconInfo);
+
+                _wasTriggered = true;
+                _currentBuffer = _triggerBuffer;
             }
         }
-
-        _wasTriggered = true;
-        _currentBuffer = _triggerBuffer;
     }
 
     public void OnDrawGizmos()

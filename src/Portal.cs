@@ -66,10 +66,12 @@ public class Portal : NetworkBehaviour, IInteractable
             {
                 // A Quest is being processed before dealing with portal activation.
                 if (_scriptQuestOverride != null)
+                {
                     Handle_QuestOverrideConditions(playerController);
+                    _portalRuntimeStatusIndex = _scenePortal._isAllowed ? PortalRuntimeStatus.CanOpen : PortalRuntimeStatus.Closed; // as the quest's conditions allow
+                }
                 else 
                     _portalRuntimeStatusIndex = PortalRuntimeStatus.CanOpen;    
-                _portalRuntimeStatusIndex = _scenePortal._isAllowed ? PortalRuntimeStatus.CanOpen : PortalRuntimeStatus.Closed; // as the quest's conditions allow
             }
 
             // DisableArrs Up
