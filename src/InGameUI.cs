@@ -374,7 +374,7 @@ public class InGameUI : MonoBehaviour
     {
         _healthFillAmount = Mathf.Lerp(_healthFillAmount, (_mainPlayer._statusEntity._currentHealth * 1f) / (_mainPlayer._pStats._statStruct._maxHealth * 1f), 0.001f + Time.fixedDeltaTime * 5f);
         _manaFillAmount = Mathf.Lerp(_manaFillAmount, (_mainPlayer._statusEntity._currentMana * 1f) / (_mainPlayer._pStats._statStruct._maxMana * 1f), 0.001f + Time.fixedDeltaTime * 5f);
-        _expFillAmount = Mathf.Lerp(_expFillAmount, (_mainPlayer._pStats._currentExp - 0 * 1f) / (100 * 1f), 0.001f + Time.fixedDeltaTime * 5f);
+        _expFillAmount = Mathf.Lerp(_expFillAmount, _mainPlayer._pStats._currentExp / 100f, 0.001f + Time.fixedDeltaTime * 5f);
 
         _barFill_health.fillAmount = _healthFillAmount;
         _barFill_mana.fillAmount = _manaFillAmount;
@@ -448,10 +448,9 @@ public class InGameUI : MonoBehaviour
     // Display currency info
     public void Handle_CurrencyDisplay()
     {
-        if (_currencyTally == -1 || ((float)_mainPlayer._pInventory._heldCurrency) != _currencyTally)
+        if (_currencyTally == -1 || _mainPlayer._pInventory._heldCurrency != _currencyTally)
         {
-            int _stat = (_mainPlayer._pInventory._heldCurrency);
-            _text_currencyCounter.text = _stat.ToString();
+            _text_currencyCounter.text = _mainPlayer._pInventory._heldCurrency.ToString();
         }
         else
         {
@@ -464,7 +463,7 @@ public class InGameUI : MonoBehaviour
             if (_currencyTallySrc.isPlaying == false)
                 _currencyTallySrc.Play();
 
-        _currencyTally = (int)Mathf.Lerp(_currencyTally, (_mainPlayer._pInventory._heldCurrency * 1f), _currencyTallySpeed);
+        _currencyTally = (int)Mathf.Lerp(_currencyTally, _mainPlayer._pInventory._heldCurrency, _currencyTallySpeed);
 
         _text_currencyCounter.text = _currencyTally.ToString();
     }
@@ -490,9 +489,9 @@ public class InGameUI : MonoBehaviour
             return;
         }
 
-        bool _mPlayerHasField = (_mainPlayer._playerMapInstance._patternInstance._bossRoomTeleporter._playersWithinRadius.Contains(_mainPlayer));
+        bool _isWithinBossRoomRadius = (_mainPlayer._playerMapInstance._patternInstance._bossRoomTeleporter._playersWithinRadius.Contains(_mainPlayer));
 
-        _bossRoomQueueElement.EnableElement(_mPlayerHasField);
+        _bossRoomQueueElement.EnableElement(_isWithinBossRoomRadius);
 
         if (_bossRoomQueueElement.isEnabled)
         {
