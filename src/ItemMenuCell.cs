@@ -235,8 +235,8 @@ public class ItemMenuCell : TabMenuCell {
         PromptEnable_QuantityPrompt(true);
         _itemCell_quantityDropInputField.text = "" + _selectedItemListDataEntry._itemData._quantity;
     }
-    public void PromptEnable_QuantityPrompt(bool _isTrue) {
-        _itemCell_quantityPromptElement.gameObject.SetActive(_isTrue);
+    public void PromptEnable_QuantityPrompt(bool _isEnabled) {
+        _itemCell_quantityPromptElement.gameObject.SetActive(_isEnabled);
     }
     public void Cancel_QuantityPrompt() {
         PromptEnable_QuantityPrompt(false);
@@ -320,9 +320,9 @@ public class ItemMenuCell : TabMenuCell {
         for(int x = 0; x < _itemSlots.Length; x++) _itemSlots[x] = _itemSlotArray[x];
     }
     public bool AbleToTransmogEquip(ItemListDataEntry _listEntry) {
-        ScriptableItem _hasEquipType = GameManager._current.LocateItem(_listEntry._itemData._itemName);
+        ScriptableItem _scriptItem = GameManager._current.LocateItem(_listEntry._itemData._itemName);
 
-        switch (_hasEquipType) {
+        switch (_scriptItem) {
             case ScriptableChestpiece _: case ScriptableLeggings _: case ScriptableHelm _:
                 for (int i = 2; i < _equipSlots.Length-4; i++) {
                     if (_itemPromptWindowElement._objectToTrack == _equipSlots[i].gameObject) {
@@ -448,8 +448,7 @@ public class ItemMenuCell : TabMenuCell {
             }
         }
 
-        bool _canHideArmor = _hasHelm || _hasChest || _hasLegging || _hasCape;
-        return _canHideArmor;
+        return _hasHelm || _hasChest || _hasLegging || _hasCape;
     }
     #endregion
 
@@ -519,12 +518,12 @@ public class ItemMenuCell : TabMenuCell {
         Transform _container = _itemData._itemType == ItemType.GEAR || _itemData._itemType == ItemType.CONSUMABLE || _itemData._itemType == ItemType.TRADE ? (_itemData._itemType == ItemType.GEAR ? _itemCell_gearContent : _itemData._itemType == ItemType.CONSUMABLE ? _itemCell_consumableContent : _itemCell_tradeContent) : null;
         if (_container == null) return;
 
-        Component[] _entries = _container.GetComponentsInChildren<ItemListDataEntry>();
+        ItemListDataEntry[] _entries = _container.GetComponentsInChildren<ItemListDataEntry>();
 
         if (_entries.Length == 0) return;
 
         for(int i = 0; i < _entries.Length; i++) {
-            if (_itemData == ((ItemListDataEntry)_entries[i])._itemData) {
+            if (_itemData == _entries[i]._itemData) {
                  Destroy(_entries[i].gameObject);
                 break;
             }
