@@ -54,13 +54,13 @@ public class DoorTrigger : NetworkBehaviour
         }
     }
 
-    public IEnumerator Init_DoorIndex(int _i)
+    public IEnumerator Init_DoorIndex(int _doorIndex)
     {
-        if (_i == 0)
+        if (_doorIndex == 0)
         {
             yield return new WaitForSeconds(_timeBeforeIndexSet);
         }
-        else if(_i == 1)
+        else if(_doorIndex == 1)
         {
             yield return new WaitForEndOfFrame();
         }

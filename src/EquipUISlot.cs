@@ -107,10 +107,10 @@ public class EquipUISlot : MonoBehaviour,
                 GetComponentInParent<ItemMenuCell>().Init_ItemPromptWindow(_setEntry);
             } else if (_equipSlot_ID == 10) {
                 UIManager._current.AudioManager_PlayAudioSource(21); // Item Slot Click
-                ClassSelector _c = null;
+                ClassSelector _classSelector = null;
                 if (Player._mainPlayer != null) {
-                    _c = Player._mainPlayer._pStats.Obtain_ClassSelectorObject();
-                    _c.Open_ClassSelector(GetComponentInParent<MenuElement>());
+                    _classSelector = Player._mainPlayer._pStats.Obtain_ClassSelectorObject();
+                    _classSelector.Open_ClassSelector(GetComponentInParent<MenuElement>());
                 } else {
                     Debug.LogWarning("Local player doesnt exist...");
                 }

@@ -178,11 +178,11 @@ public partial class GameManager : MonoBehaviour
         foreach (var __condition in Resources.LoadAll<ScriptableCondition>(""))
             _cachedScriptableConditions.Add(__condition._conditionName, __condition);
 
-        foreach (var __sm in Resources.LoadAll<ScriptableStatModifier>(""))
-            _cachedScriptableStatModifiers.Add(__sm._modifierTag, __sm);
+        foreach (var __statModifier in Resources.LoadAll<ScriptableStatModifier>(""))
+            _cachedScriptableStatModifiers.Add(__statModifier._modifierTag, __statModifier);
 
-        foreach (var __ce in Resources.LoadAll<ScriptableCombatElement>(""))
-            _cachedScriptableCombatElements.Add(__ce._elementName, __ce);
+        foreach (var __combatElement in Resources.LoadAll<ScriptableCombatElement>(""))
+            _cachedScriptableCombatElements.Add(__combatElement._elementName, __combatElement);
 
         foreach (var __class in Resources.LoadAll<ScriptablePlayerBaseClass>(""))
             _cachedScriptablePlayerClasses.Add(__class._className, __class);
