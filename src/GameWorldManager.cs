@@ -43,9 +43,7 @@ public class GameWorldManager : MonoBehaviour
     {
         if (_worldTime != WorldTime.NULL)
         {
-            int _convertTime = (int)(_clockSetting._currentTime / 360f * 2400f);
-
-            _timeDisplay = (_convertTime);
+            _timeDisplay = (int)(_clockSetting._currentTime / 360f * 2400f);
 
             if (_timeDisplay >= 600 && _timeDisplay < 1800)
             {

@@ -156,8 +156,7 @@ public class ItemObject : MonoBehaviour, IInteractable {
             yield return null;
             
             //Final step to handle Unspawning the ItemObject, returning it to the ItemObjectPool
-            ItemPickup _pool = ItemPickup.singleton;
-            _pool.Return_ToPool(gameObject);
+            ItemPickup.singleton.Return_ToPool(gameObject);
 
             ScriptableAudio._current.Init_NewGlobalAudioClip(ScriptableAudio._current._uiCursor_Grab["NPCTalk"], 0.1f);
             yield break;

@@ -268,8 +268,7 @@ public partial class ItemObjectVisual : MonoBehaviour
 			// APPLY ARMOR COLOR
 			if(_itemObject._foundItem is ScriptableArmor _armor && _armor._armorTexture != null)
 			{
-				Texture _tex = _armor._armorTexture;
-				_vismat.SetTexture("_MainTex", _tex);
+				_vismat.SetTexture("_MainTex", _armor._armorTexture);
 			}
 
 			if(_itemObject._foundItem is ScriptableArmor _armorParams && _armorParams._armorTexture != null)

@@ -55,8 +55,7 @@ public class ItemToolTip : TooltipElement {
         _vendorValue = _scriptItem._vendorCost;
         _vendorValue *= _setItemQuantity;
 
-        Sprite _itemIcon = _scriptItem._itemIcon;
-        _toolTipIcon.sprite = _itemIcon;
+        _toolTipIcon.sprite = _scriptItem._itemIcon;
 
         _vendorValueCounter.text = _vendorValue.ToString();
     }
