@@ -666,7 +666,7 @@ public static class GameStart
         Transform _doorShut = New_Group("_doorShut", _dungeon.transform).transform, _doorOpen = New_Group("_doorOpen", _dungeon.transform).transform;
         _doorShut.position = _door.transform.position;
         _doorOpen.position = _door.transform.position + new Vector3(0f, 3f, 0f);
-        Set_Hidden(_doorLerp, "_positionIndex", new System.Collections.Generic.List<Transform> { _doorShut, _doorOpen });
+        Set_Hidden(_doorLerp, "_positionIndex", new List<Transform> { _doorShut, _doorOpen });
         Set_Hidden(_doorLerp, "_lerpSpeed", 5f);
         Set_Hidden(_door, "_doorLerpPosition", _doorLerp);
         _door.gameObject.SetActive(true);
@@ -930,8 +930,6 @@ public static class GameStart
         _swordMastery.AddComponent<SkillBehavior_WeaponMastery>()._setWeaponType = Resources.Load<ScriptableWeaponType>("WeaponTypes/Sword");
     }
 
-    // The player's skills menu, a window hidden until its hotkey: the skill point counter, the novice, class and sub-class
-    // tabs with their lists, the prompt of a chosen skill, and the row each listed skill takes.
     // A menu under the player, closed until its hotkey, holding its cell with the cell's controls; made active by the caller.
     private static T New_PlayerMenu<T>(GameObject _player, string _name) where T : Component
     {
@@ -943,6 +941,8 @@ public static class GameStart
         return _cell;
     }
 
+    // The player's skills menu, a window hidden until its hotkey: the skill point counter, the novice, class and sub-class
+    // tabs with their lists, the prompt of a chosen skill, and the row each listed skill takes.
     private static void New_SkillsMenu(GameObject _player)
     {
         SkillsMenuCell _cell = New_PlayerMenu<SkillsMenuCell>(_player, "_skillsMenu");
@@ -1095,7 +1095,7 @@ public static class GameStart
     }
 
     // The creeps of the special behaviours, by name; every other creep is a standard one.
-    private static readonly System.Collections.Generic.Dictionary<string, Type> _specialCreepBehaviors = new System.Collections.Generic.Dictionary<string, Type> {
+    private static readonly Dictionary<string, Type> _specialCreepBehaviors = new Dictionary<string, Type> {
         { "Carbuncle", typeof(CreepBehavior_carbuncle) }, { "Mekboar", typeof(CreepBehavior_Mekboar) }, { "Float Skull", typeof(CreepBehavior_floatSkull) },
         { "Slime Diva", typeof(CreepBehavior_slimeDiva) }, { "King Golem", typeof(CreepBehavior_kingGolem) }, { "Geist Lord", typeof(CreepBehavior_GeistLord) } };
 
