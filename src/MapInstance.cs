@@ -97,17 +97,17 @@ public partial class MapInstance : NetworkBehaviour
 
     public override void OnStartServer()
     {
-        var me = GetComponent<NetworkMatch>().matchId;
+        var _matchId = GetComponent<NetworkMatch>().matchId;
 
         var valuePair = KeyValuePair.Create(netId, this);
-        GameManager._current._playerInstances[me].Add(valuePair);
+        GameManager._current._playerInstances[_matchId].Add(valuePair);
         GameManager._current._playerInstanceIDs.Add(netId);
 
         if (GameManager._worldIndex == WorldIndex.INIT_WORLD)
         {
             if (isServer)
             {
-                instanceMatchID = me.ToString();
+                instanceMatchID = _matchId.ToString();
                 _instanceWorldTime = WorldTime.NULL;
             }
         }

@@ -33,16 +33,16 @@ public class PartyUIDataEntry : MonoBehaviour
 
             _playerVersusTagObject.SetActive(_player._pPvp._currentVersusCondition == VersusCondition.PVP);
 
-            if (_player._pVisual._playerRaceModel is PlayerRaceModel rA)
+            if (_player._pVisual._playerRaceModel is PlayerRaceModel _raceModel)
             {
-                if (rA._scriptablePlayerRace == null)
+                if (_raceModel._scriptablePlayerRace == null)
                     return;
 
-                _raceAvatar.sprite = rA._scriptablePlayerRace._raceEmblemIcon;
+                _raceAvatar.sprite = _raceModel._scriptablePlayerRace._raceEmblemIcon;
 
-                if (_player.TryGetComponent<PlayerStats>(out PlayerStats pS))
+                if (_player.TryGetComponent<PlayerStats>(out PlayerStats _stats))
                 {
-                    _classIcon.sprite = pS._class != null ? pS._class._classIcon : null;
+                    _classIcon.sprite = _stats._class != null ? _stats._class._classIcon : null;
                 }
             }
 
