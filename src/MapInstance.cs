@@ -99,8 +99,7 @@ public partial class MapInstance : NetworkBehaviour
     {
         var _matchId = GetComponent<NetworkMatch>().matchId;
 
-        var valuePair = KeyValuePair.Create(netId, this);
-        GameManager._current._playerInstances[_matchId].Add(valuePair);
+        GameManager._current._playerInstances[_matchId].Add(KeyValuePair.Create(netId, this));
         GameManager._current._playerInstanceIDs.Add(netId);
 
         if (GameManager._worldIndex == WorldIndex.INIT_WORLD)
@@ -256,7 +255,7 @@ public partial class MapInstance : NetworkBehaviour
         if (_terrainCollider == null)
             return;
 
-        GameObject _newColliderObj = Instantiate(_environmentGroup.gameObject, transform.position, Quaternion.identity) as GameObject;
+        GameObject _newColliderObj = Instantiate(_environmentGroup.gameObject, transform.position, Quaternion.identity);
 
         _newColliderObj.transform.localScale = new Vector3(_setEnvironmentScale, _setEnvironmentScale, _setEnvironmentScale);
         _newColliderObj.layer = LayerMask.NameToLayer("HostCamera");
@@ -279,7 +278,7 @@ public partial class MapInstance : NetworkBehaviour
 
         _newColliderObj.SetActive(true);
 
-        TerrainCollider _newTerrainCollider = Instantiate(_terrainCollider, transform.position, Quaternion.identity) as TerrainCollider;
+        TerrainCollider _newTerrainCollider = Instantiate(_terrainCollider, transform.position, Quaternion.identity);
 
         if(_newTerrainCollider != null)
         {

@@ -19,8 +19,7 @@ public class MapVisualOverrideTrigger : MonoBehaviour
                     _setMapInstance._setOverrideVisuals = null;
             }
 
-            var __overrideInst = _overrideVisuals;
-            _setMapInstance._setOverrideVisuals = __overrideInst;
+            _setMapInstance._setOverrideVisuals = _overrideVisuals;
             _setMapInstance._useOverrideVisuals = true;
         }
     }
