@@ -55,7 +55,7 @@ public class MouseWorldPosition : MonoBehaviour
 
         if (_IP != null)
         {
-            bool withinRange = Vector3.Distance(_displayObj.transform.position, getPlayerEntity.transform.position) <= _IP._skillIndicator._maxRange ? true : false;
+            bool withinRange = Vector3.Distance(_displayObj.transform.position, getPlayerEntity.transform.position) <= _IP._skillIndicator._maxRange;
             var getCanCast = CombatHelper.Check_CanActivateAbility(getPlayerEntity, _IP._skillIndicator, _IP._iType, CombatHelper._isOnCooldown);
 
             if (withinRange && getCanCast)
