@@ -262,10 +262,10 @@ public class NetTrigger : NetworkBehaviour, IInteractable
             
             var getPlayers = new List<Player>();
             {
-                foreach (var id in getPeers)
+                foreach (var _peer in getPeers)
                 {
-                    if (id.Value.identity == null) continue; // a peer whose player has not spawned yet has no one to tell
-                    getPlayers.Add(id.Value.identity.GetComponent<Player>());
+                    if (_peer.Value.identity == null) continue; // a peer whose player has not spawned yet has no one to tell
+                    getPlayers.Add(_peer.Value.identity.GetComponent<Player>());
                 }
             }
 

@@ -259,8 +259,8 @@ public partial class PatternInstanceManager : NetworkBehaviour
 
                 getArena._nextCreepArena = getNextArena;
 
-                var rTable = Random.Range(0, 100);
-                if (rTable <= 50)
+                var _routeRoll = Random.Range(0, 100);
+                if (_routeRoll <= 50)
                     getArena._isMythicalRoute = true;
             }
             else 
