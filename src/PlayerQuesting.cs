@@ -123,11 +123,11 @@ public partial class PlayerQuesting : NetworkBehaviour
 
     // Handle Server Progress Params
     [ClientCallback]
-    public void Apply_QuestProgressNote(string _string)
+    public void Apply_QuestProgressNote(string _note)
     {
-        _cB.Init_GameLogicMessage(_string);
+        _cB.Init_GameLogicMessage(_note);
         if (isLocalPlayer && QuestTrackerManager._current != null)
-            QuestTrackerManager._current.Init_QuestNote(_string);
+            QuestTrackerManager._current.Init_QuestNote(_note);
     }
 
     public QuestProgressStruct GenerateQuestProgress(ScriptableQuest _quest)
@@ -141,7 +141,7 @@ public partial class PlayerQuesting : NetworkBehaviour
         return _progress;
     }
 
-    public bool CheckKillLimits(int _index)
+    public bool Check_QuestObjectiveMet(int _index)
     {
         QuestProgressStruct _progress = _questProgressData[_index];
         QuestObjective _objective = _progress._scriptableQuest._questObjective;
@@ -175,17 +175,17 @@ public partial class PlayerQuesting : NetworkBehaviour
 
     public QuestProgressStruct Obtain_QuestProgressStruct(ScriptableQuest _quest)
     {
-        return _quest == null ? null : _questProgressData.Find(_q => _q._questTag == _quest._questName);
+        return _quest == null ? null : _questProgressData.Find(_entry => _entry._questTag == _quest._questName);
     }
 
     public ScriptableQuest Obtain_Quest(string _questTag)
     {
-        return _questProgressData.Exists(_q => _q._questTag == _questTag) ? GameManager._current.LocateQuest(_questTag) : null;
+        return _questProgressData.Exists(_entry => _entry._questTag == _questTag) ? GameManager._current.LocateQuest(_questTag) : null;
     }
 
     public void Remove_Quest(ScriptableQuest _quest)
     {
-        int _index = _questProgressData.FindIndex(_q => _q._questTag == _quest._questName);
+        int _index = _questProgressData.FindIndex(_entry => _entry._questTag == _quest._questName);
         if (_index >= 0)
             Abandon_Quest(_index);
     }
@@ -211,9 +211,9 @@ public partial class PlayerQuesting : NetworkBehaviour
                     // Check QuestID is item use case
                     for (int x = 0; x < _questProgressData[i]._scriptableQuest._questObjective._questItemRequirements.Length; x++)
                     {
-                        QuestItemRequirement q = _questProgressData[i]._scriptableQuest._questObjective._questItemRequirements[x];
+                        QuestItemRequirement _requirement = _questProgressData[i]._scriptableQuest._questObjective._questItemRequirements[x];
 
-                        if (q._questItem == _scriptItem)
+                        if (_requirement._questItem == _scriptItem)
                         {
                             _questProgressData[i]._itemProgressValues[x] = _pInventory.QuickSlot_ItemSearch(_scriptItem);
                             Check_QuestCompletion(i);
@@ -246,9 +246,9 @@ public partial class PlayerQuesting : NetworkBehaviour
 
                 for (int x = 0; x < _questProgressData[i]._scriptableQuest._questObjective._questCreepRequirements.Length; x++)
                 {
-                    ScriptableCreep creepStruct = _questProgressData[i]._scriptableQuest._questObjective._questCreepRequirements[x]._questCreep;
+                    ScriptableCreep _questCreep = _questProgressData[i]._scriptableQuest._questObjective._questCreepRequirements[x]._questCreep;
 
-                    if (creepStruct.Equals(_scriptCreep))
+                    if (_questCreep.Equals(_scriptCreep))
                     {
                         if (x >= _newCreepKillArray.Length) // Parity check
                             return;
@@ -312,7 +312,7 @@ public partial class PlayerQuesting : NetworkBehaviour
         if (isLocalPlayer)
         {
             // initial quest completion
-            if (CheckKillLimits(_index))
+            if (Check_QuestObjectiveMet(_index))
             {
                 if (_questProgressData[_index]._scriptableQuest._questType == QuestType.REPEATABLE)
                 {
@@ -378,13 +378,13 @@ public partial class PlayerQuesting : NetworkBehaviour
         _questProgressData[_index]._questComplete = true;
 
         // Add string to finished quest with model reference
-        string _qName = _questProgressData[_index]._scriptableQuest._questName;
-        ScriptableQuest _qSQ = _questProgressData[_index]._scriptableQuest;
+        string _questName = _questProgressData[_index]._scriptableQuest._questName;
+        ScriptableQuest _finishedQuest = _questProgressData[_index]._scriptableQuest;
 
-        _finishedQuests[_qName] = _qSQ;
+        _finishedQuests[_questName] = _finishedQuest;
 
         // Init server side rewards
-        Cmd_InitServersideQuestRewards(_qName);
+        Cmd_InitServersideQuestRewards(_questName);
 
 
         // Output notice
@@ -401,26 +401,26 @@ public partial class PlayerQuesting : NetworkBehaviour
     public void Cmd_InitServersideQuestRewards(string _questTag)
     {
         // @This should then communicate and load the reward phases for update
-        ScriptableQuest _q = GameManager._current.LocateQuest(_questTag);
+        ScriptableQuest _quest = GameManager._current.LocateQuest(_questTag);
 
-        if (_q == null)
+        if (_quest == null)
             return;
 
         // only a quest held in the player's log and at its goal pays
         int _index = _questProgressData.FindIndex(_p => _p._questTag == _questTag);
-        if (_index < 0 || !CheckKillLimits(_index))
+        if (_index < 0 || !Check_QuestObjectiveMet(_index))
             return;
 
         // a quest's rewards are granted once, a repeatable quest's each time
-        if (_serverFinishedQuests.Contains(_questTag) && _q._questType != QuestType.REPEATABLE)
+        if (_serverFinishedQuests.Contains(_questTag) && _quest._questType != QuestType.REPEATABLE)
             return;
         if (!_serverFinishedQuests.Contains(_questTag))
             _serverFinishedQuests.Add(_questTag);
 
         // Handle Questable Rewards
-        _pStats.GainExp((int)(_q._questExperiencePercentage * 100), int.MaxValue);
-        _pInventory._heldCurrency = Mathf.Min(_pInventory._heldCurrency + _q._questCurrencyReward, GameManager._current._statLogics._maxCurrency);
-        foreach (QuestItemReward _reward in _q._questItemRewards)
+        _pStats.GainExp((int)(_quest._questExperiencePercentage * 100), int.MaxValue);
+        _pInventory._heldCurrency = Mathf.Min(_pInventory._heldCurrency + _quest._questCurrencyReward, GameManager._current._statLogics._maxCurrency);
+        foreach (QuestItemReward _reward in _quest._questItemRewards)
             _pInventory.Server_AddItem(new ItemData { _itemName = _reward._scriptItem._itemName, _quantity = Mathf.Max(_reward._setItemData._quantity, 1), _modifierTag = _reward._setItemData._modifierTag });
 
         // Pass to quest target template to handle rewards
