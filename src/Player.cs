@@ -529,7 +529,7 @@ public partial class Player : NetworkBehaviour
                 _currentIFrameBuffer = 0;
 
                 if (_inIFrame == true)
-                    Target_EndedIFrame();
+                    Cmd_EndIFrame();
             }
 
             if (_pCasting != null)
@@ -597,8 +597,7 @@ public partial class Player : NetworkBehaviour
         {
             if (_debugMapTeleport != null)
             {
-                ZoneDifficulty debugDifficulty = _debugDifficulty;
-                Server_SceneTransport(_debugMapTeleport, null, debugDifficulty);
+                Server_SceneTransport(_debugMapTeleport, null, _debugDifficulty);
             }
         }
     }
@@ -745,7 +744,7 @@ public partial class Player : NetworkBehaviour
             _targetPlayer.Pend_PartyInvite();
             _targetPlayer._invitedByPlayer = this;
             _cachedInvitedPlayer = _targetPlayer;
-            Target_GetBlockedPlayer();
+            Target_PartyInviteSent();
         }
     }
 
@@ -925,7 +924,7 @@ public partial class Player : NetworkBehaviour
     }
 
     [Command]
-    public void Target_EndedIFrame()
+    public void Cmd_EndIFrame()
     {
         _inIFrame = false;
     }
@@ -938,7 +937,7 @@ public partial class Player : NetworkBehaviour
     }
 
     [TargetRpc]
-    public void Target_GetBlockedPlayer()
+    public void Target_PartyInviteSent()
     {
         _cB.Init_GameLogicMessage("Sent a party invite to " + _cachedInvitedPlayer._nickname + ".");
     }
