@@ -318,15 +318,12 @@ public class PlayerCasting : NetworkBehaviour
             int _currentRank = _playerSkillStructs[_skillLoadoutSlots[_index]._skillStructIndex]._rank;
 
             // find the data skill object
-            var _foundSS = GameManager._current.LocateSkill(_skillLoadoutSlots[_index]._scriptSkill._skillName);
+            var _foundSkill = GameManager._current.LocateSkill(_skillLoadoutSlots[_index]._scriptSkill._skillName);
 
             // a skill point buys the next rank, while the skill has one
-            if (_pStats._currentSkillPoints <= 0 || _currentRank + 1 >= _foundSS._skillRanks.Length)
+            if (_pStats._currentSkillPoints <= 0 || _currentRank + 1 >= _foundSkill._skillRanks.Length)
                 return;
             _pStats._currentSkillPoints--;
-
-            // get the next rank
-            var _nextRankSpot = _foundSS._skillRanks[_currentRank];
 
             // set the current rank into the data object
             _playerSkillStructs[_skillLoadoutSlots[_index]._skillStructIndex]._rank += 1;
@@ -448,10 +445,10 @@ public class PlayerCasting : NetworkBehaviour
     // used to queue up skills quickly
     public IEnumerator Queue_SkillCast_Local(int _index, SkillStruct _foundSkillStruct, bool _wepSwapQueued)
     {
-        int ATTEMPT_TO_CAST = 10;
-        while (ATTEMPT_TO_CAST >= 0)
+        int _attemptsLeft = 10;
+        while (_attemptsLeft >= 0)
         {
-            ATTEMPT_TO_CAST--;
+            _attemptsLeft--;
             Client_SelectSkill(_index);
             // selected: its cast is on its way, the queue is done
             if (_castInput)
