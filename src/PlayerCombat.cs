@@ -1054,9 +1054,7 @@ public class PlayerCombat : NetworkBehaviour
             _pVisual._defaultLeftCrossArrow.SetActive(false);
         }
 
-        Transform _bulletTransform = _rangeWeaponBulletPos;
-
-        GameObject _projectile = Instantiate(_equippedWeapon._weaponProjectileSet._projectileObjects[_swingState], _bulletTransform.position, transform.rotation);
+        GameObject _projectile = Instantiate(_equippedWeapon._weaponProjectileSet._projectileObjects[_swingState], _rangeWeaponBulletPos.position, transform.rotation);
         foreach (CombatCollider _col in _projectile.GetComponentsInChildren<CombatCollider>())
             _col._parentObject = gameObject;
     }
