@@ -26,11 +26,11 @@ public class PlayerJumpCollider : MonoBehaviour
             {
                 if (isControlActive) 
                 {
-                    var playerController = player._pMove;
+                    var playerMove = player._pMove;
                     {
-                        if (!_onlyWorkMidAir || !playerController._playerController.isGrounded) 
+                        if (!_onlyWorkMidAir || !playerMove._playerController.isGrounded) 
                         {
-                            playerController.Init_Jump(_upwardsForce, _forwardForce, _gravityMod);
+                            playerMove.Init_Jump(_upwardsForce, _forwardForce, _gravityMod);
                         }
                     }
                 }

@@ -381,9 +381,9 @@ public partial class PlayerMove : NetworkBehaviour
 
     // Set Movement Action
     [ClientCallback]
-    public void Set_MovementAction(MovementAction _mA)
+    public void Set_MovementAction(MovementAction _movementAction)
     {
-        _currentMovementAction = _mA;
+        _currentMovementAction = _movementAction;
     }
 
 

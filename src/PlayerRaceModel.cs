@@ -518,10 +518,10 @@ public partial class PlayerRaceModel : MonoBehaviour
 
     public void Set_DynamicBoneParams()
     {
-        GameManager pGlobal =
+        GameManager _gameManager =
             Object.FindFirstObjectByType<GameManager>();
 
-        if (pGlobal != null)
+        if (_gameManager != null)
         {
             if (_boobDynamicBones != null)
             {

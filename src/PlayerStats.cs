@@ -157,7 +157,7 @@ public class PlayerStats : NetworkBehaviour {
     }
     #endregion
 
-    void OnAttributesUpdated(SyncList<AttributeStruct>.Operation op, int _i, AttributeStruct _oldAttribute, AttributeStruct _newAttribute)
+    void OnAttributesUpdated(SyncList<AttributeStruct>.Operation op, int _index, AttributeStruct _oldAttribute, AttributeStruct _newAttribute)
     {
         switch (op)
         {
@@ -166,10 +166,10 @@ public class PlayerStats : NetworkBehaviour {
                 _bonusStatStruct = _pEquipment.Get_BonusStatStruct();
 
                 // Local Side Handling
-                _newAttribute = _playerAttributes[_i];
+                _newAttribute = _playerAttributes[_index];
 
                 _newAttribute.allocated = _oldAttribute.allocated;
-                _playerAttributes[_i] = _newAttribute;
+                _playerAttributes[_index] = _newAttribute;
                 break;
         }
     }
