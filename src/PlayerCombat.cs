@@ -406,8 +406,8 @@ public class PlayerCombat : NetworkBehaviour
         Cmd_InitAttackAction(_buffer);
     }
 
-    // The attack on the server, as the attack animation's events made it in the full game: a ranged weapon shoots
-    // its projectile, any other swing opens the melee hitbox for the swing's time.
+    // The attack on the server: a ranged weapon shoots its projectile, any other swing opens the melee hitbox for the
+    // swing's time.
     [Command]
     public void Cmd_InitAttackAction(float _buffer)
     {
