@@ -340,12 +340,12 @@ public class PlayerClimbing : NetworkBehaviour
     {
         // have the player let go and bounce off, the controller keeps the ground under it
         _onRope = false;
-        Cmd_ClimbAction();
+        Client_EndClimb();
         _pMove.Init_Jump(_pMove._standardJumpForce, _pMove._standardJumpForce / 2f, _pMove._baseGravityMultiplier);
     }
 
     [ClientCallback]
-    public void Cmd_ClimbAction()
+    public void Client_EndClimb()
     {
         _ropeParent = null;
         _isClimbing = false;

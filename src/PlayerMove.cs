@@ -1080,7 +1080,7 @@ public partial class PlayerMove : NetworkBehaviour
             if (_pClimb._onRope)
             {
                 _pClimb._onRope = false;
-                _pClimb.Cmd_ClimbAction();
+                _pClimb.Client_EndClimb();
                 _dashCallbackTimer = 0;
                 _currentMovementAction = MovementAction.IDLE;
                 _netTransform.syncAngles = true;
