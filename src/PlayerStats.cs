@@ -279,7 +279,6 @@ public class PlayerStats : NetworkBehaviour {
     public void Rpc_LevelUpEffect()
     {
         // Play Level Sfx
-        PlayerSound _pSound = _player._pSound;
         _pSound._aSrcPlayerUI.clip = Resources.Load("SortedAudio/Player/UI/LevelUp") as AudioClip;
         _pSound._aSrcPlayerUI.pitch = Random.Range(0.95f, 1.05f);
         _pSound._aSrcPlayerUI.Play();
