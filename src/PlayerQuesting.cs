@@ -242,7 +242,7 @@ public partial class PlayerQuesting : NetworkBehaviour
             // Check if active quest has kill requirements
             if (_questProgressData[i]._scriptableQuest._questObjective._questCreepRequirements.Length > 0)
             {
-                int[] _newCreepKillArray = _questProgressData[i]._creepKillProgressValues;
+                int[] _creepKillProgress = _questProgressData[i]._creepKillProgressValues;
 
                 for (int x = 0; x < _questProgressData[i]._scriptableQuest._questObjective._questCreepRequirements.Length; x++)
                 {
@@ -250,11 +250,11 @@ public partial class PlayerQuesting : NetworkBehaviour
 
                     if (_questCreep.Equals(_scriptCreep))
                     {
-                        if (x >= _newCreepKillArray.Length) // Parity check
+                        if (x >= _creepKillProgress.Length) // Parity check
                             return;
 
                         // Update Progress
-                        _newCreepKillArray[x] += 1;
+                        _creepKillProgress[x] += 1;
 
                         // Check if quest finished
                         Check_QuestCompletion(i);
