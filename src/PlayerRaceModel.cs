@@ -325,7 +325,7 @@ public partial class PlayerRaceModel : MonoBehaviour
                 _isIdleAnim = true;
                 _player._pVisual._visualAnimator.SetBool("randomAltIdle", UnityEngine.Random.Range(0.0f, 7.92f) > 2.24f ? true : false);
 
-                bool _set = false;
+                bool _isInParty = false;
 
                 for (int i = 0; i < _player._partyObject._syncPartyPeers.Count; i++)
                 {
@@ -334,12 +334,12 @@ public partial class PlayerRaceModel : MonoBehaviour
                     {
                         if (_player._partyObject._syncPartyPeers[i].netId == _player.netId)
                         {
-                            _set = true;
+                            _isInParty = true;
                         }
                     }
                 }
 
-                if (!_set)
+                if (!_isInParty)
                     _player._pVisual._visualAnimator.SetTrigger("altIdle");
             }
         }
