@@ -396,9 +396,9 @@ public partial class PlayerMove : NetworkBehaviour
     [TargetRpc]
     public void Target_LockLookRotationMidair()
     {
-        if(!_netTransform.syncAngles)
+        if(!_netTransform.syncRotation)
         {
-            _netTransform.syncAngles = true;
+            _netTransform.syncRotation = true;
             _lockControlMidair = true;
         }
     }
@@ -540,12 +540,12 @@ public partial class PlayerMove : NetworkBehaviour
         // -- Target Look Rotation Lock
         if (_pTargeting._targetedEntity != null && _pTargeting._isTargetingEntity)
         {
-            _netTransform.syncAngles = false;
+            _netTransform.syncRotation = false;
         }
         else
         {
             if(!_lockControlMidair)
-                _netTransform.syncAngles = true;
+                _netTransform.syncRotation = true;
         }
 
         // Handle Input
@@ -1083,7 +1083,7 @@ public partial class PlayerMove : NetworkBehaviour
                 _pClimb.Client_EndClimb();
                 _dashCallbackTimer = 0;
                 _currentMovementAction = MovementAction.IDLE;
-                _netTransform.syncAngles = true;
+                _netTransform.syncRotation = true;
                 Apply_MovementLockCondition(MovementLockType.HARD_LOCK, _airTimeLockBuffer > 0 ? _airTimeLockBuffer : 0.5f);
 
             }

@@ -401,11 +401,11 @@ public partial class PlayerRaceModel : MonoBehaviour
     public void Handle_DynamicBoneWeights()
     {
         foreach (DynamicBone _bone in _boobDynamicBones)
-            _bone._m_Elasticity = _bone._setOriginElasticity + _boobWeight;
+            _bone.m_Elasticity = _bone._setOriginElasticity + _boobWeight;
         foreach (DynamicBone _bone in _assDynamicBones)
-            _bone._m_Elasticity = _bone._setOriginElasticity + _bottomWeight;
+            _bone.m_Elasticity = _bone._setOriginElasticity + _bottomWeight;
         foreach (DynamicBone _bone in _bellyDynamicBone)
-            _bone._m_Elasticity = _bone._setOriginElasticity + _bellyWeight;
+            _bone.m_Elasticity = _bone._setOriginElasticity + _bellyWeight;
     }
 
     public int SetEyeIndex
@@ -529,29 +529,29 @@ public partial class PlayerRaceModel : MonoBehaviour
                     (DynamicBone[])_boobDynamicBones.Clone();
 
                 // Set Boob and Body Values
-                _boobDynamicBones[0]._m_Elasticity = _boobDynamicBones[0]._setOriginElasticity + _boobWeight; // Boobs
+                _boobDynamicBones[0].m_Elasticity = _boobDynamicBones[0]._setOriginElasticity + _boobWeight; // Boobs
 
                 // Append Individual if exist
                 if (_scriptablePlayerRace._dynamicBoneParamOverride != null)
                 {
-                    _boobDynamicBones[0]._m_Elasticity += _scriptablePlayerRace._dynamicBoneParamOverride._m_Elasticity;
+                    _boobDynamicBones[0].m_Elasticity += _scriptablePlayerRace._dynamicBoneParamOverride.m_Elasticity;
                 }
 
-                _boobDynamicBones[1]._m_Elasticity = _boobDynamicBones[1]._setOriginElasticity + _boobWeight; // Boobs
-                _boobDynamicBones[2]._m_Elasticity = _boobDynamicBones[2]._setOriginElasticity + _boobWeight; // Body Collider
+                _boobDynamicBones[1].m_Elasticity = _boobDynamicBones[1]._setOriginElasticity + _boobWeight; // Boobs
+                _boobDynamicBones[2].m_Elasticity = _boobDynamicBones[2]._setOriginElasticity + _boobWeight; // Body Collider
 
                 _assDynamicBones = new DynamicBone[4];
                 for (int i = 0; i < _assDynamicBones.Length; i++)
                 {
                     _assDynamicBones[i] = _boobDynamicBones[3 + i];
-                    _assDynamicBones[i]._m_Elasticity = _boobDynamicBones[3 + i]._setOriginElasticity + _bottomWeight;
+                    _assDynamicBones[i].m_Elasticity = _boobDynamicBones[3 + i]._setOriginElasticity + _bottomWeight;
                 }
 
                 _bellyDynamicBone = new DynamicBone[1];
                 for (int i = 0; i < _bellyDynamicBone.Length; i++)
                 {
                     _bellyDynamicBone[i] = _boobDynamicBones[7 + i];
-                    _bellyDynamicBone[i]._m_Elasticity = _boobDynamicBones[7 + i]._setOriginElasticity + _bellyWeight;
+                    _bellyDynamicBone[i].m_Elasticity = _boobDynamicBones[7 + i]._setOriginElasticity + _bellyWeight;
                 }
             }
         }

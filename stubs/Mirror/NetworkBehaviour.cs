@@ -45,7 +45,7 @@ namespace Mirror
     // one world: the transform is already where every client sees it, so the sync settings are only kept
     public abstract class NetworkTransformBase : NetworkBehaviour
     {
-        public bool syncAngles = true;
+        public bool syncRotation = true;
 
         public void Teleport(Vector3 destination) { transform.position = destination; }
     }

@@ -3,6 +3,6 @@ using UnityEngine;
 
 public class DynamicBone : MonoBehaviour
 {
-    public float _m_Elasticity;
+    public float m_Elasticity;
     public float _setOriginElasticity;
 }
