@@ -406,8 +406,8 @@ public class PlayerCombat : NetworkBehaviour
         Cmd_InitAttackAction(_buffer);
     }
 
-    // The attack on the server, as the attack animation's events made it in the full game: a ranged weapon shoots
-    // its projectile, any other swing opens the melee hitbox for the swing's time.
+    // The attack on the server: a ranged weapon shoots its projectile, any other swing opens the melee hitbox for the
+    // swing's time.
     [Command]
     public void Cmd_InitAttackAction(float _buffer)
     {
@@ -1054,9 +1054,7 @@ public class PlayerCombat : NetworkBehaviour
             _pVisual._defaultLeftCrossArrow.SetActive(false);
         }
 
-        Transform _bulletTransform = _rangeWeaponBulletPos;
-
-        GameObject _projectile = Instantiate(_equippedWeapon._weaponProjectileSet._projectileObjects[_swingState], _bulletTransform.position, transform.rotation);
+        GameObject _projectile = Instantiate(_equippedWeapon._weaponProjectileSet._projectileObjects[_swingState], _rangeWeaponBulletPos.position, transform.rotation);
         foreach (CombatCollider _col in _projectile.GetComponentsInChildren<CombatCollider>())
             _col._parentObject = gameObject;
     }
