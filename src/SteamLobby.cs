@@ -188,7 +188,7 @@ public class SteamLobby : MonoBehaviour
     {
         if (_lobbyIds.Count > 0) _lobbyIds.Clear();
 
-        SteamMatchmaking.AddRequestLobbyListStringFilter("HostAddress", _cachedSteamID.ToString(), ELobbyComparison.k_ELobbyComparisonNotEqual);
+        SteamMatchmaking.AddRequestLobbyListStringFilter(_hostAddressKey, _cachedSteamID.ToString(), ELobbyComparison.k_ELobbyComparisonNotEqual);
         SteamMatchmaking.AddRequestLobbyListStringFilter("LobbyName", LobbyListManager._current._input_lobbyNameSearch.text, ELobbyComparison.k_ELobbyComparisonEqualToOrGreaterThan);
         SteamMatchmaking.AddRequestLobbyListStringFilter("LobbyType", "Public", ELobbyComparison.k_ELobbyComparisonEqual);
 
@@ -211,9 +211,9 @@ public class SteamLobby : MonoBehaviour
     public void OnGetLobbyData(LobbyDataUpdate_t _result)
     {
         CSteamID tempID = new CSteamID(_result.m_ulSteamIDLobby);
-        var _success = SteamMatchmaking.GetLobbyData(tempID, "HostAddress");
+        var _hostAddress = SteamMatchmaking.GetLobbyData(tempID, _hostAddressKey);
 
-        if (!_success.Equals(_cachedSteamID.ToString()))
+        if (!_hostAddress.Equals(_cachedSteamID.ToString()))
         {
             LobbyListManager._current.Init_SteamLobbyIteration(_lobbyIds, _result);
         }
