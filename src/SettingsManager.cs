@@ -161,49 +161,49 @@ public class SettingsManager : MonoBehaviour {
 
     // Copies each control's value into the settings profile, or (on load) the profile's value into the control.
     private void Bind_SettingsProfile(bool _load) {
-        SettingsProfile _p = _settingsProfile;
-        Bind(_textureFilterDropdown, ref _p._textureFilterSetting, _load);
-        Bind(_antiAliasingDropdown, ref _p._antiAliasingSetting, _load);
-        Bind(_textureQualityDropdown, ref _p._textureQualitySetting, _load);
-        Bind(_anisoTropicTexturingToggle, ref _p._anisotropicTextureSetting, _load);
-        Bind(_vSyncToggle, ref _p._isVsync, _load);
-        Bind(_cameraFieldOfViewSlider, ref _p._cameraFieldOfView, _load);
-        Bind(_cameraSmoothingSlider, ref _p._cameraSmoothing, _load);
-        Bind(_cameraHorizPosSlider, ref _p._cameraHoriz, _load);
-        Bind(_cameraVertPosSlider, ref _p._cameraVert, _load);
-        Bind(_cameraRenderDistanceDropdown, ref _p._cameraRenderDistanceValue, _load);
-        Bind(_cameraBitCrushShaderToggle, ref _p._cameraBitCrushEnabled, _load);
-        Bind(_cameraUnderwaterShaderToggle, ref _p._cameraUnderwaterShaderEnabled, _load);
-        Bind(_cameraShakeToggle, ref _p._cameraShakeEnabled, _load);
-        Bind(_disableWeaponGlowToggle, ref _p._disableWeaponGlow, _load);
-        Bind(_jiggleBonesToggle, ref _p._disableJiggleBones, _load);
-        Bind(_limitProportionsToggle, ref _p._limitProportions, _load);
-        Bind(_clearUnderClothesToggle, ref _p._clearUnderClothes, _load);
+        SettingsProfile _profile = _settingsProfile;
+        Bind(_textureFilterDropdown, ref _profile._textureFilterSetting, _load);
+        Bind(_antiAliasingDropdown, ref _profile._antiAliasingSetting, _load);
+        Bind(_textureQualityDropdown, ref _profile._textureQualitySetting, _load);
+        Bind(_anisoTropicTexturingToggle, ref _profile._anisotropicTextureSetting, _load);
+        Bind(_vSyncToggle, ref _profile._isVsync, _load);
+        Bind(_cameraFieldOfViewSlider, ref _profile._cameraFieldOfView, _load);
+        Bind(_cameraSmoothingSlider, ref _profile._cameraSmoothing, _load);
+        Bind(_cameraHorizPosSlider, ref _profile._cameraHoriz, _load);
+        Bind(_cameraVertPosSlider, ref _profile._cameraVert, _load);
+        Bind(_cameraRenderDistanceDropdown, ref _profile._cameraRenderDistanceValue, _load);
+        Bind(_cameraBitCrushShaderToggle, ref _profile._cameraBitCrushEnabled, _load);
+        Bind(_cameraUnderwaterShaderToggle, ref _profile._cameraUnderwaterShaderEnabled, _load);
+        Bind(_cameraShakeToggle, ref _profile._cameraShakeEnabled, _load);
+        Bind(_disableWeaponGlowToggle, ref _profile._disableWeaponGlow, _load);
+        Bind(_jiggleBonesToggle, ref _profile._disableJiggleBones, _load);
+        Bind(_limitProportionsToggle, ref _profile._limitProportions, _load);
+        Bind(_clearUnderClothesToggle, ref _profile._clearUnderClothes, _load);
 
-        Bind(_masterVolumeSlider, ref _p._masterVolume, _load);
-        Bind(_gameVolumeSlider, ref _p._gameVolume, _load);
-        Bind(_guiVolumeSlider, ref _p._guiVolume, _load);
-        Bind(_ambienceVolumeSlider, ref _p._ambienceVolume, _load);
-        Bind(_musicVolumeSlider, ref _p._musicVolume, _load);
-        Bind(_voiceVolumeSlider, ref _p._voiceVolume, _load);
-        Bind(_muteAllSoundToggle, ref _p._muteApplication, _load);
-        Bind(_muteMusicToggle, ref _p._muteMusic, _load);
+        Bind(_masterVolumeSlider, ref _profile._masterVolume, _load);
+        Bind(_gameVolumeSlider, ref _profile._gameVolume, _load);
+        Bind(_guiVolumeSlider, ref _profile._guiVolume, _load);
+        Bind(_ambienceVolumeSlider, ref _profile._ambienceVolume, _load);
+        Bind(_musicVolumeSlider, ref _profile._musicVolume, _load);
+        Bind(_voiceVolumeSlider, ref _profile._voiceVolume, _load);
+        Bind(_muteAllSoundToggle, ref _profile._muteApplication, _load);
+        Bind(_muteMusicToggle, ref _profile._muteMusic, _load);
 
-        Bind(_inputAxisTypeDropdown, ref _p._setGamepadType, _load);
-        Bind(_cameraSensitivitySlider, ref _p._cameraSensitivity, _load);
-        Bind(_invertXAxisToggle, ref _p._invertXAxis, _load);
-        Bind(_invertYCameraAxisToggle, ref _p._invertYAxis, _load);
-        Bind(_inputStrafeMode, ref _p._inputStrafeMode, _load);
-        Bind(_inputStrafeWhileHoldingWeapon, ref _p._inputStrafeWhileHoldingWeapon, _load);
-        Bind(_inputStrafeWhileCastingOffensiveSkill, ref _p._inputStrafeWhileCastingOffensiveSkill, _load);
+        Bind(_inputAxisTypeDropdown, ref _profile._setGamepadType, _load);
+        Bind(_cameraSensitivitySlider, ref _profile._cameraSensitivity, _load);
+        Bind(_invertXAxisToggle, ref _profile._invertXAxis, _load);
+        Bind(_invertYCameraAxisToggle, ref _profile._invertYAxis, _load);
+        Bind(_inputStrafeMode, ref _profile._inputStrafeMode, _load);
+        Bind(_inputStrafeWhileHoldingWeapon, ref _profile._inputStrafeWhileHoldingWeapon, _load);
+        Bind(_inputStrafeWhileCastingOffensiveSkill, ref _profile._inputStrafeWhileCastingOffensiveSkill, _load);
 
-        Bind(_displayEnemyNameTags, ref _p._displayEnemyNameTags, _load);
-        Bind(_networkDisplayHostTag, ref _p._networkDisplayHostTag, _load);
-        Bind(_networkDisplayLocalNameTag, ref _p._networkDisplayLocalPlayerNameTag, _load);
-        Bind(_hideDungeonMinimap, ref _p._hideDungeonMinimap, _load);
-        Bind(_networkFlagPvPOnMapEnter, ref _p._flagPvPOnEnterMap, _load);
-        Bind(_hideFPSCounter, ref _p._hideFpsCounter, _load);
-        Bind(_hidePingCounter, ref _p._hidePingCounter, _load);
+        Bind(_displayEnemyNameTags, ref _profile._displayEnemyNameTags, _load);
+        Bind(_networkDisplayHostTag, ref _profile._networkDisplayHostTag, _load);
+        Bind(_networkDisplayLocalNameTag, ref _profile._networkDisplayLocalPlayerNameTag, _load);
+        Bind(_hideDungeonMinimap, ref _profile._hideDungeonMinimap, _load);
+        Bind(_networkFlagPvPOnMapEnter, ref _profile._flagPvPOnEnterMap, _load);
+        Bind(_hideFPSCounter, ref _profile._hideFpsCounter, _load);
+        Bind(_hidePingCounter, ref _profile._hidePingCounter, _load);
     }
 
     private static void Bind(Toggle _toggle, ref bool _value, bool _load) {
@@ -381,8 +381,7 @@ public class SettingsManager : MonoBehaviour {
 
         if(_settingsProfile == null) { return; }
         
-        SettingsProfile currentSettingsProfile = _settingsProfile;
-        currentSettingsProfile._cameraSensitivity = _cameraSensitivitySlider.value;
+        _settingsProfile._cameraSensitivity = _cameraSensitivitySlider.value;
     }
 
     public void OnClick_KeybindButton(int index) {
