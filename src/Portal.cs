@@ -57,25 +57,25 @@ public class Portal : NetworkBehaviour, IInteractable
             // Is ON same map
             _scenePortal._isDirectPortal = true;
 
-            PortalRuntimeStatus _portalRuntimeStatusIndex = new PortalRuntimeStatus();
+            PortalRuntimeStatus _portalStatus = new PortalRuntimeStatus();
 
             // Is the portal in an Outdungeon Location
             if (_scriptQuestOverride == null)
-                _portalRuntimeStatusIndex = PortalRuntimeStatus.CanOpen;    
+                _portalStatus = PortalRuntimeStatus.CanOpen;    
             else 
             {
                 // A Quest is being processed before dealing with portal activation.
                 if (_scriptQuestOverride != null)
                 {
                     Handle_QuestOverrideConditions(playerController);
-                    _portalRuntimeStatusIndex = _scenePortal._isAllowed ? PortalRuntimeStatus.CanOpen : PortalRuntimeStatus.Closed; // as the quest's conditions allow
+                    _portalStatus = _scenePortal._isAllowed ? PortalRuntimeStatus.CanOpen : PortalRuntimeStatus.Closed; // as the quest's conditions allow
                 }
                 else 
-                    _portalRuntimeStatusIndex = PortalRuntimeStatus.CanOpen;    
+                    _portalStatus = PortalRuntimeStatus.CanOpen;    
             }
 
             // DisableArrs Up
-            if (_portalRuntimeStatusIndex == PortalRuntimeStatus.Closed)
+            if (_portalStatus == PortalRuntimeStatus.Closed)
             {
                 _aSrcCache = _portalVisualContainer.GetComponents<AudioSource>();
                 { 
@@ -89,11 +89,11 @@ public class Portal : NetworkBehaviour, IInteractable
                 return;
             }
 
-            if (_netDisablePortal || _portalRuntimeStatusIndex != PortalRuntimeStatus.CanOpen)
+            if (_netDisablePortal || _portalStatus != PortalRuntimeStatus.CanOpen)
             {
                 _isPortalOpen = false;
             }
-            else if (!_netDisablePortal && _portalRuntimeStatusIndex == PortalRuntimeStatus.CanOpen && !_isPortalOpen)
+            else if (!_netDisablePortal && _portalStatus == PortalRuntimeStatus.CanOpen && !_isPortalOpen)
             {
                 _aSrcCache = _portalVisualContainer.GetComponents<AudioSource>();
                 { 
@@ -112,14 +112,14 @@ public class Portal : NetworkBehaviour, IInteractable
 
     public void Handle_QuestOverrideConditions(Player _p) 
     {
-        var getQuestDictEntry = _p._pQuest._questProgressData.Find(_q => _q._questTag == _scriptQuestOverride._questName);
+        var _questProgress = _p._pQuest._questProgressData.Find(_q => _q._questTag == _scriptQuestOverride._questName);
 
         // Set the portal to not be allowed to be opened.
         _scenePortal._isAllowed = false;
 
-        if (getQuestDictEntry != null)
+        if (_questProgress != null)
         {
-            if (!getQuestDictEntry._questComplete)
+            if (!_questProgress._questComplete)
             {
                 if (_openPortalIfOnQuest)
                 { 

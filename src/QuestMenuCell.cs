@@ -72,7 +72,7 @@ public class QuestMenuCell : TabMenuCell
 
     public void Select_QuestSlot(ScriptableQuest _scriptQuest) {
         Clear_DisplayQuestData();
-        QuestMenuCellSlot _qMCS = null;
+        QuestMenuCellSlot _selectedSlot = null;
         _selectedQuest = _scriptQuest;
         for (int i = 0; i < _questMenuCellSlots.Length; i++) {
             _questMenuCellSlots[i]._isHighlighted = false;
@@ -82,12 +82,12 @@ public class QuestMenuCell : TabMenuCell
             for (int i = 0; i < _questMenuCellSlots.Length; i++) {
                 if (_scriptQuest == _questMenuCellSlots[i]._scriptQuest) {
                     _questMenuCellSlots[i]._isHighlighted = true;
-                    _qMCS = _questMenuCellSlots[i];
+                    _selectedSlot = _questMenuCellSlots[i];
                     break;
                 }
             }
 
-            QuestProgressStruct _pQS = _scriptQuest.Obtain_QuestProgressStruct();
+            QuestProgressStruct _progress = _scriptQuest.Obtain_QuestProgressStruct();
             QuestObjective _objective = _scriptQuest._questObjective;
 
             _questHeaderText.text = "Quest Log: " + _scriptQuest._questName;
@@ -107,15 +107,15 @@ public class QuestMenuCell : TabMenuCell
             } else {
                 for (int i = 0; i < _objective._questTriggerRequirements.Length; i++) {
                     QuestTriggerRequirement _req = _objective._questTriggerRequirements[i];
-                    _errands = _errands + "\n- " + _req._prefix + " " + _pQS._triggerProgressValues[i] + " / " + _req._triggerEmitsNeeded + " " + _req._suffix;
+                    _errands = _errands + "\n- " + _req._prefix + " " + _progress._triggerProgressValues[i] + " / " + _req._triggerEmitsNeeded + " " + _req._suffix;
                 }
 
                 for (int i = 0; i < _objective._questCreepRequirements.Length; i++) {
-                    _errands = _errands + "\n- " + _objective._questCreepRequirements[i]._questCreep._creepName + " " + _pQS._creepKillProgressValues[i] + " / " + _objective._questCreepRequirements[i]._creepsKilled;
+                    _errands = _errands + "\n- " + _objective._questCreepRequirements[i]._questCreep._creepName + " " + _progress._creepKillProgressValues[i] + " / " + _objective._questCreepRequirements[i]._creepsKilled;
                 }
 
                 for (int i = 0; i < _objective._questItemRequirements.Length; i++) {
-                    _errands = _errands + "\n- " + _objective._questItemRequirements[i]._questItem._itemName + " " + _pQS._itemProgressValues[i] + " / " + _objective._questItemRequirements[i]._itemsNeeded;
+                    _errands = _errands + "\n- " + _objective._questItemRequirements[i]._questItem._itemName + " " + _progress._itemProgressValues[i] + " / " + _objective._questItemRequirements[i]._itemsNeeded;
                 }
 
                 if (_objective._questItemRequirements.Length > 0) {
@@ -123,7 +123,7 @@ public class QuestMenuCell : TabMenuCell
                     _objectiveItemEntry.transform.GetChild(0).GetComponent<ItemSlotUI>().
                         Set_QuestItemSlot(_pQuest.Obtain_ClientItemDataFromPrefab(_objective._questItemRequirements[0]._questItem._itemName));
                     _objectiveItemEntry.transform.GetChild(1).GetComponent<Text>().text = "/ " + _objective._questItemRequirements[0]._itemsNeeded;
-                    _objectiveItemEntry.transform.GetChild(2).GetComponent<Text>().text = _pQS._itemProgressValues[0].ToString();
+                    _objectiveItemEntry.transform.GetChild(2).GetComponent<Text>().text = _progress._itemProgressValues[0].ToString();
                 } else if (_scriptQuest._questObjectiveItem._scriptItem != null) {
                     _objectiveItemPanel.SetActive(true);
                     _objectiveItemEntry.transform.GetChild(0).GetComponent<ItemSlotUI>().
@@ -152,8 +152,8 @@ public class QuestMenuCell : TabMenuCell
             }
         }
 
-        if (_qMCS != null) {
-            _selectedQuestSlotIndex = _qMCS._index;
+        if (_selectedSlot != null) {
+            _selectedQuestSlotIndex = _selectedSlot._index;
         } else {
             _selectedQuestSlotIndex = -1;
         }

@@ -138,14 +138,14 @@ public class QuestTrackerManager : MonoBehaviour
     {
         for (int i = 0; i < _mainPlayer._pQuest._questProgressData.Count; ++i)
         {
-            GameObject newTrackPrefab = Instantiate(_questTrackPrefab, _questTrackContainer);
+            GameObject _newTrackObject = Instantiate(_questTrackPrefab, _questTrackContainer);
 
-            newTrackPrefab.GetComponent<QuestTrackElement>()._scriptQuest = _mainPlayer._pQuest._questProgressData[i]._scriptableQuest;
-            newTrackPrefab.GetComponent<QuestTrackElement>()._trackQuestNameText.text = _mainPlayer._pQuest._questProgressData[i]._scriptableQuest._questName;
-            newTrackPrefab.GetComponent<QuestTrackElement>()._questIndex = i;
+            _newTrackObject.GetComponent<QuestTrackElement>()._scriptQuest = _mainPlayer._pQuest._questProgressData[i]._scriptableQuest;
+            _newTrackObject.GetComponent<QuestTrackElement>()._trackQuestNameText.text = _mainPlayer._pQuest._questProgressData[i]._scriptableQuest._questName;
+            _newTrackObject.GetComponent<QuestTrackElement>()._questIndex = i;
 
             // Add to the list
-            _questTrackElements.Add(newTrackPrefab.GetComponent<QuestTrackElement>());
+            _questTrackElements.Add(_newTrackObject.GetComponent<QuestTrackElement>());
         }
 
         yield return null;
