@@ -45,21 +45,21 @@ public struct StatStruct
         _maxMana = _spirit;
     }
 
-    public static StatStruct Combine(StatStruct _a, StatStruct _b, float _scale)
+    public static StatStruct Combine(StatStruct _stats, StatStruct _added, float _scale)
     {
-        _a._maxHealth += (int)(_b._maxHealth * _scale);
-        _a._maxMana += (int)(_b._maxMana * _scale);
-        _a._maxStamina += (int)(_b._maxStamina * _scale);
-        _a._experience += (int)(_b._experience * _scale);
-        _a._attackPower += (int)(_b._attackPower * _scale);
-        _a._dexPower += (int)(_b._dexPower * _scale);
-        _a._magicPower += (int)(_b._magicPower * _scale);
-        _a._criticalRate += _b._criticalRate * _scale;
-        _a._magicCriticalRate += _b._magicCriticalRate * _scale;
-        _a._defense += (int)(_b._defense * _scale);
-        _a._magicDefense += (int)(_b._magicDefense * _scale);
-        _a._evasion += _b._evasion * _scale;
-        return _a;
+        _stats._maxHealth += (int)(_added._maxHealth * _scale);
+        _stats._maxMana += (int)(_added._maxMana * _scale);
+        _stats._maxStamina += (int)(_added._maxStamina * _scale);
+        _stats._experience += (int)(_added._experience * _scale);
+        _stats._attackPower += (int)(_added._attackPower * _scale);
+        _stats._dexPower += (int)(_added._dexPower * _scale);
+        _stats._magicPower += (int)(_added._magicPower * _scale);
+        _stats._criticalRate += _added._criticalRate * _scale;
+        _stats._magicCriticalRate += _added._magicCriticalRate * _scale;
+        _stats._defense += (int)(_added._defense * _scale);
+        _stats._magicDefense += (int)(_added._magicDefense * _scale);
+        _stats._evasion += _added._evasion * _scale;
+        return _stats;
     }
 
     public int Server_AssignMaxHealth()
