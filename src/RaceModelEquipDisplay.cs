@@ -402,7 +402,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
         if (_scriptWeapon.weaponType != null)
             _pRM._rightHandPoseID = _scriptWeapon._posingSet.Find_WeaponPoseSet(WeaponHandSlot.Right_Hand)._poseID;
 
-        Render_WeaponModify _renWepMod = gameObject.AddComponent<Render_WeaponModify>();
+        gameObject.AddComponent<Render_WeaponModify>();
     }
 
     /// <summary>
@@ -431,10 +431,10 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
 
         _cachedScriptShield = _scriptShield;
 
-        Render_ShieldModify renWepMod = gameObject.AddComponent<Render_ShieldModify>();
-        renWepMod._modifierTag = _modifierTag;
-        renWepMod._scriptShield = _scriptShield;
-        renWepMod.Init_WeaponElement();
+        Render_ShieldModify _shieldModify = gameObject.AddComponent<Render_ShieldModify>();
+        _shieldModify._modifierTag = _modifierTag;
+        _shieldModify._scriptShield = _scriptShield;
+        _shieldModify.Init_WeaponElement();
     }
 
     /// <summary>
@@ -450,12 +450,12 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
             _putAwayShieldRender.enabled = false;
         }
 
-        // Unlike the toggle above, this step reads _shieldVisualization with no null check, so a
-        // shield visualization carrying a Render_ShieldModify must exist.
-        Render_ShieldModify renWepMod = GetComponent<Render_ShieldModify>();
-        renWepMod._modifierTag = _modifierTag;
-        renWepMod._meshRender = _takenOutShieldRender;
-        renWepMod.Init_ParticleElements();
+        // Unlike the toggle above, this step uses the Render_ShieldModify with no null check, so
+        // one must be on this object.
+        Render_ShieldModify _shieldModify = GetComponent<Render_ShieldModify>();
+        _shieldModify._modifierTag = _modifierTag;
+        _shieldModify._meshRender = _takenOutShieldRender;
+        _shieldModify.Init_ParticleElements();
     }
 
     /// <summary>
@@ -470,10 +470,10 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
         }
 
         // Apply Shader Client-Side
-        Render_ShieldModify renWepMod = GetComponent<Render_ShieldModify>();
-        renWepMod._modifierTag = _modifierTag;
-        renWepMod._meshRender = _putAwayShieldRender;
-        renWepMod.Init_ParticleElements();
+        Render_ShieldModify _shieldModify = GetComponent<Render_ShieldModify>();
+        _shieldModify._modifierTag = _modifierTag;
+        _shieldModify._meshRender = _putAwayShieldRender;
+        _shieldModify.Init_ParticleElements();
     }
 
     /// <summary>
