@@ -51,7 +51,7 @@ public partial class ProfileDataManager : MonoBehaviour
         _current = GetComponent<ProfileDataManager>();
         
         Debug.Log("Persistent");
-        _dataPath = Path.Combine(Application.persistentDataPath.ToString(), "Profile");
+        _dataPath = Path.Combine(Application.persistentDataPath, "Profile");
     } 
 
     public void Start() 

@@ -43,7 +43,7 @@ public class SkillBehavior_manaflow : SkillObjectBehavior
                     // _maxMana 1000 and an adjust of 0.5, 1000 / 100 × 0.5 = 5, so a tick restores
                     // 15.
                     int _abilityModifier = _AbilityEssentialsStats.intelligence / _AbilityEssentialsStats.intRegenManaStat;
-                    int _calculation = (int)Mathf.Round(_statusEntity._maxMana / 100 * _manaRegenerationAdjust) * (int)Mathf.Round(_abilityModifier);
+                    int _calculation = (int)Mathf.Round(_statusEntity._maxMana / 100 * _manaRegenerationAdjust) * _abilityModifier;
 
                     _statusEntity._currentManaRegenBuffer = 0;
                     _statusEntity.CmdModifyEntityStates("mana", _calculation, true);

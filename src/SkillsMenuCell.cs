@@ -252,12 +252,9 @@ public class SkillsMenuCell : TabMenuCell
         for (int i = 0; i < _pCasting._skillLibrary.Count; i++) {
             SkillStruct _skillStruct = _pCasting._skillLibrary[i]._scriptSkill.Obtain_FormattedSkillStructure();
 
-            int _j = i;
-
-            Transform _container = null;
-            _container = 
-                _j < 10 ? _noviceSkillContent :
-                _j >= 10 && _j <= 19 ? _classSkillContent : _tier2SkillContent;
+            Transform _container = 
+                i < 10 ? _noviceSkillContent :
+                i >= 10 && i <= 19 ? _classSkillContent : _tier2SkillContent;
 
             SkillListDataEntry _listEntry = Instantiate(_pStats._skillListDataEntry, _container);
             _listEntry._pSkillSlot._pCasting = _pCasting;
