@@ -126,17 +126,17 @@ public class SkillBehavior_agileTechnique : SkillObjectBehavior
             Debug.DrawRay(transform.position, transform.TransformDirection(Vector3.left * _angle) * _wallKickDetection, Color.red, _timeBeforeWallkick);
 
             RaycastHit __hit;
-            LayerMask __ledgeMask = _pMove._wallLayers;
+            LayerMask __wallMask = _pMove._wallLayers;
             // __hit is overwritten by each cast, so only the four bools are used.
-            bool _isGround = Physics.Raycast(transform.position, transform.TransformDirection(Vector3.forward), out __hit, _wallKickDetection, __ledgeMask);
-            bool _isGround_Back = Physics.Raycast(transform.position, transform.TransformDirection(Vector3.back), out __hit, _wallKickDetection, __ledgeMask);
-            bool _isGround_Right = Physics.Raycast(transform.position, transform.TransformDirection(Vector3.right), out __hit, _wallKickDetection, __ledgeMask);
-            bool _isGround_Left = Physics.Raycast(transform.position, transform.TransformDirection(Vector3.left), out __hit, _wallKickDetection, __ledgeMask);
+            bool _isWall = Physics.Raycast(transform.position, transform.TransformDirection(Vector3.forward), out __hit, _wallKickDetection, __wallMask);
+            bool _isWall_Back = Physics.Raycast(transform.position, transform.TransformDirection(Vector3.back), out __hit, _wallKickDetection, __wallMask);
+            bool _isWall_Right = Physics.Raycast(transform.position, transform.TransformDirection(Vector3.right), out __hit, _wallKickDetection, __wallMask);
+            bool _isWall_Left = Physics.Raycast(transform.position, transform.TransformDirection(Vector3.left), out __hit, _wallKickDetection, __wallMask);
 
             // True when the player is not grounded, which the kick requires.
-            var __groundedCheck = !_pMove._playerController.isGrounded;
+            var __isAirborne = !_pMove._playerController.isGrounded;
 
-            if ((_isGround || _isGround_Back || _isGround_Right || _isGround_Left) && __groundedCheck)
+            if ((_isWall || _isWall_Back || _isWall_Right || _isWall_Left) && __isAirborne)
             {
                 var __slopeDetection = _wallKickSlopeDetection;
                 // Random push added to the velocity: x and z fall within plus or minus
