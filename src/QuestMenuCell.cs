@@ -92,9 +92,7 @@ public class QuestMenuCell : TabMenuCell
 
             _questHeaderText.text = "Quest Log: " + _scriptQuest._questName;
 
-            string _summary = _scriptQuest._questDescription;
-
-            _questSummaryText.text = _summary;
+            _questSummaryText.text = _scriptQuest._questDescription;
 
             string _errands = "~ Errands ~";
             

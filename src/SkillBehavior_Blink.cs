@@ -54,7 +54,7 @@ public class SkillBehavior_Blink : SkillObjectBehavior
         Vector3 _movePos = _currentPos + _p.gameObject.transform.forward * _blinkSpeed;
         Quaternion _moveRot = transform.rotation;
 
-        _p.gameObject.gameObject.transform.position = _movePos;
+        _p.gameObject.transform.position = _movePos;
         _p.gameObject.GetComponent<Animator>().speed = 4;
         _p.gameObject.transform.rotation = _moveRot;
     }

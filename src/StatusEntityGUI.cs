@@ -139,8 +139,6 @@ public class StatusEntityGUI : NetworkBehaviour
             (_isCreep ? (_isCreep._creepLevel <= 0) : false)
             ||
             (_statusEntity._currentStamina <= 0 && _pStats._statStruct._maxStamina <= 0)
-            ||
-            (false)
             )
         {
             _stamWheelGroup.alpha = 0f;
