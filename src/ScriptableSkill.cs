@@ -2,7 +2,7 @@
  * Defines a skill asset: its data and its cast flow from input to spawned effect. Init_SkillInput
  * runs for the casting player: it picks the rank, rejects the cast through Cannot_CastSkill or the
  * stacking rule, and sends CmdProcess_PlayerSkillInput to the server. Init_SkillBehavior repeats
- * only the stacking rule, builds a skill object through _ePStats.Init_SkillObject and hands it to
+ * only the stacking rule, instantiates the rank's skill object and hands it to
  * Init_NewSkillObject. Init_NewSkillObject sets the object up, spawns it on the network and
  * updates the caster's casting state. OnValidate keeps the asset's editor data consistent.
  */
@@ -126,8 +126,7 @@ public class ScriptableSkill : ScriptableObject
         #endregion
 
         #region Weapon Stamina Regen Check
-        // Weapon stamina is checked through _aBase rather than through the stat block used for
-        // stamina and magicka.
+        // Weapon stamina is checked against the same current stamina as the skill's stamina cost.
         if (_currentRank._weaponStamina > 0)
         {
             if (_obj._currentStamina < _currentRank._weaponStamina)
@@ -190,7 +189,7 @@ public class ScriptableSkill : ScriptableObject
         if (!_currentRank._canStackWithSkills && _obj._pCasting._isCasting)
             return;
 
-        // The object returned by Init_SkillObject goes straight into Init_NewSkillObject, which
+        // The object instantiated here goes straight into Init_NewSkillObject, which
         // also receives the same rank value.
         Init_NewSkillObject(Instantiate(_skillRanks[_rankValue]._skillObjectOutput._skillObject), _obj, _rankValue);
     }
@@ -213,7 +212,7 @@ public class ScriptableSkill : ScriptableObject
         _skObj.GetComponent<SkillObject>().Update_SkillObject(this, _currentRank, _obj.name, _obj.tag, _obj.gameObject, null, _refresh: false);
         _skObj.transform.SetParent(_obj.transform);
 
-        // Zeroing after SetParent places the object exactly at the origin of _skillUseObj.
+        // Zeroing after SetParent places the object exactly at the caster's origin.
         _skObj.transform.localPosition = Vector3.zero;
 
         // Store all Object Behavior scripts on the server-side to initialize them properly on the new object instance
