@@ -27,7 +27,7 @@ public partial class RaceModelEquipDisplay : MonoBehaviour
 
     #region Public - Universal Properties
     /// <summary>
-    /// This must be assigned, because Awake and Start read _pEquip._scriptInventory with no null
+    /// This must be assigned, because Awake and Start read _pEquip._equips with no null
     /// check and every remove method writes dye state to it.
     /// </summary>
     public PlayerEquipment _pEquip;

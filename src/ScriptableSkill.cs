@@ -196,7 +196,7 @@ public class ScriptableSkill : ScriptableObject
 
     /// <summary>
     /// The order of steps matters. The SkillObject gets its rank and the caster's stats, is
-    /// parented and zeroed, gives every ObjectBehavior_Base a reference to itself, and caches its
+    /// parented and zeroed, gives every SkillObjectBehavior a reference to itself, and caches its
     /// particles and starts its lifespan, all before NetworkServer.Spawn. Casting state and
     /// animation are updated after the spawn.
     /// </summary>
