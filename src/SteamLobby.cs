@@ -210,8 +210,8 @@ public class SteamLobby : MonoBehaviour
 
     public void OnGetLobbyData(LobbyDataUpdate_t _result)
     {
-        CSteamID tempID = new CSteamID(_result.m_ulSteamIDLobby);
-        var _hostAddress = SteamMatchmaking.GetLobbyData(tempID, _hostAddressKey);
+        CSteamID _lobbyID = new CSteamID(_result.m_ulSteamIDLobby);
+        var _hostAddress = SteamMatchmaking.GetLobbyData(_lobbyID, _hostAddressKey);
 
         if (!_hostAddress.Equals(_cachedSteamID.ToString()))
         {
