@@ -47,9 +47,9 @@ public class ToolTipManager : MonoBehaviour {
 
     public void Apply_ItemDataToolTip(ScriptableItem _scriptItem, bool _isGambleItem) {
         if(_isGambleItem) {
-            if((int)_scriptItem._itemType == 1) {
+            if(_scriptItem._itemType == ItemType.CONSUMABLE) {
                 _itemToolTip._itemIconBackground.sprite = _itemToolTip._gambleIco_Consumable;
-            } else if((int)_scriptItem._itemType == 2) {
+            } else if(_scriptItem._itemType == ItemType.TRADE) {
                 _itemToolTip._itemIconBackground.sprite = _itemToolTip._gambleIco_Trade;
             }
         } else {

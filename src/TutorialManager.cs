@@ -82,7 +82,7 @@ public class TutorialManager : MonoBehaviour
             return;
         }
 
-        if ((int)ChatMessageHandler._current._trackCompleteTutorialObject._tutorialTag > 0)
+        if (ChatMessageHandler._current._trackCompleteTutorialObject._tutorialTag > 0)
         {
             Init_TutorialMessage(ChatMessageHandler._current._trackCompleteTutorialObject._tutorialMessage, ChatMessageHandler._current._trackCompleteTutorialObject._tutorialTag.ToString());
 
