@@ -161,9 +161,7 @@ public class TargetInfoDisplayManager : MonoBehaviour
     {
 
         // Create entry + setup
-        var chosenContainer = _conditionIconContent;
-
-        GameObject _newEntry = Instantiate(_conditionIconPrefab, chosenContainer);
+        GameObject _newEntry = Instantiate(_conditionIconPrefab, _conditionIconContent);
 
         _newEntry.GetComponent<ConditionListDataEntry>()._isActiveAndEnabled = false;
         _newEntry.GetComponent<ConditionListDataEntry>()._scriptCreep = _cachedCreepTarget;
@@ -178,7 +176,7 @@ public class TargetInfoDisplayManager : MonoBehaviour
         // Clear existing Condition list before proceeding
         for (int i = 0; i < _conditionIconContent.childCount; ++i)
         {
-            if (_conditionIconContent.GetChild(i).TryGetComponent(out ConditionListDataEntry _crI))
+            if (_conditionIconContent.GetChild(i).TryGetComponent(out ConditionListDataEntry _conditionEntry))
             {
                 Destroy(_conditionIconContent.GetChild(i).gameObject);
             }
