@@ -412,7 +412,7 @@ public class VanityMirrorManager : MonoBehaviour {
         void Send_NewCommand_AppearanceSequence() {
             Player _player = Player._mainPlayer;
             Debug.Log("Applying new appearance...");
-            ProfileDataManager _pUISD = ProfileDataManager._current;
+            ProfileDataManager _profileData = ProfileDataManager._current;
 
             _player._pVisual._playerAppearanceStruct._setRaceTag = _pap._setRaceTag;
 
@@ -454,9 +454,8 @@ public class VanityMirrorManager : MonoBehaviour {
 
             _player._pVisual._playerAppearanceStruct._voicePitch = _pap._voicePitch;
 
-            PlayerVisual _vMirror = _player._pVisual;
-            _vMirror.Cmd_SendNew_PlayerAppearanceStruct(_pap);
-            _pUISD._characterFile._appearanceProfile = _pap;
+            _player._pVisual.Cmd_SendNew_PlayerAppearanceStruct(_pap);
+            _profileData._characterFile._appearanceProfile = _pap;
         }
     }
 
