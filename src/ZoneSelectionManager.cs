@@ -54,20 +54,20 @@ public class ZoneSelectionManager : MonoBehaviour
         {
             if (i >= _worldPortal._worldPortalSlots.Length)
             {
-                if (_zoneSelectPrefabs[i].TryGetComponent(out ZoneSelectionEntry _sMapE))
+                if (_zoneSelectPrefabs[i].TryGetComponent(out ZoneSelectionEntry _zoneEntry))
                 {
-                    _sMapE._scriptMapData = null;
-                    _sMapE._zoneTitleText.text = "";
-                    _sMapE._dataID = -1;
+                    _zoneEntry._scriptMapData = null;
+                    _zoneEntry._zoneTitleText.text = "";
+                    _zoneEntry._dataID = -1;
                 }
             }
             else
             {
-                if (_zoneSelectPrefabs[i].TryGetComponent(out ZoneSelectionEntry _sMapE))
+                if (_zoneSelectPrefabs[i].TryGetComponent(out ZoneSelectionEntry _zoneEntry))
                 {
-                    _sMapE._scriptMapData = _worldPortal._worldPortalSlots[i];
-                    _sMapE._zoneTitleText.text = _sMapE._scriptMapData._mapCaptionTitle;
-                    _sMapE._dataID = i;
+                    _zoneEntry._scriptMapData = _worldPortal._worldPortalSlots[i];
+                    _zoneEntry._zoneTitleText.text = _zoneEntry._scriptMapData._mapCaptionTitle;
+                    _zoneEntry._dataID = i;
                 }
             }
         }
@@ -84,20 +84,20 @@ public class ZoneSelectionManager : MonoBehaviour
         {
             if(tally >= _worldPortal._worldPortalSlots.Length)
             {
-                if (_zoneSelectPrefabs[i].TryGetComponent(out ZoneSelectionEntry _sMapE))
+                if (_zoneSelectPrefabs[i].TryGetComponent(out ZoneSelectionEntry _zoneEntry))
                 {
-                    _sMapE._scriptMapData = null;
-                    _sMapE._zoneTitleText.text = "";
-                    _sMapE._dataID = -1;
+                    _zoneEntry._scriptMapData = null;
+                    _zoneEntry._zoneTitleText.text = "";
+                    _zoneEntry._dataID = -1;
                 }
             }
             else
             {
-                if (_zoneSelectPrefabs[i].TryGetComponent(out ZoneSelectionEntry _sMapE))
+                if (_zoneSelectPrefabs[i].TryGetComponent(out ZoneSelectionEntry _zoneEntry))
                 {
-                    _sMapE._scriptMapData = _worldPortal._worldPortalSlots[tally];
-                    _sMapE._zoneTitleText.text = _sMapE._scriptMapData._mapCaptionTitle;
-                    _sMapE._dataID = tally;
+                    _zoneEntry._scriptMapData = _worldPortal._worldPortalSlots[tally];
+                    _zoneEntry._zoneTitleText.text = _zoneEntry._scriptMapData._mapCaptionTitle;
+                    _zoneEntry._dataID = tally;
                 }
             }
         }
