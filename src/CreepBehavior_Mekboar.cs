@@ -1,5 +1,5 @@
 /*
- * Charging boar AI that runs where HeadlessNetworkConnection is true. The physics step now and
+ * Charging boar AI that runs where NetworkServer.active is true. The physics step now and
  * then starts Mekboar_Charge while the boar faces a located target. The coroutine winds up, raises
  * speed by 5 and plays the dust, then restores speed, zeroes velocity and clears the charge flags.
  * Update keeps the boar facing the target while charging and stops the dust otherwise.
@@ -102,7 +102,7 @@ public class CreepBehavior_Mekboar : CreepBehavior
         _chargeFocus = true;
         _baseCreep._pathFindCtrl._disablePathing = true;
 
-        // Speed is raised only after the rev-up and reset with ResetCurrentSpeed at the end, so
+        // Speed is raised only after the rev-up and reset to the base speed at the end, so
         // the boost lasts _chargeColliderDisableBuffer plus _chargeRestBufferTime.
         _baseCreep._pathFindCtrl._currentMovSpeed = _baseCreep._pathFindCtrl._baseMovSpeed + 5f;
         foreach (CombatCollider _combatCollider in _creepCombatColliders)

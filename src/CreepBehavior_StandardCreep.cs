@@ -236,7 +236,7 @@ public class CreepBehavior_StandardCreep : CreepBehavior
                 }
 
                 // In reach of its target it attacks at its attack rate; the attack opens its combat colliders for the
-                // attack's time (the attack animation's events did in the full game).
+                // attack's time.
                 if (_currentAttackRateBuffer <= 0f && !_isPassiveCreep && IsTargetLocated() && GetDistance() <= _scriptCreep._pathfindParams._stoppingDistance)
                 {
                     _currentAttackRateBuffer = _attackRate;

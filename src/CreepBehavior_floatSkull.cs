@@ -132,7 +132,7 @@ public class CreepBehavior_floatSkull : CreepBehavior
         _isChargingAtTarget = true;
         _baseCreep.SetDirection(GetTargetDirection());
 
-        // stopMove is set only when the creep's minimum current speed is above zero, but it is
+        // _disablePathing is set only when the creep's minimum current speed is above zero, but it is
         // cleared after the charge in every case.
         if (_baseCreep._pathFindCtrl._currentMovSpeed > 0)
             _baseCreep._pathFindCtrl._disablePathing = true;
@@ -231,7 +231,7 @@ public class CreepBehavior_floatSkull : CreepBehavior
     }
     /// <summary>
     /// Clears the charge flag; the particles and hit-state reset run only where
-    /// HeadlessNetworkConnection is true, and the outline colour is set on clients.
+    /// NetworkServer.active is true, and the outline colour is set on clients.
     /// </summary>
     public void Activate_Bubble()
     {

@@ -228,8 +228,8 @@ public class CreepBehavior_kingGolem : CreepBehavior
     public IEnumerator Init_Rail()
     {
         // Rail timing: 1.6 s, back force, _timeBeforeRail, stop walking,
-        // _timeBeforeRotationFreeze, LockTarget, _timeBEforeRotationUnlock, then IDLE and
-        // UnlockTarget.
+        // _timeBeforeRotationFreeze, Disable_LookRotation, _timeBEforeRotationUnlock, then IDLE and
+        // ReEnable_LookRotation.
         if (_baseCreep.forceIdleAnimation_Param != "_staticReview")
             _baseCreep.forceIdleAnimation_Param = "_staticReview";
 

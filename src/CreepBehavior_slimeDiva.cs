@@ -1,7 +1,7 @@
 /*
  * Drives a boss slime creature's attacks on top of CreepBehavior. The per-frame and lifecycle
  * overrides are empty, so all action comes from the public attack methods and their coroutines.
- * Each attack reads shared state from _creepBehaviorCore: the idle player list, the chosen target,
+ * Each attack reads shared state from _baseCreep: the idle player list, the chosen target,
  * ground contact and the navigation component. It steers the creature by switching the navigation
  * movement state and overriding the move target. Attacks only proceed while at least one idle
  * player is listed, and they spawn every effect through SpawnStartVfx.
@@ -74,7 +74,7 @@ public class CreepBehavior_slimeDiva : CreepBehavior
             // Integer Random.Range excludes its upper bound, so the first call gives 1 or 2 and
             // the second gives 2 to 5 before CorrectedRandomRange adjusts them. A result of 1
             // fires the volley, 2 fires the orb, and anything else fires neither. In every case
-            // the state returns to ref_local after 5 seconds.
+            // the wander target is reset after 5 seconds.
             var __rng = GameManager._current.CorrectedRandomRange(Random.Range(1, 3));
             var __cycle = GameManager._current.CorrectedRandomRange(Random.Range(2, 6));
 
@@ -120,7 +120,7 @@ public class CreepBehavior_slimeDiva : CreepBehavior
     /// <summary>
     /// Fires only when the first idle player is within 5 units and the creature touches ground; a
     /// farther player makes it return after only setting the approach state. On firing it spawns
-    /// the AOE effect for 10 seconds, sets _audioSfxSource pitch between 0.7 and 1 and plays
+    /// the AOE effect for 10 seconds, sets _tittyBulletAsrc pitch between 0.7 and 1 and plays
     /// _aoeAttackClip. It then freezes movement for 2 seconds and pins the nav target at an offset
     /// of -25 to 24 on x and z.
     /// </summary>
