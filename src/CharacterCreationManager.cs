@@ -318,10 +318,10 @@ public partial class CharacterCreationManager : MonoBehaviour
                         break;
                 }
 
-                int _val = _attributeBaseValues[i];
+                int _baseValue = _attributeBaseValues[i];
 
-                if (int.Parse(_targetText.text) <= _val ||
-                    _playerStats[i] <= _val
+                if (int.Parse(_targetText.text) <= _baseValue ||
+                    _playerStats[i] <= _baseValue
                     )
                 {
                     _subtractPointButtons[i].interactable = false;
@@ -547,17 +547,17 @@ public partial class CharacterCreationManager : MonoBehaviour
         SelectCustomizationTab(0);
     }
 
-    public void SelectRace(int _i)
+    public void SelectRace(int _raceIndex)
     {
-        _currentRaceSelected = _i;
+        _currentRaceSelected = _raceIndex;
 
         // The race's display model and panel.
-        ScriptablePlayerRace _race = _scriptablePlayerRaces[_i];
+        ScriptablePlayerRace _race = _scriptablePlayerRaces[_raceIndex];
         for (int i = 0; i < _raceDisplayModels.Length; i++)
         {
-            _raceDisplayModels[i].gameObject.SetActive(i == _i);
+            _raceDisplayModels[i].gameObject.SetActive(i == _raceIndex);
         }
-        _currentRaceModel = _raceDisplayModels[_i];
+        _currentRaceModel = _raceDisplayModels[_raceIndex];
         _eD = _currentRaceModel._equipDisplay;
         _raceDescriptionHeader.text = _race._raceName;
         _raceDescriptorField.text = _race._raceDescription;
@@ -615,9 +615,9 @@ public partial class CharacterCreationManager : MonoBehaviour
         DefaultBodyColorSliders();
     }
 
-    public void SelectCustomizationTab(int _i)
+    public void SelectCustomizationTab(int _tabIndex)
     {
-        _currentCustomizationTab = _i;
+        _currentCustomizationTab = _tabIndex;
 
         for(int i = 0; i < _customizationTabs.Length; i++)
         {

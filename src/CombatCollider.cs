@@ -323,8 +323,8 @@ public partial class CombatCollider : MonoBehaviour
         {
             if(_scriptableConditionSlot._scriptableCondition != null)
             {
-                StatusEntity _c = _hitEntity.GetComponent<StatusEntity>();
-                _c.Apply_Condition(_scriptableConditionSlot, _forceConditionApply, _parentObject != null ? _parentObject.GetComponent<NetworkIdentity>() : null, default(StatStruct));
+                StatusEntity _hitStatus = _hitEntity.GetComponent<StatusEntity>();
+                _hitStatus.Apply_Condition(_scriptableConditionSlot, _forceConditionApply, _parentObject != null ? _parentObject.GetComponent<NetworkIdentity>() : null, default(StatStruct));
             }
         }
             

@@ -374,14 +374,14 @@ public class CreepArena : NetworkBehaviour
         if (!isServer && !isClient)
             return;
 
-        StatusEntity teleportableObject;
-        if(other.gameObject.TryGetComponent<StatusEntity>(out teleportableObject))
+        StatusEntity _entity;
+        if(other.gameObject.TryGetComponent<StatusEntity>(out _entity))
         {
             if (isServer)
             {
-                if (teleportableObject.isPlayer)
+                if (_entity.isPlayer)
                 {
-                    if (teleportableObject._isDead)
+                    if (_entity._isDead)
                     {
                         return;
                     }
@@ -396,13 +396,13 @@ public class CreepArena : NetworkBehaviour
                         Server_SpawnWave();
                     }
 
-                    if (teleportableObject._joinedCreepArenas.Contains(_patternInstanceManager))
+                    if (_entity._joinedCreepArenas.Contains(_patternInstanceManager))
                     {
                         return;
                     }
                     else
                     {                    
-                        teleportableObject._joinedCreepArenas.Add(_patternInstanceManager);                      
+                        _entity._joinedCreepArenas.Add(_patternInstanceManager);                      
 
                         Init_SendTriggerMessage();
                     }

@@ -133,8 +133,8 @@ public class CreepAwareness : MonoBehaviour
             if (!_isInterested)
                 return;
 
-            CreepBehavior _cB;
-            if (other.gameObject.TryGetComponent<CreepBehavior>(out _cB))
+            CreepBehavior _otherCreepBehavior;
+            if (other.gameObject.TryGetComponent<CreepBehavior>(out _otherCreepBehavior))
             {
                 if (_assistAggroBuffer <= 0)
                     _assistAggroBuffer = _assistAggroBuffer + Data.GenericData.alteredFloatFactor2(3.5f, 7, 2);
@@ -143,7 +143,7 @@ public class CreepAwareness : MonoBehaviour
                     return;
 
                 //LowMeleeBehavior here, since it's not a Player, but a Basic Creep, has it's own LowMeleeBehavior.
-                _baseCreep._creepBehavior.Init_CharacterAwarenessEvent(_cB);
+                _baseCreep._creepBehavior.Init_CharacterAwarenessEvent(_otherCreepBehavior);
             }
 
             ProjectileObject _getProjectileObject;

@@ -75,19 +75,19 @@ public class CreepBehavior_slimeDiva : CreepBehavior
             // the second gives 2 to 5 before CorrectedRandomRange adjusts them. A result of 1
             // fires the volley, 2 fires the orb, and anything else fires neither. In every case
             // the wander target is reset after 5 seconds.
-            var __rng = GameManager._current.CorrectedRandomRange(Random.Range(1, 3));
-            var __cycle = GameManager._current.CorrectedRandomRange(Random.Range(2, 6));
+            var _attackRoll = GameManager._current.CorrectedRandomRange(Random.Range(1, 3));
+            var _volleyCount = GameManager._current.CorrectedRandomRange(Random.Range(2, 6));
 
             // tit bullets
-            if (__rng == 1)
+            if (_attackRoll == 1)
             {
                 // Each StartCoroutine returns at once, so the volleys run in parallel rather than
-                // in turn: with __cycle at 3, three left/right streams fire over the same span.
-                for (int i = 0; i < __cycle; i++)
+                // in turn: with _volleyCount at 3, three left/right streams fire over the same span.
+                for (int i = 0; i < _volleyCount; i++)
                     StartCoroutine(TitBullet_Shoot());
             }
             // orb attack
-            if (__rng == 2)
+            if (_attackRoll == 2)
             {
                 // The orb target is a random point up to 20 units from the flattened target
                 // position. The creature is held stationary while its nav target is pinned there

@@ -44,15 +44,15 @@ public class CreepLineOfSight : MonoBehaviour
                 RaycastHit _lineOfSightHit;
                 if (Physics.Raycast(_baseCreep.transform.position, _objectTransform.position - _baseCreep.transform.position, out _lineOfSightHit, _baseCreep.GetComponent<CapsuleCollider>().radius, _layerMask))
                 {
-                    Player _p;
-                    if (_lineOfSightHit.transform.gameObject.TryGetComponent<Player>(out _p))
+                    Player _player;
+                    if (_lineOfSightHit.transform.gameObject.TryGetComponent<Player>(out _player))
                     {
                         if (!_baseCreep._wanderBehavior._suppressFollow)
                         {
                             _baseCreep._wanderBehavior._suppressFollow = true;
                         }
 
-                        _baseCreep._wanderBehavior.InitMoveTo(_p.transform.position);
+                        _baseCreep._wanderBehavior.InitMoveTo(_player.transform.position);
                     }
                 }
             }

@@ -266,8 +266,8 @@ public class CreepSpawner : NetworkBehaviour
         switch (_spawnerWorldTime)
         {
             case WorldTime.NULL:
-                float _kc = Mathf.Clamp((float)_currentKillCount, 0, float.MaxValue);
-                _chanceToRespawn = ((_kc * 2.75f) / 100000f) + _originChanceToRespawn;
+                float _killCount = Mathf.Clamp((float)_currentKillCount, 0, float.MaxValue);
+                _chanceToRespawn = ((_killCount * 2.75f) / 100000f) + _originChanceToRespawn;
                 break;
 
             default:
@@ -386,23 +386,23 @@ public class CreepSpawner : NetworkBehaviour
     }
 
     [ServerCallback]
-    public void Set_CreepSpawnPosition(Transform _baseCreepObj)
+    public void Set_CreepSpawnPosition(Transform _spawnPosition)
     {
         for (int i = 0; i < _spawnedCreeps.Count; i++)
         {
             // Teleport creep to new spawn position if its already been created. (Eg, if the spawner has been completely destroyed and returns into the instance.)
-            if (_spawnedCreeps[i].transform == _baseCreepObj.transform)
+            if (_spawnedCreeps[i].transform == _spawnPosition.transform)
             {
                 Creep _targetCreep = _spawnedCreeps[i];
 
-                _targetCreep.transform.position = _baseCreepObj.transform.position;
-                _targetCreep.transform.rotation = _baseCreepObj.transform.rotation;
+                _targetCreep.transform.position = _spawnPosition.transform.position;
+                _targetCreep.transform.rotation = _spawnPosition.transform.rotation;
 
                 return;
             }
         }
 
-        _baseCreepObj.SetParent(this.transform);
+        _spawnPosition.SetParent(this.transform);
     }
 
     [ServerCallback]
