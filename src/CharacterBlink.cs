@@ -20,7 +20,7 @@ public class CharacterBlink : MonoBehaviour
 
     public void BlinkEffect()
     {
-        _blinkBuffer = Random.Range(1E-45f, 7f);
+        _blinkBuffer = Random.Range(float.Epsilon, 7f);
         _eyeRender.SetBlendShapeWeight(0, 100f);
     }
 }

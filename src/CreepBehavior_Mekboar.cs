@@ -82,7 +82,7 @@ public class CreepBehavior_Mekboar : CreepBehavior
                     var chargeMinimum = 95;
                     // Two independent 5% rolls (values 95 to 99) make a 0.25% chance per step; at
                     // 50 steps a second that is about one charge every 8 s on average.
-                    if (chance >= 95 && chargeLuck >= chargeMinimum)
+                    if (chance >= chargeMinimum && chargeLuck >= chargeMinimum)
                     {
                         StartCoroutine(Mekboar_Charge());
                     }

@@ -110,9 +110,9 @@ public class CreepSpawner : NetworkBehaviour
             Vector3 _locRandom = _spawnerPos;
             float _x, _y, _z;
 
-            _x = Random.Range(1E-45f, _spawnGeneratorRadius);
-            _y = Random.Range(1E-45f, _spawnGeneratorRadius);
-            _z = Random.Range(1E-45f, _spawnGeneratorRadius);
+            _x = Random.Range(float.Epsilon, _spawnGeneratorRadius);
+            _y = Random.Range(float.Epsilon, _spawnGeneratorRadius);
+            _z = Random.Range(float.Epsilon, _spawnGeneratorRadius);
 
             _locRandom = new Vector3(_spawnerPos.x + _x, _spawnerPos.y + _y, _spawnerPos.z + _z);
 
@@ -162,9 +162,9 @@ public class CreepSpawner : NetworkBehaviour
             Quaternion _rotRandom = Quaternion.identity;
             float _rx, _ry, _rz;
 
-            _rx = Random.Range(1E-45f, 360f);
-            _ry = Random.Range(1E-45f, 360f);
-            _rz = Random.Range(1E-45f, 360f);
+            _rx = Random.Range(float.Epsilon, 360f);
+            _ry = Random.Range(float.Epsilon, 360f);
+            _rz = Random.Range(float.Epsilon, 360f);
 
             _rotRandom = Quaternion.Euler(_rx, _ry, _rz);
 
