@@ -527,10 +527,7 @@ public partial class CharacterCreationManager : MonoBehaviour
     {
         ClearCharacterNameInputField();
 
-        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
-
         int _baseModel = _currentRaceSelected;
-        int _setModel = _currentTemplateIndex;
 
         string _randomName = _scriptablePlayerRaces[_baseModel]._raceDefaultNames
             [UnityEngine.Random.Range(0, _scriptablePlayerRaces[_baseModel]._raceDefaultNames.Length)];
@@ -929,7 +926,6 @@ public partial class CharacterCreationManager : MonoBehaviour
     public void Randomize_HairStyle()
     {
         ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
-        ProfileDataManager _pdm = ProfileDataManager._current;
 
         _pap._hairStyleID = UnityEngine.Random.Range(0, (_scriptablePlayerRaces[_currentRaceSelected]._hairStyleMeshes.Length));
     }
@@ -966,10 +962,6 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public void Apply_WeaponValue(int _value)
     {
-        
-        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
-        ProfileDataManager _pdm = ProfileDataManager._current;
-
         if (_value >= 0)
         {
             _setWeaponIndex = _value;
@@ -981,9 +973,6 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public void Apply_ChestpieceValue(int _value)
     {
-        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
-        ProfileDataManager _pdm = ProfileDataManager._current;
-
         if (_value >= 0)
         {
             _setChestpieceIndex = _value;
@@ -995,9 +984,6 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public void Apply_LeggingsValue(int _value)
     {
-        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
-        ProfileDataManager _pdm = ProfileDataManager._current;
-
         if (_value >= 0)
         {
             _setLeggingsIndex = _value;
@@ -1022,8 +1008,6 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public void Handle_CharacterCreationDisplay()
     {
-        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
-
         if (_clothesOffToggle.isOn)
         {
             _clothesOff = true;
@@ -1104,19 +1088,17 @@ public partial class CharacterCreationManager : MonoBehaviour
 
         _newFile = _newFile.Init_InitalizePassiveSkills();
 
-        ScriptablePlayerRace _scriptableArmorloadout = _scriptRace;
-
         // The picked weapon, chestpiece and leggings are worn; the race's starting items are carried.
         List<ItemData> _startingInventory = new List<ItemData>
         {
-            new ItemData { _itemName = _scriptableArmorloadout._startingWeapons[_setWeaponIndex]._itemName, _quantity = 1, _isEquipped = true },
-            new ItemData { _itemName = _scriptableArmorloadout._startingChestpieces[_setChestpieceIndex]._itemName, _quantity = 1, _isEquipped = true },
-            new ItemData { _itemName = _scriptableArmorloadout._startingLeggings[_setLeggingsIndex]._itemName, _quantity = 1, _isEquipped = true },
+            new ItemData { _itemName = _scriptRace._startingWeapons[_setWeaponIndex]._itemName, _quantity = 1, _isEquipped = true },
+            new ItemData { _itemName = _scriptRace._startingChestpieces[_setChestpieceIndex]._itemName, _quantity = 1, _isEquipped = true },
+            new ItemData { _itemName = _scriptRace._startingLeggings[_setLeggingsIndex]._itemName, _quantity = 1, _isEquipped = true },
         };
 
-        for (int i = 0; i < _scriptableArmorloadout._startingItems.Length; i++)
+        for (int i = 0; i < _scriptRace._startingItems.Length; i++)
         {
-            _startingInventory.Add(new ItemData { _itemName = _scriptableArmorloadout._startingItems[i]._itemName, _quantity = 1 });
+            _startingInventory.Add(new ItemData { _itemName = _scriptRace._startingItems[i]._itemName, _quantity = 1 });
         }
         _newFile._inventoryProfile = _startingInventory.ToArray();
 

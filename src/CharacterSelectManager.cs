@@ -112,8 +112,6 @@ public class CharacterSelectManager : MonoBehaviour
 
     public void Handle_CharacterSelectControl()
     {
-        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
-
         for (int i = 0; i < _characterSelectEntries.Count; i++)
         {
             if(_characterSelectEntries[i]._dataID == ProfileDataManager._current.SelectedFileIndex)

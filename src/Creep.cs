@@ -366,8 +366,7 @@ public class Creep : NetworkBehaviour
             _heightJumpBuffer  -= _fixedDelta;
         }
 
-        PathfindingParams _creepPathfindParams = new PathfindingParams();
-        _creepPathfindParams = _scriptCreep._pathfindParams;
+        PathfindingParams _creepPathfindParams = _scriptCreep._pathfindParams;
        
         float _ledgeJumpForce = _creepPathfindParams._ledgeJumpForce;
         float _ledgeJumpForwardForce = 1f;
@@ -479,7 +478,7 @@ public class Creep : NetworkBehaviour
         CreepThreatSlot _getNewSlot = new CreepThreatSlot();
         _getNewSlot._netObj = _netObj;
 
-        _getNewSlot._currentThreat += +_value;
+        _getNewSlot._currentThreat += _value;
 
         for (int i = 0; i < _creepThreatSlots.Count; i++)
         {
@@ -614,7 +613,7 @@ public class Creep : NetworkBehaviour
     [ClientRpc]
     public void Rpc_PlayCreepHurtEffect()
     {
-        ParticleSystem _instantiatedBlood = Instantiate(_bloodEffect, transform.position, Quaternion.identity);
+        Instantiate(_bloodEffect, transform.position, Quaternion.identity);
     }
 
     [ServerCallback]

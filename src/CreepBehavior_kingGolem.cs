@@ -316,8 +316,7 @@ public class CreepBehavior_kingGolem : CreepBehavior
         {
             // The server publishes the state as a byte under the name passed here; the other
             // branch maps the received integer back to a state and ignores unknown values.
-            var savedState = (byte)_currentState;
-            _baseCreep.Set_Custom_Syncvar(savedState, "_customSyncvarString");
+            _baseCreep.Set_Custom_Syncvar((byte)_currentState, "_customSyncvarString");
         }
         else
         {

@@ -75,8 +75,7 @@ public class CreepSpawner : NetworkBehaviour
     {
         get
         {
-            int rand = Random.Range(0, _spawnPositions.Length);
-            _currentSpawnIndex = rand;
+            _currentSpawnIndex = Random.Range(0, _spawnPositions.Length);
 
             return _currentSpawnIndex;
         }
@@ -92,7 +91,6 @@ public class CreepSpawner : NetworkBehaviour
         // Validate base creep.
         if (_creepToSpawn != null)
         {
-            ScriptableCreep _creepObj = _creepToSpawn;
         }
     }
 
@@ -107,7 +105,7 @@ public class CreepSpawner : NetworkBehaviour
 
         for (int i = 0; i < _spawnPositionsToGenerate; i++)
         {
-            Vector3 _locRandom = _spawnerPos;
+            Vector3 _locRandom;
             float _x, _y, _z;
 
             _x = Random.Range(float.Epsilon, _spawnGeneratorRadius);
@@ -159,7 +157,7 @@ public class CreepSpawner : NetworkBehaviour
     {
         for (int i = 0; i < _spawnPositions.Length; i++)
         {
-            Quaternion _rotRandom = Quaternion.identity;
+            Quaternion _rotRandom;
             float _rx, _ry, _rz;
 
             _rx = Random.Range(float.Epsilon, 360f);
@@ -266,7 +264,7 @@ public class CreepSpawner : NetworkBehaviour
         switch (_spawnerWorldTime)
         {
             case WorldTime.NULL:
-                float _killCount = Mathf.Clamp((float)_currentKillCount, 0, float.MaxValue);
+                float _killCount = Mathf.Clamp(_currentKillCount, 0, float.MaxValue);
                 _chanceToRespawn = ((_killCount * 2.75f) / 100000f) + _originChanceToRespawn;
                 break;
 
