@@ -82,10 +82,9 @@ public partial class CombatCollider : MonoBehaviour
         _currentHitsApplied = 0;
     }
 
-    public bool spawned => _collider.enabled;
     public bool _enabled { get => _collider.enabled; set => _collider.enabled = value; }
 
-    public void Spawn()
+    public void Enable_Collider()
     {
         _currentHitsApplied = 0;
         _collider.enabled = true;

@@ -311,13 +311,13 @@ public class CreepBehavior_GeistLord : CreepBehavior
     public void Melee_SwipeForce()
     {
         // if enabled while charging the player, then skip
-        if (_meleeSwipeCollider.spawned)
+        if (_meleeSwipeCollider._enabled)
             return;
 
         LookAtTarget();
         VelocityDash_Forward(-_preemptiveMeleeSwipeForce);
 
-        _meleeSwipeCollider.Spawn();
+        _meleeSwipeCollider.Enable_Collider();
     }
     public IEnumerator GeistLord_MeleeSwipe()
     {
