@@ -157,7 +157,7 @@ public class CharacterSelectManager : MonoBehaviour
     public void Handle_EquipDisplays()
     {
         ProfileDataManager _pdm = ProfileDataManager._current;
-        CharacterFile[] _playerStats = ProfileDataManager._current._characterFiles;
+        CharacterFile[] _savedFiles = ProfileDataManager._current._characterFiles;
         ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
         PlayerRaceModel _setRaceModel = new PlayerRaceModel();
 
@@ -166,7 +166,7 @@ public class CharacterSelectManager : MonoBehaviour
         if (_pdm._characterFiles.Length <= _pdm.SelectedFileIndex) return;
         if (_pdm._characterFiles.Length == 0) return;
 
-        if (_playerStats.Length == 0) return;
+        if (_savedFiles.Length == 0) return;
 
         if (_pap == null) return;
 
@@ -198,7 +198,7 @@ public class CharacterSelectManager : MonoBehaviour
             return;
         }
 
-        AttributeStruct[] _profileStats = _playerStats[_pdm.SelectedFileIndex]._statsProfile._attributes;
+        AttributeStruct[] _profileStats = _savedFiles[_pdm.SelectedFileIndex]._statsProfile._attributes;
 
         _mainMenuManager._characterCreationManager._strengthCounter.text = _profileStats[0]._attributeValue.ToString();
         _mainMenuManager._characterCreationManager._mindCounter.text = _profileStats[1]._attributeValue.ToString();
@@ -283,9 +283,9 @@ public class CharacterSelectManager : MonoBehaviour
 
         #region Equipment Profile
 
-        ItemData _setWeaponItem = _playerStats[_pdm.SelectedFileIndex]._inventoryProfile[0];
-        ItemData _setChestpieceItem = _playerStats[_pdm.SelectedFileIndex]._inventoryProfile[1];
-        ItemData _setLeggingsItem = _playerStats[_pdm.SelectedFileIndex]._inventoryProfile[2];
+        ItemData _setWeaponItem = _savedFiles[_pdm.SelectedFileIndex]._inventoryProfile[0];
+        ItemData _setChestpieceItem = _savedFiles[_pdm.SelectedFileIndex]._inventoryProfile[1];
+        ItemData _setLeggingsItem = _savedFiles[_pdm.SelectedFileIndex]._inventoryProfile[2];
         int _setArmorDye = _pap._chestDyeIndex;
 
         _setRaceModel.Init_ArmorDisplay(_setWeaponItem, _setChestpieceItem, _setLeggingsItem, _setArmorDye);

@@ -906,14 +906,14 @@ public class Creep : NetworkBehaviour
 
                 if (_parryStaggerEffect != null)
                 {
-                    ParticleSystem _psysi = Instantiate(_parryStaggerEffect, _parryStaggerEffect.transform.position, Quaternion.identity);
-                    _psysi.transform.SetParent(this.transform, false);
+                    ParticleSystem _staggerEffectInstance = Instantiate(_parryStaggerEffect, _parryStaggerEffect.transform.position, Quaternion.identity);
+                    _staggerEffectInstance.transform.SetParent(this.transform, false);
 
-                    _psysi.Play();
+                    _staggerEffectInstance.Play();
 
                     _parryStaggerEffect.Stop();
 
-                    Destroy(_psysi.gameObject, 3f);
+                    Destroy(_staggerEffectInstance.gameObject, 3f);
                 }
 
                 _creepParryStaggerAsrc.pitch = Data.GenericData.alteredFloatFactor2(0.75f, 1.2f, 1);
