@@ -29,15 +29,15 @@ public class ConsoleCommandManager : MonoBehaviour
 
     /// Console Commands.
     // A command by its name; the argument of kick and ban is the peer's row in the peer list.
-    public void Init_ConsoleCommand(string _name, string _output)
+    public void Init_ConsoleCommand(string _name, string _argument)
     {
         switch (_name)
         {
             case "kick":
             case "ban":
-                if (!int.TryParse(_output, out int _index) || _index < 0 || _index >= _hostConsole._peerListEntries.Count)
+                if (!int.TryParse(_argument, out int _index) || _index < 0 || _index >= _hostConsole._peerListEntries.Count)
                 {
-                    _hostConsole.New_LogMessage("No peer at \"" + _output + "\".");
+                    _hostConsole.New_LogMessage("No peer at \"" + _argument + "\".");
                     return;
                 }
                 if (_name == "kick")
