@@ -318,10 +318,10 @@ public partial class CharacterCreationManager : MonoBehaviour
                         break;
                 }
 
-                int _val = _attributeBaseValues[i];
+                int _baseValue = _attributeBaseValues[i];
 
-                if (int.Parse(_targetText.text) <= _val ||
-                    _playerStats[i] <= _val
+                if (int.Parse(_targetText.text) <= _baseValue ||
+                    _playerStats[i] <= _baseValue
                     )
                 {
                     _subtractPointButtons[i].interactable = false;
@@ -527,10 +527,7 @@ public partial class CharacterCreationManager : MonoBehaviour
     {
         ClearCharacterNameInputField();
 
-        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
-
         int _baseModel = _currentRaceSelected;
-        int _setModel = _currentTemplateIndex;
 
         string _randomName = _scriptablePlayerRaces[_baseModel]._raceDefaultNames
             [UnityEngine.Random.Range(0, _scriptablePlayerRaces[_baseModel]._raceDefaultNames.Length)];
@@ -547,17 +544,17 @@ public partial class CharacterCreationManager : MonoBehaviour
         SelectCustomizationTab(0);
     }
 
-    public void SelectRace(int _i)
+    public void SelectRace(int _raceIndex)
     {
-        _currentRaceSelected = _i;
+        _currentRaceSelected = _raceIndex;
 
         // The race's display model and panel.
-        ScriptablePlayerRace _race = _scriptablePlayerRaces[_i];
+        ScriptablePlayerRace _race = _scriptablePlayerRaces[_raceIndex];
         for (int i = 0; i < _raceDisplayModels.Length; i++)
         {
-            _raceDisplayModels[i].gameObject.SetActive(i == _i);
+            _raceDisplayModels[i].gameObject.SetActive(i == _raceIndex);
         }
-        _currentRaceModel = _raceDisplayModels[_i];
+        _currentRaceModel = _raceDisplayModels[_raceIndex];
         _eD = _currentRaceModel._equipDisplay;
         _raceDescriptionHeader.text = _race._raceName;
         _raceDescriptorField.text = _race._raceDescription;
@@ -615,9 +612,9 @@ public partial class CharacterCreationManager : MonoBehaviour
         DefaultBodyColorSliders();
     }
 
-    public void SelectCustomizationTab(int _i)
+    public void SelectCustomizationTab(int _tabIndex)
     {
-        _currentCustomizationTab = _i;
+        _currentCustomizationTab = _tabIndex;
 
         for(int i = 0; i < _customizationTabs.Length; i++)
         {
@@ -929,7 +926,6 @@ public partial class CharacterCreationManager : MonoBehaviour
     public void Randomize_HairStyle()
     {
         ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
-        ProfileDataManager _pdm = ProfileDataManager._current;
 
         _pap._hairStyleID = UnityEngine.Random.Range(0, (_scriptablePlayerRaces[_currentRaceSelected]._hairStyleMeshes.Length));
     }
@@ -966,10 +962,6 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public void Apply_WeaponValue(int _value)
     {
-        
-        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
-        ProfileDataManager _pdm = ProfileDataManager._current;
-
         if (_value >= 0)
         {
             _setWeaponIndex = _value;
@@ -981,9 +973,6 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public void Apply_ChestpieceValue(int _value)
     {
-        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
-        ProfileDataManager _pdm = ProfileDataManager._current;
-
         if (_value >= 0)
         {
             _setChestpieceIndex = _value;
@@ -995,9 +984,6 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public void Apply_LeggingsValue(int _value)
     {
-        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
-        ProfileDataManager _pdm = ProfileDataManager._current;
-
         if (_value >= 0)
         {
             _setLeggingsIndex = _value;
@@ -1022,8 +1008,6 @@ public partial class CharacterCreationManager : MonoBehaviour
 
     public void Handle_CharacterCreationDisplay()
     {
-        ref PlayerAppearanceStruct _pap = ref GameManager._current.Claim_CustomizationElement(3);
-
         if (_clothesOffToggle.isOn)
         {
             _clothesOff = true;
@@ -1104,19 +1088,17 @@ public partial class CharacterCreationManager : MonoBehaviour
 
         _newFile = _newFile.Init_InitalizePassiveSkills();
 
-        ScriptablePlayerRace _scriptableArmorloadout = _scriptRace;
-
         // The picked weapon, chestpiece and leggings are worn; the race's starting items are carried.
         List<ItemData> _startingInventory = new List<ItemData>
         {
-            new ItemData { _itemName = _scriptableArmorloadout._startingWeapons[_setWeaponIndex]._itemName, _quantity = 1, _isEquipped = true },
-            new ItemData { _itemName = _scriptableArmorloadout._startingChestpieces[_setChestpieceIndex]._itemName, _quantity = 1, _isEquipped = true },
-            new ItemData { _itemName = _scriptableArmorloadout._startingLeggings[_setLeggingsIndex]._itemName, _quantity = 1, _isEquipped = true },
+            new ItemData { _itemName = _scriptRace._startingWeapons[_setWeaponIndex]._itemName, _quantity = 1, _isEquipped = true },
+            new ItemData { _itemName = _scriptRace._startingChestpieces[_setChestpieceIndex]._itemName, _quantity = 1, _isEquipped = true },
+            new ItemData { _itemName = _scriptRace._startingLeggings[_setLeggingsIndex]._itemName, _quantity = 1, _isEquipped = true },
         };
 
-        for (int i = 0; i < _scriptableArmorloadout._startingItems.Length; i++)
+        for (int i = 0; i < _scriptRace._startingItems.Length; i++)
         {
-            _startingInventory.Add(new ItemData { _itemName = _scriptableArmorloadout._startingItems[i]._itemName, _quantity = 1 });
+            _startingInventory.Add(new ItemData { _itemName = _scriptRace._startingItems[i]._itemName, _quantity = 1 });
         }
         _newFile._inventoryProfile = _startingInventory.ToArray();
 

@@ -82,10 +82,9 @@ public partial class CombatCollider : MonoBehaviour
         _currentHitsApplied = 0;
     }
 
-    public bool spawned => _collider.enabled;
     public bool _enabled { get => _collider.enabled; set => _collider.enabled = value; }
 
-    public void Spawn()
+    public void Enable_Collider()
     {
         _currentHitsApplied = 0;
         _collider.enabled = true;
@@ -323,8 +322,8 @@ public partial class CombatCollider : MonoBehaviour
         {
             if(_scriptableConditionSlot._scriptableCondition != null)
             {
-                StatusEntity _c = _hitEntity.GetComponent<StatusEntity>();
-                _c.Apply_Condition(_scriptableConditionSlot, _forceConditionApply, _parentObject != null ? _parentObject.GetComponent<NetworkIdentity>() : null, default(StatStruct));
+                StatusEntity _hitStatus = _hitEntity.GetComponent<StatusEntity>();
+                _hitStatus.Apply_Condition(_scriptableConditionSlot, _forceConditionApply, _parentObject != null ? _parentObject.GetComponent<NetworkIdentity>() : null, default(StatStruct));
             }
         }
             

@@ -228,8 +228,8 @@ public class CreepBehavior_kingGolem : CreepBehavior
     public IEnumerator Init_Rail()
     {
         // Rail timing: 1.6 s, back force, _timeBeforeRail, stop walking,
-        // _timeBeforeRotationFreeze, LockTarget, _timeBEforeRotationUnlock, then IDLE and
-        // UnlockTarget.
+        // _timeBeforeRotationFreeze, Disable_LookRotation, _timeBEforeRotationUnlock, then IDLE and
+        // ReEnable_LookRotation.
         if (_baseCreep.forceIdleAnimation_Param != "_staticReview")
             _baseCreep.forceIdleAnimation_Param = "_staticReview";
 
@@ -316,8 +316,7 @@ public class CreepBehavior_kingGolem : CreepBehavior
         {
             // The server publishes the state as a byte under the name passed here; the other
             // branch maps the received integer back to a state and ignores unknown values.
-            var savedState = (byte)_currentState;
-            _baseCreep.Set_Custom_Syncvar(savedState, "_customSyncvarString");
+            _baseCreep.Set_Custom_Syncvar((byte)_currentState, "_customSyncvarString");
         }
         else
         {

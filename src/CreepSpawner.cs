@@ -75,8 +75,7 @@ public class CreepSpawner : NetworkBehaviour
     {
         get
         {
-            int rand = Random.Range(0, _spawnPositions.Length);
-            _currentSpawnIndex = rand;
+            _currentSpawnIndex = Random.Range(0, _spawnPositions.Length);
 
             return _currentSpawnIndex;
         }
@@ -92,7 +91,6 @@ public class CreepSpawner : NetworkBehaviour
         // Validate base creep.
         if (_creepToSpawn != null)
         {
-            ScriptableCreep _creepObj = _creepToSpawn;
         }
     }
 
@@ -107,12 +105,12 @@ public class CreepSpawner : NetworkBehaviour
 
         for (int i = 0; i < _spawnPositionsToGenerate; i++)
         {
-            Vector3 _locRandom = _spawnerPos;
+            Vector3 _locRandom;
             float _x, _y, _z;
 
-            _x = Random.Range(1E-45f, _spawnGeneratorRadius);
-            _y = Random.Range(1E-45f, _spawnGeneratorRadius);
-            _z = Random.Range(1E-45f, _spawnGeneratorRadius);
+            _x = Random.Range(float.Epsilon, _spawnGeneratorRadius);
+            _y = Random.Range(float.Epsilon, _spawnGeneratorRadius);
+            _z = Random.Range(float.Epsilon, _spawnGeneratorRadius);
 
             _locRandom = new Vector3(_spawnerPos.x + _x, _spawnerPos.y + _y, _spawnerPos.z + _z);
 
@@ -159,12 +157,12 @@ public class CreepSpawner : NetworkBehaviour
     {
         for (int i = 0; i < _spawnPositions.Length; i++)
         {
-            Quaternion _rotRandom = Quaternion.identity;
+            Quaternion _rotRandom;
             float _rx, _ry, _rz;
 
-            _rx = Random.Range(1E-45f, 360f);
-            _ry = Random.Range(1E-45f, 360f);
-            _rz = Random.Range(1E-45f, 360f);
+            _rx = Random.Range(float.Epsilon, 360f);
+            _ry = Random.Range(float.Epsilon, 360f);
+            _rz = Random.Range(float.Epsilon, 360f);
 
             _rotRandom = Quaternion.Euler(_rx, _ry, _rz);
 
@@ -266,8 +264,8 @@ public class CreepSpawner : NetworkBehaviour
         switch (_spawnerWorldTime)
         {
             case WorldTime.NULL:
-                float _kc = Mathf.Clamp((float)_currentKillCount, 0, float.MaxValue);
-                _chanceToRespawn = ((_kc * 2.75f) / 100000f) + _originChanceToRespawn;
+                float _killCount = Mathf.Clamp(_currentKillCount, 0, float.MaxValue);
+                _chanceToRespawn = ((_killCount * 2.75f) / 100000f) + _originChanceToRespawn;
                 break;
 
             default:
@@ -386,23 +384,23 @@ public class CreepSpawner : NetworkBehaviour
     }
 
     [ServerCallback]
-    public void Set_CreepSpawnPosition(Transform _baseCreepObj)
+    public void Set_CreepSpawnPosition(Transform _spawnPosition)
     {
         for (int i = 0; i < _spawnedCreeps.Count; i++)
         {
             // Teleport creep to new spawn position if its already been created. (Eg, if the spawner has been completely destroyed and returns into the instance.)
-            if (_spawnedCreeps[i].transform == _baseCreepObj.transform)
+            if (_spawnedCreeps[i].transform == _spawnPosition.transform)
             {
                 Creep _targetCreep = _spawnedCreeps[i];
 
-                _targetCreep.transform.position = _baseCreepObj.transform.position;
-                _targetCreep.transform.rotation = _baseCreepObj.transform.rotation;
+                _targetCreep.transform.position = _spawnPosition.transform.position;
+                _targetCreep.transform.rotation = _spawnPosition.transform.rotation;
 
                 return;
             }
         }
 
-        _baseCreepObj.SetParent(this.transform);
+        _spawnPosition.SetParent(this.transform);
     }
 
     [ServerCallback]
