@@ -107,11 +107,11 @@ public partial class GameManager : MonoBehaviour
     {
         SteamFriends.ActivateGameOverlayInviteDialog(new CSteamID(SteamLobby._current._currentLobbyID));
     }
-    public void HostConsole()
+    public void Open_HostConsole()
     {
-        global::HostConsole._current._isOpen = true;
-        global::HostConsole._current._hostConsoleElement.EnableElement(true);
-        global::HostConsole._current.Iterate_DataListEntries();
+        HostConsole._current._isOpen = true;
+        HostConsole._current._hostConsoleElement.EnableElement(true);
+        HostConsole._current.Iterate_DataListEntries();
     }
     public void Refresh_TabMenuElements()
     {

@@ -199,7 +199,7 @@ public class InGameUI : MonoBehaviour
     public void Init_HostConsole()
     {
         _current._hostConsoleButton.gameObject.SetActive(false);
-        GameManager._current.HostConsole();
+        GameManager._current.Open_HostConsole();
     }
 
 
