@@ -118,11 +118,8 @@ public class PlayerPvp : NetworkBehaviour
             {
                 _arena_autoFlagBuffer -= 1 * Time.deltaTime;
             }
-        }
 
-        // If autoFlagTimer0 runs out, set DecayTimer and Apply
-        if (isServer)
-        {
+            // If autoFlagTimer0 runs out, set DecayTimer and Apply
             if (_arena_autoFlagTimer <= 0)
             {
                 if (VersusCondition.PVP == _currentVersusCondition)
