@@ -407,7 +407,7 @@ public partial class PlayerQuesting : NetworkBehaviour
             return;
 
         // only a quest held in the player's log and at its goal pays
-        int _index = _questProgressData.FindIndex(_p => _p._questTag == _questTag);
+        int _index = _questProgressData.FindIndex(_entry => _entry._questTag == _questTag);
         if (_index < 0 || !Check_QuestObjectiveMet(_index))
             return;
 
