@@ -139,12 +139,12 @@ public class AtlyssNetworkManager : NetworkManager
 
 	public override void OnStopClient()
 	{
-		// off the network: out of the lobby, back to the main menu
+		// off the network: out of the lobby, its password window ready for another try, back to the main menu
 		SteamMatchmaking.LeaveLobby(new CSteamID(SteamLobby._current._currentLobbyID));
 		SteamLobby._current._currentLobbyID = 0;
 		_soloMode = false;
 		_steamworksMode = false;
-		MainMenuManager._current.Set_MenuCondition(0);
+		LobbyListManager._current.Cancel_LobbyHostConnection();
 	}
 	public override void OnServerConnect(NetworkConnectionToClient _conn)
 	{

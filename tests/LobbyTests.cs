@@ -95,6 +95,21 @@ public class LobbyTests : GameDriver
     }
 
     [Fact]
+    public void PasswordLobby_AfterAWrongPasswordEndsTheConnection_TheRightOneJoins()
+    {
+        Start_Game("lobby Dara Boss ember Dara's Vault", "call LobbyListManager.Init_RefreshLobbyList", "frames 2",
+            "click _lobbyListEntry(Clone)", "type _joinLobbyPasswordInput emberz", "click _joinPasswordLobbyButton", "frames 15");
+        Assert.False(NetworkClient.active);
+        Assert.Equal(0UL, SteamLobby._current._currentLobbyID);
+
+        Play("click _lobbyListEntry(Clone)", "type _joinLobbyPasswordInput ember", "click _joinPasswordLobbyButton", "frames 1");
+        Assert.Equal("ember", AtlyssNetworkManager._current._sentPassword);
+        Assert.Equal(Lobbies._lobbyListEntries[0].GetComponent<LobbyDataEntry>().lobbyID.m_SteamID, SteamLobby._current._currentLobbyID);
+        Play("kick", "frames 1");
+        Assert.Equal("You were kicked from the lobby. Please respect the rules!", ErrorPromptTextManager.current.errorPromptText.text);
+    }
+
+    [Fact]
     public void SecondPeer_JoinsTheRunningHost_WithItsCharacter()
     {
         Start_Game();
